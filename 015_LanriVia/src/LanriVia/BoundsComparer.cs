@@ -1,0 +1,44 @@
+using DradaVexPdf;
+using System;
+using System.Collections;
+using System.Drawing;
+
+namespace LanriVia
+{
+	/// <summary>
+	/// Orders layout items by the top, left, height and width of their bounds.
+	/// </summary>
+	internal class BoundsComparer : IComparer
+	{
+		public int Compare(object x, object y)
+		{
+			if (!(x is LayoutItem) || !(y is LayoutItem))
+			{
+				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("Ã?ÎÕÈÝÑ¾Õº³ÒÕÕº¥»¼¤±½³®Æº²½ÀÉ²ÎÃÆµÅÄÀ¹¾¹»", 6));
+			}
+
+			LayoutItem first = (LayoutItem)x;
+			LayoutItem second = (LayoutItem)y;
+			RectangleF firstBounds = first.GetBounds();
+			RectangleF secondBounds = second.GetBounds();
+
+			if (firstBounds.Y != secondBounds.Y)
+			{
+				return (int)(firstBounds.Y - secondBounds.Y);
+			}
+			if (firstBounds.X != secondBounds.X)
+			{
+				return (int)(firstBounds.X - secondBounds.X);
+			}
+			if (firstBounds.Height != secondBounds.Height)
+			{
+				return (int)(secondBounds.Height - firstBounds.Height);
+			}
+			if (firstBounds.Width != secondBounds.Width)
+			{
+				return (int)(secondBounds.Width - firstBounds.Width);
+			}
+			return -1;
+		}
+	}
+}

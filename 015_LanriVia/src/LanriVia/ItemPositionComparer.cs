@@ -1,0 +1,44 @@
+using System;
+using System.Drawing;
+using System.Collections;
+
+namespace LanriVia
+{
+    internal class ItemPositionComparer : IComparer
+    {
+        public int Compare(Object x, Object y)
+        {
+            if (!(x is CanvasItem) || !(y is CanvasItem))
+                throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 6));
+
+            CanvasItem itemA = (CanvasItem)x;
+            CanvasItem itemB = (CanvasItem)y;
+            RectangleF boundingBoxA = itemA.Bounds;
+            RectangleF boundingBoxB = itemB.Bounds;
+            if (boundingBoxA.Y != boundingBoxB.Y)
+            {
+                // top to bottom
+                return (int)(boundingBoxA.Y - boundingBoxB.Y);
+            }
+            else if (boundingBoxA.X != boundingBoxB.X)
+            {
+                // left to right
+                return (int)(boundingBoxA.X - boundingBoxB.X);
+            }
+            else if (boundingBoxA.Height != boundingBoxB.Height)
+            {
+                // larger height first
+                return (int)(-boundingBoxA.Height + boundingBoxB.Height);
+            }
+            else if (boundingBoxA.Width != boundingBoxB.Width)
+            {
+                // larger width first
+                return (int)(-boundingBoxA.Width + boundingBoxB.Width);
+            }
+            else
+            {
+                return -1;
+            }
+        }
+    }
+}

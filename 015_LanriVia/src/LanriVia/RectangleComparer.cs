@@ -1,0 +1,37 @@
+using System;
+using System.Collections;
+using System.Drawing;
+namespace LanriVia
+{
+	internal class RectangleComparer : IComparer
+	{
+		public int Compare(object x, object y)
+		{
+			if (!(x is CanvasElement3) || !(y is CanvasElement3))
+			{
+				throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("춴瀵⢥隧ᥩ姫≭穯", 12));
+			}
+			CanvasElement3 first = (CanvasElement3)x;
+			CanvasElement3 second = (CanvasElement3)y;
+			RectangleF rect = first.GetBounds();
+			RectangleF other = second.GetBounds();
+			if (rect.Y != other.Y)
+			{
+				return (int)(rect.Y - other.Y);
+			}
+			if (rect.X != other.X)
+			{
+				return (int)(rect.X - other.X);
+			}
+			if (rect.Height != other.Height)
+			{
+				return (int)(-rect.Height + other.Height);
+			}
+			if (rect.Width != other.Width)
+			{
+				return (int)(-rect.Width + other.Width);
+			}
+			return -1;
+		}
+	}
+}

@@ -1,0 +1,6 @@
+namespace LanriVia
+{
+	internal partial class RepeatingCanvasRenderer : BezierDrawer, IRenderable
+	{
+	}
+}

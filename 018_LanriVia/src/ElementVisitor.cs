@@ -1,0 +1,7 @@
+namespace LanriVia
+{
+	internal abstract class ElementVisitor
+	{
+		internal abstract ConversionRequest Visit(Element element);
+	}
+}

@@ -1,0 +1,48 @@
+using System.Drawing;
+using DradaVexPdf;
+
+namespace LanriVia
+{
+	internal class HelveticaFont : FontBase
+	{
+		public override float LineHeight()
+		{
+			return 1.156f * GetFontSize();
+		}
+
+		public override int[] GetWidthTable()
+		{
+			return FontWidthTables.HelveticaWidths;
+		}
+
+		public override string GetName()
+		{
+			return PdfDocumentControl.DecryptString("", 7);
+		}
+
+		protected internal override float Ascender()
+		{
+			return 0.931f * GetFontSize();
+		}
+
+		protected internal override float Descender()
+		{
+			return -0.225f * GetFontSize();
+		}
+
+		protected internal override float SpaceWidth()
+		{
+			return 0f;
+		}
+
+		public HelveticaFont()
+			: base(StandardFont.Helvetica)
+		{
+		}
+
+		public override Font CreateFont()
+		{
+			return new Font(PdfDocumentControl.DecryptString("", 9), GetFontSize(), FontStyle.Regular);
+		}
+	}
+}

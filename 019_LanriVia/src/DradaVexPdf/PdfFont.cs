@@ -1,0 +1,73 @@
+using LanriVia;
+using System.Diagnostics.CodeAnalysis;
+using System.Drawing;
+using System.Runtime.Versioning;
+namespace DradaVexPdf
+{
+	public class PdfFont
+	{
+		internal LanriVia.FontHandle NativeFont;
+		
+		private PdfFont()
+		{
+		}
+		
+		internal static DradaVexPdf.PdfFont FromNative(LanriVia.FontHandle nativeFont)
+		{
+			return new PdfFont
+			{
+				NativeFont = nativeFont
+			};
+		}
+		
+		public float Size
+		{
+			get
+			{
+				return this.NativeFont.GetSize();
+			}
+			set
+			{
+				this.NativeFont.SetSize(value);
+			}
+		}
+		
+		public bool Underline
+		{
+			get
+			{
+				return this.NativeFont.GetUnderline();
+			}
+			set
+			{
+				this.NativeFont.SetUnderline(value);
+			}
+		}
+		
+		public bool Strikeout
+		{
+			get
+			{
+				return this.NativeFont.GetStrikeout();
+			}
+			set
+			{
+				this.NativeFont.SetStrikeout(value);
+			}
+		}
+		
+		public System.Drawing.SizeF MeasureText(string text)
+		{
+			System.Drawing.SizeF result;
+			try
+			{
+				result = this.NativeFont.MeasureText(text);
+			}
+			catch
+			{
+				throw new DradaVexPdfException(string.Format(RepeatingCanvasInPdfPageEventParams.DecodeString("腯䴭堶㬷㠸㤹◺", 2), new object[0]));
+			}
+			return result;
+		}
+	}
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Drawing;
+
+namespace LanriVia
+{
+	internal class BoxedPageElement : RepeatingCanvasElement2, IPageElement2, IBaseProperties
+	{
+		public NativeDestination Destination()
+		{
+			return GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 10)) as PageDestination;
+		}
+
+		public void SetCanvas(NativeDestination destination)
+		{
+			if (!ReferenceEquals(GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 13)) as PageDestination, destination))
+			{
+				this.AddItem(destination);
+			}
+		}
+
+		public BoxedPageElement(CanvasContext context, RectangleF bounds, NativeDestination destination) : base(context, bounds)
+		{
+			if (destination == null)
+			{
+				throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8));
+			}
+			this.SetCanvas(destination);
+		}
+
+		public override AnnotationKind Placement()
+		{
+			return AnnotationKind.Link;
+		}
+	}
+}

@@ -1,0 +1,291 @@
+using DradaVexPdf;
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+
+namespace LanriVia
+{
+	internal partial class BrushedImagePainter : RenderBase
+	{
+		private bool IsClosed;
+
+		private bool hasCache;
+
+		private bool UseFallbackRenderer;
+
+		private bool clipEnabled;
+
+		private GraphicsPath clipPath;
+
+		private Region cachedRegion;
+
+		private TextFragment[] Segments;
+
+		private TableCell[] textItems;
+
+		private TableColumn[] imageItems;
+
+		private Image backBuffer;
+
+		private ElementWalker canvas;
+
+		private CanvasContent pageContext;
+
+		private RenderContext CurrentPath;
+
+		private Graphics graphics;
+
+		private Region clipRegion;
+
+		private Thickness renderState;
+
+		private bool IsFlattened = true;
+
+		public ElementWalker Canvas()
+		{
+			return canvas;
+		}
+
+		public ElementLayouter Renderer()
+		{
+			return pageContext as ElementLayouter;
+		}
+
+		public Graphics CurrentGraphics()
+		{
+			return graphics;
+		}
+
+		public void SetLineItems(TextFragment[] items)
+		{
+			Segments = items;
+		}
+
+		public void SetTextItems(TableCell[] items)
+		{
+			textItems = items;
+		}
+
+		public void SetImageItems(TableColumn[] items)
+		{
+			imageItems = items;
+		}
+
+		private RectangleF GetBounds()
+		{
+			return RectangleF.Empty;
+		}
+
+		public Matrix GetTransform()
+		{
+			return CurrentGraphics().Transform;
+		}
+
+		public void SetTransform(Matrix transform)
+		{
+			CurrentGraphics().Transform = transform;
+			MarkLayoutDirty();
+		}
+
+		public float GetPageScale()
+		{
+			return CurrentGraphics().PageScale;
+		}
+
+		public void SetPageScale(float scale)
+		{
+			CurrentGraphics().PageScale = scale;
+			if (CurrentGraphics().PageScale == 1f)
+			{
+				return;
+			}
+			Matrix previousTransform = GetTransform();
+			try
+			{
+				Matrix matrix = new Matrix();
+				matrix.Scale(CurrentGraphics().PageScale, CurrentGraphics().PageScale);
+				CurrentGraphics().Transform = matrix;
+				MarkLayoutDirty();
+			}
+			finally
+			{
+				CurrentGraphics().Transform = previousTransform;
+			}
+		}
+
+		public GraphicsUnit GetPageUnit()
+		{
+			return CurrentGraphics().PageUnit;
+		}
+
+		public void SetPageUnit(GraphicsUnit unit)
+		{
+			CurrentGraphics().PageUnit = unit;
+		}
+
+		public BrushedImagePainter(ElementWalker canvas, CanvasContent pageContext)
+			: this(canvas, pageContext, null)
+		{
+		}
+
+		public BrushedImagePainter(ElementWalker canvas, CanvasContent pageContext, RenderContext renderContext)
+		{
+			if (renderContext != null && renderContext.Options() != null)
+			{
+				hasCache = renderContext.Options().HasCache;
+				UseFallbackRenderer = renderContext.Options().UseFallbackRenderer;
+			}
+			if (canvas == null)
+			{
+				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("/)?4HNH9", 11));
+			}
+			if (!hasCache && !UseFallbackRenderer && pageContext == null)
+			{
+				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("/)?4HNH9", 11));
+			}
+			this.canvas = canvas;
+			this.pageContext = pageContext;
+			CurrentPath = renderContext;
+		}
+
+		public GraphicsContainer BeginContainer2()
+		{
+			ResetElements();
+			IsClosed = true;
+			return CurrentGraphics().BeginContainer();
+		}
+
+		public GraphicsContainer BeginContainerWithRect(RectangleF destination, RectangleF source, GraphicsUnit unit)
+		{
+			ResetElements();
+			return CurrentGraphics().BeginContainer(destination, source, unit);
+		}
+
+		public void ClearPage(Color color)
+		{
+			CurrentGraphics().Clip = clipRegion;
+			CurrentGraphics().Clear(color);
+			using (Brush brush = new SolidBrush(color))
+			{
+				RectangleF[] rectangles = new RectangleF[] { CurrentGraphics().ClipBounds };
+				FillRectangles(brush, rectangles);
+			}
+		}
+
+		public void DrawArc(Pen pen, RectangleF rect, float startAngle, float sweepAngle)
+		{
+			if (pen == null)
+			{
+				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 17));
+			}
+			startAngle *= -1f;
+			sweepAngle *= -1f;
+			if (PdfContentBuilder.IsPenVisible(this, pen))
+			{
+				return;
+			}
+			RenderContext context = PdfContentBuilder.CreateStroke(this, pen);
+			if (context != null && context.Operations() != null && context.Operations().Count() == 0)
+			{
+				return;
+			}
+			ProcessDrawQueue();
+			if (!UseFallbackRenderer)
+			{
+				Renderer().LayoutAndDrawLines(rect, startAngle, sweepAngle, context, GetBounds());
+			}
+			else if (Segments != null && Segments.Length != 0)
+			{
+				TextFragment[] segments = Segments;
+				for (int i = 0; i < segments.Length; i++)
+				{
+					segments[i].Page().LayoutAndDrawLines(rect, startAngle, sweepAngle, context, GetBounds());
+				}
+			}
+			if (textItems != null)
+			{
+				TableCell[] cells = textItems;
+				for (int i = 0; i < cells.Length; i++)
+				{
+					cells[i].Page().LayoutAndDrawLines(rect, startAngle, sweepAngle, context, GetBounds());
+				}
+			}
+			if (imageItems != null)
+			{
+				TableColumn[] columns = imageItems;
+				for (int i = 0; i < columns.Length; i++)
+				{
+					columns[i].Page().LayoutAndDrawLines(rect, startAngle, sweepAngle, context, GetBounds());
+				}
+			}
+		}
+
+		public void RenderPoints(Pen pen, PointF[] points)
+		{
+			if (pen == null)
+			{
+				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 17));
+			}
+			if (points == null)
+			{
+				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 17));
+			}
+			if (points.Length < 4)
+			{
+				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 17));
+			}
+			if (PdfContentBuilder.IsPenVisible(this, pen))
+			{
+				return;
+			}
+			RenderContext context = PdfContentBuilder.CreateStroke(this, pen);
+			if (context != null && context.Operations() != null && context.Operations().Count() == 0)
+			{
+				return;
+			}
+			int pointsPerSegment = 3;
+			int index = 0;
+			PointF start = points[index];
+			index++;
+			ProcessDrawQueue();
+			while (index + pointsPerSegment <= points.Length)
+			{
+				PointF control1 = points[index];
+				index++;
+				PointF control2 = points[index];
+				index++;
+				PointF end = points[index];
+				index++;
+				if (!UseFallbackRenderer)
+				{
+					Renderer().RenderQuad(start, control1, control2, end, context, GetBounds());
+				}
+				else if (Segments != null && Segments.Length != 0)
+				{
+					TextFragment[] segments = Segments;
+					for (int i = 0; i < segments.Length; i++)
+					{
+						segments[i].Page().RenderQuad(start, control1, control2, end, context, GetBounds());
+					}
+				}
+				if (textItems != null)
+				{
+					TableCell[] cells = textItems;
+					for (int i = 0; i < cells.Length; i++)
+					{
+						cells[i].Page().RenderQuad(start, control1, control2, end, context, GetBounds());
+					}
+				}
+				if (imageItems != null)
+				{
+					TableColumn[] columns = imageItems;
+					for (int i = 0; i < columns.Length; i++)
+					{
+						columns[i].Page().RenderQuad(start, control1, control2, end, context, GetBounds());
+					}
+				}
+				start = end;
+			}
+		}
+	}
+}

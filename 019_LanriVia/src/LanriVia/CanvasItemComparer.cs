@@ -1,0 +1,55 @@
+using System;
+using System.Collections;
+using System.Drawing;
+
+namespace LanriVia
+{
+internal class CanvasItemComparer : IComparer
+{
+	
+	// Constructors
+	public CanvasItemComparer()
+	{
+	}
+
+	// Methods
+
+	public int Compare(object x, object y)
+	{
+		CanvasItem left = null;
+		CanvasItem right = null;
+		RectangleF bounds = default(RectangleF);
+
+		if (x is CanvasItem && y is CanvasItem)
+		{
+			left = (CanvasItem) x;
+			right = (CanvasItem) y;
+			bounds = left.Bounds();
+
+			if (bounds.Y != right.Bounds().Y)
+			{
+				return (int) (bounds.Y - right.Bounds().Y);
+			}
+
+			if (bounds.X != right.Bounds().X)
+			{
+				return (int) (bounds.X - right.Bounds().X);
+			}
+
+			if (bounds.Height != right.Bounds().Height)
+			{
+				return (int) (bounds.Height - right.Bounds().Height);
+			}
+
+			if (bounds.Width != right.Bounds().Width)
+			{
+				return (int) (bounds.Width - right.Bounds().Width);
+			}
+
+			return -1;
+		}
+
+		throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("cmp", 1));
+	}
+}
+}

@@ -1,0 +1,213 @@
+using System;
+using System.Text;
+using System.Data.Common;
+using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+namespace LanriVia
+{
+	/// <summary>
+	/// Gets a X509 Certificate context that allows to access a certificate information.
+	/// </summary>
+	internal class CertificateContext : NativeCertificate, ICloneable, IDisposable
+	{
+		private SignMessagePara signPara;
+		private int encodingType;
+		private byte[] encodedBlob;
+		private string subjectName;
+		private string issuerName;
+		private IntPtr handle;
+		private uint signatureSize;
+		private DateTime validFrom;
+		private DateTime validTo;
+		private bool disposed;
+
+		public int EncodingType()
+		{
+			return this.encodingType;
+		}
+
+		public byte[] EncodedBlob()
+		{
+			return this.encodedBlob;
+		}
+
+		public string SubjectName()
+		{
+			return this.subjectName;
+		}
+
+		public string IssuerName()
+		{
+			return this.issuerName;
+		}
+
+		//get the certificate valid from date
+		public DateTime ValidFrom()
+		{
+			return this.validFrom;
+		}
+
+		//get the certificate valid to date
+		public DateTime ValidTo()
+		{
+			return this.validTo;
+		}
+
+		//get the certificate context
+		protected internal IntPtr Handle()
+		{
+			return this.handle;
+		}
+
+		public CertificateContext(IntPtr certContext)
+		{
+			int key = 3;
+			if (certContext == IntPtr.Zero)
+			{
+				throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("割䈶䬸䴺л", key));
+			}
+
+			this.SetContext(certContext);
+		}
+
+		//get the size of the signature that will be created by the CryptSignMessage function
+		protected internal uint SignCurrentDirectory()
+		{
+			if (signatureSize == 0)
+			{
+				string directory = Environment.CurrentDirectory;
+				byte[] bytes = Encoding.ASCII.GetBytes(directory);
+				int[] sizes = new int[1] { bytes.Length };
+				IntPtr bytesPtr = Marshal.AllocCoTaskMem(bytes.Length);
+				Marshal.Copy(bytes, 0, bytesPtr, bytes.Length);
+				IntPtr[] items = new IntPtr[1] { bytesPtr };
+				CryptApi.CryptSignMessage(ref this.signPara, true, 1, items, sizes, IntPtr.Zero, ref signatureSize);
+			}
+
+			return signatureSize;
+		}
+
+		//compute the signature
+		protected internal byte[] SignBlobs(byte[][] blobs)
+		{
+			int key = 17;
+			if (blobs == null)
+			{
+				throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("にςти", key));
+			}
+
+			uint size = this.SignCurrentDirectory();
+			int count = blobs.Length;
+			byte[] signature = new byte[size];
+			IntPtr[] items = new IntPtr[count];
+			int[] sizes = new int[count];
+			for (int i = 0; i < count; i++)
+			{
+				byte[] data = blobs[i];
+				IntPtr p = Marshal.AllocCoTaskMem(data.Length);
+				Marshal.Copy(data, 0, p, data.Length);
+				items[i] = p;
+				sizes[i] = data.Length;
+			}
+
+			IntPtr dataPtr = Marshal.AllocCoTaskMem((int)size);
+			CryptApi.CryptSignMessage(ref this.signPara, true, (uint)count, items, sizes, dataPtr, ref size);
+			Marshal.Copy(dataPtr, signature, 0, signature.Length);
+			return signature;
+		}
+
+		//set the certificate context
+		private void SetContext(IntPtr certContext)
+		{
+			this.handle = certContext;
+			CertificateRecord info = (CertificateRecord)Marshal.PtrToStructure(((CertBlobHolder)Marshal.PtrToStructure(certContext, typeof(CertBlobHolder))).ᜃ, typeof(CertificateRecord));
+			this.encodingType = info.ᜀ;
+			this.encodedBlob = new byte[info.ᜁ.ᜀ];
+			Marshal.Copy(info.ᜁ.ᜁ, this.encodedBlob, 0, this.encodedBlob.Length);
+			string algorithmId = info.ᜂ.ᜀ;
+			this.subjectName = this.DecodeName(info.ᜃ);
+			this.issuerName = this.DecodeName(info.ᜆ);
+			this.validTo = this.FileTimeToDateTime(info.ᜄ);
+			this.validFrom = this.FileTimeToDateTime(info.ᜅ);
+			this.signPara = new SignMessagePara();
+			this.signPara.ᜀ = (uint)Marshal.SizeOf(typeof(SignMessagePara));
+			this.signPara.ᜁ = 65537;
+			this.signPara.ᜂ = this.handle;
+			this.signPara.ᜃ.ᜀ = algorithmId;
+			this.signPara.ᜃ.ᜁ.ᜀ = 0;
+			this.signPara.ᜄ = new IntPtr(0);
+			this.signPara.ᜅ = 1;
+			this.signPara.ᜆ = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(IntPtr)));
+			Marshal.StructureToPtr<IntPtr>(this.handle, this.signPara.ᜆ, true);
+			this.signPara.ᜇ = 0;
+			this.signPara.ᜈ = new IntPtr(0);
+			this.signPara.ᜉ = 0;
+			this.signPara.ᜊ = new IntPtr(0);
+			this.signPara.ᜋ = 0;
+			this.signPara.ᜌ = new IntPtr(0);
+			this.signPara.ᜍ = 0;
+			this.signPara.ᜎ = 0;
+		}
+
+		private DateTime FileTimeToDateTime(System.Runtime.InteropServices.ComTypes.FILETIME fileTime)
+		{
+			SystemTimeStruct systemTime = new SystemTimeStruct();
+			IntPtr fileTimePtr = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(System.Runtime.InteropServices.ComTypes.FILETIME)));
+			Marshal.StructureToPtr(fileTime, fileTimePtr, true);
+			CharTypeNative.FileTimeToSystemTime(fileTimePtr, ref systemTime);
+			return new DateTime((int)systemTime.ᜀ, (int)systemTime.ᜁ, (int)systemTime.ᜃ, (int)systemTime.ᜄ, (int)systemTime.ᜅ, (int)systemTime.ᜆ, (int)systemTime.ᜇ);
+		}
+
+		private string DecodeName(EncodedData name)
+		{
+			int key = 1;
+			IntPtr ptr = IntPtr.Zero;
+			int size = 0;
+			CryptApi.CryptDecodeObject(65537, new IntPtr(7), name.ᜁ, name.ᜀ, 0, ptr, ref size);
+			ptr = Marshal.AllocHGlobal(size);
+			CryptApi.CryptDecodeObject(65537, new IntPtr(7), name.ᜁ, name.ᜀ, 0, ptr, ref size);
+			CertNameInfo nameInfo = (CertNameInfo)Marshal.PtrToStructure(ptr, typeof(CertNameInfo));
+			string attributeId = string.Empty;
+			ptr = nameInfo.ᜁ;
+			AttributeEntry attribute = new AttributeEntry();
+			int i = 0;
+			while (DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key) != attributeId && nameInfo.ᜀ != i)
+			{
+				AttributeList list = (AttributeList)Marshal.PtrToStructure(ptr, typeof(AttributeList));
+				attribute = (AttributeEntry)Marshal.PtrToStructure(list.ᜁ, typeof(AttributeEntry));
+				attributeId = attribute.ᜀ;
+				ptr = new IntPtr(ptr.ToInt64() + Marshal.SizeOf(list));
+				i++;
+			}
+
+			byte[] value = new byte[attribute.ᜂ.ᜀ];
+			if (value.Length == 0)
+			{
+				return null;
+			}
+
+			Marshal.Copy(attribute.ᜂ.ᜁ, value, 0, value.Length);
+			if (attribute.ᜁ == 4)
+			{
+				return PdfHelper.BytesToString(value);
+			}
+
+			if (attribute.ᜁ == 12)
+			{
+				return Encoding.Unicode.GetString(value, 0, value.Length);
+			}
+
+			return string.Empty;
+		}
+
+		public object Clone()
+		{
+			CertificateContext copy = this.MemberwiseClone() as CertificateContext;
+			copy.handle = CryptApi.CertDuplicateCertificateContext(this.handle);
+			copy.encodedBlob = new byte[this.encodedBlob.Length];
+			this.encodedBlob.CopyTo(copy.encodedBlob, 0);
+			return copy;
+		}
+	}
+
+}

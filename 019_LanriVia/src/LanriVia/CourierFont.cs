@@ -1,0 +1,50 @@
+using System.Drawing;
+
+namespace LanriVia
+{
+    internal class CourierFont : CanvasElement2
+    {
+        public CourierFont()
+            : base(BuiltInFont.Courier)
+        {
+        }
+
+        public override int[] GetCharWidthTable()
+        {
+            return GlyphWidths.Courier;
+        }
+
+        public override Font CreateFont()
+        {
+            return new Font("Courier", GetFontSize(), FontStyle.Regular);
+        }
+
+        public override string GetFontResourceKey()
+        {
+            return "Courier";
+        }
+
+        protected internal override float GetDescender()
+        {
+            return -0.25f * GetFontSize();
+        }
+
+        protected internal override float GetAscender()
+        {
+            return 0.805f * GetFontSize();
+        }
+
+        protected internal override float GetSpaceWidth()
+        {
+            return 0f;
+        }
+
+        /// <summary>
+        /// Line height as 1.055 * GetFontSize()
+        /// </summary>
+        public override float GetLineHeight()
+        {
+            return 1.0550001f * GetFontSize();
+        }
+    }
+}

@@ -1,0 +1,165 @@
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+
+namespace LanriVia
+{
+	internal partial class PathRenderer : GraphicsCallbackBase
+	{
+		private void FillAndStrokePath(IntPtr recordPtr)
+		{
+			_ = (PathObject)this.ReadStructure(recordPtr, typeof(PathObject));
+			if (this.CurrentState().ClipPath() != null && !this.CurrentState().HasClipPath())
+			{
+				this.CurrentState().ClipPath().CloseAllFigures();
+				this.CurrentState().ClipPath().FillMode = this.CurrentState().GetPolyFillMode();
+				RectangleF boundsF = this.CurrentState().ClipPath().GetBounds(this.GetGraphics().Transform);
+				bool excluded = false;
+				if (this.renderContext.ExcludedAreas().Count() > 0)
+				{
+					excluded = this.renderContext.ExcludedAreas().Contains((double)boundsF.X, (double)(this.renderContext.VerticalOffset() + boundsF.Y), (double)boundsF.Width, (double)boundsF.Height);
+				}
+				if (!excluded)
+				{
+					if (this.clipEnabled)
+					{
+						RectangleF bounds = this.CurrentState().ClipPath().GetBounds(this.GetGraphics().Transform);
+						TextFragment[] fragments = this.renderContext.TextFragments().FindInRange((double)(this.renderContext.VerticalOffset() + bounds.Y), this.renderContext.Options().PageIndex, (double)bounds.Height);
+						this.DrawLineSegments(fragments);
+					}
+					if (this.renderContext.TableCells().Count() > 0)
+					{
+						TableCell[] cells = this.renderContext.TableCells().FindIntersecting(this.renderContext.Options().PageIndex, (double)boundsF.X, (double)(this.renderContext.VerticalOffset() + boundsF.Y), (double)boundsF.Width, (double)boundsF.Height);
+						this.DrawCurveSegments(cells);
+					}
+					if (this.renderContext.TableColumns().Count() > 0)
+					{
+						TableColumn[] columns = this.renderContext.TableColumns().FindIntersecting(this.renderContext.Options().PageIndex, (double)boundsF.X, (double)(this.renderContext.VerticalOffset() + boundsF.Y), (double)boundsF.Width, (double)boundsF.Height);
+						this.DrawFillSegments(columns);
+					}
+					if (this.CurrentState().FillBrush() != null && this.renderContext.FillEnabled())
+					{
+						this.Canvas().FillPath(this.CurrentState().FillBrush(), this.CurrentState().ClipPath());
+					}
+					if (this.CurrentState().StrokePen() != null)
+					{
+						this.Canvas().DrawPath(this.CurrentState().StrokePen(), this.CurrentState().ClipPath());
+					}
+					if (this.clipEnabled)
+					{
+						this.DrawLineSegments((TextFragment[])null);
+					}
+					this.DrawCurveSegments((TableCell[])null);
+					this.DrawFillSegments((TableColumn[])null);
+				}
+			}
+			GdiNative.StrokeAndFillPath(this.CurrentState().Hdc());
+			this.CurrentState().SetClipPath((GraphicsPath)null);
+		}
+
+		private void StrokeOnlyPath(IntPtr recordPtr)
+		{
+			_ = (PathObject)this.ReadStructure(recordPtr, typeof(PathObject));
+			if (this.CurrentState().ClipPath() != null && !this.CurrentState().HasClipPath() && this.CurrentState().StrokePen() != null)
+			{
+				this.CurrentState().ClipPath().FillMode = this.CurrentState().GetPolyFillMode();
+				RectangleF boundsF = this.CurrentState().ClipPath().GetBounds(this.GetGraphics().Transform);
+				bool excluded = false;
+				if (this.renderContext.ExcludedAreas().Count() > 0)
+				{
+					excluded = this.renderContext.ExcludedAreas().Contains((double)boundsF.X, (double)(this.renderContext.VerticalOffset() + boundsF.Y), (double)boundsF.Width, (double)boundsF.Height);
+				}
+				if (!excluded)
+				{
+					if (this.clipEnabled)
+					{
+						RectangleF bounds = this.CurrentState().ClipPath().GetBounds(this.GetGraphics().Transform);
+						TextFragment[] fragments = this.renderContext.TextFragments().FindInRange((double)(this.renderContext.VerticalOffset() + bounds.Y), this.renderContext.Options().PageIndex, (double)bounds.Height);
+						this.DrawLineSegments(fragments);
+					}
+					if (this.renderContext.TableCells().Count() > 0)
+					{
+						TableCell[] cells = this.renderContext.TableCells().FindIntersecting(this.renderContext.Options().PageIndex, (double)boundsF.X, (double)(this.renderContext.VerticalOffset() + boundsF.Y), (double)boundsF.Width, (double)boundsF.Height);
+						this.DrawCurveSegments(cells);
+					}
+					if (this.renderContext.TableColumns().Count() > 0)
+					{
+						TableColumn[] columns = this.renderContext.TableColumns().FindIntersecting(this.renderContext.Options().PageIndex, (double)boundsF.X, (double)(this.renderContext.VerticalOffset() + boundsF.Y), (double)boundsF.Width, (double)boundsF.Height);
+						this.DrawFillSegments(columns);
+					}
+					this.Canvas().DrawPath(this.CurrentState().StrokePen(), this.CurrentState().ClipPath());
+					if (this.clipEnabled)
+					{
+						this.DrawLineSegments((TextFragment[])null);
+					}
+					this.DrawCurveSegments((TableCell[])null);
+					this.DrawFillSegments((TableColumn[])null);
+				}
+			}
+			GdiNative.StrokePath(this.CurrentState().Hdc());
+			this.CurrentState().SetClipPath((GraphicsPath)null);
+		}
+
+		private void RenderNativeRecord(IntPtr recordPtr)
+		{
+			NativeRenderRecord record = (NativeRenderRecord)this.ReadStructure(recordPtr, typeof(NativeRenderRecord));
+			int headerOffset = record.OffBmiSrc;
+			headerOffset -= 2 * GraphicsCallbackBase.IntSize;
+			IntPtr headerPtr = new IntPtr(recordPtr.ToInt64() + headerOffset);
+			_ = (NativeSectionA)this.ReadStructure(headerPtr, typeof(NativeSectionA));
+			int bitsOffset = record.OffBitsSrc;
+			uint bitsSize = record.CbBitsSrc;
+			Rectangle source = new Rectangle(record.XSrc, record.YSrc, record.CxSrc, record.CySrc);
+			Rectangle destination = new Rectangle(record.XDest, record.YDest, record.CxDest, record.CyDest);
+			destination = Rectangle.Truncate(this.ToDeviceRectangle(destination));
+			source = Rectangle.Truncate(this.ToDeviceRectangle(source));
+			this.DrawImageRegion(bitsOffset, bitsSize, recordPtr, headerPtr, destination, source, (PaintKind)record.UsageSrc, record.RasterOp);
+		}
+
+		private void RenderTextRecord(IntPtr recordPtr)
+		{
+			NativeTextRecord record = (NativeTextRecord)this.ReadStructure(recordPtr, typeof(NativeTextRecord));
+			if (!this.renderContext.Options().RenderAllImages)
+			{
+				if (record.Bounds.Height() < 0 || record.Bounds.Width() < 0)
+				{
+					return;
+				}
+			}
+			int headerOffset = record.OffBmiSrc;
+			headerOffset -= 2 * GraphicsCallbackBase.IntSize;
+			IntPtr headerPtr = new IntPtr(recordPtr.ToInt64() + headerOffset);
+			_ = (NativeSectionA)this.ReadStructure(headerPtr, typeof(NativeSectionA));
+			int bitsOffset = record.OffBitsSrc;
+			uint bitsSize = record.CbBitsSrc;
+			Rectangle source = new Rectangle(record.XSrc, record.YSrc, record.CxDest, record.CyDest);
+			Rectangle destination = new Rectangle(record.XDest, record.YDest, record.CxDest, record.CyDest);
+			destination = Rectangle.Truncate(this.ToDeviceRectangle(destination));
+			source = Rectangle.Truncate(this.ToDeviceRectangle(source));
+			this.DrawImageRegion(bitsOffset, bitsSize, recordPtr, headerPtr, destination, source, record.UsageSrc, record.RasterOp);
+		}
+
+		private void RenderImageRecord(IntPtr recordPtr)
+		{
+			NativeImageRecord record = (NativeImageRecord)this.ReadStructure(recordPtr, typeof(NativeImageRecord));
+			if (!this.renderContext.Options().RenderAllImages)
+			{
+				if (record.Bounds.Height() < 0 || record.Bounds.Width() < 0)
+				{
+					return;
+				}
+			}
+			int headerOffset = record.OffBmiSrc;
+			headerOffset -= 2 * GraphicsCallbackBase.IntSize;
+			IntPtr headerPtr = new IntPtr(recordPtr.ToInt64() + headerOffset);
+			_ = (NativeSectionA)this.ReadStructure(headerPtr, typeof(NativeSectionA));
+			int bitsOffset = record.OffBitsSrc;
+			uint bitsSize = record.CbBitsSrc;
+			Rectangle source = new Rectangle(record.XSrc, record.YSrc, record.CxSrc, record.CySrc);
+			Rectangle destination = new Rectangle(record.XDest, record.YDest, record.CxDest, record.CyDest);
+			destination = Rectangle.Truncate(this.ToDeviceRectangle(destination));
+			source = Rectangle.Truncate(this.ToDeviceRectangle(source));
+			this.DrawImageRegion(bitsOffset, bitsSize, recordPtr, headerPtr, destination, source, record.UsageSrc, record.RasterOp);
+		}
+	}
+}

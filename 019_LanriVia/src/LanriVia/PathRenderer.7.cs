@@ -1,0 +1,241 @@
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Runtime.InteropServices;
+using DradaVexPdf;
+
+namespace LanriVia
+{
+	internal partial class PathRenderer : GraphicsCallbackBase
+	{
+		private void ParseRecord(byte[] data, IntPtr record)
+		{
+			if (data == null)
+			{
+				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("\t\x02刂亄䉆崈Ԋ嬌䁎崐敒桔", 14));
+			}
+			Type type = typeof(RecordHeader);
+			int headerSize = Marshal.SizeOf(type);
+			CombineKind combineKind = CombineKind.Copy;
+			if (data.Length >= headerSize)
+			{
+				RecordHeader header = (RecordHeader)this.ReadStructure(record, type);
+				if (header.RegionDataSize > 0)
+				{
+					int offset = headerSize;
+					int length = Math.Min(header.RegionData.Header.Count * GraphicsCallbackBase.IntSize * 4, data.Length - offset);
+					int rectSize = Marshal.SizeOf(typeof(Geometry));
+					Region region = new Region(Rectangle.Empty);
+					int read = 0;
+					while (read < length)
+					{
+						RectangleF rect = Geometry.ToRectangleF(this.ReadNativeRect(data, ref offset));
+						rect = this.ToDeviceRectangle(rect);
+						region.Union(rect);
+						read += rectSize;
+					}
+					CombineKind mode = (CombineKind)header.Mode;
+					CombineMode combineMode;
+					if (mode != CombineKind.Copy)
+					{
+						combineMode = (CombineMode)mode;
+					}
+					else
+					{
+						combineMode = CombineMode.Replace;
+					}
+					this.Canvas().SetClipRegion(region, combineMode);
+					region.Dispose();
+					return;
+				}
+				combineKind = (CombineKind)header.Mode;
+			}
+			if (combineKind == CombineKind.Copy)
+			{
+				Region emptyRegion = new Region();
+				this.Canvas().SetClipRegion(emptyRegion, CombineMode.Replace);
+				emptyRegion.Dispose();
+			}
+		}
+
+		private void ApplyBackgroundMode(IntPtr recordPtr)
+		{
+			Type type = typeof(BackgroundModeRecord);
+			BackgroundModeRecord record = (BackgroundModeRecord)this.ReadStructure(recordPtr, type);
+			GdiNative.SetBkMode(this.State().Hdc(), record.Mode);
+		}
+
+		private void ApplyBrush(IntPtr recordPtr)
+		{
+			Type type = typeof(BackgroundModeRecord);
+			BrushRecord alignment = (BrushRecord)((BackgroundModeRecord)this.ReadStructure(recordPtr, type)).Mode;
+			this.State().SetTextAlignment(alignment);
+		}
+
+		private void ApplyTextColor(IntPtr recordPtr)
+		{
+			Type type = typeof(ColorRecord);
+			Color color = ColorUtil.FromPackedArgb(((ColorRecord)this.ReadStructure(recordPtr, type)).Color);
+			this.State().SetTextColor(color);
+		}
+
+		private void ApplyBackgroundColor(IntPtr recordPtr)
+		{
+			Type type = typeof(ColorRecord);
+			Color color = ColorUtil.FromPackedArgb(((ColorRecord)this.ReadStructure(recordPtr, type)).Color);
+			this.State().SetBackgroundColor(color);
+		}
+
+		private void ApplyWorldTransform(IntPtr recordPtr)
+		{
+			Type type = typeof(TransformRecord);
+			TransformRecord record = (TransformRecord)this.ReadStructure(recordPtr, type);
+			this.EnsureGraphicsModeAdvanced();
+			GraphicsCallbackBase.CheckResult(GdiNative.SetWorldTransform(this.State().Hdc(), ref record.Transform));
+		}
+
+		private void ApplyPen(IntPtr recordPtr)
+		{
+			Type type = typeof(PenRecord);
+			PenRecord record = (PenRecord)this.ReadStructure(recordPtr, type);
+			Pen pen = new Pen(ColorUtil.FromPackedArgb(record.Pen.Color));
+			Point width = DevicePoint.ToPoint(record.Pen.Width);
+			if (width.IsEmpty)
+			{
+				pen.Width = 1f;
+			}
+			else
+			{
+				pen.Width = this.ToDeviceWidth((float)width.X);
+			}
+			if (record.Pen.Style != 6U)
+			{
+				pen.DashStyle = (DashStyle)(int)record.Pen.Style;
+			}
+			this.State().Cache().Store(pen, record.ObjectIndex);
+		}
+
+		private void DrawPathRecord(IntPtr recordPtr)
+		{
+			Type type = typeof(ArcRecord);
+			ArcRecord record = (ArcRecord)this.ReadStructure(recordPtr, type);
+			int radius = record.Radius;
+			RectangleF empty = RectangleF.Empty;
+			empty.X = (float)(record.Center.X - radius);
+			empty.Y = (float)(record.Center.Y - radius);
+			empty.Width = (float)(2 * radius);
+			empty.Height = (float)(2 * radius);
+			PointF startPoint = this.State().GetPosition();
+			GraphicsCallbackBase.CheckResult(GdiNative.AngleArc(this.State().Hdc(), record.Center.X, record.Center.Y, record.Radius, record.StartAngle, record.StartAngle));
+			PointF endPoint = this.State().GetPosition();
+			float startAngle = -record.StartAngle;
+			float sweepAngle = -record.SweepAngle;
+			empty = this.ToDeviceRectangle(empty);
+			startPoint = this.ToDevicePoint(startPoint);
+			endPoint = this.ToDevicePoint(endPoint);
+			if (this.State().HasClipPath())
+			{
+				this.State().ClipPath().AddLine(startPoint, endPoint);
+				this.State().ClipPath().AddArc(empty, startAngle, sweepAngle);
+			}
+			else if (this.State().StrokePen() != null)
+			{
+				PointF[] line = new PointF[]
+				{
+					startPoint,
+					endPoint
+				};
+				float minX = float.MaxValue;
+				float maxX = 0f;
+				float minY = float.MaxValue;
+				float maxY = 0f;
+				for (int i = 0; i < line.Length; i++)
+				{
+					PointF point = line[i];
+					if (point.Y < minY)
+					{
+						minY = point.Y;
+					}
+					if (point.X < minX)
+					{
+						minX = point.X;
+					}
+					if (point.Y > maxY)
+					{
+						maxY = point.Y;
+					}
+					if (point.X > maxX)
+					{
+						maxX = point.X;
+					}
+				}
+				RectangleF bounds = new RectangleF(minX, minY, maxX - minX, maxY - minY);
+				bool hidden = false;
+				if (this.renderContext.HiddenAreas().Count() > 0)
+				{
+					hidden = this.renderContext.HiddenAreas().Intersects((double)bounds.X, (double)(this.renderContext.OffsetY() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
+				}
+				if (!hidden)
+				{
+					if (this.clipEnabled)
+					{
+						float top = Math.Min(startPoint.Y, endPoint.Y);
+						float height = Math.Abs(startPoint.Y - endPoint.Y);
+						TextFragment[] fragments = this.renderContext.TextFragments().FindInVerticalRange((double)(this.renderContext.OffsetY() + top), this.renderContext.CurrentPage().Index, (double)height);
+						this.DrawLineSegments(fragments);
+					}
+					if (this.renderContext.TableCells().Count() > 0)
+					{
+						TableCell[] cells = this.renderContext.TableCells().FindInRange(this.renderContext.CurrentPage().Index, (double)bounds.X, (double)(this.renderContext.OffsetY() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
+						this.DrawCurveSegments(cells);
+					}
+					if (this.renderContext.TableColumns().Count() > 0)
+					{
+						TableColumn[] columns = this.renderContext.TableColumns().FindInRange(this.renderContext.CurrentPage().Index, (double)bounds.X, (double)(this.renderContext.OffsetY() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
+						this.DrawFillSegments(columns);
+					}
+					this.Canvas().DrawLines(this.State().StrokePen(), line);
+					if (this.clipEnabled)
+					{
+						this.DrawLineSegments(null);
+					}
+					this.DrawCurveSegments(null);
+					this.DrawFillSegments(null);
+				}
+				bounds = empty;
+				hidden = false;
+				if (this.renderContext.HiddenAreas().Count() > 0)
+				{
+					hidden = this.renderContext.HiddenAreas().Intersects((double)bounds.X, (double)(this.renderContext.OffsetY() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
+				}
+				if (!hidden)
+				{
+					if (this.clipEnabled)
+					{
+						RectangleF arcBounds = empty;
+						TextFragment[] fragments = this.renderContext.TextFragments().FindInVerticalRange((double)(this.renderContext.OffsetY() + arcBounds.Y), this.renderContext.CurrentPage().Index, (double)arcBounds.Height);
+						this.DrawLineSegments(fragments);
+					}
+					if (this.renderContext.TableCells().Count() > 0)
+					{
+						TableCell[] cells = this.renderContext.TableCells().FindInRange(this.renderContext.CurrentPage().Index, (double)bounds.X, (double)(this.renderContext.OffsetY() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
+						this.DrawCurveSegments(cells);
+					}
+					if (this.renderContext.TableColumns().Count() > 0)
+					{
+						TableColumn[] columns = this.renderContext.TableColumns().FindInRange(this.renderContext.CurrentPage().Index, (double)bounds.X, (double)(this.renderContext.OffsetY() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
+						this.DrawFillSegments(columns);
+					}
+					this.Canvas().DrawArc(this.State().StrokePen(), empty, startAngle, sweepAngle);
+					if (this.clipEnabled)
+					{
+						this.DrawLineSegments(null);
+					}
+					this.DrawCurveSegments(null);
+					this.DrawFillSegments(null);
+				}
+			}
+			GdiNative.AngleArc(this.State().Hdc(), record.Center.X, record.Center.Y, radius, record.StartAngle, record.SweepAngle);
+		}
+	}
+}

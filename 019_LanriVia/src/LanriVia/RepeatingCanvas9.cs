@@ -1,0 +1,127 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Text;
+using System.Drawing;
+using DradaVexPdf;
+
+
+namespace LanriVia
+{
+    internal class RepeatingCanvas9 : RepeatingElement2, ILinesBlock, IItem, CanvasBase2
+    {
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        /// <param name="root"></param>
+        /// <param name="enclosingRect"></param>
+        /// <param name="tagAttributes"></param>
+        /// <param name="canvasFont"></param>
+        /// <param name="allListElems"></param>
+        public RepeatingCanvas9(CanvasContext root, RectangleF enclosingRect, string[] tagAttributes, FontHandle canvasFont, ElementFactory allListElems)
+            : base(root, enclosingRect, tagAttributes, canvasFont)
+        {
+            this.element = allListElems;
+        }
+
+        /// <summary>
+        /// Binds the element
+        /// </summary>
+        /// <param name="tagVisualState"></param>
+        protected override void Bind(ElementWalker tagVisualState)
+        {
+            int keyIndex = 10;
+
+            string bulletString;
+
+            CanvasContent bulletedListItemCanvas;
+            CanvasSettings bulletedListItemCanvasClip;
+
+            if (element != null)
+            {
+                if ((PageEvent() as CanvasProxy).GetPageMetrics() is TextElement)
+                {
+                    CanvasElement2 defaultFont = element.GetDefaultFont();
+                    if (defaultFont != null)
+                    {
+                        CanvasProxy canvasProxy = new CanvasProxy(defaultFont);
+                        canvasProxy.SetLineWidth(PageEvent().GetLineWidth());
+                        canvasProxy.SetClipped(PageEvent().IsClipped());
+                        canvasProxy.SetStroked(PageEvent().IsStroked());
+                        canvasProxy.SetDashed(PageEvent().IsDashed());
+                        canvasProxy.SetDashed(PageEvent().IsShadowed());
+                        PageEvent(canvasProxy);
+                    }
+                }
+                else
+                {
+                    element.Register(PageEvent());
+                }
+            }
+
+            if (ChildNames().Length == 0)
+                bulletString = string.Empty;
+            else
+                bulletString = ChildNames()[0];
+
+            if (LabelText == null || LabelText.Length == 0)
+                DrawBackground(bulletString);
+
+            if (TitleText == null || TitleText.Length == 0)
+                DrawShadow(bulletString);
+
+            if (IsNested())
+                bulletedListItemCanvas = GetOwner().GetContent();
+            else
+                bulletedListItemCanvas = GetSettings().GetParent().GetContent();
+
+            if ((int)GetStyleSet().GetFont() != 0)
+                DrawBackground(GetOwner().GetContent());
+            else
+                DrawShadow(GetOwner().GetContent());
+
+            bulletedListItemCanvasClip = new CanvasSettings();
+
+            PdfColor2 foreColor = GetStyleSet().GetStrokeBrush();
+            if (foreColor.IsEmpty)
+                foreColor = PdfColor2.FromColor(Color.Black);
+            else
+                foreColor = GetStyleSet().GetStrokeBrush();
+
+            bulletedListItemCanvasClip.SetGlow(foreColor);
+            bulletedListItemCanvasClip.SetLabel(new CanvasSettings.LabelInfo(RepeatingCanvasInPdfPageEventParams.DecodeString("", keyIndex), true));
+            bulletedListItemCanvasClip.SetStroke(RenderMode.Stroke);
+
+            float findexX = 2f;
+            float findexY = 0f;
+
+            if (IsNested())
+            {
+                findexX += CreateLayout().GetBounds().X;
+                findexY += CreateLayout().GetBounds().Y;
+            }
+
+            if (Fitted())
+                Array.Sort(ChildNames(), Comparer.Default);
+
+            if (IsNested())
+            {
+                string[] childNames = ChildNames();
+                for (int i = 0; i < childNames.Length; i++)
+                {
+                    string childName = childNames[i];
+                    bulletedListItemCanvas.DrawTextAtInBounds(findexX, findexY, childName, PageEvent(), bulletedListItemCanvasClip, AdjustLocation(CreateLayout().GetBounds()));
+                    findexY += PageEvent().GetLineHeight();
+                }
+            }
+
+            StringBuilder content = new StringBuilder();
+            ElementLayouter listItemPathObjContainer = bulletedListItemCanvas as ElementLayouter;
+            RenderContext renderContext = listItemPathObjContainer.CreateDefaultOptions();
+            listItemPathObjContainer.WriteElementMarkup(renderContext, GetStyleSet().GetStrokeBrush(), content);
+            listItemPathObjContainer.AppendValue(PageEvent(), content);
+            Add(RepeatingCanvasInPdfPageEventParams.DecodeString("", keyIndex), new PdfString(content.ToString()));
+        }
+
+    }
+}

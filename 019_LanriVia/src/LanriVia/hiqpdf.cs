@@ -1,0 +1,162 @@
+using System;
+using System.Drawing;
+
+namespace LanriVia
+{
+   internal class CanvasAdder:  PdfDictionary
+   {
+      public CanvasAdder()
+      {
+      }
+      internal CanvasAdder(PdfDictionary source) : base(source)
+      {
+      }
+      public void AddText(StyledText text)
+      {
+         if ((text == null ) )
+            throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 2));
+         PageWrapper wrapper = new PageWrapper(text.GetStyle());
+         Add(text.GetText(), (IPdfElement )wrapper);
+      }
+   }
+
+   internal sealed class StyledElement:  global::ElementBase2
+   {
+      public string  Title
+      {
+         get { return GetState().GetOwnerPassword() ; }
+         set { GetState().SetOwnerPassword(value); }
+      }
+      public string  Caption
+      {
+         get { return GetState().GetUserPassword() ; }
+         set { GetState().SetUserPassword(value); }
+      }
+      public bool  IsBold
+      {
+         get { return (GetState().GetPasswordSource() & ElementFlags .Bold)> 0; }
+         set
+         {
+            ElementFlags k = value ?GetState().GetPasswordSource()| ElementFlags .Bold:GetState().GetPasswordSource()& ~ElementFlags .Bold;
+            GetState().SetPasswordSource(k);
+         }
+      }
+      public bool  IsItalic
+      {
+         get { return (GetState().GetPasswordSource() & ElementFlags .Italic)> 0; }
+         set
+         {
+            ElementFlags k = value ?GetState().GetPasswordSource()| ElementFlags .Italic:GetState().GetPasswordSource()& ~ElementFlags .Italic;
+            GetState().SetPasswordSource(k);
+         }
+      }
+      public bool  IsUnderlined
+      {
+         get { return (GetState().GetPasswordSource() & ElementFlags .Underlined)> 0; }
+         set
+         {
+            ElementFlags k = value ?GetState().GetPasswordSource()| ElementFlags .Underlined:GetState().GetPasswordSource()& ~ElementFlags .Underlined;
+            GetState().SetPasswordSource(k);
+         }
+      }
+      public bool  IsStrikethrough
+      {
+         get { return (GetState().GetPasswordSource() & ElementFlags .Strikethrough)> 0; }
+         set
+         {
+            ElementFlags k = value ?GetState().GetPasswordSource()| ElementFlags .Strikethrough:GetState().GetPasswordSource()& ~ElementFlags .Strikethrough;
+            GetState().SetPasswordSource(k);
+         }
+      }
+      public bool  IsOutlined
+      {
+         get { return (GetState().GetPasswordSource() & ElementFlags .Outlined)> 0; }
+         set
+         {
+            ElementFlags k = value ?GetState().GetPasswordSource()| ElementFlags .Outlined:GetState().GetPasswordSource()& ~ElementFlags .Outlined;
+            GetState().SetPasswordSource(k);
+         }
+      }
+      public bool  IsLocked
+      {
+         get { return (GetState().GetPasswordSource() & ElementFlags .Locked)> 0; }
+         set
+         {
+            ElementFlags k = value ?GetState().GetPasswordSource()| ElementFlags .Locked:GetState().GetPasswordSource()& ~ElementFlags .Locked;
+            GetState().SetPasswordSource(k);
+         }
+      }
+      public ElementTarget  Target
+      {
+         get { return GetState().GetKeyStrength(); }
+         set
+         {
+            if ( GetState().GetKeyStrength() != value)
+            {
+               GetState().SetKeyStrength(value);
+            }
+         }
+      }
+      internal PageElement  GetRenderer
+      {
+         get { return renderer; }
+      }
+      internal EncryptionHandler GetState()
+      {
+         if (handler == null )
+         {
+            CreateHandler();
+         }
+         return handler;
+      }
+      public StyledElement(ElementWalker walker)
+      {
+         if ((walker == null ) )
+            throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7));
+         this.walker = walker;
+      }
+      public static NativeCertificateList CreateDefault()
+      {
+         return new ItemLoader();
+      }
+      public static NativeCertificateList CreateFrom(ElementSpec spec)
+      {
+         return new ItemLoader(spec);
+      }
+      public static NativeCertificateList CreateFrom(string source, string option)
+      {
+         return new ItemLoader(source, option);
+      }
+      public NativeCertificateList CreateElement()
+      {
+         return CreateDefault();
+      }
+      public NativeCertificateList CreateElement(ElementSpec spec)
+      {
+         return CreateFrom(spec);
+      }
+      public NativeCertificateList CreateElement(string source, string option)
+      {
+         return CreateFrom(source, option);
+      }
+      public ElementBase2 BuildRenderer(CanvasContext context, RectangleF bounds, NativeCertificate certificate)
+      {
+         if ((context == null ) )
+            throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 17));
+         else
+            if ((certificate == null ) )
+            throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 17));
+         if (renderer != null )
+            return renderer;
+         renderer = new PageElement(walker, certificate, context, bounds);
+         return renderer;
+      }
+      private void CreateHandler()
+      {
+         handler = new EncryptionHandler(walker);
+      }
+      private PageElement renderer;
+      private EncryptionHandler handler;
+      private ElementWalker walker;
+   }
+}
