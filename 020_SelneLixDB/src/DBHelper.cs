@@ -45,7 +45,7 @@ namespace SelneLix.DB
                 cs.Password = passPhrase;
                 // Shared mode opens and closes the file for each operation, which matters because
                 // every method opens its own short-lived LiteDatabase.
-                cs.Mode = LiteDB.FileMode.Shared;
+                cs.Connection = ConnectionType.Shared;
 
                 return cs;
             }
@@ -68,7 +68,7 @@ namespace SelneLix.DB
                 {
                     int idToKeep = col.Find(p => p.EMail.ToLower() == key.ToLower()).First().Id;
 
-                    col.Delete(p => p.EMail.ToLower() == key.ToLower() && p.Id != idToKeep);
+                    col.DeleteMany(p => p.EMail.ToLower() == key.ToLower() && p.Id != idToKeep);
                 }
 
                 pEntry = col.Find(p => p.EMail.ToLower() == key.ToLower()).SingleOrDefault();
@@ -88,13 +88,23 @@ namespace SelneLix.DB
             else
                 newpWd = newPassword;
 
+            string newFile = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".db");
             using (var db = new LiteDatabase(connectionString))
+            using (var newDb = new LiteDatabase(new ConnectionString { Filename = newFile, Password = newpWd, Connection = ConnectionType.Shared }))
             {
-                // Shrink rewrites the file under the new password while the connection still uses
-                // the old one; the static passphrase is only switched afterwards, so the order of
+                // The documents are copied into a new file under the new password while the
+                // connection still uses the old one (LiteDB 5's Rebuild fails when it sets a new
+                // password); the static passphrase is only switched afterwards, so the order of
                 // these two steps matters.
-                db.Engine.Shrink(newpWd);
+                foreach (string name in db.GetCollectionNames())
+                    newDb.GetCollection(name).InsertBulk(db.GetCollection(name).FindAll());
+
+                // Written pages stay in the new file's log until a checkpoint, which the shared
+                // connection runs in a session of its own; only then does the file hold them all.
+                newDb.Checkpoint();
             }
+            System.IO.File.Copy(newFile, fiDatabaseFile.FullName, true);
+            System.IO.File.Delete(newFile);
 
             // Passing the raw argument is enough because setPassPhrase maps null or empty to the
             // default just as above.
@@ -165,9 +175,9 @@ namespace SelneLix.DB
             catch (LiteException lEx)
             {
 
-                // Error code 123 is treated as a wrong password and reported as false; any other
+                // INVALID_PASSWORD is treated as a wrong password and reported as false; any other
                 // LiteDB error is rethrown.
-                if (lEx.ErrorCode == 123)
+                if (lEx.ErrorCode == LiteException.INVALID_PASSWORD)
                 {
                     // Wrong password
                     return false;
@@ -323,7 +333,7 @@ namespace SelneLix.DB
                     {
                         var col = db.GetCollection<PasswordEntry>("passwordEntries");
 
-                        col.Delete(p => p.EMail == entry.EMail);
+                        col.DeleteMany(p => p.EMail == entry.EMail);
                     }
                     continue;
                 }
@@ -413,7 +423,7 @@ namespace SelneLix.DB
                 // being read.
                 foreach (PasswordEntry dblEntry in dblEntries.ToList())
                 {
-                    col.Delete(p => p.Id == dblEntry.Id);
+                    col.DeleteMany(p => p.Id == dblEntry.Id);
                 }
             }
 
