@@ -336,7 +336,7 @@ namespace DatabaseDeploy
 			var dbName = new SqlConnectionStringBuilder(tenant.ConnectionString).InitialCatalog;
 			// The name has minute resolution, so a run in the same minute appends to the same
 			// file.
-			var logFile = $".\\{LogsFolderName}\\{dbName}-{DateTime.Now.ToString("yyyyMMdd-HHmm")}.log";
+			var logFile = Path.Combine(".", LogsFolderName, $"{dbName}-{DateTime.Now.ToString("yyyyMMdd-HHmm")}.log");
 			try
 			{
 				int id = 0;
