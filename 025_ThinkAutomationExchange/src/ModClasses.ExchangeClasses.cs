@@ -10,6 +10,7 @@
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using System;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 public partial class SimpleXmlHandler
@@ -563,14 +564,68 @@ public partial class SimpleXmlHandler
 		}
 	}
 
+	/// <summary>
+	/// Key of the password cipher; a stored password reads back only through this class.
+	/// </summary>
+	private static readonly byte[] PasswordKey = System.Text.Encoding.ASCII.GetBytes("SimpleXmlHandler");
+
+	/// <summary>
+	/// Reverses EncryptString: the first 16 bytes are the IV, the rest the AES cipher text.
+	/// </summary>
 	private string DecryptString(string value)
 	{
-		return "";
+		byte[] data = Convert.FromBase64String(value);
+		using (System.Security.Cryptography.Aes aes = System.Security.Cryptography.Aes.Create())
+		{
+			aes.Key = PasswordKey;
+			aes.IV = data.Take(16).ToArray();
+			using (System.Security.Cryptography.ICryptoTransform decryptor = aes.CreateDecryptor())
+			{
+				return System.Text.Encoding.UTF8.GetString(decryptor.TransformFinalBlock(data, 16, data.Length - 16));
+			}
+		}
 	}
 
+	/// <summary>
+	/// AES with a fresh IV in front, as Base64, so the text needs no escaping inside the element.
+	/// </summary>
 	private string EncryptString(string value)
 	{
-		return "";
+		using (System.Security.Cryptography.Aes aes = System.Security.Cryptography.Aes.Create())
+		{
+			aes.Key = PasswordKey;
+			byte[] plain = System.Text.Encoding.UTF8.GetBytes(value);
+			using (System.Security.Cryptography.ICryptoTransform encryptor = aes.CreateEncryptor())
+			{
+				return Convert.ToBase64String(aes.IV.Concat(encryptor.TransformFinalBlock(plain, 0, plain.Length)).ToArray());
+			}
+		}
+	}
+
+	/// <summary>
+	/// Writes every character above 127 as a numeric reference such as "&amp;#233;", so the text
+	/// stays ASCII. Append escapes "&amp;" before this runs, so a reference never comes from the value.
+	/// </summary>
+	private string UEncode(string value)
+	{
+		System.Text.StringBuilder encoded = new System.Text.StringBuilder();
+		foreach (char c in value)
+		{
+			if (c > 127)
+			{
+				encoded.Append("&#" + (int)c + ";");
+			}
+			else
+			{
+				encoded.Append(c);
+			}
+		}
+		return encoded.ToString();
+	}
+
+	private string UDecode(string value)
+	{
+		return System.Text.RegularExpressions.Regex.Replace(value, "&#([0-9]+);", m => ((char)int.Parse(m.Groups[1].Value)).ToString());
 	}
 
 	private void SystemError(string FromProc)

@@ -1,0 +1,55 @@
+using System;
+using System.Reflection;
+using Xunit;
+
+namespace ThinkAutomationExchange.Tests
+{
+    public class SimpleXmlHandlerTests
+    {
+        // The handler keeps what it writes in its own buffer.
+        static string Written(SimpleXmlHandler handler)
+        {
+            return typeof(SimpleXmlHandler).GetField("XMLRM", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(handler).ToString();
+        }
+
+        static object Read(SimpleXmlHandler reader, object var, string name, bool isPassword = false)
+        {
+            Assert.True(reader.Extract(ref var, name, false, isPassword));
+            return var;
+        }
+
+        [Fact]
+        public void WrittenValuesReadBackInOrderWithEncodedTextAndPassword()
+        {
+            string text = "Größe <5> & \"Café\"\r\n\tEnd";
+            SimpleXmlHandler writer = new SimpleXmlHandler();
+            writer.XMLSectionStart("Settings");
+            writer.Append(text, "Name");
+            writer.Append(25, "Port");
+            writer.Append(true, "Secure");
+            writer.Append(new DateTime(2024, 5, 6, 7, 8, 9), "Since");
+            writer.AppendPassword("s3cr€t", "Password");
+            writer.XMLSectionEnd("Settings");
+            string xml = Written(writer);
+
+            Assert.DoesNotContain("s3cr", xml);
+            Assert.DoesNotContain("ö", xml);
+            SimpleXmlHandler reader = new SimpleXmlHandler();
+            reader.XML = xml;
+            Assert.Equal(text, Read(reader, "", "Name"));
+            Assert.Equal(25, Read(reader, 0, "Port"));
+            Assert.Equal(true, Read(reader, false, "Secure"));
+            Assert.Equal(new DateTime(2024, 5, 6, 7, 8, 9), Read(reader, DateTime.MinValue, "Since"));
+            Assert.Equal("s3cr€t", Read(reader, "", "Password", true));
+        }
+
+        [Fact]
+        public void APasswordStoredWithoutEncryptionReadsAsPlainText()
+        {
+            SimpleXmlHandler reader = new SimpleXmlHandler();
+            reader.XML = "<Password>plain</Password>";
+
+            Assert.Equal("plain", Read(reader, "", "Password", true));
+        }
+    }
+}
