@@ -2,6 +2,8 @@ using Dapper;
 using DatabaseDeployLib;
 using Microsoft.Data.SqlClient;
 using Mimerex;
+using Mimerex.API.Setting;
+using Mimerex.Global.Connection;
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -175,6 +177,20 @@ namespace DatabaseDeploy.Tests
 			Assert.Equal(0, run.ExitCode);
 			Assert.Contains("Deploy successfull.", run.Output);
 			Assert.Contains("Error during generating models", run.Output);
+		}
+
+		[Fact]
+		public void ApiConfig_ServesTheTenantsDatabaseAndItsSystemPerson()
+		{
+			new Database(Conn("Shop")).Deploy(1033, null, false, null, true);
+			ApiConfig.InitLibrary();
+			ApiConfig.ConfigureMimerexAPI(new Tenant(1, "A", "a", Conn("Shop"), false));
+
+			Assert.Equal(1, ProviderSetting.ApplicationContextProvider.GetCurrentPersonId());
+			Assert.Equal("Shop", ProviderSetting.ApplicationContextProvider.GetDatabaseName());
+
+			ApiConfig.DisposeLibrary();
+			Assert.Null(ProviderSetting.ConnectionProvider);
 		}
 
 		[Fact]
