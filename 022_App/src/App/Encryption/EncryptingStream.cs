@@ -17,7 +17,7 @@ namespace App.Encryption
 		{
 			this.wrapped = wrapped;
 			this.crypto = crypto;
-			buffer = new byte[BlockSizes.m(crypto) * groupSize];
+			buffer = new byte[crypto.InputBlockSize * groupSize];
 		}
 
 		public override void Flush()
@@ -51,7 +51,7 @@ namespace App.Encryption
 					FlushBuffer(false);
 				}
 				int bytesToCopy = System.Math.Min(count - offset, this.buffer.Length - bufferPos);
-				ArrayHelper.g(buffer, index + offset, this.buffer, bufferPos, bytesToCopy);
+				System.Array.Copy(buffer, index + offset, this.buffer, bufferPos, bytesToCopy);
 				offset += bytesToCopy;
 				bufferPos += bytesToCopy;
 			}
@@ -70,7 +70,7 @@ namespace App.Encryption
 				// blocks. A partial buffer, or the last one, goes through TransformFinalBlock.
 				if (bufferPos == buffer.Length && lastBlock == false)
 				{
-					byte[] groupedBuffer = new byte[BlockSizes.t(crypto) * groupSize];
+					byte[] groupedBuffer = new byte[crypto.OutputBlockSize * groupSize];
 					int groupedBufferSize = crypto.TransformBlock(buffer, 0, bufferPos, groupedBuffer, 0);
 					wrapped.Write(groupedBuffer, 0, groupedBufferSize);
 				}
@@ -82,7 +82,7 @@ namespace App.Encryption
 			catch (System.Exception ex)
 			{
 				// If this throws, bufferPos is not reset, so the buffered bytes stay in place.
-				throw new CryptoException(2801, "Error Encrypting data: " + CryptoException.k(ex));
+				throw new CryptoException(2801, "Error Encrypting data: " + ex.Message);
 			}
 			// Reset only after the write succeeds.
 			bufferPos = 0;
