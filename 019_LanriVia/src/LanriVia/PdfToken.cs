@@ -1,0 +1,33 @@
+namespace LanriVia
+{
+	/// <summary>Token kinds the PDF lexer reads</summary>
+	internal enum PdfToken
+	{
+		None,
+		Number,
+		Real,
+		String,
+		UnicodeString,
+		HexStringStart,
+		HexStringEnd,
+		HexStringWeird,
+		HexStringWeirdEscape,
+		Name,
+		Boolean,
+		Null,
+		Reference,
+		ArrayStart,
+		ArrayEnd,
+		DictionaryStart,
+		DictionaryEnd,
+		StreamStart,
+		StreamEnd,
+		ObjectStart,
+		ObjectEnd,
+		ObjectType,
+		XRef,
+		Trailer,
+		StartXRef,
+		Eof
+	}
+}
