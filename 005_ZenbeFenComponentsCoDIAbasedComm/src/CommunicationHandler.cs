@@ -24,8 +24,8 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
         ITransactionManagementClient, ICommunicationManagementClient, IAbstractClient
 	{
         /// <summary>
-        /// Also cast to ICommunicationManagementServer, ITransactionManagementServer and
-        /// ITransactionManagementClient below. The object passed in must implement every interface
+        /// Also cast to ICommunicationManagementServer and ITransactionManagementServer below. The
+        /// object passed in must implement every interface
         /// it is cast to, or the cast throws InvalidCastException at the first request that uses
         /// it.
         /// </summary>
@@ -1858,7 +1858,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 					if (false==_connectionsMapping.ChildConnectionIsValid(handle))
 					{
 						CoDIAException exception = new CoDIAException("ConnectionHandle is unknown. LockConnection is not possible");
-						((ITransactionManagementClient)_communicationClient).LockConnectionResponse(requestId, exception, handle, string.Empty);
+						((ITransactionManagementClient)client).LockConnectionResponse(requestId, exception, handle, string.Empty);
 						context.ExecutionState = SequenceContext.SequenceExecutionState.Finished;
 						return;
 					}
@@ -1901,7 +1901,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 
 				_connectionsMapping.RemovePendingRequest(context.RequestIdentifier);
 
-				((ITransactionManagementClient)_communicationClient).LockConnectionResponse(requestId, context.ExecutionResult.Result.ResponseCode, clientHandle, lockReference);
+				((ITransactionManagementClient)client).LockConnectionResponse(requestId, context.ExecutionResult.Result.ResponseCode, clientHandle, lockReference);
 				context.ExecutionState = SequenceContext.SequenceExecutionState.Finished;
 				return;
 			}
@@ -2016,7 +2016,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 					if (false==_connectionsMapping.ChildConnectionIsValid(handle))
 					{
 						CoDIAException exception = new CoDIAException("ConnectionHandle is unknown. UnlockConnection is not possible");
-						((ITransactionManagementClient)_communicationClient).UnlockConnectionResponse(requestId, exception, handle);
+						((ITransactionManagementClient)client).UnlockConnectionResponse(requestId, exception, handle);
 						context.ExecutionState = SequenceContext.SequenceExecutionState.Finished;
 						return;
 					}
@@ -2054,7 +2054,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 				clientHandle = _connectionsMapping.GetChildClientHandleForRequest(context.RequestIdentifier);
 				_connectionsMapping.RemovePendingRequest(context.RequestIdentifier);
 
-				((ITransactionManagementClient)_communicationClient).UnlockConnectionResponse(requestId, context.ExecutionResult.Result.ResponseCode, clientHandle);
+				((ITransactionManagementClient)client).UnlockConnectionResponse(requestId, context.ExecutionResult.Result.ResponseCode, clientHandle);
 				context.ExecutionState = SequenceContext.SequenceExecutionState.Finished;
 				return;
 			}
