@@ -74,8 +74,10 @@ namespace ZenbeFen.Components.CoDIAbased.TopologyHandling
         public void ValidateAddChildDtmRequest(int requestId, NestedCallHandle nestedCallHandle, DtmChannel dtmChannel,
                                                DtmReference dtmReference)
         {
-            // Always answers success; this path does not consult the validator.
-            _client.ValidateAddChildDtmResponse(requestId, CoDIAException.Success);
+            // The check waits for the child's parameters, so it runs as a sequence.
+            var context = new SequenceContext();
+            context.ContextInformation.SequenceFunction = c => Sequence_ValidateAddChildDtmRequest(c, requestId, nestedCallHandle, dtmChannel, dtmReference);
+            CoRoutine.ExecuteSequence(context);
         }
 
         /// <summary>
