@@ -26,7 +26,7 @@ using CoDIA.Extension.Services.Implementation.Application.Communication.Transact
 namespace ZenbeFen.Components.CoDIA.DeviceModel
 {
     /// <summary>
-    /// Online identification area, made of the two image menus with the online parameter block
+    /// Online identification area, made of the two image menus with the identification parameter block
     /// after them.
     /// </summary>
     class OnlineIdentificationAreaMenuItemsList : IEDDMenuItemsListProvider
@@ -37,7 +37,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel
             {
                 new MenuMenuListItem("IdentificationAreaMenuImageLeft"),
                 new MenuMenuListItem("IdentificationAreaMenuImageRight"),
-                new MenuMenuListItem("OnlineIdentificationAreaParameters"),
+                new MenuMenuListItem("OfflineIdentificationAreaParameters"),
             };
         }
     }

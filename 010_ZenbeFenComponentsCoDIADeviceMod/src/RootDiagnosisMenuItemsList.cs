@@ -26,7 +26,7 @@ using CoDIA.Extension.Services.Implementation.Application.Communication.Transact
 namespace ZenbeFen.Components.CoDIA.DeviceModel
 {
     /// <summary>
-    /// The diagnosis root has no menu of its own and reuses the offline configuration page with the
+    /// The diagnosis root has no menu of its own and reuses the online configuration page with the
     /// device image.
     /// </summary>
     class RootDiagnosisMenuItemsList : IEDDMenuItemsListProvider
@@ -35,7 +35,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel
         {
             return new MenuListItem[]
             {
-                new MenuMenuListItem("RootOfflineConfigPageWithDeviceImage"),
+                new MenuMenuListItem("RootOnlineConfigPageWithDeviceImage"),
             };
         }
     }

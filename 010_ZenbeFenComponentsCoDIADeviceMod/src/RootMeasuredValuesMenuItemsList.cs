@@ -26,7 +26,7 @@ using CoDIA.Extension.Services.Implementation.Application.Communication.Transact
 namespace ZenbeFen.Components.CoDIA.DeviceModel
 {
     /// <summary>
-    /// The measured values root also reuses the offline configuration page.
+    /// The measured values root also reuses the online configuration page.
     /// </summary>
     class RootMeasuredValuesMenuItemsList : IEDDMenuItemsListProvider
     {
@@ -34,7 +34,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel
         {
             return new MenuListItem[]
             {
-                new MenuMenuListItem("RootOfflineConfigPageWithDeviceImage"),
+                new MenuMenuListItem("RootOnlineConfigPageWithDeviceImage"),
             };
         }
     }

@@ -26,7 +26,7 @@ using CoDIA.Extension.Services.Implementation.Application.Communication.Transact
 namespace ZenbeFen.Components.CoDIA.DeviceModel
 {
     /// <summary>
-    /// The online root opens the same offline configuration page as the offline root.
+    /// The online root opens the online configuration page with the device image.
     /// </summary>
     class RootOnlineMenuItemsList : IEDDMenuItemsListProvider
     {
@@ -34,7 +34,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel
         {
             return new MenuListItem[]
             {
-                new MenuMenuListItem("RootOfflineConfigPageWithDeviceImage"),
+                new MenuMenuListItem("RootOnlineConfigPageWithDeviceImage"),
             };
         }
     }

@@ -123,10 +123,8 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel
             // registration with the transaction service completes after initialization has already
             // been reported.
             InitializeServicesResponse();
-            // Called with a null context, while the sequence reads context.ExecutionPosition at
-            // once; the sequence framework is relied on to supply the context for the
-            // attribute-marked sequence.
-            Sequence_InitializeServicesRequest(null);
+            // The registration runs as a sequence, which waits for the transaction server's answer.
+            RunSequence(Sequence_InitializeServicesRequest);
         }
 
         /// <summary>
