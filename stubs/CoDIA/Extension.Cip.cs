@@ -172,12 +172,9 @@ namespace CoDIA.Extension.Services.Implementation.Application.Communication.Comm
         public CIPOpenRequestParameters(CIPPath path, CommunicationType communicationType)
         {
             CIPPath = path;
-            CommunicationType = communicationType;
         }
 
         public CIPPath CIPPath { get; private set; }
-
-        public CommunicationType CommunicationType { get; private set; }
     }
 
     public partial class CIPCloseRequestParameters : CloseRequestParameters

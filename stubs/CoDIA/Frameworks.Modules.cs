@@ -42,13 +42,7 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuild
     {
         public PortDefinitionAttribute(string portType, string portName)
         {
-            PortType = portType;
-            PortName = portName;
         }
-
-        public string PortType { get; private set; }
-
-        public string PortName { get; private set; }
     }
 
     /// <summary>
@@ -60,14 +54,11 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuild
         public RequiredServiceAttribute(string moduleType, string portType, string alias, Type service)
         {
             ModuleType = moduleType;
-            PortType = portType;
             Alias = alias;
             Service = service;
         }
 
         public string ModuleType { get; private set; }
-
-        public string PortType { get; private set; }
 
         public string Alias { get; private set; }
 

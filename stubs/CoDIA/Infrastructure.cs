@@ -15,10 +15,6 @@ namespace CoDIA.Infrastructure.Exceptions
     {
         public static readonly CoDIAException Success = new CoDIAException("Success");
 
-        public CoDIAException()
-        {
-        }
-
         public CoDIAException(string message) : base(message)
         {
         }
@@ -108,25 +104,18 @@ namespace CoDIA.Infrastructure.Localization
     /// </summary>
     public partial class LocalizedString
     {
+        private readonly string _defaultText;
+        private readonly object[] _arguments;
+
         public LocalizedString(string resourceSet, string key, string guid, string defaultText, string description, params object[] args)
         {
-            ResourceSet = resourceSet;
-            Key = key;
-            DefaultText = defaultText;
-            Arguments = args;
+            _defaultText = defaultText;
+            _arguments = args;
         }
-
-        public string ResourceSet { get; private set; }
-
-        public string Key { get; private set; }
-
-        public string DefaultText { get; private set; }
-
-        public object[] Arguments { get; private set; }
 
         public override string ToString()
         {
-            return Arguments.Length == 0 ? DefaultText : string.Format(CultureInfo.CurrentCulture, DefaultText, Arguments);
+            return _arguments.Length == 0 ? _defaultText : string.Format(CultureInfo.CurrentCulture, _defaultText, _arguments);
         }
     }
 
@@ -137,12 +126,6 @@ namespace CoDIA.Infrastructure.Localization
     {
         public LocalizedImage(string resourceSet, string fileName)
         {
-            ResourceSet = resourceSet;
-            FileName = fileName;
         }
-
-        public string ResourceSet { get; private set; }
-
-        public string FileName { get; private set; }
     }
 }

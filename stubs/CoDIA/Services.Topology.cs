@@ -14,12 +14,6 @@ namespace CoDIA.Services.Extension.Fdt.Topology
     /// </summary>
     public partial class DtmChannel
     {
-        public DtmChannel(string id)
-        {
-            Id = id;
-        }
-
-        public string Id { get; private set; }
     }
 
     /// <summary>

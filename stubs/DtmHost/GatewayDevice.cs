@@ -112,11 +112,6 @@ namespace DtmHost
         /// </summary>
         public int BusyAnswers { get; private set; }
 
-        public IEnumerable<HartDevice> Devices
-        {
-            get { return _devices.Values; }
-        }
-
         public void Add(HartDevice device)
         {
             _devices[device.Channel] = device;

@@ -186,7 +186,7 @@ namespace DtmHost
             ITopologyEventsServer topology = Module.GetService<ITopologyEventsServer>(frame);
             List<CoDIAException> validations = new List<CoDIAException>();
             List<DtmReference> added = new List<DtmReference>();
-            DtmChannel channel = new DtmChannel("Ch0");
+            DtmChannel channel = new DtmChannel();
             foreach (string busCategory in busCategories)
             {
                 DtmReference child = new DtmReference("child " + (validations.Count + 1));
@@ -275,6 +275,8 @@ namespace DtmHost
         public void Dispose()
         {
             _host.Output.WriteLine("device data changed: " + MainPort.IsDeviceDataChanged());
+            foreach (DataAccessServerOfflinePortBase port in Module.Ports.OfType<DataAccessServerOfflinePortBase>())
+                port.DeactivateOfflinePort();
             MainPort.DeactivateOfflineServices();
             MainPort.DeactivateModule();
         }
