@@ -36,9 +36,9 @@ namespace LanriVia
 			return buffer.Length;
 		}
 
-		protected PdfFilterBase[] GetItems()
+		protected CodecBase[] GetItems()
 		{
-			return (PdfFilterBase[])filters.ToArray(typeof(PdfFilterBase));
+			return (CodecBase[])filters.ToArray(typeof(CodecBase));
 		}
 
 		internal virtual bool HasPendingItems()
@@ -131,21 +131,21 @@ namespace LanriVia
 		public void ProcessItems()
 		{
 			int msgId = 3;
-			IPdfElement filter = jm(RepeatingCanvasInPdfPageEventParams.DecodeString("!%8\\8h(J/m&F", msgId));
+			IPdfElement filter = this[RepeatingCanvasInPdfPageEventParams.DecodeString("!%8\\8h(J/m&F", msgId)];
 			if (filter is PageWrapper)
-				filter = (filter as PageWrapper).Inner();
+				filter = (filter as PageWrapper).Inner;
 			if (filter != null)
 			{
 				if (filter is TextValue)
 				{
 					TextValue filterName = filter as TextValue;
-					this.SetBytes(this.DecodeWithFilter(this.ToBytes(), filterName.get_Text()));
+					this.SetBytes(this.DecodeWithFilter(this.ToBytes(), filterName.Text));
 				}
 				else if (filter is ElementList)
 				{
 					foreach (IPdfElement element in filter as ElementList)
 					{
-						string text = (element as TextValue).get_Text();
+						string text = (element as TextValue).Text;
 						if (text == null)
 							throw new System.Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", msgId));
 						this.SetBytes(this.DecodeWithFilter(this.ToBytes(), text));
@@ -173,6 +173,16 @@ namespace LanriVia
 			this.encrypted = true;
 		}
 
+		void PdfArray.ReadFrom(PdfSecurityHandler handler, long objectNumber)
+		{
+			this.Encrypt(handler, objectNumber);
+		}
+
+		void PdfArray.Close()
+		{
+			this.MarkFinalized();
+		}
+
 		public void Lock()
 		{
 			this.locked = true;
@@ -187,14 +197,14 @@ namespace LanriVia
 			long position = buffer.Length;
 			long length = buffer.Length;
 			PdfStreamWriter objectWriter = new PdfStreamWriter((System.IO.Stream)buffer);
-			objectWriter.Owner(writer.Owner());
-			int count = this.GetObjectTable().get_Count();
+			objectWriter.Owner = writer.Owner;
+			int count = this.GetObjectTable().Count;
 			for (int i = 0; i < count; i++)
-				this.GetObjectTable().ᜑ(i).ᨫ(objectWriter);
-			if (writer.Owner().IsActive())
+				this.GetObjectTable().GetItem(i).WriteTo(objectWriter);
+			if (writer.Owner.IsActive())
 				this.GetObjectTable().Clear();
 			objectWriter.Flush();
-			byte[] bytes = objectWriter.Bytes();
+			byte[] bytes = objectWriter.Bytes;
 			bytes = this.EncodeWithFilters(bytes);
 			if (!this.locked)
 				bytes = this.EncryptData(bytes, writer);
@@ -245,11 +255,11 @@ namespace LanriVia
 				throw new System.Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("!?*V8+90X5*/:", msgId));
 			if (data.Length == 0)
 				return data;
-			PdfFilterBase filter = this.CreateFilter(filterName);
-			return this.ApplyPredictor(filter.ᝡ(data), filterName);
+			CodecBase filter = this.CreateFilter(filterName);
+			return this.ApplyPredictor(filter.Decode(data), filterName);
 		}
 
-		private PdfFilterBase CreateFilter(string filterName)
+		private CodecBase CreateFilter(string filterName)
 		{
 			int msgId = 16;
 			if (filterName == null)
@@ -266,13 +276,13 @@ namespace LanriVia
 			int msgId = 7;
 			if (!(filterName == RepeatingCanvasInPdfPageEventParams.DecodeString(" ", msgId)))
 				return data;
-			IPdfElement element = jm(RepeatingCanvasInPdfPageEventParams.DecodeString("<?<X+X%<^ :", msgId));
+			IPdfElement element = this[RepeatingCanvasInPdfPageEventParams.DecodeString("<?<X+X%<^ :", msgId)];
 			if (element == null)
 				return data;
 			PdfDictionary decodeParams = element as PdfDictionary;
 			if (decodeParams == null)
 				throw new System.Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", msgId));
-			int predictor = (int)(decodeParams.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", msgId)) as LongItem).GetValue();
+			int predictor = (int)(decodeParams[RepeatingCanvasInPdfPageEventParams.DecodeString("", msgId)] as LongItem).GetValue();
 			if (predictor == 1)
 				return data;
 			if (predictor == 2)
@@ -281,13 +291,13 @@ namespace LanriVia
 				throw new System.Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("*(\"~&~*m/F9A:", msgId) + predictor.ToString());
 			int colors = 1;
 			int bitsPerComponent = 1;
-			element = decodeParams.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", msgId));
+			element = decodeParams[RepeatingCanvasInPdfPageEventParams.DecodeString("", msgId)];
 			if (element != null)
 				colors = (int)(element as LongItem).GetValue();
-			element = decodeParams.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", msgId));
+			element = decodeParams[RepeatingCanvasInPdfPageEventParams.DecodeString("", msgId)];
 			if (element != null)
 				bitsPerComponent = (int)(element as LongItem).GetValue();
-			element = decodeParams.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", msgId));
+			element = decodeParams[RepeatingCanvasInPdfPageEventParams.DecodeString("", msgId)];
 			if (element != null)
 				(element as LongItem).GetValue();
 			return PngFilter.FilterScanlines(data, colors * bitsPerComponent);
@@ -296,9 +306,9 @@ namespace LanriVia
 		private void SimplifyFilterArray()
 		{
 			int msgId = 19;
-			ElementList filterList = jm(RepeatingCanvasInPdfPageEventParams.DecodeString("8Y+]/M! :", msgId)) as ElementList;
+			ElementList filterList = this[RepeatingCanvasInPdfPageEventParams.DecodeString("8Y+]/M! :", msgId)] as ElementList;
 			if (filterList != null && filterList.Count == 1)
-				base.ᝥ(RepeatingCanvasInPdfPageEventParams.DecodeString("8Y+]/M! :", msgId), filterList.ᜊ(0));
+				base.SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("8Y+]/M! :", msgId), filterList.GetItem(0));
 		}
 
 		private void Initialize()
@@ -322,11 +332,11 @@ namespace LanriVia
 			ElementList filterNames = new ElementList();
 			for (int i = this.GetItems().Length - 1; i >= 0; i--)
 			{
-				PdfFilterBase filter = this.GetItems()[i];
-				if (filter != null && (int)filter.__ndbb658cd020b67ef057bee7f() != 0)
+				CodecBase filter = this.GetItems()[i];
+				if (filter != null && (int)filter.Kind != 0)
 				{
-					filterNames.AddElement(MakeKey(filter.__nbc3f30c93993fced8834cbf4()));
-					bytes = filter.__nc8c31dadb079907d734c1ccd(bytes);
+					filterNames.AddElement(MakeKey(filter.Name));
+					bytes = filter.Encode(bytes);
 				}
 			}
 			this.SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", msgId), filterNames);
@@ -340,10 +350,10 @@ namespace LanriVia
 				throw new System.Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", msgId));
 			if (writer == null)
 				throw new System.Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", msgId));
-			ElementWalker walker = writer.Owner();
-			FontScope scope = walker.get_Outlines();
+			ElementWalker walker = writer.Owner;
+			FontScope scope = walker.Outlines;
 			if (scope.IsReady())
-				data = scope.Font().ComputeObjectKey(walker.Template().ᜅ(), data, true);
+				data = scope.Font().ComputeObjectKey(walker.Template().ObjectId, data, true);
 			return data;
 		}
 
@@ -352,15 +362,15 @@ namespace LanriVia
 			int msgId = 3;
 			if (writer == null)
 				throw new System.Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", msgId));
-			ElementWalker walker = writer.Owner();
-			if ((int)walker.get_Zoom() == 0)
+			ElementWalker walker = writer.Owner;
+			if ((int)walker.Zoom == 0)
 				return;
-			PdfFilterBase filter = writer.GetOrAddObject(FilterMode.ᜁ);
+			CodecBase filter = writer.GetOrAddObject(DecoderStatus.Flate);
 			if (!filters.Contains(filter))
 				filters.Add(filter);
 			FlateStreamFilter flateFilter = filter as FlateStreamFilter;
 			if (flateFilter != null)
-				flateFilter.Compression(walker.get_Zoom());
+				flateFilter.Compression = walker.Zoom;
 		}
 	}
 }

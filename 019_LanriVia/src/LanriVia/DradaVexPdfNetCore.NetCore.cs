@@ -279,6 +279,16 @@ namespace LanriVia
         {
         }
 
+        byte[] CodecBase.Encode(byte[] data)
+        {
+            return ProcessBytes(data);
+        }
+
+        byte[] CodecBase.Decode(byte[] data)
+        {
+            return PassBytes(data);
+        }
+
         public byte[] PassBytes(byte[] bytes)
         {
             if (bytes == null)

@@ -49,7 +49,7 @@ namespace LanriVia
 				{
 					return defaultName;
 				}
-				PdfDictionary names = writer.ResolveObject(Entries.GetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 7))) as PdfDictionary;
+				PdfDictionary names = writer.ResolveObject(Entries[RepeatingCanvasInPdfPageEventParams.DecodeString("", 7)]) as PdfDictionary;
 				foreach (DictionaryEntryWrapper entry in names)
 				{
 					if (entry.GetKey().Text != RepeatingCanvasInPdfPageEventParams.DecodeString("", 7))
@@ -75,7 +75,7 @@ namespace LanriVia
 			{
 				if (nameValue == null)
 				{
-					nameValue = writer.ResolveObject(dictionary.GetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 1))) as TextValue;
+					nameValue = writer.ResolveObject(dictionary[RepeatingCanvasInPdfPageEventParams.DecodeString("", 1)]) as TextValue;
 				}
 				return nameValue;
 			}
@@ -101,7 +101,7 @@ namespace LanriVia
 			{
 				if (entries == null)
 				{
-					IPdfElement element = dictionary.GetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 6));
+					IPdfElement element = dictionary[RepeatingCanvasInPdfPageEventParams.DecodeString("", 6)];
 					if (element != null)
 					{
 						entries = writer.ResolveObject(element) as PdfDictionary;

@@ -16,7 +16,7 @@ namespace LanriVia
 
 		public FlateStreamFilter()
 		{
-			compression = NativeCompressionMode.ᜃ;
+			compression = NativeCompressionMode.Default;
 		}
 
 
@@ -28,7 +28,7 @@ namespace LanriVia
 
 		public DecoderStatus Mode
 		{
-			get { return DecoderStatus.ᜁ; }
+			get { return DecoderStatus.Flate; }
 		}
 
 
@@ -68,13 +68,13 @@ namespace LanriVia
 				throw new Exception("Invalid parameter");
 
 			MemoryStream outStream = new MemoryStream();
-			CompressionOptions t = (CompressionOptions)Compression;
+			System.IO.Compression.CompressionLevel t = Compression == NativeCompressionMode.None ? System.IO.Compression.CompressionLevel.NoCompression : System.IO.Compression.CompressionLevel.Optimal;
 			DeflaterWriter zOut = new DeflaterWriter(outStream, t, false);
 
 			byte[] buffer = new byte[inStream.Length];
 			inStream.Position = 0;
 			inStream.Read(buffer, 0, buffer.Length);
-			zOut.ᜂ(buffer, 0, buffer.Length, true);
+			zOut.Write(buffer, 0, buffer.Length, true);
 
 			return outStream;
 		}
@@ -130,6 +130,30 @@ namespace LanriVia
 				outStream.Write(buffer, 0, count);
 
 			return outStream;
+		}
+
+
+		DecoderStatus CodecBase.Kind
+		{
+			get { return Mode; }
+		}
+
+
+		string CodecBase.Name
+		{
+			get { return Filter; }
+		}
+
+
+		byte[] CodecBase.Encode(byte[] data)
+		{
+			return Compress(data);
+		}
+
+
+		byte[] CodecBase.Decode(byte[] data)
+		{
+			return DecompressBytes(data);
 		}
 
 

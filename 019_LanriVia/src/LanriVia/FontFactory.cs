@@ -96,22 +96,22 @@ namespace LanriVia
 				throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7));
 			}
 
-			fontName = ResolveIndirect(writer, fontDictionary.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7))) as TextValue;
+			fontName = ResolveIndirect(writer, fontDictionary[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7)]) as TextValue;
 
 			if (TextValue.NotSameValue(fontName, null)
 				&& fontName.Text == DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7))
 			{
-				fontName = ResolveIndirect(writer, fontDictionary.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7))) as TextValue;
+				fontName = ResolveIndirect(writer, fontDictionary[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7)]) as TextValue;
 
 				if (fontName.Text == DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7))
 				{
-					fontName = ResolveIndirect(writer, fontDictionary.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7))) as TextValue;
+					fontName = ResolveIndirect(writer, fontDictionary[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7)]) as TextValue;
 
 					isStandardFont = true;
-					isStandardFont &= fontDictionary.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7)) == null;
-					isStandardFont &= fontDictionary.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7)) == null;
-					isStandardFont &= fontDictionary.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7)) == null;
-					isStandardFont &= fontDictionary.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7)) == null;
+					isStandardFont &= fontDictionary[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7)] == null;
+					isStandardFont &= fontDictionary[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7)] == null;
+					isStandardFont &= fontDictionary[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7)] == null;
+					isStandardFont &= fontDictionary[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7)] == null;
 
 					if (fontName.Text != null & isStandardFont)
 					{
@@ -145,7 +145,7 @@ namespace LanriVia
 				return result;
 			}
 
-			encoding = ResolveIndirect(writer, fontDictionary.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7))) as TextValue;
+			encoding = ResolveIndirect(writer, fontDictionary[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7)]) as TextValue;
 
 			if (TextValue.NotSameValue(encoding, null))
 			{

@@ -25,9 +25,9 @@ namespace LanriVia
             this.encoding = fontEncoding;
             this.options = textElement;
             this.Initialize(IntPtr.Zero);
-            if (textElement.Text() != null && textElement.Text() != string.Empty)
+            if (textElement.Text != null && textElement.Text != string.Empty)
             {
-                this.SetName(textElement.Text());
+                this.SetName(textElement.Text);
             }
         }
 

@@ -173,12 +173,12 @@ namespace LanriVia
 			if (post == null)
 			{
 				float angle = (float)-Math.Atan2(hhea.shift, hhea.index);
-				post.LineWidth((float)PdfHelper.RadiansToDegrees(angle));
+				post.LineWidth = (float)PdfHelper.RadiansToDegrees(angle);
 			}
 			this.SetCodes(this.ReadScaledArray(reader, hhea.count, (int)head.Mode()));
 			this.ReadNameTable(reader);
-			result.SetFixedPitch(post.Visible());
-			result.SetItalicAngle((float)(int)post.LineWidth());
+			result.SetFixedPitch(post.Visible);
+			result.SetItalicAngle((float)(int)post.LineWidth);
 			result.SetSymbolic(this.GetIsReady());
 			result.SetMacStyle((int)head.Status());
 			result.SetItalic((head.Status() & 2) != 0);

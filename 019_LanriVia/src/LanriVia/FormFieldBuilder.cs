@@ -21,22 +21,22 @@ namespace LanriVia
 
         internal static void CreateFormFields(PdfDocument document, PdfCanvas2 canvas, AutoPdfForm autoForm, float scale)
         {
-            if (canvas.get_Annotations() == null)
+            if (canvas.Annotations == null)
                 return;
 
             Hashtable radioGroups = new Hashtable();
             Hashtable checkBoxes = new Hashtable();
 
-            for (int i = 0; i < canvas.get_Annotations().Count; i++)
+            for (int i = 0; i < canvas.Annotations.Count; i++)
             {
-                LayoutElement element = (LayoutElement)canvas.get_Annotations().GetByIndex(i);
-                if (element.Children().Count == 0)
+                LayoutElement element = (LayoutElement)canvas.Annotations.GetByIndex(i);
+                if (element.Children.Count == 0)
                     continue;
 
-                PdfPage page = document.Pages[(int)element.Children()[0]];
-                RectangleF rect = (RectangleF)element.Fragments()[0];
-                string tagName = element.Title().ToLower();
-                string elementText = TextNormalizer.ᜁ(element.Style());
+                PdfPage page = document.Pages[(int)element.Children[0]];
+                RectangleF rect = (RectangleF)element.Fragments[0];
+                string tagName = element.Title.ToLower();
+                string elementText = TextNormalizer.ᜁ(element.Style);
                 string inputType = string.Empty;
                 string name = string.Empty;
                 string value = string.Empty;
@@ -49,10 +49,10 @@ namespace LanriVia
                 int size = 1;
                 string buttonText = string.Empty;
 
-                for (int k = 0; k < element.Attributes().Count; k++)
+                for (int k = 0; k < element.Attributes.Count; k++)
                 {
-                    string key = element.Attributes().Keys[k].ToLower();
-                    string attributeValue = element.Attributes()[k];
+                    string key = element.Attributes.Keys[k].ToLower();
+                    string attributeValue = element.Attributes[k];
 
                     if (key == DecodedString())
                     {

@@ -51,7 +51,7 @@ namespace LanriVia {
         }
 
         protected void UpdateChecksum(byte[] buffer, int offset, int count) {
-            Adler32.ᜀ(ref checksum, buffer, offset, count);
+            Adler32.Update(ref checksum, buffer, offset, count);
         }
 
         protected internal void AlignToByte() {
@@ -197,12 +197,12 @@ namespace LanriVia {
                 int length = ReadBits(3);
                 if (length < 0)
                     throw new FormatException(RepeatingCanvasInPdfPageEventParams.DecodeString("", errorKey));
-                codeLengths[CodeLengthOrder.ᜁ[i]] = (byte)length;
+                codeLengths[CodeLengthOrder.Order[i]] = (byte)length;
             }
             HuffmanTable codeLengthTable = new HuffmanTable(codeLengths);
             int index = 0;
             while (index < total) {
-                int symbol = codeLengthTable.ᜀ(this);
+                int symbol = codeLengthTable.Decode(this);
                 if ((symbol & -16) == 0) {
                     lengths[index++] = last = (byte)symbol;
                     continue;
@@ -261,8 +261,8 @@ namespace LanriVia {
                 case 1:
                     storedBlock = false;
                     storedBytesLeft = -1;
-                    literalTable = HuffmanTable.ᜁ();
-                    distanceTable = HuffmanTable.ᜀ();
+                    literalTable = HuffmanTable.FixedLiterals();
+                    distanceTable = HuffmanTable.FixedDistances();
                     return true;
                 case 2:
                     storedBlock = false;
@@ -279,7 +279,7 @@ namespace LanriVia {
             int free = 65535 - (int)(writePosition - readPosition);
             bool produced = false;
             while (free >= 258) {
-                int symbol = literalTable.ᜀ(this);
+                int symbol = literalTable.Decode(this);
                 if ((symbol & -256) == 0) {
                     this.window[this.writePosition++ % 65535L] = (byte)symbol;
                     produced = true;
@@ -305,7 +305,7 @@ namespace LanriVia {
                         throw new FormatException(RepeatingCanvasInPdfPageEventParams.DecodeString("", errorKey));
                     length += extra;
                 }
-                int distanceCode = distanceTable.ᜀ(this);
+                int distanceCode = distanceTable.Decode(this);
                 if (distanceCode < 0)
                     throw new FormatException(RepeatingCanvasInPdfPageEventParams.DecodeString("", errorKey));
                 if (distanceCode >= distanceBase.Length)

@@ -315,6 +315,26 @@ namespace LanriVia
 			ProcessStream(data, result);
 			return result;
 		}
+
+		DecoderStatus CodecBase.Kind
+		{
+			get { return ProbeState(); }
+		}
+
+		string CodecBase.Name
+		{
+			get { return GetFilterName(); }
+		}
+
+		byte[] CodecBase.Encode(byte[] data)
+		{
+			return ConvertBytes(data);
+		}
+
+		byte[] CodecBase.Decode(byte[] data)
+		{
+			return CompressBytes(data);
+		}
 	}
 
 }

@@ -341,7 +341,7 @@ namespace LanriVia {
 		private IPdfElement Unwrap(IPdfElement element) {
 			PageWrapper wrapper;
 			if ((wrapper = element as PageWrapper) != null) {
-				element = wrapper.Inner();
+				element = wrapper.Inner;
 			}
 			return element;
 		}
@@ -350,7 +350,7 @@ namespace LanriVia {
 			PdfReference reference;
 			PageWrapper wrapper;
 			if ((wrapper = element as PageWrapper) != null) {
-				writer.AddPageObject(wrapper.Inner());
+				writer.AddPageObject(wrapper.Inner);
 			}
 			if ((reference = element as PdfReference) != null) {
 				writer.AddPageObject(writer.ResolveObject((IPdfElement)reference));

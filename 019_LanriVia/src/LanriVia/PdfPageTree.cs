@@ -36,7 +36,7 @@ namespace LanriVia
             }
             this.ElementMap = dictionary;
             pdfWriter = writer;
-            kids = dictionary.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", seed));
+            kids = dictionary[RepeatingCanvasInPdfPageEventParams.DecodeString("", seed)];
             list = writer.ResolveObject(kids) as ElementList;
             UpdateElements();
             index = 0;
@@ -47,16 +47,16 @@ namespace LanriVia
                 (base.ElementList() as NamedElementCollection).AddItem(renderer);
                 index++;
             }
-            resources = writer.ResolveObject(this.ElementMap.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", seed))) as PdfDictionary;
+            resources = writer.ResolveObject(this.ElementMap[RepeatingCanvasInPdfPageEventParams.DecodeString("", seed)]) as PdfDictionary;
             if (resources != null)
             {
                 this.ContentSection2 = new PdfPageDictionary(resources, writer);
                 writer.MapReference(resources, this.ContentSection2);
             }
             this.RegisterCallback(walker);
-            if (this.ElementMap.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", seed)) != null)
+            if (this.ElementMap[RepeatingCanvasInPdfPageEventParams.DecodeString("", seed)] != null)
             {
-                this.xmlLoader = new PageXmlLoader(pdfWriter, this.ElementMap.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", seed)));
+                this.xmlLoader = new PageXmlLoader(pdfWriter, this.ElementMap[RepeatingCanvasInPdfPageEventParams.DecodeString("", seed)]);
             }
         }
 
@@ -80,7 +80,7 @@ namespace LanriVia
             buffer = new ContentBuffer();
             this.contentBuffers[page] = buffer;
             pdfWriter.AddPageObject(buffer);
-            contents = page.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", seed));
+            contents = page[RepeatingCanvasInPdfPageEventParams.DecodeString("", seed)];
             if (contents is PageWrapper)
             {
                 resolved = pdfWriter.ResolveObject(contents);
@@ -165,7 +165,7 @@ namespace LanriVia
             int seed = 6;
             if (this.pageDictionary == null)
             {
-                dictionary = pdfWriter.ResolveObject(this.ElementMap.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", seed))) as PdfDictionary;
+                dictionary = pdfWriter.ResolveObject(this.ElementMap[RepeatingCanvasInPdfPageEventParams.DecodeString("", seed)]) as PdfDictionary;
                 this.pageDictionary = new PdfPageDictionary(dictionary);
             }
             return this.pageDictionary;
@@ -207,7 +207,7 @@ namespace LanriVia
             int result = 0;
             bool running = true;
             Frame frame = new Frame(kids, 0);
-            IPdfElement element = this.ElementMap.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", 3));
+            IPdfElement element = this.ElementMap[RepeatingCanvasInPdfPageEventParams.DecodeString("", 3)];
             if (element != null)
             {
                 frame.Info = pdfWriter.ResolveObject(element) as PdfString;
@@ -228,7 +228,7 @@ namespace LanriVia
                     }
                     frame.Index++;
                     stack.Push(frame);
-                    frame = new Frame(renderer.LoadItems(), 0, renderer.PageLayout(), renderer.DefaultPage(), renderer.RenderSettings());
+                    frame = new Frame(renderer.LoadItems, 0, renderer.PageLayout, renderer.DefaultPage, renderer.RenderSettings);
                 }
                 if (stack.Count != 0)
                 {

@@ -617,7 +617,7 @@ namespace LanriVia
 			NameValuePair entry;
 			while (NameValuePair.IsNotEqualTo(entry = ReadEntry(), NameValuePair.Empty))
 			{
-				dictionary.SetItem(entry.Key, entry.Value);
+				dictionary.SetElement(entry.Key, entry.Value);
 			}
 			ExpectToken(currentToken, PdfToken.DictionaryEnd);
 			AdvanceToken();
@@ -634,7 +634,7 @@ namespace LanriVia
 			lexer.SkipStreamKeyword();
 			lexer.SkipLineBreak();
 			lexer.BeginStreamData();
-			IPdfElement lengthValue = dictionary.Get(RepeatingCanvasInPdfPageEventParams.DecodeString("", 1));
+			IPdfElement lengthValue = dictionary[RepeatingCanvasInPdfPageEventParams.DecodeString("", 1)];
 			LongItem length = lengthValue as LongItem;
 			PdfReference lengthReference = lengthValue as PdfReference;
 			if (length == null && lengthReference == null)

@@ -51,7 +51,7 @@ namespace LanriVia
 				PdfDictionary dictionary = trailer;
 				while (dictionary.ContainsName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 6)))
 				{
-					num = (dictionary.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", 6)) as LongItem).GetValue();
+					num = (dictionary[RepeatingCanvasInPdfPageEventParams.DecodeString("", 6)] as LongItem).GetValue();
 					pdfParser.ResetToOffset(num);
 					dictionary = (pdfParser.ReadObjectWithXRef(entries, this) as PdfDictionary);
 				}
@@ -74,7 +74,7 @@ namespace LanriVia
 		{
 			if (rootReference == null)
 			{
-				IPdfElement obj = Trailer().jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", 7));
+				IPdfElement obj = Trailer()[RepeatingCanvasInPdfPageEventParams.DecodeString("", 7)];
 				if (!(obj is PdfReference))
 				{
 					throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 7));
@@ -137,10 +137,10 @@ namespace LanriVia
 				return element;
 			}
 			PdfReference reference = element as PdfReference;
-			ObjectEntry entry = GetObjectEntry(reference.ObjectId());
+			ObjectEntry entry = GetObjectEntry(reference.ObjectId);
 			if (entry == null)
 			{
-				if (reference.ObjectId() != 1L)
+				if (reference.ObjectId != 1L)
 				{
 					return new TextSink();
 				}
@@ -187,24 +187,24 @@ namespace LanriVia
 			else
 			{
 				bool missing = false;
-				result = entryParser.ReadObjectAt(position, reference.ObjectId(), false, ref missing, false);
+				result = entryParser.ReadObjectAt(position, reference.ObjectId, false, ref missing, false);
 				if (result == null & missing)
 				{
-					ObjectEntry next = GetObjectEntry(reference.ObjectId() + 1L);
+					ObjectEntry next = GetObjectEntry(reference.ObjectId + 1L);
 					if (next == null || next.Record() != null)
 					{
 						missing = false;
-						result = entryParser.ReadObjectAt(position, reference.ObjectId(), false, ref missing, true);
+						result = entryParser.ReadObjectAt(position, reference.ObjectId, false, ref missing, true);
 					}
 					else
 					{
 						long nextPosition = next.Position();
 						missing = false;
-						result = entryParser.ReadObjectAt(nextPosition, reference.ObjectId(), true, ref missing, false);
+						result = entryParser.ReadObjectAt(nextPosition, reference.ObjectId, true, ref missing, false);
 						if (result == null & missing)
 						{
 							missing = false;
-							result = entryParser.ReadObjectAt(position, reference.ObjectId(), false, ref missing, true);
+							result = entryParser.ReadObjectAt(position, reference.ObjectId, false, ref missing, true);
 						}
 					}
 				}
@@ -291,12 +291,12 @@ namespace LanriVia
 		private ArrayList ReadSubsections(ContentBuffer xrefStream)
 		{
 			ArrayList arrayList = new ArrayList();
-			int size = (int)(xrefStream.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", 2)) as LongItem).GetValue();
+			int size = (int)(xrefStream[RepeatingCanvasInPdfPageEventParams.DecodeString("", 2)] as LongItem).GetValue();
 			if (size == 0)
 			{
 				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 2));
 			}
-			IPdfElement index = xrefStream.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", 2));
+			IPdfElement index = xrefStream[RepeatingCanvasInPdfPageEventParams.DecodeString("", 2)];
 			if (index == null)
 			{
 				arrayList.Add(new SubsectionRange(size));
@@ -326,7 +326,7 @@ namespace LanriVia
 		private int ReadSubsectionEntries(ContentBuffer xrefStream, SubsectionRange range, Hashtable table, int dataOffset)
 		{
 			int position = dataOffset;
-			ElementList widthList = ResolveObject(xrefStream.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", 14))) as ElementList;
+			ElementList widthList = ResolveObject(xrefStream[RepeatingCanvasInPdfPageEventParams.DecodeString("", 14)]) as ElementList;
 			int fieldCount = widthList.Count;
 			if (fieldCount < 3)
 			{
@@ -461,7 +461,7 @@ namespace LanriVia
 				}
 				PdfParser streamParser = Parser();
 				streamParser.JumpToOffset(0L);
-				int objectCount = (int)(Record().Content().jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", 10)) as LongItem).GetValue();
+				int objectCount = (int)(Record().Content()[RepeatingCanvasInPdfPageEventParams.DecodeString("", 10)] as LongItem).GetValue();
 				if (objectCount < 0 || objectCount > Record().Content().ToBytes().Length)
 				{
 					throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 10) + Record().Number());
@@ -481,7 +481,7 @@ namespace LanriVia
 					throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 10) + Record().Number());
 				}
 				position = offsets[index * 2L + 1L];
-				long first = (int)(Record().Content().jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", 10)) as LongItem).GetValue();
+				long first = (int)(Record().Content()[RepeatingCanvasInPdfPageEventParams.DecodeString("", 10)] as LongItem).GetValue();
 				position += first;
 				return position;
 			}

@@ -301,7 +301,7 @@ namespace LanriVia
 			if (dictionary == null)
 				throw new System.Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j));
 
-			TextValue filter = PdfWriter.UnwrapObject(dictionary.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j))) as TextValue;
+			TextValue filter = PdfWriter.UnwrapObject(dictionary[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)]) as TextValue;
 			if (filter.Text != DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j))
 				throw new System.Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j) + filter.Text + DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j));
 
@@ -341,7 +341,7 @@ namespace LanriVia
 			else if (keyLengthBits == 128 && dictionary.GetIntValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)) == 4)
 			{
 				algorithm = CipherAlgorithm.Rc4Bits128;
-				TextValue method = ((dictionary.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)) as PdfDictionary)
+				TextValue method = ((dictionary[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)] as PdfDictionary)
 					.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)) as PdfDictionary)
 					.ᝧ(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j))) as TextValue;
 				if (method.Text == DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j))
@@ -1317,24 +1317,24 @@ namespace LanriVia
 			if (!filter.HasKey(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j))))
 			{
 				if (Algorithm() == CipherAlgorithm.AesBits256)
-					filter.ᝣ(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)), new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)));
+					filter.SetElementByName(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)), new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)));
 				else
-					filter.ᝣ(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)), new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)));
+					filter.SetElementByName(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)), new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)));
 			}
 
 			if (!filter.HasKey(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j))))
-				filter.ᝣ(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)), new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)));
+				filter.SetElementByName(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)), new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)));
 
 			if (!filter.HasKey(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j))))
 			{
 				if (Algorithm() == CipherAlgorithm.AesBits256)
-					filter.ᝣ(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)), new LongItem(32L));
+					filter.SetElementByName(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)), new LongItem(32L));
 				else
-					filter.ᝣ(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)), new LongItem(128L));
+					filter.SetElementByName(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)), new LongItem(128L));
 			}
 
 			if (!filters.HasKey(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j))))
-				filters.ᝣ(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)), filter);
+				filters.SetElementByName(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)), filter);
 
 			return filters;
 		}

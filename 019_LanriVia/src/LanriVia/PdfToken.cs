@@ -9,6 +9,7 @@ namespace LanriVia
 		String,
 		UnicodeString,
 		HexStringStart,
+		HexString,
 		HexStringEnd,
 		HexStringWeird,
 		HexStringWeirdEscape,

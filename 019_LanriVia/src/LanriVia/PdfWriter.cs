@@ -26,7 +26,7 @@ namespace LanriVia
             {
                 if (objectId == 0L && contentWriter != null)
                 {
-                    objectId = writer.GetOrCreateReference(contentWriter).ObjectId();
+                    objectId = writer.GetOrCreateReference(contentWriter).ObjectId;
                 }
                 return objectId;
             }
@@ -47,8 +47,8 @@ namespace LanriVia
                     throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 2));
                 }
                 position = entryPosition;
-                generation = reference.PageIndex();
-                objectId = reference.ObjectId();
+                generation = reference.PageIndex;
+                objectId = reference.ObjectId;
                 kind = PdfReader.EntryKind.InUse;
             }
 
@@ -66,7 +66,7 @@ namespace LanriVia
             {
                 writer = owner;
                 contentWriter = source;
-                position = reference.ObjectId();
+                position = reference.ObjectId;
                 kind = PdfReader.EntryKind.Compressed;
             }
         }
@@ -136,7 +136,7 @@ namespace LanriVia
                 IPdfElement size = null;
                 if (reader != null)
                 {
-                    size = reader.Trailer().GetByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 19));
+                    size = reader.Trailer()[RepeatingCanvasInPdfPageEventParams.DecodeString("", 19)];
                 }
                 LongItem item = (size == null) ? new LongItem() : ResolveObject(size) as LongItem;
                 objectCount = (int)item.GetValue();
@@ -233,7 +233,7 @@ namespace LanriVia
             IPdfElement result = element;
             if (element is PageWrapper)
             {
-                result = ((PageWrapper)element).Inner();
+                result = ((PageWrapper)element).Inner;
             }
             else if (element is PdfReference)
             {
@@ -278,7 +278,7 @@ namespace LanriVia
             PageWrapper wrapper = element as PageWrapper;
             if (wrapper != null)
             {
-                element = wrapper.Inner();
+                element = wrapper.Inner;
             }
             return element;
         }
@@ -288,7 +288,7 @@ namespace LanriVia
             if (GetCurrentPage().IsVisible() && array != null && !array.IsFinalized() && referenceStack.Count > 0)
             {
                 PdfSecurityHandler handler = GetCurrentPage().Outlines.GetSecurityHandler();
-                long objectId = (referenceStack.Peek() as PdfReference).ObjectId();
+                long objectId = (referenceStack.Peek() as PdfReference).ObjectId;
                 array.ReadFrom(handler, objectId);
             }
         }
@@ -299,13 +299,13 @@ namespace LanriVia
             {
                 throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 8));
             }
-            entries[reference.ObjectId()] = new XrefEntry(position, reference);
-            maxGeneration = Math.Max(maxGeneration, reference.PageIndex());
+            entries[reference.ObjectId] = new XrefEntry(position, reference);
+            maxGeneration = Math.Max(maxGeneration, reference.PageIndex);
         }
 
         public void RegisterPageSource(ContentWriter source, PdfReference reference)
         {
-            entries[reference.ObjectId()] = new XrefEntry(this, source, reference);
+            entries[reference.ObjectId] = new XrefEntry(this, source, reference);
             maxGeneration = Math.Max(maxGeneration, source.Count2);
         }
 
@@ -315,8 +315,8 @@ namespace LanriVia
             {
                 throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 0));
             }
-            entries[reference.ObjectId()] = new XrefEntry(position, reference, free);
-            maxGeneration = Math.Max(maxGeneration, reference.PageIndex());
+            entries[reference.ObjectId] = new XrefEntry(position, reference, free);
+            maxGeneration = Math.Max(maxGeneration, reference.PageIndex);
         }
 
         public void WriteFile(PdfStreamWriter output)
@@ -325,7 +325,7 @@ namespace LanriVia
             {
                 throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 16));
             }
-            long num = output.BaseStream().Position;
+            long num = output.BaseStream.Position;
             RegisterObjectWithMode(0L, new PdfReference(0L, -1), true);
             long previousXref = (reader == null) ? 0L : reader.XrefOffset();
             if (reset)
@@ -386,7 +386,7 @@ namespace LanriVia
             bool isNew = false;
             if (element is PageWrapper)
             {
-                element = ((PageWrapper)element).Inner();
+                element = ((PageWrapper)element).Inner;
             }
             if (element is IPdfLayer)
             {
@@ -428,7 +428,7 @@ namespace LanriVia
             {
                 return element;
             }
-            IPdfElement typeElement = dictionary.GetByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 7));
+            IPdfElement typeElement = dictionary[RepeatingCanvasInPdfPageEventParams.DecodeString("", 7)];
             TextValue type = ResolveObjectCore(typeElement, false, pageIndex) as TextValue;
             if (type != null && type.Text == RepeatingCanvasInPdfPageEventParams.DecodeString("", 7) && !dictionary.ContainsName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 7)))
             {
@@ -661,7 +661,7 @@ namespace LanriVia
 
         private void ResetIdStrings(PdfDictionary dictionary)
         {
-            ElementList list = ResolveObject(dictionary.GetByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 0))) as ElementList;
+            ElementList list = ResolveObject(dictionary[RepeatingCanvasInPdfPageEventParams.DecodeString("", 0)]) as ElementList;
             if (list == null)
             {
                 return;

@@ -333,7 +333,7 @@ namespace LanriVia
             {
                 throw new System.Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("≮≰⥉⢹", 0));
             }
-            FontScope scope = walker.get_Outlines();
+            FontScope scope = walker.Outlines;
             if (scope != null && this.IsDirty() && scope.IsReady())
             {
                 long objectNumber = walker.Template().ᜅ();
@@ -552,7 +552,7 @@ namespace LanriVia
             {
                 throw new System.Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("傈嘬嘔嘨嘺嘺嘜歰嬶", 11));
             }
-            writer.WriteBytes(this.ToBytes(writer.Owner()));
+            writer.WriteBytes(this.ToBytes(writer.Owner));
         }
 
         internal static string ToLatin1String(byte[] data, int count)

@@ -691,18 +691,18 @@ namespace LanriVia
             info.SetWidths(BuildWidthsArray());
 
             RepeatingCanvasHandler2 CIDMap = new RepeatingCanvasHandler2();
-            CIDMap.Header(this.baseName);
+            CIDMap.Header = this.baseName;
             ElementList stream = new ElementList();
 
             PageWrapper CIDStream = new PageWrapper(info);
             stream.AddElement(CIDStream);
-            CIDMap.Canvas(stream);
+            CIDMap.Canvas = stream;
 
             int arrayIndex = IsFixedPitch ? 1 : 3;
 
             int descRefIndex = arrayIndex + (font.GdiVerticalFont ? 1 : 0);
 
-            CIDMap.Footer(cidMapNames[descRefIndex]);
+            CIDMap.Footer = cidMapNames[descRefIndex];
         }
 
         /// <summary>

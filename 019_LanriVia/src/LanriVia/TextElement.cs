@@ -75,7 +75,7 @@ namespace LanriVia
             }
             this.suppressLoad = true;
             this.FontResource = resource;
-            this.SetFontSize(resource.Size());
+            this.SetFontSize(resource.Size);
             this.suppressLoad = false;
         }
 
@@ -86,7 +86,7 @@ namespace LanriVia
                 throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("Ÿž", 5));
             }
             this.FontSource = source;
-            this.SetFontSize(source.FontSize());
+            this.SetFontSize(source.FontSize);
         }
 
         public bool HasOutline
@@ -165,7 +165,7 @@ namespace LanriVia
                 {
                     this.fontResource = value;
                     this.text = null;
-                    this.SetFontSize(this.fontResource.Size());
+                    this.SetFontSize(this.fontResource.Size);
                     this.sourceFont = null;
                     this.isCustomFont = true;
                     this.fontSource = null;
@@ -360,7 +360,7 @@ namespace LanriVia
                     {
                         return (FontStyle)this.Info.StyleFlags();
                     }
-                    return this.FontResource.Style();
+                    return this.FontResource.Style;
                 }
                 if (this.SourceFont == null)
                 {
@@ -412,7 +412,7 @@ namespace LanriVia
                 {
                     return this.Info.FamilyName();
                 }
-                return this.FontResource.File().GetName();
+                return this.FontResource.File.GetName();
             }
             if (this.SourceFont == null)
             {
@@ -531,11 +531,11 @@ namespace LanriVia
             }
             if (this.IsCustomFont)
             {
-                if (this.GetFontKey() != other.FontResource.File().GetName())
+                if (this.GetFontKey() != other.FontResource.File.GetName())
                 {
                     return false;
                 }
-                return this.EffectiveStyle == other.FontResource.Style();
+                return this.EffectiveStyle == other.FontResource.Style;
             }
             if (this.GetFontKey() != other.GetFontKey())
             {
@@ -565,7 +565,7 @@ namespace LanriVia
             {
                 throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("Ÿž", 0));
             }
-            this.BuildFont(writer.Owner());
+            this.BuildFont(writer.Owner);
             base.Serialize(writer);
         }
 
@@ -618,7 +618,7 @@ namespace LanriVia
                 {
                     return;
                 }
-                MemoryStream source = this.FontResource.File().GetStream();
+                MemoryStream source = this.FontResource.File.GetStream();
                 source.Position = 0L;
                 byte[] data = new byte[source.Length];
                 source.GetBuffer().CopyTo(data, 0);
@@ -649,7 +649,7 @@ namespace LanriVia
             {
                 return;
             }
-            using (Stream fontStream = new MemoryStream(this.FontSource.FontData()))
+            using (Stream fontStream = new MemoryStream(this.FontSource.FontData))
             using (BinaryReader reader = new BinaryReader(fontStream, this.Encoding))
             {
                 this.LoadFontProgram(reader);
@@ -668,8 +668,8 @@ namespace LanriVia
             {
                 if (this.FontResource != null)
                 {
-                    this.SetIsDirty(((int)this.FontResource.Style() & 4) > 0);
-                    this.SetIsLocked(((int)this.FontResource.Style() & 8) > 0);
+                    this.SetIsDirty(((int)this.FontResource.Style & 4) > 0);
+                    this.SetIsLocked(((int)this.FontResource.Style & 8) > 0);
                 }
             }
             else if (this.SourceFont != null)
@@ -684,8 +684,8 @@ namespace LanriVia
             }
             else if (this.FontSource != null)
             {
-                this.SetIsDirty(((int)this.FontSource.Style() & 4) > 0);
-                this.SetIsLocked(((int)this.FontSource.Style() & 8) > 0);
+                this.SetIsDirty(((int)this.FontSource.Style & 4) > 0);
+                this.SetIsLocked(((int)this.FontSource.Style & 8) > 0);
             }
             if (reader.BaseStream.CanSeek)
             {
@@ -697,11 +697,11 @@ namespace LanriVia
             this.HasOutline = !this.Info.IsSymbolic();
             if (this.isCustomFont)
             {
-                if (this.FontResource != null && ((int)this.FontResource.Style() & 2) == 2 && this.Info != null && !this.Info.IsItalic())
+                if (this.FontResource != null && ((int)this.FontResource.Style & 2) == 2 && this.Info != null && !this.Info.IsItalic())
                 {
                     this.SetIsVisible(true);
                 }
-                if (this.FontResource != null && ((int)this.FontResource.Style() & 1) == 1 && this.Info != null && !this.Info.IsBold())
+                if (this.FontResource != null && ((int)this.FontResource.Style & 1) == 1 && this.Info != null && !this.Info.IsBold())
                 {
                     this.SetIsActive(true);
                 }
@@ -730,11 +730,11 @@ namespace LanriVia
             }
             else if (this.FontSource != null)
             {
-                if (((int)this.FontSource.Style() & 2) == 2 && this.Info != null && !this.Info.IsItalic())
+                if (((int)this.FontSource.Style & 2) == 2 && this.Info != null && !this.Info.IsItalic())
                 {
                     this.SetIsVisible(true);
                 }
-                if (((int)this.FontSource.Style() & 1) == 1 && this.Info != null && !this.Info.IsBold())
+                if (((int)this.FontSource.Style & 1) == 1 && this.Info != null && !this.Info.IsBold())
                 {
                     this.SetIsActive(true);
                 }
@@ -899,7 +899,7 @@ namespace LanriVia
             }
             else if (this.isCustomFont && this.FontResource != null)
             {
-                MemoryStream source = this.FontResource.File().GetStream();
+                MemoryStream source = this.FontResource.File.GetStream();
                 source.Position = 0L;
                 byte[] buffer = new byte[source.Length];
                 source.GetBuffer().CopyTo(buffer, 0);
@@ -925,7 +925,7 @@ namespace LanriVia
             }
             else if (this.FontSource != null)
             {
-                using (Stream fontStream = new MemoryStream(this.FontSource.FontData()))
+                using (Stream fontStream = new MemoryStream(this.FontSource.FontData))
                 using (BinaryReader reader = new BinaryReader(fontStream, this.Encoding))
                 {
                     data = this.Program.WriteDocumentStream(reader, this.UsedChars, false, this.UsedGlyphs, isCff);

@@ -27,7 +27,7 @@ namespace LanriVia
 				throw new Exception( DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString( "", 4 ) );
 
 			TextElement element = ( font as CanvasProxy ).GetPageMetrics() as TextElement;
-			bool hasSourceFont = element != null && element.SourceFont() != null;
+			bool hasSourceFont = element != null && element.SourceFont != null;
 			bool rightToLeft = context != null && context.IsRightToLeft();
 
 			string[] result = null;
@@ -197,7 +197,7 @@ namespace LanriVia
 					retVal = LayoutItems( GetBidiLevels( items, itemCount ), itemCount, out visualToLogical, out logicalToVisual );
 
 					if( retVal )
-						retVal = ShapeItems( text, items, element.SourceFont(), itemCount, visualToLogical, out glyphs );
+						retVal = ShapeItems( text, items, element.SourceFont, itemCount, visualToLogical, out glyphs );
 				}
 			}
 
@@ -401,7 +401,7 @@ namespace LanriVia
 			string resStr = text;
 			element.RegisterGlyphChars( resStr );
 			resStr = ElementLayouter.StripPattern( resStr );
-			resStr = element.Program().MapCharacters( resStr );
+			resStr = element.Program.MapCharacters( resStr );
 			resStr = PdfHelper.BytesToString( PdfHelper.EncodeUnicodeBigEndian( resStr, false ) );
 
 			return resStr;

@@ -188,7 +188,7 @@ namespace LanriVia
             if (writer == null)
                 throw new System.Exception("[ ] Expression cannot be null");
             if (this.Text == null || this.Text == string.Empty)
-                this.Text = writer.Owner().ᝈ();
+                this.Text = writer.Owner.GenerateId();
             writer.WriteString(this.ToString());
         }
 
