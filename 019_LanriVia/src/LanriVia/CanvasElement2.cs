@@ -279,6 +279,22 @@ namespace LanriVia
 			return new Font(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 14), 10f, GraphicsUnit.Point);
 		}
 
+		string FontHandle.GetName() { return GetFontKey(); }
+		float FontHandle.GetWidth() { return GetLineHeight(); }
+		float FontHandle.GetLineWidth() { return GetFontSize(); }
+		void FontHandle.SetLineWidth(float A_0) { SetFontSize(A_0); }
+		bool FontHandle.IsClipped() { return IsDirty(); }
+		bool FontHandle.IsStroked() { return IsLocked(); }
+		bool FontHandle.IsDashed() { return IsVisible(); }
+		bool FontHandle.IsShadowed() { return IsActive(); }
+		BuiltInFont FontHandle.GetBounds() { return GetFontName(); }
+		float FontHandle.MeasureChar(char A_0) { return GetCharWidth(A_0); }
+		float FontHandle.MeasureString(string A_0) { return GetTextWidth(A_0); }
+		float FontHandle.MeasureGlyphs(ushort[] A_0) { return ReadWidths(A_0); }
+		SizeF FontHandle.MeasureTextSize(string A_0) { return MeasureText(A_0); }
+		Font FontHandle.GetFont() { return CreateFont(); }
+		FontHandle FontHandle.CreateNestedCanvas(ElementWalker A_0) { return Build(A_0); }
+
 		public virtual FontHandle Build(ElementWalker A_0)
 		{
 			return CreateCopy();
@@ -290,7 +306,7 @@ namespace LanriVia
 			if (this.GetStyle() == default(TextStyle))
 			{
 				result = FontFactory.CreateStandardFontDefinition(GetFontName());
-				result.SetFontSize(GetFontSize());
+				result.SetLineWidth(GetFontSize());
 			}
 			return result;
 		}

@@ -140,7 +140,7 @@ namespace LanriVia {
             }
         }
 
-        public bool GetShowBorders()
+        public override bool GetShowBorders()
         {
             return this.showBorders;
         }
@@ -225,7 +225,7 @@ namespace LanriVia {
             return this.attributes;
         }
 
-        public void SetAttributes(Hashtable value)
+        public override void SetAttributes(Hashtable value)
         {
             this.attributes = value;
         }
@@ -235,42 +235,42 @@ namespace LanriVia {
             return this.cache;
         }
 
-        public void SetCache(Hashtable value)
+        public override void SetCache(Hashtable value)
         {
             this.cache = value;
         }
 
-        public PdfCanvas2 GetHeader()
+        public override PdfCanvas2 GetHeader()
         {
             return this.header;
         }
 
-        public void SetHeader(PdfCanvas2 value)
+        public override void SetHeader(PdfCanvas2 value)
         {
             this.header = value;
         }
 
-        public PathStream GetFooter()
+        public override PathStream GetFooter()
         {
             return this.footer;
         }
 
-        public void SetFooter(PathStream value)
+        public override void SetFooter(PathStream value)
         {
             this.footer = value;
         }
 
-        public PageEventHub GetBackground()
+        public override PageEventHub GetBackground()
         {
             return this.background;
         }
 
-        public void SetBackground(PageEventHub value)
+        public override void SetBackground(PageEventHub value)
         {
             this.background = value;
         }
 
-        public ItemCollection2 GetOverlay()
+        public override ItemCollection2 GetOverlay()
         {
             if (this.overlay == null)
             {
@@ -284,7 +284,7 @@ namespace LanriVia {
             this.overlay = value;
         }
 
-        public ChildCollection GetWatermark()
+        public override ChildCollection GetWatermark()
         {
             if (this.watermark == null)
             {
@@ -298,7 +298,7 @@ namespace LanriVia {
             this.watermark = value;
         }
 
-        public LayerCollection GetBorder()
+        public override LayerCollection GetBorder()
         {
             if (this.border == null)
             {
@@ -312,7 +312,7 @@ namespace LanriVia {
             this.border = value;
         }
 
-        public ElementCollection GetMargins()
+        public override ElementCollection GetMargins()
         {
             if (this.margins == null)
             {
@@ -336,32 +336,32 @@ namespace LanriVia {
             this.pageCount = value;
         }
 
-        public int GetCurrentPage()
+        public override int GetCurrentPage()
         {
             return this.currentPage;
         }
 
-        public void SetCurrentPage(int value)
+        public override void SetCurrentPage(int value)
         {
             this.currentPage = value;
         }
 
-        public RectangleF GetPageBounds()
+        public override RectangleF GetPageBounds()
         {
             return this.pageBounds;
         }
 
-        public void SetPageBounds(RectangleF value)
+        public override void SetPageBounds(RectangleF value)
         {
             this.pageBounds = value;
         }
 
-        public bool GetIsDrawn()
+        public override bool GetIsDrawn()
         {
             return this.isDrawn;
         }
 
-        public void SetIsDrawn(bool value)
+        public override void SetIsDrawn(bool value)
         {
             this.isDrawn = value;
         }
@@ -386,7 +386,7 @@ namespace LanriVia {
             this.isCropped = value;
         }
 
-        public bool GetIsSelected()
+        public override bool GetIsSelected()
         {
             return this.isSelected;
         }
@@ -396,7 +396,7 @@ namespace LanriVia {
             this.isSelected = value;
         }
 
-        public bool GetIsHidden()
+        public override bool GetIsHidden()
         {
             return this.isHidden;
         }
@@ -416,7 +416,7 @@ namespace LanriVia {
             this.opacity = value;
         }
 
-        public float GetWidth()
+        public override float GetWidth()
         {
             return this.width;
         }
@@ -551,12 +551,12 @@ namespace LanriVia {
             this.isReadOnly = value;
         }
 
-        public bool GetIsEditable()
+        public override bool GetIsEditable()
         {
             return this.isEditable;
         }
 
-        public void SetIsEditable(bool value)
+        public override void SetIsEditable(bool value)
         {
             if (this.isEditable != value)
             {
@@ -564,7 +564,7 @@ namespace LanriVia {
             }
         }
 
-        public bool GetIsVertical()
+        public override bool GetIsVertical()
         {
             return this.isVertical;
         }
@@ -590,7 +590,7 @@ namespace LanriVia {
             }
         }
 
-        public bool GetIsClipped()
+        public override bool GetIsClipped()
         {
             return this.isClipped;
         }
@@ -603,12 +603,12 @@ namespace LanriVia {
             }
         }
 
-        public RenderMode GetStroke()
+        public override RenderMode GetStroke()
         {
             return this.stroke;
         }
 
-        public void SetStroke(RenderMode value)
+        public override void SetStroke(RenderMode value)
         {
             if (this.stroke != value)
             {
@@ -630,12 +630,12 @@ namespace LanriVia {
             }
         }
 
-        public IBaseStyle GetTiling()
+        public override IBaseStyle GetTiling()
         {
             return this.tiling;
         }
 
-        public void SetTiling(IBaseStyle value)
+        public override void SetTiling(IBaseStyle value)
         {
             if (!object.ReferenceEquals(this.tiling, value))
             {
@@ -643,12 +643,12 @@ namespace LanriVia {
             }
         }
 
-        public ColorSpaceKind GetTextStyle()
+        public override ColorSpaceKind GetTextStyle()
         {
             return this.textStyle;
         }
 
-        public void SetTextStyle(ColorSpaceKind value)
+        public override void SetTextStyle(ColorSpaceKind value)
         {
             if (this.textStyle != value)
             {
@@ -656,7 +656,7 @@ namespace LanriVia {
             }
         }
 
-        public bool GetIsAnimated()
+        public override bool GetIsAnimated()
         {
             return this.isAnimated;
         }
@@ -669,7 +669,7 @@ namespace LanriVia {
             }
         }
 
-        public Thickness GetStartShade()
+        public override Thickness GetStartShade()
         {
             return this.startShade;
         }
@@ -682,7 +682,7 @@ namespace LanriVia {
             }
         }
 
-        public Thickness GetEndShade()
+        public override Thickness GetEndShade()
         {
             return this.endShade;
         }
@@ -695,12 +695,12 @@ namespace LanriVia {
             }
         }
 
-        public Alignment2 GetAnchorPoint()
+        public override Alignment2 GetAnchorPoint()
         {
             return this.anchorPoint;
         }
 
-        public void SetAnchorPoint(Alignment2 value)
+        public override void SetAnchorPoint(Alignment2 value)
         {
             if (this.anchorPoint != value)
             {
@@ -708,12 +708,12 @@ namespace LanriVia {
             }
         }
 
-        public Direction GetJustify()
+        public override Direction GetJustify()
         {
             return this.justify;
         }
 
-        public void SetJustify(Direction value)
+        public override void SetJustify(Direction value)
         {
             if (this.justify != value)
             {
@@ -721,12 +721,12 @@ namespace LanriVia {
             }
         }
 
-        public PdfLineCap GetDirection()
+        public override PdfLineCap GetDirection()
         {
             return this.direction;
         }
 
-        public void SetDirection(PdfLineCap value)
+        public override void SetDirection(PdfLineCap value)
         {
             if (this.direction != value)
             {
@@ -734,12 +734,12 @@ namespace LanriVia {
             }
         }
 
-        public PdfLineJoin GetPlacement()
+        public override PdfLineJoin GetPlacement()
         {
             return this.placement;
         }
 
-        public void SetPlacement(PdfLineJoin value)
+        public override void SetPlacement(PdfLineJoin value)
         {
             if (this.placement != value)
             {
@@ -747,12 +747,12 @@ namespace LanriVia {
             }
         }
 
-        public DashPattern GetItemAlignment()
+        public override DashPattern GetItemAlignment()
         {
             return this.itemAlignment;
         }
 
-        public void SetItemAlignment(DashPattern value)
+        public override void SetItemAlignment(DashPattern value)
         {
             if (!object.ReferenceEquals(this.itemAlignment, value))
             {
@@ -760,12 +760,12 @@ namespace LanriVia {
             }
         }
 
-        public StrokeDefaults GetDivider()
+        public override StrokeDefaults GetDivider()
         {
             return this.divider;
         }
 
-        public void SetDivider(StrokeDefaults value)
+        public override void SetDivider(StrokeDefaults value)
         {
             if (this.divider != value)
             {
@@ -773,12 +773,12 @@ namespace LanriVia {
             }
         }
 
-        public float GetScale()
+        public override float GetScale()
         {
             return this.scale;
         }
 
-        public void SetScale(float value)
+        public override void SetScale(float value)
         {
             if (this.scale != value)
             {
@@ -786,12 +786,12 @@ namespace LanriVia {
             }
         }
 
-        public float GetGap()
+        public override float GetGap()
         {
             return this.gap;
         }
 
-        public void SetGap(float value)
+        public override void SetGap(float value)
         {
             if (this.gap != value)
             {
@@ -799,12 +799,12 @@ namespace LanriVia {
             }
         }
 
-        public float GetRatio()
+        public override float GetRatio()
         {
             return this.ratio;
         }
 
-        public void SetRatio(float value)
+        public override void SetRatio(float value)
         {
             if (this.ratio != value)
             {
@@ -812,12 +812,12 @@ namespace LanriVia {
             }
         }
 
-        public float GetInset()
+        public override float GetInset()
         {
             return this.inset;
         }
 
-        public void SetInset(float value)
+        public override void SetInset(float value)
         {
             if (this.inset != value)
             {
@@ -825,12 +825,12 @@ namespace LanriVia {
             }
         }
 
-        public float GetOffset()
+        public override float GetOffset()
         {
             return this.offset;
         }
 
-        public void SetOffset(float value)
+        public override void SetOffset(float value)
         {
             if (this.offset != value)
             {
@@ -838,7 +838,7 @@ namespace LanriVia {
             }
         }
 
-        public int GetLimit()
+        public override int GetLimit()
         {
             return this.limit;
         }
@@ -855,12 +855,12 @@ namespace LanriVia {
             }
         }
 
-        public float GetZoom()
+        public override float GetZoom()
         {
             return this.zoom;
         }
 
-        public void SetZoom(float value)
+        public override void SetZoom(float value)
         {
             if (this.zoom != value)
             {
@@ -868,17 +868,17 @@ namespace LanriVia {
             }
         }
 
-        public PdfColor2 GetShadow()
+        public override PdfColor2 GetShadow()
         {
             return this.shadow;
         }
 
-        public void SetShadow(PdfColor2 value)
+        public override void SetShadow(PdfColor2 value)
         {
             this.shadow = value;
         }
 
-        public BorderColors GetShape()
+        public override BorderColors GetShape()
         {
             if (this.shape == null)
             {
@@ -896,17 +896,17 @@ namespace LanriVia {
             this.shape = value;
         }
 
-        public PdfColor2 GetGlow()
+        public override PdfColor2 GetGlow()
         {
             return this.glow;
         }
 
-        public void SetGlow(PdfColor2 value)
+        public override void SetGlow(PdfColor2 value)
         {
             this.glow = value;
         }
 
-        public Thickness GetTint()
+        public override Thickness GetTint()
         {
             return this.tint;
         }
@@ -931,7 +931,7 @@ namespace LanriVia {
             return this.transform.ScaleY();
         }
 
-        public float GetCanvasDepth()
+        public override float GetCanvasDepth()
         {
             return this.transform.Rotation();
         }
@@ -946,12 +946,12 @@ namespace LanriVia {
             return this.transform.SkewY();
         }
 
-        public PdfOpacity GetContentPadding()
+        public override PdfOpacity GetContentPadding()
         {
             return this.contentPadding;
         }
 
-        public void SetContentPadding(PdfOpacity value)
+        public override void SetContentPadding(PdfOpacity value)
         {
             if (!object.ReferenceEquals(this.contentPadding, value))
             {
@@ -969,12 +969,12 @@ namespace LanriVia {
             this.cellContent = value;
         }
 
-        public FillKind GetImage()
+        public override FillKind GetImage()
         {
             return this.image;
         }
 
-        public void SetImage(FillKind value)
+        public override void SetImage(FillKind value)
         {
             if (value != this.image)
             {
@@ -982,7 +982,7 @@ namespace LanriVia {
             }
         }
 
-        public TransformMatrix GetTransform()
+        public override TransformMatrix GetTransform()
         {
             return this.transform;
         }
@@ -1010,7 +1010,7 @@ namespace LanriVia {
             this.label = value;
         }
 
-        public void MoveCanvas(float A_0, float A_1)
+        public override void MoveCanvas(float A_0, float A_1)
         {
             this.transform.Translate(A_0, A_1);
         }
@@ -1020,7 +1020,7 @@ namespace LanriVia {
             this.transform.Translate(A_0);
         }
 
-        public void ScaleCanvas(float A_0, float A_1)
+        public override void ScaleCanvas(float A_0, float A_1)
         {
             this.transform.Scale(A_0, A_1);
         }
@@ -1030,12 +1030,12 @@ namespace LanriVia {
             this.transform.Scale(A_0);
         }
 
-        public void ScaleCanvasUniform(float A_0)
+        public override void ScaleCanvasUniform(float A_0)
         {
             this.transform.Rotate(A_0);
         }
 
-        public void SetCanvasDepth(float A_0, float A_1)
+        public override void SetCanvasDepth(float A_0, float A_1)
         {
             this.transform.Skew(A_0, A_1);
         }

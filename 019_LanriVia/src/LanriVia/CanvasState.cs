@@ -369,6 +369,27 @@ namespace LanriVia
             }
         }
 
+        public void Dispose()
+        {
+            ReleaseCachedObjects();
+            if (hdc != IntPtr.Zero && drawingSurface != null)
+            {
+                drawingSurface.ReleaseHdc(hdc);
+                hdc = IntPtr.Zero;
+            }
+            if (drawingSurface != null)
+            {
+                drawingSurface.Dispose();
+                drawingSurface = null;
+            }
+            SetClipPath(null);
+            if (surfaceBitmap != null)
+            {
+                surfaceBitmap.Dispose();
+                surfaceBitmap = null;
+            }
+        }
+
         public void Push2()
         {
             CanvasState canvasState = new CanvasState();

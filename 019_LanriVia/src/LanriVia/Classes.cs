@@ -21,12 +21,9 @@ namespace LanriVia
         /// <summary>
         /// Get the type of the element.
         /// </summary>
-        public override AnnotationKind Placement
+        public override AnnotationKind Placement()
         {
-            get
-            {
-                return AnnotationKind.Link;
-            }
+            return AnnotationKind.Link;
         }
 
         #endregion RepeatingCanvasElement

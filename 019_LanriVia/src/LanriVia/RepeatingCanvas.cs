@@ -27,14 +27,16 @@ namespace LanriVia
         public RectangleF Bounds() { return bounds; }
         public void Bounds(RectangleF A_0) { if (bounds != A_0) { bounds = A_0; } }
         public CanvasContent Layout() { if (layout == null) { layout = new ElementLayouter(this.walker, this); }  return layout; }
-        PdfPageDictionary BitmapData2.GetPageDictionary() { if (pageDictionary == null) { pageDictionary = new PdfPageDictionary(); } return pageDictionary; }
-        void BitmapData2.SetPageDictionary(PdfPageDictionary A_0) { if ((object)pageDictionary != (object)A_0) { pageDictionary = A_0; } }
-        float BitmapData2.GetMarginLeft() { return 0.0f; }
-        float BitmapData2.GetMarginTop() { return 0.0f; }
-        float BitmapData2.GetMarginRight() { return 0.0f; }
-        float BitmapData2.GetMarginBottom() { return 0.0f; }
+        PdfPageDictionary BitmapData2.GetChildLayout() { if (pageDictionary == null) { pageDictionary = new PdfPageDictionary(); } return pageDictionary; }
+        void BitmapData2.SetChildLayout(PdfPageDictionary A_0) { if ((object)pageDictionary != (object)A_0) { pageDictionary = A_0; } }
+        float BitmapData2.GetLeftOffset() { return 0.0f; }
+        float BitmapData2.GetTopOffset() { return 0.0f; }
+        float BitmapData2.GetRightOffset() { return 0.0f; }
+        float BitmapData2.GetBottomOffset() { return 0.0f; }
         public Thickness Defaults() { return Thickness.Zero; }
-        RepeatingCanvasCollection BitmapData2.GetElements() { return this.GetObjectTable(); }
+        SizeF BitmapData2.GetBoxSize() { return Size(); }
+        CanvasContent BitmapData2.GetPainter() { return Layout(); }
+        RepeatingCanvasCollection BitmapData2.GetLayoutItems() { return this.GetObjectTable(); }
         protected internal string GetText() { if (!TextValue.SameValue(text, null)) { return text.Text; } return null; }
         protected internal void SetText(string A_0) { if (TextValue.SameValue(text, null) || (text.Text != A_0)) { text = (new TextValue(A_0)); } }
         protected internal TextValue GetContent() { return text; }
@@ -49,7 +51,7 @@ namespace LanriVia
 
         public RepeatingCanvas(ElementWalker A_0, RectangleF A_1) : this(A_0) { this.bounds = A_1; }
 
-        BitmapData2 BitmapData2.Resolve(bool A_0) { return this; }
+        BitmapData2 BitmapData2.FindPageElement(bool A_0) { return this; }
 
         public override void Serialize(PdfStreamWriter A_0)
         {
@@ -85,7 +87,7 @@ namespace LanriVia
         {
             ElementLayouter layouter = Layout() as ElementLayouter;
             LayoutResult result = layouter.BuildPathData(this.Location().X, this.Location().Y, this.Size().Width, this.Size().Height);
-            ((BitmapData2)this).GetElements().Insert(0, result);
+            ((BitmapData2)this).GetLayoutItems().Insert(0, result);
         }
 
         private void WriteFirstKey()
@@ -122,7 +124,7 @@ namespace LanriVia
 
         private void WritePageReference()
         {
-            this.SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("畑砬", 0), this.AsBitmapData().GetPageDictionary());
+            this.SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("畑砬", 0), this.AsBitmapData().GetChildLayout());
         }
     }
 }

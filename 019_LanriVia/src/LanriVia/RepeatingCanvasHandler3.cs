@@ -75,13 +75,13 @@ namespace LanriVia {
 		}
 		protected override void InitializeCanvas() {
 		}
-		public override void __n77adafa3c417606db17952aa(CanvasContext item) {
+		public override void RemoveElement(CanvasContext item) {
 			IPdfElement kidsReference;
 			PdfDictionary parent;
 			int key = 6;
 			RepeatingCanvasElement3 page = item as RepeatingCanvasElement3;
 			if (page == null) {
-				base.__n77adafa3c417606db17952aa(item);
+				base.RemoveElement(item);
 				return;
 			}
 			ElementList kids = this.GetParentKids((CanvasContext) page, out kidsReference, out parent);
@@ -120,14 +120,14 @@ namespace LanriVia {
 			pageCount--;
 			this.pageCache.Clear();
 		}
-		public override void __ncc8ebea828b3b1eeaa2a3d71(int index, CanvasContext item) {
+		public override void InsertElement(int index, CanvasContext item) {
 			IPdfElement kidsReference;
 			PdfDictionary parent;
 			int key = 14;
-			RepeatingCanvasElement3 page = __n03def970e9eaba1b89fbad37(index) as RepeatingCanvasElement3;
+			RepeatingCanvasElement3 page = this[index] as RepeatingCanvasElement3;
 			PageWrapper pageReference = new PageWrapper(page);
 			if (page == null) {
-				base.__ncc8ebea828b3b1eeaa2a3d71(index, item);
+				base.InsertElement(index, item);
 				return;
 			}
 			ElementList kids = this.GetParentKids((CanvasContext) page, out kidsReference, out parent);
@@ -183,7 +183,7 @@ namespace LanriVia {
 		}
 		private int IndexOfPage(CanvasContext item) {
 			int index = 0;
-			while ((object) __n03def970e9eaba1b89fbad37(index) != (object) item) {
+			while ((object) this[index] != (object) item) {
 				index++;
 			}
 			return index;

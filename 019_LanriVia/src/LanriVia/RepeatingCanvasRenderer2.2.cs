@@ -210,6 +210,18 @@ namespace LanriVia
             }
         }
 
+        object FormFieldImpl.Value
+        {
+            get { return this.Content; }
+            set { this.Content = value; }
+        }
+
+        object FormFieldImpl.DefaultValue
+        {
+            get { return this.Source; }
+            set { this.Source = value; }
+        }
+
         public bool IsEmpty
         {
             get

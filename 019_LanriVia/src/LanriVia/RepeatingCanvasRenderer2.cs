@@ -25,11 +25,9 @@ namespace LanriVia {
 		ColorSpaceKind canvasModel;
 		bool isReady;
 		object cachedSource;
-		System.Drawing.RectangleF bounds;
 		RepeatingCanvasRenderer2.ContentChangedHandler secondaryAction;
 		RepeatingCanvasRenderer2.ContentFactory currentLayout;
 		RepeatingCanvasRenderer2.RenderState handlerFactory;
-		bool isEnabled;
 		public ColorMode RenderContext {
 			get => context;
 			set {

@@ -22,30 +22,30 @@ namespace LanriVia
             this.writer = writer;
         }
 
-        protected internal override ElementBlock Previous
+        protected internal override ElementBlock get_Previous()
         {
-            get {
-                if (!isParsed) {
-                    Parse();
-                }
-                return base.Previous;
+            if (!isParsed) {
+                Parse();
             }
-            set {
-                base.Previous = value;
-            }
+            return base.get_Previous();
         }
 
-        protected internal override ElementBlock Next
+        protected internal override void set_Previous(ElementBlock value)
         {
-            get {
-                if (!isParsed) {
-                    Parse();
-                }
-                return base.Next;
+            base.set_Previous(value);
+        }
+
+        protected internal override ElementBlock get_Next()
+        {
+            if (!isParsed) {
+                Parse();
             }
-            set {
-                base.Next = value;
-            }
+            return base.get_Next();
+        }
+
+        protected internal override void set_Next(ElementBlock value)
+        {
+            base.set_Next(value);
         }
 
         public override CanvasContainer Content()

@@ -18,7 +18,7 @@ namespace LanriVia
 			this.bounds = rectangleF;
 		}
 
-		BitmapData2 BitmapData2.GetContent(bool deep)
+		BitmapData2 BitmapData2.FindPageElement(bool deep)
 		{
 			return this;
 		}
@@ -93,7 +93,7 @@ namespace LanriVia
 		private void AddDictionaryEntry()
 		{
 			int num = 14;
-			this.SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("ந\u0c89\u0e3bམ྇\u1051᝟᡼ὸὼ℺∰♢⠤⭦", num), (IPdfElement)this.Self.PageDictionary);
+			this.SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("ந\u0c89\u0e3bམ྇\u1051᝟᡼ὸὼ℺∰♢⠤⭦", num), (IPdfElement)this.Self.GetChildLayout());
 		}
 
 		private void WriteTransform()
@@ -215,24 +215,30 @@ namespace LanriVia
 			}
 		}
 
-		PdfPageDictionary BitmapData2.PageDictionary
+		PdfPageDictionary BitmapData2.GetChildLayout()
 		{
-			get
+			if (this.pageDictionary == null)
 			{
-				if (this.pageDictionary == null)
-				{
-					this.pageDictionary = new PdfPageDictionary();
-				}
-				return this.pageDictionary;
+				this.pageDictionary = new PdfPageDictionary();
 			}
-			set
+			return this.pageDictionary;
+		}
+
+		void BitmapData2.SetChildLayout(PdfPageDictionary value)
+		{
+			if (this.pageDictionary != value)
 			{
-				if (this.pageDictionary != value)
-				{
-					this.pageDictionary = value;
-				}
+				this.pageDictionary = value;
 			}
 		}
+
+		SizeF BitmapData2.GetBoxSize() { return this.Size; }
+		CanvasContent BitmapData2.GetPainter() { return this.PageRenderer; }
+		float BitmapData2.GetLeftOffset() { return this.DefaultOffsetX; }
+		float BitmapData2.GetTopOffset() { return this.DefaultOffsetY; }
+		float BitmapData2.GetRightOffset() { return this.DefaultScaleX; }
+		float BitmapData2.GetBottomOffset() { return this.DefaultScaleY; }
+		RepeatingCanvasCollection BitmapData2.GetLayoutItems() { return this.ActiveCanvas; }
 
 		public float DefaultOffsetX
 		{

@@ -1,0 +1,9 @@
+namespace LanriVia
+{
+    /// <summary>Icon of a file attachment annotation</summary>
+    internal enum AttachIconKind
+    {
+        Paperclip,
+        Pushpin
+    }
+}

@@ -1,0 +1,5 @@
+internal enum PageOrientation
+{
+    Portrait2 = 0,
+    Landscape2 = 1
+}

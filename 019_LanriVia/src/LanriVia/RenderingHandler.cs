@@ -1,0 +1,4 @@
+namespace LanriVia
+{
+    internal delegate void RenderingHandler();
+}
