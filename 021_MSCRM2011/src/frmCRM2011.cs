@@ -66,12 +66,76 @@ namespace MSCRM2011
             }
         }
 
+        private clsWOPlugin WOP
+        {
+            get
+            {
+                return _WOP;
+            }
+            [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+            set
+            {
+                // Same pattern as MSD: the nine handlers move from the old broker object to the new one.
+                __clsWOPlugin_DisconnectedEventEventHandler value2 = new __clsWOPlugin_DisconnectedEventEventHandler(WOP_Disconnected);
+                __clsWOPlugin_ContactFromWhosOnEventEventHandler value3 = new __clsWOPlugin_ContactFromWhosOnEventEventHandler(WOP_ContactFromWhosOn);
+                __clsWOPlugin_UpdateContactClickedEventEventHandler value4 = new __clsWOPlugin_UpdateContactClickedEventEventHandler(WOP_UpdateContactClicked);
+                __clsWOPlugin_RequestOpenRecordEventEventHandler value5 = new __clsWOPlugin_RequestOpenRecordEventEventHandler(WOP_RequestOpenRecord);
+                __clsWOPlugin_SearchContactClickedEventEventHandler value6 = new __clsWOPlugin_SearchContactClickedEventEventHandler(WOP_SearchContactClicked);
+                __clsWOPlugin_UpdatePluginSettingsEventEventHandler value7 = new __clsWOPlugin_UpdatePluginSettingsEventEventHandler(WOP_UpdatePluginSettings);
+                __clsWOPlugin_ChatChangeEventEventHandler value8 = new __clsWOPlugin_ChatChangeEventEventHandler(WOP_ChatChange);
+                __clsWOPlugin_CallbackChangeEventEventHandler value9 = new __clsWOPlugin_CallbackChangeEventEventHandler(WOP_CallbackChange);
+                __clsWOPlugin_ShowConfigurationEventEventHandler value10 = new __clsWOPlugin_ShowConfigurationEventEventHandler(WOPlugin_ShowConfiguration);
+                clsWOPlugin _WOP2 = _WOP;
+                if (_WOP2 != null)
+                {
+                    _WOP2.DisconnectedEvent -= value2;
+                    _WOP2.ContactFromWhosOnEvent -= value3;
+                    _WOP2.UpdateContactClickedEvent -= value4;
+                    _WOP2.RequestOpenRecordEvent -= value5;
+                    _WOP2.SearchContactClickedEvent -= value6;
+                    _WOP2.UpdatePluginSettingsEvent -= value7;
+                    _WOP2.ChatChangeEvent -= value8;
+                    _WOP2.CallbackChangeEvent -= value9;
+                    _WOP2.ShowConfigurationEvent -= value10;
+                }
+
+                _WOP = value;
+                _WOP2 = _WOP;
+                if (_WOP2 != null)
+                {
+                    _WOP2.DisconnectedEvent += value2;
+                    _WOP2.ContactFromWhosOnEvent += value3;
+                    _WOP2.UpdateContactClickedEvent += value4;
+                    _WOP2.RequestOpenRecordEvent += value5;
+                    _WOP2.SearchContactClickedEvent += value6;
+                    _WOP2.UpdatePluginSettingsEvent += value7;
+                    _WOP2.ChatChangeEvent += value8;
+                    _WOP2.CallbackChangeEvent += value9;
+                    _WOP2.ShowConfigurationEvent += value10;
+                }
+            }
+        }
+
         private clsPluginFactory WOFactory;
         private string MyName;
         public string MainURL;
         public string WebAccessURL;
         private Hashtable ChatContacts;
         private Hashtable CallContacts;
+
+        private void frmCRM4_Load(object sender, EventArgs e)
+        {
+            MyName = "MSCRM2011";
+            MSD = new MSD2011();
+            MSD.Parent = this;
+            ChatContacts = new Hashtable();
+            CallContacts = new Hashtable();
+            // The broker object is this plug-in's connection to the chat client, which answers with
+            // the plug-in's settings (UpdatePluginSettings).
+            WOP = new clsWOPluginClass();
+            FillForm();
+            Timer1.Start();
+        }
 
         private void FillForm()
         {
@@ -225,7 +289,7 @@ namespace MSCRM2011
 
                     if (URL.EndsWith("/") & !Org.StartsWith("/"))
                     {
-                        URL = Conversions.ToString(URL == "/");
+                        URL = URL.Remove(URL.Length - 1);
                     }
                     if (Org.Length > 0)
                     {
