@@ -11,6 +11,8 @@ namespace LanriVia
 
 		DpiSettings ScaleMode { get; }
 
+		RenderMode RenderingMode { get; set; }
+
 		bool IsVisible { get; set; }
 
 		bool IsLocked { get; set; }

@@ -1,0 +1,6 @@
+namespace LanriVia
+{
+	internal interface ElementBase2
+	{
+	}
+}

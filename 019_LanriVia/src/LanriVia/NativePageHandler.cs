@@ -1,0 +1,5 @@
+namespace LanriVia
+{
+	/// <summary>Called when a page is added to the document.</summary>
+	internal delegate void NativePageHandler(ObjectReference pageRef);
+}

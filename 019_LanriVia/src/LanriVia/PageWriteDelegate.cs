@@ -1,0 +1,5 @@
+namespace LanriVia
+{
+	/// <summary>Called when the document starts being written.</summary>
+	internal delegate void PageWriteDelegate(object sender, PageEventArgs args);
+}
