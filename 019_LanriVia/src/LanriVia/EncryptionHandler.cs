@@ -361,7 +361,7 @@ namespace LanriVia
 				{
 					return 5;
 				}
-				return (int)(jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 13)) as LongItem).GetValue() / 8;
+				return (int)(this[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 13)] as LongItem).GetValue() / 8;
 			}
 			if (GetKeyStrength() == ElementTarget.Key40Bit)
 			{

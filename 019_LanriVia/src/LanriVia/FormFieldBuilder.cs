@@ -36,7 +36,7 @@ namespace LanriVia
                 PdfPage page = document.Pages[(int)element.Children[0]];
                 RectangleF rect = (RectangleF)element.Fragments[0];
                 string tagName = element.Title.ToLower();
-                string elementText = TextNormalizer.ᜁ(element.Style);
+                string elementText = TextNormalizer.Normalize(element.Style);
                 string inputType = string.Empty;
                 string name = string.Empty;
                 string value = string.Empty;
@@ -154,16 +154,16 @@ namespace LanriVia
                         inputType == DecodedString() || inputType == DecodedString() || inputType == DecodedString())
                     {
                         PdfFont font;
-                        if (autoForm.TextBoxes.ᜀ())
-                            font = autoForm.TextBoxes.ᜀ(document);
+                        if (autoForm.TextBoxes.HasFont())
+                            font = autoForm.TextBoxes.ResolveFont(document);
                         else
                             font = document.CreateStandardFont(PdfStandardFont.Helvetica);
                         font.Size = fontSize;
 
                         PdfFormTextBox textBox = document.Form.AddTextBox(page, rect, string.Empty, font);
-                        if (autoForm.TextBoxes.ᜁ())
-                            autoForm.TextBoxes.ᜀ(textBox.Style);
-                        autoForm.TextBoxes.ᜀ(textBox);
+                        if (autoForm.TextBoxes.HasCustomStyle())
+                            autoForm.TextBoxes.ApplyStyle(textBox.Style);
+                        autoForm.TextBoxes.ApplyFlags(textBox);
 
                         if (name.Length > 0)
                             textBox.Name = name;
@@ -174,16 +174,16 @@ namespace LanriVia
                     else if (inputType == DecodedString())
                     {
                         PdfFont font;
-                        if (autoForm.PasswordBoxes.ᜀ())
-                            font = autoForm.PasswordBoxes.ᜀ(document);
+                        if (autoForm.PasswordBoxes.HasFont())
+                            font = autoForm.PasswordBoxes.ResolveFont(document);
                         else
                             font = document.CreateStandardFont(PdfStandardFont.Helvetica);
                         font.Size = fontSize;
 
                         PdfFormTextBox passwordBox = document.Form.AddTextBox(page, rect, string.Empty, font);
-                        if (autoForm.PasswordBoxes.ᜁ())
-                            autoForm.PasswordBoxes.ᜀ(passwordBox.Style);
-                        autoForm.PasswordBoxes.ᜀ(passwordBox);
+                        if (autoForm.PasswordBoxes.HasCustomStyle())
+                            autoForm.PasswordBoxes.ApplyStyle(passwordBox.Style);
+                        autoForm.PasswordBoxes.ApplyFlags(passwordBox);
 
                         if (name.Length > 0)
                             passwordBox.Name = name;
@@ -194,9 +194,9 @@ namespace LanriVia
                     else if (inputType == DecodedString())
                     {
                         PdfFormCheckBox checkBox = document.Form.AddCheckBox(page, rect);
-                        if (autoForm.CheckBoxes.ᜁ())
-                            autoForm.CheckBoxes.ᜀ(checkBox.Style);
-                        autoForm.CheckBoxes.ᜀ(checkBox);
+                        if (autoForm.CheckBoxes.HasCustomStyle())
+                            autoForm.CheckBoxes.ApplyStyle(checkBox.Style);
+                        autoForm.CheckBoxes.ApplyFlags(checkBox);
 
                         if (name.Length > 0 && !checkBoxes.Contains(name))
                         {
@@ -220,9 +220,9 @@ namespace LanriVia
                         else
                         {
                             group = document.Form.AddRadioButtonsGroup(page);
-                            if (autoForm.RadioButtonsGroups.ᜁ())
-                                autoForm.RadioButtonsGroups.ᜀ(group.Style);
-                            autoForm.RadioButtonsGroups.ᜀ(group);
+                            if (autoForm.RadioButtonsGroups.HasCustomStyle())
+                                autoForm.RadioButtonsGroups.ApplyStyle(group.Style);
+                            autoForm.RadioButtonsGroups.ApplyFlags(group);
 
                             if (name.Length > 0)
                             {
@@ -242,9 +242,9 @@ namespace LanriVia
                     else if (inputType == DecodedString())
                     {
                         PdfFont font;
-                        if (autoForm.SubmitButtons.ᜀ())
+                        if (autoForm.SubmitButtons.HasFont())
                         {
-                            font = autoForm.SubmitButtons.ᜀ(document);
+                            font = autoForm.SubmitButtons.ResolveFont(document);
                         }
                         else
                         {
@@ -254,9 +254,9 @@ namespace LanriVia
                         font.Size = fontSize;
 
                         PdfFormButton button = document.Form.AddButton(page, rect, value, font);
-                        if (autoForm.SubmitButtons.ᜁ())
-                            autoForm.SubmitButtons.ᜀ(button.Style);
-                        autoForm.SubmitButtons.ᜀ(button);
+                        if (autoForm.SubmitButtons.HasCustomStyle())
+                            autoForm.SubmitButtons.ApplyStyle(button.Style);
+                        autoForm.SubmitButtons.ApplyFlags(button);
 
                         if (name.Length > 0)
                             button.Name = name;
@@ -276,16 +276,16 @@ namespace LanriVia
                 else if (tagName == DecodedString())
                 {
                     PdfFont font;
-                    if (autoForm.TextAreas.ᜀ())
-                        font = autoForm.TextAreas.ᜀ(document);
+                    if (autoForm.TextAreas.HasFont())
+                        font = autoForm.TextAreas.ResolveFont(document);
                     else
                         font = document.CreateStandardFont(PdfStandardFont.Helvetica);
                     font.Size = fontSize;
 
                     PdfFormTextBox textArea = document.Form.AddTextBox(page, rect, string.Empty, font);
-                    if (autoForm.TextAreas.ᜁ())
-                        autoForm.TextAreas.ᜀ(textArea.Style);
-                    autoForm.TextAreas.ᜀ(textArea);
+                    if (autoForm.TextAreas.HasCustomStyle())
+                        autoForm.TextAreas.ApplyStyle(textArea.Style);
+                    autoForm.TextAreas.ApplyFlags(textArea);
 
                     if (name.Length > 0)
                         textArea.Name = name;
@@ -302,16 +302,16 @@ namespace LanriVia
                     if (size <= 1)
                     {
                         PdfFont font;
-                        if (autoForm.ComboBoxes.ᜀ())
-                            font = autoForm.ComboBoxes.ᜀ(document);
+                        if (autoForm.ComboBoxes.HasFont())
+                            font = autoForm.ComboBoxes.ResolveFont(document);
                         else
                             font = document.CreateStandardFont(PdfStandardFont.Helvetica);
                         font.Size = fontSize;
 
                         PdfFormComboBox comboBox = document.Form.AddComboBox(page, rect, items, font);
-                        if (autoForm.ComboBoxes.ᜁ())
-                            autoForm.ComboBoxes.ᜀ(comboBox.Style);
-                        autoForm.ComboBoxes.ᜀ(comboBox);
+                        if (autoForm.ComboBoxes.HasCustomStyle())
+                            autoForm.ComboBoxes.ApplyStyle(comboBox.Style);
+                        autoForm.ComboBoxes.ApplyFlags(comboBox);
 
                         if (name.Length > 0)
                             comboBox.Name = name;
@@ -324,16 +324,16 @@ namespace LanriVia
                     else
                     {
                         PdfFont font;
-                        if (autoForm.ListBoxes.ᜀ())
-                            font = autoForm.ListBoxes.ᜀ(document);
+                        if (autoForm.ListBoxes.HasFont())
+                            font = autoForm.ListBoxes.ResolveFont(document);
                         else
                             font = document.CreateStandardFont(PdfStandardFont.Helvetica);
                         font.Size = fontSize;
 
                         PdfFormListBox listBox = document.Form.AddListBox(page, rect, items, font);
-                        if (autoForm.ListBoxes.ᜁ())
-                            autoForm.ListBoxes.ᜀ(listBox.Style);
-                        autoForm.ListBoxes.ᜀ(listBox);
+                        if (autoForm.ListBoxes.HasCustomStyle())
+                            autoForm.ListBoxes.ApplyStyle(listBox.Style);
+                        autoForm.ListBoxes.ApplyFlags(listBox);
 
                         if (name.Length > 0)
                             listBox.Name = name;
@@ -347,9 +347,9 @@ namespace LanriVia
                 else if (tagName == DecodedString())
                 {
                     PdfFont font;
-                    if (autoForm.SubmitButtons.ᜀ())
+                    if (autoForm.SubmitButtons.HasFont())
                     {
-                        font = autoForm.SubmitButtons.ᜀ(document);
+                        font = autoForm.SubmitButtons.ResolveFont(document);
                     }
                     else
                     {
@@ -359,9 +359,9 @@ namespace LanriVia
                     font.Size = fontSize;
 
                     PdfFormButton button = document.Form.AddButton(page, rect, buttonText, font);
-                    if (autoForm.SubmitButtons.ᜁ())
-                        autoForm.SubmitButtons.ᜀ(button.Style);
-                    autoForm.SubmitButtons.ᜀ(button);
+                    if (autoForm.SubmitButtons.HasCustomStyle())
+                        autoForm.SubmitButtons.ApplyStyle(button.Style);
+                    autoForm.SubmitButtons.ApplyFlags(button);
 
                     if (name.Length > 0)
                         button.Name = name;

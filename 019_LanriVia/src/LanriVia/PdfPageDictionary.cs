@@ -96,19 +96,19 @@ namespace LanriVia {
 			: base (parent) {
 			IPdfElement element;
 			var key = 12;
-			element = jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
+			element = this[RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
 			annotations = this.Unwrap(element) as PdfDictionary;
-			element = jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
+			element = this[RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
 			kids = this.Unwrap(element) as PdfDictionary;
-			element = jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
+			element = this[RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
 			if (element != null) {
 				texts = new TextCollection(this.Unwrap(element) as ElementList);
 			}
-			element = jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
+			element = this[RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
 			if (element != null) {
 				pageTarget = new CanvasAdder(this.Unwrap(element) as PdfDictionary);
 			}
-			element = jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
+			element = this[RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
 			metadata = this.Unwrap(element) as PdfDictionary;
 		}
 
@@ -123,21 +123,21 @@ namespace LanriVia {
 			ElementList list;
 			var key = 8;
 			this.CopyTo2(writer);
-			element = jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
+			element = this[RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
 			annotations = writer.ResolveObject(element) as PdfDictionary;
-			element = jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
+			element = this[RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
 			kids = writer.ResolveObject(element) as PdfDictionary;
-			element = jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
+			element = this[RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
 			if (element != null) {
 				if ((list = writer.ResolveObject(element) as ElementList) != null) {
 					texts = new TextCollection(list);
 				}
 			}
-			element = jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
+			element = this[RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
 			if (element != null) {
 				pageTarget = new CanvasAdder(writer.ResolveObject(element) as PdfDictionary);
 			}
-			element = jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
+			element = this[RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
 			metadata = writer.ResolveObject(element) as PdfDictionary;
 		}
 
@@ -153,23 +153,23 @@ namespace LanriVia {
 			}
 			if (source.kids != null) {
 				kids = new PdfDictionary(source.kids);
-				this.SetElement(RepeatingCanvasInPdfPageEventParams.DecodeString("XᢖՉ8_D-Մ", key), (IPdfElement)kids);
+				this.SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("XᢖՉ8_D-Մ", key), (IPdfElement)kids);
 			}
 			if (source.annotations != null) {
 				annotations = new PdfDictionary(source.annotations);
-				this.SetElement(RepeatingCanvasInPdfPageEventParams.DecodeString("XᢖՉ8_D-Ս", key), (IPdfElement)annotations);
+				this.SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("XᢖՉ8_D-Ս", key), (IPdfElement)annotations);
 			}
 			if (source.metadata != null) {
 				metadata = new PdfDictionary(source.metadata);
-				this.SetElement(RepeatingCanvasInPdfPageEventParams.DecodeString("XᢖՉ8_D-Կ", key), (IPdfElement)metadata);
+				this.SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("XᢖՉ8_D-Կ", key), (IPdfElement)metadata);
 			}
 			if (source.pageTarget != null) {
 				pageTarget = new CanvasAdder((PdfDictionary)source.pageTarget);
-				this.SetElement(RepeatingCanvasInPdfPageEventParams.DecodeString("XᢖՉ8_D-ֆ", key), (IPdfElement)pageTarget);
+				this.SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("XᢖՉ8_D-ֆ", key), (IPdfElement)pageTarget);
 			}
 			if (source.texts != null) {
 				texts = new TextCollection((ElementList)source.texts);
-				this.SetElement(RepeatingCanvasInPdfPageEventParams.DecodeString("XᢖՉ8_D-ֆ", key), (IPdfElement)texts);
+				this.SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("XᢖՉ8_D-ֆ", key), (IPdfElement)texts);
 			}
 		}
 
@@ -293,11 +293,11 @@ namespace LanriVia {
 
 		internal void WriteAll(PdfWriter writer) {
 			var key = 6;
-			this.WriteObject(jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", key)), writer);
-			this.WriteObject(jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", key)), writer);
-			this.WriteObject(jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", key)), writer);
-			this.WriteObject(jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", key)), writer);
-			this.WriteObject(jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", key)), writer);
+			this.WriteObject(this[RepeatingCanvasInPdfPageEventParams.DecodeString("", key)], writer);
+			this.WriteObject(this[RepeatingCanvasInPdfPageEventParams.DecodeString("", key)], writer);
+			this.WriteObject(this[RepeatingCanvasInPdfPageEventParams.DecodeString("", key)], writer);
+			this.WriteObject(this[RepeatingCanvasInPdfPageEventParams.DecodeString("", key)], writer);
+			this.WriteObject(this[RepeatingCanvasInPdfPageEventParams.DecodeString("", key)], writer);
 		}
 
 		/// <summary>
@@ -322,9 +322,9 @@ namespace LanriVia {
 				Add(entryKey, (IPdfElement)values);
 			}
 			else {
-				target = jm(name) as PdfDictionary;
+				target = this[name] as PdfDictionary;
 				foreach (DictionaryEntryWrapper entry in values) {
-					target.SetString(entry.GetKey(), entry.GetValue());
+					target.SetElement(entry.GetKey(), entry.GetValue());
 				}
 			}
 		}

@@ -156,10 +156,10 @@ namespace LanriVia
             {
                 return;
             }
-            this.Cache().ᜀ().ᜄ();
+            this.Cache().NodeFinder.MarkModified();
         }
 
-        public override PdfPageDictionary __nfce4f4011d31454864e5d310()
+        public override PdfPageDictionary GetPageDictionary()
         {
             PdfDictionary dictionary;
             int seed = 6;
@@ -216,10 +216,10 @@ namespace LanriVia
             {
                 if (frame.Node != null && frame.Index < frame.Node.Count)
                 {
-                    element = frame.Node.ᜊ(frame.Index);
+                    element = frame.Node.GetItem(frame.Index);
                     dictionary = pdfWriter.ResolveObject(element) as PdfDictionary;
                     renderer = new RepeatingCanvasRenderer2(this, pdfWriter, dictionary, frame.Owner, frame.Kind, frame.Info);
-                    if (renderer.__n81b4e79f44288b0cdecc9b91() != LoadStatus.ᜇ)
+                    if (renderer.Status != LoadStatus.ᜇ)
                     {
                         this.renderers[result++] = renderer;
                         pdfWriter.MapReference(dictionary, renderer);
@@ -278,7 +278,7 @@ namespace LanriVia
             }
             else if (modified)
             {
-                if (content.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", seed)) is PageWrapper)
+                if (content[RepeatingCanvasInPdfPageEventParams.DecodeString("", seed)] is PageWrapper)
                 {
                     walker.RegisterElement(this.ElementMap);
                 }
@@ -291,21 +291,21 @@ namespace LanriVia
             {
                 return;
             }
-            if (!this.Cache().ᜀ().ᜂ())
+            if (!this.Cache().NodeFinder.Modified)
             {
                 return;
             }
-            if (this.Cache().ᜂ() != null)
+            if (this.Cache().Content != null)
             {
-                this.Cache().ᜂ().ᝩ(this.Cache().ᜁ().Value);
+                this.Cache().Content.ReplaceContent(this.Cache().Document.OuterXml);
                 return;
             }
-            if (this.Cache().ᜀ(RepeatingCanvasInPdfPageEventParams.DecodeString("", seed)) == null)
+            if (this.Cache()[RepeatingCanvasInPdfPageEventParams.DecodeString("", seed)] == null)
             {
                 throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", seed));
             }
-            buffer = this.Cache().ᜀ(RepeatingCanvasInPdfPageEventParams.DecodeString("", seed));
-            buffer.ᝩ(Encoding.UTF8.GetBytes(this.Cache().ᜀ().ᜁ()));
+            buffer = this.Cache()[RepeatingCanvasInPdfPageEventParams.DecodeString("", seed)];
+            buffer.ReplaceContent(Encoding.UTF8.GetBytes(this.Cache().NodeFinder.DataXml));
             walker.RegisterElement(buffer);
         }
 

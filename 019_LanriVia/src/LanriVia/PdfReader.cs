@@ -180,7 +180,7 @@ namespace LanriVia
 					PdfArray array = result as PdfArray;
 					if (array != null)
 					{
-						array.ᝯ();
+						array.Close();
 					}
 				}
 			}
@@ -281,7 +281,7 @@ namespace LanriVia
 				PdfParser entryParser = entry.Parser();
 				bool flag = false;
 				buffer = (entryParser.ReadObjectAt(entry.Position(), -1L, false, ref flag, false) as ContentBuffer);
-				buffer.ᝮ(Document(), number);
+				buffer.Encrypt(Document(), number);
 				buffer.ProcessItems();
 				streamCache[number] = buffer;
 			}
@@ -314,9 +314,9 @@ namespace LanriVia
 			int i = 0;
 			while (i < items.Count)
 			{
-				int start = (int)(items.ᜊ(i) as LongItem).GetValue();
+				int start = (int)(items.GetItem(i) as LongItem).GetValue();
 				i++;
-				int count = (int)(items.ᜊ(i) as LongItem).GetValue();
+				int count = (int)(items.GetItem(i) as LongItem).GetValue();
 				arrayList.Add(new SubsectionRange(start, count));
 				i++;
 			}
@@ -336,7 +336,7 @@ namespace LanriVia
 			long entrySize = 0L;
 			for (int i = 0; i < fieldCount; i++)
 			{
-				widths[i] = (int)(widthList.ᜊ(i) as LongItem).GetValue();
+				widths[i] = (int)(widthList.GetItem(i) as LongItem).GetValue();
 				if (widths[i] < 0)
 				{
 					throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 12));

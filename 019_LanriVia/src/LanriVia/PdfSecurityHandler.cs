@@ -342,8 +342,8 @@ namespace LanriVia
 			{
 				algorithm = CipherAlgorithm.Rc4Bits128;
 				TextValue method = ((dictionary[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)] as PdfDictionary)
-					.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)) as PdfDictionary)
-					.ᝧ(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j))) as TextValue;
+					[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)] as PdfDictionary)
+					[new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j))] as TextValue;
 				if (method.Text == DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j))
 					cryptMethod = CryptFilterKind.Rc4;
 				else
@@ -1317,24 +1317,24 @@ namespace LanriVia
 			if (!filter.HasKey(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j))))
 			{
 				if (Algorithm() == CipherAlgorithm.AesBits256)
-					filter.SetElementByName(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)), new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)));
+					filter.SetElement(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)), new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)));
 				else
-					filter.SetElementByName(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)), new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)));
+					filter.SetElement(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)), new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)));
 			}
 
 			if (!filter.HasKey(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j))))
-				filter.SetElementByName(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)), new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)));
+				filter.SetElement(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)), new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)));
 
 			if (!filter.HasKey(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j))))
 			{
 				if (Algorithm() == CipherAlgorithm.AesBits256)
-					filter.SetElementByName(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)), new LongItem(32L));
+					filter.SetElement(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)), new LongItem(32L));
 				else
-					filter.SetElementByName(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)), new LongItem(128L));
+					filter.SetElement(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)), new LongItem(128L));
 			}
 
 			if (!filters.HasKey(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j))))
-				filters.SetElementByName(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)), filter);
+				filters.SetElement(new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", j)), filter);
 
 			return filters;
 		}

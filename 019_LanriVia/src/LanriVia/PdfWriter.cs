@@ -287,7 +287,7 @@ namespace LanriVia
         {
             if (GetCurrentPage().IsVisible() && array != null && !array.IsFinalized() && referenceStack.Count > 0)
             {
-                PdfSecurityHandler handler = GetCurrentPage().Outlines.GetSecurityHandler();
+                PdfSecurityHandler handler = GetCurrentPage().Outlines.Font();
                 long objectId = (referenceStack.Peek() as PdfReference).ObjectId;
                 array.ReadFrom(handler, objectId);
             }
@@ -336,7 +336,7 @@ namespace LanriVia
             {
                 ContentBuffer xrefStream = BuildXrefStream(previousXref, num);
                 xrefStream.Lock();
-                GetCurrentPage().Renderer().WriteObject(xrefStream, output);
+                GetCurrentPage().Renderer().WriteElement(xrefStream, output);
             }
             else
             {
@@ -390,7 +390,7 @@ namespace LanriVia
             }
             if (element is IPdfLayer)
             {
-                element = ((IPdfLayer)element).GetTarget();
+                element = ((IPdfLayer)element).GetElement();
             }
             PdfReference reference = references[element] as PdfReference;
             if (reference == null)
@@ -466,21 +466,21 @@ namespace LanriVia
                         start += count;
                     }
                     binaryWriter.Flush();
-                    buffer.SetData(memoryStream.ToArray());
+                    buffer.SetBytes(memoryStream.ToArray());
                 }
             }
             finally
             {
                 memoryStream.Dispose();
             }
-            ((PdfDictionary)buffer).SetElement(RepeatingCanvasInPdfPageEventParams.DecodeString("", 16), index);
-            ((PdfDictionary)buffer).SetElement(RepeatingCanvasInPdfPageEventParams.DecodeString("", 16), new LongItem((long)GetObjectCount()));
+            ((PdfDictionary)buffer).SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 16), index);
+            ((PdfDictionary)buffer).SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 16), new LongItem((long)GetObjectCount()));
             if (previousXref != 0L)
             {
-                ((PdfDictionary)buffer).SetElement(RepeatingCanvasInPdfPageEventParams.DecodeString("", 16), new LongItem(previousXref));
+                ((PdfDictionary)buffer).SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 16), new LongItem(previousXref));
             }
-            ((PdfDictionary)buffer).SetElement(RepeatingCanvasInPdfPageEventParams.DecodeString("", 16), new TextValue(RepeatingCanvasInPdfPageEventParams.DecodeString("", 16)));
-            ((PdfDictionary)buffer).SetElement(RepeatingCanvasInPdfPageEventParams.DecodeString("", 16), new ElementList(widths));
+            ((PdfDictionary)buffer).SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 16), new TextValue(RepeatingCanvasInPdfPageEventParams.DecodeString("", 16)));
+            ((PdfDictionary)buffer).SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 16), new ElementList(widths));
             if (reader != null)
             {
                 foreach (DictionaryEntryWrapper item in reader.Trailer())

@@ -336,7 +336,7 @@ namespace LanriVia
             FontScope scope = walker.Outlines;
             if (scope != null && this.IsDirty() && scope.IsReady())
             {
-                long objectNumber = walker.Template().ᜅ();
+                long objectNumber = walker.Template().ObjectId;
                 data = scope.Font().ComputeObjectKey(objectNumber, data, true);
             }
             if (!hex)

@@ -353,7 +353,7 @@ namespace LanriVia
             }
             else if (ReadGlyphTable() != null)
             {
-                charWidth = ReadGlyphTable().GetCapHeight();
+                charWidth = ReadGlyphTable().Spacing();
             }
 
             return (charWidth * 0.001f) * GetFontSize();
@@ -571,8 +571,8 @@ namespace LanriVia
 
             if (font.GdiCharSet == 128)
             {
-                fontDescriptor.SetStyle(new TextAttribute());
-                fontDescriptor.GetStyle().SetValue(GetPanoseString());
+                fontDescriptor.SetAttribute(new TextAttribute());
+                fontDescriptor.GetAttribute().SetValue(GetPanoseString());
             }
 
             int first = MetricsFirstChar;
@@ -678,17 +678,17 @@ namespace LanriVia
                 throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 14));
 
             RepeatingCanvasContent info = new RepeatingCanvasContent();
-            info.SetSubtype(CidFontType.CIDFontType2);
-            info.SetBaseFont(this.baseName);
-            info.SetFontDescriptor(fontDescriptor);
+            info.Canvas = CidFontType.CIDFontType2;
+            info.Label = this.baseName;
+            info.Barcode = fontDescriptor;
 
             PageLabel2 flags = new PageLabel2();
-            flags.SetRegistry(RepeatingCanvasInPdfPageEventParams.DecodeString("7502730573057206460169A69E62", 14));
-            flags.SetOrdering(RepeatingCanvasInPdfPageEventParams.DecodeString("7602730573057206460169A69E62", 14));
-            flags.SetSupplement(2);
-            info.SetCidSystemInfo(flags);
-            info.SetDefaultWidth(this.metrics.FontBox.Left + this.metrics.FontBox.Right);
-            info.SetWidths(BuildWidthsArray());
+            flags.DocumentId = RepeatingCanvasInPdfPageEventParams.DecodeString("7502730573057206460169A69E62", 14);
+            flags.ExternalFileName = RepeatingCanvasInPdfPageEventParams.DecodeString("7602730573057206460169A69E62", 14);
+            flags.ProGuid = 2;
+            info.Shape = flags;
+            info.PageNumber = this.metrics.FontBox.Left + this.metrics.FontBox.Right;
+            info.Html = BuildWidthsArray();
 
             RepeatingCanvasHandler2 CIDMap = new RepeatingCanvasHandler2();
             CIDMap.Header = this.baseName;
@@ -732,29 +732,29 @@ namespace LanriVia
         {
             PageRegion fontDescriptor = new PageRegion();
 
-            fontDescriptor.SetFontName(baseName);
-            fontDescriptor.SetFlags(DescriptorFlags);
+            fontDescriptor.SetName(baseName);
+            fontDescriptor.SetDepth(DescriptorFlags);
 
             Rectangle characterBox = FontBBox;
-            fontDescriptor.SetFontBBox(characterBox);
+            fontDescriptor.SetBounds(characterBox);
 
-            fontDescriptor.SetAverageWidth(TextMetrics.AveCharWidth);
-            fontDescriptor.SetStemV(font.Bold ? 144 : 72);
-            fontDescriptor.SetStemH(font.Bold ? 144 : 72);
+            fontDescriptor.SetMarginTop(TextMetrics.AveCharWidth);
+            fontDescriptor.SetMarginLeft(font.Bold ? 144 : 72);
+            fontDescriptor.SetHeight(font.Bold ? 144 : 72);
 
-            fontDescriptor.SetItalicAngle(font.Italic ? metrics.ItalicAngle / 10 : 0);
-            fontDescriptor.SetCapHeight((int)(metrics.CapEmHeight));
+            fontDescriptor.SetWidth(font.Italic ? metrics.ItalicAngle / 10 : 0);
+            fontDescriptor.SetSpacing((int)(metrics.CapEmHeight));
 
-            fontDescriptor.SetXHeight((int)(metrics.XHeight));
+            fontDescriptor.SetSize((int)(metrics.XHeight));
 
-            fontDescriptor.SetAscent(metrics.Ascent);
+            fontDescriptor.SetMarginBottom(metrics.Ascent);
 
-            fontDescriptor.SetDescent(metrics.Descent);
+            fontDescriptor.SetSignature(metrics.Descent);
 
             fontDescriptor.AddItem(metrics.MacAscent - metrics.MacDescent + (int)metrics.MacLineGap);
 
-            fontDescriptor.SetMaxWidth(TextMetrics.MaxCharWidth);
-            fontDescriptor.SetMissingWidth(TextMetrics.AveCharWidth);
+            fontDescriptor.SetHorizontalLine(TextMetrics.MaxCharWidth);
+            fontDescriptor.SetVerticalLine(TextMetrics.AveCharWidth);
 
             return fontDescriptor;
         }

@@ -148,7 +148,7 @@ namespace LanriVia
             }
             if (A_0 is IPdfLayer)
             {
-                this.inner = ((IPdfLayer)A_0).__n0eaf338290fef8df8dfbc0f6();
+                this.inner = ((IPdfLayer)A_0).GetElement();
                 return;
             }
             this.inner = A_0;
@@ -160,7 +160,7 @@ namespace LanriVia
             {
                 throw new Exception("trigger serializeTo");
             }
-            A_0.Owner.ll().ᜎ(this).WriteTo(A_0);
+            A_0.Owner.Renderer().Resolve(this).WriteTo(A_0);
         }
 
         public override bool Equals(object obj)
