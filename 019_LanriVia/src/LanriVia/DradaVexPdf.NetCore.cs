@@ -18,7 +18,7 @@ namespace LanriVia
 
 		private PageCollection elementFactory;
 
-		private Outline resources;
+		private ElementCollection3 resources;
 
 		private ImageCollection content;
 
@@ -126,7 +126,7 @@ namespace LanriVia
 			}
 		}
 
-		public bool IsEnabled
+		public bool FontsActive
 		{
 			get
 			{
@@ -182,13 +182,13 @@ namespace LanriVia
 		{
 			get
 			{
-				return destination;
+				return margins;
 			}
 			set
 			{
-				if (destination != value)
+				if (margins != value)
 				{
-					destination = value;
+					margins = value;
 				}
 			}
 		}
@@ -197,7 +197,7 @@ namespace LanriVia
 		{
 			get
 			{
-				return pendingElements;
+				return registeredElements;
 			}
 		}
 
@@ -242,11 +242,11 @@ namespace LanriVia
 		{
 			get
 			{
-				return hasChanges;
+				return applyDefaults;
 			}
 			set
 			{
-				hasChanges = value;
+				applyDefaults = value;
 			}
 		}
 
@@ -254,11 +254,11 @@ namespace LanriVia
 		{
 			get
 			{
-				return defaultSpacing;
+				return limit;
 			}
 			set
 			{
-				defaultSpacing = value;
+				limit = value;
 			}
 		}
 
@@ -321,7 +321,7 @@ namespace LanriVia
 					{
 						if (Content().ContainsName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 17)))
 						{
-							PdfDictionary dictionary = PdfWriter.UnwrapObject(Content().GetObject(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 17))) as PdfDictionary;
+							PdfDictionary dictionary = PdfWriter.UnwrapObject(Content()[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 17)]) as PdfDictionary;
 							if (dictionary != null)
 							{
 								RepeatingElement3 element = new RepeatingElement3(dictionary, contentStream);
@@ -359,14 +359,14 @@ namespace LanriVia
 			{
 				BuildDefaultElement();
 			}
-			return Pages.GetItem(Pages.Count - 1);
+			return Pages[Pages.Count - 1];
 		}
 
 		public FontHandle GetDefaultFont()
 		{
 			if (fontResources == null)
 			{
-				Resources.LoadStandardFont(BuiltInFont.Helvetica);
+				Resources.AddPrimitive(BuiltInFont.Helvetica);
 			}
 			return fontResources;
 		}
@@ -379,7 +379,7 @@ namespace LanriVia
 			}
 		}
 
-		public Outline Resources
+		public ElementCollection3 Resources
 		{
 			get
 			{

@@ -234,12 +234,12 @@ namespace LanriVia
 	            }
 	            InnerList.Add(font);
 	        }
-	        host.RegisterFont(font);
+	        host.SetFontResources(font);
 	        if (font.GetPageMetrics() != null)
 	        {
 	            TextElement textFont = font.GetPageMetrics() as TextElement;
 	            if (textFont != null && GetHost() != null && textFont.Info().IsActive())
-	                GetHost().IsEnabled = true;
+	                GetHost().FontsActive = true;
 	        }
 	        return font;
 	    }
@@ -299,12 +299,12 @@ namespace LanriVia
 	            GetWrapped().Add2(fontObject);
 	            InnerList.Add(created);
 	        }
-	        host.RegisterFont(created);
+	        host.SetFontResources(created);
 	        if (created.GetPageMetrics() != null)
 	        {
 	            TextElement textFont = created.GetPageMetrics() as TextElement;
 	            if (textFont != null && GetHost() != null && textFont.Info().IsActive())
-	                GetHost().IsEnabled = true;
+	                GetHost().FontsActive = true;
 	        }
 	        return created;
 	    }

@@ -22,7 +22,7 @@ namespace LanriVia
 			{
 				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", id));
 			}
-			object value = ResolveValue(Content().zc(), RepeatingCanvasInPdfPageEventParams.DecodeString("", id), typeof(PageNavigator));
+			object value = ResolveValue(Content().Secondary, RepeatingCanvasInPdfPageEventParams.DecodeString("", id), typeof(PageNavigator));
 			PageNavigator navigator = null;
 			if (value is PageNavigator)
 			{
@@ -30,7 +30,7 @@ namespace LanriVia
 			}
 			else if (value is PageWrapper)
 			{
-				navigator = (object)(value as PageWrapper).Inner() as PageNavigator;
+				navigator = (object)(value as PageWrapper).Inner as PageNavigator;
 			}
 			if (navigator != null)
 			{
@@ -42,17 +42,17 @@ namespace LanriVia
 			else
 			{
 				navigator = new PageNavigator();
-				navigator.IsEnabled(true);
+				navigator.IsEnabled = true;
 				RegisterElement((IPdfElement)navigator);
 				PageWrapper wrapper = new PageWrapper(navigator);
-				Content().zc().Add(RepeatingCanvasInPdfPageEventParams.DecodeString("", id), (IPdfElement)wrapper);
+				Content().Secondary.Add(RepeatingCanvasInPdfPageEventParams.DecodeString("", id), (IPdfElement)wrapper);
 				if (contentStream != null)
 				{
-					contentStream.AddPageObject((IPdfElement)Content().zc());
+					contentStream.AddPageObject((IPdfElement)Content().Secondary);
 					contentStream.AddPageObject((IPdfElement)Content());
 					if (!Content().ContainsName(RepeatingCanvasInPdfPageEventParams.DecodeString("", id)))
 					{
-						PageWrapper namesWrapper = new PageWrapper(Content().zc());
+						PageWrapper namesWrapper = new PageWrapper(Content().Secondary);
 						Content().SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", id), (IPdfElement)namesWrapper);
 					}
 				}
@@ -123,7 +123,7 @@ namespace LanriVia
 			}
 			PageDestination destination = new PageDestination(context);
 			destination.SetDestinationType(type);
-			destination.__nf3ddde79136ee08b394b1047(location);
+			destination.SetLocation(location);
 			return destination;
 		}
 
@@ -145,7 +145,7 @@ namespace LanriVia
 				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", num));
 			}
 			PageDestination destination = new PageDestination(context);
-			destination.__nf3ddde79136ee08b394b1047(location);
+			destination.SetLocation(location);
 			return destination;
 		}
 

@@ -37,14 +37,14 @@ namespace LanriVia
 				this.pageWriter.Dispose();
 				this.pageWriter = null;
 			}
-			if (this.pageEvents != null && this.pageEvents.GetRenderer() != null)
+			if (this.pageEvents != null && this.pageEvents.GetRenderer != null)
 			{
-				this.pageEvents.GetRenderer().GetCanvas().Dispose();
+				this.pageEvents.GetRenderer.GetCanvas().Dispose();
 			}
 			this.pageEvents = null;
 			if (this.hasPendingPages)
 			{
-				foreach (ElementWalker element in this.pendingElements)
+				foreach (ElementWalker element in this.registeredElements)
 				{
 					try
 					{
@@ -58,7 +58,7 @@ namespace LanriVia
 					}
 				}
 			}
-			this.pendingElements = null;
+			this.registeredElements = null;
 			foreach (ElementWalker child in this.childDocuments)
 			{
 				try
@@ -88,7 +88,7 @@ namespace LanriVia
 				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 10));
 			}
 			StringBuilder stringBuilder = new StringBuilder();
-			if (this.IsEnabled && this.RepeatMode() == 0)
+			if (this.IsEnabled() && this.RepeatMode() == 0)
 			{
 				stringBuilder.Append(RepeatingCanvasInPdfPageEventParams.DecodeString("", 10));
 			}
@@ -103,14 +103,14 @@ namespace LanriVia
 			stringBuilder.Append(RepeatingCanvasInPdfPageEventParams.DecodeString("", 10));
 			writer.WriteString(stringBuilder.ToString());
 			writer.WriteString(RepeatingCanvasInPdfPageEventParams.DecodeString("", 10));
-			writer.WriteBytes(this.buffer);
+			writer.WriteBytes(this.markerBytes);
 			writer.WriteString(RepeatingCanvasInPdfPageEventParams.DecodeString("", 10));
 		}
 
 		private void InitializeState()
 		{
 			this.position = 1L;
-			this.destination = Thickness.Zero;
+			this.margins = Thickness.Zero;
 			this.canvasState = new RepeatingCanvasHandler(this);
 			this.RegisterElement(this.canvasState);
 			this.elementFactory = new PageCollection(this);
@@ -176,7 +176,7 @@ namespace LanriVia
 			{
 				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 7));
 			}
-			return dictionary.GetValue(key);
+			return dictionary[key];
 		}
 
 		internal void RegisterElement(IPdfElement element)
@@ -228,7 +228,7 @@ namespace LanriVia
 			{
 				return;
 			}
-			(section as ElementFactory).SetContent(this.Content());
+			(section as ElementFactory).RegisterWithHandler(this.Content());
 			this.contentBuilder = section;
 		}
 

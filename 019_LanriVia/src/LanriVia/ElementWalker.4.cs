@@ -32,18 +32,18 @@ namespace LanriVia
 
 		internal ElementList ConvertSource(TextValue A_0)
 		{
-			return ResolveItems(Content().GetEncoder().Encode(A_0));
+			return ResolveItems(new PdfString(A_0.Text));
 		}
 
 		internal ElementList ResolveItems(PdfString A_0)
 		{
-			PdfDictionary catalog = Content().GetCatalog();
+			PdfDictionary catalog = Content();
 			ElementList result = null;
 			if (A_0 == null)
 			{
 				return result;
 			}
-			PdfDictionary names = PdfWriter.UnwrapObject(catalog.GetValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8))) as PdfDictionary;
+			PdfDictionary names = PdfWriter.UnwrapObject(catalog[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)]) as PdfDictionary;
 			if (names == null)
 			{
 				return result;
@@ -92,7 +92,7 @@ namespace LanriVia
 
 		private PdfDictionary FindMatch(PdfDictionary A_0, PdfString A_1)
 		{
-			ElementList kids = PdfWriter.UnwrapObject(A_0.GetValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 10))) as ElementList;
+			ElementList kids = PdfWriter.UnwrapObject(A_0[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 10)]) as ElementList;
 			PdfDictionary match = null;
 			if (kids == null)
 			{
@@ -128,7 +128,7 @@ namespace LanriVia
 			{
 				return false;
 			}
-			ElementList limits = A_0.GetValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 16)) as ElementList;
+			ElementList limits = A_0[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 16)] as ElementList;
 			if (limits == null)
 			{
 				return false;
@@ -137,8 +137,8 @@ namespace LanriVia
 			{
 				return false;
 			}
-			PdfString lower = limits.GetElementAt(0) as PdfString;
-			PdfString upper = limits.GetElementAt(1) as PdfString;
+			PdfString lower = limits.GetItem(0) as PdfString;
+			PdfString upper = limits.GetItem(1) as PdfString;
 			int lowerCompare = PdfString.Compare(lower, A_1);
 			int upperCompare = PdfString.Compare(upper, A_1);
 			if (lowerCompare == 0)
@@ -162,7 +162,7 @@ namespace LanriVia
 
 		private IPdfElement BinarySearchNode(PdfDictionary A_0, PdfString A_1)
 		{
-			ElementList names = PdfWriter.UnwrapObject(A_0.GetValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 2))) as ElementList;
+			ElementList names = PdfWriter.UnwrapObject(A_0[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 2)]) as ElementList;
 			if (names == null)
 			{
 				return null;
@@ -179,7 +179,7 @@ namespace LanriVia
 				{
 					return null;
 				}
-				PdfString name = PdfWriter.UnwrapObject(names.GetElementAt(middle * 2)) as PdfString;
+				PdfString name = PdfWriter.UnwrapObject(names.GetItem(middle * 2)) as PdfString;
 				int compare = PdfString.Compare(A_1, name);
 				if (compare > 0)
 				{
@@ -194,7 +194,7 @@ namespace LanriVia
 					found = true;
 				}
 			}
-			return PdfWriter.UnwrapObject(names.GetElementAt(middle * 2 + 1));
+			return PdfWriter.UnwrapObject(names.GetItem(middle * 2 + 1));
 		}
 
 		internal string GenerateUniqueName(string A_0)
@@ -212,15 +212,15 @@ namespace LanriVia
 				}
 				name = name + DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 5) + A_0;
 			}
-			while (this.attributeTable.Contains(name));
-			this.attributeTable[name] = name;
+			while (this.namedObjects.Contains(name));
+			this.namedObjects[name] = name;
 			return name;
 		}
 
 		internal string NextIndent()
 		{
-			int length = counter;
-			counter = length + 1;
+			int length = nextId;
+			nextId = length + 1;
 			return new string((char)110, length);
 		}
 
@@ -232,11 +232,11 @@ namespace LanriVia
 			{
 				return result;
 			}
-			A_0 = dictionary.GetValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 2));
+			A_0 = dictionary[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 2)];
 			PageWrapper wrapper = A_0 as PageWrapper;
 			if (wrapper != null)
 			{
-				A_0 = wrapper.Inner();
+				A_0 = wrapper.Inner;
 			}
 			result = A_0 as ElementList;
 			return result;

@@ -42,18 +42,18 @@ namespace LanriVia
             for (int index = startIndex; index <= endIndex; index++)
             {
                 CanvasContext sourcePage = source.Pages[index];
-                SizeF size = sourcePage.GetSize();
-                PageOrientation orientation = sourcePage.GetOrientation();
+                SizeF size = sourcePage.GetBoxSize();
+                PageOrientation orientation = sourcePage.GetMargins();
                 CanvasContext page = this.BuildIndexedElement(insertIndex + index - startIndex, size, orientation, Thickness.Zero);
                 if (index == startIndex)
                 {
                     if (!showHeader)
                     {
-                        page.SetHeaderHidden(true);
+                        page.SetShowOnFirstPage(true);
                     }
                     if (!showFooter)
                     {
-                        page.SetFooterHidden(true);
+                        page.SetShowOnLastPage(true);
                     }
                 }
                 if (this.childCreatedHandler != null)
@@ -61,19 +61,19 @@ namespace LanriVia
                     ObjectReference reference = new ObjectReference(page, insertIndex + index - startIndex);
                     this.childCreatedHandler(reference);
                 }
-                ElementGroup group = sourcePage.GetContentGroup();
+                ElementGroup group = sourcePage.GetUnsupportedValue();
                 PointF location = PointF.Empty;
                 SizeF drawSize = size;
 
-                RepeatingCanvas2 header = page.IsHeaderHidden() ? null : page.GetHeader();
-                RepeatingCanvas2 footer = page.IsFooterHidden() ? null : page.GetFooter();
+                RepeatingCanvas2 header = page.GetShowOnFirstPage() ? null : page.GetTopAnchor();
+                RepeatingCanvas2 footer = page.GetShowOnLastPage() ? null : page.GetBottomAnchor();
                 if (header != null)
                 {
-                    header.Height();
+                    _ = header.Height;
                 }
                 if (footer != null)
                 {
-                    footer.Height();
+                    _ = footer.Height;
                 }
 
                 float contentHeight = page.GetContentHeight();
@@ -85,7 +85,7 @@ namespace LanriVia
                     float ratio = Math.Max(widthRatio, heightRatio);
                     drawSize = new SizeF(size.Width / ratio, size.Height / ratio);
                 }
-                page.GetLayer().DrawGroup(location, drawSize, group);
+                page.GetPainter().DrawSized(location, drawSize, group);
             }
         }
 
@@ -101,8 +101,8 @@ namespace LanriVia
             this.contentStream.SetCurrentPage(this);
             this.pageWriter = new RepeatingCanvasRenderer(this, this.contentStream);
 
-            PdfDictionary trailer = this.contentStream.GetFile().GetTrailer();
-            IPdfElement node = trailer.GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 6));
+            PdfDictionary trailer = this.contentStream.GetFile().Trailer();
+            IPdfElement node = trailer[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 6)];
 
             if (node != null)
             {
@@ -113,18 +113,18 @@ namespace LanriVia
                     this.fileName = string.Empty;
                 }
 
-                node = trailer.GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 6));
+                node = trailer[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 6)];
                 if (node == null)
                 {
                     throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 6));
                 }
 
-                PdfString fileId = (node as ElementList).GetAt(0) as PdfString;
+                PdfString fileId = (node as ElementList).GetItem(0) as PdfString;
                 PdfSecurityHandler security = new PdfSecurityHandler();
 
                 if (encryptDictionary != null && encryptDictionary.HasName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 6)))
                 {
-                    security.SetDecryptable((encryptDictionary.GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 6)) as BooleanItem).GetValue());
+                    security.SetDecryptable((encryptDictionary[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 6)] as BooleanItem).Value);
                 }
                 security.ReadEncryptDictionary(encryptDictionary);
 
@@ -146,7 +146,7 @@ namespace LanriVia
             this.canvasState = new RepeatingCanvasHandler(this, catalog);
             this.Renderer().MergeElements(catalog, this.canvasState);
 
-            PageWrapper pageWrapper = catalog.GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 6)) as PageWrapper;
+            PageWrapper pageWrapper = catalog[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 6)] as PageWrapper;
             if (pageWrapper != null)
             {
                 PdfDictionary canvasDictionary = this.contentStream.ResolveObjectAt(pageWrapper, 0) as PdfDictionary;
@@ -157,7 +157,7 @@ namespace LanriVia
                 }
             }
 
-            PdfDictionary propertyDictionary = this.contentStream.ResolveObjectAt(trailer.GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 6)), 0) as PdfDictionary;
+            PdfDictionary propertyDictionary = this.contentStream.ResolveObjectAt(trailer[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 6)], 0) as PdfDictionary;
             if (propertyDictionary != null)
             {
                 this.annotationList = new PropertyNode(this, this.contentStream, propertyDictionary);
@@ -165,7 +165,7 @@ namespace LanriVia
             }
 
             this.elementFactory = new RepeatingCanvasHandler3(this, this.contentStream);
-            node = this.canvasState.GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 6));
+            node = this.canvasState[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 6)];
             PdfDictionary pagesRoot = this.contentStream.ResolveObjectAt(node, 0) as PdfDictionary;
 
             if (pagesRoot != null)
@@ -198,7 +198,7 @@ namespace LanriVia
                     this.ProcessChildren(false);
                     return;
                 }
-                this.CopyStream(this.outputStream, context.BaseStream());
+                this.CopyStream(this.outputStream, context.BaseStream);
                 return;
             }
 
@@ -234,11 +234,11 @@ namespace LanriVia
                 }
                 else
                 {
-                    this.contentStream.GetFile().GetTrailer().RemoveByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 12));
+                    this.contentStream.GetFile().Trailer().RemoveByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 12));
                 }
             }
 
-            IEnumerator enumerator = this.contentStream.GetFile().GetTrailer().GetEnumerator();
+            IEnumerator enumerator = this.contentStream.GetFile().Trailer().GetEnumerator();
             try
             {
                 while (enumerator.MoveNext())
@@ -274,9 +274,9 @@ namespace LanriVia
 
             try
             {
-                if (this.canvasHost != null && this.canvasHost.GetCanvas() is RepeatingCanvas5)
+                if (this.canvasHost is PageList && (this.canvasHost as PageList).GetCanvas() is RepeatingCanvas5)
                 {
-                    RepeatingCanvas5 hostCanvas = this.canvasHost.GetCanvas() as RepeatingCanvas5;
+                    RepeatingCanvas5 hostCanvas = (this.canvasHost as PageList).GetCanvas();
                     this.Renderer().Remove(hostCanvas);
 
                     if (this.Content() != null)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Text;
 using System.Threading;
 
 namespace LanriVia
@@ -32,51 +33,51 @@ namespace LanriVia
 
 		internal RepeatingCanvasHandler Content()
 		{
-			return ᜋ;
+			return canvasState;
 		}
 
 		internal PdfReference Template()
 		{
-			return ᜍ;
+			return colorSpaces;
 		}
 
 		internal void SetTemplate(PdfReference template)
 		{
-			if (ᜍ != template)
+			if (colorSpaces != template)
 			{
-				ᜍ = template;
+				colorSpaces = template;
 			}
 		}
 
 		internal RepeatingCanvasRenderer Renderer()
 		{
-			if (ᜑ != null)
+			if (pageWriter != null)
 			{
-				return ᜑ;
+				return pageWriter;
 			}
-			ᜑ = new RepeatingCanvasRenderer(this);
-			return ᜑ;
+			pageWriter = new RepeatingCanvasRenderer(this);
+			return pageWriter;
 		}
 
 		public IItemSource Elements()
 		{
-			return ᜈ;
+			return content;
 		}
 
-		public INodeValue CurrentElement()
+		public PropertyNode CurrentElement()
 		{
-			if (ᜉ == null)
+			if (annotationList == null)
 			{
-				ᜉ = new PropertyNode(this);
-				Renderer().Page = ᜉ;
-				RegisterElement(ᜉ);
+				annotationList = new PropertyNode(this);
+				Renderer().Page = annotationList;
+				RegisterElement(annotationList);
 			}
-			return ᜉ;
+			return annotationList;
 		}
 
 		public NativeFlags State()
 		{
-			if (!ᜑ.HasPendingCanvas())
+			if (!pageWriter.HasPendingCanvas())
 			{
 				return NativeFlags.None;
 			}
@@ -85,22 +86,22 @@ namespace LanriVia
 
 		public void SetState(NativeFlags state)
 		{
-			ᜑ.SetBusy(state == NativeFlags.Busy);
+			pageWriter.SetBusy(state == NativeFlags.Busy);
 		}
 
-		public Alignment3 RepeatMode()
+		public ColorMode RepeatMode()
 		{
-			return kh;
+			return repeatMode;
 		}
 
 		internal bool IsVisible()
 		{
-			return kc;
+			return isFinal;
 		}
 
 		internal bool IsActive()
 		{
-			return ke;
+			return active;
 		}
 
 		public bool IsEnabled()
@@ -113,54 +114,54 @@ namespace LanriVia
 			enabled = value;
 		}
 
-		internal void AddPageStart(PageWriteDelegate handler)
+		internal void AddPageStart(LinkCollection handler)
 		{
-			PageWriteDelegate current = kt;
-			PageWriteDelegate previous;
+			LinkCollection current = pageEndHandlers;
+			LinkCollection previous;
 			do
 			{
 				previous = current;
-				PageWriteDelegate combined = (PageWriteDelegate)Delegate.Combine(previous, handler);
-				current = Interlocked.CompareExchange(ref kt, combined, previous);
+				LinkCollection combined = (LinkCollection)Delegate.Combine(previous, handler);
+				current = Interlocked.CompareExchange(ref pageEndHandlers, combined, previous);
 			}
 			while (current != previous);
 		}
 
-		internal void RemovePageStart(PageWriteDelegate handler)
+		internal void RemovePageStart(LinkCollection handler)
 		{
-			PageWriteDelegate current = kt;
-			PageWriteDelegate previous;
+			LinkCollection current = pageEndHandlers;
+			LinkCollection previous;
 			do
 			{
 				previous = current;
-				PageWriteDelegate remaining = (PageWriteDelegate)Delegate.Remove(previous, handler);
-				current = Interlocked.CompareExchange(ref kt, remaining, previous);
+				LinkCollection remaining = (LinkCollection)Delegate.Remove(previous, handler);
+				current = Interlocked.CompareExchange(ref pageEndHandlers, remaining, previous);
 			}
 			while (current != previous);
 		}
 
-		internal void AddPageEnd(ActionHandler handler)
+		internal void AddPageEnd(LinkCollection handler)
 		{
-			ActionHandler current = ku;
-			ActionHandler previous;
+			LinkCollection current = endHandler;
+			LinkCollection previous;
 			do
 			{
 				previous = current;
-				ActionHandler combined = (ActionHandler)Delegate.Combine(previous, handler);
-				current = Interlocked.CompareExchange(ref ku, combined, previous);
+				LinkCollection combined = (LinkCollection)Delegate.Combine(previous, handler);
+				current = Interlocked.CompareExchange(ref endHandler, combined, previous);
 			}
 			while (current != previous);
 		}
 
-		internal void RemovePageEnd(ActionHandler handler)
+		internal void RemovePageEnd(LinkCollection handler)
 		{
-			ActionHandler current = ku;
-			ActionHandler previous;
+			LinkCollection current = endHandler;
+			LinkCollection previous;
 			do
 			{
 				previous = current;
-				ActionHandler remaining = (ActionHandler)Delegate.Remove(previous, handler);
-				current = Interlocked.CompareExchange(ref ku, remaining, previous);
+				LinkCollection remaining = (LinkCollection)Delegate.Remove(previous, handler);
+				current = Interlocked.CompareExchange(ref endHandler, remaining, previous);
 			}
 			while (current != previous);
 		}
@@ -170,28 +171,28 @@ namespace LanriVia
 			InitializeState();
 		}
 
-		public ElementWalker(Alignment3 mode, CanvasTemplate template, InternalColorProfile profile)
+		public ElementWalker(ColorMode mode, ColorSpaceKind template, ColorProfileKind profile)
 			: this()
 		{
 			int stringKey = 15;
-			kh = mode;
-			SetCanvasTemplate(template);
-			if (kh == Alignment3.Hidden)
+			repeatMode = mode;
+			images = template;
+			if (repeatMode == ColorMode.Hidden)
 			{
 				CurrentElement().Resolved.ToString();
 				SetState(NativeFlags.None);
 				AddRunningFooter();
 				return;
 			}
-			if (kh == Alignment3.Visible)
+			if (repeatMode == ColorMode.Visible)
 			{
 				SetState(NativeFlags.None);
 				PropertyNode node = CurrentElement() as PropertyNode;
 				if (node != null)
 				{
-					node.SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey), new PdfString("Test page 1 header text"));
-					node.SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey), new PdfString("Test page 2 header text"));
-					node.SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey), new TextValue("#PAGE_NUMBER#"));
+					node.SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey), new PdfString("Test page 1 header text"));
+					node.SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey), new PdfString("Test page 2 header text"));
+					node.SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey), new TextValue("#PAGE_NUMBER#"));
 					node.ExpiryDate = DateTime.Now;
 					node.ApplyDate(DateTime.Now);
 					if (node.TextValue == string.Empty)
@@ -200,18 +201,18 @@ namespace LanriVia
 					}
 				}
 				PdfDictionary settings = new PdfDictionary();
-				settings.SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey), new PdfString(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey)));
-				settings.SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey), new PdfString(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey)));
-				settings.SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey), new PdfString(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey)));
-				settings.SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey), new PdfString(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey)));
-				settings.SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey), new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey)));
-				settings.SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey), new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey)));
+				settings.SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey), new PdfString(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey)));
+				settings.SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey), new PdfString(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey)));
+				settings.SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey), new PdfString(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey)));
+				settings.SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey), new PdfString(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey)));
+				settings.SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey), new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey)));
+				settings.SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey), new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey)));
 				ElementList list = new ElementList();
 				list.InsertElement(0, settings);
-				Content().SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey), list);
+				Content().SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey), list);
 				return;
 			}
-			if (GetRunningMode() == 0 && profile != 0)
+			if (images == ColorSpaceKind.Rgb && profile != ColorProfileKind.Default)
 			{
 				AddRunningFooter();
 			}
@@ -221,18 +222,108 @@ namespace LanriVia
 		{
 			PdfDictionary settings = new PdfDictionary();
 			ContentBuffer buffer = new ContentBuffer();
-			((PdfDictionary)buffer).SetElement("width", new LongItem(3L));
-			buffer.SetStyle(this.GetFooterStyle());
-			settings.SetElement("table.running.left", new PageWrapper(buffer));
-			settings.SetElement("table.running.center", new PdfString(string.Empty));
-			settings.SetElement("table.running.right", new PdfString(""));
-			settings.SetElement("labelAuthor.running.date.visibility", new PdfString(string.Empty));
-			settings.SetElement("labelAuthor.running.date.width", new PdfString(""));
-			settings.SetElement("running.date.font", new TextValue("Verdana,Geneva,Arial,Helvetica,Sans-Serif"));
-			settings.SetElement("running.date.font.size", new TextValue("7pt"));
+			((PdfDictionary)buffer).SetElementByName("width", new LongItem(3L));
+			buffer.SetBytes(this.GetFooterStyle());
+			settings.SetElementByName("table.running.left", new PageWrapper(buffer));
+			settings.SetElementByName("table.running.center", new PdfString(string.Empty));
+			settings.SetElementByName("table.running.right", new PdfString(""));
+			settings.SetElementByName("labelAuthor.running.date.visibility", new PdfString(string.Empty));
+			settings.SetElementByName("labelAuthor.running.date.width", new PdfString(""));
+			settings.SetElementByName("running.date.font", new TextValue("Verdana,Geneva,Arial,Helvetica,Sans-Serif"));
+			settings.SetElementByName("running.date.font.size", new TextValue("7pt"));
 			ElementList list = new ElementList();
 			list.AddElement(settings);
-			Content().SetElement("footer.running", list);
+			Content().SetElementByName("footer.running", list);
+		}
+
+		/// <summary>
+		/// An sRGB ICC profile (version 2, gamma 2.2 curves, D50 white point) for the output intent.
+		/// </summary>
+		private byte[] GetFooterStyle()
+		{
+			System.IO.MemoryStream tags = new System.IO.MemoryStream();
+			ArrayList table = new ArrayList();
+			AddProfileTag(table, tags, "desc", ProfileText("desc", "sRGB", true));
+			AddProfileTag(table, tags, "cprt", ProfileText("text", "No copyright", false));
+			AddProfileTag(table, tags, "wtpt", ProfileXyz(0.9642, 1.0, 0.8249));
+			AddProfileTag(table, tags, "rXYZ", ProfileXyz(0.4361, 0.2225, 0.0139));
+			AddProfileTag(table, tags, "gXYZ", ProfileXyz(0.3851, 0.7169, 0.0971));
+			AddProfileTag(table, tags, "bXYZ", ProfileXyz(0.1431, 0.0606, 0.7141));
+			byte[] curve = new byte[] { 0x63, 0x75, 0x72, 0x76, 0, 0, 0, 0, 0, 0, 0, 1, 0x02, 0x33, 0, 0 };
+			AddProfileTag(table, tags, "rTRC", curve);
+			AddProfileTag(table, tags, "gTRC", curve);
+			AddProfileTag(table, tags, "bTRC", curve);
+			int dataStart = 128 + 4 + table.Count * 12;
+			System.IO.MemoryStream profile = new System.IO.MemoryStream();
+			byte[] header = new byte[128];
+			WriteProfileInt(header, 0, dataStart + (int)tags.Length);
+			Encoding.ASCII.GetBytes("none").CopyTo(header, 4);
+			WriteProfileInt(header, 8, 0x02100000);
+			Encoding.ASCII.GetBytes("mntrRGB XYZ ").CopyTo(header, 12);
+			Encoding.ASCII.GetBytes("acsp").CopyTo(header, 36);
+			WriteProfileInt(header, 68, 0xF6D6);
+			WriteProfileInt(header, 72, 0x10000);
+			WriteProfileInt(header, 76, 0xD32D);
+			profile.Write(header, 0, header.Length);
+			byte[] count = new byte[4];
+			WriteProfileInt(count, 0, table.Count);
+			profile.Write(count, 0, 4);
+			foreach (int[] entry in table)
+			{
+				byte[] record = new byte[12];
+				WriteProfileInt(record, 0, entry[0]);
+				WriteProfileInt(record, 4, dataStart + entry[1]);
+				WriteProfileInt(record, 8, entry[2]);
+				profile.Write(record, 0, 12);
+			}
+			tags.WriteTo(profile);
+			return profile.ToArray();
+		}
+
+		private static void AddProfileTag(ArrayList table, System.IO.MemoryStream tags, string signature, byte[] data)
+		{
+			byte[] name = Encoding.ASCII.GetBytes(signature);
+			table.Add(new int[] { (name[0] << 24) | (name[1] << 16) | (name[2] << 8) | name[3], (int)tags.Length, data.Length });
+			tags.Write(data, 0, data.Length);
+			while (tags.Length % 4 != 0)
+			{
+				tags.WriteByte(0);
+			}
+		}
+
+		private static byte[] ProfileXyz(double x, double y, double z)
+		{
+			byte[] data = new byte[20];
+			Encoding.ASCII.GetBytes("XYZ ").CopyTo(data, 0);
+			WriteProfileInt(data, 8, (int)Math.Round(x * 65536));
+			WriteProfileInt(data, 12, (int)Math.Round(y * 65536));
+			WriteProfileInt(data, 16, (int)Math.Round(z * 65536));
+			return data;
+		}
+
+		private static byte[] ProfileText(string type, string text, bool described)
+		{
+			byte[] ascii = Encoding.ASCII.GetBytes(text + "\0");
+			byte[] data = new byte[described ? 12 + ascii.Length + 78 : 8 + ascii.Length];
+			Encoding.ASCII.GetBytes(type).CopyTo(data, 0);
+			if (described)
+			{
+				WriteProfileInt(data, 8, ascii.Length);
+				ascii.CopyTo(data, 12);
+			}
+			else
+			{
+				ascii.CopyTo(data, 8);
+			}
+			return data;
+		}
+
+		private static void WriteProfileInt(byte[] data, int offset, int value)
+		{
+			data[offset] = (byte)(value >> 24);
+			data[offset + 1] = (byte)(value >> 16);
+			data[offset + 2] = (byte)(value >> 8);
+			data[offset + 3] = (byte)value;
 		}
 	}
 }

@@ -20,6 +20,11 @@ namespace LanriVia
             this.document = document;
         }
 
+        internal RepeatingCanvas5 GetCanvas()
+        {
+            return this.document;
+        }
+
         public EnumeratedItem Document
         {
             get

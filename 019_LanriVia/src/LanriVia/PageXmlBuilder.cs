@@ -102,7 +102,7 @@ namespace LanriVia
         private void AddCustomElements()
         {
             XmlElement containerElement = this.CreateElement2("custom", "items", "http://www.hiqpdf.com/ns/custom.xsd");
-            if (this.Node() != null && this.Node().RepeatMode() == Alignment3.Hidden)
+            if (this.Node() != null && this.Node().RepeatMode() == ColorMode.Hidden)
             {
                 this.NamespaceManager().AddNamespace("custom", "http://www.hiqpdf.com/ns/custom.xsd");
                 XmlElement xmlElement = this.CreateElement2("custom", "recentlyOpened", "http://www.hiqpdf.com/ns/custom.xsd");
