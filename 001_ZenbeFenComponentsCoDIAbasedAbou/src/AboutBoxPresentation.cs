@@ -1,7 +1,11 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.IO;
+using System.Text;
 using System.Windows.Forms;
+using System.Xml;
+using System.Xml.Linq;
 
 using CoDIA.Infrastructure.DesignByContract;
 
@@ -11,6 +15,8 @@ using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Messages;
 using ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA;
+
+using ZenbeFen.Components.CoDIAbased.AboutBoxDialog.InfoFileReader;
 
 namespace ZenbeFen.Components.CoDIAbased.AboutBoxDialog
 {
@@ -181,6 +187,26 @@ namespace ZenbeFen.Components.CoDIAbased.AboutBoxDialog
 		private void InitializePresentation()
 		{
 			DbC.RequireMemberNotNull(this, DtmBridge);
+
+			// The about-box info file that the module config names, beside this assembly unless the path is rooted.
+			XmlDocument infoDoc = new XmlDocument( );
+			infoDoc.Load(Path.Combine(Path.GetDirectoryName(GetType( ).Assembly.Location), DtmBridge.ControlPort.GetConfigAttribute("InfoFile")));
+			XmlNamespaceManager nsMgr = new XmlNamespaceManager(infoDoc.NameTable);
+			nsMgr.AddNamespace("aboutBoxInfo", infoDoc.DocumentElement.NamespaceURI);
+
+			StringBuilder sbXml = new StringBuilder( );
+			sbXml.Append(new DeviceTypeInformation(infoDoc.DocumentElement.SelectSingleNode("child::aboutBoxInfo:DeviceTypeInformation", nsMgr), nsMgr).ToXmlString(1));
+			foreach (XmlNode dtProjNode in infoDoc.DocumentElement.SelectNodes("child::aboutBoxInfo:DeviceTypeProject", nsMgr)) sbXml.Append(new DeviceTypeProject(dtProjNode, nsMgr).ToXmlString(1));
+			foreach (XmlNode packageNode in infoDoc.DocumentElement.SelectNodes("child::aboutBoxInfo:Package", nsMgr)) sbXml.Append(new Package(packageNode, nsMgr).ToXmlString(1));
+
+			TextBox infoTextBox = new TextBox( );
+			infoTextBox.Name = "AboutBoxInfo";
+			infoTextBox.Multiline = true;
+			infoTextBox.ReadOnly = true;
+			infoTextBox.ScrollBars = ScrollBars.Both;
+			infoTextBox.Dock = DockStyle.Fill;
+			infoTextBox.Text = XElement.Parse("<AboutBoxInfo>" + sbXml + "</AboutBoxInfo>").ToString( );
+			_MainContentPanel.Controls.Add(infoTextBox);
 
 			return;
 		}
