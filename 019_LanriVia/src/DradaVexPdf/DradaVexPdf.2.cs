@@ -563,7 +563,7 @@ namespace DradaVexPdf
 				bool result;
 				try
 				{
-					result = this.annotation.GetIsOpen();
+					result = this.annotation.IsOpen();
 				}
 				catch
 				{
@@ -594,7 +594,7 @@ namespace DradaVexPdf
 				PdfTextNoteIconType result;
 				try
 				{
-					result = PdfEnumConverter.ToPublicTextNoteIcon(this.annotation.GetIconType());
+					result = PdfEnumConverter.ToPublicTextNoteIcon(this.annotation.Icon());
 				}
 				catch
 				{
@@ -606,7 +606,7 @@ namespace DradaVexPdf
 			{
 				try
 				{
-					this.annotation.SetIconType(PdfEnumConverter.ToInternalTextNoteIcon(value));
+					this.annotation.SetIcon(PdfEnumConverter.ToInternalTextNoteIcon(value));
 				}
 				catch
 				{

@@ -258,11 +258,11 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				return NativeCheckBox.isChecked();
+				return NativeCheckBox.GetIsLocked();
 			}
 			set
 			{
-				NativeCheckBox.setChecked(value);
+				NativeCheckBox.SetIsLocked(value);
 			}
 		}
 	}

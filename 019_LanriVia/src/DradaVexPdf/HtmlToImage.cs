@@ -384,7 +384,7 @@ namespace DradaVexPdf
                 RenderImagesWithTransparency, ScaleImages, ForceResourcesDownload, ProbeLayout, Transform3DEnabled, WebGLEnabled, AcceleratedCanvasEnabled,
                 LocalStorageEnabled, LocalFilesLoadEnabled, BrowserUserAgent, Http2Enabled);
 
-            ProcessLauncher2 launcher = new ProcessLauncher2(new ConversionOptions(ConverterSettings, request));
+            ProcessLauncher2 launcher = new ProcessLauncher2(new ConversionOptions(depFilePath, request));
             launcher.Start();
 
             if (launcher.HasError())
@@ -407,7 +407,7 @@ namespace DradaVexPdf
 
             Image firstImage = renderedImages[0].GetImage();
 
-            if (addNotice && CanvasEventFactory.Create(SerialNumber).IsEvaluation())
+            if (addNotice && CanvasEventFactory.Create(SerialNumber).HasExpired())
             {
                 AddProgressiveHeaderFooter(firstImage, RepeatingCanvasInPdfPageEventParams.DecodeString("", 3));
             }
@@ -436,7 +436,7 @@ namespace DradaVexPdf
                 RenderImagesWithTransparency, ScaleImages, ForceResourcesDownload, ProbeLayout, Transform3DEnabled, WebGLEnabled, AcceleratedCanvasEnabled,
                 LocalStorageEnabled, LocalFilesLoadEnabled, BrowserUserAgent, Http2Enabled);
 
-            ProcessLauncher2 launcher = new ProcessLauncher2(new ConversionOptions(ConverterSettings, request));
+            ProcessLauncher2 launcher = new ProcessLauncher2(new ConversionOptions(depFilePath, request));
             launcher.Start();
 
             if (launcher.HasError())
@@ -459,7 +459,7 @@ namespace DradaVexPdf
 
             Image firstImage = renderedImages[0].GetImage();
 
-            if (addNotice && CanvasEventFactory.Create(SerialNumber).IsEvaluation())
+            if (addNotice && CanvasEventFactory.Create(SerialNumber).HasExpired())
             {
                 AddProgressiveHeaderFooter(firstImage, RepeatingCanvasInPdfPageEventParams.DecodeString("", 18));
             }
@@ -486,7 +486,7 @@ namespace DradaVexPdf
                 RenderImagesWithTransparency, ScaleImages, ForceResourcesDownload, ProbeLayout, Transform3DEnabled, WebGLEnabled, AcceleratedCanvasEnabled,
                 LocalStorageEnabled, LocalFilesLoadEnabled, BrowserUserAgent, Http2Enabled);
 
-            ProcessLauncher2 launcher = new ProcessLauncher2(new ConversionOptions(ConverterSettings, request));
+            ProcessLauncher2 launcher = new ProcessLauncher2(new ConversionOptions(depFilePath, request));
             launcher.Start();
 
             if (launcher.HasError())
@@ -526,7 +526,7 @@ namespace DradaVexPdf
                 RenderImagesWithTransparency, ScaleImages, ForceResourcesDownload, ProbeLayout, Transform3DEnabled, WebGLEnabled, AcceleratedCanvasEnabled,
                 LocalStorageEnabled, LocalFilesLoadEnabled, BrowserUserAgent, Http2Enabled);
 
-            ProcessLauncher2 launcher = new ProcessLauncher2(new ConversionOptions(ConverterSettings, request));
+            ProcessLauncher2 launcher = new ProcessLauncher2(new ConversionOptions(depFilePath, request));
             launcher.Start();
 
             if (launcher.HasError())

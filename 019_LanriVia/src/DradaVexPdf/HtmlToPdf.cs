@@ -1292,5 +1292,16 @@ namespace DradaVexPdf
                 nativeDoc.DisposeResources();
             }
         }
+
+        /// <summary>
+        /// The messages of the converter, looked up by key in the library's resource table
+        /// </summary>
+        internal static class Resources
+        {
+            internal static string GetResString(string key)
+            {
+                return RP.GetString(key);
+            }
+        }
     }
 }

@@ -42,14 +42,14 @@ namespace DradaVexPdf
         {
             get
             {
-                return engineButton.GetText();
+                return engineButton.Title;
             }
 
             set
             {
                 try
                 {
-                    engineButton.SetText(value);
+                    engineButton.Title = value;
                 }
                 catch (Exception)
                 {
@@ -71,7 +71,7 @@ namespace DradaVexPdf
 
                 try
                 {
-                    font = PdfFont.FromNative(engineButton.GetFont());
+                    font = PdfFont.FromNative(engineButton.Content);
                 }
                 catch (Exception)
                 {
@@ -85,7 +85,7 @@ namespace DradaVexPdf
             {
                 try
                 {
-                    engineButton.SetFont(value.NativeFont);
+                    engineButton.Content = value.NativeFont;
                 }
                 catch (Exception)
                 {

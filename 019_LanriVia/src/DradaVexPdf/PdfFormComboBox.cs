@@ -29,12 +29,12 @@ namespace DradaVexPdf
         /// </summary>
         public bool Editable
         {
-            get { return comboBoxImpl.__naf0c3480d9ce5e2080134288(); }
+            get { return comboBoxImpl.Wrapped; }
             set
             {
                 try
                 {
-                    comboBoxImpl.ᦰ(value);
+                    comboBoxImpl.Wrapped = value;
                 }
                 catch (Exception ex)
                 { throw new DradaVexPdfException(ex.Message, ex); }
@@ -46,8 +46,8 @@ namespace DradaVexPdf
         /// </summary>
         public string[] ListItems
         {
-            get { return comboBoxImpl.ᜡ(); }
-            set { comboBoxImpl.ᜢ(value); }
+            get { return comboBoxImpl.ChildNames; }
+            set { comboBoxImpl.ChildNames = value; }
         }
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace DradaVexPdf
             {
                 try
                 {
-                    return PdfFont.FromNative(comboBoxImpl.ᜣ());
+                    return PdfFont.FromNative(comboBoxImpl.PageEvent);
                 }
                 catch (Exception ex)
                 { throw new DradaVexPdfException(ex.Message, ex); }
@@ -68,7 +68,7 @@ namespace DradaVexPdf
             {
                 try
                 {
-                    comboBoxImpl.ᜤ(value.NativeFont);
+                    comboBoxImpl.PageEvent = value.NativeFont;
                 }
                 catch (Exception ex)
                 { throw new DradaVexPdfException(ex.Message, ex); }
@@ -80,12 +80,12 @@ namespace DradaVexPdf
         /// </summary>
         public bool AllowMultiSelect
         {
-            get { return comboBoxImpl.ᜥ(); }
+            get { return comboBoxImpl.Collapsed; }
             set
             {
                 try
                 {
-                    comboBoxImpl.ᜦ(value);
+                    comboBoxImpl.Collapsed = value;
                 }
                 catch (Exception ex)
                 { throw new DradaVexPdfException(ex.Message, ex); }
@@ -97,12 +97,12 @@ namespace DradaVexPdf
         /// </summary>
         public bool SortItems
         {
-            get { return comboBoxImpl.ᜧ(); }
+            get { return comboBoxImpl.Fitted; }
             set
             {
                 try
                 {
-                    comboBoxImpl.ᜨ(value);
+                    comboBoxImpl.Fitted = value;
                 }
                 catch (Exception ex)
                 { throw new DradaVexPdfException(ex.Message, ex); }
@@ -114,12 +114,12 @@ namespace DradaVexPdf
         /// </summary>
         public bool SpellChecking
         {
-            get { return comboBoxImpl.ᜩ(); }
+            get { return comboBoxImpl.Visible; }
             set
             {
                 try
                 {
-                    comboBoxImpl.ᜪ(value);
+                    comboBoxImpl.Visible = value;
                 }
                 catch (Exception ex)
                 { throw new DradaVexPdfException(ex.Message, ex); }
@@ -132,12 +132,12 @@ namespace DradaVexPdf
         /// </summary>
         public bool CommitOnSelectionChanged
         {
-            get { return comboBoxImpl.ᜫ(); }
+            get { return comboBoxImpl.Stretchable; }
             set
             {
                 try
                 {
-                    comboBoxImpl.ᜬ(value);
+                    comboBoxImpl.Stretchable = value;
                 }
                 catch (Exception ex)
                 { throw new DradaVexPdfException(ex.Message, ex); }

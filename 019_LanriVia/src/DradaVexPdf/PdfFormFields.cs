@@ -34,11 +34,11 @@ namespace DradaVexPdf
         {
             get
             {
-                return Impl.GetListItems();
+                return Impl.ChildNames;
             }
             set
             {
-                Impl.SetListItems(value);
+                Impl.ChildNames = value;
             }
         }
 
@@ -51,7 +51,7 @@ namespace DradaVexPdf
             {
                 try
                 {
-                    return PdfFont.FromNative(Impl.GetFont());
+                    return PdfFont.FromNative(Impl.PageEvent);
                 }
                 catch
                 {
@@ -63,7 +63,7 @@ namespace DradaVexPdf
             {
                 try
                 {
-                    Impl.SetFont(value.NativeFont);
+                    Impl.PageEvent = value.NativeFont;
                 }
                 catch
                 {
@@ -79,13 +79,13 @@ namespace DradaVexPdf
         {
             get
             {
-                return Impl.GetAllowMultiSelect();
+                return Impl.Collapsed;
             }
             set
             {
                 try
                 {
-                    Impl.SetAllowMultiSelect(value);
+                    Impl.Collapsed = value;
                 }
                 catch
                 {
@@ -101,13 +101,13 @@ namespace DradaVexPdf
         {
             get
             {
-                return Impl.GetSortItems();
+                return Impl.Fitted;
             }
             set
             {
                 try
                 {
-                    Impl.SetSortItems(value);
+                    Impl.Fitted = value;
                 }
                 catch
                 {
@@ -123,13 +123,13 @@ namespace DradaVexPdf
         {
             get
             {
-                return Impl.GetSpellChecking();
+                return Impl.Visible;
             }
             set
             {
                 try
                 {
-                    Impl.SetSpellChecking(value);
+                    Impl.Visible = value;
                 }
                 catch
                 {
@@ -146,13 +146,13 @@ namespace DradaVexPdf
         {
             get
             {
-                return Impl.GetCommitOnSelectionChanged();
+                return Impl.Stretchable;
             }
             set
             {
                 try
                 {
-                    Impl.SetCommitOnSelectionChanged(value);
+                    Impl.Stretchable = value;
                 }
                 catch
                 {
@@ -181,7 +181,7 @@ namespace DradaVexPdf
         {
             get
             {
-                return Impl.GetName();
+                return Impl.FieldName;
             }
         }
 
@@ -192,7 +192,7 @@ namespace DradaVexPdf
         {
             get
             {
-                return Impl.GetChecked();
+                return Impl.Checked;
             }
         }
 
@@ -203,13 +203,13 @@ namespace DradaVexPdf
         {
             get
             {
-                return Impl.GetBoundingRectangle();
+                return Impl.Bounds;
             }
             set
             {
                 try
                 {
-                    Impl.SetBoundingRectangle(value);
+                    Impl.Bounds = value;
                 }
                 catch
                 {
@@ -253,7 +253,7 @@ namespace DradaVexPdf
         {
             try
             {
-                return new PdfFormRadioButton(Impl.AddRadioButton(boundingRectangle, buttonName));
+                return new PdfFormRadioButton(Impl.AddElement(boundingRectangle, buttonName));
             }
             catch
             {
@@ -273,7 +273,7 @@ namespace DradaVexPdf
         {
             try
             {
-                return new PdfFormRadioButton(Impl.AddRadioButton(boundingRectangle, buttonName, pdfPage.backend));
+                return new PdfFormRadioButton(Impl.CreateElement(boundingRectangle, buttonName, pdfPage.backend));
             }
             catch
             {
@@ -288,7 +288,7 @@ namespace DradaVexPdf
         {
             get
             {
-                return Impl.GetCount();
+                return Impl.ItemCount();
             }
         }
 
@@ -303,7 +303,7 @@ namespace DradaVexPdf
             {
                 try
                 {
-                    return new PdfFormRadioButton(Impl.GetRadioButton(index));
+                    return new PdfFormRadioButton(Impl[index]);
                 }
                 catch
                 {
@@ -323,7 +323,7 @@ namespace DradaVexPdf
             {
                 try
                 {
-                    return new PdfFormRadioButton(Impl.GetRadioButton(name));
+                    return new PdfFormRadioButton(Impl[name]);
                 }
                 catch
                 {
@@ -340,7 +340,7 @@ namespace DradaVexPdf
         {
             try
             {
-                Impl.SetCheckedRadioButton(index);
+                Impl.SelectElement(index);
             }
             catch
             {
@@ -356,7 +356,7 @@ namespace DradaVexPdf
         {
             try
             {
-                Impl.SetCheckedRadioButton(name);
+                Impl.SelectByName(name);
             }
             catch
             {
@@ -372,7 +372,7 @@ namespace DradaVexPdf
         {
             try
             {
-                Impl.SetCheckedRadioButton(radioButton.Impl);
+                Impl.SelectItem(radioButton.Impl);
             }
             catch
             {

@@ -33,13 +33,13 @@ namespace DradaVexPdf
         {
             get
             {
-                return nativeTextBox.GetText();
+                return nativeTextBox.GetCaption();
             }
             set
             {
                 try
                 {
-                    nativeTextBox.SetText(value);
+                    nativeTextBox.SetCaption(value);
                 }
                 catch
                 {
@@ -58,7 +58,7 @@ namespace DradaVexPdf
             {
                 try
                 {
-                    return PdfFont.FromNative(nativeTextBox.GetFont());
+                    return PdfFont.FromNative(nativeTextBox.GetContents());
                 }
                 catch
                 {
@@ -69,7 +69,7 @@ namespace DradaVexPdf
             {
                 try
                 {
-                    nativeTextBox.SetFont(value.NativeFont);
+                    nativeTextBox.SetContents(value.NativeFont);
                 }
                 catch
                 {
@@ -86,13 +86,13 @@ namespace DradaVexPdf
         {
             get
             {
-                return nativeTextBox.GetMultiLine();
+                return nativeTextBox.GetShowFirstPage();
             }
             set
             {
                 try
                 {
-                    nativeTextBox.SetMultiLine(value);
+                    nativeTextBox.SetShowFirstPage(value);
                 }
                 catch
                 {
@@ -110,13 +110,13 @@ namespace DradaVexPdf
         {
             get
             {
-                return nativeTextBox.GetPassword();
+                return nativeTextBox.GetShowLastPage();
             }
             set
             {
                 try
                 {
-                    nativeTextBox.SetPassword(value);
+                    nativeTextBox.SetShowLastPage(value);
                 }
                 catch
                 {
@@ -133,13 +133,13 @@ namespace DradaVexPdf
         {
             get
             {
-                return nativeTextBox.GetMaxLength();
+                return nativeTextBox.GetPageIndex();
             }
             set
             {
                 try
                 {
-                    nativeTextBox.SetMaxLength(value);
+                    nativeTextBox.SetPageIndex(value);
                 }
                 catch
                 {

@@ -7,7 +7,7 @@ namespace DradaVexPdf
     // Summary:
     //     This object prints the actual PDF document contained in the HTML page retrieved
     //     from at given URL address or source code passed as string.
-    public class PdfHtml : HtmlObjectBase
+    public partial class PdfHtml : HtmlObjectBase
     {
         // Summary:
         //     Occurs when a new PDF page was inserted that should be customized for current

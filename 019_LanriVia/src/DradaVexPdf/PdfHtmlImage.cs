@@ -427,7 +427,7 @@ namespace DradaVexPdf
  
         internal override PdfLayoutInfo LayoutObject(PdfCanvas objectsContainer)
         {
-            m_htmlConversionInfo = null;
+            conversionInfoValue = null;
 
             if (m_convertUrl)
             {
@@ -444,8 +444,8 @@ namespace DradaVexPdf
             PdfPage currentPage = objectsContainer as PdfPage;
 
             LanriVia.CanvasContent canvasContent = objectsContainer.nativeCanvas;
-            LanriVia.RenderContext htmlObject = m_renderContext;
-            AttachCanvas(canvasContent);
+            LanriVia.RenderContext htmlObject = graphicsState;
+            ApplyStyle(canvasContent);
 
             htmlObject.ProtectSourceImage = true;
             htmlObject.SkipOutput = true;
@@ -483,8 +483,8 @@ namespace DradaVexPdf
                 Size[] tileSizes = new Size[htmlImageTiles.Length];
                 for (int i = 0; i < tileImages.Length; i++)
                 {
-                    tileImages[i] = htmlImageTiles[i].GetSourceImage();
-                    tileSizes[i] = new Size(htmlImageTiles[i].Width, htmlImageTiles[i].Height);
+                    tileImages[i] = htmlImageTiles[i].GetImage();
+                    tileSizes[i] = new Size(htmlImageTiles[i].GetWidth(), htmlImageTiles[i].GetHeight());
                 }
 
                 htmlDocumentHeader = new HtmlDocumentHeader();
@@ -700,7 +700,7 @@ namespace DradaVexPdf
                 layoutRegions[i] = new PdfPageRegion(regionPageIndex, regionPage, layoutRectangles[i]);
             }
 
-            m_htmlConversionInfo = new HtmlConversionInfo(htmlDocumentHeader, htmlElements, layoutRegions);
+            conversionInfoValue = new HtmlConversionInfo(htmlDocumentHeader, htmlElements, layoutRegions);
 
             return new PdfLayoutInfo(startPageIndex, objectsContainer is PdfPage && startPageIndex >= 0 ? objectsContainer.ParentDocument.Pages[startPageIndex] : null, endPageLayoutRectangle);
         }
@@ -724,6 +724,9 @@ namespace DradaVexPdf
         private float m_bottomPadding = 0;
         private bool m_cropping = false;
         private bool m_enableToc = true;
+        private bool m_rasterizeContent = false;
+        private bool m_rasterizeText = false;
+        private bool m_rasterizeGraphics = false;
 
         #endregion
     }

@@ -6,7 +6,7 @@ namespace DradaVexPdf
 	public class PdfOutline
 	{
 
-		internal OutlineNode Impl;
+		internal ElementBlock Impl;
 
 		private PdfDocument document;
 
@@ -14,7 +14,7 @@ namespace DradaVexPdf
 		{
 		}
 
-		internal static PdfOutline Create(PdfDocument document, OutlineNode node)
+		internal static PdfOutline Create(PdfDocument document, ElementBlock node)
 		{
 			if (node == null)
 			{
@@ -33,7 +33,7 @@ namespace DradaVexPdf
 			{
 				try
 				{
-					return Impl.GetTitle();
+					return Impl.get_Label();
 				}
 				catch
 				{
@@ -45,7 +45,7 @@ namespace DradaVexPdf
 			{
 				try
 				{
-					Impl.SetTitle(value);
+					Impl.set_Label(value);
 				}
 				catch
 				{
@@ -60,9 +60,9 @@ namespace DradaVexPdf
 			{
 				try
 				{
-					byte red = Impl.GetTitleColor().Red;
-					byte green = Impl.GetTitleColor().Green;
-					byte blue = Impl.GetTitleColor().Blue;
+					byte red = Impl.get_Style().Red;
+					byte green = Impl.get_Style().Green;
+					byte blue = Impl.get_Style().Blue;
 					return new PdfColor(red, green, blue);
 				}
 				catch
@@ -75,7 +75,7 @@ namespace DradaVexPdf
 			{
 				try
 				{
-					Impl.SetTitleColor(value.Native);
+					Impl.set_Style(value.Native);
 				}
 				catch
 				{
@@ -90,7 +90,7 @@ namespace DradaVexPdf
 			{
 				try
 				{
-					return (PdfOutlineStyle)Impl.GetTitleStyle();
+					return (PdfOutlineStyle)Impl.get_Metadata();
 				}
 				catch
 				{
@@ -102,7 +102,7 @@ namespace DradaVexPdf
 			{
 				try
 				{
-					Impl.SetTitleStyle((OutlineStyleValue)value);
+					Impl.set_Metadata((OutlineStyleValue)value);
 				}
 				catch
 				{
@@ -117,11 +117,11 @@ namespace DradaVexPdf
 			{
 				try
 				{
-					if (Impl.GetDestination() == null)
+					if (Impl.get_Content() == null)
 					{
 						return null;
 					}
-					return PdfDestination.FromNative(document, Impl.GetDestination());
+					return PdfDestination.FromNative(document, Impl.get_Content());
 				}
 				catch
 				{
@@ -135,11 +135,11 @@ namespace DradaVexPdf
 				{
 					if (value == null)
 					{
-						Impl.SetDestination(null);
+						Impl.set_Content(null);
 					}
 					else
 					{
-						Impl.SetDestination(value.Native);
+						Impl.set_Content(value.Native);
 					}
 				}
 				catch
@@ -155,11 +155,11 @@ namespace DradaVexPdf
 			{
 				try
 				{
-					if (Impl.GetParent() == null)
+					if (Impl.get_Parent() == null)
 					{
 						return null;
 					}
-					return Create(document, Impl.GetParent());
+					return Create(document, (ElementBlock)Impl.get_Parent());
 				}
 				catch
 				{
@@ -174,11 +174,11 @@ namespace DradaVexPdf
 			{
 				try
 				{
-					if (Impl.GetChildOutlines() == null)
+					if (Impl.Content() == null)
 					{
 						return null;
 					}
-					return PdfOutlinesCollection.Create(document, Impl.GetChildOutlines());
+					return PdfOutlinesCollection.Create(document, Impl.Content() as PageList);
 				}
 				catch
 				{

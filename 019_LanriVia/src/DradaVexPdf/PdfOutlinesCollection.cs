@@ -19,7 +19,7 @@ namespace DradaVexPdf
 		/// <summary>
 		/// The internal outlines collection
 		/// </summary>
-		internal lanrivia.OutlineTree Tree;
+		internal LanriVia.PageList Tree;
 
 		#endregion
 
@@ -40,7 +40,7 @@ namespace DradaVexPdf
 		internal PdfOutlinesCollection(PdfDocument pdfDocument)
 		{
 			_pdfDocument = pdfDocument;
-			Tree = pdfDocument.nativeDocument.lb();
+			Tree = pdfDocument.nativeDocument.GetCanvasHost() as LanriVia.PageList;
 		}
 
 		/// <summary>
@@ -48,7 +48,7 @@ namespace DradaVexPdf
 		/// </summary>
 		/// <param name="pdfDocument">The internal PDF document</param>
 		/// <param name="ownerCollection">The internal outlines collection</param>
-		internal static PdfOutlinesCollection Create(PdfDocument pdfDocument, lanrivia.OutlineTree ownerCollection)
+		internal static PdfOutlinesCollection Create(PdfDocument pdfDocument, LanriVia.PageList ownerCollection)
 		{
 			PdfOutlinesCollection pdfOutlinesCollection = null;
 
@@ -100,7 +100,7 @@ namespace DradaVexPdf
 				try
 				{
 					_pdfOutlinesCollection = pdfOutlinesCollection;
-					_innerEnumerator = pdfOutlinesCollection.Tree.__nc7d5c6ecb715a62e7c177f56();
+					_innerEnumerator = ((IEnumerable)pdfOutlinesCollection.Tree).GetEnumerator();
 				}
 				catch
 				{
@@ -153,7 +153,7 @@ namespace DradaVexPdf
 
 					try
 					{
-						current = PdfOutline.Create(_pdfOutlinesCollection.PdfDocument, (lanrivia.OutlineNode)_innerEnumerator.Current);
+						current = PdfOutline.Create(_pdfOutlinesCollection.PdfDocument, (LanriVia.ElementBlock)_innerEnumerator.Current);
 					}
 					catch
 					{
@@ -211,11 +211,11 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				lanrivia.OutlineNode outline;
+				LanriVia.ElementBlock outline;
 
 				try
 				{
-					outline = Tree.ᨎ(index);
+					outline = (LanriVia.ElementBlock)Tree.PageAt(index);
 				}
 				catch
 				{
@@ -239,11 +239,11 @@ namespace DradaVexPdf
 		/// <param name="destination">The outline destination</param>
 		public PdfOutline AddOutline(String text, PdfDestination destination)
 		{
-			lanrivia.OutlineNode outline;
+			LanriVia.ElementBlock outline;
 
 			try
 			{
-				outline = Tree.ᨐ(text, destination != null ? destination.Native : null);
+				outline = (LanriVia.ElementBlock)Tree.AddPageNamed(text, destination != null ? destination.Native : null);
 			}
 			catch
 			{
@@ -261,11 +261,11 @@ namespace DradaVexPdf
 		/// <param name="destination">The outline destination</param>
 		public PdfOutline AddOutlineAtIndex(int index, String text, PdfDestination destination)
 		{
-			lanrivia.OutlineNode outline;
+			LanriVia.ElementBlock outline;
 
 			try
 			{
-				outline = Tree.ᨔ(index, text, destination != null ? destination.Native : null);
+				outline = (LanriVia.ElementBlock)Tree.InsertPageNamed(index, text, destination != null ? destination.Native : null);
 			}
 			catch (Exception exception)
 			{
@@ -283,7 +283,7 @@ namespace DradaVexPdf
 		{
 			try
 			{
-				Tree.ᨓ(outline.Impl);
+				Tree.Remove(outline.Impl);
 			}
 			catch
 			{
@@ -299,7 +299,7 @@ namespace DradaVexPdf
 		{
 			try
 			{
-				Tree.ᨓ(this[index].Impl);
+				Tree.Remove(this[index].Impl);
 			}
 			catch
 			{
@@ -316,7 +316,7 @@ namespace DradaVexPdf
 			{
 				while (Tree.Count > 0)
 				{
-					Tree.ᨓ(Tree.ᨎ(0));
+					Tree.Remove(Tree.PageAt(0));
 				}
 			}
 			catch 

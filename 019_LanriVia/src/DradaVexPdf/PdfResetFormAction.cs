@@ -28,13 +28,13 @@ namespace DradaVexPdf
         {
             get
             {
-		        return FormImpl.NextIndent();
+		        return FormImpl.Enabled;
             }
             set 
             {
 		        try
 		        {
-			        FormImpl.IsExpanded(value);
+			        FormImpl.Enabled = value;
 		        }
 		        catch (Exception)
 		        {
@@ -49,16 +49,16 @@ namespace DradaVexPdf
             {
                 PdfFormField[] fields;
 
-                if (FormImpl.IsCollapsed() == null)
+                if (FormImpl.Items == null)
                     return null;
 
-                fields = new PdfFormField[FormImpl.IsCollapsed().Length];
+                fields = new PdfFormField[FormImpl.Items.Length];
 
 	            try
 	            {
-		            for (int i = 0; i < FormImpl.IsCollapsed().Length; i++)
+		            for (int i = 0; i < FormImpl.Items.Length; i++)
 		            {
-			            fields[i] = new PdfFormField(FormImpl.IsCollapsed()[i]);
+			            fields[i] = new PdfFormField(FormImpl.Items[i]);
 		            }   
 		            return fields;
 	            }
@@ -83,7 +83,7 @@ namespace DradaVexPdf
 				        fields[i] = value[i].NativeField;
 			        }
 
-			        FormImpl.SetFields(fields);
+			        FormImpl.Items = fields;
 		        }
 		        catch (Exception)
 		        {

@@ -24,7 +24,7 @@ namespace DradaVexPdf
             try
             {
                 submitFormImpl = ElementWalker.CreateEmptyObject();
-                submitFormImpl.SetUrl(url);
+                submitFormImpl.Url = url;
 
                 implementation = submitFormImpl;
             }
@@ -41,7 +41,7 @@ namespace DradaVexPdf
         {
             get
             {
-                return submitFormImpl.GetUrl();
+                return submitFormImpl.Url;
             }
             set
             {
@@ -50,7 +50,7 @@ namespace DradaVexPdf
                     try
                     {
                         submitFormImpl = ElementWalker.CreateEmptyObject();
-                        submitFormImpl.SetUrl(value);
+                        submitFormImpl.Url = value;
 
                         implementation = submitFormImpl;
                     }
@@ -63,7 +63,7 @@ namespace DradaVexPdf
                 {
                     try
                     {
-                        submitFormImpl.SetUrl(value);
+                        submitFormImpl.Url = value;
                     }
                     catch
                     {
@@ -80,13 +80,13 @@ namespace DradaVexPdf
         {
             get
             {
-                return (PdfFormSubmitFlags)submitFormImpl.GetFlags();
+                return (PdfFormSubmitFlags)submitFormImpl.Flags;
             }
             set
             {
                 try
                 {
-                    submitFormImpl.SetFlags((FormSubmitFlagValue)value);
+                    submitFormImpl.Flags = (FormSubmitFlagValue)value;
                 }
                 catch
                 {
@@ -102,13 +102,13 @@ namespace DradaVexPdf
         {
             get
             {
-                return submitFormImpl.GetIncludeFields();
+                return submitFormImpl.Enabled;
             }
             set
             {
                 try
                 {
-                    submitFormImpl.SetIncludeFields(value);
+                    submitFormImpl.Enabled = value;
                 }
                 catch
                 {
@@ -124,17 +124,17 @@ namespace DradaVexPdf
         {
             get
             {
-                if (submitFormImpl.GetFields() == null)
+                if (submitFormImpl.Items == null)
                 {
                     return null;
                 }
 
-                PdfFormField[] fields = new PdfFormField[submitFormImpl.GetFields().Length];
+                PdfFormField[] fields = new PdfFormField[submitFormImpl.Items.Length];
                 try
                 {
-                    for (int i = 0; i < submitFormImpl.GetFields().Length; i++)
+                    for (int i = 0; i < submitFormImpl.Items.Length; i++)
                     {
-                        fields[i] = new PdfFormField(submitFormImpl.GetFields()[i]);
+                        fields[i] = new PdfFormField(submitFormImpl.Items[i]);
                     }
                 }
                 catch
@@ -159,7 +159,7 @@ namespace DradaVexPdf
                         fieldImpls[i] = value[i].NativeField;
                     }
 
-                    submitFormImpl.SetFields(fieldImpls);
+                    submitFormImpl.Items = fieldImpls;
                 }
                 catch
                 {

@@ -136,6 +136,142 @@ namespace LanriVia {
 			}
 		}
 
+		/// <summary>
+		/// The request as the renderer process reads it: every setting in the order of the constructor, numbers as
+		/// 32-bit little-endian values, flags as one byte, texts as a length and UTF-8 bytes, lists as a count and their items.
+		/// The caller frees the returned memory.
+		/// </summary>
+		public IntPtr ToUnmanaged(out int size)
+		{
+			System.IO.MemoryStream stream = new System.IO.MemoryStream();
+			System.IO.BinaryWriter writer = new System.IO.BinaryWriter(stream);
+			WriteFlag(writer, useUrl);
+			WriteText(writer, url);
+			WriteText(writer, htmlCode);
+			WriteText(writer, baseUrl);
+			WriteText(writer, text4);
+			WriteText(writer, text5);
+			writer.Write((int)conversionMode);
+			writer.Write(timeout);
+			writer.Write(value8);
+			writer.Write(value9);
+			writer.Write((int)triggerMode);
+			writer.Write(value11);
+			writer.Write(value12);
+			writer.Write(value13);
+			WriteFlag(writer, flag14);
+			writer.Write(value15);
+			writer.Write(value16);
+			writer.Write(value17);
+			writer.Write(value18);
+			WriteFlag(writer, flag19);
+			WriteFlag(writer, flag20);
+			WriteFlag(writer, flag21);
+			writer.Write(value22);
+			WriteFlag(writer, flag23);
+			WriteFlag(writer, flag24);
+			WriteFlag(writer, autoOutlines.OutlineHeadingTags);
+			WriteFlag(writer, autoOutlines.HierarchicalOutlines);
+			WriteTexts(writer, autoOutlines.OutlinedElements);
+			writer.Write(autoOutlines.MaxTextChars);
+			WriteFlag(writer, autoOutlines.OutlineEmptyText);
+			WriteText(writer, autoOutlines.DefaultOutlineText);
+			WriteFlag(writer, tableOfContents.TocEntriesForHeadingTags);
+			writer.Write(tableOfContents.MaxTextChars);
+			WriteTexts(writer, list27);
+			WriteFlag(writer, flag28);
+			WriteTexts(writer, list29);
+			WriteFlag(writer, flag30);
+			WriteTexts(writer, list31);
+			WriteTexts(writer, list32);
+			WriteTexts(writer, list33);
+			WriteText(writer, authentication.Username);
+			WriteText(writer, authentication.Password);
+			WriteFlag(writer, authentication.UseCurrentUserCredentials);
+			WriteFlag(writer, flag36);
+			writer.Write(headers.Count);
+			foreach (HttpRequestHeader header in headers)
+			{
+				WriteText(writer, header.Name);
+				WriteText(writer, header.Value);
+			}
+			WriteFlag(writer, flag38);
+			writer.Write(cookies.Count);
+			foreach (HttpRequestCookie cookie in cookies)
+			{
+				WriteText(writer, cookie.Name);
+				WriteText(writer, cookie.Value);
+			}
+			writer.Write(postFields.Count);
+			foreach (HttpPostField field in postFields)
+			{
+				WriteText(writer, field.Name);
+				WriteText(writer, field.Value);
+			}
+			WriteFlag(writer, flag41);
+			WriteFlag(writer, flag42);
+			WriteFlag(writer, flag43);
+			WriteFlag(writer, flag44);
+			WriteFlag(writer, flag45);
+			WriteFlag(writer, flag46);
+			WriteFlag(writer, flag47);
+			WriteFlag(writer, flag48);
+			WriteFlag(writer, flag49);
+			writer.Write((int)proxy.Protocol);
+			WriteText(writer, proxy.Host);
+			writer.Write(proxy.Port);
+			WriteText(writer, proxy.Username);
+			WriteText(writer, proxy.Password);
+			WriteTexts(writer, proxy.ExcludedHosts);
+			WriteText(writer, text51);
+			WriteText(writer, text52);
+			WriteFlag(writer, flag53);
+			WriteFlag(writer, flag54);
+			WriteFlag(writer, flag55);
+			WriteFlag(writer, flag56);
+			WriteFlag(writer, flag57);
+			WriteFlag(writer, flag58);
+			WriteFlag(writer, flag59);
+			WriteFlag(writer, flag60);
+			WriteFlag(writer, flag61);
+			WriteFlag(writer, flag62);
+			WriteFlag(writer, flag63);
+			WriteFlag(writer, flag64);
+			WriteFlag(writer, flag65);
+			WriteText(writer, text66);
+			WriteFlag(writer, flag67);
+			writer.Flush();
+
+			size = (int)stream.Length;
+			IntPtr data = Marshal.AllocHGlobal(size);
+			Marshal.Copy(stream.GetBuffer(), 0, data, size);
+			return data;
+		}
+
+		private static void WriteFlag(System.IO.BinaryWriter writer, bool value)
+		{
+			writer.Write((byte)(value ? 1 : 0));
+		}
+
+		private static void WriteText(System.IO.BinaryWriter writer, string value)
+		{
+			byte[] bytes = Encoding.UTF8.GetBytes(value == null ? string.Empty : value);
+			writer.Write(bytes.Length);
+			writer.Write(bytes);
+		}
+
+		private static void WriteTexts(System.IO.BinaryWriter writer, string[] values)
+		{
+			writer.Write(values == null ? 0 : values.Length);
+			if (values != null)
+			{
+				foreach (string value in values)
+				{
+					WriteText(writer, value);
+				}
+			}
+		}
+
 		public static TextHeaderStruct ReadTextHeaderStruct(IntPtr data)
 		{
 			return (TextHeaderStruct)Marshal.PtrToStructure(data, typeof(TextHeaderStruct));

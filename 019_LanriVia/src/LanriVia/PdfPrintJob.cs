@@ -209,6 +209,47 @@ namespace LanriVia
 			}
 		}
 		
+		private void ReadNextPage(ProcessLauncher launcher, ConversionRequest request, ref PageData pageData, ref MemoryStream imageStream)
+		{
+			pageData = default(PageData);
+			uint pageDataSize = (uint)System.Runtime.InteropServices.Marshal.SizeOf(pageData);
+			IntPtr pageDataPtr = IntPtr.Zero;
+
+			try
+			{
+				pageDataPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal((int)pageDataSize);
+				launcher.Communicate(launcher.StdoutRead, pageDataPtr, pageDataSize, request.TimeoutMs());
+				pageData = (PageData)System.Runtime.InteropServices.Marshal.PtrToStructure(pageDataPtr, typeof(PageData));
+			}
+			catch (Exception ex)
+			{
+				try { launcher.Kill(); }
+				catch { }
+				throw new DradaVexPdf.DradaVexPdfException(string.Format(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7), ex.Message));
+			}
+			finally
+			{
+				if (pageDataPtr != IntPtr.Zero)
+					System.Runtime.InteropServices.Marshal.FreeHGlobal(pageDataPtr);
+			}
+
+			uint imageSize = pageData.DataLength;
+			if (imageSize > Int32.MaxValue)
+				throw new DradaVexPdf.DradaVexPdfException(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7));
+
+			try
+			{
+				imageStream = new MemoryStream((int)imageSize);
+				launcher.Communicate(launcher.StdoutRead, imageStream, imageSize, request.TimeoutMs());
+			}
+			catch (Exception ex)
+			{
+				try { launcher.Kill(); }
+				catch { }
+				throw new DradaVexPdf.DradaVexPdfException(string.Format(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7), ex.Message));
+			}
+		}
+
 		private Image CreateImage(PageData pageData, MemoryStream imageStream)
 		{
 			if (imageStream == null)

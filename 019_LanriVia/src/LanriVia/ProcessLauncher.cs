@@ -5,6 +5,7 @@ using System.IO;
 using System.Diagnostics;
 using System.Threading;
 using System.Security.Principal;
+using DradaVexPdf;
 
 namespace LanriVia
 {
@@ -437,6 +438,59 @@ namespace LanriVia
             }
         }
 
+        public void Kill()
+        {
+            CloseHandlesInException();
+
+            if (helperProcess == null)
+                return;
+
+            try
+            {
+                helperProcess.Kill();
+            }
+            catch
+            {
+            }
+
+            try
+            {
+                helperProcess.Close();
+            }
+            catch
+            {
+            }
+
+            helperProcess = null;
+        }
+
+        void CloseHandlesInException()
+        {
+            if (StdinRead != IntPtr.Zero)
+            {
+                NativeMethods.CloseHandle(StdinRead);
+                StdinRead = IntPtr.Zero;
+            }
+
+            if (StdinWrite != IntPtr.Zero)
+            {
+                NativeMethods.CloseHandle(StdinWrite);
+                StdinWrite = IntPtr.Zero;
+            }
+
+            if (StdoutRead != IntPtr.Zero)
+            {
+                NativeMethods.CloseHandle(StdoutRead);
+                StdoutRead = IntPtr.Zero;
+            }
+
+            if (StdoutWrite != IntPtr.Zero)
+            {
+                NativeMethods.CloseHandle(StdoutWrite);
+                StdoutWrite = IntPtr.Zero;
+            }
+        }
+
         public bool HasFailed
         {
             get { return error; }
@@ -468,6 +522,63 @@ namespace LanriVia
                 this.handle = handle;
                 this.inputMemoryStream = inputStream;
                 this.numBytes = numBytes;
+            }
+
+            // reads numBytes from the pipe into the buffer or the stream
+            public void DoWorkHelper()
+            {
+                uint totalRead = 0;
+                uint bytesRead = 0;
+                uint chunkSize;
+                IntPtr chunkBuffer = IntPtr.Zero;
+
+                try
+                {
+                    byte[] managedBuffer = inputMemoryStream != null ? new byte[PIPE_BUFFER_SIZE] : null;
+                    if (inputMemoryStream != null)
+                        chunkBuffer = Marshal.AllocHGlobal((int)PIPE_BUFFER_SIZE);
+
+                    while (totalRead < numBytes)
+                    {
+                        chunkSize = numBytes - totalRead < PIPE_BUFFER_SIZE ? numBytes - totalRead : PIPE_BUFFER_SIZE;
+                        IntPtr target = inputMemoryStream != null ? chunkBuffer : new IntPtr(buffer.ToInt64() + totalRead);
+
+                        if (NativeMethods.ReadFile(handle, target, chunkSize, out bytesRead, IntPtr.Zero) == 0)
+                        {
+                            pipeError = true;
+                            exceptionMessage = string.Format("ReadFile() from std out pipe failed. {0}", NativeMethods.GetLastError());
+                            return;
+                        }
+
+                        if (bytesRead == 0)
+                        {
+                            pipeError = true;
+                            exceptionMessage = "ReadFile() from std out pipe read no data.";
+                            return;
+                        }
+
+                        if (inputMemoryStream != null)
+                        {
+                            Marshal.Copy(chunkBuffer, managedBuffer, 0, (int)bytesRead);
+                            inputMemoryStream.Write(managedBuffer, 0, (int)bytesRead);
+                        }
+
+                        totalRead += bytesRead;
+                    }
+
+                    if (inputMemoryStream != null)
+                        inputMemoryStream.Position = 0;
+                }
+                catch (Exception exc)
+                {
+                    pipeError = true;
+                    exceptionMessage = exc.Message;
+                }
+                finally
+                {
+                    if (chunkBuffer != IntPtr.Zero)
+                        Marshal.FreeHGlobal(chunkBuffer);
+                }
             }
 
             public bool IsCompleted
@@ -502,6 +613,55 @@ namespace LanriVia
                 this.handle = handle;
                 this.inputData = inputData;
                 this.numBytes = numBytes;
+            }
+
+            // writes numBytes of the buffer or of the data to the pipe
+            public void DoWorkHelper()
+            {
+                uint totalWritten = 0;
+                uint bytesWritten = 0;
+                uint chunkSize;
+                IntPtr chunkBuffer = IntPtr.Zero;
+
+                try
+                {
+                    if (inputData != null)
+                        chunkBuffer = Marshal.AllocHGlobal((int)PIPE_BUFFER_SIZE);
+
+                    while (totalWritten < numBytes)
+                    {
+                        chunkSize = numBytes - totalWritten < PIPE_BUFFER_SIZE ? numBytes - totalWritten : PIPE_BUFFER_SIZE;
+                        IntPtr source;
+                        if (inputData != null)
+                        {
+                            Marshal.Copy(inputData, (int)totalWritten, chunkBuffer, (int)chunkSize);
+                            source = chunkBuffer;
+                        }
+                        else
+                        {
+                            source = new IntPtr(buffer.ToInt64() + totalWritten);
+                        }
+
+                        if (NativeMethods.WriteFile(handle, source, chunkSize, out bytesWritten, IntPtr.Zero) == 0)
+                        {
+                            pipeError = true;
+                            exceptionMessage = string.Format("WriteFile() to std in pipe failed. {0}", NativeMethods.GetLastError());
+                            return;
+                        }
+
+                        totalWritten += bytesWritten;
+                    }
+                }
+                catch (Exception exc)
+                {
+                    pipeError = true;
+                    exceptionMessage = exc.Message;
+                }
+                finally
+                {
+                    if (chunkBuffer != IntPtr.Zero)
+                        Marshal.FreeHGlobal(chunkBuffer);
+                }
             }
 
             public bool IsCompleted

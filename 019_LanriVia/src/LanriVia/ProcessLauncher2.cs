@@ -36,9 +36,9 @@ namespace LanriVia
   public ProcessLauncher2(ConversionOptions options)
   {
    this.options=options;
-   if (this.options.ᜃ()!=null)
+   if (this.options.RendererPath()!=null)
    {
-    this.executablePath=this.options.ᜃ();
+    this.executablePath=this.options.RendererPath();
     return;
    }
    string directory=null;
@@ -132,14 +132,239 @@ namespace LanriVia
    messageNames[299]="ERR_LICENSING_ASSEMBLY";
    messageNames[399]="ERR_LICENSE_MANAGER";
   }
+  public void Start()
+  {
+   this.hasError=false;
+   ConversionRequest2 request=this.options.Request();
+   try
+   {
+    int processId=0;
+    this.StartProcess(ref processId);
+    if (this.hasError)
+    {
+     this.CloseParentPipes();
+     return;
+    }
+    try
+    {
+     this.process=Process.GetProcessById(processId);
+    }
+    catch
+    {
+    }
+    if (this.process==null)
+    {
+     this.Fail("The renderer process was not found. Px0017.");
+     return;
+    }
+    int requestSize;
+    IntPtr requestData=request.ToUnmanaged(out requestSize);
+    try
+    {
+     this.WritePipe(this.stdInWrite,requestData,(uint)requestSize,request.Timeout);
+    }
+    catch (Exception ex)
+    {
+     this.Fail(string.Format("Cannot send the request. Px0018. {0}",ex.Message));
+     return;
+    }
+    finally
+    {
+     Marshal.FreeHGlobal(requestData);
+     if (this.stdInWrite!=IntPtr.Zero)
+     {
+      NativeMethods.CloseHandle(this.stdInWrite);
+      this.stdInWrite=IntPtr.Zero;
+     }
+    }
+    PageHeaderStruct header=this.ReadStructure<PageHeaderStruct>(request);
+    if (header.ErrorCode>0)
+    {
+     string name=errorNames[header.ErrorCode] as string;
+     string detail=header.ErrorDetail!=0?messageNames[header.ErrorDetail] as string:null;
+     this.resultCode=header.ErrorCode;
+     this.Fail(string.Format("The renderer failed. {0} {1}",name!=null?name:header.ErrorCode.ToString(),detail));
+     return;
+    }
+    this.ReadImages(request);
+    if (request.Flag24)
+    {
+     this.ReadLayout(request);
+    }
+    this.ReadAttributes(request);
+    this.CloseParentPipes();
+    try
+    {
+     this.process.Close();
+    }
+    catch
+    {
+    }
+    this.process=null;
+   }
+   catch (Exception ex)
+   {
+    for (int i=0;i<this.outputLines.Count;i++)
+    {
+     ((RenderedImage)this.outputLines[i]).Dispose();
+    }
+    this.outputLines.Clear();
+    this.Fail(string.Format("The conversion failed. Px0019. {0}",ex.Message));
+   }
+  }
+  private void ReadImages(ConversionRequest2 request)
+  {
+   while (true)
+   {
+    ImageStruct image=this.ReadStructure<ImageStruct>(request);
+    if (image.Status!=0)
+    {
+     throw new Exception(errorNames[image.Status] as string);
+    }
+    if (image.DataLength>0)
+    {
+     if (image.DataLength>int.MaxValue)
+     {
+      throw new Exception("The rendered image is too big.");
+     }
+     MemoryStream data=new MemoryStream((int)image.DataLength);
+     this.ReadPipe(this.stdOutRead,data,image.DataLength,request.Timeout);
+     if (request.ConversionMode==ConversionMode2.Svg)
+     {
+      this.payload=data.ToArray();
+     }
+     else
+     {
+      DoubleReader[] paths=new DoubleReader[image.PathCount];
+      for (int i=0;i<image.PathCount;i++)
+      {
+       int length=this.ReadStructure<int>(request);
+       double[] values=new double[length];
+       if (length>0)
+       {
+        MemoryStream pathData=new MemoryStream(length*8);
+        this.ReadPipe(this.stdOutRead,pathData,(uint)(length*8),request.Timeout);
+        Buffer.BlockCopy(pathData.GetBuffer(),0,values,0,length*8);
+       }
+       paths[i]=new DoubleReader(values);
+      }
+      this.outputLines.Add(new RenderedImage(System.Drawing.Image.FromStream(data),image.Width,image.Height,new ReaderSequence(paths)));
+     }
+    }
+    if (image.IsLast!=0)
+    {
+     return;
+    }
+   }
+  }
+  private void ReadLayout(ConversionRequest2 request)
+  {
+   TextHeaderStruct layout=this.ReadStructure<TextHeaderStruct>(request);
+   this.settings=new PdfCanvas2();
+   if (layout.DataSize<=0)
+   {
+    return;
+   }
+   IntPtr data=Marshal.AllocHGlobal(layout.DataSize);
+   try
+   {
+    this.ReadPipe(this.stdOutRead,data,(uint)layout.DataSize,request.Timeout);
+    long start=data.ToInt64();
+    ConversionRequest2.ParseTextItems(new IntPtr(start+layout.TextItemsOffset),layout.TextItemsCount,this.settings);
+    ConversionRequest2.ParseRectItems(new IntPtr(start+layout.DestinationsOffset),layout.DestinationsCount,new IntPtr(start+layout.AnchorsOffset),layout.AnchorsCount,this.settings);
+    ConversionRequest2.ParseShapes(new IntPtr(start+layout.ShapesOffset),layout.ShapesCount,this.settings);
+    ConversionRequest2.ParseLinks(new IntPtr(start+layout.LinksOffset),layout.LinksCount,this.settings);
+    ConversionRequest2.ParseAnnotations(new IntPtr(start+layout.AnnotationsOffset),layout.AnnotationsCount,this.settings);
+    ConversionRequest2.ParseTables(new IntPtr(start+layout.TablesOffset),layout.TablesCount,this.settings);
+    ConversionRequest2.ParseContainers(new IntPtr(start+layout.ContainersOffset),layout.ContainersCount,this.settings);
+    ConversionRequest2.ParseHeaders(new IntPtr(start+layout.FormsOffset),layout.FormsCount,this.settings,true);
+    ConversionRequest2.ParseHeaders(new IntPtr(start+layout.ElementsOffset),layout.ElementsCount,this.settings,false);
+    ConversionRequest2.ParseBoxes(new IntPtr(start+layout.BoxesOffset),layout.BoxesCount,this.settings);
+    ConversionRequest2.ParseStrings(new IntPtr(start+layout.TitleOffset),layout.TitleLength,new IntPtr(start+layout.SubjectOffset),layout.SubjectLength,new IntPtr(start+layout.AuthorOffset),layout.AuthorLength,new IntPtr(start+layout.KeywordsOffset),layout.KeywordsLength,new IntPtr(start+layout.CreatorOffset),layout.CreatorLength,this.settings);
+   }
+   finally
+   {
+    Marshal.FreeHGlobal(data);
+   }
+  }
+  private void ReadAttributes(ConversionRequest2 request)
+  {
+   int count=this.ReadStructure<int>(request);
+   for (int i=0;i<count;i++)
+   {
+    FontStruct entry=this.ReadStructure<FontStruct>(request);
+    MemoryStream name=new MemoryStream(entry.NameLength);
+    MemoryStream value=new MemoryStream(entry.ValueLength);
+    if (entry.NameLength>0)
+    {
+     this.ReadPipe(this.stdOutRead,name,(uint)entry.NameLength,request.Timeout);
+    }
+    if (entry.ValueLength>0)
+    {
+     this.ReadPipe(this.stdOutRead,value,(uint)entry.ValueLength,request.Timeout);
+    }
+    this.attributes[System.Text.Encoding.UTF8.GetString(name.ToArray())]=System.Text.Encoding.UTF8.GetString(value.ToArray());
+   }
+  }
+  private T ReadStructure<T>(ConversionRequest2 request)
+  {
+   int size=Marshal.SizeOf(typeof(T));
+   IntPtr buffer=Marshal.AllocHGlobal(size);
+   try
+   {
+    this.ReadPipe(this.stdOutRead,buffer,(uint)size,request.Timeout);
+    return (T)Marshal.PtrToStructure(buffer,typeof(T));
+   }
+   finally
+   {
+    Marshal.FreeHGlobal(buffer);
+   }
+  }
+  private void Fail(string message)
+  {
+   this.errorMessage=message;
+   this.hasError=true;
+   this.CloseParentPipes();
+   if (this.process!=null)
+   {
+    try
+    {
+     this.process.Kill();
+    }
+    catch
+    {
+    }
+    try
+    {
+     this.process.Close();
+    }
+    catch
+    {
+    }
+    this.process=null;
+   }
+  }
+  private void CloseParentPipes()
+  {
+   if (this.stdInWrite!=IntPtr.Zero)
+   {
+    NativeMethods.CloseHandle(this.stdInWrite);
+    this.stdInWrite=IntPtr.Zero;
+   }
+   if (this.stdOutRead!=IntPtr.Zero)
+   {
+    NativeMethods.CloseHandle(this.stdOutRead);
+    this.stdOutRead=IntPtr.Zero;
+   }
+  }
   private void StartProcess(ref int processId)
   {
    lock (ProcessLauncher2.syncRoot)
    {
     NativeMethods.SecurityAttributes lpPipeAttributes=default(NativeMethods.SecurityAttributes);
-    lpPipeAttributes.aya=(uint)Marshal.SizeOf(lpPipeAttributes);
-    lpPipeAttributes.ᜂ=1;
-    lpPipeAttributes.ᜁ=IntPtr.Zero;
+    lpPipeAttributes.nLength=(uint)Marshal.SizeOf(lpPipeAttributes);
+    lpPipeAttributes.bInheritHandle=1;
+    lpPipeAttributes.pSecurityDescriptor=IntPtr.Zero;
     if (NativeMethods.CreatePipe(out this.stdInRead,out this.stdInWrite,ref lpPipeAttributes,8388608U)==0)
     {
      uint lastError=NativeMethods.GetLastError();
@@ -174,18 +399,18 @@ namespace LanriVia
      return;
     }
     NativeMethods.StartupInfo lpStartupInfo=default(NativeMethods.StartupInfo);
-    lpStartupInfo.ᜀ=(uint)Marshal.SizeOf(lpStartupInfo);
-    lpStartupInfo.ᜐ=this.stdOutWrite;
-    lpStartupInfo.ᜏ=this.stdInRead;
-    lpStartupInfo.ᜋ|=256U;
+    lpStartupInfo.cb=(uint)Marshal.SizeOf(lpStartupInfo);
+    lpStartupInfo.hStdOutput=this.stdOutWrite;
+    lpStartupInfo.hStdInput=this.stdInRead;
+    lpStartupInfo.dwFlags|=256U;
     NativeMethods.ProcessInformation lpProcessInformation=default(NativeMethods.ProcessInformation);
     bool flag=false;
     uint num=0u;
-    bool impersonateCurrentUser=this.options.ᜄ().ᜊ().ImpersonateCurrentUser;
-    string username=this.options.ᜄ().ᜊ().Username;
-    string userDomain=this.options.ᜄ().ᜊ().UserDomain;
-    string password=this.options.ᜄ().ᜊ().Password;
-    bool autoLogon=this.options.ᜄ().ᜊ().AutoLogon;
+    bool impersonateCurrentUser=this.options.Request().Impersonation.ImpersonateCurrentUser;
+    string username=this.options.Request().Impersonation.Username;
+    string userDomain=this.options.Request().Impersonation.UserDomain;
+    string password=this.options.Request().Impersonation.Password;
+    bool autoLogon=this.options.Request().Impersonation.AutoLogon;
     if (username!=null&&username.Length>0)
     {
      if (autoLogon)
@@ -235,9 +460,9 @@ namespace LanriVia
      IntPtr duplicatedToken=new IntPtr(0);
      IntPtr current=WindowsIdentity.GetCurrent().Token;
      NativeMethods.SecurityAttributes lpTokenAttributes=default(NativeMethods.SecurityAttributes);
-     lpTokenAttributes.aya=(uint)Marshal.SizeOf(lpTokenAttributes);
-     lpTokenAttributes.ᜂ=1;
-     lpTokenAttributes.ᜁ=IntPtr.Zero;
+     lpTokenAttributes.nLength=(uint)Marshal.SizeOf(lpTokenAttributes);
+     lpTokenAttributes.bInheritHandle=1;
+     lpTokenAttributes.pSecurityDescriptor=IntPtr.Zero;
      if (NativeMethods.DuplicateTokenEx(current,268435456U,ref lpTokenAttributes,2,1,ref duplicatedToken)==0)
      {
       uint duplicateError=NativeMethods.GetLastError();
@@ -274,7 +499,7 @@ namespace LanriVia
      this.stdOutWrite=IntPtr.Zero;
      return;
     }
-    processId=(int)lpProcessInformation.ᜂ;
+    processId=(int)lpProcessInformation.dwProcessId;
     if (NativeMethods.CloseHandle(this.stdInRead)==0)
     {
      this.errorMessage=string.Format(RepeatingCanvasInPdfPageEventParams.DecodeString("",18),Array.Empty<object>());
@@ -285,8 +510,8 @@ namespace LanriVia
      this.stdOutRead=IntPtr.Zero;
      NativeMethods.CloseHandle(this.stdOutWrite);
      this.stdOutWrite=IntPtr.Zero;
-     NativeMethods.CloseHandle(lpProcessInformation.ᜀ);
-     NativeMethods.CloseHandle(lpProcessInformation.ayb);
+     NativeMethods.CloseHandle(lpProcessInformation.hProcess);
+     NativeMethods.CloseHandle(lpProcessInformation.hThread);
      return;
     }
     this.stdInRead=IntPtr.Zero;
@@ -298,13 +523,13 @@ namespace LanriVia
      this.stdInWrite=IntPtr.Zero;
      NativeMethods.CloseHandle(this.stdOutRead);
      this.stdOutRead=IntPtr.Zero;
-     NativeMethods.CloseHandle(lpProcessInformation.ᜀ);
-     NativeMethods.CloseHandle(lpProcessInformation.ayb);
+     NativeMethods.CloseHandle(lpProcessInformation.hProcess);
+     NativeMethods.CloseHandle(lpProcessInformation.hThread);
      return;
     }
     this.stdOutWrite=IntPtr.Zero;
-    NativeMethods.CloseHandle(lpProcessInformation.ᜀ);
-    NativeMethods.CloseHandle(lpProcessInformation.ayb);
+    NativeMethods.CloseHandle(lpProcessInformation.hProcess);
+    NativeMethods.CloseHandle(lpProcessInformation.hThread);
    }
   }
   private void ReadPipe(IntPtr handle,IntPtr buffer,uint size,uint timeout)
@@ -413,6 +638,45 @@ namespace LanriVia
     this.handle=handle;
     this.stream=stream;
     this.size=size;
+   }
+   public void ReadFromPipe()
+   {
+    uint num=0u;
+    uint num2=0u;
+    uint nNumberOfBytesToRead;
+    IntPtr chunk=this.stream!=null?Marshal.AllocHGlobal(8388608):IntPtr.Zero;
+    try
+    {
+     while (num2<size)
+     {
+      nNumberOfBytesToRead=size-num2<8388608?size-num2:8388608u;
+      IntPtr target=this.stream!=null?chunk:new System.IntPtr(buffer.ToInt64()+num2);
+      if (NativeMethods.ReadFile(handle,target,nNumberOfBytesToRead,out num,IntPtr.Zero)==0||num==0)
+      {
+       failed=true;
+       errorMessage=string.Format("ReadFile() from std out pipe failed. Px0091. {0}",NativeMethods.GetLastError());
+       return;
+      }
+      if (this.stream!=null)
+      {
+       byte[] data=new byte[num];
+       Marshal.Copy(chunk,data,0,(int)num);
+       this.stream.Write(data,0,(int)num);
+      }
+      num2=(uint)(num2+num);
+     }
+     if (this.stream!=null)
+     {
+      this.stream.Position=0;
+     }
+    }
+    finally
+    {
+     if (chunk!=IntPtr.Zero)
+     {
+      Marshal.FreeHGlobal(chunk);
+     }
+    }
    }
    public bool Completed()
    {

@@ -1,0 +1,10 @@
+namespace LanriVia
+{
+	/// <summary>A JavaScript action (JavaScriptAction)</summary>
+	internal interface ScriptHandle : ISourceProvider
+	{
+		string GetScript();
+
+		void SetScript(string value);
+	}
+}
