@@ -2,7 +2,7 @@ namespace LanriVia
 {
     internal partial class BrushedImagePainter : RenderBase
     {
-        public void DrawPolygon(
+        public override void DrawPolygon(
             System.Drawing.Pen pen, 
             System.Drawing.PointF[] points, 
             float tension, 
@@ -19,7 +19,7 @@ namespace LanriVia
         {
         }
 
-        public void DrawRectangle(
+        public override void DrawRectangle(
             System.Drawing.Pen pen, 
             System.Drawing.RectangleF rect)
         {
@@ -40,7 +40,7 @@ namespace LanriVia
             this.RenderRectangle(rect, context);
         }
 
-        public void DrawImage(
+        public override void DrawImage(
             System.Drawing.Image image, 
             System.Drawing.RectangleF destRect, 
             System.Drawing.RectangleF srcRect, 
@@ -82,7 +82,7 @@ namespace LanriVia
             }
         }
 
-        public void DrawImageOnQuad(
+        public override void DrawImageOnQuad(
             System.Drawing.Image image, 
             System.Drawing.PointF[] points, 
             System.Drawing.RectangleF srcRect, 
@@ -141,6 +141,57 @@ namespace LanriVia
             uint colorCount)
         {
             this.DrawImageWithBrush(image, brush, destRect, srcRect, colorCount, false, null, false);
+        }
+
+        public override void DrawImageWithBrush(
+            System.Drawing.Image image,
+            System.Drawing.Brush brush,
+            System.Drawing.RectangleF destRect,
+            System.Drawing.RectangleF srcRect,
+            uint rasterOperation,
+            bool masked,
+            System.Drawing.Bitmap mask,
+            bool flipMask)
+        {
+            if (image == null)
+            {
+                throw new System.Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 17));
+            }
+            System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(image);
+            if (masked && mask != null)
+            {
+                // a set mask bit keeps the source pixel, a clear one leaves the page as it is
+                int width = System.Math.Min(bitmap.Width, mask.Width);
+                int height = System.Math.Min(bitmap.Height, mask.Height);
+                for (int y = 0; y < height; y++)
+                {
+                    int maskRow = flipMask ? mask.Height - 1 - y : y;
+                    for (int x = 0; x < width; x++)
+                    {
+                        bool set = mask.GetPixel(x, maskRow).GetBrightness() > 0.5f;
+                        if (!set)
+                        {
+                            bitmap.SetPixel(x, y, System.Drawing.Color.Transparent);
+                        }
+                    }
+                }
+            }
+            else if (image.PixelFormat == System.Drawing.Imaging.PixelFormat.Format1bppIndexed && brush is System.Drawing.SolidBrush)
+            {
+                // a monochrome pattern takes the brush colour for its set bits
+                System.Drawing.Color color = ((System.Drawing.SolidBrush)brush).Color;
+                for (int y = 0; y < bitmap.Height; y++)
+                {
+                    for (int x = 0; x < bitmap.Width; x++)
+                    {
+                        if (bitmap.GetPixel(x, y).GetBrightness() > 0.5f)
+                        {
+                            bitmap.SetPixel(x, y, color);
+                        }
+                    }
+                }
+            }
+            this.DrawImage(bitmap, destRect, srcRect, System.Drawing.GraphicsUnit.Pixel);
         }
 
         System.Drawing.Imaging.ColorPalette CreatePalette(uint colorCount)

@@ -7,7 +7,7 @@ namespace LanriVia
 {
 	internal partial class BrushedImagePainter : RenderBase
 	{
-		public void DrawPolyline(Pen A_0, PointF[] A_1)
+		public override void DrawPolyline(Pen A_0, PointF[] A_1)
 		{
 			DrawStroke(A_0, A_1, false);
 		}
@@ -109,7 +109,7 @@ namespace LanriVia
 			}
 		}
 
-		public void DrawPathOutline(Pen A_0, GraphicsPath A_1)
+		public override void DrawPathOutline(Pen A_0, GraphicsPath A_1)
 		{
 			if (A_0 == null)
 			{

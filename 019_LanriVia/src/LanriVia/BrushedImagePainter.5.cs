@@ -90,7 +90,7 @@ namespace LanriVia
             }
         }
 
-        public void CloseContainer(GraphicsContainer container)
+        public override void CloseContainer(GraphicsContainer container)
         {
             if (container == null)
             {
@@ -106,11 +106,11 @@ namespace LanriVia
             this.IsClosed = true;
         }
 
-        public void FillPolygon(Brush brush, PointF[] points, FillMode fillMode, float tension)
+        public override void FillPolygon(Brush brush, PointF[] points, FillMode fillMode, float tension)
         {
         }
 
-        public void FillRectangle(Brush brush, RectangleF rect)
+        public override void FillRectangle(Brush brush, RectangleF rect)
         {
             if (brush == null)
             {
@@ -129,7 +129,7 @@ namespace LanriVia
             this.RenderRectangle(rect, context);
         }
 
-        public void FillPath(Brush brush, GraphicsPath path)
+        public override void FillPath(Brush brush, GraphicsPath path)
         {
             if (brush == null)
             {

@@ -6,7 +6,7 @@ namespace LanriVia
 
 	internal partial class BrushedImagePainter : RenderBase
 	{
-		public void FillPathElements(Brush brush, PointF[] points)
+		public override void FillPathElements(Brush brush, PointF[] points)
 		{
 			RenderContext context;
 			if (brush == null)
@@ -57,7 +57,7 @@ namespace LanriVia
 			}
 		}
 
-		public void FillRectangles(Brush brush, RectangleF[] rects)
+		public override void FillRectangles(Brush brush, RectangleF[] rects)
 		{
 			RenderContext context;
 			if (brush == null)
@@ -112,7 +112,7 @@ namespace LanriVia
 			}
 		}
 
-		public void FillRegion(Brush brush, Region region)
+		public override void FillRegion(Brush brush, Region region)
 		{
 			if (brush == null)
 			{
@@ -128,7 +128,7 @@ namespace LanriVia
 			FillRectangles(brush, regionScans);
 		}
 
-		public void MultiplyTransform2(Matrix matrix, MatrixOrder order)
+		public override void MultiplyTransform2(Matrix matrix, MatrixOrder order)
 		{
 			if (matrix == null)
 			{
@@ -138,27 +138,27 @@ namespace LanriVia
 			MarkLayoutDirty();
 		}
 
-		public void TranslateClip(float dx, float dy)
+		public override void TranslateClip(float dx, float dy)
 		{
 			clipRegion.Translate(dx, dy);
 			IsClosed = true;
 			clipEnabled = false;
 		}
 
-		public void SetInfiniteClip()
+		public override void SetInfiniteClip()
 		{
 			clipRegion.MakeInfinite();
 			IsClosed = true;
 			clipEnabled = false;
 		}
 
-		public void ResetClipTransform()
+		public override void ResetClipTransform()
 		{
 			IsClosed = true;
 			CurrentGraphics().ResetTransform();
 		}
 
-		public void RestoreState(GraphicsState state)
+		public override void RestoreState(GraphicsState state)
 		{
 			if (!IsFlattened)
 			{
@@ -173,13 +173,13 @@ namespace LanriVia
 			clipEnabled = false;
 		}
 
-		public void RotateClip(float angle, MatrixOrder order)
+		public override void RotateClip(float angle, MatrixOrder order)
 		{
 			CurrentGraphics().RotateTransform(angle, order);
 			MarkLayoutDirty();
 		}
 
-		public GraphicsState SaveState()
+		public override GraphicsState SaveState()
 		{
 			if (!IsFlattened)
 			{
@@ -192,7 +192,7 @@ namespace LanriVia
 			return CurrentGraphics().Save();
 		}
 
-		public void ScaleClip(float sx, float sy, MatrixOrder order)
+		public override void ScaleClip(float sx, float sy, MatrixOrder order)
 		{
 			CurrentGraphics().ScaleTransform(sx, sy, order);
 			MarkLayoutDirty();

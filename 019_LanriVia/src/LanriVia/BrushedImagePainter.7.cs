@@ -31,25 +31,25 @@ namespace LanriVia
 			}
 		}
 
-		public void ClipToPath(System.Drawing.Drawing2D.GraphicsPath A_0, System.Drawing.Drawing2D.CombineMode A_1)
+		public override void ClipToPath(System.Drawing.Drawing2D.GraphicsPath A_0, System.Drawing.Drawing2D.CombineMode A_1)
 		{
 			CombineClipPath(A_0, A_1);
 			this.MarkClipDirty();
 		}
 
-		public void ClipToRectangle(System.Drawing.RectangleF A_0, System.Drawing.Drawing2D.CombineMode A_1)
+		public override void ClipToRectangle(System.Drawing.RectangleF A_0, System.Drawing.Drawing2D.CombineMode A_1)
 		{
 			CombineClipRectangle(A_0, A_1);
 			this.MarkClipDirty();
 		}
 
-		public void ClipToRegion(System.Drawing.Region A_0, System.Drawing.Drawing2D.CombineMode A_1)
+		public override void ClipToRegion(System.Drawing.Region A_0, System.Drawing.Drawing2D.CombineMode A_1)
 		{
 			ApplyRegionClip(A_0, A_1);
 			this.MarkClipDirty();
 		}
 
-		public void ExcludeRectangle(System.Drawing.Rectangle A_0)
+		public override void ExcludeRectangle(System.Drawing.Rectangle A_0)
 		{
 			clipRegion.Exclude(A_0);
 			clipEnabled = false;
@@ -63,7 +63,7 @@ namespace LanriVia
 			this.MarkClipDirty();
 		}
 
-		public void IntersectRectangle(System.Drawing.RectangleF A_0)
+		public override void IntersectRectangle(System.Drawing.RectangleF A_0)
 		{
 			clipRegion.Intersect(A_0);
 			clipEnabled = false;
@@ -83,18 +83,18 @@ namespace LanriVia
 			CurrentGraphics().TransformPoints(A_0, A_1, A_2);
 		}
 
-		public void SetRenderingOrigin(System.Drawing.Point A_0)
+		public override void SetRenderingOrigin(System.Drawing.Point A_0)
 		{
 			CurrentGraphics().RenderingOrigin = A_0;
 		}
 
-		public void Translate(float A_0, float A_1, System.Drawing.Drawing2D.MatrixOrder A_2)
+		public override void Translate(float A_0, float A_1, System.Drawing.Drawing2D.MatrixOrder A_2)
 		{
 			CurrentGraphics().TranslateTransform(A_0, A_1, A_2);
 			MarkLayoutDirty();
 		}
 
-		public void Initialize()
+		public override void Initialize()
 		{
 			backBuffer = new System.Drawing.Bitmap(1, 1);
 			graphics = System.Drawing.Graphics.FromImage(backBuffer);
@@ -118,7 +118,7 @@ namespace LanriVia
 			canvasContext.GetMargin().All = 0f;
 		}
 
-		public void ReleaseResources()
+		public override void ReleaseResources()
 		{
 			if (!IsFlattened)
 			{

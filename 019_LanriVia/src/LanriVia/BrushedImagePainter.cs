@@ -81,7 +81,7 @@ namespace LanriVia
 			return CurrentGraphics().Transform;
 		}
 
-		public void SetTransform(Matrix transform)
+		public override void SetTransform(Matrix transform)
 		{
 			CurrentGraphics().Transform = transform;
 			MarkLayoutDirty();
@@ -92,7 +92,7 @@ namespace LanriVia
 			return CurrentGraphics().PageScale;
 		}
 
-		public void SetPageScale(float scale)
+		public override void SetPageScale(float scale)
 		{
 			CurrentGraphics().PageScale = scale;
 			if (CurrentGraphics().PageScale == 1f)
@@ -118,7 +118,7 @@ namespace LanriVia
 			return CurrentGraphics().PageUnit;
 		}
 
-		public void SetPageUnit(GraphicsUnit unit)
+		public override void SetPageUnit(GraphicsUnit unit)
 		{
 			CurrentGraphics().PageUnit = unit;
 		}
@@ -132,8 +132,8 @@ namespace LanriVia
 		{
 			if (renderContext != null && renderContext.Options() != null)
 			{
-				hasCache = renderContext.Options().HasCache;
-				UseFallbackRenderer = renderContext.Options().UseFallbackRenderer;
+				hasCache = renderContext.GetOptions().HasCache;
+				UseFallbackRenderer = renderContext.GetOptions().UseFallbackRenderer;
 			}
 			if (canvas == null)
 			{
@@ -148,20 +148,20 @@ namespace LanriVia
 			CurrentPath = renderContext;
 		}
 
-		public GraphicsContainer BeginContainer2()
+		public override GraphicsContainer BeginContainer2()
 		{
 			ResetElements();
 			IsClosed = true;
 			return CurrentGraphics().BeginContainer();
 		}
 
-		public GraphicsContainer BeginContainerWithRect(RectangleF destination, RectangleF source, GraphicsUnit unit)
+		public override GraphicsContainer BeginContainerWithRect(RectangleF destination, RectangleF source, GraphicsUnit unit)
 		{
 			ResetElements();
 			return CurrentGraphics().BeginContainer(destination, source, unit);
 		}
 
-		public void ClearPage(Color color)
+		public override void ClearPage(Color color)
 		{
 			CurrentGraphics().Clip = clipRegion;
 			CurrentGraphics().Clear(color);
@@ -172,7 +172,7 @@ namespace LanriVia
 			}
 		}
 
-		public void DrawArc(Pen pen, RectangleF rect, float startAngle, float sweepAngle)
+		public override void DrawArc(Pen pen, RectangleF rect, float startAngle, float sweepAngle)
 		{
 			if (pen == null)
 			{
@@ -286,6 +286,64 @@ namespace LanriVia
 				}
 				start = end;
 			}
+		}
+
+		public override void FillPie(Brush brush, float x, float y, float width, float height, float startAngle, float sweepAngle)
+		{
+			using (GraphicsPath path = new GraphicsPath())
+			{
+				path.AddPie(x, y, width, height, startAngle, sweepAngle);
+				FillPath(brush, path);
+			}
+		}
+
+		public override void FillEllipse(Brush brush, RectangleF rect)
+		{
+			using (GraphicsPath path = new GraphicsPath())
+			{
+				path.AddEllipse(rect);
+				FillPath(brush, path);
+			}
+		}
+
+		public override void DrawPie(Pen pen, RectangleF rect, float startAngle, float sweepAngle)
+		{
+			using (GraphicsPath path = new GraphicsPath())
+			{
+				path.AddPie(rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
+				DrawPathOutline(pen, path);
+			}
+		}
+
+		public override void DrawEllipse(Pen pen, RectangleF rect)
+		{
+			using (GraphicsPath path = new GraphicsPath())
+			{
+				path.AddEllipse(rect);
+				DrawPathOutline(pen, path);
+			}
+		}
+
+		public override void DrawBeziers(Pen pen, PointF[] points)
+		{
+			using (GraphicsPath path = new GraphicsPath())
+			{
+				path.AddBeziers(points);
+				DrawPathOutline(pen, path);
+			}
+		}
+
+		public override void DrawRectangles(Pen pen, RectangleF[] rects)
+		{
+			foreach (RectangleF rect in rects)
+			{
+				DrawRectangle(pen, rect);
+			}
+		}
+
+		public override void DrawString(string text, Font font, Brush brush, RectangleF layout, StringFormat format)
+		{
+			DrawGlyphs(text, null, false, font, null, false, brush, layout, format, 0f, false, RectangleF.Empty);
 		}
 	}
 }

@@ -446,11 +446,11 @@ namespace LanriVia
 
         private void ReleaseCachedObjects()
         {
-            if (Cache().ObjectTable().Count > 0)
+            if (Cache().ObjectTable.Count > 0)
             {
-                foreach (object key in Cache().ObjectTable().Keys)
+                foreach (object key in Cache().ObjectTable.Keys)
                 {
-                    object value = Cache().ObjectTable()[key];
+                    object value = Cache().ObjectTable[key];
                     if (value != null)
                     {
                         DeleteObject(value);

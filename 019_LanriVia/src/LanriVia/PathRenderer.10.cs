@@ -41,11 +41,11 @@ namespace LanriVia
             // segment, not a pie slice.
             glyph.CloseFigure();
 
-            if (this.State().HasClipPath())
+            if (this.CurrentState.HasClipPath())
             {
                 // Inside a clip path the arc only extends the clip region, and nothing is drawn or
                 // flagged. The false argument keeps it a separate figure from the path's last one.
-                this.State().ClipPath().AddPath(glyph, false);
+                this.CurrentState.ClipPath().AddPath(glyph, false);
             }
             else
             {
@@ -53,12 +53,12 @@ namespace LanriVia
                 // feeds the hidden-area test and both table lookups.
                 vector = glyph.GetBounds(this.GetGraphics().Transform);
                 flag = false;
-                if (this.renderContext.ExcludedAreas().Count() > 0)
+                if (this.renderContext.GetMargins().Count() > 0)
                 {
                     // Every lookup adds OffsetY to the top edge, so hidden areas, text and table
                     // queries share one vertical frame. Each query is skipped while its collection
                     // is empty.
-                    flag = this.renderContext.ExcludedAreas().Contains(((double)vector.X), ((double)(this.renderContext.OffsetY() + vector.Y)), ((double)vector.Width), ((double)vector.Height));
+                    flag = this.renderContext.GetMargins().HitTest(((double)vector.X), ((double)(this.renderContext.GetVerticalOffset() + vector.Y)), ((double)vector.Width), ((double)vector.Height));
                 }
 
                 if (!flag)
@@ -66,34 +66,34 @@ namespace LanriVia
                     if (this.clipEnabled)
                     {
                         RectangleF textBounds = glyph.GetBounds(this.GetGraphics().Transform);
-                        TextFragment[] fragments = this.renderContext.TextFragments().FindInRange(((double)(this.renderContext.OffsetY() + textBounds.Y)), this.renderContext.CurrentPage().Index, ((double)textBounds.Height));
+                        TextFragment[] fragments = this.renderContext.GetOverlay().Find(((double)(this.renderContext.GetVerticalOffset() + textBounds.Y)), this.renderContext.GetCurrentPage(), ((double)textBounds.Height));
                         // Text fragments in the shape's vertical band on the current page are
                         // passed on only when clipEnabled is set.
                         this.DrawLineSegments(fragments);
                     }
 
-                    if (this.renderContext.TableCells().Count() > 0)
+                    if (this.renderContext.GetWatermark().Count > 0)
                     {
-                        TableCell[] rectYInvertArray = this.renderContext.TableCells().FindIntersecting(this.renderContext.CurrentPage().Index, ((double)vector.X), ((double)(this.renderContext.OffsetY() + vector.Y)), ((double)vector.Width), ((double)vector.Height));
+                        TableCell[] rectYInvertArray = this.renderContext.GetWatermark().Filter(this.renderContext.GetCurrentPage(), ((double)vector.X), ((double)(this.renderContext.GetVerticalOffset() + vector.Y)), ((double)vector.Width), ((double)vector.Height));
                         this.DrawCurveSegments(rectYInvertArray);
                     }
 
-                    if (this.renderContext.TableColumns().Count() > 0)
+                    if (this.renderContext.GetBorder().Count > 0)
                     {
-                        TableColumn[] rectYInvalidArray = this.renderContext.TableColumns().FindIntersecting(this.renderContext.CurrentPage().Index, ((double)vector.X), ((double)(this.renderContext.OffsetY() + vector.Y)), ((double)vector.Width), ((double)vector.Height));
+                        TableColumn[] rectYInvalidArray = this.renderContext.GetBorder().Filter(this.renderContext.GetCurrentPage(), ((double)vector.X), ((double)(this.renderContext.GetVerticalOffset() + vector.Y)), ((double)vector.Width), ((double)vector.Height));
                         this.DrawFillSegments(rectYInvalidArray);
                     }
 
                     // Filling needs both a brush and FillEnabled, while the outline below needs
                     // only a pen.
-                    if (this.State().FillBrush() != null && this.renderContext.FillEnabled())
+                    if (this.CurrentState.FillBrush() != null && this.renderContext.GetIsDrawn())
                     {
-                        this.Canvas().FillPath(this.State().FillBrush(), glyph);
+                        this.Canvas.FillPath(this.CurrentState.FillBrush(), glyph);
                     }
 
-                    if (this.State().StrokePen() != null)
+                    if (this.CurrentState.StrokePen() != null)
                     {
-                        this.Canvas().DrawPath(this.State().StrokePen(), glyph);
+                        this.Canvas.DrawPathOutline(this.CurrentState.StrokePen(), glyph);
                     }
 
                     // Each flagging call made before painting is followed by a null call
@@ -140,9 +140,9 @@ namespace LanriVia
                 sweepAngle -= 360f;
             }
 
-            if (this.State().HasClipPath())
+            if (this.CurrentState.HasClipPath())
             {
-                this.State().ClipPath().AddPie(rec, startAngle, sweepAngle);
+                this.CurrentState.ClipPath().AddPie(rec, startAngle, sweepAngle);
                 // In a clip path the pie only extends the clip region, and nothing is painted.
                 return;
             }
@@ -150,9 +150,9 @@ namespace LanriVia
             // Bounds here are the truncated rectangle itself, with no world transform applied.
             vector = rec;
             flag = false;
-            if (this.renderContext.ExcludedAreas().Count() > 0)
+            if (this.renderContext.GetMargins().Count() > 0)
             {
-                flag = this.renderContext.ExcludedAreas().Contains(((double)vector.X), ((double)(this.renderContext.OffsetY() + vector.Y)), ((double)vector.Width), ((double)vector.Height));
+                flag = this.renderContext.GetMargins().HitTest(((double)vector.X), ((double)(this.renderContext.GetVerticalOffset() + vector.Y)), ((double)vector.Width), ((double)vector.Height));
             }
 
             if (flag)
@@ -163,30 +163,30 @@ namespace LanriVia
             if (this.clipEnabled)
             {
                 RectangleF textBounds = rec;
-                TextFragment[] fragments = this.renderContext.TextFragments().FindInRange(((double)(this.renderContext.OffsetY() + textBounds.Y)), this.renderContext.CurrentPage().Index, ((double)textBounds.Height));
+                TextFragment[] fragments = this.renderContext.GetOverlay().Find(((double)(this.renderContext.GetVerticalOffset() + textBounds.Y)), this.renderContext.GetCurrentPage(), ((double)textBounds.Height));
                 this.DrawLineSegments(fragments);
             }
 
-            if (this.renderContext.TableCells().Count() > 0)
+            if (this.renderContext.GetWatermark().Count > 0)
             {
-                TableCell[] rectYInvertArray = this.renderContext.TableCells().FindIntersecting(this.renderContext.CurrentPage().Index, ((double)vector.X), ((double)(this.renderContext.OffsetY() + vector.Y)), ((double)vector.Width), ((double)vector.Height));
+                TableCell[] rectYInvertArray = this.renderContext.GetWatermark().Filter(this.renderContext.GetCurrentPage(), ((double)vector.X), ((double)(this.renderContext.GetVerticalOffset() + vector.Y)), ((double)vector.Width), ((double)vector.Height));
                 this.DrawCurveSegments(rectYInvertArray);
             }
 
-            if (this.renderContext.TableColumns().Count() > 0)
+            if (this.renderContext.GetBorder().Count > 0)
             {
-                TableColumn[] rectYInvalidArray = this.renderContext.TableColumns().FindIntersecting(this.renderContext.CurrentPage().Index, ((double)vector.X), ((double)(this.renderContext.OffsetY() + vector.Y)), ((double)vector.Width), ((double)vector.Height));
+                TableColumn[] rectYInvalidArray = this.renderContext.GetBorder().Filter(this.renderContext.GetCurrentPage(), ((double)vector.X), ((double)(this.renderContext.GetVerticalOffset() + vector.Y)), ((double)vector.Width), ((double)vector.Height));
                 this.DrawFillSegments(rectYInvalidArray);
             }
 
-            if (this.State().FillBrush() != null && this.renderContext.FillEnabled())
+            if (this.CurrentState.FillBrush() != null && this.renderContext.GetIsDrawn())
             {
-                this.Canvas().FillPie(this.State().FillBrush(), rec.X, rec.Y, rec.Width, rec.Height, startAngle, sweepAngle);
+                this.Canvas.FillPie(this.CurrentState.FillBrush(), rec.X, rec.Y, rec.Width, rec.Height, startAngle, sweepAngle);
             }
 
-            if (this.State().StrokePen() != null)
+            if (this.CurrentState.StrokePen() != null)
             {
-                this.Canvas().DrawPie(this.State().StrokePen(), (RectangleF)rec, startAngle, sweepAngle);
+                this.Canvas.DrawPie(this.CurrentState.StrokePen(), (RectangleF)rec, startAngle, sweepAngle);
             }
 
             if (this.clipEnabled)

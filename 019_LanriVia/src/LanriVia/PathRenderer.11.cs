@@ -9,41 +9,41 @@ namespace LanriVia
 		private void FillAndStrokePath(IntPtr recordPtr)
 		{
 			_ = (PathObject)this.ReadStructure(recordPtr, typeof(PathObject));
-			if (this.CurrentState().ClipPath() != null && !this.CurrentState().HasClipPath())
+			if (this.CurrentState.ClipPath() != null && !this.CurrentState.HasClipPath())
 			{
-				this.CurrentState().ClipPath().CloseAllFigures();
-				this.CurrentState().ClipPath().FillMode = this.CurrentState().GetPolyFillMode();
-				RectangleF boundsF = this.CurrentState().ClipPath().GetBounds(this.GetGraphics().Transform);
+				this.CurrentState.ClipPath().CloseAllFigures();
+				this.CurrentState.ClipPath().FillMode = this.CurrentState.GetPolyFillMode();
+				RectangleF boundsF = this.CurrentState.ClipPath().GetBounds(this.GetGraphics().Transform);
 				bool excluded = false;
-				if (this.renderContext.ExcludedAreas().Count() > 0)
+				if (this.renderContext.GetMargins().Count() > 0)
 				{
-					excluded = this.renderContext.ExcludedAreas().Contains((double)boundsF.X, (double)(this.renderContext.VerticalOffset() + boundsF.Y), (double)boundsF.Width, (double)boundsF.Height);
+					excluded = this.renderContext.GetMargins().HitTest((double)boundsF.X, (double)(this.renderContext.GetVerticalOffset() + boundsF.Y), (double)boundsF.Width, (double)boundsF.Height);
 				}
 				if (!excluded)
 				{
 					if (this.clipEnabled)
 					{
-						RectangleF bounds = this.CurrentState().ClipPath().GetBounds(this.GetGraphics().Transform);
-						TextFragment[] fragments = this.renderContext.TextFragments().FindInRange((double)(this.renderContext.VerticalOffset() + bounds.Y), this.renderContext.Options().PageIndex, (double)bounds.Height);
+						RectangleF bounds = this.CurrentState.ClipPath().GetBounds(this.GetGraphics().Transform);
+						TextFragment[] fragments = this.renderContext.GetOverlay().Find((double)(this.renderContext.GetVerticalOffset() + bounds.Y), this.renderContext.GetCurrentPage(), (double)bounds.Height);
 						this.DrawLineSegments(fragments);
 					}
-					if (this.renderContext.TableCells().Count() > 0)
+					if (this.renderContext.GetWatermark().Count > 0)
 					{
-						TableCell[] cells = this.renderContext.TableCells().FindIntersecting(this.renderContext.Options().PageIndex, (double)boundsF.X, (double)(this.renderContext.VerticalOffset() + boundsF.Y), (double)boundsF.Width, (double)boundsF.Height);
+						TableCell[] cells = this.renderContext.GetWatermark().Filter(this.renderContext.GetCurrentPage(), (double)boundsF.X, (double)(this.renderContext.GetVerticalOffset() + boundsF.Y), (double)boundsF.Width, (double)boundsF.Height);
 						this.DrawCurveSegments(cells);
 					}
-					if (this.renderContext.TableColumns().Count() > 0)
+					if (this.renderContext.GetBorder().Count > 0)
 					{
-						TableColumn[] columns = this.renderContext.TableColumns().FindIntersecting(this.renderContext.Options().PageIndex, (double)boundsF.X, (double)(this.renderContext.VerticalOffset() + boundsF.Y), (double)boundsF.Width, (double)boundsF.Height);
+						TableColumn[] columns = this.renderContext.GetBorder().Filter(this.renderContext.GetCurrentPage(), (double)boundsF.X, (double)(this.renderContext.GetVerticalOffset() + boundsF.Y), (double)boundsF.Width, (double)boundsF.Height);
 						this.DrawFillSegments(columns);
 					}
-					if (this.CurrentState().FillBrush() != null && this.renderContext.FillEnabled())
+					if (this.CurrentState.FillBrush() != null && this.renderContext.GetIsDrawn())
 					{
-						this.Canvas().FillPath(this.CurrentState().FillBrush(), this.CurrentState().ClipPath());
+						this.Canvas.FillPath(this.CurrentState.FillBrush(), this.CurrentState.ClipPath());
 					}
-					if (this.CurrentState().StrokePen() != null)
+					if (this.CurrentState.StrokePen() != null)
 					{
-						this.Canvas().DrawPath(this.CurrentState().StrokePen(), this.CurrentState().ClipPath());
+						this.Canvas.DrawPathOutline(this.CurrentState.StrokePen(), this.CurrentState.ClipPath());
 					}
 					if (this.clipEnabled)
 					{
@@ -53,41 +53,41 @@ namespace LanriVia
 					this.DrawFillSegments((TableColumn[])null);
 				}
 			}
-			GdiNative.StrokeAndFillPath(this.CurrentState().Hdc());
-			this.CurrentState().SetClipPath((GraphicsPath)null);
+			GdiNative.StrokeAndFillPath(this.CurrentState.Hdc());
+			this.CurrentState.SetClipPath((GraphicsPath)null);
 		}
 
 		private void StrokeOnlyPath(IntPtr recordPtr)
 		{
 			_ = (PathObject)this.ReadStructure(recordPtr, typeof(PathObject));
-			if (this.CurrentState().ClipPath() != null && !this.CurrentState().HasClipPath() && this.CurrentState().StrokePen() != null)
+			if (this.CurrentState.ClipPath() != null && !this.CurrentState.HasClipPath() && this.CurrentState.StrokePen() != null)
 			{
-				this.CurrentState().ClipPath().FillMode = this.CurrentState().GetPolyFillMode();
-				RectangleF boundsF = this.CurrentState().ClipPath().GetBounds(this.GetGraphics().Transform);
+				this.CurrentState.ClipPath().FillMode = this.CurrentState.GetPolyFillMode();
+				RectangleF boundsF = this.CurrentState.ClipPath().GetBounds(this.GetGraphics().Transform);
 				bool excluded = false;
-				if (this.renderContext.ExcludedAreas().Count() > 0)
+				if (this.renderContext.GetMargins().Count() > 0)
 				{
-					excluded = this.renderContext.ExcludedAreas().Contains((double)boundsF.X, (double)(this.renderContext.VerticalOffset() + boundsF.Y), (double)boundsF.Width, (double)boundsF.Height);
+					excluded = this.renderContext.GetMargins().HitTest((double)boundsF.X, (double)(this.renderContext.GetVerticalOffset() + boundsF.Y), (double)boundsF.Width, (double)boundsF.Height);
 				}
 				if (!excluded)
 				{
 					if (this.clipEnabled)
 					{
-						RectangleF bounds = this.CurrentState().ClipPath().GetBounds(this.GetGraphics().Transform);
-						TextFragment[] fragments = this.renderContext.TextFragments().FindInRange((double)(this.renderContext.VerticalOffset() + bounds.Y), this.renderContext.Options().PageIndex, (double)bounds.Height);
+						RectangleF bounds = this.CurrentState.ClipPath().GetBounds(this.GetGraphics().Transform);
+						TextFragment[] fragments = this.renderContext.GetOverlay().Find((double)(this.renderContext.GetVerticalOffset() + bounds.Y), this.renderContext.GetCurrentPage(), (double)bounds.Height);
 						this.DrawLineSegments(fragments);
 					}
-					if (this.renderContext.TableCells().Count() > 0)
+					if (this.renderContext.GetWatermark().Count > 0)
 					{
-						TableCell[] cells = this.renderContext.TableCells().FindIntersecting(this.renderContext.Options().PageIndex, (double)boundsF.X, (double)(this.renderContext.VerticalOffset() + boundsF.Y), (double)boundsF.Width, (double)boundsF.Height);
+						TableCell[] cells = this.renderContext.GetWatermark().Filter(this.renderContext.GetCurrentPage(), (double)boundsF.X, (double)(this.renderContext.GetVerticalOffset() + boundsF.Y), (double)boundsF.Width, (double)boundsF.Height);
 						this.DrawCurveSegments(cells);
 					}
-					if (this.renderContext.TableColumns().Count() > 0)
+					if (this.renderContext.GetBorder().Count > 0)
 					{
-						TableColumn[] columns = this.renderContext.TableColumns().FindIntersecting(this.renderContext.Options().PageIndex, (double)boundsF.X, (double)(this.renderContext.VerticalOffset() + boundsF.Y), (double)boundsF.Width, (double)boundsF.Height);
+						TableColumn[] columns = this.renderContext.GetBorder().Filter(this.renderContext.GetCurrentPage(), (double)boundsF.X, (double)(this.renderContext.GetVerticalOffset() + boundsF.Y), (double)boundsF.Width, (double)boundsF.Height);
 						this.DrawFillSegments(columns);
 					}
-					this.Canvas().DrawPath(this.CurrentState().StrokePen(), this.CurrentState().ClipPath());
+					this.Canvas.DrawPathOutline(this.CurrentState.StrokePen(), this.CurrentState.ClipPath());
 					if (this.clipEnabled)
 					{
 						this.DrawLineSegments((TextFragment[])null);
@@ -96,8 +96,8 @@ namespace LanriVia
 					this.DrawFillSegments((TableColumn[])null);
 				}
 			}
-			GdiNative.StrokePath(this.CurrentState().Hdc());
-			this.CurrentState().SetClipPath((GraphicsPath)null);
+			GdiNative.StrokePath(this.CurrentState.Hdc());
+			this.CurrentState.SetClipPath((GraphicsPath)null);
 		}
 
 		private void RenderNativeRecord(IntPtr recordPtr)
@@ -119,7 +119,7 @@ namespace LanriVia
 		private void RenderTextRecord(IntPtr recordPtr)
 		{
 			NativeTextRecord record = (NativeTextRecord)this.ReadStructure(recordPtr, typeof(NativeTextRecord));
-			if (!this.renderContext.Options().RenderAllImages)
+			if (!this.renderContext.GetOptions().RenderAllImages)
 			{
 				if (record.Bounds.Height() < 0 || record.Bounds.Width() < 0)
 				{
@@ -142,7 +142,7 @@ namespace LanriVia
 		private void RenderImageRecord(IntPtr recordPtr)
 		{
 			NativeImageRecord record = (NativeImageRecord)this.ReadStructure(recordPtr, typeof(NativeImageRecord));
-			if (!this.renderContext.Options().RenderAllImages)
+			if (!this.renderContext.GetOptions().RenderAllImages)
 			{
 				if (record.Bounds.Height() < 0 || record.Bounds.Width() < 0)
 				{

@@ -14,34 +14,34 @@ namespace LanriVia
         {
             ElementBounds header = (ElementBounds)ReadStructure(A_0, typeof(ElementBounds));
 
-            int offset = header.ᜋ - 2 * GraphicsCallbackBase.IntSize;
+            int offset = header.OffBmiSrc - 2 * GraphicsCallbackBase.IntSize;
             IntPtr bitmapInfo = new IntPtr(A_0.ToInt64() + offset);
-            int infoSize = header.ᜍ;
-            uint dataSize = header.ᜎ;
+            int infoSize = header.OffBitsSrc;
+            uint dataSize = header.CbBitsSrc;
             Bitmap sourceBitmap = null;
             if (infoSize > 0 && dataSize > 0)
             {
-                sourceBitmap = this.ᜄ(infoSize, dataSize, A_0, bitmapInfo, header.ᜊ);
+                sourceBitmap = this.CreateBitmap(infoSize, dataSize, A_0, bitmapInfo, (int)header.UsageSrc);
             }
 
-            offset = header.pm - 2 * GraphicsCallbackBase.IntSize;
+            offset = header.OffBmiMask - 2 * GraphicsCallbackBase.IntSize;
             bitmapInfo = new IntPtr(A_0.ToInt64() + offset);
-            infoSize = header.po;
-            dataSize = header.pp;
+            infoSize = header.OffBitsMask;
+            dataSize = header.CbBitsMask;
             Bitmap maskBitmap = null;
             if (infoSize > 0 && dataSize > 0)
             {
-                maskBitmap = this.ᜃ(infoSize, dataSize, A_0, bitmapInfo, header.ᜑ);
+                maskBitmap = this.CreateBitmap(infoSize, dataSize, A_0, bitmapInfo, (int)header.UsageMask);
             }
 
-            Rectangle destRect = new Rectangle(header.ᜁ, header.ᜂ, header.ᜃ, header.ᜄ);
-            Rectangle sourceRect = new Rectangle(header.ᜆ, header.ᜇ, header.ᜃ, header.ᜄ);
-            Rectangle maskRect = new Rectangle(header.ᜏ, header.ᜐ, header.ᜃ, header.ᜄ);
+            Rectangle destRect = new Rectangle(header.XDest, header.YDest, header.CxDest, header.CyDest);
+            Rectangle sourceRect = new Rectangle(header.XSrc, header.YSrc, header.CxDest, header.CyDest);
+            Rectangle maskRect = new Rectangle(header.XMask, header.YMask, header.CxDest, header.CyDest);
             destRect = Rectangle.Truncate(ToDeviceRectangle(destRect));
             maskRect = Rectangle.Truncate(ToDeviceRectangle(maskRect));
             sourceRect = Rectangle.Truncate(ToDeviceRectangle(sourceRect));
 
-            Matrix sourceTransform = CreateMatrix(header.ᜈ);
+            Matrix sourceTransform = CreateMatrix(header.XformSrc);
             try
             {
                 Point[] corners = new Point[] { new Point(sourceRect.Left, sourceRect.Top), new Point(sourceRect.Right, sourceRect.Bottom) };
@@ -100,32 +100,32 @@ namespace LanriVia
             }
 
             bool hidden = false;
-            if (this.renderContext.ᠵ().ᜁ() > 0)
+            if (this.renderContext.GetMargins().Count() > 0)
             {
-                hidden = this.renderContext.ᠵ().ᜁ((double)destArea.X, (double)(this.renderContext.ᠷ() + destArea.Y), (double)destArea.Width, (double)destArea.Height);
+                hidden = this.renderContext.GetMargins().HitTest((double)destArea.X, (double)(this.renderContext.GetVerticalOffset() + destArea.Y), (double)destArea.Width, (double)destArea.Height);
             }
 
             if (!hidden)
             {
                 if (clipEnabled)
                 {
-                    TextFragment[] fragments = this.renderContext.ᠯ().ᜁ((double)(this.renderContext.ᠷ() + destRect.Y), this.renderContext.ᠫ().ᜅ, (double)destRect.Height);
+                    TextFragment[] fragments = this.renderContext.GetOverlay().Find((double)(this.renderContext.GetVerticalOffset() + destRect.Y), this.renderContext.GetCurrentPage(), (double)destRect.Height);
                     DrawLineSegments(fragments);
                 }
 
-                if (this.renderContext.ᠱ().ᜃ() > 0)
+                if (this.renderContext.GetWatermark().Count > 0)
                 {
-                    TableCell[] cells = this.renderContext.ᠱ().ᜂ(this.renderContext.ᠫ().ᜅ, (double)destArea.X, (double)(this.renderContext.ᠷ() + destArea.Y), (double)destArea.Width, (double)destArea.Height);
+                    TableCell[] cells = this.renderContext.GetWatermark().Filter(this.renderContext.GetCurrentPage(), (double)destArea.X, (double)(this.renderContext.GetVerticalOffset() + destArea.Y), (double)destArea.Width, (double)destArea.Height);
                     DrawCurveSegments(cells);
                 }
 
-                if (this.renderContext.ᠳ().ᜃ() > 0)
+                if (this.renderContext.GetBorder().Count > 0)
                 {
-                    TableColumn[] columns = this.renderContext.ᠳ().ᜂ(this.renderContext.ᠫ().ᜅ, (double)destArea.X, (double)(this.renderContext.ᠷ() + destArea.Y), (double)destArea.Width, (double)destArea.Height);
+                    TableColumn[] columns = this.renderContext.GetBorder().Filter(this.renderContext.GetCurrentPage(), (double)destArea.X, (double)(this.renderContext.GetVerticalOffset() + destArea.Y), (double)destArea.Width, (double)destArea.Height);
                     DrawFillSegments(columns);
                 }
 
-                Canvas().គ(sourceBitmap, this.ᜇ().vn(), (RectangleF)destRect, (RectangleF)sourceRect, (uint)header.ᜅ, false, maskBitmap, true);
+                Canvas.DrawImageWithBrush(sourceBitmap, this.CurrentState.FillBrush(), (RectangleF)destRect, (RectangleF)sourceRect, (uint)header.ᜅ, false, maskBitmap, true);
 
                 if (clipEnabled)
                 {

@@ -8,50 +8,50 @@ namespace LanriVia {
     internal partial class PathRenderer : GraphicsCallbackBase {
         private void RenderText(IntPtr record, bool unicode) {
             EmfRecord x = (EmfRecord)this.ReadStructure(record, typeof(EmfRecord));
-            Font font = this.Context().CurrentFont();
-            FontDescriptor descriptor = this.Context().CurrentFontDescriptor();
+            Font font = this.CurrentState.CurrentFont();
+            FontDescriptor descriptor = this.CurrentState.CurrentFontDescriptor();
             bool useDescriptor = font == null && descriptor != null;
             RectangleF bounds = Geometry.ToRectangleF(x.Bounds);
             bool transformed = false;
             GraphicsState savedState = null;
             try {
                 MatrixData transform = default(MatrixData);
-                if (GdiNative.GetWorldTransform(this.Context().Hdc(), ref transform)
+                if (GdiNative.GetWorldTransform(this.CurrentState.Hdc(), ref transform)
                             && ((transform.M11 != 1)
                                 || (transform.M12 != 0)
                                 || (transform.M21 != 0)
                                 || (transform.M22 != 1))) {
                     try {
-                        savedState = this.Canvas().SaveState();
+                        savedState = this.Canvas.SaveState();
                         if (clipEnabled) {
-                            TextFragment[] lineClips = this.renderContext.LineClips().FindInRange(
-                                this.renderContext.OffsetY() + bounds.Y,
-                                this.renderContext.Settings().PageIndex, bounds.Height);
+                            TextFragment[] lineClips = this.renderContext.GetOverlay().Find(
+                                this.renderContext.GetVerticalOffset() + bounds.Y,
+                                this.renderContext.GetCurrentPage(), bounds.Height);
                             DrawLineSegments(lineClips);
                         }
 
-                        if (this.renderContext.CellClips().Count() > 0) {
-                            TableCell[] cellClips = this.renderContext.CellClips().FindIntersecting(
-                                this.renderContext.Settings().PageIndex, bounds.X,
-                                this.renderContext.OffsetY() + bounds.Y,
+                        if (this.renderContext.GetWatermark().Count > 0) {
+                            TableCell[] cellClips = this.renderContext.GetWatermark().Filter(
+                                this.renderContext.GetCurrentPage(), bounds.X,
+                                this.renderContext.GetVerticalOffset() + bounds.Y,
                                 bounds.Width, bounds.Height);
                             DrawCurveSegments(cellClips);
                         }
 
-                        if (this.renderContext.ColumnClips().Count() > 0) {
-                            TableColumn[] columnClips = this.renderContext.ColumnClips().FindIntersecting(
-                                this.renderContext.Settings().PageIndex, bounds.X,
-                                this.renderContext.OffsetY() + bounds.Y,
+                        if (this.renderContext.GetBorder().Count > 0) {
+                            TableColumn[] columnClips = this.renderContext.GetBorder().Filter(
+                                this.renderContext.GetCurrentPage(), bounds.X,
+                                this.renderContext.GetVerticalOffset() + bounds.Y,
                                 bounds.Width, bounds.Height);
                             DrawFillSegments(columnClips);
                         }
 
-                        this.Canvas().ClipToRectangle(new RectangleF(
+                        this.Canvas.ClipToRectangle(new RectangleF(
                             bounds.X,
                             bounds.Y,
                             bounds.Width + 5,
                             bounds.Height + 5), CombineMode.Intersect);
-                        (this.Canvas() as BrushedImagePainter).DrawPaths();
+                        (this.Canvas as BrushedImagePainter).DrawPaths();
 
                         if (clipEnabled) {
                             DrawLineSegments(null);
@@ -61,7 +61,7 @@ namespace LanriVia {
 
                         using (Matrix matrix = new Matrix(
                                 transform.M11, transform.M12, transform.M21, transform.M22, transform.Dx, transform.Dy)) {
-                            this.Canvas().MultiplyTransform2(matrix, MatrixOrder.Prepend);
+                            this.Canvas.MultiplyTransform2(matrix, MatrixOrder.Prepend);
                         }
 
                         transformed = true;
@@ -169,36 +169,36 @@ namespace LanriVia {
                 else {
                     format.FormatFlags &= ~StringFormatFlags.NoClip;
                     if ((options & 2) != 0) {
-                        using (Brush background = new SolidBrush(this.Context().BackgroundColor())) {
+                        using (Brush background = new SolidBrush(this.CurrentState.BackgroundColor())) {
                             RectangleF area = bounds;
                             bool covered = false;
-                            if (this.renderContext.CoveredAreas().Count() > 0) {
-                                covered = this.renderContext.CoveredAreas().Covers(
-                                    area.X, this.renderContext.OffsetY() + area.Y,
+                            if (this.renderContext.GetMargins().Count() > 0) {
+                                covered = this.renderContext.GetMargins().HitTest(
+                                    area.X, this.renderContext.GetVerticalOffset() + area.Y,
                                     area.Width, area.Height);
                             }
                             if (!covered) {
                                 if (clipEnabled) {
-                                    TextFragment[] lineClips = this.renderContext.LineClips().FindInRange(
-                                        this.renderContext.OffsetY() + area.Y,
-                                        this.renderContext.Settings().PageIndex, area.Height);
+                                    TextFragment[] lineClips = this.renderContext.GetOverlay().Find(
+                                        this.renderContext.GetVerticalOffset() + area.Y,
+                                        this.renderContext.GetCurrentPage(), area.Height);
                                     DrawLineSegments(lineClips);
                                 }
-                                if (this.renderContext.CellClips().Count() > 0) {
-                                    TableCell[] cellClips = this.renderContext.CellClips().FindIntersecting(
-                                        this.renderContext.Settings().PageIndex, area.X,
-                                        this.renderContext.OffsetY() + area.Y,
+                                if (this.renderContext.GetWatermark().Count > 0) {
+                                    TableCell[] cellClips = this.renderContext.GetWatermark().Filter(
+                                        this.renderContext.GetCurrentPage(), area.X,
+                                        this.renderContext.GetVerticalOffset() + area.Y,
                                         area.Width, area.Height);
                                     DrawCurveSegments(cellClips);
                                 }
-                                if (this.renderContext.ColumnClips().Count() > 0) {
-                                    TableColumn[] columnClips = this.renderContext.ColumnClips().FindIntersecting(
-                                        this.renderContext.Settings().PageIndex, area.X,
-                                        this.renderContext.OffsetY() + area.Y,
+                                if (this.renderContext.GetBorder().Count > 0) {
+                                    TableColumn[] columnClips = this.renderContext.GetBorder().Filter(
+                                        this.renderContext.GetCurrentPage(), area.X,
+                                        this.renderContext.GetVerticalOffset() + area.Y,
                                         area.Width, area.Height);
                                     DrawFillSegments(columnClips);
                                 }
-                                this.Canvas().FillRectangles(background, new RectangleF[] { bounds });
+                                this.Canvas.FillRectangles(background, new RectangleF[] { bounds });
                                 if (clipEnabled) {
                                     DrawLineSegments(null);
                                 }
@@ -353,22 +353,22 @@ namespace LanriVia {
                     int unitCount = glyphs ? glyphIndices.Length : text.Length;
                     FontHandle handle = null;
                     if (useDescriptor) {
-                        handle = ((BrushedImagePainter)this.Canvas()).CreateFromSource(descriptor);
+                        handle = ((BrushedImagePainter)this.Canvas).CreateFromSource(descriptor);
                     }
                     else if (glyphs) {
-                        handle = ((BrushedImagePainter)this.Canvas()).CreateGlyphRun(glyphIndices, font);
+                        handle = ((BrushedImagePainter)this.Canvas).CreateGlyphRun(glyphIndices, font);
                     }
                     else {
-                        handle = ((BrushedImagePainter)this.Canvas()).CreateTextRun(text, font);
+                        handle = ((BrushedImagePainter)this.Canvas).CreateTextRun(text, font);
                     }
 
                     SizeF measured;
                     if (!clipEnabled) {
-                        measured = ((BrushedImagePainter)this.Canvas()).Renderer().MeasureText(
+                        measured = ((BrushedImagePainter)this.Canvas).Renderer().MeasureText(
                             text, glyphIndices, glyphs, handle, (RenderContext)null);
                     }
                     else {
-                        measured = this.renderContext.LineClips().Items()[0].Page().MeasureText(
+                        measured = this.renderContext.GetOverlay().Items[0].Page().MeasureText(
                             text, glyphIndices, glyphs, handle, (RenderContext)null);
                     }
 
@@ -395,7 +395,7 @@ namespace LanriVia {
                 if (this.renderContext != null && this.renderContext.Settings() != null) {
                     expandClip = this.renderContext.Settings().ExpandTextClip;
                 }
-                if (expandClip && this.Context().CharacterExtra() == 0 && !transformed
+                if (expandClip && this.CurrentState.CharacterExtra() == 0 && !transformed
                         && (!rightToLeft || glyphs || bounds.Width > 0)) {
                     bool widthDiffers = widthSum > 0
                         ? Math.Abs(widthSum - bounds.Width) > (rightToLeft ? 25 : 15)
@@ -411,29 +411,29 @@ namespace LanriVia {
                 try {
                     RectangleF area = bounds;
                     bool covered = false;
-                    if (this.renderContext.CoveredAreas().Count() > 0) {
-                        covered = this.renderContext.CoveredAreas().Covers(
-                            area.X, this.renderContext.OffsetY() + area.Y,
+                    if (this.renderContext.GetMargins().Count() > 0) {
+                        covered = this.renderContext.GetMargins().HitTest(
+                            area.X, this.renderContext.GetVerticalOffset() + area.Y,
                             area.Width, area.Height);
                     }
                     if (!covered) {
                         if (clipEnabled) {
-                            TextFragment[] lineClips = this.renderContext.LineClips().FindInRange(
-                                this.renderContext.OffsetY() + area.Y,
-                                this.renderContext.Settings().PageIndex, area.Height);
+                            TextFragment[] lineClips = this.renderContext.GetOverlay().Find(
+                                this.renderContext.GetVerticalOffset() + area.Y,
+                                this.renderContext.GetCurrentPage(), area.Height);
                             DrawLineSegments(lineClips);
                         }
-                        if (this.renderContext.CellClips().Count() > 0) {
-                            TableCell[] cellClips = this.renderContext.CellClips().FindIntersecting(
-                                this.renderContext.Settings().PageIndex, area.X,
-                                this.renderContext.OffsetY() + area.Y,
+                        if (this.renderContext.GetWatermark().Count > 0) {
+                            TableCell[] cellClips = this.renderContext.GetWatermark().Filter(
+                                this.renderContext.GetCurrentPage(), area.X,
+                                this.renderContext.GetVerticalOffset() + area.Y,
                                 area.Width, area.Height);
                             DrawCurveSegments(cellClips);
                         }
-                        if (this.renderContext.ColumnClips().Count() > 0) {
-                            TableColumn[] columnClips = this.renderContext.ColumnClips().FindIntersecting(
-                                this.renderContext.Settings().PageIndex, area.X,
-                                this.renderContext.OffsetY() + area.Y,
+                        if (this.renderContext.GetBorder().Count > 0) {
+                            TableColumn[] columnClips = this.renderContext.GetBorder().Filter(
+                                this.renderContext.GetCurrentPage(), area.X,
+                                this.renderContext.GetVerticalOffset() + area.Y,
                                 area.Width, area.Height);
                             DrawFillSegments(columnClips);
                         }
@@ -454,11 +454,11 @@ namespace LanriVia {
                     format.Dispose();
                 }
 
-                if (((int)this.Context().TextAlign() & 1) > 0) {
+                if (((int)this.CurrentState.TextAlign() & 1) > 0) {
                     offset = x.Text.DxOffset - 2 * GraphicsCallbackBase.IntSize;
                     IntPtr dxPointer = new IntPtr(record.ToInt64() + offset);
                     DevicePoint point = x.Text.Reference;
-                    GraphicsCallbackBase.CheckResult(GdiNative.ExtTextOut(this.Context().Hdc(),
+                    GraphicsCallbackBase.CheckResult(GdiNative.ExtTextOut(this.CurrentState.Hdc(),
                         point.X, point.Y,
                         x.Text.Options, ref x.Text.Rectangle,
                         text, charCount, dxPointer));
@@ -466,7 +466,7 @@ namespace LanriVia {
             }
             finally {
                 if (transformed && (savedState != null)) {
-                    this.Canvas().RestoreState(savedState);
+                    this.Canvas.RestoreState(savedState);
                 }
             }
         }

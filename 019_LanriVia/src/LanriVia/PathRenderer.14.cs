@@ -17,7 +17,7 @@ namespace LanriVia
 
             DevicePoint[] pnts = new DevicePoint[] { DevicePoint.FromPoint(pt) };
 
-            GdiNative.LPtoDP(Context().Hdc(), pnts, 1);
+            GdiNative.LPtoDP(CurrentState.Hdc(), pnts, 1);
 
             pt = DevicePoint.ToPoint(pnts[0]);
 
@@ -43,7 +43,7 @@ namespace LanriVia
 
             DevicePoint[] pnts = new DevicePoint[] { DevicePoint.FromPoint(pt) };
 
-            GdiNative.LPtoDP(Context().Hdc(), pnts, 1);
+            GdiNative.LPtoDP(CurrentState.Hdc(), pnts, 1);
 
             pt = DevicePoint.ToPoint(pnts[0]);
 
@@ -56,7 +56,7 @@ namespace LanriVia
 
             DevicePoint[] pnts = new DevicePoint[] { DevicePoint.FromPoint(pt) };
 
-            GdiNative.LPtoDP(Context().Hdc(), pnts, 1);
+            GdiNative.LPtoDP(CurrentState.Hdc(), pnts, 1);
 
             pt = DevicePoint.ToPoint(pnts[0]);
 
@@ -176,11 +176,11 @@ namespace LanriVia
 
         private void EnsureGraphicsModeAdvanced()
         {
-            int gMode = GdiNative.GetGraphicsMode(Context().Hdc());
+            int gMode = GdiNative.GetGraphicsMode(CurrentState.Hdc());
 
             if (gMode > 0 && gMode != GraphicsModeAdvanced)
             {
-                GdiNative.SetGraphicsMode(Context().Hdc(), GraphicsModeAdvanced);
+                GdiNative.SetGraphicsMode(CurrentState.Hdc(), GraphicsModeAdvanced);
             }
         }
 
@@ -238,11 +238,11 @@ namespace LanriVia
             if (points == null)
                 throw new Exception("points are invalid");
 
-            Context().GetPosition();
+            CurrentState.GetPosition();
 
             System.Drawing.PointF[] pointsArrayWithCurPos = new System.Drawing.PointF[points.Length + 1];
 
-            pointsArrayWithCurPos[0] = ToDevicePoint(Context().GetPosition());
+            pointsArrayWithCurPos[0] = ToDevicePoint(CurrentState.GetPosition());
 
             Array.Copy(points, 0, pointsArrayWithCurPos, 1, points.Length);
 
@@ -281,14 +281,14 @@ namespace LanriVia
 
         PointF ArcEndPoint(System.Drawing.Rectangle rect, Point p2)
         {
-            PointF curPoint = Context().GetPosition();
+            PointF curPoint = CurrentState.GetPosition();
 
-            GdiNative.ArcTo(Context().Hdc(), rect.Left, rect.Top, rect.Right, rect.Bottom, p2.X, p2.Y, p2.X, p2.Y);
+            GdiNative.ArcTo(CurrentState.Hdc(), rect.Left, rect.Top, rect.Right, rect.Bottom, p2.X, p2.Y, p2.X, p2.Y);
 
-            PointF newPoint = Context().GetPosition();
+            PointF newPoint = CurrentState.GetPosition();
 
             // restore current position
-            Context().SetPosition(curPoint);
+            CurrentState.SetPosition(curPoint);
 
             return newPoint;
         }
@@ -299,7 +299,7 @@ namespace LanriVia
 
             float devSize = ToDeviceHeight(pointSize) * 72f;
 
-            PointF pt = Context().CachedPoint();
+            PointF pt = CurrentState.CachedPoint();
 
             return Math.Abs(devSize / pt.X);
         }

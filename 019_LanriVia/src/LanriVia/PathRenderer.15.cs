@@ -44,11 +44,11 @@ namespace LanriVia
 
             isTopLeftAligned = true;
 
-            BrushRecord alignment = CurrentState().GetTextAlignment();
+            BrushRecord alignment = CurrentState.GetTextAlignment();
             System.Drawing.StringFormat stringFormat = System.Drawing.StringFormat.GenericTypographic.Clone() as System.Drawing.StringFormat;
             if (((int)alignment & 1) > 0)
             {
-                position = ToDevicePoint(CurrentState().GetPosition());
+                position = ToDevicePoint(CurrentState.GetPosition());
             }
 
             BrushRecord horizontal = alignment & BrushRecord.Center;
@@ -96,48 +96,48 @@ namespace LanriVia
             if (useFontDescriptor && fontDescriptor == null)
                 return;
 
-            if (!useGlyphs && CurrentState().HasClipPath())
+            if (!useGlyphs && CurrentState.HasClipPath())
             {
                 if (useFontDescriptor)
                 {
-                    CurrentState().ClipPath().AddString(text, new System.Drawing.FontFamily(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 9)), (int)fontDescriptor.Style(), fontDescriptor.Size(), layoutRectangle.Location, format);
+                    CurrentState.ClipPath().AddString(text, new System.Drawing.FontFamily(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 9)), (int)fontDescriptor.Style(), fontDescriptor.Size(), layoutRectangle.Location, format);
                 }
                 else
                 {
-                    CurrentState().ClipPath().AddString(text, font.FontFamily, (int)font.Style, font.SizeInPoints, layoutRectangle.Location, format);
+                    CurrentState.ClipPath().AddString(text, font.FontFamily, (int)font.Style, font.SizeInPoints, layoutRectangle.Location, format);
                 }
                 return;
             }
 
-            if (CurrentState().LineWidth() != 0f)
+            if (CurrentState.LineWidth() != 0f)
             {
-                CurrentState().SetStateHandle(Canvas().SaveState());
+                CurrentState.SetStateHandle(Canvas.SaveState());
                 System.Drawing.Drawing2D.Matrix matrix = new System.Drawing.Drawing2D.Matrix();
                 if (rotateAtLocation)
                 {
                     System.Drawing.PointF rotationCenter = new System.Drawing.PointF(layoutRectangle.X, layoutRectangle.Y);
                     matrix.Translate(layoutRectangle.X, layoutRectangle.Y);
-                    matrix.RotateAt(CurrentState().LineWidth(), rotationCenter, System.Drawing.Drawing2D.MatrixOrder.Append);
+                    matrix.RotateAt(CurrentState.LineWidth(), rotationCenter, System.Drawing.Drawing2D.MatrixOrder.Append);
                 }
                 else
                 {
                     System.Drawing.PointF rotationCenter = new System.Drawing.PointF(layoutRectangle.X, layoutRectangle.Y + metrics.VerticalOffset);
                     matrix.Translate(layoutRectangle.X, layoutRectangle.Y);
-                    matrix.RotateAt(CurrentState().LineWidth(), rotationCenter, System.Drawing.Drawing2D.MatrixOrder.Append);
+                    matrix.RotateAt(CurrentState.LineWidth(), rotationCenter, System.Drawing.Drawing2D.MatrixOrder.Append);
                     matrix.Translate(0f, -metrics.VerticalOffset, System.Drawing.Drawing2D.MatrixOrder.Append);
                 }
-                Canvas().MultiplyTransform2(matrix, System.Drawing.Drawing2D.MatrixOrder.Prepend);
+                Canvas.MultiplyTransform2(matrix, System.Drawing.Drawing2D.MatrixOrder.Prepend);
                 layoutRectangle.Location = System.Drawing.PointF.Empty;
             }
 
-            using (System.Drawing.Brush brush = new System.Drawing.SolidBrush(CurrentState().TextColor()))
+            using (System.Drawing.Brush brush = new System.Drawing.SolidBrush(CurrentState.TextColor()))
             {
-                ((BrushedImagePainter)Canvas()).DrawGlyphs(text, glyphs, useGlyphs, font, fontDescriptor, useFontDescriptor, brush, layoutRectangle, format, spacing, rotateAtLocation, clipRectangle);
+                ((BrushedImagePainter)Canvas).DrawGlyphs(text, glyphs, useGlyphs, font, fontDescriptor, useFontDescriptor, brush, layoutRectangle, format, spacing, rotateAtLocation, clipRectangle);
             }
 
-            if (CurrentState().LineWidth() != 0f)
+            if (CurrentState.LineWidth() != 0f)
             {
-                Canvas().RestoreState(CurrentState().StateHandle());
+                Canvas.RestoreState(CurrentState.StateHandle());
             }
         }
 
@@ -156,32 +156,32 @@ namespace LanriVia
 
             System.Drawing.RectangleF bounds = destination;
             bool excluded = false;
-            if (renderContext.Exclusions().Count() > 0)
+            if (renderContext.GetMargins().Count() > 0)
             {
-                excluded = renderContext.Exclusions().Intersects(bounds.X, renderContext.PageOffsetY() + bounds.Y, bounds.Width, bounds.Height);
+                excluded = renderContext.GetMargins().HitTest(bounds.X, renderContext.GetVerticalOffset() + bounds.Y, bounds.Width, bounds.Height);
             }
 
             if (!excluded)
             {
                 if (clipEnabled)
                 {
-                    TextFragment[] fragments = renderContext.Fragments().FindInRange(renderContext.PageOffsetY() + destination.Y, renderContext.CurrentPage().Index, destination.Height);
+                    TextFragment[] fragments = renderContext.GetOverlay().Find(renderContext.GetVerticalOffset() + destination.Y, renderContext.GetCurrentPage(), destination.Height);
                     DrawLineSegments(fragments);
                 }
 
-                if (renderContext.Cells().Count() > 0)
+                if (renderContext.GetWatermark().Count > 0)
                 {
-                    TableCell[] cells = renderContext.Cells().Find(renderContext.CurrentPage().Index, bounds.X, renderContext.PageOffsetY() + bounds.Y, bounds.Width, bounds.Height);
+                    TableCell[] cells = renderContext.GetWatermark().Filter(renderContext.GetCurrentPage(), bounds.X, renderContext.GetVerticalOffset() + bounds.Y, bounds.Width, bounds.Height);
                     DrawCurveSegments(cells);
                 }
 
-                if (renderContext.Columns().Count() > 0)
+                if (renderContext.GetBorder().Count > 0)
                 {
-                    TableColumn[] columns = renderContext.Columns().Find(renderContext.CurrentPage().Index, bounds.X, renderContext.PageOffsetY() + bounds.Y, bounds.Width, bounds.Height);
+                    TableColumn[] columns = renderContext.GetBorder().Filter(renderContext.GetCurrentPage(), bounds.X, renderContext.GetVerticalOffset() + bounds.Y, bounds.Width, bounds.Height);
                     DrawFillSegments(columns);
                 }
 
-                Canvas().DrawImageWithBrush(bitmap, CurrentState().FillBrush(), destination, source, (uint)paintKind, useOverlay, overlay, flipOverlay);
+                Canvas.DrawImageWithBrush(bitmap, CurrentState.FillBrush(), destination, source, (uint)paintKind, useOverlay, overlay, flipOverlay);
 
                 if (clipEnabled)
                 {

@@ -291,9 +291,9 @@ namespace LanriVia
             Geometry.ToRectangleF(this.ReadNativeRect(recordData, ref offset));
             Geometry.ToRectangleF(this.ReadNativeRect(recordData, ref offset));
 
-            GdiNative.SetMapMode(this.GetDeviceContext().GetHdc(), 8);
+            GdiNative.SetMapMode(this.CurrentState.Hdc(), 8);
 
-            this.Canvas().Begin();
+            this.Canvas.Initialize();
 
             if (this.renderContext == null || !this.renderContext.HasOverlay())
                 return;

@@ -11,7 +11,7 @@ namespace LanriVia {
         #region wmf object record handlers
 
         private void ResetState() {
-			this.Canvas().Reset();
+			this.Canvas.ReleaseResources();
 		}
 
 		private void SaveDeviceContext(Byte[] recData) {
@@ -19,9 +19,9 @@ namespace LanriVia {
 				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("ᜀᜁᜂᜃᜄᜅᜆᜇᜈᜉᜊᜋᜌᜍᜎᜏᜐᜑᜒᜓ᜔᜕᜖᜘᜗᜙", 6));
 			}
 
-			GdiNative.SaveDC(this.DeviceState().Hdc());
-			this.DeviceState().SetStateHandle(this.Canvas().SaveState());
-			this.DeviceState().Push2();
+			GdiNative.SaveDC(this.CurrentState.Hdc());
+			this.CurrentState.SetStateHandle(this.Canvas.SaveState());
+			this.CurrentState.Push2();
 		}
 
 		private void RestoreDeviceContext(Byte[] recData) {
@@ -31,24 +31,24 @@ namespace LanriVia {
 
 			var savedDCIndex = BitConverter.ToInt32(recData, 0);
 
-			GdiNative.RestoreDC(this.DeviceState().Hdc(), savedDCIndex);
-			this.Canvas().RestoreState(this.DeviceState().StateHandle());
-			this.DeviceState().Pop2(savedDCIndex);
+			GdiNative.RestoreDC(this.CurrentState.Hdc(), savedDCIndex);
+			this.Canvas.RestoreState(this.CurrentState.StateHandle());
+			this.CurrentState.Pop2(savedDCIndex);
 		}
 
 		private void SetMiterLimitRecord(IntPtr recData) {
 			var rec = (MiterLimitRecord)this.ReadStructure(recData, typeof(MiterLimitRecord));
-			GraphicsCallbackBase.CheckResult(GdiNative.SetMiterLimit(this.DeviceState().Hdc(), rec.Limit, out float prevMitterLimit));
+			GraphicsCallbackBase.CheckResult(GdiNative.SetMiterLimit(this.CurrentState.Hdc(), rec.Limit, out float prevMitterLimit));
 
-			if (this.DeviceState().StrokePen() != null) {
-				this.DeviceState().StrokePen().MiterLimit = this.Context(rec.Limit);
+			if (this.CurrentState.StrokePen() != null) {
+				this.CurrentState.StrokePen().MiterLimit = this.Context(rec.Limit);
 			}
 		}
 
 		private void ModifyWorldTransformRecord(IntPtr recData) {
 			var xForm = (WorldTransformRecord)this.ReadStructure(recData, typeof(WorldTransformRecord));
 			this.EnsureGraphicsModeAdvanced();
-			GraphicsCallbackBase.CheckResult(GdiNative.ModifyWorldTransform(this.DeviceState().Hdc(), ref xForm.Transform, (int)xForm.Mode));
+			GraphicsCallbackBase.CheckResult(GdiNative.ModifyWorldTransform(this.CurrentState.Hdc(), ref xForm.Transform, (int)xForm.Mode));
 		}
 
 		private void ApplyPenRecord(IntPtr recData) {
@@ -64,7 +64,7 @@ namespace LanriVia {
 			Pen pen = new Pen(ColorUtil.FromPackedArgb(rec.Color), penWidth);
 
 			float mitterLimit;
-			if (GdiNative.GetMiterLimit(this.DeviceState().Hdc(), out mitterLimit)) {
+			if (GdiNative.GetMiterLimit(this.CurrentState.Hdc(), out mitterLimit)) {
 				pen.MiterLimit = mitterLimit;
 			}
 
@@ -100,7 +100,7 @@ namespace LanriVia {
 					break;
 			}
 
-			this.DeviceState().Cache().Add(pen, rec.ObjectIndex);
+			this.CurrentState.Cache().SetItem(pen, rec.ObjectIndex);
 		}
 
 		private void SelectObjectByHandle(Byte[] recData) {
@@ -109,8 +109,8 @@ namespace LanriVia {
 			}
 
 			var objectIndex = BitConverter.ToInt32(recData, 0);
-			var graphicsObject = this.DeviceState().Cache().Get(objectIndex);
-			this.DeviceState().SelectObject(graphicsObject);
+			var graphicsObject = this.CurrentState.Cache().Fetch(objectIndex);
+			this.CurrentState.SelectObject(graphicsObject);
 		}
 
 		private void SelectObjectByIndex(Byte[] recData) {
@@ -119,14 +119,14 @@ namespace LanriVia {
 			}
 
 			var objectIndex = BitConverter.ToInt32(recData, 0);
-			var graphicsObject = this.DeviceState().Cache().Remove(objectIndex);
-			this.DeviceState().DeleteObject(graphicsObject);
+			var graphicsObject = this.CurrentState.Cache().ReleaseItem(objectIndex);
+			this.CurrentState.DeleteObject(graphicsObject);
 		}
 
 		private void CreateBrushRecord(IntPtr recData) {
-			BrushRecord rec = default;
+			BrushCreateRecord rec = default;
 
-			rec = (BrushRecord)this.ReadStructure(recData, typeof(BrushRecord));
+			rec = (BrushCreateRecord)this.ReadStructure(recData, typeof(BrushCreateRecord));
 			Brush brush = null;
 			var color = ColorUtil.FromPackedArgb(rec.LogBrush.Color);
 			switch (rec.LogBrush.Style) {
@@ -138,19 +138,19 @@ namespace LanriVia {
 					break;
 				case BrushStyleKind.Hatched:
 					var hatchStyle = (HatchStyle)rec.LogBrush.Hatch;
-					var backColor = ColorUtil.FromPackedArgb(GdiNative.GetBkColor(this.DeviceState().Hdc()));
+					var backColor = ColorUtil.FromPackedArgb(GdiNative.GetBkColor(this.CurrentState.Hdc()));
 					brush = new HatchBrush(hatchStyle, color, backColor);
 					break;
 			}
 
 			if (brush != null) {
-				this.DeviceState().Cache().Add(brush, rec.ObjectIndex);
+				this.CurrentState.Cache().SetItem(brush, rec.ObjectIndex);
 			}
 		}
 
 		private void SetPolyFillModeRecord(IntPtr recData) {
 			var polyFillMode = (FillMode)((BackgroundModeRecord)this.ReadStructure(recData, typeof(BackgroundModeRecord))).Mode - 1;
-			this.DeviceState().SetPolyFillMode(polyFillMode);
+			this.CurrentState.SetPolyFillMode(polyFillMode);
 		}
 
 		private void RenderPathRecord(Byte[] recData, bool isPolyPolygon) {
@@ -175,7 +175,7 @@ namespace LanriVia {
 
 			int totalPoints = 0;
 
-			GraphicsPath path = new GraphicsPath(this.DeviceState().GetPolyFillMode());
+			GraphicsPath path = new GraphicsPath(this.CurrentState.GetPolyFillMode());
 
 			for (int i = 0; i < polyCount && i < polygonSizes.Length; ++i) {
 				int cpCount = polygonSizes[i];
@@ -206,39 +206,39 @@ namespace LanriVia {
 				}
 			}
 
-			if (this.DeviceState().HasClipPath()) {
-				this.DeviceState().ClipPath().AddPath(path, false);
+			if (this.CurrentState.HasClipPath()) {
+				this.CurrentState.ClipPath().AddPath(path, false);
 			} else {
 				var bounds = path.GetBounds(this.GetGraphics().Transform);
 				bool isExcluded = false;
 
-				if (this.renderContext.ExcludedAreas().Count() > 0) {
-					isExcluded = this.renderContext.ExcludedAreas().Intersects(bounds.X, this.renderContext.OffsetY() + bounds.Y, bounds.Width, bounds.Height);
+				if (this.renderContext.GetMargins().Count() > 0) {
+					isExcluded = this.renderContext.GetMargins().HitTest(bounds.X, this.renderContext.GetVerticalOffset() + bounds.Y, bounds.Width, bounds.Height);
 				}
 
 				if (!isExcluded) {
 					if (this.clipEnabled) {
 						var pathBounds = path.GetBounds(this.GetGraphics().Transform);
-						var fragments = this.renderContext.TextFragments().FindInRange(this.renderContext.OffsetY() + pathBounds.Y, this.renderContext.CurrentPage().Index, pathBounds.Height);
+						var fragments = this.renderContext.GetOverlay().Find(this.renderContext.GetVerticalOffset() + pathBounds.Y, this.renderContext.GetCurrentPage(), pathBounds.Height);
 						this.DrawLineSegments(fragments);
 					}
 
-					if (this.renderContext.TableCells().Count() > 0) {
-						var cells = this.renderContext.TableCells().FindIntersecting(this.renderContext.CurrentPage().Index, bounds.X, this.renderContext.OffsetY() + bounds.Y, bounds.Width, bounds.Height);
+					if (this.renderContext.GetWatermark().Count > 0) {
+						var cells = this.renderContext.GetWatermark().Filter(this.renderContext.GetCurrentPage(), bounds.X, this.renderContext.GetVerticalOffset() + bounds.Y, bounds.Width, bounds.Height);
 						this.DrawCurveSegments(cells);
 					}
 
-					if (this.renderContext.TableColumns().Count() > 0) {
-						var columns = this.renderContext.TableColumns().FindIntersecting(this.renderContext.CurrentPage().Index, bounds.X, this.renderContext.OffsetY() + bounds.Y, bounds.Width, bounds.Height);
+					if (this.renderContext.GetBorder().Count > 0) {
+						var columns = this.renderContext.GetBorder().Filter(this.renderContext.GetCurrentPage(), bounds.X, this.renderContext.GetVerticalOffset() + bounds.Y, bounds.Width, bounds.Height);
 						this.DrawFillSegments(columns);
 					}
 
-					if (this.DeviceState().FillBrush() != null && this.renderContext.FillEnabled()) {
-						this.Canvas().FillPath(this.DeviceState().FillBrush(), path);
+					if (this.CurrentState.FillBrush() != null && this.renderContext.GetIsDrawn()) {
+						this.Canvas.FillPath(this.CurrentState.FillBrush(), path);
 					}
 
-					if (this.DeviceState().StrokePen() != null) {
-						this.Canvas().DrawPath(this.DeviceState().StrokePen(), path);
+					if (this.CurrentState.StrokePen() != null) {
+						this.Canvas.DrawPathOutline(this.CurrentState.StrokePen(), path);
 					}
 
 					if (this.clipEnabled) {
@@ -255,19 +255,19 @@ namespace LanriVia {
 
 		private void SetMapModeRecord(IntPtr recData) {
 			var mapMode = (BackgroundModeRecord)this.ReadStructure(recData, typeof(BackgroundModeRecord));
-			GdiNative.SetMapMode(this.DeviceState().Hdc(), mapMode.Mode);
+			GdiNative.SetMapMode(this.CurrentState.Hdc(), mapMode.Mode);
 		}
 
 		private void SetWindowOrgRecord(IntPtr recData) {
-			var wndOrg = ((PointPairRecord)this.ReadStructure(recData, typeof(PointPairRecord))).Value;
+			var wndOrg = ((PointPairRecord)this.ReadStructure(recData, typeof(PointPairRecord))).Extent;
 			DevicePoint previousOrgEx = default;
-			GdiNative.SetWindowOrgEx(this.DeviceState().Hdc(), wndOrg.Cx, wndOrg.Cy, ref previousOrgEx);
+			GdiNative.SetWindowOrgEx(this.CurrentState.Hdc(), wndOrg.Width, wndOrg.Height, ref previousOrgEx);
 		}
 
 		private void SetWindowExtRecord(IntPtr recData) {
-			var wndExt = ((PointPairRecord)this.ReadStructure(recData, typeof(PointPairRecord))).Value;
+			var wndExt = ((PointPairRecord)this.ReadStructure(recData, typeof(PointPairRecord))).Extent;
 			NativeSize previousExtEx = default;
-			GdiNative.SetWindowExtEx(this.DeviceState().Hdc(), wndExt.Cx, wndExt.Cy, ref previousExtEx);
+			GdiNative.SetWindowExtEx(this.CurrentState.Hdc(), wndExt.Width, wndExt.Height, ref previousExtEx);
 		}
 		#endregion
 

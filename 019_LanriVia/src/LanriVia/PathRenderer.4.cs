@@ -12,7 +12,7 @@ namespace LanriVia
       DevicePoint origin = record.Origin;
       DevicePoint previous = new DevicePoint();
       // The previous origin is returned by the native call but not restored or used.
-      GdiNative.SetViewportOrgEx(this.Context().Hdc(), origin.X, origin.Y, ref previous);
+      GdiNative.SetViewportOrgEx(this.CurrentState.Hdc(), origin.X, origin.Y, ref previous);
     }
 
     private void PlaySetViewportExt(IntPtr data)
@@ -20,7 +20,7 @@ namespace LanriVia
       PointPairRecord record = (PointPairRecord)this.ReadStructure(data, typeof(PointPairRecord));
       NativeSize extent = record.Extent;
       NativeSize previous = new NativeSize();
-      GdiNative.SetViewportExtEx(this.Context().Hdc(), extent.Width, extent.Height, ref previous);
+      GdiNative.SetViewportExtEx(this.CurrentState.Hdc(), extent.Width, extent.Height, ref previous);
     }
 
     private void PlayScaleViewportExt(IntPtr data)
@@ -29,24 +29,24 @@ namespace LanriVia
       NativeSize previous = new NativeSize();
       // Scaling multiplies the current extent by XNum/XDenom and YNum/YDenom; for example an
       // extent of 100 scaled by 3/2 becomes 150.
-      GraphicsCallbackBase.CheckResult(GdiNative.ScaleViewportExtEx(this.Context().Hdc(), record.XNum, record.XDenom, record.YNum, record.YDenom, ref previous));
+      GraphicsCallbackBase.CheckResult(GdiNative.ScaleViewportExtEx(this.CurrentState.Hdc(), record.XNum, record.XDenom, record.YNum, record.YDenom, ref previous));
     }
 
     private void PlayScaleWindowExt(IntPtr data)
     {
       ScaleExtentRecord record = (ScaleExtentRecord)this.ReadStructure(data, typeof(ScaleExtentRecord));
       NativeSize previous = new NativeSize();
-      GraphicsCallbackBase.CheckResult(GdiNative.ScaleWindowExtEx(this.Context().Hdc(), record.XNum, record.XDenom, record.YNum, record.YDenom, ref previous));
+      GraphicsCallbackBase.CheckResult(GdiNative.ScaleWindowExtEx(this.CurrentState.Hdc(), record.XNum, record.XDenom, record.YNum, record.YDenom, ref previous));
     }
 
     private void PlayBeginPath(IntPtr data)
     {
-      GraphicsCallbackBase.CheckResult(GdiNative.BeginPath(this.Context().Hdc()));
+      GraphicsCallbackBase.CheckResult(GdiNative.BeginPath(this.CurrentState.Hdc()));
       // The clip path takes the current polygon fill mode at path start; a later mode change does
       // not affect it.
-      System.Drawing.Drawing2D.FillMode fillMode = this.Context().GetPolyFillMode();
-      this.Context().SetClipPath(new System.Drawing.Drawing2D.GraphicsPath(fillMode));
-      this.Context().SetClipActive(true);
+      System.Drawing.Drawing2D.FillMode fillMode = this.CurrentState.GetPolyFillMode();
+      this.CurrentState.SetClipPath(new System.Drawing.Drawing2D.GraphicsPath(fillMode));
+      this.CurrentState.SetClipActive(true);
       // Recorded figures from an earlier path are discarded so a new path does not reuse them.
       if (this.renderContext.PathState().HasCoordinates)
       {
@@ -58,12 +58,12 @@ namespace LanriVia
     {
       PolyRecord record = (PolyRecord)this.ReadStructure(data, typeof(PolyRecord));
       DevicePoint point = record.Point;
-      this.Context().SetPosition(DevicePoint.ToPointF(point));
+      this.CurrentState.SetPosition(DevicePoint.ToPointF(point));
       // A move inside a path that already has points starts a new figure, so the next line is not
       // joined to the previous one.
-      if (this.Context().ClipPath() != null && this.Context().ClipPath().PointCount > 0)
+      if (this.CurrentState.ClipPath() != null && this.CurrentState.ClipPath().PointCount > 0)
       {
-        this.Context().ClipPath().StartFigure();
+        this.CurrentState.ClipPath().StartFigure();
       }
     }
 
@@ -71,7 +71,7 @@ namespace LanriVia
     {
       PolyRecord record = (PolyRecord)this.ReadStructure(data, typeof(PolyRecord));
       DevicePoint point = record.Point;
-      System.Drawing.PointF start = this.Context().GetPosition();
+      System.Drawing.PointF start = this.CurrentState.GetPosition();
       System.Drawing.PointF end = new System.Drawing.PointF((float)point.X, (float)point.Y);
       bool closed = false;
       start = this.ToDevicePoint(start);
@@ -96,15 +96,15 @@ namespace LanriVia
           end = new System.Drawing.PointF((float)endX, (float)endY);
         }
       }
-      GraphicsCallbackBase.CheckResult(GdiNative.LineTo(this.Context().Hdc(), point.X, point.Y));
+      GraphicsCallbackBase.CheckResult(GdiNative.LineTo(this.CurrentState.Hdc(), point.X, point.Y));
       // While a path is open, lines only extend the clip path and are never stroked; the native
       // LineTo above still runs so the device context's current position stays in step.
-      if (this.Context().HasClipPath())
+      if (this.CurrentState.HasClipPath())
       {
-        this.Context().ClipPath().AddLine(start, end);
+        this.CurrentState.ClipPath().AddLine(start, end);
         return;
       }
-      if (this.Context().StrokePen() == null)
+      if (this.CurrentState.StrokePen() == null)
       {
         return;
       }
@@ -117,9 +117,9 @@ namespace LanriVia
       bool hidden = false;
       // A segment whose bounds, shifted by the page's vertical offset, fall within a hidden area
       // is dropped before any text or table region is touched.
-      if (this.renderContext.HiddenAreas().Count() > 0)
+      if (this.renderContext.GetMargins().Count() > 0)
       {
-        hidden = this.renderContext.HiddenAreas().Covers((double)bounds.X, (double)(this.renderContext.OffsetY() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
+        hidden = this.renderContext.GetMargins().HitTest((double)bounds.X, (double)(this.renderContext.GetVerticalOffset() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
       }
       if (hidden)
       {
@@ -131,20 +131,20 @@ namespace LanriVia
       {
         float top = Math.Min(start.Y, end.Y);
         float height = Math.Abs(start.Y - end.Y);
-        TextFragment[] fragments = this.renderContext.TextFragments().FindInRange((double)(this.renderContext.OffsetY() + top), this.renderContext.PathState().PageIndex, (double)height);
+        TextFragment[] fragments = this.renderContext.GetOverlay().Find((double)(this.renderContext.GetVerticalOffset() + top), this.renderContext.GetCurrentPage(), (double)height);
         this.DrawLineSegments(fragments);
       }
-      if (this.renderContext.TableCells().Count() > 0)
+      if (this.renderContext.GetWatermark().Count > 0)
       {
-        TableCell[] cells = this.renderContext.TableCells().FindIntersecting(this.renderContext.PathState().PageIndex, (double)bounds.X, (double)(this.renderContext.OffsetY() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
+        TableCell[] cells = this.renderContext.GetWatermark().Filter(this.renderContext.GetCurrentPage(), (double)bounds.X, (double)(this.renderContext.GetVerticalOffset() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
         this.DrawCurveSegments(cells);
       }
-      if (this.renderContext.TableColumns().Count() > 0)
+      if (this.renderContext.GetBorder().Count > 0)
       {
-        TableColumn[] columns = this.renderContext.TableColumns().FindIntersecting(this.renderContext.PathState().PageIndex, (double)bounds.X, (double)(this.renderContext.OffsetY() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
+        TableColumn[] columns = this.renderContext.GetBorder().Filter(this.renderContext.GetCurrentPage(), (double)bounds.X, (double)(this.renderContext.GetVerticalOffset() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
         this.DrawFillSegments(columns);
       }
-      ((BrushedImagePainter)this.Canvas()).DrawStroke(this.Context().StrokePen(), points, !closed);
+      ((BrushedImagePainter)this.Canvas).DrawStroke(this.CurrentState.StrokePen(), points, !closed);
       if (this.clipEnabled)
       {
         this.DrawLineSegments((TextFragment[])null);
@@ -155,28 +155,28 @@ namespace LanriVia
 
     private void PlayEndPath(IntPtr data)
     {
-      GraphicsCallbackBase.CheckResult(GdiNative.EndPath(this.Context().Hdc()));
+      GraphicsCallbackBase.CheckResult(GdiNative.EndPath(this.CurrentState.Hdc()));
       // The clip path is kept after the path ends so a following select-clip-path record can use
       // it; only clipping activity stops.
-      this.Context().ClipPath();
-      this.Context().SetClipActive(false);
+      this.CurrentState.ClipPath();
+      this.CurrentState.SetClipActive(false);
     }
 
     private void PlayAbortPath(IntPtr data)
     {
-      GraphicsCallbackBase.CheckResult(GdiNative.AbortPath(this.Context().Hdc()));
-      if (this.Context().ClipPath() != null)
+      GraphicsCallbackBase.CheckResult(GdiNative.AbortPath(this.CurrentState.Hdc()));
+      if (this.CurrentState.ClipPath() != null)
       {
         // Aborting discards the path, so a later select-clip-path does nothing.
-        this.Context().SetClipPath((System.Drawing.Drawing2D.GraphicsPath)null);
+        this.CurrentState.SetClipPath((System.Drawing.Drawing2D.GraphicsPath)null);
       }
-      this.Context().SetClipActive(false);
+      this.CurrentState.SetClipActive(false);
     }
 
     private void PlaySelectClipPath(IntPtr data)
     {
       BackgroundModeRecord record = (BackgroundModeRecord)this.ReadStructure(data, typeof(BackgroundModeRecord));
-      System.Drawing.Drawing2D.GraphicsPath path = this.Context().ClipPath();
+      System.Drawing.Drawing2D.GraphicsPath path = this.CurrentState.ClipPath();
       // With no path being built there is nothing to clip to, and the record is ignored.
       if (path == null)
       {
@@ -188,7 +188,7 @@ namespace LanriVia
       System.Drawing.Drawing2D.CombineMode combineMode = kind == CombineKind.Copy
         ? System.Drawing.Drawing2D.CombineMode.Replace
         : (System.Drawing.Drawing2D.CombineMode)(int)kind;
-      this.Canvas().ClipToPath(path, combineMode);
+      this.Canvas.ClipToPath(path, combineMode);
     }
 
     private void PlayFillOrDrawPath(IntPtr data)
@@ -201,47 +201,47 @@ namespace LanriVia
       try
       {
         // Inside an open path the polygon is added to the clip path instead of being painted.
-        if (this.Context().HasClipPath())
+        if (this.CurrentState.HasClipPath())
         {
-          this.Context().ClipPath().AddPolygon(points);
+          this.CurrentState.ClipPath().AddPolygon(points);
           return;
         }
-        System.Drawing.Drawing2D.GraphicsPath path = new System.Drawing.Drawing2D.GraphicsPath(this.Context().GetPolyFillMode());
+        System.Drawing.Drawing2D.GraphicsPath path = new System.Drawing.Drawing2D.GraphicsPath(this.CurrentState.GetPolyFillMode());
         path.AddPolygon(points);
         // Bounds include the current graphics transform, so hidden-area and region tests use the
         // same space as the drawn output.
         System.Drawing.RectangleF bounds = path.GetBounds(this.GetGraphics().Transform);
         bool hidden = false;
-        if (this.renderContext.HiddenAreas().Count() > 0)
+        if (this.renderContext.GetMargins().Count() > 0)
         {
-          hidden = this.renderContext.HiddenAreas().Covers((double)bounds.X, (double)(this.renderContext.OffsetY() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
+          hidden = this.renderContext.GetMargins().HitTest((double)bounds.X, (double)(this.renderContext.GetVerticalOffset() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
         }
         if (!hidden)
         {
           if (this.clipEnabled)
           {
             System.Drawing.RectangleF pathBounds = path.GetBounds(this.GetGraphics().Transform);
-            TextFragment[] fragments = this.renderContext.TextFragments().FindInRange((double)(this.renderContext.OffsetY() + pathBounds.Y), this.renderContext.PathState().PageIndex, (double)pathBounds.Height);
+            TextFragment[] fragments = this.renderContext.GetOverlay().Find((double)(this.renderContext.GetVerticalOffset() + pathBounds.Y), this.renderContext.GetCurrentPage(), (double)pathBounds.Height);
             this.DrawLineSegments(fragments);
           }
-          if (this.renderContext.TableCells().Count() > 0)
+          if (this.renderContext.GetWatermark().Count > 0)
           {
-            TableCell[] cells = this.renderContext.TableCells().FindIntersecting(this.renderContext.PathState().PageIndex, (double)bounds.X, (double)(this.renderContext.OffsetY() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
+            TableCell[] cells = this.renderContext.GetWatermark().Filter(this.renderContext.GetCurrentPage(), (double)bounds.X, (double)(this.renderContext.GetVerticalOffset() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
             this.DrawCurveSegments(cells);
           }
-          if (this.renderContext.TableColumns().Count() > 0)
+          if (this.renderContext.GetBorder().Count > 0)
           {
-            TableColumn[] columns = this.renderContext.TableColumns().FindIntersecting(this.renderContext.PathState().PageIndex, (double)bounds.X, (double)(this.renderContext.OffsetY() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
+            TableColumn[] columns = this.renderContext.GetBorder().Filter(this.renderContext.GetCurrentPage(), (double)bounds.X, (double)(this.renderContext.GetVerticalOffset() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
             this.DrawFillSegments(columns);
           }
           // Filling needs both a brush and fills being enabled; the outline needs only a pen.
-          if (this.Context().FillBrush() != null && this.renderContext.FillsEnabled())
+          if (this.CurrentState.FillBrush() != null && this.renderContext.GetIsDrawn())
           {
-            this.Canvas().FillPath(this.Context().FillBrush(), path);
+            this.Canvas.FillPath(this.CurrentState.FillBrush(), path);
           }
-          if (this.Context().StrokePen() != null)
+          if (this.CurrentState.StrokePen() != null)
           {
-            this.Canvas().DrawPathOutline(this.Context().StrokePen(), path);
+            this.Canvas.DrawPathOutline(this.CurrentState.StrokePen(), path);
           }
           if (this.clipEnabled)
           {
@@ -260,7 +260,7 @@ namespace LanriVia
     private void PlaySetIcmMode(IntPtr data)
     {
       BackgroundModeRecord record = (BackgroundModeRecord)this.ReadStructure(data, typeof(BackgroundModeRecord));
-      GdiNative.SetICMMode(this.Context().Hdc(), record.Mode);
+      GdiNative.SetICMMode(this.CurrentState.Hdc(), record.Mode);
     }
     #endregion
   }

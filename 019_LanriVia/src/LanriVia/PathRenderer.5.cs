@@ -29,16 +29,16 @@ namespace LanriVia
             // no such guard.
             try {
                 //inside a path bracket only add the polygon to the current path
-                if (ᜇ().ᜠ()) {
+                if (CurrentState.ᜠ()) {
                     // Inside a path bracket the polygon is only appended to the open path. It is
                     // painted later, when the bracket closes, so no bounds, page check or segments
                     // apply here.
-                    ᜇ().vp().AddPolygon(points);
+                    CurrentState.vp().AddPolygon(points);
                     return;
                 }
 
                 //construct the rasterization path for the polygon
-                GraphicsPath pathPolygon = new GraphicsPath(ᜇ().ᜤ());
+                GraphicsPath pathPolygon = new GraphicsPath(CurrentState.ᜤ());
                 pathPolygon.AddPolygon(points);
                 // The bounds are taken through the graphics transform, so they are in device
                 // space, the same space the page and segment lookups use.
@@ -46,10 +46,10 @@ namespace LanriVia
                 bool isPolygonIncorrect = false;
 
                 //check if the polygon must be placed on another page
-                if (renderContext.ᠵ().ᜁ() > 0) {
+                if (renderContext.GetMargins().Count() > 0) {
                     // Adding the page offset ᠷ() to Y turns a page-relative position into a
                     // document-wide one before the shape is tested against other pages.
-                    isPolygonIncorrect = renderContext.ᠵ().ᜁ(boundsPathPolygon.X, renderContext.ᠷ() + boundsPathPolygon.Y, boundsPathPolygon.Width, boundsPathPolygon.Height);
+                    isPolygonIncorrect = renderContext.GetMargins().HitTest(boundsPathPolygon.X, renderContext.GetVerticalOffset() + boundsPathPolygon.Y, boundsPathPolygon.Width, boundsPathPolygon.Height);
                 }
 
                 if (!isPolygonIncorrect) {
@@ -57,30 +57,30 @@ namespace LanriVia
                         RectangleF boundsClip = pathPolygon.GetBounds(GetGraphics().Transform);
                         // Clip lookups use only the vertical extent: the document Y of the top
                         // edge and the height.
-                        TextFragment[] lineSegments = renderContext.ᠯ().ᜁ(renderContext.ᠷ() + boundsClip.Y, renderContext.ᠫ().ᜅ, boundsClip.Height);
+                        TextFragment[] lineSegments = renderContext.GetOverlay().Find(renderContext.GetVerticalOffset() + boundsClip.Y, renderContext.GetCurrentPage(), boundsClip.Height);
                         DrawLineSegments(lineSegments);
                     }
 
                     // The segment emitters run before the fill and stroke, so the matching
                     // segments are in place while the shape is painted.
-                    if (renderContext.ᠱ().ᜃ() > 0) {
-                        TableCell[] curveSegments = renderContext.ᠱ().ᜂ(renderContext.ᠫ().ᜅ, boundsPathPolygon.X, renderContext.ᠷ() + boundsPathPolygon.Y, boundsPathPolygon.Width, boundsPathPolygon.Height);
+                    if (renderContext.GetWatermark().Count > 0) {
+                        TableCell[] curveSegments = renderContext.GetWatermark().Filter(renderContext.GetCurrentPage(), boundsPathPolygon.X, renderContext.GetVerticalOffset() + boundsPathPolygon.Y, boundsPathPolygon.Width, boundsPathPolygon.Height);
                         DrawCurveSegments(curveSegments);
                     }
 
-                    if (renderContext.ᠳ().ᜃ() > 0) {
-                        TableColumn[] fillSegments = renderContext.ᠳ().ᜂ(renderContext.ᠫ().ᜅ, boundsPathPolygon.X, renderContext.ᠷ() + boundsPathPolygon.Y, boundsPathPolygon.Width, boundsPathPolygon.Height);
+                    if (renderContext.GetBorder().Count > 0) {
+                        TableColumn[] fillSegments = renderContext.GetBorder().Filter(renderContext.GetCurrentPage(), boundsPathPolygon.X, renderContext.GetVerticalOffset() + boundsPathPolygon.Y, boundsPathPolygon.Width, boundsPathPolygon.Height);
                         DrawFillSegments(fillSegments);
                     }
 
                     //fill polygon
-                    if (ᜇ().vn() != null && renderContext.ᡏ()) {
-                        Canvas().ឍ(ᜇ().vn(), pathPolygon);
+                    if (CurrentState.FillBrush() != null && renderContext.GetIsDrawn()) {
+                        Canvas.FillPath(CurrentState.FillBrush(), pathPolygon);
                     }
 
                     //draw polygon
-                    if (ᜇ().vo() != null) {
-                        Canvas().ង(ᜇ().vo(), pathPolygon);
+                    if (CurrentState.StrokePen() != null) {
+                        Canvas.DrawPathOutline(CurrentState.StrokePen(), pathPolygon);
                     }
 
                     // Passing null resets each segment set after the shape is painted, so segments
@@ -115,15 +115,15 @@ namespace LanriVia
             PointF[] points = ConvertNativePointArray(segment.ᜂ);
 
             //inside a path bracket only add polyline points to the current path
-            if (ᜇ().ᜠ()) {
+            if (CurrentState.ᜠ()) {
                 // Inside a path bracket the points are added as connected lines and nothing is
                 // painted now.
-                ᜇ().vp().AddLines(points);
+                CurrentState.vp().AddLines(points);
                 return;
             }
 
             //nothing to draw without a pen
-            if (ᜇ().vo() == null) {
+            if (CurrentState.StrokePen() == null) {
                 return;
             }
 
@@ -157,10 +157,10 @@ namespace LanriVia
             bool isPolylineIncorrect = false;
 
             //check if the polyline must be placed on another page
-            if (renderContext.ᠵ().ᜁ() > 0) {
+            if (renderContext.GetMargins().Count() > 0) {
                 // A shape that belongs on another page returns before any segment is emitted, so
                 // no reset is needed on that path.
-                isPolylineIncorrect = renderContext.ᠵ().ᜁ(bounds.X, renderContext.ᠷ() + bounds.Y, bounds.Width, bounds.Height);
+                isPolylineIncorrect = renderContext.GetMargins().HitTest(bounds.X, renderContext.GetVerticalOffset() + bounds.Y, bounds.Width, bounds.Height);
             }
 
             if (isPolylineIncorrect) {
@@ -186,22 +186,22 @@ namespace LanriVia
                 // The band starts at the document Y of the topmost point and spans clipYMax -
                 // clipYMin. For example, Y values 5 and 20 with offset 100 give start 105 and
                 // height 15.
-                TextFragment[] lineSegments = renderContext.ᠯ().ᜁ(renderContext.ᠷ() + clipYMin, renderContext.ᠫ().ᜅ, clipYMax - clipYMin);
+                TextFragment[] lineSegments = renderContext.GetOverlay().Find(renderContext.GetVerticalOffset() + clipYMin, renderContext.GetCurrentPage(), clipYMax - clipYMin);
                 DrawLineSegments(lineSegments);
             }
 
-            if (renderContext.ᠱ().ᜃ() > 0) {
-                TableCell[] curveSegments = renderContext.ᠱ().ᜂ(renderContext.ᠫ().ᜅ, bounds.X, renderContext.ᠷ() + bounds.Y, bounds.Width, bounds.Height);
+            if (renderContext.GetWatermark().Count > 0) {
+                TableCell[] curveSegments = renderContext.GetWatermark().Filter(renderContext.GetCurrentPage(), bounds.X, renderContext.GetVerticalOffset() + bounds.Y, bounds.Width, bounds.Height);
                 DrawCurveSegments(curveSegments);
             }
 
-            if (renderContext.ᠳ().ᜃ() > 0) {
-                TableColumn[] fillSegments = renderContext.ᠳ().ᜂ(renderContext.ᠫ().ᜅ, bounds.X, renderContext.ᠷ() + bounds.Y, bounds.Width, bounds.Height);
+            if (renderContext.GetBorder().Count > 0) {
+                TableColumn[] fillSegments = renderContext.GetBorder().Filter(renderContext.GetCurrentPage(), bounds.X, renderContext.GetVerticalOffset() + bounds.Y, bounds.Width, bounds.Height);
                 DrawFillSegments(fillSegments);
             }
 
             //draw polyline
-            Canvas().ឃ(ᜇ().vo(), points);
+            Canvas.DrawPolyline(CurrentState.StrokePen(), points);
 
             if (clipEnabled) {
                 DrawLineSegments(null);
@@ -224,13 +224,13 @@ namespace LanriVia
             PointF[] points = ConvertPointFArray(segment.ᜂ);
 
             //inside a path bracket only add the points to the current path
-            if (ᜇ().ᜠ()) {
-                ᜇ().vp().AddLines(points);
+            if (CurrentState.ᜠ()) {
+                CurrentState.vp().AddLines(points);
                 return;
             }
 
             //nothing to draw without a pen
-            if (ᜇ().vo() == null) {
+            if (CurrentState.StrokePen() == null) {
                 return;
             }
 
@@ -262,8 +262,8 @@ namespace LanriVia
             bool isOutlineIncorrect = false;
 
             //check if the outline must be placed on another page
-            if (renderContext.ᠵ().ᜁ() > 0) {
-                isOutlineIncorrect = renderContext.ᠵ().ᜁ(bounds.X, renderContext.ᠷ() + bounds.Y, bounds.Width, bounds.Height);
+            if (renderContext.GetMargins().Count() > 0) {
+                isOutlineIncorrect = renderContext.GetMargins().HitTest(bounds.X, renderContext.GetVerticalOffset() + bounds.Y, bounds.Width, bounds.Height);
             }
 
             if (isOutlineIncorrect) {
@@ -285,22 +285,22 @@ namespace LanriVia
                     }
                 }
 
-                TextFragment[] lineSegments = renderContext.ᠯ().ᜁ(renderContext.ᠷ() + clipYMin, renderContext.ᠫ().ᜅ, clipYMax - clipYMin);
+                TextFragment[] lineSegments = renderContext.GetOverlay().Find(renderContext.GetVerticalOffset() + clipYMin, renderContext.GetCurrentPage(), clipYMax - clipYMin);
                 DrawLineSegments(lineSegments);
             }
 
-            if (renderContext.ᠱ().ᜃ() > 0) {
-                TableCell[] curveSegments = renderContext.ᠱ().ᜂ(renderContext.ᠫ().ᜅ, bounds.X, renderContext.ᠷ() + bounds.Y, bounds.Width, bounds.Height);
+            if (renderContext.GetWatermark().Count > 0) {
+                TableCell[] curveSegments = renderContext.GetWatermark().Filter(renderContext.GetCurrentPage(), bounds.X, renderContext.GetVerticalOffset() + bounds.Y, bounds.Width, bounds.Height);
                 DrawCurveSegments(curveSegments);
             }
 
-            if (renderContext.ᠳ().ᜃ() > 0) {
-                TableColumn[] fillSegments = renderContext.ᠳ().ᜂ(renderContext.ᠫ().ᜅ, bounds.X, renderContext.ᠷ() + bounds.Y, bounds.Width, bounds.Height);
+            if (renderContext.GetBorder().Count > 0) {
+                TableColumn[] fillSegments = renderContext.GetBorder().Filter(renderContext.GetCurrentPage(), bounds.X, renderContext.GetVerticalOffset() + bounds.Y, bounds.Width, bounds.Height);
                 DrawFillSegments(fillSegments);
             }
 
             //draw outline
-            Canvas().ឃ(ᜇ().vo(), points);
+            Canvas.DrawPolyline(CurrentState.StrokePen(), points);
 
             if (clipEnabled) {
                 DrawLineSegments(null);

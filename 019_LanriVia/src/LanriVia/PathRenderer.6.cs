@@ -12,15 +12,15 @@ namespace LanriVia
             segment = (BezierSegment)ReadStructureFields(record, segment);
             PointF[] points = ConvertNativePointArray(segment.Points);
             PointF[] devicePoints = PrependCurrentPoint(points);
-            GdiNative.PolylineTo(State().Hdc(), segment.Points, segment.Count);
+            GdiNative.PolylineTo(CurrentState.Hdc(), segment.Points, segment.Count);
 
-            if (State().HasClipPath())
+            if (CurrentState.HasClipPath())
             {
-                State().ClipPath().AddLines(devicePoints);
+                CurrentState.ClipPath().AddLines(devicePoints);
                 return;
             }
 
-            if (State().StrokePen() == null)
+            if (CurrentState.StrokePen() == null)
                 return;
 
             float minX = float.MaxValue;
@@ -45,8 +45,8 @@ namespace LanriVia
             RectangleF bounds = new RectangleF(minX, minY, maxX - minX, maxY - minY);
             bool excluded = false;
 
-            if (renderContext.ExcludedAreas().Count() > 0)
-                excluded = renderContext.ExcludedAreas().Intersects(bounds.X, renderContext.PageOffsetY() + bounds.Y, bounds.Width, bounds.Height);
+            if (renderContext.GetMargins().Count() > 0)
+                excluded = renderContext.GetMargins().HitTest(bounds.X, renderContext.GetVerticalOffset() + bounds.Y, bounds.Width, bounds.Height);
 
             if (excluded)
                 return;
@@ -65,23 +65,23 @@ namespace LanriVia
                 }
 
                 float height = bottom - top;
-                TextFragment[] fragments = renderContext.TextFragments().FindInRange(renderContext.PageOffsetY() + top, renderContext.PageLayout().CurrentPage, height);
+                TextFragment[] fragments = renderContext.GetOverlay().Find(renderContext.GetVerticalOffset() + top, renderContext.GetCurrentPage(), height);
                 DrawLineSegments(fragments);
             }
 
-            if (renderContext.Cells().Count() > 0)
+            if (renderContext.GetWatermark().Count > 0)
             {
-                TableCell[] cells = renderContext.Cells().FindIntersecting(renderContext.PageLayout().CurrentPage, bounds.X, renderContext.PageOffsetY() + bounds.Y, bounds.Width, bounds.Height);
+                TableCell[] cells = renderContext.GetWatermark().Filter(renderContext.GetCurrentPage(), bounds.X, renderContext.GetVerticalOffset() + bounds.Y, bounds.Width, bounds.Height);
                 DrawCurveSegments(cells);
             }
 
-            if (renderContext.Columns().Count() > 0)
+            if (renderContext.GetBorder().Count > 0)
             {
-                TableColumn[] columns = renderContext.Columns().FindIntersecting(renderContext.PageLayout().CurrentPage, bounds.X, renderContext.PageOffsetY() + bounds.Y, bounds.Width, bounds.Height);
+                TableColumn[] columns = renderContext.GetBorder().Filter(renderContext.GetCurrentPage(), bounds.X, renderContext.GetVerticalOffset() + bounds.Y, bounds.Width, bounds.Height);
                 DrawFillSegments(columns);
             }
 
-            Canvas().DrawLines(State().StrokePen(), devicePoints);
+            Canvas.DrawPolyline(CurrentState.StrokePen(), devicePoints);
 
             if (clipEnabled)
                 DrawLineSegments((TextFragment[])null);
@@ -97,15 +97,15 @@ namespace LanriVia
             PointF[] points = ConvertPointFArray(segment.Points);
             PointF[] devicePoints = PrependCurrentPoint(points);
             DevicePoint[] nativePoints = ToNativePointArray(segment.Points);
-            GdiNative.PolylineTo(State().Hdc(), nativePoints, segment.Count);
+            GdiNative.PolylineTo(CurrentState.Hdc(), nativePoints, segment.Count);
 
-            if (State().HasClipPath())
+            if (CurrentState.HasClipPath())
             {
-                State().ClipPath().AddLines(devicePoints);
+                CurrentState.ClipPath().AddLines(devicePoints);
                 return;
             }
 
-            if (State().StrokePen() == null)
+            if (CurrentState.StrokePen() == null)
                 return;
 
             float minX = float.MaxValue;
@@ -130,8 +130,8 @@ namespace LanriVia
             RectangleF bounds = new RectangleF(minX, minY, maxX - minX, maxY - minY);
             bool excluded = false;
 
-            if (renderContext.ExcludedAreas().Count() > 0)
-                excluded = renderContext.ExcludedAreas().Intersects(bounds.X, renderContext.PageOffsetY() + bounds.Y, bounds.Width, bounds.Height);
+            if (renderContext.GetMargins().Count() > 0)
+                excluded = renderContext.GetMargins().HitTest(bounds.X, renderContext.GetVerticalOffset() + bounds.Y, bounds.Width, bounds.Height);
 
             if (excluded)
                 return;
@@ -150,23 +150,23 @@ namespace LanriVia
                 }
 
                 float height = bottom - top;
-                TextFragment[] fragments = renderContext.TextFragments().FindInRange(renderContext.PageOffsetY() + top, renderContext.PageLayout().CurrentPage, height);
+                TextFragment[] fragments = renderContext.GetOverlay().Find(renderContext.GetVerticalOffset() + top, renderContext.GetCurrentPage(), height);
                 DrawLineSegments(fragments);
             }
 
-            if (renderContext.Cells().Count() > 0)
+            if (renderContext.GetWatermark().Count > 0)
             {
-                TableCell[] cells = renderContext.Cells().FindIntersecting(renderContext.PageLayout().CurrentPage, bounds.X, renderContext.PageOffsetY() + bounds.Y, bounds.Width, bounds.Height);
+                TableCell[] cells = renderContext.GetWatermark().Filter(renderContext.GetCurrentPage(), bounds.X, renderContext.GetVerticalOffset() + bounds.Y, bounds.Width, bounds.Height);
                 DrawCurveSegments(cells);
             }
 
-            if (renderContext.Columns().Count() > 0)
+            if (renderContext.GetBorder().Count > 0)
             {
-                TableColumn[] columns = renderContext.Columns().FindIntersecting(renderContext.PageLayout().CurrentPage, bounds.X, renderContext.PageOffsetY() + bounds.Y, bounds.Width, bounds.Height);
+                TableColumn[] columns = renderContext.GetBorder().Filter(renderContext.GetCurrentPage(), bounds.X, renderContext.GetVerticalOffset() + bounds.Y, bounds.Width, bounds.Height);
                 DrawFillSegments(columns);
             }
 
-            Canvas().DrawLines(State().StrokePen(), devicePoints);
+            Canvas.DrawPolyline(CurrentState.StrokePen(), devicePoints);
 
             if (clipEnabled)
                 DrawLineSegments((TextFragment[])null);
@@ -192,7 +192,7 @@ namespace LanriVia
             Point[] points = ReadPointArray(data, pointCount, ref offset, compressed);
 
             int start = 0;
-            GraphicsPath path = new GraphicsPath(State().GetPolyFillMode());
+            GraphicsPath path = new GraphicsPath(CurrentState.GetPolyFillMode());
 
             for (int polygonIndex = 0; polygonIndex < polygonCount; polygonIndex++)
             {
@@ -209,27 +209,27 @@ namespace LanriVia
 
                 start += index;
 
-                if (State().StrokePen() != null)
+                if (CurrentState.StrokePen() != null)
                 {
                     path.AddLines(polygon);
                     path.CloseFigure();
                 }
             }
 
-            if (State().HasClipPath())
+            if (CurrentState.HasClipPath())
             {
-                State().ClipPath().AddPath(path, false);
+                CurrentState.ClipPath().AddPath(path, false);
                 return;
             }
 
-            if (State().StrokePen() == null)
+            if (CurrentState.StrokePen() == null)
                 return;
 
             RectangleF bounds = path.GetBounds(GetGraphics().Transform);
             bool excluded = false;
 
-            if (renderContext.ExcludedAreas().Count() > 0)
-                excluded = renderContext.ExcludedAreas().Intersects(bounds.X, renderContext.PageOffsetY() + bounds.Y, bounds.Width, bounds.Height);
+            if (renderContext.GetMargins().Count() > 0)
+                excluded = renderContext.GetMargins().HitTest(bounds.X, renderContext.GetVerticalOffset() + bounds.Y, bounds.Width, bounds.Height);
 
             if (excluded)
             {
@@ -240,23 +240,23 @@ namespace LanriVia
             if (clipEnabled)
             {
                 RectangleF pathBounds = path.GetBounds(GetGraphics().Transform);
-                TextFragment[] fragments = renderContext.TextFragments().FindInRange(renderContext.PageOffsetY() + pathBounds.Y, renderContext.PageLayout().CurrentPage, pathBounds.Height);
+                TextFragment[] fragments = renderContext.GetOverlay().Find(renderContext.GetVerticalOffset() + pathBounds.Y, renderContext.GetCurrentPage(), pathBounds.Height);
                 DrawLineSegments(fragments);
             }
 
-            if (renderContext.Cells().Count() > 0)
+            if (renderContext.GetWatermark().Count > 0)
             {
-                TableCell[] cells = renderContext.Cells().FindIntersecting(renderContext.PageLayout().CurrentPage, bounds.X, renderContext.PageOffsetY() + bounds.Y, bounds.Width, bounds.Height);
+                TableCell[] cells = renderContext.GetWatermark().Filter(renderContext.GetCurrentPage(), bounds.X, renderContext.GetVerticalOffset() + bounds.Y, bounds.Width, bounds.Height);
                 DrawCurveSegments(cells);
             }
 
-            if (renderContext.Columns().Count() > 0)
+            if (renderContext.GetBorder().Count > 0)
             {
-                TableColumn[] columns = renderContext.Columns().FindIntersecting(renderContext.PageLayout().CurrentPage, bounds.X, renderContext.PageOffsetY() + bounds.Y, bounds.Width, bounds.Height);
+                TableColumn[] columns = renderContext.GetBorder().Filter(renderContext.GetCurrentPage(), bounds.X, renderContext.GetVerticalOffset() + bounds.Y, bounds.Width, bounds.Height);
                 DrawFillSegments(columns);
             }
 
-            Canvas().DrawPath(State().StrokePen(), path);
+            Canvas.DrawPathOutline(CurrentState.StrokePen(), path);
 
             if (clipEnabled)
                 DrawLineSegments((TextFragment[])null);
@@ -273,7 +273,7 @@ namespace LanriVia
             ElementPlacement placement = (ElementPlacement)ReadStructure(record, placementType);
             float x = Context((float)placement.Position.X);
             float y = ScaleToDeviceY((float)placement.Position.Y);
-            Canvas().MoveTo(x, y);
+            Canvas.TranslateClip(x, y);
         }
     }
 }

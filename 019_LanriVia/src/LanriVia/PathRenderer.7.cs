@@ -44,7 +44,7 @@ namespace LanriVia
 					{
 						combineMode = CombineMode.Replace;
 					}
-					this.Canvas().SetClipRegion(region, combineMode);
+					this.Canvas.ClipToRegion(region, combineMode);
 					region.Dispose();
 					return;
 				}
@@ -53,7 +53,7 @@ namespace LanriVia
 			if (combineKind == CombineKind.Copy)
 			{
 				Region emptyRegion = new Region();
-				this.Canvas().SetClipRegion(emptyRegion, CombineMode.Replace);
+				this.Canvas.ClipToRegion(emptyRegion, CombineMode.Replace);
 				emptyRegion.Dispose();
 			}
 		}
@@ -62,28 +62,28 @@ namespace LanriVia
 		{
 			Type type = typeof(BackgroundModeRecord);
 			BackgroundModeRecord record = (BackgroundModeRecord)this.ReadStructure(recordPtr, type);
-			GdiNative.SetBkMode(this.State().Hdc(), record.Mode);
+			GdiNative.SetBkMode(this.CurrentState.Hdc(), record.Mode);
 		}
 
 		private void ApplyBrush(IntPtr recordPtr)
 		{
 			Type type = typeof(BackgroundModeRecord);
 			BrushRecord alignment = (BrushRecord)((BackgroundModeRecord)this.ReadStructure(recordPtr, type)).Mode;
-			this.State().SetTextAlignment(alignment);
+			this.CurrentState.SetTextAlignment(alignment);
 		}
 
 		private void ApplyTextColor(IntPtr recordPtr)
 		{
 			Type type = typeof(ColorRecord);
 			Color color = ColorUtil.FromPackedArgb(((ColorRecord)this.ReadStructure(recordPtr, type)).Color);
-			this.State().SetTextColor(color);
+			this.CurrentState.SetTextColor(color);
 		}
 
 		private void ApplyBackgroundColor(IntPtr recordPtr)
 		{
 			Type type = typeof(ColorRecord);
 			Color color = ColorUtil.FromPackedArgb(((ColorRecord)this.ReadStructure(recordPtr, type)).Color);
-			this.State().SetBackgroundColor(color);
+			this.CurrentState.SetBackgroundColor(color);
 		}
 
 		private void ApplyWorldTransform(IntPtr recordPtr)
@@ -91,7 +91,7 @@ namespace LanriVia
 			Type type = typeof(TransformRecord);
 			TransformRecord record = (TransformRecord)this.ReadStructure(recordPtr, type);
 			this.EnsureGraphicsModeAdvanced();
-			GraphicsCallbackBase.CheckResult(GdiNative.SetWorldTransform(this.State().Hdc(), ref record.Transform));
+			GraphicsCallbackBase.CheckResult(GdiNative.SetWorldTransform(this.CurrentState.Hdc(), ref record.Transform));
 		}
 
 		private void ApplyPen(IntPtr recordPtr)
@@ -112,7 +112,7 @@ namespace LanriVia
 			{
 				pen.DashStyle = (DashStyle)(int)record.Pen.Style;
 			}
-			this.State().Cache().Store(pen, record.ObjectIndex);
+			this.CurrentState.Cache().SetItem(pen, record.ObjectIndex);
 		}
 
 		private void DrawPathRecord(IntPtr recordPtr)
@@ -125,20 +125,20 @@ namespace LanriVia
 			empty.Y = (float)(record.Center.Y - radius);
 			empty.Width = (float)(2 * radius);
 			empty.Height = (float)(2 * radius);
-			PointF startPoint = this.State().GetPosition();
-			GraphicsCallbackBase.CheckResult(GdiNative.AngleArc(this.State().Hdc(), record.Center.X, record.Center.Y, record.Radius, record.StartAngle, record.StartAngle));
-			PointF endPoint = this.State().GetPosition();
+			PointF startPoint = this.CurrentState.GetPosition();
+			GraphicsCallbackBase.CheckResult(GdiNative.AngleArc(this.CurrentState.Hdc(), record.Center.X, record.Center.Y, record.Radius, record.StartAngle, record.StartAngle));
+			PointF endPoint = this.CurrentState.GetPosition();
 			float startAngle = -record.StartAngle;
 			float sweepAngle = -record.SweepAngle;
 			empty = this.ToDeviceRectangle(empty);
 			startPoint = this.ToDevicePoint(startPoint);
 			endPoint = this.ToDevicePoint(endPoint);
-			if (this.State().HasClipPath())
+			if (this.CurrentState.HasClipPath())
 			{
-				this.State().ClipPath().AddLine(startPoint, endPoint);
-				this.State().ClipPath().AddArc(empty, startAngle, sweepAngle);
+				this.CurrentState.ClipPath().AddLine(startPoint, endPoint);
+				this.CurrentState.ClipPath().AddArc(empty, startAngle, sweepAngle);
 			}
-			else if (this.State().StrokePen() != null)
+			else if (this.CurrentState.StrokePen() != null)
 			{
 				PointF[] line = new PointF[]
 				{
@@ -171,9 +171,9 @@ namespace LanriVia
 				}
 				RectangleF bounds = new RectangleF(minX, minY, maxX - minX, maxY - minY);
 				bool hidden = false;
-				if (this.renderContext.HiddenAreas().Count() > 0)
+				if (this.renderContext.GetMargins().Count() > 0)
 				{
-					hidden = this.renderContext.HiddenAreas().Intersects((double)bounds.X, (double)(this.renderContext.OffsetY() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
+					hidden = this.renderContext.GetMargins().HitTest((double)bounds.X, (double)(this.renderContext.GetVerticalOffset() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
 				}
 				if (!hidden)
 				{
@@ -181,20 +181,20 @@ namespace LanriVia
 					{
 						float top = Math.Min(startPoint.Y, endPoint.Y);
 						float height = Math.Abs(startPoint.Y - endPoint.Y);
-						TextFragment[] fragments = this.renderContext.TextFragments().FindInVerticalRange((double)(this.renderContext.OffsetY() + top), this.renderContext.CurrentPage().Index, (double)height);
+						TextFragment[] fragments = this.renderContext.GetOverlay().Find((double)(this.renderContext.GetVerticalOffset() + top), this.renderContext.GetCurrentPage(), (double)height);
 						this.DrawLineSegments(fragments);
 					}
-					if (this.renderContext.TableCells().Count() > 0)
+					if (this.renderContext.GetWatermark().Count > 0)
 					{
-						TableCell[] cells = this.renderContext.TableCells().FindInRange(this.renderContext.CurrentPage().Index, (double)bounds.X, (double)(this.renderContext.OffsetY() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
+						TableCell[] cells = this.renderContext.GetWatermark().Filter(this.renderContext.GetCurrentPage(), (double)bounds.X, (double)(this.renderContext.GetVerticalOffset() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
 						this.DrawCurveSegments(cells);
 					}
-					if (this.renderContext.TableColumns().Count() > 0)
+					if (this.renderContext.GetBorder().Count > 0)
 					{
-						TableColumn[] columns = this.renderContext.TableColumns().FindInRange(this.renderContext.CurrentPage().Index, (double)bounds.X, (double)(this.renderContext.OffsetY() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
+						TableColumn[] columns = this.renderContext.GetBorder().Filter(this.renderContext.GetCurrentPage(), (double)bounds.X, (double)(this.renderContext.GetVerticalOffset() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
 						this.DrawFillSegments(columns);
 					}
-					this.Canvas().DrawLines(this.State().StrokePen(), line);
+					this.Canvas.DrawPolyline(this.CurrentState.StrokePen(), line);
 					if (this.clipEnabled)
 					{
 						this.DrawLineSegments(null);
@@ -204,29 +204,29 @@ namespace LanriVia
 				}
 				bounds = empty;
 				hidden = false;
-				if (this.renderContext.HiddenAreas().Count() > 0)
+				if (this.renderContext.GetMargins().Count() > 0)
 				{
-					hidden = this.renderContext.HiddenAreas().Intersects((double)bounds.X, (double)(this.renderContext.OffsetY() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
+					hidden = this.renderContext.GetMargins().HitTest((double)bounds.X, (double)(this.renderContext.GetVerticalOffset() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
 				}
 				if (!hidden)
 				{
 					if (this.clipEnabled)
 					{
 						RectangleF arcBounds = empty;
-						TextFragment[] fragments = this.renderContext.TextFragments().FindInVerticalRange((double)(this.renderContext.OffsetY() + arcBounds.Y), this.renderContext.CurrentPage().Index, (double)arcBounds.Height);
+						TextFragment[] fragments = this.renderContext.GetOverlay().Find((double)(this.renderContext.GetVerticalOffset() + arcBounds.Y), this.renderContext.GetCurrentPage(), (double)arcBounds.Height);
 						this.DrawLineSegments(fragments);
 					}
-					if (this.renderContext.TableCells().Count() > 0)
+					if (this.renderContext.GetWatermark().Count > 0)
 					{
-						TableCell[] cells = this.renderContext.TableCells().FindInRange(this.renderContext.CurrentPage().Index, (double)bounds.X, (double)(this.renderContext.OffsetY() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
+						TableCell[] cells = this.renderContext.GetWatermark().Filter(this.renderContext.GetCurrentPage(), (double)bounds.X, (double)(this.renderContext.GetVerticalOffset() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
 						this.DrawCurveSegments(cells);
 					}
-					if (this.renderContext.TableColumns().Count() > 0)
+					if (this.renderContext.GetBorder().Count > 0)
 					{
-						TableColumn[] columns = this.renderContext.TableColumns().FindInRange(this.renderContext.CurrentPage().Index, (double)bounds.X, (double)(this.renderContext.OffsetY() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
+						TableColumn[] columns = this.renderContext.GetBorder().Filter(this.renderContext.GetCurrentPage(), (double)bounds.X, (double)(this.renderContext.GetVerticalOffset() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
 						this.DrawFillSegments(columns);
 					}
-					this.Canvas().DrawArc(this.State().StrokePen(), empty, startAngle, sweepAngle);
+					this.Canvas.DrawArc(this.CurrentState.StrokePen(), empty, startAngle, sweepAngle);
 					if (this.clipEnabled)
 					{
 						this.DrawLineSegments(null);
@@ -235,7 +235,7 @@ namespace LanriVia
 					this.DrawFillSegments(null);
 				}
 			}
-			GdiNative.AngleArc(this.State().Hdc(), record.Center.X, record.Center.Y, radius, record.StartAngle, record.SweepAngle);
+			GdiNative.AngleArc(this.CurrentState.Hdc(), record.Center.X, record.Center.Y, radius, record.StartAngle, record.SweepAngle);
 		}
 	}
 }

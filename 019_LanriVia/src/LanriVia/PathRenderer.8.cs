@@ -14,21 +14,21 @@ namespace LanriVia
         {
             Type typeFromHandle = typeof(ElementInfo);
             ElementInfo info = (ElementInfo)ReadStructure(recordPointer, typeFromHandle);
-            RectangleF rectf = ToDeviceRectangle(Geometry.ᜉ(info.ᜀ));
-            if (ᜇ().HasClipPath())
+            RectangleF rectf = ToDeviceRectangle(Geometry.ToRectangleF(info.Bounds));
+            if (CurrentState.HasClipPath())
             {
                 // Returning here means nothing is painted and no regions are marked for a shape
                 // that only feeds the clip.
-                ᜇ().ClipPath().AddEllipse(rectf);
+                CurrentState.ClipPath().AddEllipse(rectf);
                 return;
             }
             RectangleF rectangleF = rectf;
             bool flag = false;
-            if (renderContext.ᠵ().ᜁ() > 0)
+            if (renderContext.GetMargins().Count() > 0)
             {
-                // The vertical offset from renderContext.ᠷ() is added only to Y, so the test works
+                // The vertical offset from renderContext.GetVerticalOffset() is added only to Y, so the test works
                 // in shifted coordinates while drawing still uses rectf.
-                flag = renderContext.ᠵ().ᜁ(rectangleF.X, renderContext.ᠷ() + rectangleF.Y, rectangleF.Width, rectangleF.Height);
+                flag = renderContext.GetMargins().HitTest(rectangleF.X, renderContext.GetVerticalOffset() + rectangleF.Y, rectangleF.Width, rectangleF.Height);
             }
             // When that check reports a hit, the shape is skipped entirely, before any region
             // arrays are set.
@@ -38,27 +38,27 @@ namespace LanriVia
             }
             if (clipEnabled)
             {
-                TextFragment[] array = renderContext.ᠯ().ᜁ(renderContext.ᠷ() + rectf.Y, renderContext.ᠫ().ᜅ, rectf.Height);
+                TextFragment[] array = renderContext.GetOverlay().Find(renderContext.GetVerticalOffset() + rectf.Y, renderContext.GetCurrentPage(), rectf.Height);
                 DrawLineSegments(array);
             }
-            if (renderContext.ᠱ().ᜃ() > 0)
+            if (renderContext.GetWatermark().Count > 0)
             {
-                TableCell[] array2 = renderContext.ᠱ().ᜂ(renderContext.ᠫ().ᜅ, rectangleF.X, renderContext.ᠷ() + rectangleF.Y, rectangleF.Width, rectangleF.Height);
+                TableCell[] array2 = renderContext.GetWatermark().Filter(renderContext.GetCurrentPage(), rectangleF.X, renderContext.GetVerticalOffset() + rectangleF.Y, rectangleF.Width, rectangleF.Height);
                 DrawCurveSegments(array2);
             }
-            if (renderContext.ᠳ().ᜃ() > 0)
+            if (renderContext.GetBorder().Count > 0)
             {
-                TableColumn[] array3 = renderContext.ᠳ().ᜂ(renderContext.ᠫ().ᜅ, rectangleF.X, renderContext.ᠷ() + rectangleF.Y, rectangleF.Width, rectangleF.Height);
+                TableColumn[] array3 = renderContext.GetBorder().Filter(renderContext.GetCurrentPage(), rectangleF.X, renderContext.GetVerticalOffset() + rectangleF.Y, rectangleF.Width, rectangleF.Height);
                 DrawFillSegments(array3);
             }
-            // Fill needs both a brush and renderContext.ᡏ(); the outline needs only a pen.
-            if (ᜇ().FillBrush() != null && renderContext.ᡏ())
+            // Fill needs both a brush and renderContext.GetIsDrawn(); the outline needs only a pen.
+            if (CurrentState.FillBrush() != null && renderContext.GetIsDrawn())
             {
-                Canvas().FillRectangle(ᜇ().FillBrush(), rectf);
+                Canvas.FillRectangle(CurrentState.FillBrush(), rectf);
             }
-            if (ᜇ().StrokePen() != null)
+            if (CurrentState.StrokePen() != null)
             {
-                Canvas().DrawRectangle(ᜇ().StrokePen(), rectf);
+                Canvas.DrawRectangle(CurrentState.StrokePen(), rectf);
             }
             // Region arrays are reset to null after painting so later records do not inherit them;
             // the text reset pairs with the clipEnabled set above.
@@ -88,24 +88,24 @@ namespace LanriVia
             flag = false;
             if (clipEnabled)
             {
-                if (renderContext.ᠫ() != null)
+                if (renderContext.GetOptions() != null)
                 {
-                    rectangleF = new RectangleF(0f, 0f, (float)renderContext.ᠫ().ᜄ.Width, (float)renderContext.ᠫ().ᜄ.Height);
+                    rectangleF = new RectangleF(0f, 0f, (float)renderContext.GetOptions().PageSize.Width, (float)renderContext.GetOptions().PageSize.Height);
                     flag = true;
                 }
             }
             else
             {
-                painter = Canvas() as BrushedImagePainter;
+                painter = Canvas as BrushedImagePainter;
                 bitmapData = null;
                 if (painter != null)
                 {
-                    bitmapData = painter.Renderer().aeg();
+                    bitmapData = painter.Renderer().GetBitmap();
                 }
                 if (bitmapData != null)
                 {
-                    float width = bitmapData.__na14ae493ffdb45742fa501f5().Width;
-                    float height = bitmapData.__na14ae493ffdb45742fa501f5().Height;
+                    float width = bitmapData.GetBoxSize().Width;
+                    float height = bitmapData.GetBoxSize().Height;
                     rectangleF = new RectangleF(0f, 0f, width, height);
                     flag = true;
                 }
@@ -117,24 +117,24 @@ namespace LanriVia
             }
             if (clipEnabled)
             {
-                TextFragment[] array = renderContext.ᠯ().ᜁ(renderContext.ᠷ() + rectangleF.Y, renderContext.ᠫ().ᜅ, rectangleF.Height);
+                TextFragment[] array = renderContext.GetOverlay().Find(renderContext.GetVerticalOffset() + rectangleF.Y, renderContext.GetCurrentPage(), rectangleF.Height);
                 DrawLineSegments(array);
             }
-            if (renderContext.ᠱ().ᜃ() > 0)
+            if (renderContext.GetWatermark().Count > 0)
             {
-                TableCell[] array2 = renderContext.ᠱ().ᜂ(renderContext.ᠫ().ᜅ, rectangleF.X, renderContext.ᠷ() + rectangleF.Y, rectangleF.Width, rectangleF.Height);
+                TableCell[] array2 = renderContext.GetWatermark().Filter(renderContext.GetCurrentPage(), rectangleF.X, renderContext.GetVerticalOffset() + rectangleF.Y, rectangleF.Width, rectangleF.Height);
                 DrawCurveSegments(array2);
             }
-            if (renderContext.ᠳ().ᜃ() > 0)
+            if (renderContext.GetBorder().Count > 0)
             {
-                TableColumn[] array3 = renderContext.ᠳ().ᜂ(renderContext.ᠫ().ᜅ, rectangleF.X, renderContext.ᠷ() + rectangleF.Y, rectangleF.Width, rectangleF.Height);
+                TableColumn[] array3 = renderContext.GetBorder().Filter(renderContext.GetCurrentPage(), rectangleF.X, renderContext.GetVerticalOffset() + rectangleF.Y, rectangleF.Width, rectangleF.Height);
                 DrawFillSegments(array3);
             }
             // The brush is created per call and disposed in finally, even if the fill throws.
             SolidBrush solidBrush = new SolidBrush(Color.White);
             try
             {
-                Canvas().FillRectangles(solidBrush, new RectangleF[] { rectangleF });
+                Canvas.FillRectangles(solidBrush, new RectangleF[] { rectangleF });
             }
             finally
             {

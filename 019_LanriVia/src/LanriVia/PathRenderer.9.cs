@@ -18,13 +18,13 @@ namespace LanriVia
 
             // While a clip path is being built the rectangle only extends that path. It is neither
             // filled nor stroked.
-            if (this.CurrentState().HasClipPath())
+            if (this.CurrentState.HasClipPath())
             {
-                this.CurrentState().ClipPath().AddRectangle(rect);
+                this.CurrentState.ClipPath().AddRectangle(rect);
                 return;
             }
 
-            if (this.CurrentState().FillBrush() != null)
+            if (this.CurrentState.FillBrush() != null)
             {
                 if (this.renderContext != null)
                 {
@@ -53,16 +53,16 @@ namespace LanriVia
                 {
                     // Compares the record's unconverted bounds with the page size. Only an exact
                     // match counts as page-covering.
-                    if (this.renderContext.CurrentPage() != null
-                        && element.Bounds.GetWidth() == this.renderContext.CurrentPage().Size.Width
-                        && element.Bounds.GetHeight() == this.renderContext.CurrentPage().Size.Height)
+                    if (this.renderContext.GetOptions() != null
+                        && element.Bounds.Width() == this.renderContext.GetOptions().PageSize.Width
+                        && element.Bounds.Height() == this.renderContext.GetOptions().PageSize.Height)
                     {
                         coversPage = true;
                     }
                 }
                 else
                 {
-                    BrushedImagePainter painter = this.Canvas() as BrushedImagePainter;
+                    BrushedImagePainter painter = this.Canvas as BrushedImagePainter;
                     BitmapData2 bitmap = null;
                     if (painter != null)
                     {
@@ -72,8 +72,8 @@ namespace LanriVia
                     // Without clipping, the reference is the target bitmap's size, truncated to
                     // int, and it exists only when the canvas is a BrushedImagePainter.
                     if (bitmap != null
-                        && element.Bounds.GetWidth() == (int)bitmap.GetSize().Width
-                        && element.Bounds.GetHeight() == (int)bitmap.GetSize().Height)
+                        && element.Bounds.Width() == (int)bitmap.GetBoxSize().Width
+                        && element.Bounds.Height() == (int)bitmap.GetBoxSize().Height)
                     {
                         coversPage = true;
                     }
@@ -84,12 +84,12 @@ namespace LanriVia
                 if (fillWholePage || !coversPage)
                 {
                     bool hidden = false;
-                    if (this.renderContext.ExcludedAreas().Count() > 0)
+                    if (this.renderContext.GetMargins().Count() > 0)
                     {
                         // Excluded areas are tested in context coordinates, so VerticalOffset is
                         // added to Y. If the check finds a match, neither the fill nor its
                         // overlays are drawn.
-                        hidden = this.renderContext.ExcludedAreas().Contains(rect.X, this.renderContext.VerticalOffset() + rect.Y, rect.Width, rect.Height);
+                        hidden = this.renderContext.GetMargins().HitTest(rect.X, this.renderContext.GetVerticalOffset() + rect.Y, rect.Width, rect.Height);
                     }
 
                     if (!hidden)
@@ -98,27 +98,27 @@ namespace LanriVia
                         {
                             // Text fragments are looked up by vertical range only, using the
                             // current page index.
-                            TextFragment[] ASourceLayerRectPointsPercent = this.renderContext.Fragments().FindInRange(this.renderContext.VerticalOffset() + rect.Y, this.renderContext.CurrentPage().Index, rect.Height);
+                            TextFragment[] ASourceLayerRectPointsPercent = this.renderContext.GetOverlay().Find(this.renderContext.GetVerticalOffset() + rect.Y, this.renderContext.GetCurrentPage(), rect.Height);
                             this.DrawLineSegments(ASourceLayerRectPointsPercent);
                         }
 
-                        if (this.renderContext.Cells().Count() > 0)
+                        if (this.renderContext.GetWatermark().Count > 0)
                         {
-                            TableCell[] ABrushParams = this.renderContext.Cells().FindIntersecting(this.renderContext.CurrentPage().Index, rect.X, this.renderContext.VerticalOffset() + rect.Y, rect.Width, rect.Height);
+                            TableCell[] ABrushParams = this.renderContext.GetWatermark().Filter(this.renderContext.GetCurrentPage(), rect.X, this.renderContext.GetVerticalOffset() + rect.Y, rect.Width, rect.Height);
                             this.DrawCurveSegments(ABrushParams);
                         }
 
-                        if (this.renderContext.Columns().Count() > 0)
+                        if (this.renderContext.GetBorder().Count > 0)
                         {
-                            TableColumn[] AFillContent = this.renderContext.Columns().FindIntersecting(this.renderContext.CurrentPage().Index, rect.X, this.renderContext.VerticalOffset() + rect.Y, rect.Width, rect.Height);
+                            TableColumn[] AFillContent = this.renderContext.GetBorder().Filter(this.renderContext.GetCurrentPage(), rect.X, this.renderContext.GetVerticalOffset() + rect.Y, rect.Width, rect.Height);
                             this.DrawFillSegments(AFillContent);
                         }
 
                         // With FillsEnabled off, the overlays still run; only the fill itself is
                         // suppressed.
-                        if (this.renderContext.FillsEnabled())
+                        if (this.renderContext.GetIsDrawn())
                         {
-                            this.Canvas().FillRectangles(this.CurrentState().FillBrush(), fillRects);
+                            this.Canvas.FillRectangles(this.CurrentState.FillBrush(), fillRects);
                         }
 
                         // Passing null after the draw flushes or closes each overlay kind. This
@@ -136,37 +136,37 @@ namespace LanriVia
 
             // The stroke is handled independently of the fill. It runs even when the fill was
             // skipped as page-covering.
-            if (this.CurrentState().StrokePen() != null)
+            if (this.CurrentState.StrokePen() != null)
             {
                 RectangleF[] strokeRects = new RectangleF[] { rect };
                 RectangleF strokeBounds = rect;
                 bool hidden = false;
-                if (this.renderContext.ExcludedAreas().Count() > 0)
+                if (this.renderContext.GetMargins().Count() > 0)
                 {
-                    hidden = this.renderContext.ExcludedAreas().Contains(strokeBounds.X, this.renderContext.VerticalOffset() + strokeBounds.Y, strokeBounds.Width, strokeBounds.Height);
+                    hidden = this.renderContext.GetMargins().HitTest(strokeBounds.X, this.renderContext.GetVerticalOffset() + strokeBounds.Y, strokeBounds.Width, strokeBounds.Height);
                 }
 
                 if (!hidden)
                 {
                     if (this.clipEnabled)
                     {
-                        TextFragment[] ASourceLayerRectPointsPercent = this.renderContext.Fragments().FindInRange(this.renderContext.VerticalOffset() + rect.Y, this.renderContext.CurrentPage().Index, rect.Height);
+                        TextFragment[] ASourceLayerRectPointsPercent = this.renderContext.GetOverlay().Find(this.renderContext.GetVerticalOffset() + rect.Y, this.renderContext.GetCurrentPage(), rect.Height);
                         this.DrawLineSegments(ASourceLayerRectPointsPercent);
                     }
 
-                    if (this.renderContext.Cells().Count() > 0)
+                    if (this.renderContext.GetWatermark().Count > 0)
                     {
-                        TableCell[] ABrushParams = this.renderContext.Cells().FindIntersecting(this.renderContext.CurrentPage().Index, strokeBounds.X, this.renderContext.VerticalOffset() + strokeBounds.Y, strokeBounds.Width, strokeBounds.Height);
+                        TableCell[] ABrushParams = this.renderContext.GetWatermark().Filter(this.renderContext.GetCurrentPage(), strokeBounds.X, this.renderContext.GetVerticalOffset() + strokeBounds.Y, strokeBounds.Width, strokeBounds.Height);
                         this.DrawCurveSegments(ABrushParams);
                     }
 
-                    if (this.renderContext.Columns().Count() > 0)
+                    if (this.renderContext.GetBorder().Count > 0)
                     {
-                        TableColumn[] AFillContent = this.renderContext.Columns().FindIntersecting(this.renderContext.CurrentPage().Index, strokeBounds.X, this.renderContext.VerticalOffset() + strokeBounds.Y, strokeBounds.Width, strokeBounds.Height);
+                        TableColumn[] AFillContent = this.renderContext.GetBorder().Filter(this.renderContext.GetCurrentPage(), strokeBounds.X, this.renderContext.GetVerticalOffset() + strokeBounds.Y, strokeBounds.Width, strokeBounds.Height);
                         this.DrawFillSegments(AFillContent);
                     }
 
-                    this.Canvas().DrawShapes(this.CurrentState().StrokePen(), strokeRects);
+                    this.Canvas.DrawRectangles(this.CurrentState.StrokePen(), strokeRects);
 
                     if (this.clipEnabled)
                     {
@@ -224,11 +224,11 @@ namespace LanriVia
             cornerRect.Y = bounds.Bottom - cornerRect.Height;
             graphicsPath.AddArc(cornerRect, 90.0f, 90.0f);
 
-            if (this.CurrentState().HasClipPath())
+            if (this.CurrentState.HasClipPath())
             {
                 // The false argument appends the outline as its own figure instead of connecting
                 // it to the clip path's open figure.
-                this.CurrentState().ClipPath().AddPath(graphicsPath, false);
+                this.CurrentState.ClipPath().AddPath(graphicsPath, false);
             }
             else
             {
@@ -236,9 +236,9 @@ namespace LanriVia
                 // overlay lookups use transformed coordinates, unlike the rectangle path above.
                 RectangleF pathBounds = graphicsPath.GetBounds(this.GetGraphics().Transform);
                 bool hidden = false;
-                if (this.renderContext.ExcludedAreas().Count() > 0)
+                if (this.renderContext.GetMargins().Count() > 0)
                 {
-                    hidden = this.renderContext.ExcludedAreas().Contains(pathBounds.X, this.renderContext.VerticalOffset() + pathBounds.Y, pathBounds.Width, pathBounds.Height);
+                    hidden = this.renderContext.GetMargins().HitTest(pathBounds.X, this.renderContext.GetVerticalOffset() + pathBounds.Y, pathBounds.Width, pathBounds.Height);
                 }
 
                 if (!hidden)
@@ -246,32 +246,32 @@ namespace LanriVia
                     if (this.clipEnabled)
                     {
                         RectangleF lineBounds = graphicsPath.GetBounds(this.GetGraphics().Transform);
-                        TextFragment[] ASourceLayerRectPointsPercent = this.renderContext.Fragments().FindInRange(this.renderContext.VerticalOffset() + lineBounds.Y, this.renderContext.CurrentPage().Index, lineBounds.Height);
+                        TextFragment[] ASourceLayerRectPointsPercent = this.renderContext.GetOverlay().Find(this.renderContext.GetVerticalOffset() + lineBounds.Y, this.renderContext.GetCurrentPage(), lineBounds.Height);
                         this.DrawLineSegments(ASourceLayerRectPointsPercent);
                     }
 
-                    if (this.renderContext.Cells().Count() > 0)
+                    if (this.renderContext.GetWatermark().Count > 0)
                     {
-                        TableCell[] ABrushParams = this.renderContext.Cells().FindIntersecting(this.renderContext.CurrentPage().Index, pathBounds.X, this.renderContext.VerticalOffset() + pathBounds.Y, pathBounds.Width, pathBounds.Height);
+                        TableCell[] ABrushParams = this.renderContext.GetWatermark().Filter(this.renderContext.GetCurrentPage(), pathBounds.X, this.renderContext.GetVerticalOffset() + pathBounds.Y, pathBounds.Width, pathBounds.Height);
                         this.DrawCurveSegments(ABrushParams);
                     }
 
-                    if (this.renderContext.Columns().Count() > 0)
+                    if (this.renderContext.GetBorder().Count > 0)
                     {
-                        TableColumn[] AFillContent = this.renderContext.Columns().FindIntersecting(this.renderContext.CurrentPage().Index, pathBounds.X, this.renderContext.VerticalOffset() + pathBounds.Y, pathBounds.Width, pathBounds.Height);
+                        TableColumn[] AFillContent = this.renderContext.GetBorder().Filter(this.renderContext.GetCurrentPage(), pathBounds.X, this.renderContext.GetVerticalOffset() + pathBounds.Y, pathBounds.Width, pathBounds.Height);
                         this.DrawFillSegments(AFillContent);
                     }
 
                     // Fill and stroke share one overlay bracket here, unlike rectangles, which
                     // bracket them separately.
-                    if (this.CurrentState().FillBrush() != null && this.renderContext.FillsEnabled())
+                    if (this.CurrentState.FillBrush() != null && this.renderContext.GetIsDrawn())
                     {
-                        this.Canvas().FillPath(this.CurrentState().FillBrush(), graphicsPath);
+                        this.Canvas.FillPath(this.CurrentState.FillBrush(), graphicsPath);
                     }
 
-                    if (this.CurrentState().StrokePen() != null)
+                    if (this.CurrentState.StrokePen() != null)
                     {
-                        this.Canvas().DrawPathOutline(this.CurrentState().StrokePen(), graphicsPath);
+                        this.Canvas.DrawPathOutline(this.CurrentState.StrokePen(), graphicsPath);
                     }
 
                     if (this.clipEnabled)

@@ -93,23 +93,23 @@ namespace LanriVia
 			int unused = BitConverter.ToInt32(data, idx);
 			idx += n;
 
-			Canvas().TranslateTransform(-bounds.X, -bounds.Y, MatrixOrder.Append);
+			Canvas.Translate(-bounds.X, -bounds.Y, MatrixOrder.Append);
 
 			// set clip area
 			bounds.Width -= bounds.X - 1;
 			bounds.Height -= bounds.Y - 1;
 
-			Canvas().SetClip(bounds, CombineMode.Replace);
+			Canvas.SetClip(bounds, CombineMode.Replace);
 		}
 
 		private void RestoreState()
 		{
-			Canvas().RestoreState();
+			Canvas.RestoreState();
 		}
 
 		private void SaveState()
 		{
-			Canvas().SaveState();
+			Canvas.SaveState();
 		}
 
 		private void PlayBeginContainer(byte[] data, int flags)
@@ -121,7 +121,7 @@ namespace LanriVia
 			int idx = 0;
 			RectangleF dest = ReadRectangleF(data, ref idx, FloatSize);
 			RectangleF src = ReadRectangleF(data, ref idx, FloatSize);
-			GraphicsContainer gc = Canvas().BeginContainer(dest, src, (GraphicsUnit)flags);
+			GraphicsContainer gc = Canvas.BeginContainerWithRect(dest, src, (GraphicsUnit)flags);
 			int id = ReadInt(data, ref idx);
 			Cache.SetSecondarySlot(id, gc);
 		}
@@ -132,7 +132,7 @@ namespace LanriVia
 			{
 				throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7));
 			}
-			GraphicsContainer state = Canvas().BeginContainer();
+			GraphicsContainer state = Canvas.BeginContainer2();
 			int id = 0;
 			id = ReadInt(data, ref id);
 			Cache.SetSecondarySlot(id, state);
@@ -146,7 +146,7 @@ namespace LanriVia
 			}
 			int id = 0;
 			Color cols = ReadColor(data, ref id);
-			Canvas().Clear(cols);
+			Canvas.ClearPage(cols);
 		}
 
 		private void PlayDrawArc(byte[] data, int flags)
@@ -164,7 +164,7 @@ namespace LanriVia
 			float startAngle = ReadValue(data, idx, FloatSize); idx += FloatSize;
 			float sweepAngle = ReadValue(data, idx, FloatSize); idx += FloatSize;
 			RectangleF rect = ReadRectangleF(data, ref idx, CoordinateSize(flags));
-			Canvas().DrawArc(pen, rect, startAngle, sweepAngle);
+			Canvas.DrawArc(pen, rect, startAngle, sweepAngle);
 		}
 
 		private void PlayDrawBeziers(byte[] data, int flags)
@@ -181,7 +181,7 @@ namespace LanriVia
 			int idx = 0;
 			int count = BitConverter.ToInt32(data, idx); idx += IntSize;
 			PointF[] points = ReadPoints(data, ref idx, count, CoordinateSize(flags));
-			Canvas().DrawBeziers(pen, points);
+			Canvas.DrawBeziers(pen, points);
 		}
 
 		private void PlayDrawClosedCurve(byte[] data, int flags)
@@ -192,7 +192,7 @@ namespace LanriVia
 			float tension = ReadValue(data, idx, IntSize); idx += IntSize;
 			int count = BitConverter.ToInt32(data, idx); idx += IntSize;
 			PointF[] points = ReadPoints(data, ref idx, count, CoordinateSize(flags));
-			Canvas().DrawClosedCurve(pen, points, tension, FillMode.Winding);
+			Canvas.DrawPolygon(pen, points, tension, FillMode.Winding);
 		}
 
 		private void PlayDrawCurve(byte[] data)
@@ -216,7 +216,7 @@ namespace LanriVia
 
 			int idx = 0;
 			RectangleF rect = ReadRectangleF(data, ref idx, CoordinateSize(flags));
-			Canvas().DrawEllipse(pen, rect);
+			Canvas.DrawEllipse(pen, rect);
 		}
 
 		private void PlayDrawImage(byte[] data, int flags)
@@ -239,7 +239,7 @@ namespace LanriVia
 			idx += IntSize;
 			RectangleF srcRect = ReadRectangleF(data, ref idx, FloatSize);
 			RectangleF destRect = ReadRectangleF(data, ref idx, CoordinateSize(flags));
-			Canvas().DrawImage(image, destRect, srcRect, graphicsUnit);
+			Canvas.DrawImage(image, destRect, srcRect, graphicsUnit);
 		}
 
 		private void PlayDrawImagePoints(byte[] data, int flags)
@@ -264,7 +264,7 @@ namespace LanriVia
 			int count = BitConverter.ToInt32(data, idx);
 			idx += FloatSize;
 			PointF[] destPoints = ReadPoints(data, ref idx, count, CoordinateSize(flags));
-			Canvas().DrawImage(image, destPoints, srcRect, graphicsUnit);
+			Canvas.DrawImageOnQuad(image, destPoints, srcRect, graphicsUnit);
 		}
 
 		private void PlayDrawLines(byte[] data, int flags)
@@ -281,7 +281,7 @@ namespace LanriVia
 			int idx = 0;
 			int count = BitConverter.ToInt32(data, idx); idx += IntSize;
 			PointF[] points = ReadPoints(data, ref idx, count, CoordinateSize(flags));
-			Canvas().DrawLines(pen, points);
+			Canvas.DrawPolyline(pen, points);
 		}
 
 		private void PlayDrawPath(byte[] data, int flags)
@@ -297,7 +297,7 @@ namespace LanriVia
 
 			if (pen != null && graphicsPath != null)
 			{
-				Canvas().DrawPath(pen, graphicsPath);
+				Canvas.DrawPathOutline(pen, graphicsPath);
 			}
 		}
 
@@ -316,7 +316,7 @@ namespace LanriVia
 			float startAngle = ReadValue(data, idx, FloatSize); idx += FloatSize;
 			float sweepAngle = ReadValue(data, idx, FloatSize); idx += FloatSize;
 			RectangleF rect = ReadRectangleF(data, ref idx, CoordinateSize(flags));
-			Canvas().DrawPie(pen, rect, startAngle, sweepAngle);
+			Canvas.DrawPie(pen, rect, startAngle, sweepAngle);
 		}
 
 		private void PlayDrawRects(byte[] data, int flags)
@@ -340,7 +340,7 @@ namespace LanriVia
 				RectangleF rect = ReadRectangleF(data, ref idx, size);
 				rects[i] = rect;
 			}
-			Canvas().DrawRectangles(pen, rects);
+			Canvas.DrawRectangles(pen, rects);
 		}
 
 		private void PlayDrawString(byte[] data, int flags)
@@ -369,9 +369,9 @@ namespace LanriVia
 				return;
 
 			if (stringFormat == null)
-				Canvas().DrawString(text, font, brush, rect);
+				Canvas.DrawString(text, font, brush, rect, StringFormat.GenericDefault);
 			else
-				Canvas().DrawString(text, font, brush, rect, stringFormat);
+				Canvas.DrawString(text, font, brush, rect, stringFormat);
 		}
 
 		private void PlayEndContainer(byte[] data)
@@ -382,7 +382,7 @@ namespace LanriVia
 			}
 			int id = BitConverter.ToInt32(data, 0);
 			GraphicsContainer gc = Cache.GetSecondarySlot(id) as GraphicsContainer;
-			Canvas().EndContainer(gc);
+			Canvas.CloseContainer(gc);
 		}
 
 		private void PlayFillClosedCurve(byte[] data, int flags)
@@ -395,7 +395,7 @@ namespace LanriVia
 			int count = BitConverter.ToInt32(data, idx);
 			idx += IntSize;
 			PointF[] points = ReadPoints(data, ref idx, count, CoordinateSize(flags));
-			Canvas().FillClosedCurve(brush, points, fillMode, tension);
+			Canvas.FillPolygon(brush, points, fillMode, tension);
 		}
 
 		private void PlayFillEllipse(byte[] data, int flags)
@@ -407,7 +407,7 @@ namespace LanriVia
 			int idx = 0;
 			Brush brush = ReadBrush(data, ref idx, flags);
 			RectangleF rect = ReadRectangleF(data, ref idx, CoordinateSize(flags));
-			Canvas().FillEllipse(brush, rect);
+			Canvas.FillEllipse(brush, rect);
 		}
 
 		private void PlayFillPath(byte[] data, int flags)
@@ -421,7 +421,7 @@ namespace LanriVia
 			Brush brush = ReadBrush(data, ref idx, flags);
 			if (path == null)
 				return;
-			Canvas().FillPath(brush, path);
+			Canvas.FillPath(brush, path);
 		}
 
 		private void PlayFillPie(byte[] data, int flags)
@@ -435,7 +435,7 @@ namespace LanriVia
 			float startAngle = ReadValue(data, idx, FloatSize); idx += FloatSize;
 			float sweepAngle = ReadValue(data, idx, FloatSize); idx += FloatSize;
 			RectangleF rect = ReadRectangleF(data, ref idx, CoordinateSize(flags));
-			Canvas().FillPie(brush, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
+			Canvas.FillPie(brush, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
 		}
 
 		private void PlayFillPolygon(byte[] data, int flags)
@@ -448,7 +448,7 @@ namespace LanriVia
 			Brush brush = ReadBrush(data, ref idx, flags);
 			int count = BitConverter.ToInt32(data, idx); idx += IntSize;
 			PointF[] points = ReadPoints(data, ref idx, count, CoordinateSize(flags));
-			Canvas().FillPolygon(brush, points);
+			Canvas.FillPathElements(brush, points);
 		}
 
 		private void PlayFillRects(byte[] data, int flags)
@@ -467,7 +467,7 @@ namespace LanriVia
 			{
 				rects[i] = ReadRectangleF(data, ref idx, size);
 			}
-			Canvas().FillRectangles(brush, rects);
+			Canvas.FillRectangles(brush, rects);
 		}
 
 		private void PlayFillRegion(byte[] data, int flags)
@@ -481,7 +481,7 @@ namespace LanriVia
 			Region region = Cache.GetSlot(ObjectId(flags)) as Region;
 			if (region == null)
 				return;
-			Canvas().FillRegion(brush, region);
+			Canvas.FillRegion(brush, region);
 		}
 
 		private void PlayMultiplyWorldTransform(byte[] data, int flags)
@@ -493,7 +493,7 @@ namespace LanriVia
 			int idx = 0;
 			Matrix matrix = ReadMatrix(data, ref idx, FloatSize);
 			MatrixOrder order = MatrixOrderFromFlags(flags);
-			Canvas().MultiplyTransform(matrix, order);
+			Canvas.MultiplyTransform2(matrix, order);
 		}
 
 		private void PlayObject(byte[] data, int flags)
@@ -548,7 +548,7 @@ namespace LanriVia
 			int idx = 0;
 			float dx = ReadValue(data, idx, FloatSize); idx += FloatSize;
 			float dy = ReadValue(data, idx, FloatSize); idx += FloatSize;
-			Canvas().TranslateClip(dx, dy);
+			Canvas.TranslateClip(dx, dy);
 		}
 
 		private void PlayResetClip(byte[] data)
@@ -557,7 +557,7 @@ namespace LanriVia
 			{
 				throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 12));
 			}
-			Canvas().ResetClip();
+			Canvas.SetInfiniteClip();
 		}
 
 		private void PlayResetWorldTransform(byte[] data)
@@ -566,7 +566,7 @@ namespace LanriVia
 			{
 				throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 17));
 			}
-			Canvas().ResetTransform();
+			Canvas.ResetClipTransform();
 		}
 
 		private void PlayRestore(byte[] data)
@@ -577,7 +577,7 @@ namespace LanriVia
 			}
 			int stateId = BitConverter.ToInt32(data, 0);
 			GraphicsState gs = Cache.GetSecondarySlot(stateId) as GraphicsState;
-			Canvas().Restore(gs);
+			Canvas.RestoreState(gs);
 		}
 
 		private void PlayRotateWorldTransform(byte[] data, int flags)
@@ -590,7 +590,7 @@ namespace LanriVia
 			int idx = 0;
 			float angle = ReadValue(data, idx, FloatSize);
 			MatrixOrder order = MatrixOrderFromFlags(flags);
-			Canvas().RotateTransform(angle, order);
+			Canvas.RotateClip(angle, order);
 		}
 
 		private void PlaySave(byte[] data)
@@ -600,7 +600,7 @@ namespace LanriVia
 				throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 5));
 			}
 			int stateId = BitConverter.ToInt32(data, 0);
-			Cache.SetSecondarySlot(stateId, Canvas().Save());
+			Cache.SetSecondarySlot(stateId, Canvas.SaveState());
 		}
 
 		private void PlayScaleWorldTransform(byte[] data, int flags)
@@ -614,7 +614,7 @@ namespace LanriVia
 			float sx = ReadValue(data, idx, FloatSize); idx += FloatSize;
 			float sy = ReadValue(data, idx, FloatSize); idx += FloatSize;
 			MatrixOrder order = MatrixOrderFromFlags(flags);
-			Canvas().ScaleTransform(sx, sy, order);
+			Canvas.ScaleClip(sx, sy, order);
 		}
 
 		private void PlaySetAntiAliasMode(byte[] data, int flags)
@@ -635,7 +635,7 @@ namespace LanriVia
 			GraphicsPath path = Cache.GetSlot(ObjectId(flags)) as GraphicsPath;
 			if (path == null)
 				return;
-			Canvas().SetClip(path, mode);
+			Canvas.SetClip(path, mode);
 		}
 
 		private void PlaySetClipRect(byte[] data, int flags)
@@ -647,7 +647,7 @@ namespace LanriVia
 			int idx = 0;
 			RectangleF rect = ReadRectangleF(data, ref idx, FloatSize);
 			CombineMode mode = CombineModeFromFlags(flags);
-			Canvas().SetClip(rect, mode);
+			Canvas.SetClip(rect, mode);
 		}
 
 		private void PlaySetClipRegion(byte[] data, int flags)
@@ -660,7 +660,7 @@ namespace LanriVia
 			Region region = Cache.GetSlot(ObjectId(flags)) as Region;
 			if (region == null)
 				return;
-			Canvas().SetClip(region, mode);
+			Canvas.SetClip(region, mode);
 		}
 
 		private void PlaySetCompositingMode(byte[] data, int flags)
@@ -683,8 +683,8 @@ namespace LanriVia
 			}
 			GraphicsUnit unit = (GraphicsUnit)flags;
 			float scale = BitConverter.ToSingle(data, 0);
-			Canvas().SetPageUnit(unit);
-			Canvas().SetPageScale(scale);
+			Canvas.SetPageUnit(unit);
+			Canvas.SetPageScale(scale);
 		}
 
 		private void PlaySetPixelOffsetMode(byte[] data, int flags)
@@ -701,7 +701,7 @@ namespace LanriVia
 			int x = BitConverter.ToInt32(data, idx);
 			idx += IntSize;
 			int y = BitConverter.ToInt32(data, idx);
-			Canvas().SetRenderingOrigin(new Point(x, y));
+			Canvas.SetRenderingOrigin(new Point(x, y));
 		}
 
 		private void PlaySetTextContrast(int flags)
@@ -716,7 +716,7 @@ namespace LanriVia
 		{
 			int idx = 0;
 			Matrix matrix = ReadMatrix(data, ref idx, FloatSize);
-			Canvas().SetTransform(matrix);
+			Canvas.SetTransform(matrix);
 		}
 
 		private void PlayTranslateWorldTransform(byte[] data, int flags)
@@ -732,7 +732,7 @@ namespace LanriVia
 			float yPixels = ReadValue(data, idx, FloatSize);
 			idx += FloatSize;
 			MatrixOrder order = MatrixOrderFromFlags(flags);
-			Canvas().TranslateTransform(xPixels, yPixels, order);
+			Canvas.Translate(xPixels, yPixels, order);
 		}
 
 		private Pen ReadPen(byte[] data, ref int offset)

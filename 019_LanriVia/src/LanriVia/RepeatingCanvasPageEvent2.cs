@@ -74,6 +74,11 @@ namespace LanriVia
             }
         }
 
+        int IPageEventHandler.GetPageCount()
+        {
+            return this.PageIndex;
+        }
+
         public bool RepeatOnLastPage
         {
             get
