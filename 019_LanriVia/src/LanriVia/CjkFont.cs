@@ -112,7 +112,7 @@ namespace LanriVia
 
 		public override string GetFontResourceKey()
 		{
-			return currentParams.Margins.BaseFontName();
+			return currentParams.Margins.GetName();
 		}
 
 		protected override void AddFontEntries()
@@ -290,7 +290,7 @@ namespace LanriVia
 		private void PrepareDescendantFont()
 		{
 			BuildDescendantFont(GetFontDescriptor());
-			GetFontDescriptor().SetFontProgram(currentParams.Canvas);
+			GetFontDescriptor().SetAttribute(currentParams.Canvas);
 		}
 	
 		private void BuildDescendantFont(PageRegion descriptor)
@@ -300,16 +300,16 @@ namespace LanriVia
 				throw new Exception("Empty PdfFontDescriptor pointer passed in");
 			}
 			RepeatingCanvasContent classicPdfFont = new RepeatingCanvasContent();
-			classicPdfFont.SetEntry(CidFontType.CIDFontType2);
-			classicPdfFont.SetEntry(GetFontResourceKey());
-			classicPdfFont.SetEntry(descriptor);
+			classicPdfFont.Canvas = CidFontType.CIDFontType2;
+			classicPdfFont.Label = GetFontResourceKey();
+			classicPdfFont.Barcode = descriptor;
 			PageLabel2 cIDSystemInfoType = new PageLabel2();
-			cIDSystemInfoType.SetRegistry(currentParams.Options.Registry());
-			cIDSystemInfoType.SetOrdering(currentParams.Options.Ordering());
-			cIDSystemInfoType.SetSupplement(currentParams.Options.Supplement());
-			classicPdfFont.SetEntry(cIDSystemInfoType);
-			classicPdfFont.SetEntry(1000);
-			classicPdfFont.SetEntry(currentParams.Content);
+			cIDSystemInfoType.DocumentId = currentParams.Options.DocumentId;
+			cIDSystemInfoType.ExternalFileName = currentParams.Options.ExternalFileName;
+			cIDSystemInfoType.ProGuid = currentParams.Options.ProGuid;
+			classicPdfFont.Shape = cIDSystemInfoType;
+			classicPdfFont.PageNumber = 1000;
+			classicPdfFont.Html = currentParams.Content;
 			RepeatingCanvasHandler2 classicPdfFont2 = new RepeatingCanvasHandler2();
 			classicPdfFont2.Header = GetFontResourceKey();
 			ElementList obj = new ElementList();

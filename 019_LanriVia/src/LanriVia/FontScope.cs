@@ -88,137 +88,137 @@ namespace LanriVia
 		/// </summary>
 		public bool IsItalic()
 		{
-			return (Style() & FontStyle2.ᜄ) != 0;
+			return (Style() & FontStyle2.AllowAnnotations) != 0;
 		}
 
 		public void SetItalic(bool value)
 		{
 			if (value)
 			{
-				SetStyle(Style() | FontStyle2.ᜄ);
+				SetStyle(Style() | FontStyle2.AllowAnnotations);
 			}
 			else
 			{
-				SetStyle(Style() & ~FontStyle2.ᜄ);
+				SetStyle(Style() & ~FontStyle2.AllowAnnotations);
 			}
 		}
 
 		public bool IsBold()
 		{
-			return (Style() & FontStyle2.ᜂ) != 0;
+			return (Style() & FontStyle2.AllowModify) != 0;
 		}
 
 		public void SetBold(bool value)
 		{
 			if (value)
 			{
-				SetStyle(Style() | FontStyle2.ᜂ);
+				SetStyle(Style() | FontStyle2.AllowModify);
 			}
 			else
 			{
-				SetStyle(Style() & ~FontStyle2.ᜂ);
+				SetStyle(Style() & ~FontStyle2.AllowModify);
 			}
 		}
 
 		public bool IsUnderlined()
 		{
-			return (Style() & FontStyle2.ᜁ) != 0;
+			return (Style() & FontStyle2.AllowPrint) != 0;
 		}
 
 		public void SetUnderlined(bool value)
 		{
 			if (value)
 			{
-				SetStyle(Style() | FontStyle2.ᜁ);
+				SetStyle(Style() | FontStyle2.AllowPrint);
 			}
 			else
 			{
-				SetStyle(Style() & ~FontStyle2.ᜁ);
+				SetStyle(Style() & ~FontStyle2.AllowPrint);
 			}
 		}
 
 		public bool IsStrikethrough()
 		{
-			return (Style() & FontStyle2.ᜈ) != 0;
+			return (Style() & FontStyle2.AllowHighQualityPrint) != 0;
 		}
 
 		public void SetStrikethrough(bool value)
 		{
 			if (value)
 			{
-				SetStyle(Style() | FontStyle2.ᜈ);
+				SetStyle(Style() | FontStyle2.AllowHighQualityPrint);
 			}
 			else
 			{
-				SetStyle(Style() & ~FontStyle2.ᜈ);
+				SetStyle(Style() & ~FontStyle2.AllowHighQualityPrint);
 			}
 		}
 
 		public bool IsSubscript()
 		{
-			return (Style() & FontStyle2.ᜃ) != 0;
+			return (Style() & FontStyle2.AllowCopy) != 0;
 		}
 
 		public void SetSubscript(bool value)
 		{
 			if (value)
 			{
-				SetStyle(Style() | FontStyle2.ᜃ);
+				SetStyle(Style() | FontStyle2.AllowCopy);
 			}
 			else
 			{
-				SetStyle(Style() & ~FontStyle2.ᜃ);
+				SetStyle(Style() & ~FontStyle2.AllowCopy);
 			}
 		}
 
 		public bool IsSuperscript()
 		{
-			return (Style() & FontStyle2.ᜆ) != 0;
+			return (Style() & FontStyle2.AllowAccessibility) != 0;
 		}
 
 		public void SetSuperscript(bool value)
 		{
 			if (value)
 			{
-				SetStyle(Style() | FontStyle2.ᜆ);
+				SetStyle(Style() | FontStyle2.AllowAccessibility);
 			}
 			else
 			{
-				SetStyle(Style() & ~FontStyle2.ᜆ);
+				SetStyle(Style() & ~FontStyle2.AllowAccessibility);
 			}
 		}
 
 		public bool IsSmallCaps()
 		{
-			return (Style() & FontStyle2.ᜅ) != 0;
+			return (Style() & FontStyle2.AllowFillForms) != 0;
 		}
 
 		public void SetSmallCaps(bool value)
 		{
 			if (value)
 			{
-				SetStyle(Style() | FontStyle2.ᜅ);
+				SetStyle(Style() | FontStyle2.AllowFillForms);
 			}
 			else
 			{
-				SetStyle(Style() & ~FontStyle2.ᜅ);
+				SetStyle(Style() & ~FontStyle2.AllowFillForms);
 			}
 		}
 
 		public bool IsAllCaps()
 		{
-			return (Style() & FontStyle2.ᜇ) != 0;
+			return (Style() & FontStyle2.AllowAssembly) != 0;
 		}
 
 		public void SetAllCaps(bool value)
 		{
 			if (value)
 			{
-				SetStyle(Style() | FontStyle2.ᜇ);
+				SetStyle(Style() | FontStyle2.AllowAssembly);
 			}
 			else
 			{
-				SetStyle(Style() & ~FontStyle2.ᜇ);
+				SetStyle(Style() & ~FontStyle2.AllowAssembly);
 			}
 		}
 

@@ -38,6 +38,21 @@ namespace LanriVia
 			return this.GetImage().GetFrameCount();
 		}
 
+		int INode.GetCurrentFrame()
+		{
+			return this.GetOrder();
+		}
+
+		void INode.SetCurrentFrame(int value)
+		{
+			this.SetOrder(value);
+		}
+
+		int INode.GetFrameCount()
+		{
+			return this.GetCount();
+		}
+
 		public IPdfElement GetContainer()
 		{
 			return (object)this._inner as IPdfElement;
@@ -48,19 +63,19 @@ namespace LanriVia
 			return this._inner.GetSourceImage();
 		}
 
-		public int GetPageNumber()
+		public int GetPixelWidth()
 		{
-			return this._inner.GetPageNumber();
+			return this._inner.GetPixelWidth();
 		}
 
-		public int GetRowCount()
+		public int GetPixelHeight()
 		{
-			return this._inner.GetRowCount();
+			return this._inner.GetPixelHeight();
 		}
 
-		public bool IsReady()
+		public bool GetIsMetafile()
 		{
-			return this._inner.IsReady();
+			return this._inner.GetIsMetafile();
 		}
 
 		public Metafile GetMetafile()
@@ -68,29 +83,29 @@ namespace LanriVia
 			return this._inner.GetMetafile();
 		}
 
-		public MemoryStream GetStream()
+		public MemoryStream GetMemoryBuffer()
 		{
-			return this._inner.GetStream();
+			return this._inner.GetMemoryBuffer();
 		}
 
-		public bool IsClosed()
+		public bool GetIsPrepared()
 		{
-			return this._inner.IsClosed();
+			return this._inner.GetIsPrepared();
 		}
 
-		public void Render(ElementWalker walker)
+		public void ApplyOptions(ElementWalker walker)
 		{
-			this._inner.Render(walker);
+			this._inner.ApplyOptions(walker);
 		}
 
-		public float GetWidth()
+		public float GetHorizontalDpi()
 		{
-			return this._inner.GetWidth();
+			return this._inner.GetHorizontalDpi();
 		}
 
-		public float GetHeight()
+		public float GetVerticalDpi()
 		{
-			return this._inner.GetHeight();
+			return this._inner.GetVerticalDpi();
 		}
 
 		protected internal string GetLabel()

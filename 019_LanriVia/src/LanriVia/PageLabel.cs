@@ -58,7 +58,7 @@ namespace LanriVia
             this.SetAlternateText(this.Title);
             this.SetToolTip(this.Title);
 
-            if (this.GetStyle().GetBorderMode() == 0)
+            if (this.Style.GetBorderMode() == 0)
                 this.DrawContent(this.GetRenderContext().GetCanvas(), true);
             else
                 this.DrawBackground(this.GetRenderContext().GetCanvas());
@@ -68,7 +68,7 @@ namespace LanriVia
 
         protected override void LayoutElement(RepeatingCanvas8 canvas)
         {
-            canvas.SetBounds(this.GetBounds());
+            canvas.SetBounds(this.Bounds);
         }
 
         void DrawCanvas(CanvasContent canvas)
@@ -77,13 +77,13 @@ namespace LanriVia
             CanvasSettings textFormat;
             float xx, yy;
 
-            RectangleF rect = this.GetBounds();
+            RectangleF rect = this.Bounds;
             this.InflateRectangle(ref rect, 1f);
 
             size = canvas.MeasureString(this.Title, this.Content);
 
             textFormat = new CanvasSettings();
-            textFormat.SetGlow(this.GetStyle().GetTextColor().IsEmpty ? PdfColor2.FromColor(Color.Black) : this.GetStyle().GetTextColor());
+            textFormat.SetGlow(this.Style.GetTextColor().IsEmpty ? PdfColor2.FromColor(Color.Black) : this.Style.GetTextColor());
             textFormat.SetStroke(RenderMode.Left);
 
             // center the rectangle for the font size

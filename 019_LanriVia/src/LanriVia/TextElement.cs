@@ -412,7 +412,7 @@ namespace LanriVia
                 {
                     return this.Info.FamilyName();
                 }
-                return this.FontResource.File.GetName();
+                return this.FontResource.File.FileName;
             }
             if (this.SourceFont == null)
             {
@@ -531,7 +531,7 @@ namespace LanriVia
             }
             if (this.IsCustomFont)
             {
-                if (this.GetFontKey() != other.FontResource.File.GetName())
+                if (this.GetFontKey() != other.FontResource.File.FileName)
                 {
                     return false;
                 }
@@ -618,7 +618,7 @@ namespace LanriVia
                 {
                     return;
                 }
-                MemoryStream source = this.FontResource.File.GetStream();
+                MemoryStream source = this.FontResource.File.Stream;
                 source.Position = 0L;
                 byte[] data = new byte[source.Length];
                 source.GetBuffer().CopyTo(data, 0);
@@ -766,16 +766,16 @@ namespace LanriVia
             if (this.GetFontType() == CidFontType2.Type0)
             {
                 RepeatingCanvasContent descendant = new RepeatingCanvasContent();
-                descendant.SetCidType(isCff ? CidFontType.Type0 : CidFontType.Type2);
-                descendant.SetBaseFont(this.resourceKey);
-                descendant.SetDescriptor(descriptor);
-                descendant.SetDefaultWidth(1000);
+                descendant.Canvas = isCff ? CidFontType.Type0 : CidFontType.Type2;
+                descendant.Label = this.resourceKey;
+                descendant.Barcode = descriptor;
+                descendant.PageNumber = 1000;
                 PageLabel2 systemInfo = new PageLabel2();
-                systemInfo.SetRegistry(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("Ÿž", 15));
-                systemInfo.SetOrdering(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("Ÿž", 15));
-                systemInfo.SetSupplement(0);
-                descendant.SetSystemInfo(systemInfo);
-                descendant.SetWidths(this.UsedChars == null ? new ElementList() : this.Program.MergeEntriesIntoTable(this.UsedChars, this.UsedGlyphs));
+                systemInfo.DocumentId = DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("Ÿž", 15);
+                systemInfo.ExternalFileName = DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("Ÿž", 15);
+                systemInfo.ProGuid = 0;
+                descendant.Shape = systemInfo;
+                descendant.Html = this.UsedChars == null ? new ElementList() : this.Program.MergeEntriesIntoTable(this.UsedChars, this.UsedGlyphs);
                 this.AddCidToGidMap(descendant, isCff);
                 this.FontDictionary = descendant;
             }
@@ -846,7 +846,7 @@ namespace LanriVia
                 index++;
             }
             cmap.Append(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("Ÿž", 10));
-            buffer.SetContent(cmap.ToString());
+            buffer.ReplaceContent(cmap.ToString());
             this.ToUnicode = buffer;
             this.GlyphIndices = glyphs;
         }
@@ -899,7 +899,7 @@ namespace LanriVia
             }
             else if (this.isCustomFont && this.FontResource != null)
             {
-                MemoryStream source = this.FontResource.File.GetStream();
+                MemoryStream source = this.FontResource.File.Stream;
                 source.Position = 0L;
                 byte[] buffer = new byte[source.Length];
                 source.GetBuffer().CopyTo(buffer, 0);
@@ -940,28 +940,28 @@ namespace LanriVia
         {
             this.ReadText(walker);
             PageRegion descriptor = this.CreateFontDescriptor();
-            descriptor.SetIsCff(this.Info.IsCff());
+            descriptor.SetUseWrapper(this.Info.IsCff());
             base.SetFontType(CidFontType2.Type0);
             this.Height = 0;
             this.Flags = 0;
             this.FontDescriptor = descriptor;
             base.SetFontEncoding(FontEncoding.IdentityH);
             MemoryStream fontStream = this.CreateFontStream(this.Info.IsCff());
-            descriptor.SetFontFile(new ContentBuffer());
-            descriptor.Items().SetStream(fontStream);
+            descriptor.SetItems(new ContentBuffer());
+            descriptor.Items().SetBuffer(fontStream);
             this.BuildDescendantFont(descriptor);
             if (this.GlyphIndices == null || this.GlyphIndices.Length == 0)
             {
                 return;
             }
-            descriptor.SetCidSet(new ContentBuffer());
+            descriptor.SetContainer(new ContentBuffer());
             byte[] cidSet = new byte[this.GlyphIndices[this.GlyphIndices.Length - 1] / 8 + 1];
             for (int i = 0; i < this.GlyphIndices.Length; i++)
             {
                 int glyph = this.GlyphIndices[i];
                 cidSet[glyph / 8] |= (byte)(128 >> glyph % 8);
             }
-            descriptor.Container().SetData(cidSet);
+            descriptor.Container().SetBytes(cidSet);
         }
 
         private string SanitizeName(string name)
@@ -991,20 +991,20 @@ namespace LanriVia
         private PageRegion CreateFontDescriptor()
         {
             PageRegion descriptor = new PageRegion();
-            descriptor.SetFontName(this.resourceKey);
-            descriptor.SetFlags(this.ComputeFlags());
+            descriptor.SetName(this.resourceKey);
+            descriptor.SetDepth(this.ComputeFlags());
             Geometry box = this.Info.BoundingBox();
             int width = Math.Abs(box.XMax - box.XMin);
             int boxHeight = Math.Abs(box.YMax - box.YMin);
-            descriptor.SetFontBox(new Rectangle(box.XMin, box.YMin, width, boxHeight));
-            descriptor.SetAverageWidth(this.GetCharWidthTable()[32]);
-            descriptor.SetItalicAngle((int)this.Info.ItalicAngle());
-            descriptor.SetCapHeight((int)this.Info.CapHeight());
-            descriptor.SetXHeight((int)this.Info.XHeight());
-            descriptor.SetStemV((int)this.Info.StemV());
-            descriptor.SetStemH((int)this.Info.StemH());
+            descriptor.SetBounds(new Rectangle(box.XMin, box.YMin, width, boxHeight));
+            descriptor.SetMarginTop(this.GetCharWidthTable()[32]);
+            descriptor.SetWidth((int)this.Info.ItalicAngle());
+            descriptor.SetSpacing((int)this.Info.CapHeight());
+            descriptor.SetSize((int)this.Info.XHeight());
+            descriptor.SetMarginLeft((int)this.Info.StemV());
+            descriptor.SetHeight((int)this.Info.StemH());
             descriptor.AddItem((int)this.Info.Leading());
-            descriptor.SetMaxWidth(this.GetCharWidthTable()[32]);
+            descriptor.SetHorizontalLine(this.GetCharWidthTable()[32]);
             return descriptor;
         }
 
