@@ -10,7 +10,8 @@ namespace CoDIA.Extension.DataTypes
 {
     public enum CommunicationType
     {
-        USE_CIP_EXCHANGE
+        USE_CIP_EXCHANGE,
+        CDI
     }
 }
 

@@ -6,7 +6,8 @@ using CoDIA.Extension.Frameworks.EDDDataObjects.ProtocolSpecific;
 using CoDIA.Extension.Interfaces.Frameworks.DataObjects.Framework;
 using CoDIA.Infrastructure.DesignByContract;
 using CoDIA.Services.Application.DataAccess;
-using BribeVik.xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1;
+using DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1;
+using DataAccessService = CoDIA.Services.Application.DataAccess.DataAccessService;
 using EH.DeviceModel.DataAccess.Data.FileStructure;
 using System;
 using System.Collections.Generic;
@@ -444,39 +445,39 @@ namespace BribeVik
       ///</summary>
       ///<param name="type">The data access type of the value</param>
       ///<returns>The proper Type that fits the value</returns>
-      public static xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType GetValueType_xQUANETIA(eValueType type)
+      public static DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType GetValueType_xDEH(eValueType type)
       {
          // Blob is the default here. Unsupported types only report through DbC.Fail, and if Fail
          // returns they keep this default.
-         xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType result = xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_ByteArrayValue;
+         DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType result = DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_ByteArrayValue;
 
          switch (type)
          {
-            case eValueType.Blob: result = xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_ByteArrayValue; break;
-            case eValueType.Date: result = xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_Date; break;
-            case eValueType.DateTime: result = xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_DateTime; break;
-            case eValueType.Double: result = xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_F64; break;
-            case eValueType.Duration: result = xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_Duration; break;
-            case eValueType.Float: result = xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_F32; break;
-            case eValueType.Int16: result = xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_S16; break;
-            case eValueType.Int32: result = xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_S32; break;
-            case eValueType.Int64: result = xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_S64; break;
-            case eValueType.Int8: result = xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_S8; break;
+            case eValueType.Blob: result = DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_ByteArrayValue; break;
+            case eValueType.Date: result = DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_Date; break;
+            case eValueType.DateTime: result = DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_DateTime; break;
+            case eValueType.Double: result = DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_F64; break;
+            case eValueType.Duration: result = DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_Duration; break;
+            case eValueType.Float: result = DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_F32; break;
+            case eValueType.Int16: result = DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_S16; break;
+            case eValueType.Int32: result = DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_S32; break;
+            case eValueType.Int64: result = DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_S64; break;
+            case eValueType.Int8: result = DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_S8; break;
             // Image, Menu, Method and NoValue have no value element in the file format.
             case eValueType.Image: DbC.Fail("BribeVik.infrastructure.GetxQUANETIAValueType", "Image cannot be converted to value in QUANETIA file"); break;
-            case eValueType.IP4: result = xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_IP4; break;
-            case eValueType.KFloat32: result = xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_KF32; break;
-            case eValueType.KFloat64: result = xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_KF64; break;
+            case eValueType.IP4: result = DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_IP4; break;
+            case eValueType.KFloat32: result = DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_KF32; break;
+            case eValueType.KFloat64: result = DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_KF64; break;
             case eValueType.Menu: DbC.Fail("BribeVik.infrastructure.GetxQUANETIAValueType", "Menu cannot be converted to value in QUANETIA file"); break;
             case eValueType.Method: DbC.Fail("BribeVik.infrastructure.GetxQUANETIAValueType", "Method cannot be converted to value in QUANETIA file"); break;
             case eValueType.NoValue: DbC.Fail("BribeVik.infrastructure.GetxQUANETIAValueType", "NoValue cannot be converted to value in QUANETIA file"); break;
-            case eValueType.String: result = xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_String; break;
-            case eValueType.Time: result = xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_Time; break;
-            case eValueType.TimeValue: result = xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_TimeValue; break;
-            case eValueType.UInt16: result = xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_U16; break;
-            case eValueType.UInt32: result = xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_U32; break;
-            case eValueType.UInt64: result = xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_U64; break;
-            case eValueType.UInt8: result = xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_U8; break;
+            case eValueType.String: result = DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_String; break;
+            case eValueType.Time: result = DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_Time; break;
+            case eValueType.TimeValue: result = DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_TimeValue; break;
+            case eValueType.UInt16: result = DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_U16; break;
+            case eValueType.UInt32: result = DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_U32; break;
+            case eValueType.UInt64: result = DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_U64; break;
+            case eValueType.UInt8: result = DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_U8; break;
             default: DbC.Fail("BribeVik.infrastructure.GetxQUANETIAValueType", "Unknown value type: " + type); break;
          }
 
@@ -488,38 +489,38 @@ namespace BribeVik
       /// </summary>
       /// <param name="type">eValueType that shall be mappe</param>
       /// <returns>The corresponding value type</returns>
-      public static BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType GetValueType_WriteList(eValueType type)
+      public static DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType GetValueType_WriteList(eValueType type)
       {
-         // Same mapping as GetValueType_xQUANETIA, but into the WriteList enum. The two mappings
+         // Same mapping as GetValueType_xDEH, but into the WriteList enum. The two mappings
          // must be changed together.
-         BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType result = BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_ByteArrayValue;
+         DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType result = DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_ByteArrayValue;
 
          switch (type)
          {
-            case eValueType.Blob: result = BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_ByteArrayValue; break;
-            case eValueType.Date: result = BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_Date; break;
-            case eValueType.DateTime: result = BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_DateTime; break;
-            case eValueType.Double: result = BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_F64; break;
-            case eValueType.Duration: result = BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_Duration; break;
-            case eValueType.Float: result = BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_F32; break;
-            case eValueType.Int16: result = BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_S16; break;
-            case eValueType.Int32: result = BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_S32; break;
-            case eValueType.Int64: result = BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_S64; break;
-            case eValueType.Int8: result = BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_S8; break;
+            case eValueType.Blob: result = DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_ByteArrayValue; break;
+            case eValueType.Date: result = DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_Date; break;
+            case eValueType.DateTime: result = DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_DateTime; break;
+            case eValueType.Double: result = DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_F64; break;
+            case eValueType.Duration: result = DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_Duration; break;
+            case eValueType.Float: result = DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_F32; break;
+            case eValueType.Int16: result = DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_S16; break;
+            case eValueType.Int32: result = DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_S32; break;
+            case eValueType.Int64: result = DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_S64; break;
+            case eValueType.Int8: result = DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_S8; break;
             case eValueType.Image: DbC.Fail("BribeVik.infrastructure.GetxQUANETIAValueType", "Image cannot be converted to value in QUANETIA file"); break;
-            case eValueType.IP4: result = BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_IP4; break;
-            case eValueType.KFloat32: result = BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_KF32; break;
-            case eValueType.KFloat64: result = BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_KF64; break;
+            case eValueType.IP4: result = DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_IP4; break;
+            case eValueType.KFloat32: result = DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_KF32; break;
+            case eValueType.KFloat64: result = DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_KF64; break;
             case eValueType.Menu: DbC.Fail("BribeVik.infrastructure.GetxQUANETIAValueType", "Menu cannot be converted to value in QUANETIA file"); break;
             case eValueType.Method: DbC.Fail("BribeVik.infrastructure.GetxQUANETIAValueType", "Method cannot be converted to value in QUANETIA file"); break;
             case eValueType.NoValue: DbC.Fail("BribeVik.infrastructure.GetxQUANETIAValueType", "NoValue cannot be converted to value in QUANETIA file"); break;
-            case eValueType.String: result = BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_String; break;
-            case eValueType.Time: result = BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_Time; break;
-            case eValueType.TimeValue: result = BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_TimeValue; break;
-            case eValueType.UInt16: result = BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_U16; break;
-            case eValueType.UInt32: result = BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_U32; break;
-            case eValueType.UInt64: result = BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_U64; break;
-            case eValueType.UInt8: result = BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_U8; break;
+            case eValueType.String: result = DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_String; break;
+            case eValueType.Time: result = DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_Time; break;
+            case eValueType.TimeValue: result = DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_TimeValue; break;
+            case eValueType.UInt16: result = DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_U16; break;
+            case eValueType.UInt32: result = DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_U32; break;
+            case eValueType.UInt64: result = DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_U64; break;
+            case eValueType.UInt8: result = DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_U8; break;
             default: DbC.Fail("BribeVik.infrastructure.GetxQUANETIAValueType", "Unknown value type: " + type); break;
          }
 
@@ -533,10 +534,10 @@ namespace BribeVik
       /// <returns>An object that can be serialized with XmlSerializer</returns>
       /// <remarks>This method is only a restriction. If the persistency should be changed some
       /// thing has to be done here with the given data!</remarks>
-      public static BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ParameterType GetPersistency (DataAccessService.WriteRequestData data, int order)
+      public static DEHFile.xDEH.Schemas.DEH_WriteList.ParameterType GetPersistency (DataAccessService.WriteRequestData data, int order)
       {
          // Order is written as text because the WriteList schema type holds it as a string.
-         BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ParameterType result = new BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.ParameterType();
+         DEHFile.xDEH.Schemas.DEH_WriteList.ParameterType result = new DEHFile.xDEH.Schemas.DEH_WriteList.ParameterType();
          result.Name = data.DataObjectReference.ToString();
          result.Order = order.ToString();
          // The element name and the item must describe the same type, or XmlSerializer rejects the
@@ -565,7 +566,7 @@ namespace BribeVik
          else if (result is EDDDateAndTimeType)
          {
             EDDDateAndTimeType		original = result as EDDDateAndTimeType;
-            BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.EDDDateAndTimeType	found = new BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.EDDDateAndTimeType();
+            DEHFile.xDEH.Schemas.DEH_WriteList.EDDDateAndTimeType	found = new DEHFile.xDEH.Schemas.DEH_WriteList.EDDDateAndTimeType();
             found.BaseYear = original.BaseYear;
             found.DayOfMonth = original.DayOfMonth;
             found.DayOfWeek = original.DayOfWeek;
@@ -582,7 +583,7 @@ namespace BribeVik
          else if (result is EDDDateType)
          {
             EDDDateType		original = result as EDDDateType;
-            BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.EDDDateType	found = new BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.EDDDateType();
+            DEHFile.xDEH.Schemas.DEH_WriteList.EDDDateType	found = new DEHFile.xDEH.Schemas.DEH_WriteList.EDDDateType();
             found.Day = original.Day;
             found.Month = original.Month;
             found.Year = original.Year;
@@ -591,7 +592,7 @@ namespace BribeVik
          else if (result is TimeValueType)
          {
             TimeValueType		original = result as TimeValueType;
-            BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.TimeValueType	found = new BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.TimeValueType();
+            DEHFile.xDEH.Schemas.DEH_WriteList.TimeValueType	found = new DEHFile.xDEH.Schemas.DEH_WriteList.TimeValueType();
             found.BaseDate = original.BaseDate;
             found.TimeValue = original.TimeValue;
             result = found;
@@ -599,7 +600,7 @@ namespace BribeVik
          else if (result is EDDTimeType)
          {
             EDDTimeType		original = result as EDDTimeType;
-            BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.EDDTimeType	found = new BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.EDDTimeType();
+            DEHFile.xDEH.Schemas.DEH_WriteList.EDDTimeType	found = new DEHFile.xDEH.Schemas.DEH_WriteList.EDDTimeType();
             found.HideDate = original.HideDate;
             found.HideDateSpecified = original.HideDateSpecified;
             found.Value = original.Value;
@@ -742,7 +743,7 @@ namespace BribeVik
       /// </summary>
       ///<param name="value">VariableType to convert</param>
       /// <returns>The corresponding cominiel value</returns>
-      public static CoDIAValue GetPersistency(xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.VariableType value)
+      public static CoDIAValue GetPersistency(DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.VariableType value)
       {
          CoDIAValue result = null;
 
@@ -754,13 +755,13 @@ namespace BribeVik
          // Time element for time values.
          switch (value.ItemElementName)
          {
-            case xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_ByteArrayValue:
+            case DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_ByteArrayValue:
                dummy.InnerText = value.Item as string;
                ByteArrayValue byval = new ByteArrayValue();
                result = byval.Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_Date:
+            case DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_Date:
                // The cast gives null if Item has another type, and then reading Year throws.
                EDDDateType datase = value.Item as EDDDateType; ;
                XmlElement item;
@@ -779,7 +780,7 @@ namespace BribeVik
                result = dat.Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_DateTime:
+            case DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_DateTime:
                EDDDateAndTimeType datatse = value.Item as EDDDateAndTimeType;
                // The order of the children differs from the order the writer used. The DateTime
                // reader is assumed to look children up by name, not by position.
@@ -815,31 +816,31 @@ namespace BribeVik
                result = datat.Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_Duration:
+            case DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_Duration:
                dummy.InnerText = value.Item as string;
                EDDDuration durt = new EDDDuration();
                result = durt.Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_F32:
+            case DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_F32:
                dummy.InnerText = value.Item as string;
                FloatValue fla = new FloatValue();
                result = ((NumericType)fla).Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_F64:
+            case DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_F64:
                dummy.InnerText = value.Item as string;
                DoubleValue dblv = new DoubleValue();
                result= ((NumericType)dblv).Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_IP4:
+            case DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_IP4:
                dummy.InnerText = value.Item as string;
                IP4Value ip = new IP4Value();
                result = ip.Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_KF32:
+            case DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_KF32:
                {
                   string val32 = value.Item as string;
                   // Expects the five byte layout written by GetPersistency for KFloat32: float
@@ -852,7 +853,7 @@ namespace BribeVik
                   break;
                }
 
-            case xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_KF64:
+            case DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_KF64:
                {
                   string val64 = value.Item as string;
                   // Expects the nine byte layout for KFloat64: double bytes at offsets 0 to 7 and
@@ -863,37 +864,37 @@ namespace BribeVik
                   break;
                }
 
-            case xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_S16:
+            case DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_S16:
                dummy.InnerText = value.Item as string;
                I16Value i16 = new I16Value();
                result = ((NumericType)i16).Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_S32:
+            case DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_S32:
                dummy.InnerText = value.Item as string;
                I32Value i32 = new I32Value();
                result = ((NumericType)i32).Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_S64:
+            case DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_S64:
                dummy.InnerText = value.Item as string;
                I64Value i64 = new I64Value();
                result = ((NumericType)i64).Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_S8:
+            case DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_S8:
                dummy.InnerText = value.Item as string;
                I8Value i8 = new I8Value();
                result = ((NumericType)i8).Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_String:
+            case DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_String:
                dummy.InnerText = value.Item as string;
                StringValue str = new StringValue();
                result = str.Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_Time:
+            case DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_Time:
                EDDTimeType timet = value.Item as EDDTimeType;
                // Time uses a new element called Time instead of the dummy element, and HideDate is
                // added only when the file says it was specified.
@@ -911,7 +912,7 @@ namespace BribeVik
                result=rt.Deserialize(time);
                break;
 
-            case xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_TimeValue:
+            case DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_TimeValue:
                TimeValueType timev = value.Item as TimeValueType;
                XmlElement dummy2;
 
@@ -925,25 +926,25 @@ namespace BribeVik
                result = rtv.Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_U16:
+            case DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_U16:
                dummy.InnerText = value.Item as string;
                U16Value u16 = new U16Value();
                result = ((NumericType)u16).Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_U32:
+            case DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_U32:
                dummy.InnerText = value.Item as string;
                U32Value u32 = new U32Value();
                result = ((NumericType)u32).Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_U64:
+            case DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_U64:
                dummy.InnerText = value.Item as string;
                U64Value u64 = new U64Value();
                result = ((NumericType)u64).Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.Crossplatform_QUANETIASchema_V1.ItemChoiceType.val_U8:
+            case DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.ItemChoiceType.val_U8:
                dummy.InnerText = value.Item as string;
                U8Value u8 = new U8Value();
                result = ((NumericType)u8).Deserialize(dummy);
@@ -962,7 +963,7 @@ namespace BribeVik
       /// </summary>
       /// <param name="value">VariableType to convert</param>
       /// <returns>The corresponding cominiel value</returns>
-      public static CoDIAValue GetPersistency(xQUANETIA.Schemas.QUANETIA_WriteList.ParameterType value)
+      public static CoDIAValue GetPersistency(DEHFile.xDEH.Schemas.DEH_WriteList.ParameterType value)
       {
          CoDIAValue result = null;
 
@@ -971,16 +972,16 @@ namespace BribeVik
 
          switch (value.ItemElementName)
          {
-            case xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_ByteArrayValue:
+            case DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_ByteArrayValue:
                dummy.InnerText = value.Item as string;
                ByteArrayValue byval = new ByteArrayValue();
                result = byval.Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_Date:
+            case DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_Date:
                // Mirrors the schema reader above; only the generated WriteList types are
                // different.
-               BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.EDDDateType datase = value.Item as BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.EDDDateType; ;
+               DEHFile.xDEH.Schemas.DEH_WriteList.EDDDateType datase = value.Item as DEHFile.xDEH.Schemas.DEH_WriteList.EDDDateType; ;
                XmlElement item;
 
                item = dummy.OwnerDocument.CreateElement("Year");
@@ -997,8 +998,8 @@ namespace BribeVik
                result = dat.Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_DateTime:
-               BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.EDDDateAndTimeType datatse = value.Item as BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.EDDDateAndTimeType;
+            case DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_DateTime:
+               DEHFile.xDEH.Schemas.DEH_WriteList.EDDDateAndTimeType datatse = value.Item as DEHFile.xDEH.Schemas.DEH_WriteList.EDDDateAndTimeType;
                item = dummy.OwnerDocument.CreateElement("BaseYear");
                item.InnerText = datatse.BaseYear;
                dummy.AppendChild(item);
@@ -1031,31 +1032,31 @@ namespace BribeVik
                result = datat.Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_Duration:
+            case DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_Duration:
                dummy.InnerText = value.Item as string;
                EDDDuration durt = new EDDDuration();
                result = durt.Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_F32:
+            case DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_F32:
                dummy.InnerText = value.Item as string;
                FloatValue fla = new FloatValue();
                result = ((NumericType)fla).Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_F64:
+            case DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_F64:
                dummy.InnerText = value.Item as string;
                DoubleValue dblv = new DoubleValue();
                result = ((NumericType)dblv).Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_IP4:
+            case DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_IP4:
                dummy.InnerText = value.Item as string;
                IP4Value ip = new IP4Value();
                result = ip.Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_KF32:
+            case DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_KF32:
                {
                   string val32 = value.Item as string;
                   // Same five byte KFloat32 layout as the schema reader: the float comes from
@@ -1066,7 +1067,7 @@ namespace BribeVik
                   break;
                }
 
-            case xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_KF64:
+            case DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_KF64:
                {
                   string val64 = value.Item as string;
                   // Same nine byte KFloat64 layout: the double comes from offset 0 and the decimal
@@ -1077,38 +1078,38 @@ namespace BribeVik
                   break;
                }
 
-            case xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_S16:
+            case DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_S16:
                dummy.InnerText = value.Item as string;
                I16Value i16 = new I16Value();
                result = ((NumericType)i16).Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_S32:
+            case DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_S32:
                dummy.InnerText = value.Item as string;
                I32Value i32 = new I32Value();
                result = ((NumericType)i32).Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_S64:
+            case DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_S64:
                dummy.InnerText = value.Item as string;
                I64Value i64 = new I64Value();
                result = ((NumericType)i64).Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_S8:
+            case DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_S8:
                dummy.InnerText = value.Item as string;
                I8Value i8 = new I8Value();
                result = ((NumericType)i8).Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_String:
+            case DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_String:
                dummy.InnerText = value.Item as string;
                StringValue str = new StringValue();
                result = str.Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_Time:
-               BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.EDDTimeType timet = value.Item as BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.EDDTimeType;
+            case DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_Time:
+               DEHFile.xDEH.Schemas.DEH_WriteList.EDDTimeType timet = value.Item as DEHFile.xDEH.Schemas.DEH_WriteList.EDDTimeType;
                XmlElement time = dummy.OwnerDocument.CreateElement("Time");
                time.InnerText = timet.Value;
                if (timet.HideDateSpecified)
@@ -1122,8 +1123,8 @@ namespace BribeVik
                result = rt.Deserialize(time);
                break;
 
-            case xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_TimeValue:
-               BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.TimeValueType timev = value.Item as BribeVik.xQUANETIA.Schemas.QUANETIA_WriteList.TimeValueType;
+            case DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_TimeValue:
+               DEHFile.xDEH.Schemas.DEH_WriteList.TimeValueType timev = value.Item as DEHFile.xDEH.Schemas.DEH_WriteList.TimeValueType;
                XmlElement dummy2;
 
                dummy2 = dummy.OwnerDocument.CreateElement("BaseDate");
@@ -1136,25 +1137,25 @@ namespace BribeVik
                result = rtv.Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_U16:
+            case DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_U16:
                dummy.InnerText = value.Item as string;
                U16Value u16 = new U16Value();
                result = ((NumericType)u16).Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_U32:
+            case DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_U32:
                dummy.InnerText = value.Item as string;
                U32Value u32 = new U32Value();
                result = ((NumericType)u32).Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_U64:
+            case DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_U64:
                dummy.InnerText = value.Item as string;
                U64Value u64 = new U64Value();
                result = ((NumericType)u64).Deserialize(dummy);
                break;
 
-            case xQUANETIA.Schemas.QUANETIA_WriteList.ItemChoiceType.val_U8:
+            case DEHFile.xDEH.Schemas.DEH_WriteList.ItemChoiceType.val_U8:
                dummy.InnerText = value.Item as string;
                U8Value u8 = new U8Value();
                result = ((NumericType)u8).Deserialize(dummy);

@@ -17,6 +17,8 @@ using CoDIA.Infrastructure.Logging;
 
 using DEHFile.Managers;
 using DEHFile.xDEH.Schemas;
+using Infrastructure = BribeVik.Infrastructure;
+using IdentDataManager = BribeVik.Managers.IdentDataManager;
 
 
 namespace DEHFile

@@ -28,6 +28,8 @@ using DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1;
 using MenuStructure = DEHFile.xDEH.Schemas.DEH_MenuStructure;
 
 using DEHFile.Managers;
+using Infrastructure = BribeVik.Infrastructure;
+using IdentDataManager = BribeVik.Managers.IdentDataManager;
 
 using CoDIA.Extension.Services.Implementation.Application.Communication.TransactionManagementService.CDI;
 

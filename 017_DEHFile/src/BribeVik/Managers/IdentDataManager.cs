@@ -13,6 +13,7 @@ using CoDIA.Infrastructure.DesignByContract;
 using System.Diagnostics;
 using CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService;
 using System.Text.RegularExpressions;
+using DataAccessClientData = CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService.DataAccessClientData;
 
 namespace BribeVik.Managers
 {

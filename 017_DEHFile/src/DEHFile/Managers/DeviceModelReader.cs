@@ -27,6 +27,7 @@ using CoDIA.Extension.Services;
 using CoDIA.Services.Application;
 using CoDIA.Services.Application.DataAccess;
 using CoDIA.Services.Application.DataAccess.DataAccessService;
+using CoDIA.Services.Application.DataAccess.DataAccessServices;
 using CoDIA.Services.Implementation;
 using CoDIA.Services.Implementation.DataAccess.DataAccessService;
 using CoDIA.Services.Implementation.Clients;
@@ -56,6 +57,8 @@ using DataSubset = DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.DataSubsetTyp
 using BinaryHeader = EH.DeviceModel.DataAccess.Data.BinaryHeader;
 using DataAccessService = CoDIA.Services.Application.DataAccess.DataAccessService;
 using FunctionExecutionService = CoDIA.Services.Application.UserInteraction.FunctionExecutionService;
+using Infrastructure = BribeVik.Infrastructure;
+using IdentDataManager = BribeVik.Managers.IdentDataManager;
 
 /// <summary>
 /// Class to read in the device model...

@@ -19,6 +19,9 @@ using EH.DeviceModel.DataAccess.Manager;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Infrastructure = BribeVik.Infrastructure;
+using BinaryHeader = EH.DeviceModel.DataAccess.Data.BinaryHeader;
+using DataAccessClientData = CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService.DataAccessClientData;
 
 namespace DEHFile.Managers
 {

@@ -1,4 +1,5 @@
 using CoDIA.Infrastructure.DesignByContract;
+using Infrastructure = BribeVik.Infrastructure;
 
 namespace DEHFile.xDEH
 {
