@@ -155,7 +155,7 @@ namespace LanriVia
 			IntPtr fileTimePtr = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(System.Runtime.InteropServices.ComTypes.FILETIME)));
 			Marshal.StructureToPtr(fileTime, fileTimePtr, true);
 			CharTypeNative.FileTimeToSystemTime(fileTimePtr, ref systemTime);
-			return new DateTime((int)systemTime.ᜀ, (int)systemTime.ᜁ, (int)systemTime.ᜃ, (int)systemTime.ᜄ, (int)systemTime.ᜅ, (int)systemTime.ᜆ, (int)systemTime.ᜇ);
+			return new DateTime((int)systemTime.Year, (int)systemTime.Month, (int)systemTime.Day, (int)systemTime.Hour, (int)systemTime.Minute, (int)systemTime.Second, (int)systemTime.Milliseconds);
 		}
 
 		private string DecodeName(EncodedData name)

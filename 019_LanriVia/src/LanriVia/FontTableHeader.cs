@@ -52,6 +52,8 @@ namespace LanriVia
 
 		public short MinRightSideBearing;
 
+		public short SuperscriptOffset;
+
 		public short XMaxExtent;
 
 		public short AscenderHeight;

@@ -201,7 +201,7 @@ internal sealed partial class FontTableReader
 			throw new System.Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 16));
 		}
 		LayoutSettings2 record = this.FindTableRecord(name);
-		this.SeekAbsolute(reader, record.GetOffset());
+		this.SeekAbsolute(reader, record.Offset);
 		return record;
 	}
 

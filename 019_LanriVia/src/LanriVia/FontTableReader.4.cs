@@ -72,7 +72,7 @@ namespace LanriVia
 					if (record != null)
 					{
 						tableCount++;
-						totalSize += AlignToFourBytes(record.ᜅ());
+						totalSize += AlignToFourBytes(record.End);
 					}
 				}
 			}
@@ -108,8 +108,8 @@ namespace LanriVia
 				}
 				else
 				{
-					writer.WriteInt32(record.ᜆ());
-					length = record.ᜅ();
+					writer.WriteInt32(record.Start);
+					length = record.End;
 				}
 				writer.WriteInt32(offset);
 				writer.WriteInt32(length);
@@ -134,8 +134,8 @@ namespace LanriVia
 				}
 				else
 				{
-					SeekAbsolute(reader, record.ᜄ());
-					writer.ReadFromStream(reader, record.ᜅ());
+					SeekAbsolute(reader, record.Offset);
+					writer.ReadFromStream(reader, record.End);
 				}
 			}
 			return writer.GetBuffer();
@@ -148,11 +148,11 @@ namespace LanriVia
 			{
 				throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
 			}
-			SetIndices(new int[GetSource().ᜁ().Length]);
+			SetIndices(new int[GetSource().Values().Length]);
 			int[] glyphs = new int[GetEntries().Count];
 			for (int i = 0; i < glyphs.Length; i++)
 			{
-				if ((int)GetEntries()[i] < GetSource().ᜁ().Length)
+				if ((int)GetEntries()[i] < GetSource().Values().Length)
 				{
 					glyphs[i] = (int)GetEntries()[i];
 				}
@@ -167,7 +167,7 @@ namespace LanriVia
 			{
 				try
 				{
-					size += GetSource().ᜁ()[glyph + 1] - GetSource().ᜁ()[glyph];
+					size += GetSource().Values()[glyph + 1] - GetSource().Values()[glyph];
 				}
 				catch
 				{
@@ -193,11 +193,11 @@ namespace LanriVia
 					next++;
 				}
 				GetIndices()[i] = position;
-				int start = GetSource().ᜁ()[i];
-				int length = GetSource().ᜁ()[i + 1] - start;
+				int start = GetSource().Values()[i];
+				int length = GetSource().Values()[i + 1] - start;
 				if (length > 0)
 				{
-					SeekAbsolute(reader, record.ᜄ() + start);
+					SeekAbsolute(reader, record.Offset + start);
 					ReadFully(reader, GetSecondBuffer(), position, length);
 					position += length;
 				}

@@ -65,7 +65,7 @@ namespace LanriVia
 			IntBuffer offsets = new IntBuffer();
 			if (GetIsEmpty())
 			{
-				int count = record.GetTableLength() / 2;
+				int count = record.End / 2;
 				offsets.Values(new int[count]);
 				for (int i = 0; i < count; i++)
 				{
@@ -74,7 +74,7 @@ namespace LanriVia
 			}
 			else
 			{
-				int count = record.GetTableLength() / 4;
+				int count = record.End / 4;
 				offsets.Values(new int[count]);
 				for (int i = 0; i < count; i++)
 				{
@@ -243,7 +243,7 @@ namespace LanriVia
 			{
 				return;
 			}
-			this.SeekAbsolute(reader, record.GetTableOffset() + offset);
+			this.SeekAbsolute(reader, record.Offset + offset);
 			int format = this.ToBigEndianInt32(reader.ReadBytes(2));
 			LoadResult kind = this.FindKindByValue(format);
 			if (kind == LoadResult.Simple)
@@ -269,7 +269,7 @@ namespace LanriVia
 			{
 				return;
 			}
-			this.SeekAbsolute(reader, record.GetTableOffset() + offset);
+			this.SeekAbsolute(reader, record.Offset + offset);
 			int format = this.ToBigEndianInt32(reader.ReadBytes(2));
 			if (this.FindKindByValue(format) == LoadResult.Segmented)
 			{

@@ -104,8 +104,8 @@ namespace LanriVia
                     }
 
                     SortKey2 entry = new SortKey2();
-                    entry.Rank = glyph;
-                    entry.Weight = this.ItemAt(entry.Rank);
+                    entry.Rank(glyph);
+                    entry.Weight(this.ItemAt(entry.Rank()));
 
                     int key;
                     if (this.GetIsReady() && (code & 65280) == 61440)
@@ -113,7 +113,7 @@ namespace LanriVia
                     else
                         key = code;
 
-                    entry.Level = key;
+                    entry.Level(key);
                     table[(object)key] = (object)entry;
                     this.RegisterEntry(A_3, entry);
                 }
@@ -128,9 +128,9 @@ namespace LanriVia
             for (int code = 0; code < 256; code++)
             {
                 SortKey2 entry = new SortKey2();
-                entry.Rank = (int)A_0.ReadByte();
-                entry.Weight = this.ItemAt(entry.Rank);
-                entry.Level = code;
+                entry.Rank((int)A_0.ReadByte());
+                entry.Weight(this.ItemAt(entry.Rank()));
+                entry.Level(code);
                 table.Add((object)code, (object)entry);
                 this.RegisterEntry(A_3, entry);
             }
@@ -146,10 +146,10 @@ namespace LanriVia
             for (int i = 0; i < entryCount; i++)
             {
                 SortKey2 entry = new SortKey2();
-                entry.Rank = this.ToBigEndianInt32(A_0.ReadBytes(2));
-                entry.Weight = this.ItemAt(entry.Rank);
+                entry.Rank(this.ToBigEndianInt32(A_0.ReadBytes(2)));
+                entry.Weight(this.ItemAt(entry.Rank()));
                 int code = i + firstCode;
-                entry.Level = code;
+                entry.Level(code);
                 table.Add((object)code, (object)entry);
                 this.RegisterEntry(A_3, entry);
             }

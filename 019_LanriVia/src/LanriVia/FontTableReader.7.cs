@@ -34,16 +34,16 @@ namespace LanriVia
 				string tag = GetTextEncoding().GetString(tagBytes);
 
 				LayoutSettings2 record = new LayoutSettings2();
-				record.SetChecksum(ToBigEndianInt32(reader.ReadBytes(4)));
-				record.SetOffset(ToBigEndianInt32(reader.ReadBytes(4)));
-				record.SetLength(ToBigEndianInt32(reader.ReadBytes(4)));
+				record.Start = ToBigEndianInt32(reader.ReadBytes(4));
+				record.Offset = ToBigEndianInt32(reader.ReadBytes(4));
+				record.End = ToBigEndianInt32(reader.ReadBytes(4));
 
 				GetPending().Add(tag, record);
 
 				// remember the table whose length is closest to the target length
-				if (Math.Abs(record.GetLength() - targetLength) < closestDistance)
+				if (Math.Abs(record.End - targetLength) < closestDistance)
 				{
-					closestDistance = Math.Abs(record.GetLength() - targetLength);
+					closestDistance = Math.Abs(record.End - targetLength);
 					closestTag = tag;
 					closestRecord = record;
 				}
@@ -62,7 +62,7 @@ namespace LanriVia
 			// shift all table offsets by the detected correction
 			foreach (LayoutSettings2 record in GetPending().Values)
 			{
-				record.SetOffset(record.GetOffset() + offsetCorrection);
+				record.Offset = record.Offset + offsetCorrection;
 			}
 		}
 
@@ -74,7 +74,7 @@ namespace LanriVia
 			}
 
 			LayoutSettings2 record = FindTableRecord(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 13));
-			SeekAbsolute(reader, record.GetOffset());
+			SeekAbsolute(reader, record.Offset);
 
 			ImageHeader header = new ImageHeader();
 			header.Depth(ReadInt32(reader));
@@ -242,7 +242,7 @@ namespace LanriVia
 					continue;
 				}
 
-				SeekAbsolute(reader, record.GetOffset() + stringsOffset + offset);
+				SeekAbsolute(reader, record.Offset + stringsOffset + offset);
 
 				if (platformId == 0 || platformId == 3)
 				{

@@ -206,7 +206,7 @@ namespace LanriVia
 					));
 			}
 
-			Font font = GetWriter().GetFont();
+			Font font = GetWriter().SourceFont;
 			int result = 0;
 			if (font == null)
 			{
@@ -221,14 +221,14 @@ namespace LanriVia
 			}
 
 			int savedPosition = (int) reader.BaseStream.Position;
-			int offset = record.GetTableOffset();
+			int offset = record.Offset;
 			while (offset >= 0)
 			{
 				reader.BaseStream.Position = (long) offset;
-				byte[] candidate = reader.ReadBytes(record.GetTableLength());
+				byte[] candidate = reader.ReadBytes(record.End);
 				if (BytesEqual(tableData, candidate))
 				{
-					result = offset - record.GetTableOffset();
+					result = offset - record.Offset;
 					break;
 				}
 

@@ -60,6 +60,11 @@ namespace LanriVia
 
 		public static object SyncRoot;
 
+		private void Initialize(IntPtr fontHandle)
+		{
+			handle = fontHandle;
+		}
+
 		/// <summary>
 		/// Treated as empty when the sink reports a quality of zero; throws if no sink has been
 		/// set, since the sink is dereferenced without a check.

@@ -230,7 +230,7 @@ namespace LanriVia
 				if( rightToLeft )
 					scriptControl.Value |= 1;
 
-				ret = UniscribeNative.ScriptItemize( text, text.Length, cMaxItems, ref scriptState, ref scriptControl, items, ref itemCount );
+				ret = UniscribeNative.ScriptItemize( text, text.Length, cMaxItems, ref scriptControl, ref scriptState, items, ref itemCount );
 
 				if( ret != S_OK && ( ret != E_OUTOFMEMORY || retryCount >= maxRetries ) )
 				{

@@ -19,14 +19,14 @@ namespace LanriVia
 
 		internal struct ScriptAnalysis
 		{
-			public ushort Script;
+			public ushort Flags;
 
-			public UniscribeNative.ScriptControl Control;
+			public UniscribeNative.ScriptState State;
 		}
 
 		internal struct ScriptState
 		{
-			public int Bits;
+			public ushort Bits;
 		}
 
 		internal struct ScriptVisAttr
