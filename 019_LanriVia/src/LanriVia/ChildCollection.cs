@@ -51,7 +51,7 @@ namespace LanriVia
                 ArrayList list = new ArrayList();
                 foreach (CellCollection cellCollection in _boxPositionList)
                 {
-                    TableCell[] cells = cellCollection.ToCellArray();
+                    TableCell[] cells = cellCollection.ToCellArray;
                     for (int i = 0; i < cells.Length; i++)
                         list.Add(cells[i]);
                 }

@@ -30,11 +30,11 @@ namespace LanriVia
 				return false;
 			}
 			BitmapData2 page = this.GetCurrentPage();
-			RenderMode previousMode = context.ᡫ();
-			context.ᡬ(RenderMode.ᜁ);
+			RenderMode previousMode = context.GetStroke();
+			context.SetStroke(RenderMode.ᜁ);
 			location = this.ResetPointY(location);
-			page.__n05c222bb61bee50d74251095().DrawTextInBounds(location, text, font, context, clipBounds);
-			context.ᡬ(previousMode);
+			page.GetPainter().DrawTextInBounds(location, text, font, context, clipBounds);
+			context.SetStroke(previousMode);
 			return true;
 		}
 
@@ -58,11 +58,11 @@ namespace LanriVia
 				return false;
 			}
 			BitmapData2 page = this.GetCurrentPage();
-			RenderMode previousMode = context.ᡫ();
-			context.ᡬ(RenderMode.ᜁ);
+			RenderMode previousMode = context.GetStroke();
+			context.SetStroke(RenderMode.ᜁ);
 			bounds = this.ResetRectangleTop(bounds);
-			page.__n05c222bb61bee50d74251095().LayoutAndDrawLines(bounds, firstValue, secondValue, context, clipBounds);
-			context.ᡬ(previousMode);
+			page.GetPainter().LayoutAndDrawLines(bounds, firstValue, secondValue, context, clipBounds);
+			context.SetStroke(previousMode);
 			return true;
 		}
 
@@ -86,11 +86,11 @@ namespace LanriVia
 				return false;
 			}
 			BitmapData2 page = this.GetCurrentPage();
-			RenderMode previousMode = context.ᡫ();
-			context.ᡬ(RenderMode.ᜁ);
+			RenderMode previousMode = context.GetStroke();
+			context.SetStroke(RenderMode.ᜁ);
 			this.NormalizeFourPoints(ref point1, ref point2, ref point3, ref point4);
-			page.__n05c222bb61bee50d74251095().RenderQuad(point1, point2, point3, point4, context, clipBounds);
-			context.ᡬ(previousMode);
+			page.GetPainter().RenderQuad(point1, point2, point3, point4, context, clipBounds);
+			context.SetStroke(previousMode);
 			return true;
 		}
 
@@ -122,11 +122,11 @@ namespace LanriVia
 				return false;
 			}
 			BitmapData2 page = this.GetCurrentPage();
-			RenderMode previousMode = context.ᡫ();
-			context.ᡬ(RenderMode.ᜁ);
+			RenderMode previousMode = context.GetStroke();
+			context.SetStroke(RenderMode.ᜁ);
 			location = this.ResetPointY(location);
-			page.__n05c222bb61bee50d74251095().LayoutCore(location, size, firstNode, secondNode, context, clipBounds);
-			context.ᡬ(previousMode);
+			page.GetPainter().LayoutCore(location, size, firstNode, secondNode, context, clipBounds);
+			context.SetStroke(previousMode);
 			return true;
 		}
 
@@ -158,11 +158,11 @@ namespace LanriVia
 				return false;
 			}
 			BitmapData2 page = this.GetCurrentPage();
-			RenderMode previousMode = context.ᡫ();
-			context.ᡬ(RenderMode.ᜁ);
+			RenderMode previousMode = context.GetStroke();
+			context.SetStroke(RenderMode.ᜁ);
 			location = this.ResetPointY(location);
-			page.__n05c222bb61bee50d74251095().Render(location, node, size, context, clipBounds);
-			context.ᡬ(previousMode);
+			page.GetPainter().Render(location, node, size, context, clipBounds);
+			context.SetStroke(previousMode);
 			return true;
 		}
 
@@ -186,11 +186,11 @@ namespace LanriVia
 				return false;
 			}
 			BitmapData2 page = this.GetCurrentPage();
-			RenderMode previousMode = context.ᡫ();
-			context.ᡬ(RenderMode.ᜁ);
+			RenderMode previousMode = context.GetStroke();
+			context.SetStroke(RenderMode.ᜁ);
 			center = this.CenterVertically(center, width, height);
-			page.__n05c222bb61bee50d74251095().DrawEllipse(center, width, angle, height, context, clipBounds);
-			context.ᡬ(previousMode);
+			page.GetPainter().DrawEllipse(center, width, angle, height, context, clipBounds);
+			context.SetStroke(previousMode);
 			return true;
 		}
 
@@ -214,11 +214,11 @@ namespace LanriVia
 				return false;
 			}
 			BitmapData2 page = this.GetCurrentPage();
-			RenderMode previousMode = context.ᡫ();
-			context.ᡬ(RenderMode.ᜁ);
+			RenderMode previousMode = context.GetStroke();
+			context.SetStroke(RenderMode.ᜁ);
 			bounds = this.ResetRectangleTop(bounds);
-			page.__n05c222bb61bee50d74251095().DrawRectCore(bounds, context, clipBounds);
-			context.ᡬ(previousMode);
+			page.GetPainter().DrawRectCore(bounds, context, clipBounds);
+			context.SetStroke(previousMode);
 			return true;
 		}
 
@@ -242,11 +242,11 @@ namespace LanriVia
 				return false;
 			}
 			BitmapData2 page = this.GetCurrentPage();
-			RenderMode previousMode = context.ᡫ();
-			context.ᡬ(RenderMode.ᜁ);
+			RenderMode previousMode = context.GetStroke();
+			context.SetStroke(RenderMode.ᜁ);
 			this.NormalizeOffsets(ref start, ref end);
-			page.__n05c222bb61bee50d74251095().DrawLineCore(start, end, context, clipBounds);
-			context.ᡬ(previousMode);
+			page.GetPainter().DrawLineCore(start, end, context, clipBounds);
+			context.SetStroke(previousMode);
 			return true;
 		}
 
@@ -274,11 +274,11 @@ namespace LanriVia
 				return false;
 			}
 			BitmapData2 page = this.GetCurrentPage();
-			RenderMode previousMode = context.ᡫ();
-			context.ᡬ(RenderMode.ᜁ);
+			RenderMode previousMode = context.GetStroke();
+			context.SetStroke(RenderMode.ᜁ);
 			location = this.OffsetLines(location, segments);
-			page.__n05c222bb61bee50d74251095().RenderElements(location, segments, context, clipBounds);
-			context.ᡬ(previousMode);
+			page.GetPainter().RenderElements(location, segments, context, clipBounds);
+			context.SetStroke(previousMode);
 			return true;
 		}
 	}

@@ -64,7 +64,7 @@ internal class PageCollection : CanvasWrapper, ItemSource, ICollection, IEnumera
 		EndRendering();
 
 		RepeatingCanvas6 pcanvasDrawElement = page as RepeatingCanvas6;
-		if (this.GetHost() != page.GetHost())
+		if (this.GetHost() != page.GetDocument())
 		{
 			pcanvasDrawElement = (page as RepeatingCanvas6).CloneCanvas(this.GetHost(), GetCanvas());
 			pcanvasDrawElement.SetVisible(true);
@@ -91,7 +91,7 @@ internal class PageCollection : CanvasWrapper, ItemSource, ICollection, IEnumera
 		EndRendering();
 
 		RepeatingCanvas6 pcanvasDrawElement = page as RepeatingCanvas6;
-		if (this.GetHost() != page.GetHost())
+		if (this.GetHost() != page.GetDocument())
 		{
 			pcanvasDrawElement = (page as RepeatingCanvas6).CloneCanvas(this.GetHost(), GetCanvas());
 			pcanvasDrawElement.SetVisible(true);
@@ -187,7 +187,7 @@ internal class PageCollection : CanvasWrapper, ItemSource, ICollection, IEnumera
 						{
 							ElementBlock childPage = (ElementBlock)itemToInsert.GetCurrent();
 							childCollection.InsertPageAt(insertIndex++, childPage);
-							childPage.SetCanvas(childCollection.Document());
+							childPage.SetCanvas(childCollection.Document);
 						}
 					}
 					finally

@@ -75,7 +75,7 @@ namespace LanriVia
       {
         if (current.IsWithin(A_0, A_1, A_2, A_3))
         {
-          RectangleF rectangle = current.Bounds();
+          RectangleF rectangle = current.Bounds;
           // RectangleF fields are float and are widened to double for this test, so equality holds
           // only for values a float stores exactly: 0.5 matches, but 0.1 compared with 0.1f
           // widened does not.

@@ -43,7 +43,7 @@ namespace LanriVia
 	            while (num < count)
 	            {
 	                CanvasProxy font = GetItem(num) as CanvasProxy;
-	                if (font.GetPageMetrics() != null && font.GetPageMetrics().GetStyle() == FontStyle.Regular && font.GetSyncedCanvas().GetFontName() == fontName)
+	                if (font.GetPageMetrics() != null && font.GetPageMetrics().GetStyle() == FontStyle.Regular && font.GetSyncedCanvas().GetBounds() == fontName)
 	                {
 	                    result = font;
 	                    break;
@@ -238,7 +238,7 @@ namespace LanriVia
 	        if (font.GetPageMetrics() != null)
 	        {
 	            TextElement textFont = font.GetPageMetrics() as TextElement;
-	            if (textFont != null && GetHost() != null && textFont.Info().IsActive())
+	            if (textFont != null && GetHost() != null && textFont.Info.IsActive())
 	                GetHost().FontsActive = true;
 	        }
 	        return font;
@@ -303,7 +303,7 @@ namespace LanriVia
 	        if (created.GetPageMetrics() != null)
 	        {
 	            TextElement textFont = created.GetPageMetrics() as TextElement;
-	            if (textFont != null && GetHost() != null && textFont.Info().IsActive())
+	            if (textFont != null && GetHost() != null && textFont.Info.IsActive())
 	                GetHost().FontsActive = true;
 	        }
 	        return created;

@@ -15,10 +15,10 @@ namespace LanriVia
             if (A_0) {
                 return;
             }
-            if (A_2.GetContent() == null) {
+            if (A_2.GetHeader() == null) {
                 return;
             }
-            if (A_2.GetContent().GetTextBlocks() == null) {
+            if (A_2.GetHeader().GetTextBlocks() == null) {
                 return;
             }
             if (!A_2.EmitsText()) {
@@ -29,7 +29,7 @@ namespace LanriVia
             if (!((object)A_1 is CanvasContext) && !((object)A_1 is RepeatingCanvas)) {
                 return;
             }
-            TextBlock2[] arrayRects = A_2.GetContent().GetTextBlocks();
+            TextBlock2[] arrayRects = A_2.GetHeader().GetTextBlocks();
             for (int numRect = 0; numRect < arrayRects.Length; numRect++) {
                 TextBlock2 bTextRect = arrayRects[numRect];
                 System.Drawing.RectangleF bRecElemRect = bTextRect.Area();
@@ -119,17 +119,17 @@ namespace LanriVia
             // When this is false the stack is never read or pushed, so every entry becomes a
             // top-level outline.
             bool hasStack = A_1.GetOptions().NestOutlines;
-            if (A_1.GetContent() == null) {
+            if (A_1.GetHeader() == null) {
                 return;
             }
-            if (A_1.GetContent().GetFragments() == null) {
+            if (A_1.GetHeader().GetFragments() == null) {
                 return;
             }
             if (!((object)A_0 is CanvasContext)) {
                 return;
             }
-            for (int numRectFrame = 0; numRectFrame < A_1.GetContent().GetFragments().Count; numRectFrame++) {
-                PageFragment bFragment = (PageFragment)A_1.GetContent().GetFragments().GetByIndex(numRectFrame);
+            for (int numRectFrame = 0; numRectFrame < A_1.GetHeader().GetFragments().Count; numRectFrame++) {
+                PageFragment bFragment = (PageFragment)A_1.GetHeader().GetFragments().GetByIndex(numRectFrame);
                 uint levelOfRectFrame = bFragment.Order();
                 System.Drawing.RectangleF bRecElemRect = bFragment.Bounds();
                 if (!A_1.IgnoresClip() && A_1.GetClipRegion().IsOutside(bRecElemRect.X, bRecElemRect.Y, bRecElemRect.Width, bRecElemRect.Height)) {
@@ -196,7 +196,7 @@ namespace LanriVia
         }
         private void EmitOverflowRuns(BitmapData2 A_0, RenderContext A_1, System.Drawing.PointF A_2, double A_3, double A_4, double A_5, RectangleF A_6)
         {
-            if (A_1.GetContent() == null) {
+            if (A_1.GetHeader() == null) {
                 return;
             }
             if (!((object)A_0 is CanvasContext)) {
@@ -204,8 +204,8 @@ namespace LanriVia
             }
             CanvasContext bPatternElement = (object)A_0 as CanvasContext;
             int intPageIndex = pageState.Pages.IndexOf(bPatternElement);
-            for (int intFilterRectIdx = 0; intFilterRectIdx < A_1.GetContent().GetContentBoxes().Count; intFilterRectIdx++) {
-                ContentBox bFilterRect = (ContentBox)A_1.GetContent().GetContentBoxes().GetByIndex(intFilterRectIdx);
+            for (int intFilterRectIdx = 0; intFilterRectIdx < A_1.GetHeader().GetContentBoxes().Count; intFilterRectIdx++) {
+                ContentBox bFilterRect = (ContentBox)A_1.GetHeader().GetContentBoxes().GetByIndex(intFilterRectIdx);
                 // Only boxes with a negative index are placed. Once a box gets a page index it is
                 // skipped on later calls. If the page is not in Pages, IndexOf gives -1 and the
                 // box stays eligible.

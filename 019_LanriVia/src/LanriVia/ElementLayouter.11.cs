@@ -76,7 +76,7 @@ namespace LanriVia
 				RectangleF pdfrt = activetextsearchresult.Bounds();
 
 				// Items inside hidden areas are skipped unless hidden areas are ignored.
-				if (!page.IgnoreHiddenAreas() && page.HiddenAreas().Contains(pdfrt.X, pdfrt.Y, pdfrt.Width, pdfrt.Height))
+				if (!page.IgnoreHiddenAreas() && page.GetMargins().Contains(pdfrt.X, pdfrt.Y, pdfrt.Width, pdfrt.Height))
 					continue;
 
 				// Source bounds are scaled, shifted by the element offset, and moved up by

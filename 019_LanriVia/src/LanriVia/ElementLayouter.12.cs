@@ -26,8 +26,8 @@ namespace LanriVia
 			for (int i = 0; i < context.Annotations().TextRegions().Count; i++)
 			{
 				LayoutElement element = (LayoutElement)context.Annotations().TextRegions().GetByIndex(i);
-				RectangleF bounds = element.Bounds();
-				if (!context.IgnoreHiddenRegions() && context.HiddenRegions().ContainsArea((double)bounds.X, (double)bounds.Y, (double)bounds.Width, (double)bounds.Height))
+				RectangleF bounds = element.Bounds;
+				if (!context.IgnoreHiddenRegions() && context.GetMargins().ContainsArea((double)bounds.X, (double)bounds.Y, (double)bounds.Width, (double)bounds.Height))
 				{
 					continue;
 				}
@@ -97,8 +97,8 @@ namespace LanriVia
 				{
 					// pageIndex stays -1 when content is not a CanvasContext or is not found in
 					// the page list.
-					element.Children().Add(pageIndex);
-					element.Fragments().Add(fragment);
+					element.Children.Add(pageIndex);
+					element.Fragments.Add(fragment);
 				}
 			}
 		}
@@ -123,10 +123,10 @@ namespace LanriVia
 			for (int i = 0; i < context.Annotations().LinkRegions().Count; i++)
 			{
 				LayoutElement element = (LayoutElement)context.Annotations().LinkRegions().GetByIndex(i);
-				RectangleF bounds = element.Bounds();
+				RectangleF bounds = element.Bounds;
 				// Unlike the text pass, hidden link regions are always skipped, because there is
 				// no IgnoreHiddenRegions check here.
-				if (context.HiddenRegions().Contains(bounds.X, bounds.Y, bounds.Width, bounds.Height))
+				if (context.GetMargins().Contains(bounds.X, bounds.Y, bounds.Width, bounds.Height))
 				{
 					continue;
 				}
@@ -148,8 +148,8 @@ namespace LanriVia
 				RectangleF fragment = new RectangleF((float)left, (float)top, (float)width, (float)height);
 				if (fragment.Height > 0f && fragment.Width > 0f)
 				{
-					element.Children().Add(pageIndex);
-					element.Fragments().Add(fragment);
+					element.Children.Add(pageIndex);
+					element.Fragments.Add(fragment);
 				}
 			}
 		}

@@ -15,11 +15,11 @@ namespace LanriVia {
             System.Collections.ArrayList shortenedBreaks = new System.Collections.ArrayList();
             double scale = 1d;
             double scaleX = 1d;
-            bool isCanvas = elements[0].IsPageCanvas();
-            bool repeat = isCanvas && context.Settings().RepeatCanvas;
-            bool keepTogether = context.Settings().KeepTogether;
-            float topMargin = context.TopMargin();
-            float bottomMargin = context.BottomMargin();
+            bool isCanvas = elements[0].GetIsMetafile();
+            bool repeat = isCanvas && context.GetValidationState().RepeatCanvas;
+            bool keepTogether = context.GetValidationState().KeepTogether;
+            float topMargin = context.GetTopPadding();
+            float bottomMargin = context.GetBottomPadding();
             scale = scaleX = width / sizes[0].Width;
 
             double totalHeight = 0d;
@@ -42,14 +42,14 @@ namespace LanriVia {
                 this.PlaceImages(context, elements, sizes, repeat, imageMap, imageSizes);
             }
 
-            if (isCanvas && context.ClipSource() != null) {
-                foreach (BoundsWrapper region in context.ClipSource().GetRegions()) {
-                    ClipRegion clip = new ClipRegion(region.Bounds());
-                    context.ClipRegions().Add(clip);
+            if (isCanvas && context.GetHeader() != null) {
+                foreach (BoundsWrapper region in context.GetHeader().Shapes) {
+                    ClipRegion clip = new ClipRegion(region.Bounds);
+                    context.GetMargins().Add(clip);
                 }
             }
 
-            if (!repeat && elements[0].IsPageCanvas()) {
+            if (!repeat && elements[0].GetIsMetafile()) {
                 context.SetVerticalOffset(0);
                 for (int i = 0; i < elements.Length; i++) {
                     INode element = elements[i];
@@ -60,16 +60,16 @@ namespace LanriVia {
 
             int firstPageIndex = -1;
             if (page is CanvasContext) {
-                firstPageIndex = this.pageState.Pages().IndexOf(page as CanvasContext);
+                firstPageIndex = this.pageState.Pages.IndexOf(page as CanvasContext);
             }
 
-            bool wrapText = this.pageState.Mode() == ColorMode.Rgb || this.pageState.Mode() == ColorMode.Cmyk || this.pageState.Mode() == ColorMode.Gray;
-            bool wrapLines = this.pageState.Mode() == ColorMode.Cmyk || this.pageState.Mode() == ColorMode.Gray;
-            int initialPageCount = this.pageState.Pages().Count;
+            bool wrapText = this.pageState.ColorSpace() == ColorSpaceKind.Rgb || this.pageState.ColorSpace() == ColorSpaceKind.Cmyk || this.pageState.ColorSpace() == ColorSpaceKind.Gray;
+            bool wrapLines = this.pageState.ColorSpace() == ColorSpaceKind.Cmyk || this.pageState.ColorSpace() == ColorSpaceKind.Gray;
+            int initialPageCount = this.pageState.Pages.Count;
             ElementState[] states = null;
             int stateLimit = -1;
-            if (context.IsLayoutEnabled() && !keepTogether && page is CanvasContext) {
-                breakPositions = this.LayoutLines(context, scale, position.Y / scale, page as CanvasContext, firstPageIndex, context.Settings(), shortenedBreaks, totalHeight / scale, isCanvas, isCanvas, out states, out stateLimit);
+            if (context.GetValidationEnabled() && !keepTogether && page is CanvasContext) {
+                breakPositions = this.LayoutLines(context, scale, position.Y / scale, page as CanvasContext, firstPageIndex, context.GetValidationState(), shortenedBreaks, totalHeight / scale, isCanvas, isCanvas, out states, out stateLimit);
             }
 
             if (scale != 1d) {
@@ -90,8 +90,8 @@ namespace LanriVia {
             bool breakBefore = true;
             bool breakAfter = true;
             if (context != null) {
-                breakBefore = context.AllowBreakBefore();
-                breakAfter = context.AllowBreakAfter();
+                breakBefore = !context.GetAvoidImageBreak();
+                breakAfter = !context.GetAvoidImageBreak();
             }
 
             System.Collections.ArrayList slotBounds = new System.Collections.ArrayList();
@@ -120,7 +120,7 @@ namespace LanriVia {
                             breakIndex++;
                         }
 
-                        double pageAvailable = page.Layout().ComputeAvailableWidth(0f, context);
+                        double pageAvailable = page.GetPainter().ComputeAvailableWidth(0f, context);
                         double headerHeight = 0d;
                         double footerHeight = 0d;
                         System.Collections.ArrayList placedBefore = new System.Collections.ArrayList();
@@ -153,9 +153,9 @@ namespace LanriVia {
                                 bounds.Height -= (float)scale;
                             }
                             if (page is CanvasContext) {
-                                pageIndex = this.pageState.Pages().IndexOf(page as CanvasContext);
+                                pageIndex = this.pageState.Pages.IndexOf(page as CanvasContext);
                             }
-                            if (context.IsMeasureOnly()) {
+                            if (context.GetIsHidden()) {
                                 bounds = System.Drawing.RectangleF.Empty;
                             }
                             sourceTop = consumed / scale;
@@ -173,9 +173,9 @@ namespace LanriVia {
                             bounds = new System.Drawing.RectangleF(firstOnPage ? position : new System.Drawing.PointF(position.X, topMargin + (float)headerHeight), new System.Drawing.SizeF(contentWidth, (float)chunkHeight));
                             lastBounds = bounds;
                             if (page is CanvasContext) {
-                                pageIndex = this.pageState.Pages().IndexOf(page as CanvasContext);
+                                pageIndex = this.pageState.Pages.IndexOf(page as CanvasContext);
                             }
-                            if (context.IsMeasureOnly()) {
+                            if (context.GetIsHidden()) {
                                 bounds = System.Drawing.RectangleF.Empty;
                             }
                             sourceTop = consumed / scale;
@@ -192,8 +192,8 @@ namespace LanriVia {
 
                         if (pageIndex != lastPageIndex) {
                             CanvasBand band = new CanvasBand(pageIndex, lastBounds, states != null ? states.Length : -1, this.pageState);
-                            if (context != null && context.Tracker() != null) {
-                                context.Tracker().Record(band);
+                            if (context != null && context.GetBackground() != null) {
+                                context.GetBackground().RaisePageEnd(band);
                             }
                         }
                         lastPageIndex = pageIndex;
@@ -213,19 +213,19 @@ namespace LanriVia {
                         }
 
                         if (repeat) {
-                            RepeatingCanvas canvas = (RepeatingCanvas)this.pageState.CreateCanvas(new System.Drawing.SizeF(sizes[elementIndex].Width, sizes[elementIndex].Height));
-                            canvas.Layout().IsVisible(true);
-                            canvas.Layout().IsLocked(context.LockElements());
+                            RepeatingCanvas canvas = (RepeatingCanvas)this.pageState.WrapSizeBox(new System.Drawing.SizeF(sizes[elementIndex].Width, sizes[elementIndex].Height));
+                            canvas.Layout().IsVisible = true;
+                            canvas.Layout().IsLocked = context.GetIsSelected();
                             TextFragment fragment = new TextFragment(canvas, fragmentPage, sourceTop, sourceOffset, sourceHeight, sizes[elementIndex].Width, targetX, targetY, targetWidth, targetHeight, bounds, elementCounter);
-                            context.Fragments().Add(fragment);
-                            if (fragment.LineHeight() > 0d && fragment.Advance() > 0d) {
+                            context.GetOverlay().Add(fragment);
+                            if (fragment.LineHeight > 0d && fragment.Advance > 0d) {
                                 (layouter as ElementLayouter).LayoutChildElements(position, elementSize, (ElementGroup)canvas, context, bounds);
                             }
-                        } else if (element.IsPageCanvas()) {
+                        } else if (element.GetIsMetafile()) {
                             (layouter as ElementLayouter).FitPageCanvas(position, element, sizes[elementIndex], elementSize, context, bounds);
                         } else {
-                            if (context != null && context.LockElements()) {
-                                element.AttachPage(this.pageState);
+                            if (context != null && context.GetIsSelected()) {
+                                element.ApplyOptions(this.pageState);
                             }
                             (layouter as ElementLayouter).RenderElement(position, element, elementSize, context, bounds);
                         }
@@ -236,8 +236,8 @@ namespace LanriVia {
                         }
                         if (!continuesOnPage) {
                             CanvasSlot slot = new CanvasSlot(pageIndex, lastBounds, states != null ? states.Length : -1, this.pageState);
-                            if (context != null && context.Tracker() != null) {
-                                context.Tracker().Record(slot);
+                            if (context != null && context.GetBackground() != null) {
+                                context.GetBackground().RaiseText(slot);
                             }
                         }
 
@@ -248,7 +248,7 @@ namespace LanriVia {
                         this.LayoutWrappedRuns(page, context, position, scaleX, scale, offset, bounds);
                         this.LayoutSimpleRuns(page, context, position, scaleX, scale, offset, bounds);
 
-                        if (!context.CanAddPages() || !(page is CanvasContext)) {
+                        if (!context.GetMultiplePages() || !(page is CanvasContext)) {
                             stopped = true;
                             break;
                         }
@@ -261,7 +261,7 @@ namespace LanriVia {
                                     break;
                                 }
                                 page = this.WrapPage(page);
-                                layouter = page.Layout();
+                                layouter = page.GetPainter();
                                 pageCount++;
                                 position = new System.Drawing.PointF(lastBounds.X, 0f);
                             } else {
@@ -276,8 +276,8 @@ namespace LanriVia {
                             page = this.WrapPage(page);
                             pageCount++;
                             position.Y = origin.Y;
-                            available = page.Layout().ComputeAvailableWidth(0f, context);
-                            layouter = page.Layout();
+                            available = page.GetPainter().ComputeAvailableWidth(0f, context);
+                            layouter = page.GetPainter();
                             firstOnPage = false;
                         }
                     }
@@ -289,8 +289,8 @@ namespace LanriVia {
                     offset += elementHeight;
                     if (!repeat) {
                         ValueHolder holder = new ValueHolder(elementIndex);
-                        if (context != null && context.Tracker() != null) {
-                            context.Tracker().Record(holder);
+                        if (context != null && context.GetBackground() != null) {
+                            context.GetBackground().RaiseProgress(holder);
                         }
                     }
                 }
@@ -302,8 +302,8 @@ namespace LanriVia {
 
             if (states != null && pageCount < states.Length) {
                 int removeFrom = System.Math.Max(firstPageIndex + pageCount, initialPageCount);
-                while (removeFrom < this.pageState.Pages().Count) {
-                    this.pageState.Pages().Remove(this.pageState.Pages().GetAt(removeFrom));
+                while (removeFrom < this.pageState.Pages.Count) {
+                    this.pageState.Pages.Remove(this.pageState.Pages[removeFrom]);
                 }
             }
 
@@ -315,15 +315,15 @@ namespace LanriVia {
                 for (int i = 0; i < elements.Length; i++) {
                     INode item = elements[i];
                     elementOrdinal++;
-                    if (context.Settings() != null) {
-                        context.Settings().ElementSize = new System.Drawing.Size(sizes[i].Width, sizes[i].Height);
-                        context.Settings().ElementIndex = elementOrdinal;
+                    if (context.GetValidationState() != null) {
+                        context.GetValidationState().ElementSize = new System.Drawing.Size(sizes[i].Width, sizes[i].Height);
+                        context.GetValidationState().ElementIndex = elementOrdinal;
                     }
                     this.RenderCanvasBackground(item, context, bounds);
                     context.SetVerticalOffset(context.GetVerticalOffset() + sizes[i].Height);
                     ValueHolder holder = new ValueHolder(i);
-                    if (context != null && context.Tracker() != null) {
-                        context.Tracker().Record(holder);
+                    if (context != null && context.GetBackground() != null) {
+                        context.GetBackground().RaiseProgress(holder);
                     }
                 }
             }
@@ -331,6 +331,57 @@ namespace LanriVia {
             pageBounds = new System.Drawing.RectangleF[slotBounds.Count];
             slotBounds.CopyTo(pageBounds);
             return null;
+        }
+
+        /// <summary>
+        /// Computes where the content of the given height breaks into pages, in content units from its top:
+        /// the first page holds what fits below startY, each further page a full page. When line breaks
+        /// are validated, a break that would cut a text fragment moves up to the fragment's top and its
+        /// index goes into shortenedBreaks. One state is made per page.
+        /// </summary>
+        private double[] LayoutLines(RenderContext context, double scale, double startY, CanvasContext page, int firstPageIndex, ValidationState settings, System.Collections.ArrayList shortenedBreaks, double totalHeight, bool validateText, bool createStates, out ElementState[] states, out int stateLimit) {
+            System.Collections.ArrayList breaks = new System.Collections.ArrayList();
+            System.Collections.ArrayList pageStates = new System.Collections.ArrayList();
+            CanvasContent painter = page.GetPainter();
+            double fullPage = painter.ComputeAvailableWidth(0f, context) / scale;
+            double available = painter.ComputeAvailableWidth((float)(startY * scale), context) / scale;
+            TextFragment[] fragments = validateText && settings != null && settings.ValidateLineBreaks ? context.GetOverlay().Items : new TextFragment[0];
+            double top = 0d;
+            int pageIndex = firstPageIndex;
+            while (fullPage > 0d && top + available < totalHeight) {
+                double end = top + available;
+                double position = end;
+                while (position > top + available / 2d && this.CutsFragment(fragments, position)) {
+                    position -= 1d;
+                }
+                if (position <= top + available / 2d) {
+                    position = end;
+                } else if (position < end) {
+                    shortenedBreaks.Add(breaks.Count);
+                }
+                breaks.Add(position);
+                if (createStates) {
+                    pageStates.Add(new ElementState(pageIndex, top, position));
+                }
+                top = position;
+                available = fullPage;
+                pageIndex++;
+            }
+            if (createStates) {
+                pageStates.Add(new ElementState(pageIndex, top, totalHeight));
+            }
+            states = createStates ? (ElementState[])pageStates.ToArray(typeof(ElementState)) : null;
+            stateLimit = -1;
+            return (double[])breaks.ToArray(typeof(double));
+        }
+
+        private bool CutsFragment(TextFragment[] fragments, double position) {
+            foreach (TextFragment fragment in fragments) {
+                if (fragment.OverlapsRange(position, 0d)) {
+                    return true;
+                }
+            }
+            return false;
         }
     }
 }

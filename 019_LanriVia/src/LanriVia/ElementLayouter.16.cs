@@ -65,7 +65,7 @@ namespace LanriVia
                 throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 4));
             }
 
-            bool HasPdfDocument = (PdfDocument != null && PdfDocument.IsPaginated());
+            bool HasPdfDocument = (PdfDocument != null && PdfDocument.GetMultiplePages());
 
             float useSpace = ComputeAvailableWidth(pos.Y, PdfDocument);
 

@@ -51,26 +51,26 @@ namespace LanriVia {
             INode otherPagesTemplate, RenderContext renderContext, 
             RectangleF boundsRectangle) {
             if (firstPageTemplate == null || otherPagesTemplate == null) { throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 13)); }
-            if (firstPageTemplate.IsEmpty()) {
+            if (firstPageTemplate.GetIsMetafile()) {
                 return null;
             }
 
-            bool pagingEnabled = renderContext != null ? renderContext.IsPagingEnabled() : false;
+            bool pagingEnabled = renderContext != null ? renderContext.GetMultiplePages() : false;
             float sliceHeight = this.ComputeAvailableWidth(textLocation.Y, renderContext);
             CanvasContent currentLayouter = this;
             BitmapData2 currentState = this.layoutState;
-            bool forceNewPage = renderContext != null && renderContext.PageOptions() != null
-                ? renderContext.PageOptions().ForceNewPage : false;
+            bool forceNewPage = renderContext != null && renderContext.GetFooter() != null
+                ? renderContext.GetFooter().ForceNewPage : false;
             float offset = 0f;
             float totalHeight;
             if (boundsSize.Height > 0f) {
                 totalHeight = boundsSize.Height;
             } else {
-                totalHeight = PdfHelper.ConvertUnits((float)firstPageTemplate.GetHeight(), DpiSettings.Point, this.ScaleMode());
+                totalHeight = PdfHelper.ConvertUnits((float)firstPageTemplate.GetHeight(), DpiSettings.Point, this.ScaleMode);
             }
             bool continueOnNextPages = true;
             if (renderContext != null) {
-                continueOnNextPages = renderContext.ContinueOnNextPages();
+                continueOnNextPages = renderContext.GetMultiplePages();
                 if (renderContext.IsSinglePage()) {
                     continueOnNextPages = false;
                 }
@@ -79,8 +79,8 @@ namespace LanriVia {
             if (currentState is CanvasContext) {
                 int startPageIndex = pageState.Pages.IndexOf(currentState as CanvasContext);
                 SlotState startState = new SlotState(false, startPageIndex, pageState);
-                if (renderContext != null && renderContext.Listener() != null) {
-                    renderContext.Listener().Notify(startState);
+                if (renderContext != null && renderContext.GetBackground() != null) {
+                    renderContext.GetBackground().Notify(startState);
                 }
                 if (startState.IsVisible()) {
                     int removeIndex = pageCount;
@@ -100,7 +100,7 @@ namespace LanriVia {
                 var rect = new RectangleF(firstSlice ? textLocation : new PointF(textLocation.X, 0f), new SizeF(boundsSize.Width, height));
 
                 if (renderContext != null &&
-                    renderContext.ClipToSlice() &&
+                    renderContext.GetIsClipped() &&
                     !renderContext.IsSinglePage()) {
                     boundsRectangle = rect;
                 }
@@ -111,20 +111,20 @@ namespace LanriVia {
                 }
 
                 if (renderContext != null) {
-                    renderContext.SetBounds(boundsRect);
-                    renderContext.SetPageIndex(pageIndex);
+                    renderContext.SetPageBounds(boundsRect);
+                    renderContext.SetCurrentPage(pageIndex);
                 }
 
                 CanvasBand band = new CanvasBand(pageIndex, boundsRect, -1, pageState);
-                if (renderContext != null && renderContext.Listener() != null) {
-                    renderContext.Listener().Notify(band);
+                if (renderContext != null && renderContext.GetBackground() != null) {
+                    renderContext.GetBackground().Notify(band);
                 }
 
                 layouter.ComposeElement(textLocation, boundsSize, firstPageTemplate, otherPagesTemplate, renderContext, boundsRectangle);
 
                 CanvasSlot slot = new CanvasSlot(pageIndex, boundsRect, -1, pageState);
-                if (renderContext != null && renderContext.Listener() != null) {
-                    renderContext.Listener().Notify(slot);
+                if (renderContext != null && renderContext.GetBackground() != null) {
+                    renderContext.GetBackground().Notify(slot);
                 }
 
                 if (!continueOnNextPages || !(this.layoutState is CanvasContext)) {
@@ -145,8 +145,8 @@ namespace LanriVia {
                 currentState = this.ResolvePage(currentState, forceNewPage);
                 int resolvedPageIndex = currentState is CanvasContext ? pageState.Pages.IndexOf(currentState as CanvasContext) : -1;
                 SlotState slotState = new SlotState(isNewPage, resolvedPageIndex, pageState);
-                if (renderContext != null && renderContext.Listener() != null) {
-                    renderContext.Listener().Notify(slotState);
+                if (renderContext != null && renderContext.GetBackground() != null) {
+                    renderContext.GetBackground().Notify(slotState);
                 }
                 if (slotState.IsVisible()) {
                     int removeIndex = Math.Max(resolvedPageIndex, pageCount);

@@ -52,7 +52,7 @@ namespace LanriVia
 			maskImage.SetIsCompressed(true);
 			maskImage.SetColorSpace(ColorSpaceKind.DeviceGray);
 
-			if ((context != null && context.UsesPageOptions()) || (this.IsVisible() && this.IsLocked()))
+			if ((context != null && context.GetIsDrawn()) || (this.IsVisible && this.IsLocked))
 			{
 				image.ApplyOptions(this.pageState);
 				maskImage.ApplyOptions(this.pageState);
@@ -148,7 +148,7 @@ namespace LanriVia
 			maskImage.SetIsDirty(markMaskDirty);
 			maskImage.SetColorSpace(ColorSpaceKind.DeviceGray);
 
-			if ((context != null && context.UsesPageOptions()) || (this.IsVisible() && this.IsLocked()))
+			if ((context != null && context.GetIsDrawn()) || (this.IsVisible && this.IsLocked))
 			{
 				image.ApplyOptions(this.pageState);
 				maskImage.ApplyOptions(this.pageState);

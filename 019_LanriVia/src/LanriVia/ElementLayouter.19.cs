@@ -23,11 +23,11 @@ namespace LanriVia {
 			}
 
 			A_0 = this.ToPageUnit(A_0);
-			__w0 = this.ToPageY(this.AvailableHeight(), A_0);
+			__w0 = this.ToPageY(this.AvailableHeight, A_0);
 
 			__w1 = CountLines(A_1, A_2, A_3, A_4);
 			__w2 = CalculatePageCount(__w0, A_3, A_4);
-			__w3 = CalculatePageCount(this.ContentHeight(), A_3, A_4);
+			__w3 = CalculatePageCount(this.ContentHeight, A_3, A_4);
 			__w4 = 1;
 
 			if (__w1 > __w2) {
@@ -141,18 +141,18 @@ namespace LanriVia {
 				if (A_1.GetFooter() != null && A_1.GetFooter().Enabled) {
 					__just_set =
 						(
-							this.ContentHeight() -
+							this.ContentHeight -
 							this.layoutState.GetTopOffset() -
 							this.layoutState.GetMargins().Right  -
 							A_0
 						);
 				} else {
-					__just_set = this.AvailableHeight() - A_0 - (this.ToPageUnit(__w0.Right) +
+					__just_set = this.AvailableHeight - A_0 - (this.ToPageUnit(__w0.Right) +
 					this.ToPageUnit(__w0.Bottom)) - (this.ToPageUnit(__w1.Bottom) +
 					this.ToPageUnit(__w1.Right)) / 2f;
 				}
 			} else {
-					__just_set = this.AvailableHeight() - A_0 - (this.ToPageUnit(__w0.Right) +
+					__just_set = this.AvailableHeight - A_0 - (this.ToPageUnit(__w0.Right) +
 					this.ToPageUnit(__w0.Bottom)) - (this.ToPageUnit(__w1.Bottom) +
 					this.ToPageUnit(__w1.Right)) / 2f;
 			}

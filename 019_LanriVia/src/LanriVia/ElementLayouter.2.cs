@@ -35,21 +35,21 @@ namespace LanriVia
 
 
             //get the length of the line
-            width = AvailableWidth();
-            height = AvailableHeight();
+            width = AvailableWidth;
+            height = AvailableHeight;
             diagonal = (float)Math.Sqrt((width * width) + (height * height));
 
             //calc the angle off line and text
             //cosine = cathethus adjacent / hypothenuse
-            angle = (float)PdfHelper.DegreesToRadians(ContentWidth() / diagonal);
+            angle = (float)PdfHelper.DegreesToRadians(ContentWidth / diagonal);
             angle = (float)-PdfHelper.RadiansToDegrees((float)Math.Cos(angle));
 
 
             //set the font size
-            A_1.SetSize(24f);
+            A_1.SetLineWidth(24f);
             context = pageState.CreateRenderContext();
-            context.SetForeColor(PdfColor2.FromColor(Color.Gray));
-            context.SetRotation(angle);
+            context.SetShadow(PdfColor2.FromColor(Color.Gray));
+            context.ScaleCanvasUniform(angle);
             context.SetScale(diagonal / textSize.Width, 1);
 
 
@@ -104,11 +104,11 @@ namespace LanriVia
 
             if(A_3 != null)
             {
-                A_3.SetBounds(new RectangleF(A_0.X, A_0.Y, A_0.Width, Math.Min(A_0.Height, GetAvailableWidth(A_0.Y))));
+                A_3.SetPageBounds(new RectangleF(A_0.X, A_0.Y, A_0.Width, Math.Min(A_0.Height, GetAvailableWidth(A_0.Y))));
 
-                canvas = Layout() as CanvasContext;
+                canvas = Layout as CanvasContext;
                 if(canvas != null)
-                    A_3.SetPageIndex(pageState.Pages.IndexOf(canvas));
+                    A_3.SetCurrentPage(pageState.Pages.IndexOf(canvas));
             }
 
 
@@ -131,7 +131,7 @@ namespace LanriVia
             }
 
             if(A_3 != null)
-                Style(A_3.GetLineStyle());
+                Style = A_3.GetLineStyle();
 
 
             //start drawing
@@ -150,8 +150,8 @@ namespace LanriVia
 
             if(A_3 != null)
             {
-                fillColor = A_3.GetFillColor();
-                if(!fillColor.IsEmpty || A_3.GetFillPattern() != null)
+                fillColor = A_3.GetShadow();
+                if(!fillColor.IsEmpty || A_3.GetTiling() != null)
                     ClosePath();
             }
 
@@ -208,11 +208,11 @@ namespace LanriVia
 
             if(A_3 != null)
             {
-                A_3.SetBounds(new RectangleF(A_0.X, A_0.Y, A_0.Width, Math.Min(A_0.Height, GetAvailableWidth(A_0.Y))));
+                A_3.SetPageBounds(new RectangleF(A_0.X, A_0.Y, A_0.Width, Math.Min(A_0.Height, GetAvailableWidth(A_0.Y))));
 
-                canvas = Layout() as CanvasContext;
+                canvas = Layout as CanvasContext;
                 if(canvas != null)
-                    A_3.SetPageIndex(pageState.Pages.IndexOf(canvas));
+                    A_3.SetCurrentPage(pageState.Pages.IndexOf(canvas));
             }
 
 
@@ -235,7 +235,7 @@ namespace LanriVia
             }
 
             if(A_3 != null)
-                Style(A_3.GetLineStyle());
+                Style = A_3.GetLineStyle();
 
 
             //start drawing from the center

@@ -64,14 +64,14 @@ namespace LanriVia
             pt.Y = AdjustForPageOffset(pt.Y);
             float startY = pt.Y;
 
-            if (startY > AvailableHeight())
+            if (startY > AvailableHeight)
                 return true;
 
             bool exceedsPage = false;
 
             for (int i = 0; i < segments.Length; i++)
             {
-                if (startY + segments[i].get_ThirdPoint().Y > AvailableHeight())
+                if (startY + segments[i].get_ThirdPoint().Y > AvailableHeight)
                 {
                     exceedsPage = true;
                     break;
@@ -91,7 +91,7 @@ namespace LanriVia
             for (int i = 0; i < points.Length; i++)
             {
                 //  convert Y
-                if (AdjustForPageOffset(points[i].Y) > AvailableHeight())
+                if (AdjustForPageOffset(points[i].Y) > AvailableHeight)
                 {
                     exceedsPage = true;
                     break;
@@ -107,25 +107,25 @@ namespace LanriVia
             float firstY = AdjustForPageOffset(firstPoint.Y);
             float secondY = AdjustForPageOffset(secondPoint.Y);
 
-            if (firstY > AvailableHeight())
+            if (firstY > AvailableHeight)
                 return true;
 
-            return secondY > AvailableHeight();
+            return secondY > AvailableHeight;
         }
 
         private bool FitsRectangle(RectangleF rect)
         {
-            return AdjustForPageOffset(rect.Y + rect.Height) > AvailableHeight();
+            return AdjustForPageOffset(rect.Y + rect.Height) > AvailableHeight;
         }
 
         private bool FitsOffsetBox(PointF payloadLocation, float firstOffset, float secondOffset)
         {
-            return AdjustForPageOffset(payloadLocation.Y + firstOffset + secondOffset) > AvailableHeight();
+            return AdjustForPageOffset(payloadLocation.Y + firstOffset + secondOffset) > AvailableHeight;
         }
 
         private bool FitsSize(PointF payloadLocation, SizeF payloadSize)
         {
-            return AdjustForPageOffset(payloadLocation.Y + payloadSize.Height) > AvailableHeight();
+            return AdjustForPageOffset(payloadLocation.Y + payloadSize.Height) > AvailableHeight;
         }
 
         private bool FitsAllCorners(PointF topLeft, PointF bottomLeft, PointF topRight, PointF bottomRight)
@@ -139,16 +139,16 @@ namespace LanriVia
             //  convert Y
             float bottomRightY = AdjustForPageOffset(bottomRight.Y);
 
-            if (topLeftY > AvailableHeight())
+            if (topLeftY > AvailableHeight)
                 return true;
 
-            if (bottomLeftY > AvailableHeight())
+            if (bottomLeftY > AvailableHeight)
                 return true;
 
-            if (topRightY > AvailableHeight())
+            if (topRightY > AvailableHeight)
                 return true;
 
-            return bottomRightY > AvailableHeight();
+            return bottomRightY > AvailableHeight;
         }
 
         private void NormalizeOffsets(ref PointF firstPoint, ref PointF secondPoint)
@@ -181,7 +181,7 @@ namespace LanriVia
 
         private PointF CenterVertically(PointF point, float firstHeight, float secondHeight)
         {
-            point.Y = AvailableHeight() - (firstHeight + secondHeight) / 2f;
+            point.Y = AvailableHeight - (firstHeight + secondHeight) / 2f;
             return point;
         }
 

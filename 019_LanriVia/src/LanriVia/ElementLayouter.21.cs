@@ -76,7 +76,7 @@ namespace LanriVia
 				og = (RepeatingCanvas)pageState.WrapSizeBox(size);
 				pg = new MetafileCanvas(new BrushedImagePainter(pageState, og.Layout()), metafile);
 				pg.TryRender();
-				og.SetTag(pg.Content());
+				og.SetTag(pg.Content);
 			}
 			catch(Exception)
 			{
@@ -104,12 +104,12 @@ namespace LanriVia
 
 
 				og = (RepeatingCanvas)pageState.WrapSizeBox(size);
-				og.Layout().IsVisible(true);
-				og.Layout().IsLocked(context.GetIsSelected());
+				og.Layout().IsVisible = true;
+				og.Layout().IsLocked = context.GetIsSelected();
 			
 				pg = new MetafileCanvas(new BrushedImagePainter(pageState, og.Layout(), context), metafile, context);
 				pg.TryRender();
-				og.SetTag(pg.Content());
+				og.SetTag(pg.Content);
 			}
 			catch(Exception)
 			{

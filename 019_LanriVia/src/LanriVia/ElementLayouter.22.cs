@@ -66,12 +66,12 @@ namespace LanriVia
         /// <param name="area"></param>
         private void ArrangeBlock(RenderContext context, RectangleF area)
         {
-            if (context == null || context.GetFill() == null)
+            if (context == null || context.GetTiling() == null)
             {
                 return;
             }
 
-            GradientBrush brush = context.GetFill() as GradientBrush;
+            GradientBrush brush = context.GetTiling() as GradientBrush;
             PdfRepeatingContent colorFunction = this.CreateColorFunction(brush.GetPrimaryColor(), brush.GetSecondaryColor());
             CanvasElementCollection shading = this.CreateShadingPattern(colorFunction, (IGradientStyle)brush, area, context);
 
@@ -89,13 +89,13 @@ namespace LanriVia
         /// <param name="bounds"></param>
         private void ArrangeElement(RenderContext context, RectangleF bounds)
         {
-            if (context == null || context.GetFill() == null)
+            if (context == null || context.GetTiling() == null)
             {
                 return;
             }
 
-            ElementProxy proxy = context.GetFill() as ElementProxy;
-            GradientBrush brush = context.GetFill() as GradientBrush;
+            ElementProxy proxy = context.GetTiling() as ElementProxy;
+            GradientBrush brush = context.GetTiling() as GradientBrush;
 
             if (proxy == null)
             {
@@ -112,7 +112,7 @@ namespace LanriVia
             RectangleF proxyBounds = proxy.Bounds();
             if (!proxyBounds.IsEmpty)
             {
-                bounds.Size = context.GetFill().Size();
+                bounds.Size = context.GetTiling().Size();
             }
             else
             {
@@ -125,8 +125,8 @@ namespace LanriVia
             location = this.OffsetPointToPage(location, bounds, proxy);
             template.SetLocation(location);
 
-            RenderMode savedMode = template.PageRenderer.RenderingMode();
-            template.PageRenderer.RenderingMode(RenderMode.Template);
+            RenderMode savedMode = template.PageRenderer.RenderingMode;
+            template.PageRenderer.RenderingMode = RenderMode.Template;
 
             location.Y = location.Y + proxy.Size().Height;
 
@@ -137,7 +137,7 @@ namespace LanriVia
 
             (template.PageRenderer as ElementLayouter).LayoutChildElements(location, bounds.Size, (ElementGroup)proxy.Layout(), CreateDefaultOptions(), clipArea);
 
-            template.PageRenderer.RenderingMode(savedMode);
+            template.PageRenderer.RenderingMode = savedMode;
             this.WriteNode(template);
         }
 
@@ -153,7 +153,7 @@ namespace LanriVia
                 return;
             }
 
-            PdfColor2 fillColor = context.GetFillColor();
+            PdfColor2 fillColor = context.GetShadow();
             if (fillColor.IsEmpty)
             {
                 return;
@@ -168,12 +168,12 @@ namespace LanriVia
             this.RenderElement(context);
             this.WriteRectangleBounds(rect);
 
-            PdfColor2 savedStrokeColor = context.GetStrokeColor();
-            context.SetStrokeColor(context.GetFillColor());
+            PdfColor2 savedStrokeColor = context.GetGlow();
+            context.SetGlow(context.GetShadow());
             this.FillPath();
-            this.RenderBorder(context, context.GetStrokeColor());
+            this.RenderBorder(context, context.GetGlow());
             this.RestoreState(context);
-            context.SetStrokeColor(savedStrokeColor);
+            context.SetGlow(savedStrokeColor);
 
             WriteError();
             CommitRepeatingPage();
@@ -194,19 +194,19 @@ namespace LanriVia
             float x = 0f;
             float y = 0f;
 
-            while (y < AvailableHeight())
+            while (y < AvailableHeight)
             {
                 this.Draw(new PointF(x, y), node);
-                x += node.Width();
+                x += node.GetPixelWidth();
 
-                if (x > AvailableWidth())
+                if (x > AvailableWidth)
                 {
                     x = 0f;
-                    y += node.Height();
+                    y += node.GetPixelHeight();
                 }
             }
 
-            return new SizeF(AvailableWidth(), AvailableHeight());
+            return new SizeF(AvailableWidth, AvailableHeight);
         }
 
         /// <summary>
@@ -221,11 +221,11 @@ namespace LanriVia
                 throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 16));
             }
 
-            float x = (AvailableWidth() - node.Width()) / 2f;
-            float y = (AvailableHeight() - node.Height()) / 2f;
+            float x = (AvailableWidth - node.GetPixelWidth()) / 2f;
+            float y = (AvailableHeight - node.GetPixelHeight()) / 2f;
 
-            this.Draw(new PointF(x, y), node, new SizeF((float)node.Width(), (float)node.Height()));
-            return new SizeF((float)node.Width(), (float)node.Height());
+            this.Draw(new PointF(x, y), node, new SizeF((float)node.GetPixelWidth(), (float)node.GetPixelHeight()));
+            return new SizeF((float)node.GetPixelWidth(), (float)node.GetPixelHeight());
         }
 
         /// <summary>
@@ -240,7 +240,7 @@ namespace LanriVia
                 throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 14));
             }
 
-            SizeF size = new SizeF(AvailableWidth(), AvailableHeight());
+            SizeF size = new SizeF(AvailableWidth, AvailableHeight);
             this.Draw(new PointF(0f, 0f), node, size);
             return size;
         }
@@ -312,9 +312,9 @@ namespace LanriVia
         /// <returns></returns>
         private float ToPageUnit(float a)
         {
-            if (this.ScaleMode() != DpiSettings.Point)
+            if (this.ScaleMode != DpiSettings.Point)
             {
-                return PdfHelper.ConvertUnits(a, this.ScaleMode(), DpiSettings.Point);
+                return PdfHelper.ConvertUnits(a, this.ScaleMode, DpiSettings.Point);
             }
 
             return a;
@@ -327,9 +327,9 @@ namespace LanriVia
         /// <returns></returns>
         private float FromPageUnit(float a)
         {
-            if (this.ScaleMode() != DpiSettings.Point)
+            if (this.ScaleMode != DpiSettings.Point)
             {
-                return PdfHelper.ConvertUnits(a, DpiSettings.Point, this.ScaleMode());
+                return PdfHelper.ConvertUnits(a, DpiSettings.Point, this.ScaleMode);
             }
 
             return a;
@@ -351,13 +351,13 @@ namespace LanriVia
                 return Alignment2.Left;
             }
 
-            Alignment2 alignment = (Alignment2)context.GetTextAlign();
+            Alignment2 alignment = (Alignment2)context.GetAnchorPoint();
             if (alignment != Alignment2.Auto)
             {
                 return alignment;
             }
 
-            return context.IsRightToLeft() ? Alignment2.Right : Alignment2.Left;
+            return context.GetIsEditable() ? Alignment2.Right : Alignment2.Left;
         }
 
         /// <summary>
@@ -389,12 +389,12 @@ namespace LanriVia
                 return padding;
             }
 
-            if (context.GetPadding() == Thickness.Zero)
+            if (context.GetStartShade() == Thickness.Zero)
             {
                 return padding;
             }
 
-            return context.GetPadding();
+            return context.GetStartShade();
         }
 
         /// <summary>
@@ -406,7 +406,7 @@ namespace LanriVia
         {
             if (context != null)
             {
-                return context.GetBorderColors();
+                return context.GetShape();
             }
 
             return BorderColors.CreateEmpty();

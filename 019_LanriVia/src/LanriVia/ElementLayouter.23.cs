@@ -219,7 +219,7 @@ namespace LanriVia
         {
             if (txt != null)
             {
-                OutputBuffer().Append(txt);
+                OutputBuffer.Append(txt);
             }
             else
             {
@@ -249,15 +249,15 @@ namespace LanriVia
             }
             else
             {
-                ContentBuffer().Append(txt);
+                ContentBuffer.Append(txt);
             }
         }
 
         private void Reset()
         {
-            OutputBuffer().Length = 0;
-            ContentBuffer().Length = 0;
-            Style((IPdfElement)null);
+            OutputBuffer.Length = 0;
+            ContentBuffer.Length = 0;
+            Style = (IPdfElement)null;
         }
     }
 }

@@ -57,7 +57,7 @@ namespace LanriVia
 
 				if (maxWidth != 2.1474836E+09F)
 				{
-					float measured = font.GetTextWidth(candidate);
+					float measured = font.MeasureString(candidate);
 					float compared = isSpace ? measured : measured - 0.0001f;
 
 					// stop if the available width is filled, but keep at least one character
@@ -76,7 +76,7 @@ namespace LanriVia
 			string lineText = text.Substring(startIndex, length);
 
 			if (maxWidth == 2.1474836E+09F)
-				width = font.GetTextWidth(lineText);
+				width = font.MeasureString(lineText);
 
 			width = PdfHelper.RoundTo3(width);
 

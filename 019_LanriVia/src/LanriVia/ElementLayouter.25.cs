@@ -157,7 +157,7 @@ namespace LanriVia {
 			runText = text;
 			lines = TextShaper.WrapTextLines(text, font, context, false);
 			words = null;
-			spaceWidth = font.GetCharWidth(' ');
+			spaceWidth = font.MeasureChar(' ');
 			spaceWidth = PdfHelper.RoundTo3(spaceWidth);
 			reverseWords = ((context != null) ? context.GetIsEditable() : false);
 			position = (isAbsolute ? this.ToAbsolutePoint(x, y) : new System.Drawing.PointF(x, y));
@@ -234,7 +234,7 @@ namespace LanriVia {
 			
 			context = ((context != null) ? context : CreateDefaultOptions());
 			savedZoom = context.GetZoom();
-			context.SetZoom((font.GetFontSize() / 20f));
+			context.SetZoom((font.GetLineWidth() / 20f));
 			this.DrawUnderline(x, y, runText, font, context);
 			this.DrawStrikeout(x, y, runText, font, context);
 			context.SetZoom(savedZoom);

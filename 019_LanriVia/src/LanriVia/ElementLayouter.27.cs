@@ -76,7 +76,7 @@ namespace LanriVia
 
         private void FormatValue(TransformMatrix matrix)
         {
-            AppendValue(matrix, OutputBuffer());
+            AppendValue(matrix, OutputBuffer);
         }
 
         internal void AppendValue(TransformMatrix matrix, StringBuilder builder)
@@ -89,7 +89,7 @@ namespace LanriVia
 
         private void FormatPoint(float x, float y)
         {
-            AppendPoint(x, y, OutputBuffer());
+            AppendPoint(x, y, OutputBuffer);
         }
 
         private void AppendPoint(float x, float y, StringBuilder builder)
@@ -113,7 +113,7 @@ namespace LanriVia
         private void ProcessElement(RenderContext context)
         {
             RenderContext ctx = context as RenderContext;
-            if (ctx == null || ctx.IsHidden())
+            if (ctx == null || ctx.GetIsHidden())
             {
                 return;
             }
@@ -123,7 +123,7 @@ namespace LanriVia
         private void RenderElement(RenderContext context)
         {
             RenderContext ctx = context as RenderContext;
-            if (ctx == null || ctx.IsHidden())
+            if (ctx == null || ctx.GetIsHidden())
             {
                 return;
             }
@@ -135,7 +135,7 @@ namespace LanriVia
         private void RenderRectangleElement(RenderContext context, RectangleF bounds)
         {
             RenderContext ctx = context as RenderContext;
-            if (ctx == null || ctx.IsHidden())
+            if (ctx == null || ctx.GetIsHidden())
             {
                 return;
             }
@@ -147,11 +147,11 @@ namespace LanriVia
 
         private void WriteElementState(RenderContext context)
         {
-            if (context == null || context.GetScalingOptions() == null)
+            if (context == null || context.GetContentPadding() == null)
             {
                 return;
             }
-            ScalingOptions options = context.GetScalingOptions() as ScalingOptions;
+            ScalingOptions options = context.GetContentPadding() as ScalingOptions;
             if (!options.StateSaved)
             {
                 options.SaveState();
@@ -159,10 +159,10 @@ namespace LanriVia
             else if (options.HasChanged())
             {
                 options = new ScalingOptions();
-                ScalingOptions current = context.GetScalingOptions() as ScalingOptions;
+                ScalingOptions current = context.GetContentPadding() as ScalingOptions;
                 current.CopyTo(options);
                 current.RestoreState();
-                context.SetScalingOptions(options);
+                context.SetContentPadding(options);
                 options.SaveState();
             }
             layoutState.GetResources().Register(pageState, options);

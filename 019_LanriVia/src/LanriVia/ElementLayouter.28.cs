@@ -164,7 +164,7 @@ namespace LanriVia
 			pdfString.SetHexEncoded(hexEncoded);
 			pdfString.SetEncoding(unicode ? PdfString.TextEncoding.Unicode : PdfString.TextEncoding.Ansi);
 			pdfString.SetDirty(false);
-			this.Style((IPdfElement)pdfString);
+			this.Style = (IPdfElement)pdfString;
 			this.AppendToSecondary(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
 			this.AppendToSecondary(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
 			this.AppendToSecondary(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
@@ -177,8 +177,8 @@ namespace LanriVia
 			{
 				throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
 			}
-			this.WriteFont(font, OutputBuffer());
-			this.AppendTo(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key), OutputBuffer());
+			this.WriteFont(font, OutputBuffer);
+			this.AppendTo(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key), OutputBuffer);
 		}
 
 		internal void WriteFont(FontHandle font, StringBuilder output)
@@ -238,7 +238,7 @@ namespace LanriVia
 			{
 				throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
 			}
-			bool resolve = this.RenderingMode() == RenderMode.Default;
+			bool resolve = this.RenderingMode == RenderMode.Default;
 			this.ApplyTransform(transform, resolve);
 		}
 

@@ -13,15 +13,15 @@ namespace LanriVia
             {
                 throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 13));
             }
-            if (RenderingMode() != default)
+            if (RenderingMode != default)
             {
                 return state;
             }
             TransformMatrix result = new TransformMatrix();
-            float y = ContentHeight();
+            float y = ContentHeight;
             Matrix matrix = new Matrix(1f, 0f, 0f, -1f, 0f, y);
             Matrix matrix2 = state.CurrentMatrix().Clone();
-            matrix.Translate(-OriginX(), OriginY());
+            matrix.Translate(-OriginX, OriginY);
             matrix2.Multiply(matrix, MatrixOrder.Prepend);
             matrix.Invert();
             matrix2.Multiply(matrix, MatrixOrder.Append);
@@ -46,7 +46,7 @@ namespace LanriVia
 
         private float ToPageY(float value, float offset)
         {
-            if (RenderingMode() != default)
+            if (RenderingMode != default)
             {
                 return value + offset;
             }
@@ -55,7 +55,7 @@ namespace LanriVia
 
         private float ToPageX(float value, float offset)
         {
-            if (RenderingMode() != default)
+            if (RenderingMode != default)
             {
                 return value;
             }
@@ -64,11 +64,11 @@ namespace LanriVia
 
         protected internal PointF ToAbsolutePoint(float x, float y)
         {
-            if (RenderingMode() != default)
+            if (RenderingMode != default)
             {
-                return new PointF(x + OriginX(), y + BottomMargin());
+                return new PointF(x + OriginX, y + BottomMargin);
             }
-            return new PointF(x + OriginX(), ContentHeight() - y - OriginY());
+            return new PointF(x + OriginX, ContentHeight - y - OriginY);
         }
 
         protected internal Point ToRoundedPoint(int x, int y)
@@ -88,20 +88,20 @@ namespace LanriVia
 
         private RectangleF ToAbsoluteRectangle(RectangleF rectangle)
         {
-            if (RenderingMode() != default)
+            if (RenderingMode != default)
             {
-                return new RectangleF(rectangle.X + OriginX(), rectangle.Y + BottomMargin(), rectangle.Width, rectangle.Height);
+                return new RectangleF(rectangle.X + OriginX, rectangle.Y + BottomMargin, rectangle.Width, rectangle.Height);
             }
-            return new RectangleF(rectangle.X + OriginX(), ContentHeight() - rectangle.Y - OriginY() - rectangle.Height, rectangle.Width, rectangle.Height);
+            return new RectangleF(rectangle.X + OriginX, ContentHeight - rectangle.Y - OriginY - rectangle.Height, rectangle.Width, rectangle.Height);
         }
 
         private PointF ToOffsetPoint(float x, float y)
         {
-            if (RenderingMode() != default)
+            if (RenderingMode != default)
             {
-                return new PointF(x - OriginX(), y - BottomMargin());
+                return new PointF(x - OriginX, y - BottomMargin);
             }
-            return new PointF(x - OriginX(), ContentHeight() - y - OriginY());
+            return new PointF(x - OriginX, ContentHeight - y - OriginY);
         }
 
         private void DrawElement(RenderContext context)
@@ -211,9 +211,9 @@ namespace LanriVia
         private RectangleF ResolveRectangle(RectangleF rectangle)
         {
             RectangleF empty = RectangleF.Empty;
-            if (Frame() != empty && rectangle == empty)
+            if (Frame != empty && rectangle == empty)
             {
-                return Frame();
+                return Frame;
             }
             return rectangle;
         }
@@ -221,7 +221,7 @@ namespace LanriVia
         private bool IsNonEmptyRectangle(RectangleF rectangle)
         {
             RectangleF empty = RectangleF.Empty;
-            if (Frame() != empty)
+            if (Frame != empty)
             {
                 return true;
             }
@@ -239,9 +239,9 @@ namespace LanriVia
 
         private float AdjustForPageOffset(float value)
         {
-            if (HasParent())
+            if (HasParent)
             {
-                return value - OriginY();
+                return value - OriginY;
             }
             return value;
         }

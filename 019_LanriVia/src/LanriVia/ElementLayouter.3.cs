@@ -148,8 +148,8 @@ namespace LanriVia
 	  {
 		if (context != null)
 		{
-		  context.SetDrawBounds(RectangleF.Empty);
-		  context.SetDrawPageIndex(-1);
+		  context.SetPageBounds(RectangleF.Empty);
+		  context.SetCurrentPage(-1);
 		}
 
 		if (text == null)
@@ -183,14 +183,14 @@ namespace LanriVia
 		Thickness border = this.FindParent(context);
 		RectangleF empty = RectangleF.Empty;
 
-		if (context != null || this.Frame() != empty || clip != empty)
+		if (context != null || this.Frame != empty || clip != empty)
 		{
 		  this.RenderRectangleElement(context, clip);
 		}
 
 		if (this.PlaceGlyph(bounds.X, bounds.Y, true, context))
 		{
-		  bounds.Location = this.ToAbsolutePoint(-2f * this.OriginX(), 0f);
+		  bounds.Location = this.ToAbsolutePoint(-2f * this.OriginX, 0f);
 		}
 
 		this.GetContainer(context);
@@ -233,7 +233,7 @@ namespace LanriVia
 		  PdfColor2 backColor = context.GetBackgroundColor();
 		  if (!backColor.IsEmpty)
 		  {
-			context.SetLineWidth(0f);
+			context.SetZoom(0f);
 			this.RenderElement(outer, context);
 		  }
 		}
@@ -243,13 +243,13 @@ namespace LanriVia
 		string result = this.WrapText(bounds.X, bounds.Y, bounds.Width, bounds.Height, text, font, context);
 		if (context != null)
 		{
-		  context.SetDrawBounds(new RectangleF(bounds.X, bounds.Y, bounds.Width, Math.Min(bounds.Height, this.GetAvailableWidth(bounds.Y))));
+		  context.SetPageBounds(new RectangleF(bounds.X, bounds.Y, bounds.Width, Math.Min(bounds.Height, this.GetAvailableWidth(bounds.Y))));
 		}
 
-		CanvasContext canvas = this.Layout() as CanvasContext;
+		CanvasContext canvas = this.Layout as CanvasContext;
 		if (canvas != null && context != null)
 		{
-		  context.SetDrawPageIndex(this.pageState.Pages.IndexOf(canvas));
+		  context.SetCurrentPage(this.pageState.Pages.IndexOf(canvas));
 		}
 
 		if (this.HasRectangleTarget(clip, context))

@@ -11,7 +11,7 @@ namespace LanriVia
         /// <returns></returns>
         private float GetUsablePageHeight(BitmapData2 page)
         {
-            return ContentHeight() - (layoutState.DefaultOffsetY + layoutState.DefaultScaleY);
+            return ContentHeight - (layoutState.DefaultOffsetY + layoutState.DefaultScaleY);
         }
 
 
@@ -42,12 +42,12 @@ namespace LanriVia
         /// <param name="element">element giving the dimensions of the child template content</param>
         private System.Drawing.PointF OffsetPointToPage(System.Drawing.PointF point, System.Drawing.RectangleF area, ElementProxy element)
         {
-            float relativeToPArent = ContentHeight() - BottomMargin() - area.Location.Y - ((int)((ContentHeight() - BottomMargin() -
+            float relativeToPArent = ContentHeight - BottomMargin - area.Location.Y - ((int)((ContentHeight - BottomMargin -
                 area.Location.Y) / element.Size().Height)) * element.Size().Height;
 
             // apply horizontal and vertical translations			
             point.Y = relativeToPArent - element.Location().Y;
-            point.X = point.X - element.Location().X + OriginX();
+            point.X = point.X - element.Location().X + OriginX;
 
             return point;
         }
@@ -94,12 +94,12 @@ namespace LanriVia
         /// </summary>
         internal void RenderElement(RenderContext context, PdfColor2 color)
         {
-            this.WriteElementContent(context, color, OutputBuffer());
+            this.WriteElementContent(context, color, OutputBuffer);
         }
 
         internal void RenderBorder(RenderContext context, PdfColor2 color)
         {
-            this.WriteElementMarkup(context, color, OutputBuffer());
+            this.WriteElementMarkup(context, color, OutputBuffer);
         }
 
         internal void WriteElementContent(RenderContext context, PdfColor2 color, System.Text.StringBuilder output)

@@ -28,12 +28,12 @@ namespace LanriVia
 				if (belowLimit)
 				{
 					BitmapData2 page = GetCurrentPage();
-					RenderMode mode = context.GetRenderMode();
-					context.SetRenderMode(RenderMode.Direct);
+					RenderMode mode = context.GetStroke();
+					context.SetStroke(RenderMode.Direct);
 					points = ShiftPointsDown(points);
 					page.GetLayouter().DrawPolygonInBounds(points, context, bounds);
 					flag = true;
-					context.SetRenderMode(mode);
+					context.SetStroke(mode);
 				}
 			}
 			else if (belowLimit)
@@ -71,7 +71,7 @@ namespace LanriVia
 				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 17));
 			}
 			WritePathPoints(points, types);
-			if (context != null && context.GetFillMode() != 0)
+			if (context != null && context.GetImage() != 0)
 			{
 				AppendToPrimary(RepeatingCanvasInPdfPageEventParams.DecodeString("", 17));
 			}
@@ -109,8 +109,8 @@ namespace LanriVia
 
 		internal void CommitRepeatingPage()
 		{
-			LayoutResult result = new LayoutResult(OutputBuffer().ToString(), Style(), ContentBuffer().ToString());
-			LayoutSize().Add(result);
+			LayoutResult result = new LayoutResult(OutputBuffer.ToString(), Style, ContentBuffer.ToString());
+			LayoutSize.Add(result);
 			Reset();
 		}
 
@@ -180,14 +180,14 @@ namespace LanriVia
 		private bool PlaceGlyph(float x, float y, bool absolute, RenderContext context)
 		{
 			bool placed = false;
-			if (context == null || context.GetRotation() == 0f)
+			if (context == null || context.GetCanvasDepth() == 0f)
 			{
 				return placed;
 			}
 			PointF point = absolute ? ToAbsolutePoint(x, y) : new PointF(x, y);
 			TransformMatrix matrix = new TransformMatrix();
 			matrix.Translate(point.X, point.Y);
-			matrix.Rotate(context.GetRotation());
+			matrix.Rotate(context.GetCanvasDepth());
 			WriteValue(matrix);
 			placed = true;
 			return placed;

@@ -68,7 +68,7 @@ namespace LanriVia
             rowX = origin.X;
             index = 0;
 
-            spaceWidth = (float)font.GetCharWidth(' ');
+            spaceWidth = (float)font.MeasureChar(' ');
             spaceWidth = PdfHelper.RoundTo3(spaceWidth);
 
             row = new StringBuilder(100);
@@ -212,7 +212,7 @@ namespace LanriVia
 
         protected internal void MoveToNextLine(ref RectangleF rectangle)
         {
-            if (RenderingMode() != 0)
+            if (RenderingMode != 0)
                 return;
 
             rectangle.Y = rectangle.Y + rectangle.Height;

@@ -9,38 +9,37 @@ namespace LanriVia
 	{
 		private static readonly PdfColor2 blackBrush = PdfColor2.FromColor(Color.FromArgb(0, 0, 0));
 
-		private PageEventHandler changeHandler;
 
 		internal void DrawBox(RectangleF A_0, RenderContext A_1)
 		{
-			Thickness widths = A_1.GetBorderWidths();
-			BorderColors colors = A_1.GetBorderColors();
+			Thickness widths = A_1.GetTint();
+			BorderColors colors = A_1.GetShape();
 			float lineWidth;
 			PointF[] corners;
 			if (!widths.IsUniform || !colors.AreAllSame())
 			{
-				corners = PdfHelper.GetOctagonPoints(A_0, A_1.GetBorderWidths().Left, A_1.GetBorderWidths().Bottom, A_1.GetBorderWidths().Top, A_1.GetBorderWidths().Right);
+				corners = PdfHelper.GetOctagonPoints(A_0, A_1.GetTint().Left, A_1.GetTint().Bottom, A_1.GetTint().Top, A_1.GetTint().Right);
 				RenderContext sideContext = CreateDefaultOptions();
-				sideContext.SetStrokeColor(PdfColor2.Empty);
-				sideContext.SetLineWidth(0f);
-				if (A_1.GetBorderWidths().Left > 0f)
+				sideContext.SetGlow(PdfColor2.Empty);
+				sideContext.SetZoom(0f);
+				if (A_1.GetTint().Left > 0f)
 				{
-					sideContext.SetFillColor(PdfColor2.FromColor(A_1.GetBorderColors().Left()));
+					sideContext.SetShadow(PdfColor2.FromColor(A_1.GetShape().Left()));
 					DrawQuad(sideContext, corners[3], corners[0], corners[4], corners[7]);
 				}
-				if (A_1.GetBorderWidths().Bottom > 0f)
+				if (A_1.GetTint().Bottom > 0f)
 				{
-					sideContext.SetFillColor(PdfColor2.FromColor(A_1.GetBorderColors().Bottom()));
+					sideContext.SetShadow(PdfColor2.FromColor(A_1.GetShape().Bottom()));
 					DrawQuad(sideContext, corners[0], corners[1], corners[5], corners[4]);
 				}
-				if (A_1.GetBorderWidths().Top > 0f)
+				if (A_1.GetTint().Top > 0f)
 				{
-					sideContext.SetFillColor(PdfColor2.FromColor(A_1.GetBorderColors().Top()));
+					sideContext.SetShadow(PdfColor2.FromColor(A_1.GetShape().Top()));
 					DrawQuad(sideContext, corners[1], corners[2], corners[6], corners[5]);
 				}
-				if (A_1.GetBorderWidths().Right > 0f)
+				if (A_1.GetTint().Right > 0f)
 				{
-					sideContext.SetFillColor(PdfColor2.FromColor(A_1.GetBorderColors().Right()));
+					sideContext.SetShadow(PdfColor2.FromColor(A_1.GetShape().Right()));
 					DrawQuad(sideContext, corners[2], corners[6], corners[7], corners[3]);
 				}
 				return;
@@ -50,12 +49,12 @@ namespace LanriVia
 			A_0.Y += lineWidth / 2f;
 			A_0.Width -= lineWidth;
 			A_0.Height -= lineWidth;
-			A_1.GetCanvas();
+			A_1.GetHeader();
 			RenderContext outlineContext = CreateDefaultOptions();
 			outlineContext.SetTransform(A_1.GetTransform());
-			outlineContext.SetLineWidth(lineWidth);
-			outlineContext.SetStrokeColor(PdfColor2.FromColor(colors.Left()));
-			outlineContext.SetFillColor(PdfColor2.Empty);
+			outlineContext.SetZoom(lineWidth);
+			outlineContext.SetGlow(PdfColor2.FromColor(colors.Left()));
+			outlineContext.SetShadow(PdfColor2.Empty);
 			DrawRectWithWriter(A_0, outlineContext);
 		}
 
@@ -87,8 +86,8 @@ namespace LanriVia
 			}
 			RenderRectangleElement(A_1, A_2);
 			RenderCell(A_1, A_2);
-			RenderBorder(A_1, A_1.GetStrokeColor());
-			RenderElement(A_1, A_1.GetFillColor());
+			RenderBorder(A_1, A_1.GetGlow());
+			RenderElement(A_1, A_1.GetShadow());
 			PointF point = A_0[0];
 			point.X = ToPageUnit(point.X);
 			point.Y = ToPageUnit(point.Y);
@@ -182,11 +181,11 @@ namespace LanriVia
 
 			public double offset;
 
-			public PdfOptions Children = new PdfOptions();
+			public System.Collections.Generic.List<FlowItem> Children = new System.Collections.Generic.List<FlowItem>();
 
-			public PdfLayout StartMarker = new PdfLayout();
+			public System.Collections.Generic.List<Cell2> StartMarker = new System.Collections.Generic.List<Cell2>();
 
-			public PdfLayout EndMarker = new PdfLayout();
+			public System.Collections.Generic.List<Cell2> EndMarker = new System.Collections.Generic.List<Cell2>();
 
 			public int level = -1;
 

@@ -9,8 +9,8 @@ namespace LanriVia
 		{
 			if (context != null)
 			{
-				context.ᠼ(RectangleF.Empty);
-				context.ᠺ(-1);
+				context.SetPageBounds(RectangleF.Empty);
+				context.SetCurrentPage(-1);
 			}
 
 			if (useGlyphIndices)
@@ -38,16 +38,16 @@ namespace LanriVia
 			try
 			{
 				if (this.PlaceGlyph(bounds.X, bounds.Y, true, context))
-					bounds.Location = this.ToAbsolutePoint(-2f * this.OriginX(), 0f);
+					bounds.Location = this.ToAbsolutePoint(-2f * this.OriginX, 0f);
 
 				originalBounds = bounds;
 
 				this.LayoutRepeatingRegion(clipBounds, context);
 				bounds = this.ToPageRect(bounds);
 
-				if (context != null && !context.ᢓ().IsEmpty)
+				if (context != null && !context.GetShadow().IsEmpty)
 				{
-					context.ᢒ(0f);
+					context.SetZoom(0f);
 					this.RenderElement(originalBounds, context);
 				}
 
@@ -55,12 +55,12 @@ namespace LanriVia
 				result = this.DrawWrappedText(bounds.X, bounds.Y, bounds.Width, bounds.Height, text, glyphIndices, useGlyphIndices, font, context, option);
 
 				if (context != null)
-					context.ᠼ(new RectangleF(bounds.X, bounds.Y, bounds.Width, Math.Min(bounds.Height, GetAvailableWidth(bounds.Y))));
+					context.SetPageBounds(new RectangleF(bounds.X, bounds.Y, bounds.Width, Math.Min(bounds.Height, GetAvailableWidth(bounds.Y))));
 
-				CanvasContext canvasContext = Layout() as CanvasContext;
+				CanvasContext canvasContext = Layout as CanvasContext;
 
 				if (canvasContext != null)
-					context.ᠺ(pageState.Pages.__n39a57fc78b0f6a1b82475905(canvasContext));
+					context.SetCurrentPage(pageState.Pages.IndexOf(canvasContext));
 
 				return result;
 			}
@@ -99,8 +99,8 @@ namespace LanriVia
 		{
 			if (context != null)
 			{
-				context.ᠼ(RectangleF.Empty);
-				context.ᠺ(-1);
+				context.SetPageBounds(RectangleF.Empty);
+				context.SetCurrentPage(-1);
 			}
 
 			ArgumentSet arguments = new ArgumentSet(PdfHelper.RequireParams(new object[] { location, text, font, context, clipBounds }), PlaceholderKind.ᜃ);
@@ -128,12 +128,12 @@ namespace LanriVia
 
 			if (context != null)
 			{
-				context.ᠼ(new RectangleF(location.X, location.Y, textSize.Width, Math.Min(textSize.Height, GetAvailableWidth(location.Y))));
+				context.SetPageBounds(new RectangleF(location.X, location.Y, textSize.Width, Math.Min(textSize.Height, GetAvailableWidth(location.Y))));
 
-				CanvasContext canvasContext = Layout() as CanvasContext;
+				CanvasContext canvasContext = Layout as CanvasContext;
 
 				if (canvasContext != null)
-					context.ᠺ(pageState.Pages.__n39a57fc78b0f6a1b82475905(canvasContext));
+					context.SetCurrentPage(pageState.Pages.IndexOf(canvasContext));
 			}
 
 			this.DrawWrappedText(location.X, location.Y, text, font, context);

@@ -40,7 +40,7 @@ namespace LanriVia
 			}
 			RenderRectangleElement(context, clipRectangle);
 			RenderCell(context, clipRectangle);
-			if (context != null && context.GetGradient() != null)
+			if (context != null && context.GetTiling() != null)
 			{
 				ArrayList pathPoints = new ArrayList();
 				pathPoints.Add(location);
@@ -230,7 +230,7 @@ namespace LanriVia
 			{
 				return;
 			}
-			if (context != null && context.GetLineWidth() == 0f)
+			if (context != null && context.GetZoom() == 0f)
 			{
 				this.RenderElement(rectangle, context);
 				return;

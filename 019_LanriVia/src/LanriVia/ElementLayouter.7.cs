@@ -72,17 +72,17 @@ namespace LanriVia
 			{
 				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 2));
 			}
-			if (element.IsReady())
+			if (element.GetIsMetafile())
 			{
 				return null;
 			}
-			bool canAddPages = context != null ? context.CanAddPages() : false;
+			bool canAddPages = context != null ? context.GetMultiplePages() : false;
 			float availableHeight = ComputeAvailableWidth(location.Y, context);
 			CanvasContent canvas = this;
 			BitmapData2 page = this.layoutState;
-			bool forceNewPage = context != null && context.GetPageOptions() != null ? context.GetPageOptions().ForceNewPage : false;
+			bool forceNewPage = context != null && context.GetFooter() != null ? context.GetFooter().ForceNewPage : false;
 			float renderedHeight = 0f;
-			float totalHeight = size.Height > 0f ? size.Height : PdfHelper.ConvertUnits((float)element.GetRowCount(), DpiSettings.Pixel, this.ScaleMode());
+			float totalHeight = size.Height > 0f ? size.Height : PdfHelper.ConvertUnits((float)element.GetPixelHeight(), DpiSettings.Pixel, this.ScaleMode);
 			if (maxHeight > 0f)
 			{
 				totalHeight = maxHeight;
@@ -96,7 +96,7 @@ namespace LanriVia
 			bool paginate = true;
 			if (context != null)
 			{
-				paginate = context.IsPaginated();
+				paginate = context.GetMultiplePages();
 				if (context.IsSinglePage())
 				{
 					paginate = false;
@@ -107,9 +107,9 @@ namespace LanriVia
 			{
 				int pageIndex = pageState.Pages.IndexOf(page as CanvasContext);
 				SlotState startState = new SlotState(false, pageIndex, pageState);
-				if (context != null && context.GetEventSink() != null)
+				if (context != null && context.GetBackground() != null)
 				{
-					context.GetEventSink().Raise(startState);
+					context.GetBackground().Raise(startState);
 				}
 				if (startState.IsVisible())
 				{
@@ -132,7 +132,7 @@ namespace LanriVia
 					throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 2));
 				}
 				RectangleF sliceBounds = new RectangleF(firstPage ? location : new PointF(location.X, 0f), new SizeF(width > 0f ? width : size.Width, sliceHeight));
-				if (context != null && context.ClipToPage() && !context.IsSinglePage())
+				if (context != null && context.GetIsClipped() && !context.IsSinglePage())
 				{
 					clipRect = sliceBounds;
 				}
@@ -143,22 +143,22 @@ namespace LanriVia
 				}
 				if (context != null)
 				{
-					context.SetBounds(bounds);
-					context.SetPageIndex(currentPageIndex);
+					context.SetPageBounds(bounds);
+					context.SetCurrentPage(currentPageIndex);
 				}
 				CanvasBand band = new CanvasBand(currentPageIndex, bounds, -1, pageState);
-				if (context != null && context.GetEventSink() != null)
+				if (context != null && context.GetBackground() != null)
 				{
-					context.GetEventSink().Raise(band);
+					context.GetBackground().Raise(band);
 				}
-				if ((context != null && context.ForceRender()) || (this.IsVisible() && this.IsLocked()))
+				if ((context != null && context.GetIsDrawn()) || (this.IsVisible && this.IsLocked))
 				{
-					element.Render(pageState);
+					element.ApplyOptions(pageState);
 				}
 				CanvasSlot slot = new CanvasSlot(currentPageIndex, bounds, -1, pageState);
-				if (context != null && context.GetEventSink() != null)
+				if (context != null && context.GetBackground() != null)
 				{
-					context.GetEventSink().Raise(slot);
+					context.GetBackground().Raise(slot);
 				}
 				layouter.RenderElement(location, element, size, context, clipRect);
 				if (!paginate)
@@ -188,9 +188,9 @@ namespace LanriVia
 				page = this.ResolvePage(page, forceNewPage);
 				int resolvedPageIndex = page is CanvasContext ? pageState.Pages.IndexOf(page as CanvasContext) : -1;
 				SlotState nextState = new SlotState(isNewPage, resolvedPageIndex, pageState);
-				if (context != null && context.GetEventSink() != null)
+				if (context != null && context.GetBackground() != null)
 				{
-					context.GetEventSink().Raise(nextState);
+					context.GetBackground().Raise(nextState);
 				}
 				if (nextState.IsVisible())
 				{

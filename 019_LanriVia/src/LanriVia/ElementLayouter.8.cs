@@ -57,7 +57,7 @@ namespace LanriVia
             for (i = 0; i < pages.Length; i++)
             {
                 page = pages[i];
-                pageArea = page.GetRegion().ToRectangleF();
+                pageArea = page.GetRegion();
                 pesinfo = new CellCollection(pageArea);
                 contentY = 0d;
                 yOffset = -1;
@@ -78,7 +78,7 @@ namespace LanriVia
                             cpceinfo.Owner = canvas;
                             if (!pesinfo.IsSealed)
                             {
-                                context.GetCellCollections().Add(pesinfo);
+                                context.GetWatermark().Attach(pesinfo);
                                 pesinfo.IsSealed = true;
                             }
                         }
@@ -93,7 +93,7 @@ namespace LanriVia
             for (i = 0; i < arptareas.Length; i++)
             {
                 rptArea = arptareas[i];
-                tableArea = rptArea.GetRegion().ToRectangleF();
+                tableArea = rptArea.GetRegion();
                 colInfo = new ColumnCollection(tableArea);
                 rowY = 0d;
                 pageTblNo = -1;
@@ -114,7 +114,7 @@ namespace LanriVia
                             rptInfo.Owner = canvas;
                             if (!colInfo.IsFrozen)
                             {
-                                context.GetColumnCollections().Add(colInfo);
+                                context.GetBorder().Attach(colInfo);
                                 colInfo.IsFrozen = true;
                             }
                         }

@@ -27,42 +27,42 @@ namespace LanriVia
                         if (cellGroups[item] != null)
                         {
                             CellCollection cells = (CellCollection)cellGroups[item];
-                            TableCell[] cellArray = cells.ToCellArray();
+                            TableCell[] cellArray = cells.ToCellArray;
                             for (int i = 0; i < cellArray.Length; i++)
                             {
                                 TableCell cell = cellArray[i];
-                                RectangleF bounds = cell.Bounds();
+                                RectangleF bounds = cell.Bounds;
                                 // When stackCells is true, cells of all items pile into one
                                 // running height. Otherwise each item starts again at zero and the
                                 // line keeps the tallest item.
                                 double offset = stackCells ? lineHeight : itemHeight;
-                                // Measured from the top edge: for example bounds.Y 10, cell.X() 2,
+                                // Measured from the top edge: for example bounds.Y 10, cell.X 2,
                                 // offset 3, scale 2 and topOffset 5 gives -((10-2-3)*2-5) = -5.
-                                double top = -((bounds.Y - cell.X() - offset) * scale - topOffset);
+                                double top = -((bounds.Y - cell.X - offset) * scale - topOffset);
                                 PointF location = new PointF(origin.X, (float)top);
-                                SizeF size = new SizeF((float)(cell.Y() * scale), (float)(cell.Scale() * scale));
+                                SizeF size = new SizeF((float)(cell.Y * scale), (float)(cell.Scale * scale));
                                 RectangleF box = new RectangleF((float)(origin.X + bounds.X * scale), (float)(offset * scale) + topOffset, (float)(bounds.Width * scale), (float)(bounds.Height * scale));
 
                                 // A canvas is created only once per cell. Later passes reuse the
                                 // stored owner, so the queued box always has an appearance to
                                 // draw.
-                                if (cell.Owner() == null)
+                                if (cell.Owner == null)
                                 {
-                                    RepeatingCanvas canvas = (RepeatingCanvas)pageState.WrapSizeBox(new SizeF((float)cell.Y(), (float)cell.Scale()));
-                                    cell.Owner(canvas);
+                                    RepeatingCanvas canvas = (RepeatingCanvas)pageState.WrapSizeBox(new SizeF((float)cell.Y, (float)cell.Scale));
+                                    cell.Owner = canvas;
                                     // The IsSealed flag keeps a group from being added to the
                                     // context's sealed list more than once.
-                                    if (!cells.IsSealed())
+                                    if (!cells.IsSealed)
                                     {
-                                        context.SealedCellGroups().Add(cells);
-                                        cells.IsSealed(true);
+                                        context.GetWatermark().Attach(cells);
+                                        cells.IsSealed = true;
                                     }
                                 }
 
                                 BoxInfo info = new BoxInfo();
                                 info.Location = location;
                                 info.Size = size;
-                                info.Appearance = cell.Owner();
+                                info.Appearance = cell.Owner;
                                 info.Bounds = box;
                                 placedBoxes.Add(info);
 
@@ -112,39 +112,39 @@ namespace LanriVia
                         if (columnGroups[marker] != null)
                         {
                             ColumnCollection columns = (ColumnCollection)columnGroups[marker];
-                            TableColumn[] columnArray = columns.ToColumnArray();
+                            TableColumn[] columnArray = columns.ToColumnArray;
                             // Columns are walked in reverse because they are stacked upward from
                             // the bottom margin.
                             for (int i = columnArray.Length - 1; i >= 0; i--)
                             {
                                 TableColumn column = columnArray[i];
-                                RectangleF bounds = column.Bounds();
+                                RectangleF bounds = column.Bounds;
                                 double offset = stackColumns ? blockHeight : columnHeight;
                                 // Measured from the bottom edge: the piece's top sits at
                                 // pageHeight minus bottomOffset minus the running offset and its
                                 // own height, converted back to layout units before scaling.
-                                double top = -(bounds.Y - column.X() - (pageHeight / scale - bottomOffset / scale - offset - bounds.Height)) * scale;
+                                double top = -(bounds.Y - column.X - (pageHeight / scale - bottomOffset / scale - offset - bounds.Height)) * scale;
                                 PointF location = new PointF(origin.X, (float)top);
-                                SizeF size = new SizeF((float)(column.Y() * scale), (float)(column.Scale() * scale));
+                                SizeF size = new SizeF((float)(column.Y * scale), (float)(column.Scale * scale));
                                 // The bounds rectangle uses the same bottom-up position in page
                                 // units: pageHeight - bottomOffset - (offset + height) * scale.
                                 RectangleF box = new RectangleF((float)(origin.X + bounds.X * scale), (float)(pageHeight - bottomOffset - (offset + bounds.Height) * scale), (float)(bounds.Width * scale), (float)(bounds.Height * scale));
 
-                                if (column.Owner() == null)
+                                if (column.Owner == null)
                                 {
-                                    RepeatingCanvas canvas = (RepeatingCanvas)pageState.WrapSizeBox(new SizeF((float)column.Y(), (float)column.Scale()));
-                                    column.Owner(canvas);
-                                    if (!columns.IsFrozen())
+                                    RepeatingCanvas canvas = (RepeatingCanvas)pageState.WrapSizeBox(new SizeF((float)column.Y, (float)column.Scale));
+                                    column.Owner = canvas;
+                                    if (!columns.IsFrozen)
                                     {
-                                        context.FrozenColumnGroups().Add(columns);
-                                        columns.IsFrozen(true);
+                                        context.GetBorder().Attach(columns);
+                                        columns.IsFrozen = true;
                                     }
                                 }
 
                                 PlacedBlock block = new PlacedBlock();
                                 block.Origin = location;
                                 block.Extent = size;
-                                block.Appearance = column.Owner();
+                                block.Appearance = column.Owner;
                                 block.Bounds = box;
                                 placedBlocks.Add(block);
 
@@ -170,17 +170,17 @@ namespace LanriVia
                     Cell2[] endMarkers = state.EndMarker.ToArray();
                     foreach (Cell2 marker in endMarkers)
                     {
-                        TableColumn[] columnArray = ((ColumnCollection)columnGroups[marker]).ToColumnArray();
+                        TableColumn[] columnArray = ((ColumnCollection)columnGroups[marker]).ToColumnArray;
                         for (int i = 0; i < columnArray.Length; i++)
                         {
                             TableColumn column = columnArray[i];
                             if (stackColumns)
                             {
-                                blockHeight += column.Bounds().Height;
+                                blockHeight += column.Bounds.Height;
                             }
                             else
                             {
-                                blockHeight = Math.Max(blockHeight, (double)column.Bounds().Height);
+                                blockHeight = Math.Max(blockHeight, (double)column.Bounds.Height);
                             }
                             state.IsLocked = true;
                         }

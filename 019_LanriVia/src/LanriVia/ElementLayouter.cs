@@ -17,11 +17,10 @@ namespace LanriVia
         private BitmapData2 layoutState;
         private DpiSettings scaleMode;
         private RenderMode renderMode;
-        private PageSource pageSource;
+        private CanvasContext pageSource;
         private ElementWalker pageState;
         private bool isVisible;
         private bool isLocked;
-        private static PdfColor2 blackBrush;
         private PageEventHandler changeHandler;
 
         private StringBuilder contentBuffer = new StringBuilder();
@@ -53,7 +52,7 @@ namespace LanriVia
         {
             get
             {
-                PointF origin = new PointF(layoutState.__ndb8215450540393f321d9795(), layoutState.__n6f2765f55a5730d434887794());
+                PointF origin = new PointF(layoutState.GetLeftOffset(), layoutState.GetTopOffset());
                 SizeF size = new SizeF(AvailableWidth, AvailableHeight);
 
                 return new RectangleF(origin, size);
@@ -98,48 +97,48 @@ namespace LanriVia
 
         public RepeatingCanvasCollection LayoutSize
         {
-            get { return layoutState.__n70b9bcf3845cde3064e3d5a3(); }
+            get { return layoutState.GetLayoutItems(); }
         }
 
         protected float OriginX
         {
-            get { return layoutState.__ndb8215450540393f321d9795(); }
+            get { return layoutState.GetLeftOffset(); }
         }
 
         protected float OriginY
         {
-            get { return layoutState.__n6f2765f55a5730d434887794(); }
+            get { return layoutState.GetTopOffset(); }
         }
 
         protected float BottomMargin
         {
-            get { return layoutState.__n1860cf2750794c09fe1d3850(); }
+            get { return layoutState.GetBottomOffset(); }
         }
 
         protected float ContentHeight
         {
             get
             {
-                SizeF size = layoutState.__na14ae493ffdb45742fa501f5();
+                SizeF size = layoutState.GetBoxSize();
                 return size.Height;
             }
         }
 
         protected internal float AvailableHeight
         {
-            get { return ContentHeight - (layoutState.__n6f2765f55a5730d434887794() + layoutState.__n1860cf2750794c09fe1d3850()); }
+            get { return ContentHeight - (layoutState.GetTopOffset() + layoutState.GetBottomOffset()); }
         }
 
         protected internal float AvailableWidth
         {
-            get { return ContentWidth - (layoutState.__ndb8215450540393f321d9795() + layoutState.__n6d24b1656787953b5b8fb8f6()); }
+            get { return ContentWidth - (layoutState.GetLeftOffset() + layoutState.GetRightOffset()); }
         }
 
         protected float ContentWidth
         {
             get
             {
-                SizeF size = layoutState.__na14ae493ffdb45742fa501f5();
+                SizeF size = layoutState.GetBoxSize();
                 return size.Width;
             }
         }

@@ -94,6 +94,11 @@ namespace LanriVia
 			return repeatMode;
 		}
 
+		public ColorSpaceKind ColorSpace()
+		{
+			return images;
+		}
+
 		internal bool IsVisible()
 		{
 			return isFinal;

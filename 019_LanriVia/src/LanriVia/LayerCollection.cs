@@ -51,7 +51,7 @@ namespace LanriVia
                 ArrayList list = new ArrayList();
                 foreach (ColumnCollection columnCollection in _boxPositionOrderList)
                 {
-                    TableColumn[] columns = columnCollection.ToColumnArray();
+                    TableColumn[] columns = columnCollection.ToColumnArray;
                     for (int i = 0; i < columns.Length; i++)
                         list.Add(columns[i]);
                 }
