@@ -21,7 +21,15 @@ namespace CoDIA.Infrastructure.AsynchronousExecution
             Unknown,
             Running,
             Executing,
-            Finished
+            Finished,
+            FinishingSynchronously,
+            Started,
+            InProgress,
+            Resumed,
+            EXECUTING,
+            FINISHED,
+            processingimplementation,
+            endOfExecution
         }
 
         private readonly List<object> _savedObjects = new List<object>();
@@ -238,7 +246,10 @@ namespace CoDIA.Infrastructure.AsynchronousExecution
                     context.Dispose();
                 }
             }
+            SequenceFinished(context);
         }
+
+        static partial void SequenceFinished(SequenceContext context);
 
         public static partial class Diagnostic
         {

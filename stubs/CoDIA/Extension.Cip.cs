@@ -34,7 +34,7 @@ namespace CoDIA.Extension.Services.Implementation.Application.Communication.Tran
             ExtendedIdentifier = extendedIdentifier;
         }
 
-        public ExtendedIdentifier ExtendedIdentifier { get; private set; }
+        public ExtendedIdentifier ExtendedIdentifier { get; set; }
     }
 
     /// <summary>

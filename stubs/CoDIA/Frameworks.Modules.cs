@@ -156,7 +156,7 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
             Initialize();
         }
 
-        public IAbstractClient GetServiceClient(string portAliasName, Type requestedService)
+        public virtual IAbstractClient GetServiceClient(string portAliasName, Type requestedService)
         {
             return InternalGetServiceClient(portAliasName, requestedService);
         }

@@ -8,7 +8,7 @@ namespace System.Utilities {
     protected string _Value;
 
     public string Escape(string argument) {
-      return Xml.EscapeForXMLAttributeValue(argument);
+      return CoDIA.Infrastructure.Text.Xml.EscapeForXMLAttributeValue(argument);
     }
 
     public XmlTag(string name): this(name,null){

@@ -72,7 +72,7 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
 						DbC.Fail(this, String.Format("{0} communication DTMs are not supported", BusAddress));
 						break;
 					default:
-						DbC.Fail(this, "unknown value for ModuleConfig " + ConfigBus + " := " + BusAddress + "\nknown values are 'Profibus', 'PB', 'HART', 'FoundationFieldbus', 'FF', 'CDI', 'ModbusTCP', 'ModbusSerial', 'FLEX'");
+						DbC.Fail(this, "unknown value for ModuleConfig " + ConfigBus + " := " + BusAddress + "\nknown values are 'Profibus', 'PB', 'HART', 'FoundationFieldbus', 'FF', 'CDI', 'AMI', 'ModbusTCP', 'ModbusSerial', 'FLEX'");
 						break;
 					}
 				}
@@ -123,12 +123,12 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
 							_ProtocolSpecific = new ProvidedService.ProtocolSpecific.FLEX();
 							break;
 						default:
-							DbC.Fail(this, "unknown value for ModuleConfig " + ConfigBus + " := " + BusAddress + "\nknown values are 'Profibus', 'PB', 'HART', 'FoundationFieldbus', 'FF', 'CDI, 'ModbusTCP', 'ModbusSerial', 'FLEX'");
+							DbC.Fail(this, "unknown value for ModuleConfig " + ConfigBus + " := " + BusAddress + "\nknown values are 'Profibus', 'PB', 'HART', 'FoundationFieldbus', 'FF', 'CDI', 'AMI', 'ModbusTCP', 'ModbusSerial', 'CIP', 'FLEX'");
 							break;
 						}
 				else
 					{
-					DbC.Fail(this, "unset ModuleConfig: " + ConfigBus + "\nknown values are 'Profibus', 'PB', 'HART', 'FoundationFieldbus', 'FF', 'CDI', 'ModbusTCP', 'ModbusSerial', 'FLEX'");
+					DbC.Fail(this, "unset ModuleConfig: " + ConfigBus + "\nknown values are 'Profibus', 'PB', 'HART', 'FoundationFieldbus', 'FF', 'CDI', 'AMI', 'ModbusTCP', 'ModbusSerial', 'CIP', 'FLEX'");
 					}
 				}
 			else

@@ -77,12 +77,26 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
 		[CoDIA.Infrastructure.AsynchronousExecution.Sequence()]
 		private void Sequence_InitializeDynamicServices(CoDIA.Infrastructure.AsynchronousExecution.SequenceContext context)
 			{
+			if (context == null)
+				{
+				context = new SequenceContext();
+				}
+			context.ContextInformation.SequenceFunction = Sequence_InitializeDynamicServices_Impl;
+			CoRoutine.ExecuteSequence(context);
+			}
+
+		private void Sequence_InitializeDynamicServices_Impl(CoDIA.Infrastructure.AsynchronousExecution.SequenceContext context)
+			{
 			// "always" opens the services during initialization, and the response waits for that.
 			// Other values leave opening to a later start request.
-			if (Configuration == "always")
+			if (context.ExecutionPosition == 0 && Configuration == "always")
 				{
 				Sequence_StartDynamicServices(new SequenceContext(context) /* context */);
 				context.Yield();
+				if (context.WaitForResponse(1))
+					{
+					return;
+					}
 				}
 			this.InitializeServicesResponse();
 			}
@@ -90,13 +104,28 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
 		[CoDIA.Infrastructure.AsynchronousExecution.Sequence()]
 		internal void Sequence_StartDynamicServices(CoDIA.Infrastructure.AsynchronousExecution.SequenceContext context)
 			{
+			if (context == null)
+				{
+				context = new SequenceContext();
+				}
+			context.ContextInformation.SequenceFunction = Sequence_StartDynamicServices_Impl;
+			CoRoutine.ExecuteSequence(context);
+			}
+
+		/// <summary>
+		/// Position 1 resumes after the wait for a running release, position 2 after the services
+		/// were connected.
+		/// </summary>
+		private void Sequence_StartDynamicServices_Impl(CoDIA.Infrastructure.AsynchronousExecution.SequenceContext context)
+			{
 			RequiredServices requiredServices = null;
+			int position = context.ExecutionPosition;
 			// With "never" nothing is opened, but the release countdown is still reset below.
 			if (Configuration != "never")
 				{
 				// A start that arrives while a release is running waits on _WaitClosing until the
 				// release has finished, then reopens from Closed.
-				if (_DynamicRequiredServicesConnected == eDynamicServicesState.Closing)
+				if (position == 0 && _DynamicRequiredServicesConnected == eDynamicServicesState.Closing)
 					{
 					if (_WaitClosing == null)
 						{
@@ -104,16 +133,31 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
 						}
 					_WaitClosing.Sequence_WaitOne(context.NewChild());
 					context.Yield();
+					if (context.WaitForResponse(1))
+						{
+						return;
+						}
+					position = 1;
+					}
+				if (position == 1)
+					{
 					_WaitClosing = null;
 					_DynamicRequiredServicesConnected = eDynamicServicesState.Closed;
 					}
 				// Opening and Opened skip this block, so repeated starts never connect twice.
-				if (_DynamicRequiredServicesConnected == eDynamicServicesState.Closed)
+				if (position != 2 && _DynamicRequiredServicesConnected == eDynamicServicesState.Closed)
 					{
 					_DynamicRequiredServicesConnected = eDynamicServicesState.Opening;
 					Sequence_GetDynamicServices(new SequenceContext(context) /* context */);
 					context.Yield();
-
+					if (context.WaitForResponse(2))
+						{
+						return;
+						}
+					position = 2;
+					}
+				if (position == 2)
+					{
 					// Both services are taken from the same port alias, "DataAccessPort".
 					requiredServices = context.ExecutionResult.Result.ToObject() as RequiredServices;
 					_DataAccess = requiredServices.GetService("DataAccessPort", typeof(IDataAccessServer)) as IDataAccessServer;
@@ -136,29 +180,67 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
 		[CoDIA.Infrastructure.AsynchronousExecution.Sequence()]
 		private void Sequence_ReleaseDynamicServices(CoDIA.Infrastructure.AsynchronousExecution.SequenceContext context, bool useTimeout)
 			{
+			if (context == null)
+				{
+				context = new SequenceContext();
+				}
+			context.ContextInformation.SequenceFunction = Sequence_ReleaseDynamicServices_Proxy;
+			CoRoutine.ExecuteSequence(context, useTimeout);
+			}
+
+		private void Sequence_ReleaseDynamicServices_Proxy(CoDIA.Infrastructure.AsynchronousExecution.SequenceContext context)
+			{
+			Sequence_ReleaseDynamicServices_Impl(context, (bool)context.SequenceParameters[0]);
+			}
+
+		/// <summary>
+		/// Position 1 resumes after a one-second delay of the countdown, position 2 after the
+		/// services were released.
+		/// </summary>
+		private void Sequence_ReleaseDynamicServices_Impl(CoDIA.Infrastructure.AsynchronousExecution.SequenceContext context, bool useTimeout)
+			{
 			bool recalledOldRequest = false;
+			int position = context.ExecutionPosition;
 			// _waitForTimeout stops a second timed release from starting its own countdown while
 			// one is running.
-			if (useTimeout && !_waitForTimeout)
+			if (position == 1 || (position == 0 && useTimeout && !_waitForTimeout))
 				{
-				_waitForTimeout = true;
+				if (position == 0)
+					{
+					_waitForTimeout = true;
+					}
+				else
+					{
+					_DynamicRequiredServicesTimeout--;
+					}
 				// The countdown also stops early once a release-ports request has stored its id. A
 				// start during the wait sets it back to 15 and so prolongs it.
 				while (_DynamicRequiredServicesTimeout > 0 && _releaseDynamicServicesId == CoRoutine.UndefinedRequestIdentifier)
 					{
 					((ITimerServer)ApplicationServer).DelayRequest(context.RequestIdentifier, ModuleName, new TimeSpan(0, 0, 1));
 					context.Yield();
+					if (context.WaitForResponse(1))
+						{
+						return;
+						}
 					_DynamicRequiredServicesTimeout--;
 					}
 				_waitForTimeout = false;
 				}
 			// Release happens only from Opened and never while a countdown is still running.
-			if (_DynamicRequiredServicesConnected == eDynamicServicesState.Opened && !_waitForTimeout)
+			if (position != 2 && _DynamicRequiredServicesConnected == eDynamicServicesState.Opened && !_waitForTimeout)
 				{
 				_DynamicRequiredServicesConnected = eDynamicServicesState.Closing;
 				base.Sequence_ReleaseDynamicServices(context.NewChild());
 				context.Yield();
-
+				if (context.WaitForResponse(2))
+					{
+					return;
+					}
+				position = 2;
+				}
+			if (position == 2)
+				{
 				_DataAccess = null;
 				_BaseSubscription = null;
 				_DynamicRequiredServicesConnected = eDynamicServicesState.Closed;
@@ -198,6 +280,11 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
 		internal void RemovePort(BusParameterPort port)
 			{
 			_BusParameterPorts.Remove(port);
+			// When the last bus parameter port is gone, the services are released after the delay.
+			if (_BusParameterPorts.Count == 0)
+				{
+				Sequence_StopDynamicServices(null, true);
+				}
 			}
 		}
 }

@@ -42,6 +42,17 @@ namespace CoDIA.Services.Application.DataAccess.DataAccessService.Proxy
 
 		protected IDataAccessClient Client { get { return _Client; } }
 		protected IDataAccessServer Reference { get { return _Reference; } }
+
+		/// <summary>
+		/// Runs one of the request sequences below on a new context, with the values of the
+		/// request as its parameters.
+		/// </summary>
+		private static void ExecuteSequence(SequenceFunction sequence, params object[] parameters)
+		{
+			SequenceContext context = new SequenceContext();
+			context.ContextInformation.SequenceFunction = sequence;
+			CoRoutine.ExecuteSequence(context, parameters);
+		}
         #region Request Processors
 
         [Sequence]
@@ -215,11 +226,10 @@ namespace CoDIA.Services.Application.DataAccess.DataAccessService.Proxy
 			int requestId, DataAccessMode accessMode)
 		{
 			// If there is no next server, the client is answered at once with an error instead of
-			// the request being forwarded. Passing a null context relies on the Sequence mechanism
-			// to set it up.
+			// the request being forwarded.
 			if (ValidateReference())
 			{
-				Sequence_SetAccessMode(null, requestId, accessMode);
+				ExecuteSequence(c => Sequence_SetAccessMode(c, (int)c.SequenceParameters[0], (DataAccessMode)c.SequenceParameters[1]), requestId, accessMode);
 			}
 			else
 			{
@@ -262,7 +272,7 @@ namespace CoDIA.Services.Application.DataAccess.DataAccessService.Proxy
 		{
 			if (ValidateReference())
 			{
-				Sequence_Commit(null, requestId);
+				ExecuteSequence(c => Sequence_Commit(c, (int)c.SequenceParameters[0]), requestId);
 			}
 			else
 			{
@@ -274,7 +284,7 @@ namespace CoDIA.Services.Application.DataAccess.DataAccessService.Proxy
 		{
 			if (ValidateReference())
 			{
-				Sequence_Rollback(null, requestId);
+				ExecuteSequence(c => Sequence_Rollback(c, (int)c.SequenceParameters[0]), requestId);
 			}
 			else
 			{
@@ -286,7 +296,7 @@ namespace CoDIA.Services.Application.DataAccess.DataAccessService.Proxy
 		{
 			if (ValidateReference())
 			{
-				Sequence_Freeze( null, requestId);
+				ExecuteSequence(c => Sequence_Freeze(c, (int)c.SequenceParameters[0]), requestId);
 			}
 			else
 			{

@@ -1,6 +1,7 @@
 using System.Utilities;
 using CoDIA.Services.Application.DataAccess;
 using CoDIA.BasicDataTypes;
+using DataAccessService = CoDIA.Services.Application.DataAccess.DataAccessService;
 
 namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.Basics.DataAccessUserContainer {
   public abstract class DataAccessMemberBase {

@@ -7,6 +7,7 @@ using CoDIA.Infrastructure.DesignByContract;
 using CoDIA.Infrastructure.Logging;
 using CoDIA.Services.Application.DataAccess;
 using CoDIA.Infrastructure.Exceptions;
+using DataAccessService = CoDIA.Services.Application.DataAccess.DataAccessService;
 
 namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.Basics.DataAccessUserContainer {
 

@@ -66,8 +66,13 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
 		/// template. Child elements are added in a fixed order: identity, node ID, possible
 		/// connections, current connections, assemblies.
 		/// </summary>
-		[SynchronousExecutionAllowed]
 		void IProtocolSpecifics.Sequence_GetBusInformationXMLDocument(SequenceContext context, FDTParameterAdapter main)
+		{
+			ProtocolSequence.Run(context, c => Sequence_GetBusInformationXMLDocument_Impl(c, main));
+		}
+		
+		[SynchronousExecutionAllowed]
+		private void Sequence_GetBusInformationXMLDocument_Impl(SequenceContext context, FDTParameterAdapter main)
 		{
 			string retVal = null;
 			XmlFragment busInfoDoc = null;
@@ -547,8 +552,13 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
 			return retVal;
 		}
 		
-		[SynchronousExecutionAllowed]
 		void IProtocolSpecifics.Sequence_SetBusInformationXMLDocument(SequenceContext context, FDTParameterAdapter main, string xmlStr)
+		{
+			ProtocolSequence.Run(context, c => Sequence_SetBusInformationXMLDocument_Impl(c, main, xmlStr));
+		}
+		
+		[SynchronousExecutionAllowed]
+		private void Sequence_SetBusInformationXMLDocument_Impl(SequenceContext context, FDTParameterAdapter main, string xmlStr)
 		{
 			Log.Debug(this, "SetBusInformationXMLDocument: " + xmlStr);
 			XmlDocument doc = new XmlDocument();
@@ -608,8 +618,13 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
 			}
 		}
 		
-		[SynchronousExecutionAllowed]
 		public void Sequence_GetProcessChannelIdentifiers(SequenceContext context, FDTParameterAdapter main)
+		{
+			ProtocolSequence.Run(context, c => Sequence_GetProcessChannelIdentifiers_Impl(c, main));
+		}
+		
+		[SynchronousExecutionAllowed]
+		private void Sequence_GetProcessChannelIdentifiers_Impl(SequenceContext context, FDTParameterAdapter main)
 		{
 			// Channel identifiers are the keys of the EDS assemblies section.
 			string[] keys = _EDSFile.GetKeys(EDSFileReader.Category.Assemblies);
@@ -617,8 +632,13 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
 			context.SetSequenceResult(CoDIAException.Success, new object[] { keys });
 		}
 		
-		[SynchronousExecutionAllowed]
 		public void Sequence_GetChannelParameterRequest(SequenceContext context, FDTParameterAdapter main, DtmChannel dtmChannel, GetRequestParameter parameter)
+		{
+			ProtocolSequence.Run(context, c => Sequence_GetChannelParameterRequest_Impl(c, main, dtmChannel, parameter));
+		}
+		
+		[SynchronousExecutionAllowed]
+		private void Sequence_GetChannelParameterRequest_Impl(SequenceContext context, FDTParameterAdapter main, DtmChannel dtmChannel, GetRequestParameter parameter)
 		{
 			CoDIAException status = CoDIAException.Success;
 			string response = string.Empty;
@@ -805,10 +825,15 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
 		}
 		
 		
-		[SynchronousExecutionAllowed]
 		public void Sequence_SetChannelParameterRequest(SequenceContext context, FDTParameterAdapter main, DtmChannel dtmChannel, SetRequestParameter parameter)
 		{
- 			FdtChannelParameterException exception = new InvalidParameterException("ChannelParameterService not implemented for Modbus.");
+			ProtocolSequence.Run(context, c => Sequence_SetChannelParameterRequest_Impl(c, main, dtmChannel, parameter));
+		}
+		
+		[SynchronousExecutionAllowed]
+		private void Sequence_SetChannelParameterRequest_Impl(SequenceContext context, FDTParameterAdapter main, DtmChannel dtmChannel, SetRequestParameter parameter)
+		{
+ 			FdtChannelParameterException exception = new InvalidParameterException("ChannelParameterService not implemented for CIP.");
 			context.SetSequenceResult(exception);
 		}
 

@@ -133,7 +133,7 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
 
                 // The prefix ends with a dot because the template name is appended to it to form
                 // the full embedded resource name, "...Template.Bus.xml.host".
-                string document = new TemplateBasedXmlBuilder.XMLDocumentBuilder(Assembly.GetExecutingAssembly(), "ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.Template.")
+                string document = new XMLDocumentBuilder(Assembly.GetExecutingAssembly(), "ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.Template.")
                     .GetDocument("Bus.xml.host", new FDTBusParameters(xmlStr))
                     .ToString();
 
