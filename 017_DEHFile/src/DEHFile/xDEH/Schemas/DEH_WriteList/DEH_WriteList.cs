@@ -1,6 +1,5 @@
 namespace DEHFile.xDEH.Schemas.DEH_WriteList
 {
-    using System.Xml.Schema;
     using System.Xml.Serialization;
 
     // The types of DEH_WriteList.xsd: the parameters, with their values, that a download writes
@@ -9,32 +8,32 @@ namespace DEHFile.xDEH.Schemas.DEH_WriteList
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.vendor.example/2017/DEH_WriteList")]
     [System.Xml.Serialization.XmlRootAttribute("WriteList", Namespace="http://www.vendor.example/2017/DEH_WriteList", IsNullable=false)]
     public class RootType {
-        [XmlElement("Parameter", Form=XmlSchemaForm.Unqualified)]
+        [XmlElement("Parameter")]
         public ParameterType[] Parameter { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.vendor.example/2017/DEH_WriteList")]
     public class ParameterType {
-        [XmlElement("val_ByteArrayValue", typeof(string), Form=XmlSchemaForm.Unqualified)]
-        [XmlElement("val_Date", typeof(EDDDateType), Form=XmlSchemaForm.Unqualified)]
-        [XmlElement("val_DateTime", typeof(EDDDateAndTimeType), Form=XmlSchemaForm.Unqualified)]
-        [XmlElement("val_Duration", typeof(string), Form=XmlSchemaForm.Unqualified)]
-        [XmlElement("val_F32", typeof(string), Form=XmlSchemaForm.Unqualified)]
-        [XmlElement("val_F64", typeof(string), Form=XmlSchemaForm.Unqualified)]
-        [XmlElement("val_IP4", typeof(string), Form=XmlSchemaForm.Unqualified)]
-        [XmlElement("val_KF32", typeof(string), Form=XmlSchemaForm.Unqualified)]
-        [XmlElement("val_KF64", typeof(string), Form=XmlSchemaForm.Unqualified)]
-        [XmlElement("val_S16", typeof(string), Form=XmlSchemaForm.Unqualified)]
-        [XmlElement("val_S32", typeof(string), Form=XmlSchemaForm.Unqualified)]
-        [XmlElement("val_S64", typeof(string), Form=XmlSchemaForm.Unqualified)]
-        [XmlElement("val_S8", typeof(string), Form=XmlSchemaForm.Unqualified)]
-        [XmlElement("val_String", typeof(string), Form=XmlSchemaForm.Unqualified)]
-        [XmlElement("val_Time", typeof(EDDTimeType), Form=XmlSchemaForm.Unqualified)]
-        [XmlElement("val_TimeValue", typeof(TimeValueType), Form=XmlSchemaForm.Unqualified)]
-        [XmlElement("val_U16", typeof(string), Form=XmlSchemaForm.Unqualified)]
-        [XmlElement("val_U32", typeof(string), Form=XmlSchemaForm.Unqualified)]
-        [XmlElement("val_U64", typeof(string), Form=XmlSchemaForm.Unqualified)]
-        [XmlElement("val_U8", typeof(string), Form=XmlSchemaForm.Unqualified)]
+        [XmlElement("val_ByteArrayValue", typeof(string))]
+        [XmlElement("val_Date", typeof(EDDDateType))]
+        [XmlElement("val_DateTime", typeof(EDDDateAndTimeType))]
+        [XmlElement("val_Duration", typeof(string))]
+        [XmlElement("val_F32", typeof(string))]
+        [XmlElement("val_F64", typeof(string))]
+        [XmlElement("val_IP4", typeof(string))]
+        [XmlElement("val_KF32", typeof(string))]
+        [XmlElement("val_KF64", typeof(string))]
+        [XmlElement("val_S16", typeof(string))]
+        [XmlElement("val_S32", typeof(string))]
+        [XmlElement("val_S64", typeof(string))]
+        [XmlElement("val_S8", typeof(string))]
+        [XmlElement("val_String", typeof(string))]
+        [XmlElement("val_Time", typeof(EDDTimeType))]
+        [XmlElement("val_TimeValue", typeof(TimeValueType))]
+        [XmlElement("val_U16", typeof(string))]
+        [XmlElement("val_U32", typeof(string))]
+        [XmlElement("val_U64", typeof(string))]
+        [XmlElement("val_U8", typeof(string))]
         [XmlChoiceIdentifier("ItemElementName")]
         public object Item { get; set; }
 
@@ -74,13 +73,13 @@ namespace DEHFile.xDEH.Schemas.DEH_WriteList
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.vendor.example/2017/DEH_WriteList")]
     public class EDDDateType {
-        [XmlElement(Form=XmlSchemaForm.Unqualified)]
+        [XmlElement]
         public string Year { get; set; }
 
-        [XmlElement(Form=XmlSchemaForm.Unqualified)]
+        [XmlElement]
         public string Month { get; set; }
 
-        [XmlElement(Form=XmlSchemaForm.Unqualified)]
+        [XmlElement]
         public string Day { get; set; }
     }
 
@@ -98,40 +97,40 @@ namespace DEHFile.xDEH.Schemas.DEH_WriteList
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.vendor.example/2017/DEH_WriteList")]
     public class EDDDateAndTimeType {
-        [XmlElement(Form=XmlSchemaForm.Unqualified)]
+        [XmlElement]
         public string Year { get; set; }
 
-        [XmlElement(Form=XmlSchemaForm.Unqualified)]
+        [XmlElement]
         public string BaseYear { get; set; }
 
-        [XmlElement(Form=XmlSchemaForm.Unqualified)]
+        [XmlElement]
         public string Month { get; set; }
 
-        [XmlElement(Form=XmlSchemaForm.Unqualified)]
+        [XmlElement]
         public string DayOfMonth { get; set; }
 
-        [XmlElement(Form=XmlSchemaForm.Unqualified)]
+        [XmlElement]
         public string DayOfWeek { get; set; }
 
-        [XmlElement(Form=XmlSchemaForm.Unqualified)]
+        [XmlElement]
         public string Summertime { get; set; }
 
-        [XmlElement(Form=XmlSchemaForm.Unqualified)]
+        [XmlElement]
         public string Hour { get; set; }
 
-        [XmlElement(Form=XmlSchemaForm.Unqualified)]
+        [XmlElement]
         public string Minutes { get; set; }
 
-        [XmlElement(Form=XmlSchemaForm.Unqualified)]
+        [XmlElement]
         public string Milliseconds { get; set; }
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.vendor.example/2017/DEH_WriteList")]
     public class TimeValueType {
-        [XmlElement(Form=XmlSchemaForm.Unqualified)]
+        [XmlElement]
         public string BaseDate { get; set; }
 
-        [XmlElement(Form=XmlSchemaForm.Unqualified)]
+        [XmlElement]
         public string TimeValue { get; set; }
     }
 }
