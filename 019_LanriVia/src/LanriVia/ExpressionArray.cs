@@ -98,14 +98,14 @@ namespace LanriVia
         // write the xml document into the stream data
         void SaveDocument()
         {
-            XmlDocument xmlDocument = Document.Document;
+            XmlDocument xmlDocument = Document.Document();
             using (MemoryStream memStream = new MemoryStream())
             {
                 xmlDocument.Save(memStream);
                 memStream.Position = 0L;
                 byte[] data = new byte[memStream.Length];
                 memStream.Read(data, 0, data.Length);
-                SetData(data);
+                SetBytes(data);
             }
         }
 
@@ -234,9 +234,9 @@ namespace LanriVia
             if (IsEnabled && pageNodes != null && pageNodes.Count > 1)
             {
                 if (first)
-                    node = pageNodes.GetElement(0) as PdfString;
+                    node = pageNodes.GetItem(0) as PdfString;
                 else
-                    node = pageNodes.GetElement(pageNodes.Count - 2) as PdfString;
+                    node = pageNodes.GetItem(pageNodes.Count - 2) as PdfString;
                 return node;
             }
 
@@ -248,9 +248,9 @@ namespace LanriVia
 
             PageWrapper wrapper;
             if (first)
-                wrapper = kids.GetElement(0) as PageWrapper;
+                wrapper = kids.GetItem(0) as PageWrapper;
             else
-                wrapper = kids.GetElement(kids.Count - 1) as PageWrapper;
+                wrapper = kids.GetItem(kids.Count - 1) as PageWrapper;
 
             PageNavigator child = wrapper.Inner as PageNavigator;
             if (child == null)

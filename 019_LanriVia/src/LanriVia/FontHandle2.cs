@@ -18,7 +18,7 @@ namespace LanriVia
 
         public float ComputeOffset()
         {
-            return -(float)(this.config.ᜂ / 10.0f);
+            return -(float)(this.config.ItalicAngle / 10.0f);
         }
 
         public FontDescriptor FetchSource()

@@ -146,17 +146,17 @@ namespace LanriVia
 			{
 				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("1{:=z?wh", 3));
 			}
-			bool flag3 = A_1.GetImage() != null;
+			bool flag3 = A_1.GetSourceImage() != null;
 			if (flag3)
 			{
-				SaveImageAsJpeg(A_0, A_1.GetImage());
+				SaveImageAsJpeg(A_0, A_1.GetSourceImage());
 			}
 			else
 			{
-				bool flag4 = A_1.GetContentStream() != null;
+				bool flag4 = A_1.GetMemoryBuffer() != null;
 				if (flag4)
 				{
-					A_1.GetContentStream().WriteTo(A_0);
+					A_1.GetMemoryBuffer().WriteTo(A_0);
 				}
 			}
 		}

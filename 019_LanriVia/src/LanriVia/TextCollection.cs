@@ -67,7 +67,7 @@ namespace LanriVia
             count = Count;
             for (int i = 0; i < count; i++)
             {
-                item = this.GetElement(i) as TextValue;
+                item = this.GetItem(i) as TextValue;
                 if (TextValue.NotSameValue(item, null) && item.Text == value)
                 {
                     retVal = true;
