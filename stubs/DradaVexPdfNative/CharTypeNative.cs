@@ -107,7 +107,7 @@ namespace LanriVia
             {
                 return 10;
             }
-            if (char.IsLetter(c) || char.IsMark(c))
+            if (char.IsLetter(c) || CharUnicodeInfo.GetUnicodeCategory(c) == UnicodeCategory.NonSpacingMark)
             {
                 return 1;
             }

@@ -200,6 +200,47 @@ namespace LanriVia
 			return string.Empty;
 		}
 
+		// The CERT_INFO fields read in SetContext are, in order: version, serial number, signature
+		// algorithm, issuer, not before, not after, subject.
+		int NativeCertificate.GetVersion()
+		{
+			return this.EncodingType();
+		}
+
+		byte[] NativeCertificate.GetSerialNumber()
+		{
+			return this.EncodedBlob();
+		}
+
+		string NativeCertificate.GetIssuer()
+		{
+			return this.SubjectName();
+		}
+
+		string NativeCertificate.GetSubject()
+		{
+			return this.IssuerName();
+		}
+
+		DateTime NativeCertificate.GetValidFrom()
+		{
+			return this.ValidTo();
+		}
+
+		DateTime NativeCertificate.GetValidTo()
+		{
+			return this.ValidFrom();
+		}
+
+		public void Dispose()
+		{
+			if (!this.disposed)
+			{
+				CryptApi.CertFreeCertificateContext(this.handle);
+				this.disposed = true;
+			}
+		}
+
 		public object Clone()
 		{
 			CertificateContext copy = this.MemberwiseClone() as CertificateContext;

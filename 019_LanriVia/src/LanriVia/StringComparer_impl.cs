@@ -33,7 +33,7 @@ namespace LanriVia
 			for (int i = 0; i < count; i++)
 			{
 				NativeCertificate item = this[i];
-				if (this.KeysEqual(item.ᜯ(), key))
+				if (this.KeysEqual(item.GetSerialNumber(), key))
 				{
 					return item;
 				}
@@ -51,7 +51,7 @@ namespace LanriVia
 			for (int i = 0; i < count; i++)
 			{
 				NativeCertificate item = this[i];
-				if (item.ᜰ() == name)
+				if (item.GetSubject() == name)
 				{
 					return item;
 				}
@@ -69,7 +69,7 @@ namespace LanriVia
 			for (int i = 0; i < count; i++)
 			{
 				NativeCertificate item = this[i];
-				if (item.ᜱ() == tag)
+				if (item.GetIssuer() == tag)
 				{
 					return item;
 				}
