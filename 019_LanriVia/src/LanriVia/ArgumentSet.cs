@@ -9,7 +9,7 @@ namespace LanriVia
 
 		private bool changed = false;
 
-		private PlaceholderKind owner = null;
+		private PlaceholderKind owner;
 
 		public object[] GetArguments()
 		{

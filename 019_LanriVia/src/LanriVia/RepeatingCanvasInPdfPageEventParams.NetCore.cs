@@ -261,6 +261,11 @@ namespace LanriVia
             this.closed = true;
         }
 
+        bool PdfArray.IsFinalized()
+        {
+            return this.IsClosed();
+        }
+
         internal byte[] ToBytes(ElementWalker walker)
         {
             if (walker == null)

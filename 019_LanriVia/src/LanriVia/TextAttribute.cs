@@ -6,7 +6,7 @@ namespace LanriVia
 	{
 		public void SetValue(string value)
 		{
-			PdfString current = GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 15)) as PdfString;
+			PdfString current = this[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 15)] as PdfString;
 			string text = current != null ? current.GetText() : null;
 			if (text != value)
 			{
