@@ -58,7 +58,7 @@ namespace DradaVexPdf
 		/// <summary>
 		/// Starts as Automatic. Any later assignment to WaitBeforeConvert overwrites this value.
 		/// </summary>
-		ConversionTriggerMode _triggerMode = ConversionTriggerMode.Automatic;
+		ConversionTriggerMode _triggerMode = ConversionTriggerMode.Auto;
 		/// <summary>
 		/// Gets or sets the mode used to trigger the conversion 
 		/// </summary>
@@ -84,7 +84,7 @@ namespace DradaVexPdf
 			// example, 3000 selects Time, while 0 or -5 selects Automatic because neither is
 			// greater than zero. To use another mode together with a delay, set TriggerMode after
 			// this property.
-			set { _waitBeforeConvert = value; TriggerMode = (value > 0 ? ConversionTriggerMode.Time : ConversionTriggerMode.Automatic); }
+			set { _waitBeforeConvert = value; TriggerMode = (value > 0 ? ConversionTriggerMode.WaitTime : ConversionTriggerMode.Auto); }
 		}
 
         /// <summary>

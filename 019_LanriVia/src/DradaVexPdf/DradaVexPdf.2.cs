@@ -1056,6 +1056,18 @@ namespace LanriVia
 		// (set) Token: 0x060006B9 RID: 1721
 		[SpecialName]
 		void SetMode(AttachIconKind A_0);
+
+		RectangleF Bounds();
+
+		void SetBounds(RectangleF bounds);
+
+		Color BackColor();
+
+		void SetBackColor(Color color);
+
+		string Label();
+
+		void SetLabel(string text);
 	}
 
 	// Token: 0x02000093 RID: 147

@@ -126,14 +126,14 @@ namespace DradaVexPdf
             set
             {
                 waitBeforeConvert = value;
-                // Zero and negative delays both select Immediate, so a zero delay cannot be paired
-                // with Timeout through this setter. Any TriggerMode set earlier is overwritten
+                // Zero and negative delays both select Auto, so a zero delay cannot be paired
+                // with WaitTime through this setter. Any TriggerMode set earlier is overwritten
                 // here. Set TriggerMode after this property when a different mode is wanted with a
                 // nonzero delay.
                 if (waitBeforeConvert > 0)
-                    TriggerMode = ConversionTriggerMode.Timeout;
+                    TriggerMode = ConversionTriggerMode.WaitTime;
                 else
-                    TriggerMode = ConversionTriggerMode.Immediate;
+                    TriggerMode = ConversionTriggerMode.Auto;
             }
         }
 

@@ -189,7 +189,7 @@ namespace DradaVexPdf
                 PdfEnumConverter2.ColorProfileToKind(Document.ColorProfile));
 
             PdfDocument doc = PdfDocument.WrapNative(b);
-            b.SetTemplate(CanvasEventFactory.Create(SerialNumber));
+            b.Target = CanvasEventFactory.Create(SerialNumber);
 
             doc.CloseExternalDocuments = Document.CloseAdditionalDocuments;
 
@@ -202,7 +202,7 @@ namespace DradaVexPdf
 
             SizeF pageSize = PageSizeConverter.ToSizeF(Document.PageSize);
 
-            NativePageOrientation pageOrientation = Document.PageOrientation == PdfPageOrientation.Portrait ? NativePageOrientation.Portrait : NativePageOrientation.Landscape;
+            PageOrientation pageOrientation = Document.PageOrientation == PdfPageOrientation.Portrait ? PageOrientation.Portrait2 : PageOrientation.Landscape2;
             b.BuildSizedElement(pageSize, pageOrientation, margins);
 
             b.Zoom = Document.Compress ? NativeCompressionMode.Best : NativeCompressionMode.None;
@@ -221,39 +221,39 @@ namespace DradaVexPdf
             b.PageTree.SetPageMode(PdfEnumConverter2.PageModeToKind(Document.Viewer.PageMode));
             b.PageTree.SetDirection(PdfEnumConverter2.ReadingOrderToKind(Document.Viewer.Direction));
 
-            if (Document.Security.IsEnabled())
+            if (Document.Security.IsEncryptionRequired())
             {
-                b.Outlines.SetAllowAssembling(Document.Security.AllowAssembling);
-                b.Outlines.SetAllowCopyContent(Document.Security.AllowCopyContent);
-                b.Outlines.SetAllowEditAnnotations(Document.Security.AllowEditAnnotations);
-                b.Outlines.SetAllowEditContent(Document.Security.AllowEditContent);
-                b.Outlines.SetAllowFormFilling(Document.Security.AllowFormFilling);
-                b.Outlines.SetAllowPrinting(Document.Security.AllowPrinting);
+                b.Outlines.SetAllCaps(Document.Security.AllowAssembling);
+                b.Outlines.SetSubscript(Document.Security.AllowCopyContent);
+                b.Outlines.SetItalic(Document.Security.AllowEditAnnotations);
+                b.Outlines.SetBold(Document.Security.AllowEditContent);
+                b.Outlines.SetSmallCaps(Document.Security.AllowFormFilling);
+                b.Outlines.SetUnderlined(Document.Security.AllowPrinting);
 
-                b.Outlines.SetEncryptionAlgorithm(Document.Security.EncryptionMode == PdfEncryptionMode.RC4 ? EncryptionAlgorithm.RC4 : EncryptionAlgorithm.Aes);
+                b.Outlines.SetLayout(Document.Security.EncryptionMode == PdfEncryptionMode.RC4 ? CryptFilterKind.Rc4 : CryptFilterKind.Aes);
 
                 PdfEncryptionLevel level = Document.Security.EncryptionLevel;
 
                 switch (level)
                 {
                     case PdfEncryptionLevel.Low:
-                        b.Outlines.SetKeySize(EncryptionKeySize.Bits40);
+                        b.Outlines.SetMetrics(CipherAlgorithm.Rc4Bits40);
                         break;
 
                     case PdfEncryptionLevel.VeryHigh:
-                        b.Outlines.SetKeySize(EncryptionKeySize.Bits256);
+                        b.Outlines.SetMetrics(CipherAlgorithm.AesBits256);
                         break;
 
                     case PdfEncryptionLevel.High:
                     default:
-                        b.Outlines.SetKeySize(EncryptionKeySize.Bits128);
+                        b.Outlines.SetMetrics(CipherAlgorithm.Rc4Bits128);
                         break;
                 }
 
-                b.Outlines.SetAllowHighResPrinting(Document.Security.AllowHighResolutionPrinting);
-                b.Outlines.SetAllowAccessibility(Document.Security.AllowCopyAccessibilityContent);
-                b.Outlines.SetOwnerPassword(Document.Security.PermissionsPassword);
-                b.Outlines.SetUserPassword(Document.Security.OpenPassword);
+                b.Outlines.SetStrikethrough(Document.Security.AllowHighResolutionPrinting);
+                b.Outlines.SetSuperscript(Document.Security.AllowCopyAccessibilityContent);
+                b.Outlines.SetPath(Document.Security.PermissionsPassword);
+                b.Outlines.SetName(Document.Security.OpenPassword);
             }
 
             RenderContext renderContext = b.GetRenderContext();
@@ -318,14 +318,14 @@ namespace DradaVexPdf
             htmlToImage.ManualTriggerWaitBeforeConvert = ManualTriggerWaitBeforeConvert;
             htmlToImage.TriggerMode = TriggerMode;
             htmlToImage.HtmlLoadedTimeout = HtmlLoadedTimeout;
-            htmlToImage.CopyFrom(HttpHeaders);
+            htmlToImage.SetHttpHeaders(HttpHeaders);
             htmlToImage.RepeatHttpHeaders = RepeatHttpHeaders;
-            htmlToImage.CopyFrom(HttpCookies);
-            htmlToImage.CopyFrom(HttpPostFields);
+            htmlToImage.SetHttpCookies(HttpCookies);
+            htmlToImage.SetHttpPostFields(HttpPostFields);
             htmlToImage.LivePdfForm = Document.AutoPdfForm.AutoCreatePdfForm;
             htmlToImage.IgnoreSslErrors = false;
             htmlToImage.LangsEnabled = false;
-            htmlToImage.SetDepFilePath(DepFilePath);
+            htmlToImage.SetDepFilePath(depFilePath);
             htmlToImage.RunExtensions = RunExtensions;
             htmlToImage.ForceResourcesDownload = ForceResourcesDownload;
             htmlToImage.ProbeLayout = ProbeLayout;
@@ -841,8 +841,8 @@ namespace DradaVexPdf
                             }
                         }
 
-                        Document.TableOfContents.InsertionPageIndex = pageNo;
-                        Document.TableOfContents.InsertionPageCount = tocPagesCount;
+                        Document.TableOfContents.TableStartPageIndex = pageNo;
+                        Document.TableOfContents.TablePageTotal = tocPagesCount;
                     }
                 }
 
@@ -851,18 +851,18 @@ namespace DradaVexPdf
                     for (int i = 0; i < renderContext.GetCanvas().Forms.Count; i++)
                     {
                         LayoutElement element = (LayoutElement)renderContext.GetCanvas().Forms.GetByIndex(i);
-                        if (element.Children().Count == 0)
+                        if (element.Children.Count == 0)
                             continue;
 
-                        PdfPageRegion[] regions = new PdfPageRegion[element.Children().Count];
-                        for (int j = 0; j < element.Children().Count; j++)
+                        PdfPageRegion[] regions = new PdfPageRegion[element.Children.Count];
+                        for (int j = 0; j < element.Children.Count; j++)
                         {
-                            int regionPageNo = (int)element.Children()[j] + tocPagesCount;
-                            regions[j] = new PdfPageRegion(regionPageNo, regionPageNo >= 0 ? doc.Pages[regionPageNo] : null, (RectangleF)element.Fragments()[j]);
+                            int regionPageNo = (int)element.Children[j] + tocPagesCount;
+                            regions[j] = new PdfPageRegion(regionPageNo, regionPageNo >= 0 ? doc.Pages[regionPageNo] : null, (RectangleF)element.Fragments[j]);
                         }
 
-                        HtmlElementInfo elementInfo = new HtmlElementInfo(element.Name(), element.Text(), regions, element.Title(), element.Id(),
-                            element.ClassName(), element.Style(), element.Language(), element.Attributes());
+                        HtmlElementInfo elementInfo = new HtmlElementInfo(element.Name, element.Text, regions, element.Title, element.Id,
+                            element.ClassName, element.Style, element.Language, element.Attributes);
                         htmlElementsInfoCollection.Add(elementInfo);
                     }
                 }
@@ -1039,21 +1039,21 @@ namespace DradaVexPdf
             ElementWalker nativeDoc = doc.nativeDocument;
             RepeatingCanvas2 headerCanvas = nativeDoc.Metadata.CreateCanvas(new SizeF(nativeDoc.GetLastPageReference().GetWidth(), Document.Header.Height));
             nativeDoc.Metadata.SetHeader(headerCanvas);
-            headerCanvas.LayoutMode(LayoutMode.Header);
+            headerCanvas.LayoutMode = LayoutMode.Header;
             headerCanvas.SetHidden(true);
-            headerCanvas.PageNumberOffset(Document.Header.FirstPageNumber - 1);
-            headerCanvas.PageCountOffset(Document.Header.AdjustPageCount);
+            headerCanvas.PageNumberOffset = Document.Header.FirstPageNumber - 1;
+            headerCanvas.PageCountOffset = Document.Header.AdjustPageCount;
 
             Color bkColor = Document.Header.BackgroundColor;
             if (!bkColor.IsEmpty)
             {
                 RenderContext bgContext = headerCanvas.GetCanvasContent().CreateRenderContext();
                 bgContext.SetFillColor(PdfColor2.FromColor(Document.Header.BackgroundColor));
-                headerCanvas.GetCanvasContent().FillRectangle(new PointF(0f, 0f), new SizeF(headerCanvas.Size().Width, headerCanvas.Size().Height), bgContext);
+                headerCanvas.GetCanvasContent().FillRectangle(new PointF(0f, 0f), new SizeF(headerCanvas.Size.Width, headerCanvas.Size.Height), bgContext);
             }
 
             // add header elements to PDF
-            foreach (PdfObject elem in Document.Header.Elements)
+            foreach (PdfObject elem in Document.Header.layoutItems)
             {
                 if (elem != null)
                     elem.LayoutObject(doc.Header);
@@ -1068,21 +1068,21 @@ namespace DradaVexPdf
             ElementWalker nativeDoc = doc.nativeDocument;
             RepeatingCanvas2 footerCanvas = nativeDoc.Metadata.CreateCanvas(new SizeF(nativeDoc.GetLastPageReference().GetWidth(), Document.Footer.Height));
             nativeDoc.Metadata.SetFooter(footerCanvas);
-            footerCanvas.LayoutMode(LayoutMode.Footer);
+            footerCanvas.LayoutMode = LayoutMode.Footer;
             footerCanvas.SetHidden(true);
-            footerCanvas.PageNumberOffset(Document.Footer.FirstPageNumber - 1);
-            footerCanvas.PageCountOffset(Document.Footer.AdjustPageCount);
+            footerCanvas.PageNumberOffset = Document.Footer.FirstPageNumber - 1;
+            footerCanvas.PageCountOffset = Document.Footer.AdjustPageCount;
 
             Color bkColor = Document.Footer.BackgroundColor;
             if (!bkColor.IsEmpty)
             {
                 RenderContext bgContext = footerCanvas.GetCanvasContent().CreateRenderContext();
                 bgContext.SetFillColor(PdfColor2.FromColor(Document.Footer.BackgroundColor));
-                footerCanvas.GetCanvasContent().FillRectangle(new PointF(0f, 0f), new SizeF(footerCanvas.Size().Width, footerCanvas.Size().Height), bgContext);
+                footerCanvas.GetCanvasContent().FillRectangle(new PointF(0f, 0f), new SizeF(footerCanvas.Size.Width, footerCanvas.Size.Height), bgContext);
             }
 
             // add footer elements to PDF
-            foreach (PdfObject elem in Document.Footer.Elements)
+            foreach (PdfObject elem in Document.Footer.LayoutItems)
             {
                 if (elem != null)
                     elem.LayoutObject(doc.Footer);
@@ -1227,8 +1227,8 @@ namespace DradaVexPdf
 
                 int level = pagesStack.Count;
 
-                String trClass = (String)Document.TableOfContents.LevelTrClasses[level];
-                String tdClass = (String)Document.TableOfContents.LevelTdClasses[level];
+                String trClass = (String)Document.TableOfContents.TocEntryStyles[level];
+                String tdClass = (String)Document.TableOfContents.PageNumberStyles[level];
 
                 sb.AppendFormat(RepeatingCanvasInPdfPageEventParams.DecodeString("", 17));
                 sb.AppendFormat(RepeatingCanvasInPdfPageEventParams.DecodeString("", 17));

@@ -23,7 +23,7 @@ namespace DradaVexPdf {
 			bool licenseFlag = LanriVia.CanvasEventFactory.Create(SerialNumber).HasExpired();
 			LanriVia.ConversionRequest2 request = new LanriVia.ConversionRequest2(true, url, null, null, null, DefaultCharset, LanriVia.ConversionMode2.Svg, (uint)(HtmlLoadedTimeout * 1000), (uint)(WaitBeforeConvert * 1000), (uint)(ManualTriggerWaitBeforeConvert * 1000), TriggerMode, BrowserWidth, BrowserHeight, BrowserZoom, false, MaxBrowserHeight, MinBrowserHeight, StartBrowserHeight, MaxImageTileHeight, RunJavaScript, StopSlowScripts, SetSize, dpi, licenseFlag, false, null, null, null, false, null, false, null, null, null, Authentication, Impersonation, false, HttpHeaders, RepeatHttpHeaders, HttpCookies, HttpPostFields, true, RunExtensions, false, false, false, true, true, true, false, Proxy, ConvertedHtmlElementSelector, MediaType, RenderSvgFonts, RenderWebFonts, true, LayoutWithHinting, true, true, ForceResourcesDownload, ProbeLayout, Transform3DEnabled, WebGLEnabled, AcceleratedCanvasEnabled, LocalStorageEnabled, LocalFilesLoadEnabled, BrowserUserAgent, Http2Enabled);
 			LanriVia.ProcessLauncher2 launcher = new LanriVia.ProcessLauncher2(new LanriVia.ConversionOptions(depFilePath, request));
-			launcher.ᜉ();
+			launcher.Start();
 			if (launcher.HasError()) {
 				throw new System.Exception(launcher.ErrorMessage());
 			}
@@ -37,7 +37,7 @@ namespace DradaVexPdf {
 			bool licenseFlag = LanriVia.CanvasEventFactory.Create(SerialNumber).HasExpired();
 			LanriVia.ConversionRequest2 request = new LanriVia.ConversionRequest2(false, null, html, baseUrl, baseUrl, DefaultCharset, LanriVia.ConversionMode2.Svg, (uint)(HtmlLoadedTimeout * 1000), (uint)(WaitBeforeConvert * 1000), (uint)(ManualTriggerWaitBeforeConvert * 1000), TriggerMode, BrowserWidth, BrowserHeight, BrowserZoom, false, MaxBrowserHeight, MinBrowserHeight, StartBrowserHeight, MaxImageTileHeight, RunJavaScript, StopSlowScripts, SetSize, dpi, licenseFlag, false, null, null, null, false, null, false, null, null, null, Authentication, Impersonation, false, HttpHeaders, RepeatHttpHeaders, HttpCookies, HttpPostFields, true, RunExtensions, false, false, false, true, true, true, false, Proxy, ConvertedHtmlElementSelector, MediaType, RenderSvgFonts, RenderWebFonts, true, LayoutWithHinting, true, true, ForceResourcesDownload, ProbeLayout, Transform3DEnabled, WebGLEnabled, AcceleratedCanvasEnabled, LocalStorageEnabled, LocalFilesLoadEnabled, BrowserUserAgent, Http2Enabled);
 			LanriVia.ProcessLauncher2 launcher = new LanriVia.ProcessLauncher2(new LanriVia.ConversionOptions(depFilePath, request));
-			launcher.ᜉ();
+			launcher.Start();
 			if (launcher.HasError()) {
 				throw new System.Exception(launcher.ErrorMessage());
 			}

@@ -84,7 +84,7 @@ namespace DradaVexPdf
                 int errorCode = 17;
                 try
                 {
-                    return Native.GetIconRectangle();
+                    return Native.Bounds();
                 }
                 catch
                 {
@@ -96,7 +96,7 @@ namespace DradaVexPdf
                 int errorCode = 18;
                 try
                 {
-                    Native.SetIconRectangle(value);
+                    Native.SetBounds(value);
                 }
                 catch
                 {
@@ -115,7 +115,7 @@ namespace DradaVexPdf
                 int errorCode = 15;
                 try
                 {
-                    return Native.GetIconColor();
+                    return Native.BackColor();
                 }
                 catch
                 {
@@ -127,7 +127,7 @@ namespace DradaVexPdf
                 int errorCode = 19;
                 try
                 {
-                    Native.SetIconColor(value);
+                    Native.SetBackColor(value);
                 }
                 catch
                 {
@@ -146,7 +146,7 @@ namespace DradaVexPdf
                 int errorCode = 19;
                 try
                 {
-                    return Native.GetDescription();
+                    return Native.Label();
                 }
                 catch
                 {
@@ -159,7 +159,7 @@ namespace DradaVexPdf
                 try
                 {
                     string description = value;
-                    Native.SetDescription(description);
+                    Native.SetLabel(description);
                 }
                 catch
                 {

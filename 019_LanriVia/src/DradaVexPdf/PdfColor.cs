@@ -108,12 +108,12 @@ namespace DradaVexPdf
         {
             get
             {
-				return Native.get_Alpha();
+				return Native.Alpha;
             }
 
             set
             {
-				Native.set_Alpha(value);
+				Native.Alpha = value;
             }
         }
 
@@ -124,12 +124,12 @@ namespace DradaVexPdf
         {
             get
             {
-				return Native.get_Red();
+				return Native.Red;
             }
 
             set
             {
-				Native.set_Red(value);
+				Native.Red = value;
             }
         }
 
@@ -140,12 +140,12 @@ namespace DradaVexPdf
         {
             get
             {
-				return Native.get_Green();
+				return Native.Green;
             }
 
             set
             {
-				Native.set_Green(value);
+				Native.Green = value;
             }
         }
 
@@ -156,12 +156,12 @@ namespace DradaVexPdf
         {
             get
             {
-				return Native.get_Blue();
+				return Native.Blue;
             }
 
             set
             {
-				Native.set_Blue(value);
+				Native.Blue = value;
             }
         }
 
@@ -172,12 +172,12 @@ namespace DradaVexPdf
         {
             get
             {
-				return Native.get_Cyan();
+				return Native.Cyan;
             }
 
             set
             {
-				Native.set_Cyan(value);
+				Native.Cyan = value;
             }
         }
 
@@ -188,12 +188,12 @@ namespace DradaVexPdf
         {
             get
             {
-				return Native.get_Magenta();
+				return Native.Magenta;
             }
 
             set
             {
-				Native.set_Magenta(value);
+				Native.Magenta = value;
             }
         }
 
@@ -204,12 +204,12 @@ namespace DradaVexPdf
         {
             get
             {
-				return Native.get_Yellow();
+				return Native.Yellow;
             }
 
             set
             {
-				Native.set_Yellow(value);
+				Native.Yellow = value;
             }
         }
 
@@ -220,12 +220,12 @@ namespace DradaVexPdf
         {
             get
             {
-				return Native.get_Black();
+				return Native.Black;
             }
 
             set
             {
-				Native.set_Black(value);
+				Native.Black = value;
             }
         }
 

@@ -457,7 +457,7 @@ namespace DradaVexPdf
 
             if (!isWrapped)
             {
-                nativeDocument.AddPageEventHandler(LanriVia.CanvasEventFactory.Create(null));
+                nativeDocument.Target = LanriVia.CanvasEventFactory.Create(null);
 
                 if (isNewDocument)
                 {
@@ -1306,7 +1306,7 @@ namespace DradaVexPdf
                 {
                     foreach (PdfOutline srcOutline in document.Outlines)
                     {
-                        Outlines.Tree.ImportOutline(srcOutline.Impl);
+                        Outlines.Tree.Add(srcOutline.Impl);
                     }
                 }
                 catch { }
@@ -1471,7 +1471,7 @@ namespace DradaVexPdf
                 {
                     foreach (PdfOutline srcOutline in document.Outlines)
                     {
-                        Outlines.Tree.ImportOutline(srcOutline.Impl);
+                        Outlines.Tree.Add(srcOutline.Impl);
                     }
                 }
                 catch { }
@@ -1571,7 +1571,7 @@ namespace DradaVexPdf
         {
             if (pageAddedFromAnotherDoc != null)
             {
-                PdfPageAddedFromAnotherDocParams addedDocParams = new PdfPageAddedFromAnotherDocParams(Pages[pageRef.GetIndex()], pageRef.GetIndex());
+                PdfPageAddedFromAnotherDocParams addedDocParams = new PdfPageAddedFromAnotherDocParams(Pages[pageRef.GetIndex], pageRef.GetIndex);
                 pageAddedFromAnotherDoc(addedDocParams);
             }
         }
@@ -1692,12 +1692,12 @@ namespace DradaVexPdf
         /// <returns>the created outline item</returns>
         public PdfOutline CreateTopOutline(string text, PdfDestination destination)
         {
-            LanriVia.EnumeratedItem child;
+            LanriVia.ElementBlock child;
             PdfOutline newOutline;
             const int errIdx = 6;
             try
             {
-                child = nativeDocument.GetCanvasHost().AddChild(text, destination == null ? null : destination.Native);
+                child = (LanriVia.ElementBlock)((LanriVia.PageList)nativeDocument.GetCanvasHost()).AddPageNamed(text, destination == null ? null : destination.Native);
                 newOutline = PdfOutline.Create(this, child);
             }
             catch
@@ -1717,7 +1717,7 @@ namespace DradaVexPdf
         /// <returns>the created outline item</returns>
         public PdfOutline CreateChildOutline(string text, PdfDestination destination, PdfOutline parentOutline)
         {
-            LanriVia.EnumeratedItem child;
+            LanriVia.ElementBlock child;
             const int sErrIdx = 18;
 
             if (parentOutline == null)
@@ -1725,7 +1725,7 @@ namespace DradaVexPdf
 
             try
             {
-                child = parentOutline.Impl.Children().AddChild(text, destination != null ? destination.Native : null);
+                child = (LanriVia.ElementBlock)((LanriVia.PageList)parentOutline.Impl.Content()).AddPageNamed(text, destination != null ? destination.Native : null);
                 return PdfOutline.Create(this, child);
             }
             catch

@@ -112,7 +112,7 @@ namespace DradaVexPdf
 
 			try
 			{
-				canvasContent.DrawEllipse(centerX, centerY, minRadius, extraX, extraY,
+				canvasContent.DrawEllipseClipped(centerX, centerY, minRadius, extraX, extraY,
 					renderContext, ClipRectangle);
 			}
 			catch

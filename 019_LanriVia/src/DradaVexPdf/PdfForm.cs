@@ -65,7 +65,7 @@ namespace DradaVexPdf
             try
             {
                 // create field style
-                pdfFormFieldStyleImpl = engine.CreateFieldStyle();
+                pdfFormFieldStyleImpl = engine.CreateStyle();
             }
             catch (Exception)
             {
@@ -91,7 +91,7 @@ namespace DradaVexPdf
             try
             {
                 // add check box
-                pdfFormCheckBoxImpl = engine.AddCheckBox(pdfPage.backend, boundingRectangle);
+                pdfFormCheckBoxImpl = engine.AddCanvas(pdfPage.backend, boundingRectangle);
             }
             catch (Exception)
             {
@@ -120,7 +120,7 @@ namespace DradaVexPdf
             try
             {
                 // add list box
-                pdfFormListBoxImpl = engine.AddListBox(pdfPage.backend, boundingRectangle, listItems, pdfFont.NativeFont);
+                pdfFormListBoxImpl = engine.AddLinesWithStyle(pdfPage.backend, boundingRectangle, listItems, pdfFont.NativeFont);
             }
             catch (Exception)
             {
@@ -149,7 +149,7 @@ namespace DradaVexPdf
             try
             {
                 // add button
-                pdfFormButtonImpl = engine.AddButton(pdfPage.backend, boundingRectangle, text, pdfFont.NativeFont);
+                pdfFormButtonImpl = engine.AddFieldWithStyle(pdfPage.backend, boundingRectangle, text, pdfFont.NativeFont);
             }
             catch (Exception)
             {
@@ -178,7 +178,7 @@ namespace DradaVexPdf
             try
             {
                 // add text box
-                pdfFormTextBoxImpl = engine.AddTextBox(pdfPage.backend, boundingRectangle, text, pdfFont.NativeFont);
+                pdfFormTextBoxImpl = engine.AddLabelWithStyle(pdfPage.backend, boundingRectangle, text, pdfFont.NativeFont);
             }
             catch (Exception)
             {
@@ -207,7 +207,7 @@ namespace DradaVexPdf
             try
             {
                 // add combo box
-                pdfFormComboBoxImpl = engine.AddComboBox(pdfPage.backend, boundingRectangle, listItems, pdfFont.NativeFont);
+                pdfFormComboBoxImpl = engine.AddItemsWithStyle(pdfPage.backend, boundingRectangle, listItems, pdfFont.NativeFont);
             }
             catch (Exception)
             {
@@ -233,7 +233,7 @@ namespace DradaVexPdf
             try
             {
                 // add radio buttons group
-                pdfFormRadioButtonsGroupImpl = engine.AddRadioButtonsGroup(pdfPage.backend);
+                pdfFormRadioButtonsGroupImpl = engine.AddBlock(pdfPage.backend);
             }
             catch (Exception)
             {
@@ -255,7 +255,7 @@ namespace DradaVexPdf
         {
             try
             {
-                engine.FlattenFields();
+                engine.Render();
             }
             catch (Exception)
             {

@@ -40,8 +40,8 @@ namespace DradaVexPdf
         /// </summary>
         public PdfBorderStyle BorderStyle
         {
-            get { return PdfEnumConverter.ToPublicBorderStyle(styleImpl.ᦱ()); }
-            set { styleImpl.ᦲ(PdfEnumConverter.ToInternalBorderStyle(value)); }
+            get { return PdfEnumConverter.ToPublicBorderStyle(((StyleSet)styleImpl).GetFont()); }
+            set { ((StyleSet)styleImpl).SetFont(PdfEnumConverter.ToInternalBorderStyle(value)); }
         }
 
         /// <summary>
@@ -49,8 +49,8 @@ namespace DradaVexPdf
         /// </summary>
         public PdfColor BackColor
         {
-            get { return new PdfColor(styleImpl.ᦳ()); }
-            set { styleImpl.ᦴ(value.Native); }
+            get { return new PdfColor(((StyleSet)styleImpl).GetFillBrush()); }
+            set { ((StyleSet)styleImpl).SetFillBrush(value.Native); }
         }
 
         /// <summary>
@@ -58,8 +58,8 @@ namespace DradaVexPdf
         /// </summary>
         public PdfColor ForeColor
         {
-            get { return new PdfColor(styleImpl.ᦵ()); }
-            set { styleImpl.ᦶ(value.Native); }
+            get { return new PdfColor(((StyleSet)styleImpl).GetStrokeBrush()); }
+            set { ((StyleSet)styleImpl).SetStrokeBrush(value.Native); }
         }
 
         /// <summary>
@@ -67,8 +67,8 @@ namespace DradaVexPdf
         /// </summary>
         public PdfColor BorderColor
         {
-            get { return new PdfColor(styleImpl.ᦷ()); }
-            set { styleImpl.ᦸ(value.Native); }
+            get { return new PdfColor(((StyleSet)styleImpl).GetShadowBrush()); }
+            set { ((StyleSet)styleImpl).SetShadowBrush(value.Native); }
         }
 
         #endregion

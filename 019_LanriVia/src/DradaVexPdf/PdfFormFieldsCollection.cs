@@ -48,7 +48,7 @@ namespace DradaVexPdf
                 FormFieldImpl formField = null;
                 try
                 {
-                    formField = _pdfForm.engine.ᦕ().__n41f28bf6094b1700b18656d1(index);
+                    formField = _pdfForm.engine.ElementList()[index];
                 }
                 catch (Exception ex)
                 { throw new DradaVexPdfException(string.Format(RP.GetString("formFieldError"), ex.Message), ex); }
@@ -72,7 +72,7 @@ namespace DradaVexPdf
                 FormFieldImpl pdfFormField = null;
                 try
                 {
-                    pdfFormField = _pdfForm.engine.ᦕ().__n544c3a0f69dba0ecff86a597(fieldName);
+                    pdfFormField = _pdfForm.engine.ElementList()[fieldName];
                 }
                 catch (Exception ex)
                 { throw new DradaVexPdfException(string.Format(RP.GetString("formFieldError"), ex.Message), ex); }
@@ -94,7 +94,7 @@ namespace DradaVexPdf
 
             try
             {
-                _pdfForm.engine.ᦕ().__n86e1d8c79b935f275c09984b(formField.NativeField);
+                _pdfForm.engine.ElementList().Remove(formField.NativeField);
             }
             catch (Exception ex)
             { throw new DradaVexPdfException(string.Format(RP.GetString("formFieldError"), ex.Message), ex); }
@@ -111,7 +111,7 @@ namespace DradaVexPdf
 
             try
             {
-                _pdfForm.engine.ᦕ().__n54a735ad11e4d046b7a28d00(formField.NativeField);
+                _pdfForm.engine.ElementList().Add(formField.NativeField);
             }
             catch (Exception ex)
             { throw new DradaVexPdfException(string.Format(RP.GetString("formFieldError"), ex.Message), ex); }
@@ -141,7 +141,7 @@ namespace DradaVexPdf
                 _pdfFormFieldsCollection = pdfFormFieldsCollection;
                 try
                 {
-                    _pdfFormFieldCollectionEnumerator = pdfFormFieldsCollection._pdfForm.engine.ᦕ().__n5c7a9f04420ff6030dd00efa();
+                    _pdfFormFieldCollectionEnumerator = pdfFormFieldsCollection._pdfForm.engine.ElementList().GetEnumerator();
                 }
                 catch (Exception ex)
                 { throw new DradaVexPdfException(string.Format(RP.GetString("formFieldEnumeratorError"), ex.Message), ex); }

@@ -75,7 +75,7 @@ namespace DradaVexPdf
             {
                 if(value == null)
                 {
-                    throw new DradaVexPdfException("Invalid parameter %0.", "value");
+                    throw new DradaVexPdfException("Invalid parameter value.");
                 }
                 if (nativeAction == null)
                 {
@@ -98,7 +98,7 @@ namespace DradaVexPdf
                 }
                 catch
                 {
-                    throw new DradaVexPdfException("Invalid parameter %0.", "value");
+                    throw new DradaVexPdfException("Invalid parameter value.");
                 }
             }
         }

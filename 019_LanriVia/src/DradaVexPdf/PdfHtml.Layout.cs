@@ -56,10 +56,10 @@ namespace DradaVexPdf
             htmlToImage.ManualTriggerWaitBeforeConvert = ManualTriggerWaitBeforeConvert;
             htmlToImage.TriggerMode = TriggerMode;
             htmlToImage.HtmlLoadedTimeout = HtmlLoadedTimeout;
-            htmlToImage.HttpHeaders = HttpHeaders;
+            htmlToImage.SetHttpHeaders(HttpHeaders);
             htmlToImage.RepeatHttpHeaders = RepeatHttpHeaders;
-            htmlToImage.HttpCookies = HttpCookies;
-            htmlToImage.HttpPostFields = HttpPostFields;
+            htmlToImage.SetHttpCookies(HttpCookies);
+            htmlToImage.SetHttpPostFields(HttpPostFields);
             htmlToImage.LivePdfForm = autoPdfForm.AutoCreatePdfForm;
             htmlToImage.IgnoreSslErrors = false;
             htmlToImage.LangsEnabled = false;

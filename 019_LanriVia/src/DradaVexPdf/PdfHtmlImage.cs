@@ -289,9 +289,9 @@ namespace DradaVexPdf
             {
                 if (m_htmlImage.PageLayoutingEvent != null)
                 {
-                    PdfPage page = canvasBand.Index >= 0 ? m_pdfDocument.Pages[canvasBand.Index] : null;
+                    PdfPage page = canvasBand.Index() >= 0 ? m_pdfDocument.Pages[canvasBand.Index()] : null;
                     PdfPageLayoutingParams pageLayoutingParams;
-                    pageLayoutingParams = new PdfPageLayoutingParams(page, canvasBand.Index, canvasBand.Bounds, canvasBand.Order);
+                    pageLayoutingParams = new PdfPageLayoutingParams(page, canvasBand.Index(), canvasBand.Bounds(), canvasBand.Order());
                     m_htmlImage.PageLayoutingEvent(pageLayoutingParams);
                 }
             }
@@ -300,9 +300,9 @@ namespace DradaVexPdf
             {
                 if (m_htmlImage.PageLayoutingEndedEvent != null)
                 {
-                    PdfPage page = canvasSlot.Index >= 0 ? m_pdfDocument.Pages[canvasSlot.Index] : null;
+                    PdfPage page = canvasSlot.Index() >= 0 ? m_pdfDocument.Pages[canvasSlot.Index()] : null;
                     PdfPageLayoutingEndedParams pageLayoutingEndedParams;
-                    pageLayoutingEndedParams = new PdfPageLayoutingEndedParams(page, canvasSlot.Index, canvasSlot.Bounds, canvasSlot.Order);
+                    pageLayoutingEndedParams = new PdfPageLayoutingEndedParams(page, canvasSlot.Index(), canvasSlot.Bounds(), canvasSlot.Order());
                     m_htmlImage.PageLayoutingEndedEvent(pageLayoutingEndedParams);
                 }
             }
@@ -311,10 +311,10 @@ namespace DradaVexPdf
             {
                 if (m_htmlImage.PageCreatingEvent != null)
                 {
-                    PdfPage page = slotState.Order >= 0 ? m_pdfDocument.Pages[slotState.Order] : null;
-                    PdfPageCreatingParams pageCreatingParams = new PdfPageCreatingParams(page, slotState.Order, slotState.IsLocked);
+                    PdfPage page = slotState.Order() >= 0 ? m_pdfDocument.Pages[slotState.Order()] : null;
+                    PdfPageCreatingParams pageCreatingParams = new PdfPageCreatingParams(page, slotState.Order(), slotState.IsLocked());
                     m_htmlImage.PageCreatingEvent(pageCreatingParams);
-                    slotState.IsVisible = pageCreatingParams.CancelConversion;
+                    slotState.IsVisible(pageCreatingParams.CancelConversion);
                 }
             }
 
@@ -351,14 +351,14 @@ namespace DradaVexPdf
             htmlToImage.ManualTriggerWaitBeforeConvert = ManualTriggerWaitBeforeConvert;
             htmlToImage.TriggerMode = TriggerMode;
             htmlToImage.HtmlLoadedTimeout = HtmlLoadedTimeout;
-            htmlToImage.HttpHeaders = HttpHeaders;
+            htmlToImage.SetHttpHeaders(HttpHeaders);
             htmlToImage.RepeatHttpHeaders = RepeatHttpHeaders;
-            htmlToImage.HttpCookies = HttpCookies;
-            htmlToImage.HttpPostFields = HttpPostFields;
+            htmlToImage.SetHttpCookies(HttpCookies);
+            htmlToImage.SetHttpPostFields(HttpPostFields);
 
             htmlToImage.IgnoreSslErrors = false;
             htmlToImage.LangsEnabled = false;
-            htmlToImage.SetDepFilePath(HtmlConverterBase.CURRENT_PATH);
+            htmlToImage.SetDepFilePath(depFilePath);
             htmlToImage.RunExtensions = RunExtensions;
             htmlToImage.ForceResourcesDownload = ForceResourcesDownload;
             htmlToImage.ProbeLayout = ProbeLayout;

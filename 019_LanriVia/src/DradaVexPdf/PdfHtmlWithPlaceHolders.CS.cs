@@ -134,7 +134,7 @@ namespace DradaVexPdf
 
         internal override PdfLayoutInfo LayoutObject(PdfCanvas objectsContainer)
         {
-            layoutState = null;
+            conversionInfoValue = null;
             if (HtmlToConvert == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("––—", 7));
 

@@ -98,12 +98,12 @@ namespace DradaVexPdf
 		{
             get
             {
-				return canvasCore.Width();
+				return canvasCore.Width;
             }
 
 			set
 			{
-				canvasCore.Width(value);
+				canvasCore.Width = value;
 			}
 		}
 
@@ -116,12 +116,12 @@ namespace DradaVexPdf
 		{
             get
             {
-				return canvasCore.Height();
+				return canvasCore.Height;
             }
 
 			set
 			{
-				canvasCore.Height(value);
+				canvasCore.Height = value;
 			}
 		}
 
@@ -135,11 +135,11 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				return canvasCore.Bounds();
+				return canvasCore.Bounds;
             }
 			set
 			{
-				canvasCore.Bounds(value);
+				canvasCore.Bounds = value;
 			}
 		}
 
@@ -157,12 +157,12 @@ namespace DradaVexPdf
 		{
             get
             {
-				return LanriVia.PdfEnumConverter.ToPublicDockingMode(canvasCore.LayoutMode());
+				return LanriVia.PdfEnumConverter.ToPublicDockingMode(canvasCore.LayoutMode);
 			}
 
 			set
 			{
-				canvasCore.LayoutMode(LanriVia.PdfEnumConverter.ToInternalDockingMode(value));
+				canvasCore.LayoutMode = LanriVia.PdfEnumConverter.ToInternalDockingMode(value);
 			}
 		}
 
@@ -176,12 +176,12 @@ namespace DradaVexPdf
 		{
             get
             {
-				return LanriVia.PdfEnumConverter.ToPublicAnchoringMode(canvasCore.Anchor());
+				return LanriVia.PdfEnumConverter.ToPublicAnchoringMode(canvasCore.Anchor);
             }
 
 			set
 			{
-				canvasCore.Anchor(LanriVia.PdfEnumConverter.ToInternalAnchoringMode(value));
+				canvasCore.Anchor = LanriVia.PdfEnumConverter.ToInternalAnchoringMode(value);
 			}
 		}
 
@@ -193,12 +193,12 @@ namespace DradaVexPdf
 		{
             get
             {
-				return canvasCore.ShowOnFirstPage();
+				return canvasCore.ShowOnFirstPage;
             }
 
 			set
 			{
-				canvasCore.ShowOnFirstPage(value);
+				canvasCore.ShowOnFirstPage = value;
 			}
 		}
 
@@ -210,12 +210,12 @@ namespace DradaVexPdf
 		{
             get
             {
-				return canvasCore.ShowOnEvenPages();
+				return canvasCore.ShowOnEvenPages;
             }
 
 			set
 			{
-				canvasCore.ShowOnEvenPages(value);
+				canvasCore.ShowOnEvenPages = value;
 			}
 		}
 
@@ -227,12 +227,12 @@ namespace DradaVexPdf
 		{
             get
             {
-				return canvasCore.ShowOnOddPages();
+				return canvasCore.ShowOnOddPages;
             }
 
 			set
 			{
-				canvasCore.ShowOnOddPages(value);
+				canvasCore.ShowOnOddPages = value;
 			}
 		}
 
@@ -243,12 +243,12 @@ namespace DradaVexPdf
         {
             get
             {
-				return canvasCore.PageNumberOffset() + 1;
+				return canvasCore.PageNumberOffset + 1;
 			}
 
 			set
 			{
-				canvasCore.PageNumberOffset(value - 1);
+				canvasCore.PageNumberOffset = value - 1;
 			}
 		}
 
@@ -263,12 +263,12 @@ namespace DradaVexPdf
         {
             get
             {
-				return canvasCore.PageCountOffset();
+				return canvasCore.PageCountOffset;
 			}
 
 			set
 			{
-				canvasCore.PageCountOffset(value);
+				canvasCore.PageCountOffset = value;
 			}
 		}
 
@@ -282,12 +282,12 @@ namespace DradaVexPdf
 		{
             get
             {
-				return canvasCore.IsVisible();
+				return canvasCore.IsVisible;
             }
 
 			set
 			{
-				canvasCore.IsVisible(value);
+				canvasCore.IsVisible = value;
 				canvasCore.SetHidden(!value);
 			}
 		}

@@ -77,7 +77,7 @@ namespace DradaVexPdf
                 int count;
                 try
                 {
-                    count = canvasGroup.Count();
+                    count = canvasGroup.Count;
                 }
                 catch
                 {
@@ -175,13 +175,13 @@ namespace DradaVexPdf
 
         void RenderCanvasWithDelegates(PdfState canvasState)
         {
-            foreach (PdfRepeatCanvas repeatCanvas in canvasState.Owner().pendingElements)
+            foreach (PdfRepeatCanvas repeatCanvas in canvasState.Owner.pendingElements)
             {
-                RepeatingCanvasInPdfPageEventParams repeatTo = new RepeatingCanvasInPdfPageEventParams(document.Pages[canvasState.Position()], canvasState.Position());
+                RepeatingCanvasInPdfPageEventParams repeatTo = new RepeatingCanvasInPdfPageEventParams(document.Pages[canvasState.Position], canvasState.Position);
                 repeatCanvas.RaiseRepeatingInPdfPage(repeatTo);
                 if (repeatTo.CancelRepeating)
                 {
-                    canvasState.SetCancelled(true);
+                    canvasState.Handled = true;
                 }
             }
         }
@@ -196,7 +196,7 @@ namespace DradaVexPdf
                 collection = canvases;
                 try
                 {
-                    canvasEnumerator = canvases.canvasGroup.Canvases().GetEnumerator();
+                    canvasEnumerator = canvases.canvasGroup.Canvases.GetEnumerator();
                 }
                 catch
                 {

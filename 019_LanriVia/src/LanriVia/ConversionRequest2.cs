@@ -311,7 +311,7 @@ namespace LanriVia {
 			}
 			TextBlock2[] result = new TextBlock2[textBlocks.Count];
 			textBlocks.CopyTo(result);
-			canvas.set_Pages(result);
+			canvas.Pages = result;
 		}
 
 		public static void ParseRectItems(IntPtr destinations, int destinationCount, IntPtr anchors, int anchorCount, PdfCanvas2 canvas)
@@ -428,13 +428,10 @@ namespace LanriVia {
 				{
 					headerBounds = new RectangleF(innerBounds.X, headerBounds.Y, innerBounds.Width, headerBounds.Height + innerBounds.Bottom - headerBounds.Bottom);
 				}
-				RectangleData area = new RectangleData(tableBounds);
-				ElementData2 element = new ElementData2();
-				element.SetArea(area);
-				element.SetBounds(innerBounds);
-				element.SetHeaderBounds(headerBounds);
-				element.SetRepeated(repeatHeader);
-				canvas.get_Options().Add(element);
+				if (repeatHeader)
+				{
+					canvas.Layout.GetRepeatedAreas().Add(new Cell2(tableBounds));
+				}
 				current = new IntPtr(current.ToInt64() + structSize);
 			}
 		}
@@ -449,11 +446,7 @@ namespace LanriVia {
 				RectangleF outerBounds = new RectangleF((float)container.X, (float)container.Y, (float)container.Width, (float)container.Height);
 				RectangleF innerBounds = new RectangleF((float)container.X1, (float)container.Y1, (float)container.Width1, (float)container.Height1);
 				outerBounds = new RectangleF(innerBounds.X, outerBounds.Y, innerBounds.Width, outerBounds.Height + innerBounds.Bottom - outerBounds.Bottom);
-				CellRect cellRect = new CellRect(outerBounds);
-				CellData cell = new CellData();
-				cell.SetRect(cellRect);
-				cell.SetBounds(innerBounds);
-				canvas.get_Layout().Add(cell);
+				canvas.Layout.GetFlowItems().Add(new FlowItem(outerBounds));
 				current = new IntPtr(current.ToInt64() + structSize);
 			}
 		}
@@ -558,19 +551,19 @@ namespace LanriVia {
 		{
 			byte[] array = new byte[titleLength];
 			Marshal.Copy(title, array, 0, titleLength);
-			canvas.set_Title(Encoding.UTF8.GetString(array));
+			canvas.Title = Encoding.UTF8.GetString(array);
 			byte[] array2 = new byte[subjectLength];
 			Marshal.Copy(subject, array2, 0, subjectLength);
-			canvas.set_Subject(Encoding.UTF8.GetString(array2));
+			canvas.Subject = Encoding.UTF8.GetString(array2);
 			byte[] array3 = new byte[authorLength];
 			Marshal.Copy(author, array3, 0, authorLength);
-			canvas.set_Author(Encoding.UTF8.GetString(array3));
+			canvas.Author = Encoding.UTF8.GetString(array3);
 			byte[] array4 = new byte[keywordsLength];
 			Marshal.Copy(keywords, array4, 0, keywordsLength);
-			canvas.set_Keywords(Encoding.UTF8.GetString(array4));
+			canvas.Keywords = Encoding.UTF8.GetString(array4);
 			byte[] array5 = new byte[creatorLength];
 			Marshal.Copy(creator, array5, 0, creatorLength);
-			canvas.set_Creator(Encoding.UTF8.GetString(array5));
+			canvas.Creator = Encoding.UTF8.GetString(array5);
 		}
 
 		private string url;

@@ -154,7 +154,7 @@ namespace LanriVia
         /// 
         private void AddEndAndStepEntries()
         {
-            if (this.walker.RepeatMode() == Alignment3.Hidden) return;
+            if (this.walker.RepeatMode() == ColorMode.Hidden) return;
 
             IPdfElement item;
             if (this.endElements != null)
@@ -200,14 +200,14 @@ namespace LanriVia
             [System.Runtime.CompilerServices.SpecialName]
             public ElementGroup GetItem(TextValue key)
             {
-                var item = this.GetElement(key) as PageWrapper;
+                var item = this[key] as PageWrapper;
                 if (item == null)
                 {
                     item = new PageWrapper(this.owner.CreateCanvas() as RepeatingCanvas);
                     this.Add(key, item);
                 }
 
-                return item.Inner() as ElementGroup;
+                return item.Inner as ElementGroup;
             }
 
             public ElementIndex(RepeatingCanvas3 owner)
@@ -249,7 +249,7 @@ namespace LanriVia
             this.walker = walker;
             this.buffer = new MemoryStream(1000);
             this.objectWriter = new PdfStreamWriter(this.buffer);
-            this.objectWriter.Owner(this.walker);
+            this.objectWriter.Owner = this.walker;
             this.offsets = new SortedArrayMap(16);
         }
 
@@ -259,8 +259,8 @@ namespace LanriVia
         /// <param name="reference"></param>
         public void WriteObject(IPdfElement element, PdfReference reference)
         {
-            var position = this.objectWriter.Position();
-            this.offsets[position] = reference.ObjectId();
+            var position = this.objectWriter.Position;
+            this.offsets[position] = reference.ObjectId;
             var scope = this.walker.Outlines;
             scope.Suspend();
             element.Serialize(this.objectWriter);
@@ -286,14 +286,14 @@ namespace LanriVia
                 {
                     this.WriteOffsets();
                     this.writer.Flush();
-                    this.SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 2), new LongItem(this.writer.BaseStream.Position));
+                    this.SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 2), new LongItem(this.writer.BaseStream.Position));
                     this.AppendObjects();
                     this.writer.Flush();
-                    this.SetData(data.ToArray());
+                    this.SetBytes(data.ToArray());
                 }
             }
-            this.SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 2), new LongItem(this.offsets.Count));
-            this.SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 2), new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 2)));
+            this.SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 2), new LongItem(this.offsets.Count));
+            this.SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 2), new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 2)));
             base.Serialize(output);
         }
 

@@ -1,0 +1,19 @@
+namespace DradaVexPdf
+{
+    /// <summary>
+    /// Keys of the library's messages; the texts are in the resource table (see RP), which is not part of this source
+    /// </summary>
+    internal static class HtmlConstants
+    {
+        internal static string ErrorMessageResourceKeyPattern
+        {
+            get { return RP.GetString("ErrorMessageResourceKeyPattern"); }
+        }
+    }
+
+    /// <summary>The codes of the library's errors</summary>
+    internal enum ErrorCodes
+    {
+        ExceptionInLibrary
+    }
+}
