@@ -106,9 +106,29 @@ namespace LanriVia
         /// <summary>
         /// Overridden. Gets the annotation kind of the widget.
         /// </summary>
-        public override AnnotationKind Placement
+        public override AnnotationKind Placement()
 		{
-			get { return AnnotationKind.Widget; }
+			return AnnotationKind.Widget;
+		}
+
+		string FormRadioButtonImpl.GetName()
+		{
+			return FieldName;
+		}
+
+		bool FormRadioButtonImpl.GetChecked()
+		{
+			return Checked;
+		}
+
+		RectangleF FormRadioButtonImpl.GetBoundingRectangle()
+		{
+			return Bounds;
+		}
+
+		void FormRadioButtonImpl.SetBoundingRectangle(RectangleF value)
+		{
+			Bounds = value;
 		}
 
         #endregion
