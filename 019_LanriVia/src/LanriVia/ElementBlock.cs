@@ -218,12 +218,12 @@ namespace LanriVia
 
 		private void WriteStyleEntry(PdfColor2 style)
 		{
-			if (style.get_IsEmpty())
+			if (style.IsEmpty)
 			{
 				RemoveByName(RepeatingCanvasInPdfPageEventParams.DecodeString(",ॻN其欷阓繚ᰌ썕쨏۪빘ࡣ䨺⫈焰ꛦ⭾爞䑾縸ඛ\uf235", 13));
 				return;
 			}
-			SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("B", 13), style.tk());
+			SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("B", 13), style.ToElementList());
 		}
 
 		private void WriteMetadataEntry(OutlineStyleValue metadata)

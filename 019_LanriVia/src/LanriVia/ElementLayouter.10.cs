@@ -18,10 +18,10 @@ namespace LanriVia
             if (A_2.GetHeader() == null) {
                 return;
             }
-            if (A_2.GetHeader().GetTextBlocks() == null) {
+            if (A_2.GetHeader().Pages == null) {
                 return;
             }
-            if (!A_2.EmitsText()) {
+            if (!A_2.GetTextEnabled()) {
                 return;
             }
             // Captions can only go to a page canvas or a repeating canvas. Any other target is
@@ -29,13 +29,13 @@ namespace LanriVia
             if (!((object)A_1 is CanvasContext) && !((object)A_1 is RepeatingCanvas)) {
                 return;
             }
-            TextBlock2[] arrayRects = A_2.GetHeader().GetTextBlocks();
+            TextBlock2[] arrayRects = A_2.GetHeader().Pages;
             for (int numRect = 0; numRect < arrayRects.Length; numRect++) {
                 TextBlock2 bTextRect = arrayRects[numRect];
                 System.Drawing.RectangleF bRecElemRect = bTextRect.Area();
                 // This coarse test runs in element coordinates before mapping. The finer page-clip
                 // test follows.
-                if (!A_2.IgnoresClip() && A_2.GetClipRegion().IsOutside(bRecElemRect.X, bRecElemRect.Y, bRecElemRect.Width, bRecElemRect.Height)) {
+                if (A_2.GetIsClipped() && !A_2.GetPageBounds().IntersectsWith(bRecElemRect)) {
                     continue;
                 }
                 // Map from element units to page units: scale, add the origin, then subtract the
@@ -122,17 +122,17 @@ namespace LanriVia
             if (A_1.GetHeader() == null) {
                 return;
             }
-            if (A_1.GetHeader().GetFragments() == null) {
+            if (A_1.GetHeader().Images == null) {
                 return;
             }
             if (!((object)A_0 is CanvasContext)) {
                 return;
             }
-            for (int numRectFrame = 0; numRectFrame < A_1.GetHeader().GetFragments().Count; numRectFrame++) {
-                PageFragment bFragment = (PageFragment)A_1.GetHeader().GetFragments().GetByIndex(numRectFrame);
+            for (int numRectFrame = 0; numRectFrame < A_1.GetHeader().Images.Count; numRectFrame++) {
+                PageFragment bFragment = (PageFragment)A_1.GetHeader().Images.GetByIndex(numRectFrame);
                 uint levelOfRectFrame = bFragment.Order();
                 System.Drawing.RectangleF bRecElemRect = bFragment.Bounds();
-                if (!A_1.IgnoresClip() && A_1.GetClipRegion().IsOutside(bRecElemRect.X, bRecElemRect.Y, bRecElemRect.Width, bRecElemRect.Height)) {
+                if (A_1.GetIsClipped() && !A_1.GetPageBounds().IntersectsWith(bRecElemRect)) {
                     continue;
                 }
                 double dRectElemY = bRecElemRect.Y * A_4 + A_2.Y - A_5;
@@ -182,10 +182,10 @@ namespace LanriVia
                 }
                 EnumeratedItem bItem;
                 if (bParentItem == null) {
-                    bItem = pageState.AddOutline(bFragment.Text(), bDestination);
+                    bItem = (pageState.GetCanvasHost() as PageList).AddPageNamed(bFragment.Text(), bDestination);
                 }
                 else {
-                    bItem = bParentItem.GetChildItems().AddItem(bFragment.Text(), bDestination);
+                    bItem = (bParentItem.Content() as PageList).AddPageNamed(bFragment.Text(), bDestination);
                 }
                 // Push only after the item exists, so later deeper fragments can attach under it.
                 // The stack carries over to the next call through A_6.
@@ -204,8 +204,8 @@ namespace LanriVia
             }
             CanvasContext bPatternElement = (object)A_0 as CanvasContext;
             int intPageIndex = pageState.Pages.IndexOf(bPatternElement);
-            for (int intFilterRectIdx = 0; intFilterRectIdx < A_1.GetHeader().GetContentBoxes().Count; intFilterRectIdx++) {
-                ContentBox bFilterRect = (ContentBox)A_1.GetHeader().GetContentBoxes().GetByIndex(intFilterRectIdx);
+            for (int intFilterRectIdx = 0; intFilterRectIdx < A_1.GetHeader().Graphics.Count; intFilterRectIdx++) {
+                ContentBox bFilterRect = (ContentBox)A_1.GetHeader().Graphics.GetByIndex(intFilterRectIdx);
                 // Only boxes with a negative index are placed. Once a box gets a page index it is
                 // skipped on later calls. If the page is not in Pages, IndexOf gives -1 and the
                 // box stays eligible.
@@ -213,7 +213,7 @@ namespace LanriVia
                     continue;
                 }
                 System.Drawing.RectangleF bFilterRectBounds = bFilterRect.Bounds();
-                if (!A_1.IgnoresClip() && A_1.GetClipRegion().IsOutside(bFilterRectBounds.X, bFilterRectBounds.Y, bFilterRectBounds.Width, bFilterRectBounds.Height)) {
+                if (A_1.GetIsClipped() && !A_1.GetPageBounds().IntersectsWith(bFilterRectBounds)) {
                     continue;
                 }
                 double dFilterElemY = bFilterRectBounds.Y * A_4 + A_2.Y - A_5;

@@ -55,28 +55,28 @@ namespace LanriVia
 		{
 			if (isStartTJ)
 				return;
-			if (page.TextSearch() == null)
+			if (page.GetHeader() == null)
 				return;
-			if (!page.IsTextSearchEnabled())
+			if (!page.GetConvertInternalLinks())
 				return;
 			CanvasContext content = parent as CanvasContext;
 			if (content == null)
 				return;
 
-			int baseindex = pageState.get_Pages().IndexOf(content);
+			int baseindex = pageState.Pages.IndexOf(content);
 
 			double viewtop = viewRect.Y;
 			double viewheight = viewRect.Height;
 			double viewleft = viewRect.X;
 			double viewwidth = viewRect.Width;
 
-			for (int activeitempos = 0; activeitempos < page.TextSearch().FoundItems().Count; activeitempos++)
+			for (int activeitempos = 0; activeitempos < page.GetHeader().Anchors.Count; activeitempos++)
 			{
-				CanvasItem activetextsearchresult = (CanvasItem)page.TextSearch().FoundItems().GetByIndex(activeitempos);
+				CanvasItem activetextsearchresult = (CanvasItem)page.GetHeader().Anchors.GetByIndex(activeitempos);
 				RectangleF pdfrt = activetextsearchresult.Bounds();
 
 				// Items inside hidden areas are skipped unless hidden areas are ignored.
-				if (!page.IgnoreHiddenAreas() && page.GetMargins().Contains(pdfrt.X, pdfrt.Y, pdfrt.Width, pdfrt.Height))
+				if (!page.GetLiveExcludedElements() && page.GetMargins().HitTest(pdfrt.X, pdfrt.Y, pdfrt.Width, pdfrt.Height))
 					continue;
 
 				// Source bounds are scaled, shifted by the element offset, and moved up by
@@ -149,9 +149,9 @@ namespace LanriVia
 				activetextsearchresult.Children().Add(baseindex);
 			}
 
-			for (int runindex = 0; runindex < page.TextSearch().FoundRuns().Count; runindex++)
+			for (int runindex = 0; runindex < page.GetHeader().Destinations.Count; runindex++)
 			{
-				PageTextRun run = (PageTextRun)page.TextSearch().FoundRuns().GetByIndex(runindex);
+				PageTextRun run = (PageTextRun)page.GetHeader().Destinations.GetByIndex(runindex);
 				// A run with a non-negative index has already been placed; skipping it lets later
 				// calls place only runs not yet claimed.
 				if (run.Index() >= 0)

@@ -12,7 +12,7 @@ namespace LanriVia
 		/// </summary>
 		private void LayoutWrappedRuns(BitmapData2 content, RenderContext context, PointF origin, double scaleX, double scaleY, double offsetY, RectangleF clip)
 		{
-			if (context.Annotations() == null || context.Annotations().TextRegions() == null)
+			if (context.GetHeader() == null || context.GetHeader().Forms == null)
 			{
 				return;
 			}
@@ -22,12 +22,12 @@ namespace LanriVia
 			{
 				pageIndex = pageState.Pages.IndexOf(page);
 			}
-			content.ResetLayout();
-			for (int i = 0; i < context.Annotations().TextRegions().Count; i++)
+			content.GetPainter();
+			for (int i = 0; i < context.GetHeader().Forms.Count; i++)
 			{
-				LayoutElement element = (LayoutElement)context.Annotations().TextRegions().GetByIndex(i);
+				LayoutElement element = (LayoutElement)context.GetHeader().Forms.GetByIndex(i);
 				RectangleF bounds = element.Bounds;
-				if (!context.IgnoreHiddenRegions() && context.GetMargins().ContainsArea((double)bounds.X, (double)bounds.Y, (double)bounds.Width, (double)bounds.Height))
+				if (!context.GetLiveExcludedElements() && context.GetMargins().HitTest((double)bounds.X, (double)bounds.Y, (double)bounds.Width, (double)bounds.Height))
 				{
 					continue;
 				}
@@ -109,7 +109,7 @@ namespace LanriVia
 		/// </summary>
 		private void LayoutSimpleRuns(BitmapData2 content, RenderContext context, PointF origin, double scaleX, double scaleY, double offsetY, RectangleF clip)
 		{
-			if (context.Annotations() == null || context.Annotations().LinkRegions() == null)
+			if (context.GetHeader() == null || context.GetHeader().Annotations == null)
 			{
 				return;
 			}
@@ -119,14 +119,14 @@ namespace LanriVia
 			{
 				pageIndex = pageState.Pages.IndexOf(page);
 			}
-			content.ResetLayout();
-			for (int i = 0; i < context.Annotations().LinkRegions().Count; i++)
+			content.GetPainter();
+			for (int i = 0; i < context.GetHeader().Annotations.Count; i++)
 			{
-				LayoutElement element = (LayoutElement)context.Annotations().LinkRegions().GetByIndex(i);
+				LayoutElement element = (LayoutElement)context.GetHeader().Annotations.GetByIndex(i);
 				RectangleF bounds = element.Bounds;
 				// Unlike the text pass, hidden link regions are always skipped, because there is
 				// no IgnoreHiddenRegions check here.
-				if (context.GetMargins().Contains(bounds.X, bounds.Y, bounds.Width, bounds.Height))
+				if (context.GetMargins().HitTest(bounds.X, bounds.Y, bounds.Width, bounds.Height))
 				{
 					continue;
 				}
@@ -160,35 +160,35 @@ namespace LanriVia
 		/// </summary>
 		private void BuildFragmentList(RenderContext context)
 		{
-			if (context.Annotations() == null || !context.InternalLinksEnabled())
+			if (context.GetHeader() == null || !context.GetConvertInternalLinks())
 			{
 				return;
 			}
-			for (int i = 0; i < context.Annotations().InternalLinks().Count; i++)
+			for (int i = 0; i < context.GetHeader().Anchors.Count; i++)
 			{
-				CanvasItem item = (CanvasItem)context.Annotations().InternalLinks().GetByIndex(i);
+				CanvasItem item = (CanvasItem)context.GetHeader().Anchors.GetByIndex(i);
 				try
 				{
 					// Links that never landed on a page, or whose target has a negative page
 					// index, get no annotations.
-					if (item.Children().Count <= 0 || item.Text().PageIndex() < 0)
+					if (item.Children().Count <= 0 || item.Text().Index() < 0)
 					{
 						continue;
 					}
-					PointF location = item.Text().Location();
-					CanvasContext targetPage = pageState.Pages.PageAt(item.Text().PageIndex());
+					PointF location = item.Text().Anchor();
+					CanvasContext targetPage = pageState.Pages[item.Text().Index()];
 					NativeDestination destination = pageState.CreateBoxAt(targetPage, location);
 					for (int j = 0; j < item.Children().Count; j++)
 					{
 						// Links()[j] is paired with Children()[j], which holds the page index
 						// recorded for that fragment.
 						RectangleF linkRectangle = (RectangleF)item.Links()[j];
-						CanvasContext sourcePage = pageState.Pages.PageAt((int)item.Children()[j]);
+						CanvasContext sourcePage = pageState.Pages[(int)item.Children()[j]];
 						// A failure on one fragment is swallowed, so the remaining fragments of
 						// the same link are still processed.
 						try
 						{
-							pageState.CreateLinkAnnotation(sourcePage, destination, linkRectangle);
+							pageState.CreateDestinationLink(sourcePage, destination, linkRectangle);
 						}
 						catch
 						{

@@ -69,7 +69,7 @@ namespace LanriVia
 
             float useSpace = ComputeAvailableWidth(pos.Y, PdfDocument);
 
-            SizeF canvasSize = this.layoutState.GetSize();
+            SizeF canvasSize = this.layoutState.GetBoxSize();
 
             float canvasWidth = canvasSize.Width;
 
@@ -107,11 +107,11 @@ namespace LanriVia
                 }
 
                 page = this.WrapPage(page);
-                renderingTarget = page.GetLayouter();
+                renderingTarget = page.GetPainter();
 
                 pos.Y = -yShift;
 
-                useSpace = page.GetLayouter().ComputeAvailableWidth(0f, PdfDocument);
+                useSpace = page.GetPainter().ComputeAvailableWidth(0f, PdfDocument);
                 canvasDestSrcRect.Height = useSpace;
                 canvasDestSrcRect.Y = 0f;
             }

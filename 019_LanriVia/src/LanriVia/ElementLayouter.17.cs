@@ -60,18 +60,18 @@ namespace LanriVia {
             CanvasContent currentLayouter = this;
             BitmapData2 currentState = this.layoutState;
             bool forceNewPage = renderContext != null && renderContext.GetFooter() != null
-                ? renderContext.GetFooter().ForceNewPage : false;
+                ? renderContext.GetFooter().IsStroked : false;
             float offset = 0f;
             float totalHeight;
             if (boundsSize.Height > 0f) {
                 totalHeight = boundsSize.Height;
             } else {
-                totalHeight = PdfHelper.ConvertUnits((float)firstPageTemplate.GetHeight(), DpiSettings.Point, this.ScaleMode);
+                totalHeight = PdfHelper.ConvertUnits((float)firstPageTemplate.GetPixelHeight(), DpiSettings.Pixel, this.ScaleMode);
             }
             bool continueOnNextPages = true;
             if (renderContext != null) {
                 continueOnNextPages = renderContext.GetMultiplePages();
-                if (renderContext.IsSinglePage()) {
+                if (!renderContext.GetMultiplePages()) {
                     continueOnNextPages = false;
                 }
             }
@@ -80,12 +80,12 @@ namespace LanriVia {
                 int startPageIndex = pageState.Pages.IndexOf(currentState as CanvasContext);
                 SlotState startState = new SlotState(false, startPageIndex, pageState);
                 if (renderContext != null && renderContext.GetBackground() != null) {
-                    renderContext.GetBackground().Notify(startState);
+                    renderContext.GetBackground().RaisePageStart(startState);
                 }
                 if (startState.IsVisible()) {
                     int removeIndex = pageCount;
                     while (removeIndex < pageState.Pages.Count) {
-                        pageState.Pages.Remove(pageState.Pages.ItemAt(removeIndex));
+                        pageState.Pages.Remove(pageState.Pages[removeIndex]);
                     }
                     return null;
                 }
@@ -101,7 +101,7 @@ namespace LanriVia {
 
                 if (renderContext != null &&
                     renderContext.GetIsClipped() &&
-                    !renderContext.IsSinglePage()) {
+                    !!renderContext.GetMultiplePages()) {
                     boundsRectangle = rect;
                 }
 
@@ -117,14 +117,14 @@ namespace LanriVia {
 
                 CanvasBand band = new CanvasBand(pageIndex, boundsRect, -1, pageState);
                 if (renderContext != null && renderContext.GetBackground() != null) {
-                    renderContext.GetBackground().Notify(band);
+                    renderContext.GetBackground().RaisePageEnd(band);
                 }
 
                 layouter.ComposeElement(textLocation, boundsSize, firstPageTemplate, otherPagesTemplate, renderContext, boundsRectangle);
 
                 CanvasSlot slot = new CanvasSlot(pageIndex, boundsRect, -1, pageState);
                 if (renderContext != null && renderContext.GetBackground() != null) {
-                    renderContext.GetBackground().Notify(slot);
+                    renderContext.GetBackground().RaiseText(slot);
                 }
 
                 if (!continueOnNextPages || !(this.layoutState is CanvasContext)) {
@@ -146,19 +146,19 @@ namespace LanriVia {
                 int resolvedPageIndex = currentState is CanvasContext ? pageState.Pages.IndexOf(currentState as CanvasContext) : -1;
                 SlotState slotState = new SlotState(isNewPage, resolvedPageIndex, pageState);
                 if (renderContext != null && renderContext.GetBackground() != null) {
-                    renderContext.GetBackground().Notify(slotState);
+                    renderContext.GetBackground().RaisePageStart(slotState);
                 }
                 if (slotState.IsVisible()) {
                     int removeIndex = Math.Max(resolvedPageIndex, pageCount);
                     while (removeIndex < pageState.Pages.Count) {
-                        pageState.Pages.Remove(pageState.Pages.ItemAt(removeIndex));
+                        pageState.Pages.Remove(pageState.Pages[removeIndex]);
                     }
                     return null;
                 }
 
                 textLocation.Y = -offset;
-                sliceHeight = currentState.GetLayouter().ComputeAvailableWidth(0f, renderContext);
-                currentLayouter = currentState.GetLayouter();
+                sliceHeight = currentState.GetPainter().ComputeAvailableWidth(0f, renderContext);
+                currentLayouter = currentState.GetPainter();
                 firstSlice = false;
             }
 

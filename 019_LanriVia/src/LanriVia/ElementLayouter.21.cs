@@ -18,8 +18,8 @@ namespace LanriVia
 				return null;
 
 			node = element as ForwardingNode;
-			if (node.GetLabel() != null && !this.layoutState.GetResources().GetNames().ContainsName(node.GetLabel()))
-				this.layoutState.GetResources().Add(node);
+			if (node.GetLabel() != null && !this.layoutState.GetChildLayout().GetNames().ContainsName(node.GetLabel()))
+				this.layoutState.GetChildLayout().Add(node);
 
 			if (TextValue.SameValue(node.GetImage().GetColorSpaceName(), null))
 				node = pageState.Elements().Resolve(node) as ForwardingNode;
@@ -58,7 +58,7 @@ namespace LanriVia
 			this.ProcessElement(context);
 
 			this.CommitRepeatingPage();
-			this.layoutState.GetResources().Add(node);
+			this.layoutState.GetChildLayout().Add(node);
 
 			return image;
 		}
@@ -299,7 +299,7 @@ namespace LanriVia
 			var zp = new CanvasAdder();
 			zp.SetContent(rp);
 
-			this.layoutState.GetResources().Add(zp);
+			this.layoutState.GetChildLayout().Add(zp);
 			return rp;
 		}
 	}

@@ -165,7 +165,7 @@ namespace LanriVia
                 context.SetContentPadding(options);
                 options.SaveState();
             }
-            layoutState.GetResources().Register(pageState, options);
+            layoutState.GetChildLayout().Register(pageState, options);
             AppendToPrimary(PdfHelper.AddLiteralPrefix(options.Caption));
             AppendToPrimary(" ");
             AppendToPrimary(" ");
@@ -205,7 +205,7 @@ namespace LanriVia
         {
             bool hasFill = !fillColor.IsEmpty;
             bool hasStroke = !strokeColor.IsEmpty;
-            bool hasClip = context != null && context.GetClipRegion() != null;
+            bool hasClip = context != null && context.GetIsClipped();
             if (hasFill && hasStroke && !hasClip)
             {
                 RenderElement(context, fillColor);

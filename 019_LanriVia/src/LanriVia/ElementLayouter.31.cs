@@ -31,7 +31,7 @@ namespace LanriVia
 					RenderMode mode = context.GetStroke();
 					context.SetStroke(RenderMode.Direct);
 					points = ShiftPointsDown(points);
-					page.GetLayouter().DrawPolygonInBounds(points, context, bounds);
+					page.GetPainter().DrawPolygonInBounds(points, context, bounds);
 					flag = true;
 					context.SetStroke(mode);
 				}

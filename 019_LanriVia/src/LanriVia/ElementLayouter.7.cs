@@ -80,7 +80,7 @@ namespace LanriVia
 			float availableHeight = ComputeAvailableWidth(location.Y, context);
 			CanvasContent canvas = this;
 			BitmapData2 page = this.layoutState;
-			bool forceNewPage = context != null && context.GetFooter() != null ? context.GetFooter().ForceNewPage : false;
+			bool forceNewPage = context != null && context.GetFooter() != null ? context.GetFooter().IsStroked : false;
 			float renderedHeight = 0f;
 			float totalHeight = size.Height > 0f ? size.Height : PdfHelper.ConvertUnits((float)element.GetPixelHeight(), DpiSettings.Pixel, this.ScaleMode);
 			if (maxHeight > 0f)
@@ -97,7 +97,7 @@ namespace LanriVia
 			if (context != null)
 			{
 				paginate = context.GetMultiplePages();
-				if (context.IsSinglePage())
+				if (!context.GetMultiplePages())
 				{
 					paginate = false;
 				}
@@ -109,13 +109,13 @@ namespace LanriVia
 				SlotState startState = new SlotState(false, pageIndex, pageState);
 				if (context != null && context.GetBackground() != null)
 				{
-					context.GetBackground().Raise(startState);
+					context.GetBackground().RaisePageStart(startState);
 				}
 				if (startState.IsVisible())
 				{
 					while (pageCount < pageState.Pages.Count)
 					{
-						pageState.Pages.Remove(pageState.Pages.GetAt(pageCount));
+						pageState.Pages.Remove(pageState.Pages[pageCount]);
 					}
 					return null;
 				}
@@ -132,7 +132,7 @@ namespace LanriVia
 					throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 2));
 				}
 				RectangleF sliceBounds = new RectangleF(firstPage ? location : new PointF(location.X, 0f), new SizeF(width > 0f ? width : size.Width, sliceHeight));
-				if (context != null && context.GetIsClipped() && !context.IsSinglePage())
+				if (context != null && context.GetIsClipped() && !!context.GetMultiplePages())
 				{
 					clipRect = sliceBounds;
 				}
@@ -149,7 +149,7 @@ namespace LanriVia
 				CanvasBand band = new CanvasBand(currentPageIndex, bounds, -1, pageState);
 				if (context != null && context.GetBackground() != null)
 				{
-					context.GetBackground().Raise(band);
+					context.GetBackground().RaisePageEnd(band);
 				}
 				if ((context != null && context.GetIsDrawn()) || (this.IsVisible && this.IsLocked))
 				{
@@ -158,7 +158,7 @@ namespace LanriVia
 				CanvasSlot slot = new CanvasSlot(currentPageIndex, bounds, -1, pageState);
 				if (context != null && context.GetBackground() != null)
 				{
-					context.GetBackground().Raise(slot);
+					context.GetBackground().RaiseText(slot);
 				}
 				layouter.RenderElement(location, element, size, context, clipRect);
 				if (!paginate)
@@ -190,20 +190,20 @@ namespace LanriVia
 				SlotState nextState = new SlotState(isNewPage, resolvedPageIndex, pageState);
 				if (context != null && context.GetBackground() != null)
 				{
-					context.GetBackground().Raise(nextState);
+					context.GetBackground().RaisePageStart(nextState);
 				}
 				if (nextState.IsVisible())
 				{
 					int firstRemoved = Math.Max(resolvedPageIndex, existingPageCount);
 					while (firstRemoved < pageState.Pages.Count)
 					{
-						pageState.Pages.Remove(pageState.Pages.GetAt(firstRemoved));
+						pageState.Pages.Remove(pageState.Pages[firstRemoved]);
 					}
 					return null;
 				}
 				location.Y = -renderedHeight;
-				availableHeight = page.GetCanvas().ComputeAvailableWidth(0f, context);
-				canvas = page.GetCanvas();
+				availableHeight = page.GetPainter().ComputeAvailableWidth(0f, context);
+				canvas = page.GetPainter();
 				firstPage = false;
 			}
 			return element;

@@ -149,6 +149,28 @@ namespace LanriVia
 			return destination;
 		}
 
+		public BoxedPageElement CreateDestinationLink(CanvasContext page, NativeDestination destination, RectangleF bounds)
+		{
+			return new BoxedPageElement(page, bounds, destination);
+		}
+
+		/// <summary>
+		/// Writes the text of a drawn region of the page as invisible text over it, so the text can be selected and searched.
+		/// </summary>
+		public void AddCaption(CanvasContext page, RectangleF bounds, string text)
+		{
+			if (page == null || text == null || text.Length == 0 || bounds.Height <= 0f)
+			{
+				return;
+			}
+			CanvasContent painter = page.GetPainter();
+			RenderContext context = painter.CreateDefaultOptions();
+			context.SetDivider((StrokeDefaults)3); // text rendering mode 3: neither filled nor stroked
+			CanvasProxy font = new CanvasProxy(((CanvasProxy)this.GetDefaultFont()).GetPageMetrics());
+			font.SetLineWidth(bounds.Height);
+			painter.DrawTextCore(bounds, text, font, context, RectangleF.Empty);
+		}
+
 		public CanvasContext BuildDefaultElement()
 		{
 			CanvasContext page = this.elementFactory.AddPage(this.Destination);

@@ -39,7 +39,7 @@ namespace LanriVia
             {
                 throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 19));
             }
-            return (EnumeratedItem)this.ItemAt(index);
+            return (EnumeratedItem)this.GetItem(index);
         }
 
         public EnumeratedItem FindPage(string name)
@@ -52,7 +52,7 @@ namespace LanriVia
             int count = this.Count;
             for (int i = 0; i < count; i++)
             {
-                if (this.PageAt(i).Label == name)
+                if (((ElementBlock)this.PageAt(i)).get_Label() == name)
                 {
                     found = this.PageAt(i);
                     break;
@@ -160,9 +160,9 @@ namespace LanriVia
             }
             ElementBlock page = new ElementBlock(this.document, name, destination);
             this.LinkFollowing(index, page);
-            page.Next = (index == 0) ? null : (ElementBlock)this.PageAt(index - 1);
+            page.set_Next((index == 0) ? null : (ElementBlock)this.PageAt(index - 1));
             this.LinkPreceding(index, page);
-            page.Previous = (index == this.Count) ? null : (ElementBlock)this.PageAt(index);
+            page.set_Previous((index == this.Count) ? null : (ElementBlock)this.PageAt(index));
             base.Insert(index, page);
             return page;
         }
@@ -183,10 +183,10 @@ namespace LanriVia
                 return null;
             }
             this.LinkFollowing(index, block);
-            block.Next = (index == 0) ? null : (ElementBlock)this.PageAt(index - 1);
+            block.set_Next((index == 0) ? null : (ElementBlock)this.PageAt(index - 1));
             this.LinkPreceding(index, block);
-            block.Previous = (index == this.Count) ? null : (ElementBlock)this.PageAt(index);
-            block.SetDocument(this.document);
+            block.set_Previous((index == this.Count) ? null : (ElementBlock)this.PageAt(index));
+            block.SetParent(this.document);
             base.Insert(index, block);
             return block;
         }
@@ -203,9 +203,9 @@ namespace LanriVia
             }
             ElementBlock page = new ElementBlock(this.document, name, source);
             this.LinkFollowing(index, page);
-            page.Next = (index == 0) ? null : (ElementBlock)this.PageAt(index - 1);
+            page.set_Next((index == 0) ? null : (ElementBlock)this.PageAt(index - 1));
             this.LinkPreceding(index, page);
-            page.Previous = (index == this.Count) ? null : (ElementBlock)this.PageAt(index);
+            page.set_Previous((index == this.Count) ? null : (ElementBlock)this.PageAt(index));
             base.Insert(index, page);
             return page;
         }
@@ -244,9 +244,9 @@ namespace LanriVia
                 while (cursor.MoveNext())
                 {
                     ElementBlock block = (ElementBlock)cursor.Current();
-                    if (block.Children().Count > 0)
+                    if ((block.Content() as PageList).Count > 0)
                     {
-                        PageList children = block.Children() as PageList;
+                        PageList children = block.Content() as PageList;
                         total += children.TotalPageCount();
                     }
                 }
@@ -272,7 +272,7 @@ namespace LanriVia
             {
                 ElementBlock following = (ElementBlock)this.PageAt(index + 1);
                 ElementBlock preceding = (index == 0) ? null : (ElementBlock)this.PageAt(index - 1);
-                following.Next = preceding;
+                following.set_Next(preceding);
             }
         }
 
@@ -286,7 +286,7 @@ namespace LanriVia
             {
                 ElementBlock preceding = (ElementBlock)this.PageAt(index - 1);
                 ElementBlock following = (index == this.Count - 1) ? null : (ElementBlock)this.PageAt(index + 1);
-                preceding.Previous = following;
+                preceding.set_Previous(following);
             }
         }
 
@@ -298,7 +298,7 @@ namespace LanriVia
             }
             if (index < this.Count)
             {
-                ((ElementBlock)this.PageAt(index)).Next = (ElementBlock)page;
+                ((ElementBlock)this.PageAt(index)).set_Next((ElementBlock)page);
             }
         }
 
@@ -310,7 +310,7 @@ namespace LanriVia
             }
             if (index > 0)
             {
-                ((ElementBlock)this.PageAt(index - 1)).Previous = (ElementBlock)page;
+                ((ElementBlock)this.PageAt(index - 1)).set_Previous((ElementBlock)page);
             }
         }
     }

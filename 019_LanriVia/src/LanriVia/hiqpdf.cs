@@ -34,46 +34,46 @@ namespace LanriVia
       }
       public bool  IsBold
       {
-         get { return (GetState().GetPasswordSource() & ElementFlags .Bold)> 0; }
+         get { return (GetState().GetPasswordSource() & ElementFlags .NoPrint)> 0; }
          set
          {
-            ElementFlags k = value ?GetState().GetPasswordSource()| ElementFlags .Bold:GetState().GetPasswordSource()& ~ElementFlags .Bold;
+            ElementFlags k = value ?GetState().GetPasswordSource()| ElementFlags .NoPrint:GetState().GetPasswordSource()& ~ElementFlags .NoPrint;
             GetState().SetPasswordSource(k);
          }
       }
       public bool  IsItalic
       {
-         get { return (GetState().GetPasswordSource() & ElementFlags .Italic)> 0; }
+         get { return (GetState().GetPasswordSource() & ElementFlags .Hidden)> 0; }
          set
          {
-            ElementFlags k = value ?GetState().GetPasswordSource()| ElementFlags .Italic:GetState().GetPasswordSource()& ~ElementFlags .Italic;
+            ElementFlags k = value ?GetState().GetPasswordSource()| ElementFlags .Hidden:GetState().GetPasswordSource()& ~ElementFlags .Hidden;
             GetState().SetPasswordSource(k);
          }
       }
       public bool  IsUnderlined
       {
-         get { return (GetState().GetPasswordSource() & ElementFlags .Underlined)> 0; }
+         get { return (GetState().GetPasswordSource() & ElementFlags .Collapsed)> 0; }
          set
          {
-            ElementFlags k = value ?GetState().GetPasswordSource()| ElementFlags .Underlined:GetState().GetPasswordSource()& ~ElementFlags .Underlined;
+            ElementFlags k = value ?GetState().GetPasswordSource()| ElementFlags .Collapsed:GetState().GetPasswordSource()& ~ElementFlags .Collapsed;
             GetState().SetPasswordSource(k);
          }
       }
       public bool  IsStrikethrough
       {
-         get { return (GetState().GetPasswordSource() & ElementFlags .Strikethrough)> 0; }
+         get { return (GetState().GetPasswordSource() & ElementFlags .Fitted)> 0; }
          set
          {
-            ElementFlags k = value ?GetState().GetPasswordSource()| ElementFlags .Strikethrough:GetState().GetPasswordSource()& ~ElementFlags .Strikethrough;
+            ElementFlags k = value ?GetState().GetPasswordSource()| ElementFlags .Fitted:GetState().GetPasswordSource()& ~ElementFlags .Fitted;
             GetState().SetPasswordSource(k);
          }
       }
       public bool  IsOutlined
       {
-         get { return (GetState().GetPasswordSource() & ElementFlags .Outlined)> 0; }
+         get { return (GetState().GetPasswordSource() & ElementFlags .ShowOnFirstPage)> 0; }
          set
          {
-            ElementFlags k = value ?GetState().GetPasswordSource()| ElementFlags .Outlined:GetState().GetPasswordSource()& ~ElementFlags .Outlined;
+            ElementFlags k = value ?GetState().GetPasswordSource()| ElementFlags .ShowOnFirstPage:GetState().GetPasswordSource()& ~ElementFlags .ShowOnFirstPage;
             GetState().SetPasswordSource(k);
          }
       }
