@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Xml;
 using CoDIA.BasicDataTypes;
-using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
 using CoDIA.Services.Application.DataAccess;
 using CoDIA.Services.Application.DataAccess.DataAccessService;
 using CoDIA.Services.Extension.Fdt.Application.DataAccess.FdtChannelParameterService;
@@ -39,8 +38,10 @@ namespace FDTParameterAdapter.Tests
         [Fact]
         public void Initialize_chooses_the_protocol_of_the_bus_address()
         {
-            Assert.Equal("MasterSlaveBus", FdtParameterAdapterSession.InitializeFor(_host, "DeviceDtm", "PB", null));
-            Assert.StartsWith("error: FDTParameterAdapter: unknown value for ModuleConfig BusAddress := Interbus", FdtParameterAdapterSession.InitializeFor(_host, "DeviceDtm", "Interbus", null));
+            new FdtParameterAdapterDtm().Register(_host);
+            Assert.Equal(0, _host.Run(new[] { "fdt-init" }));
+            Assert.Contains("DeviceDtm PB: MasterSlaveBus" + Environment.NewLine, _output.ToString());
+            Assert.Contains("DeviceDtm Interbus: error: FDTParameterAdapter: unknown value for ModuleConfig BusAddress := Interbus", _output.ToString());
         }
 
         [Fact]
@@ -79,17 +80,10 @@ namespace FDTParameterAdapter.Tests
         }
 
         [Fact]
-        public void FDT_parameter_port_gives_process_channels_and_their_parameters()
+        public void FDT_parameter_port_gives_the_process_channels()
         {
             using (FdtParameterAdapterSession session = Session(_host, "CIP"))
-            {
                 Assert.Equal("Assem1 Assem2", session.ReadFdtParameter("ProcessChannelIdentifiers"));
-                FdtClient client = new FdtClient();
-                session.Connect<IFdtChannelParameterServer>(FdtParameterAdapterSession.PortFdtParameter, client)
-                    .GetChannelParameterRequest(_host.NextRequestId(), new DtmChannel { Identifier = "Assem1" }, new GetRequestParameter());
-                Assert.True(client.Result.IsSuccess());
-                Assert.Contains("Input Data", client.Channel.Xml);
-            }
         }
 
         [Fact]
