@@ -1,5 +1,3 @@
-using EInvoice.Core;
-using EInvoice.Core.Lib;
 using QRCoder;
 using RestSharp;
 using System.Collections.Generic;

@@ -44,7 +44,7 @@ namespace EInvoiceBatchPrint.Utils
         /// Keys are the "$" placeholder tokens above, so callers can substitute them into a
         /// template; values may be null and are stored as given.
         /// </summary>
-        public static Dictionary<string, string> CreateDicC78(string pattern, string serial, string comTaxCode, string invNo, string amount, string arisingDate,string accountNo, string accountName, string bankCode, string shopCode, string sellerCode)
+        public static Dictionary<string, string> CreateDicC78(string pattern, string serial, string comTaxCode, string invNo, string amount, string arisingDate,string accountNo, string accountName, string bankCode, string shopCode = null, string sellerCode = null)
         {
             return new Dictionary<string, string>()
             {

@@ -1,10 +1,8 @@
-using EInvoice.Core.Lib;
 using EInvoiceBatchPrint.DTO;
 using DradaVexPdf;
 using HtmlAgilityPack;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using iTextSharp.text.pdf.parser;
 using Microsoft.Playwright;
 using Syncfusion.HtmlConverter;
 using System;
@@ -441,6 +439,7 @@ namespace EInvoiceBatchPrint.Utils
             // Bind a PDF to the Reader Object  
             PdfReader reader = new PdfReader(pdfSourceFile);
             RandomAccessFileOrArray fileToRead = new RandomAccessFileOrArray(pdfSourceFile);
+            UglyToad.PdfPig.PdfDocument textReader = UglyToad.PdfPig.PdfDocument.Open(pdfSourceFile);
 
             // Output page size is taken from the first page.
             Document doc = new Document(reader.GetPageSizeWithRotation(1));
@@ -461,7 +460,7 @@ namespace EInvoiceBatchPrint.Utils
                     MemoryStream stream_i = new MemoryStream();
                     stream_i.Write(cBytePage, 0, cBytePage.Length);
 
-                    if(stream_i.Length > 20 && !String.IsNullOrEmpty(PdfTextExtractor.GetTextFromPage(reader, i, new iTextSharp.text.pdf.parser.LocationTextExtractionStrategy())))
+                    if(stream_i.Length > 20 && !String.IsNullOrEmpty(textReader.GetPage(i).Text))
                     {
                         page = pdfCpy.GetImportedPage(reader, i);
                         pdfCpy.AddPage(page);
@@ -474,6 +473,7 @@ namespace EInvoiceBatchPrint.Utils
                 doc.Close();
                 pdfCpy.Close();
                 fileToRead.Close();
+                textReader.Dispose();
                 reader.Close();
 
                 return memoryStream.ToArray();
@@ -550,7 +550,10 @@ namespace EInvoiceBatchPrint.Utils
                         foreach (var file in Files)
                         {
                             var reader = new PdfReader(file);
-                            copy.AddDocument(reader);
+                            for (int i = 1; i <= reader.NumberOfPages; i++)
+                            {
+                                copy.AddPage(copy.GetImportedPage(reader, i));
+                            }
                             reader.Close();
                         }
                     }

@@ -12,8 +12,8 @@ namespace EInvoiceBatchPrint.Utils
 {
     public class VietQRGeneratorImpl
     {
-        private const string COM_DOMAIN = "YOUR_CLIENT_ID";
-        private const string VIETQR_API_KEY = "YOUR_API_KEY";
+        private static readonly string COM_DOMAIN = Utilities.GetConfigValue("VietQRClientId");
+        private static readonly string VIETQR_API_KEY = Utilities.GetConfigValue("VietQRApiKey");
         private const string BANKINFO_CACHE_KEY = "BANKINFO_CACHE";
         private const string BANK_INFO_PATH = @"Files\vietqr_banks.json";
         private const string INDENTIFICATION_GUID = "A000000727";
@@ -192,7 +192,7 @@ namespace EInvoiceBatchPrint.Utils
                 System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                 string vietQRData = "";
                 //set url
-                RestClient client = new RestClient("https://api.vietqr.io/v1/generate");
+                RestClient client = new RestClient(Utilities.GetConfigValue("VietQRGenerateUrl"));
                 client.Timeout = 30000;
 
                 //init request
@@ -270,7 +270,7 @@ namespace EInvoiceBatchPrint.Utils
             System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
             List<BankInfo> bankInfos = new List<BankInfo>();
 
-            RestClient client = new RestClient("https://api.vietqr.io/v1/banks");
+            RestClient client = new RestClient(Utilities.GetConfigValue("VietQRBanksUrl"));
             client.Timeout = 30000;
 
             RestRequest request = new RestRequest(Method.GET);

@@ -1,7 +1,5 @@
 using EInvoiceBatchPrint.Utils;
 using DradaVexPdf;
-using Syncfusion.Licensing;
-using Syncfusion.Pdf.Parsing;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
