@@ -481,8 +481,8 @@ namespace DradaVexPdf
                     i++;
                 }
 
-                htmlPdfHeight = b.GetLastPageReference().GetContent().ConvertLength(htmlHeight, DpiSettings.Pixel, b.GetLastPageReference().GetContent().GetUnit());
-                htmlPdfWidth = b.GetLastPageReference().GetContent().ConvertLength(htmlWidth, DpiSettings.Pixel, b.GetLastPageReference().GetContent().GetUnit());
+                htmlPdfHeight = b.GetLastPageReference().GetPainter().ConvertLength(htmlHeight, DpiSettings.Pixel, b.GetLastPageReference().GetPainter().GetUnit());
+                htmlPdfWidth = b.GetLastPageReference().GetPainter().ConvertLength(htmlWidth, DpiSettings.Pixel, b.GetLastPageReference().GetPainter().GetUnit());
 
                 if (HtmlLoadedEvent != null)
                     HtmlLoadedEvent(new HtmlLoadedParams((int)(htmlWidth + 0.5), (int)(htmlHeight + 0.5), htmlPdfWidth, htmlPdfHeight));
@@ -495,11 +495,11 @@ namespace DradaVexPdf
                     float postCardHeight = htmlPdfHeight + 1f;
 
                     if (Document.FitPageWidth &&
-                        (htmlPdfWidth > b.GetLastPageReference().GetWidth() ||
-                        (Document.ForceFitPageWidth && htmlPdfWidth < b.GetLastPageReference().GetWidth())))
+                        (htmlPdfWidth > b.GetLastPageReference().GetContentWidth() ||
+                        (Document.ForceFitPageWidth && htmlPdfWidth < b.GetLastPageReference().GetContentWidth())))
                     {
-                        postCardHeight = htmlPdfHeight * (b.GetLastPageReference().GetWidth() / htmlPdfWidth) + 1f;
-                        postCardWidth = b.GetLastPageReference().GetWidth();
+                        postCardHeight = htmlPdfHeight * (b.GetLastPageReference().GetContentWidth() / htmlPdfWidth) + 1f;
+                        postCardWidth = b.GetLastPageReference().GetContentWidth();
                     }
 
                     postCardWidth += Document.Margins.Left + Document.Margins.Right;
@@ -512,15 +512,15 @@ namespace DradaVexPdf
                         postCardHeight += Document.Footer.Height;
 
                     renderContext.SetMultiplePages(false);
-                    b.GetLastPageReference().SetSize(new SizeF(postCardWidth, postCardHeight));
+                    b.GetLastPageReference().SetBoxSize(new SizeF(postCardWidth, postCardHeight));
                 }
                 else if (!Document.FitPageWidth && !Document.FitPageHeight && Document.ResizePageWidth)
                 {
-                    float resizedHtmlWidth = b.GetLastPageReference().GetContent().ConvertLength(firstImageSize.Width, DpiSettings.Pixel, b.GetLastPageReference().GetContent().GetUnit());
+                    float resizedHtmlWidth = b.GetLastPageReference().GetPainter().ConvertLength(firstImageSize.Width, DpiSettings.Pixel, b.GetLastPageReference().GetPainter().GetUnit());
                     CanvasContext lastPage = b.GetLastPageReference();
                     float resizedPageWidth = Document.DestX + resizedHtmlWidth + Document.Margins.Left + Document.Margins.Right;
-                    SizeF currentPageSize = b.GetLastPageReference().GetSize();
-                    lastPage.SetSize(new SizeF(resizedPageWidth, currentPageSize.Height));
+                    SizeF currentPageSize = b.GetLastPageReference().GetBoxSize();
+                    lastPage.SetBoxSize(new SizeF(resizedPageWidth, currentPageSize.Height));
                     pageWidthResized = true;
                 }
 
@@ -569,10 +569,10 @@ namespace DradaVexPdf
                     }
                 }
 
-                pageHeight = b.GetLastPageReference().GetHeight();
-                pageWidth = b.GetLastPageReference().GetWidth();
+                pageHeight = b.GetLastPageReference().GetContentHeight();
+                pageWidth = b.GetLastPageReference().GetContentWidth();
 
-                float firstImagePdfWidth = b.GetLastPageReference().GetContent().ConvertLength(firstImageSize.Width, DpiSettings.Pixel, b.GetLastPageReference().GetContent().GetUnit());
+                float firstImagePdfWidth = b.GetLastPageReference().GetPainter().ConvertLength(firstImageSize.Width, DpiSettings.Pixel, b.GetLastPageReference().GetPainter().GetUnit());
                 float destWidth = pageWidth;
                 float destHeight = 0f;
                 bool fitHeightLimited = false;
@@ -662,7 +662,7 @@ namespace DradaVexPdf
                 if (htmlPdfWidth > 0f)
                     scale = destSize.Width / htmlPdfWidth;
 
-                if (b.GetLastPageReference().GetSize().Width > 14400f || b.GetLastPageReference().GetSize().Height > 14400f)
+                if (b.GetLastPageReference().GetBoxSize().Width > 14400f || b.GetLastPageReference().GetBoxSize().Height > 14400f)
                     throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 9));
 
                 HtmlEventsCallbackConverter lcCallback = new HtmlEventsCallbackConverter(this, doc, renderedImages);
@@ -673,7 +673,7 @@ namespace DradaVexPdf
 
                 try
                 {
-                    b.GetLastPageReference().GetContent().RenderImages(destPoint, images, imgSizes, destSize.Width, maxPageHeight, renderWidth,
+                    b.GetLastPageReference().GetPainter().RenderImages(destPoint, images, imgSizes, destSize.Width, maxPageHeight, renderWidth,
                         renderContext, RectangleF.Empty, out lastPageIndex, out selectedHtmlElementsRect, out pageRects);
                 }
                 catch
@@ -1037,8 +1037,8 @@ namespace DradaVexPdf
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 7));
 
             ElementWalker nativeDoc = doc.nativeDocument;
-            RepeatingCanvas2 headerCanvas = nativeDoc.Metadata.CreateCanvas(new SizeF(nativeDoc.GetLastPageReference().GetWidth(), Document.Header.Height));
-            nativeDoc.Metadata.SetHeader(headerCanvas);
+            RepeatingCanvas2 headerCanvas = new RepeatingCanvas2(nativeDoc, new SizeF(nativeDoc.GetLastPageReference().GetContentWidth(), Document.Header.Height));
+            nativeDoc.Metadata.Header = headerCanvas;
             headerCanvas.LayoutMode = LayoutMode.Header;
             headerCanvas.SetHidden(true);
             headerCanvas.PageNumberOffset = Document.Header.FirstPageNumber - 1;
@@ -1066,8 +1066,8 @@ namespace DradaVexPdf
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 0));
 
             ElementWalker nativeDoc = doc.nativeDocument;
-            RepeatingCanvas2 footerCanvas = nativeDoc.Metadata.CreateCanvas(new SizeF(nativeDoc.GetLastPageReference().GetWidth(), Document.Footer.Height));
-            nativeDoc.Metadata.SetFooter(footerCanvas);
+            RepeatingCanvas2 footerCanvas = new RepeatingCanvas2(nativeDoc, new SizeF(nativeDoc.GetLastPageReference().GetContentWidth(), Document.Footer.Height));
+            nativeDoc.Metadata.Footer = footerCanvas;
             footerCanvas.LayoutMode = LayoutMode.Footer;
             footerCanvas.SetHidden(true);
             footerCanvas.PageNumberOffset = Document.Footer.FirstPageNumber - 1;

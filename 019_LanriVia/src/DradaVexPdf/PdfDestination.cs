@@ -87,12 +87,12 @@ namespace DradaVexPdf
         {
             get
             {
-				return Native.GetPoint();
+				return Native.GetLocation();
             }
 
             set
             {
-				Native.SetPoint(value);
+				Native.SetLocation(value);
             }
         }
 
@@ -130,7 +130,7 @@ namespace DradaVexPdf
                 _page = value;
                 if (Native != null)
                 {
-                    Native.SetPage(_page.backend);
+                    Native.SetCanvas(_page.backend);
                     return;
                 }
 
@@ -152,12 +152,12 @@ namespace DradaVexPdf
         {
             get
             {
-				return LanriVia.PdfEnumConverter.ToPublicDestinationViewMode(Native.GetViewMode());
+				return LanriVia.PdfEnumConverter.ToPublicDestinationViewMode(Native.GetDestinationType());
             }
 
             set
             {
-				Native.SetViewMode(LanriVia.PdfEnumConverter.ToInternalDestinationViewMode(value));
+				Native.SetDestinationType(LanriVia.PdfEnumConverter.ToInternalDestinationViewMode(value));
             }
         }
 
@@ -172,7 +172,7 @@ namespace DradaVexPdf
 		{
 			PdfDestination pdfDest = new PdfDestination();
 			pdfDest.Native = destination;
-			pdfDest._page = PdfPage.Create(document, destination.GetPage());
+			pdfDest._page = PdfPage.Create(document, destination.GetCanvas());
 
 			return pdfDest;
 		}

@@ -24,11 +24,11 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				return this.NativeFont.GetSize();
+				return this.NativeFont.GetLineWidth();
 			}
 			set
 			{
-				this.NativeFont.SetSize(value);
+				this.NativeFont.SetLineWidth(value);
 			}
 		}
 		
@@ -36,11 +36,11 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				return this.NativeFont.GetUnderline();
+				return this.NativeFont.IsClipped();
 			}
 			set
 			{
-				this.NativeFont.SetUnderline(value);
+				this.NativeFont.SetClipped(value);
 			}
 		}
 		
@@ -48,11 +48,11 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				return this.NativeFont.GetStrikeout();
+				return this.NativeFont.IsStroked();
 			}
 			set
 			{
-				this.NativeFont.SetStrikeout(value);
+				this.NativeFont.SetStroked(value);
 			}
 		}
 		
@@ -61,7 +61,7 @@ namespace DradaVexPdf
 			System.Drawing.SizeF result;
 			try
 			{
-				result = this.NativeFont.MeasureText(text);
+				result = this.NativeFont.MeasureTextSize(text);
 			}
 			catch
 			{

@@ -27,17 +27,16 @@ namespace DradaVexPdf
             RenderContext htmlObject = graphicsState;
             ApplyStyle(canvasContent);
 
-            htmlObject.AvoidImageBreak = !ImagesCutAllowed;
-            htmlObject.ConvertHttpLinks = ConvertHttpLinks;
-            htmlObject.ConvertInternalLinks = ConvertInternalLinks;
-            htmlObject.LiveExcludedElements = LiveExcludedElements;
-            htmlObject.RetrieveExcludedElements = RetrieveExcludedElements;
-            htmlObject.SingleHtmlConversion = !keepPdfPages;
-            htmlObject.TopPadding = TopPadding;
-            htmlObject.BottomPadding = BottomPadding;
-            htmlObject.PageEvents = new PageEventHub();
-            htmlObject.PathData = new PathStream();
-            htmlObject.PageLayoutParams.ForceNewPdfPages = ForceNewPdfPages;
+            htmlObject.SetAvoidImageBreak(!ImagesCutAllowed);
+            htmlObject.SetConvertHttpLinks(ConvertHttpLinks);
+            htmlObject.SetConvertInternalLinks(ConvertInternalLinks);
+            htmlObject.SetLiveExcludedElements(LiveExcludedElements);
+            htmlObject.SetRetrieveExcludedElements(RetrieveExcludedElements);
+            htmlObject.SetTopPadding(TopPadding);
+            htmlObject.SetBottomPadding(BottomPadding);
+            htmlObject.SetEventHub(new PageEventHub());
+            htmlObject.SetPathStream(new PathStream());
+            htmlObject.GetPathStream().IsStroked = ForceNewPdfPages;
             htmlObject.SetFontEmbedding(fontEmbedding);
             htmlObject.SetRepeatTheadStacked(repeatTheadStacked);
             htmlObject.SetRepeatTfootStacked(repeatTfootStacked);
@@ -152,7 +151,7 @@ namespace DradaVexPdf
                     htmlDocumentHeader.Author = htmlData.Creator;
                 }
 
-                htmlObject.CanvasData = htmlData;
+                htmlObject.SetCanvas(htmlData);
 
                 float destinationWidth = destWidth;
                 float destinationHeight = destHeight;
@@ -188,7 +187,7 @@ namespace DradaVexPdf
 
                 if (destinationHeight > 0 && FitDestWidth && FitDestHeight)
                 {
-                    htmlObject.FixedDestHeight = !autoDestHeight;
+                    htmlObject.SetMultiplePages(!autoDestHeight);
                     if (htmlWidth > destinationWidth || htmlHeight > destinationHeight)
                     {
                         float ratio = Math.Max((htmlHeight + 1) / destinationHeight, htmlWidth / destinationWidth);
@@ -202,7 +201,7 @@ namespace DradaVexPdf
                 }
                 else if (destinationHeight > 0 && FitDestHeight)
                 {
-                    htmlObject.FixedDestHeight = !autoDestHeight;
+                    htmlObject.SetMultiplePages(!autoDestHeight);
                     if (htmlHeight > destinationHeight)
                     {
                         float ratio = (htmlHeight + 1) / destinationHeight;
@@ -221,10 +220,10 @@ namespace DradaVexPdf
                 EventRouter eventRouter = new EventRouter(this, objectsContainer.ParentDocument, htmlImageTiles);
                 if (currentPage != null)
                 {
-                    htmlObject.PageEvents.AddPageStartHandler(new HyperlinkFilter(eventRouter.RaisePageCreating));
-                    htmlObject.PageEvents.AddPageEndHandler(new ImageBorderOperation(eventRouter.RaisePageLayouting));
-                    htmlObject.PageEvents.AddTextHandler(new ImageClipOperation(eventRouter.RaisePageLayoutingEnded));
-                    htmlObject.PageEvents.AddProgressHandler(new ElementFilter(eventRouter.ReleaseConvertedImages));
+                    htmlObject.GetEventHub().AddPageStartHandler(new HyperlinkFilter(eventRouter.RaisePageCreating));
+                    htmlObject.GetEventHub().AddPageEndHandler(new ImageBorderOperation(eventRouter.RaisePageLayouting));
+                    htmlObject.GetEventHub().AddTextHandler(new ImageClipOperation(eventRouter.RaisePageLayoutingEnded));
+                    htmlObject.GetEventHub().AddProgressHandler(new ElementFilter(eventRouter.ReleaseConvertedImages));
                 }
 
                 try
@@ -240,10 +239,10 @@ namespace DradaVexPdf
                 {
                     if (currentPage != null)
                     {
-                        htmlObject.PageEvents.RemovePageStartHandler(new HyperlinkFilter(eventRouter.RaisePageCreating));
-                        htmlObject.PageEvents.RemovePageEndHandler(new ImageBorderOperation(eventRouter.RaisePageLayouting));
-                        htmlObject.PageEvents.RemoveTextHandler(new ImageClipOperation(eventRouter.RaisePageLayoutingEnded));
-                        htmlObject.PageEvents.RemoveProgressHandler(new ElementFilter(eventRouter.ReleaseConvertedImages));
+                        htmlObject.GetEventHub().RemovePageStartHandler(new HyperlinkFilter(eventRouter.RaisePageCreating));
+                        htmlObject.GetEventHub().RemovePageEndHandler(new ImageBorderOperation(eventRouter.RaisePageLayouting));
+                        htmlObject.GetEventHub().RemoveTextHandler(new ImageClipOperation(eventRouter.RaisePageLayoutingEnded));
+                        htmlObject.GetEventHub().RemoveProgressHandler(new ElementFilter(eventRouter.ReleaseConvertedImages));
                     }
                 }
             }
@@ -262,16 +261,16 @@ namespace DradaVexPdf
                 }
             }
 
-            if (htmlObject.CanvasData != null)
+            if (htmlObject.GetCanvas() != null)
             {
                 if (currentPage != null && enableTableOfContents)
-                    currentPage.Document.htmlSections.Add(htmlObject.CanvasData);
+                    currentPage.Document.htmlSections.Add(htmlObject.GetCanvas());
 
-                if (htmlObject.CanvasData.Forms != null)
+                if (htmlObject.GetCanvas().Forms != null)
                 {
-                    for (int i = 0; i < htmlObject.CanvasData.Forms.Count; i++)
+                    for (int i = 0; i < htmlObject.GetCanvas().Forms.Count; i++)
                     {
-                        LayoutElement layoutElement = (LayoutElement)htmlObject.CanvasData.Forms.GetByIndex(i);
+                        LayoutElement layoutElement = (LayoutElement)htmlObject.GetCanvas().Forms.GetByIndex(i);
                         if (layoutElement.Children.Count == 0)
                             continue;
 

@@ -451,18 +451,18 @@ namespace DradaVexPdf
             htmlObject.SkipOutput = true;
             htmlObject.ImageExportMayBeEnabled = !Cropping;
             htmlObject.KeepOriginalImages = true;
-            htmlObject.AvoidImageBreak = !ImagesCutAllowed;
+            htmlObject.SetAvoidImageBreak(!ImagesCutAllowed);
             htmlObject.Cropping = LanriVia.RenderMode.ContainerBounds;
-            htmlObject.ConvertHttpLinks = ConvertHttpLinks;
-            htmlObject.ConvertInternalLinks = ConvertInternalLinks;
-            htmlObject.LiveExcludedElements = LiveExcludedElements;
-            htmlObject.RetrieveExcludedElements = RetrieveExcludedElements;
+            htmlObject.SetConvertHttpLinks(ConvertHttpLinks);
+            htmlObject.SetConvertInternalLinks(ConvertInternalLinks);
+            htmlObject.SetLiveExcludedElements(LiveExcludedElements);
+            htmlObject.SetRetrieveExcludedElements(RetrieveExcludedElements);
             htmlObject.SingleHtmlConversion = true;
-            htmlObject.TopPadding = TopPadding;
-            htmlObject.BottomPadding = BottomPadding;
-            htmlObject.PageEvents = new LanriVia.PageEventHub();
-            htmlObject.PathData = new LanriVia.PathStream();
-            htmlObject.PageLayoutParams.ForceNewPdfPages = ForceNewPdfPages;
+            htmlObject.SetTopPadding(TopPadding);
+            htmlObject.SetBottomPadding(BottomPadding);
+            htmlObject.SetEventHub(new LanriVia.PageEventHub());
+            htmlObject.SetPathStream(new LanriVia.PathStream());
+            htmlObject.GetPathStream().IsStroked = ForceNewPdfPages;
 
             if (m_rasterizeContent || m_rasterizeText || m_rasterizeGraphics)
             {
@@ -497,7 +497,7 @@ namespace DradaVexPdf
                     htmlDocumentHeader.Author = htmlImageData.Creator;
                 }
 
-                htmlObject.CanvasData = htmlImageData;
+                htmlObject.SetCanvas(htmlImageData);
 
                 float destinationWidth = m_destWidth;
                 float destinationHeight = m_destHeight;
@@ -540,7 +540,7 @@ namespace DradaVexPdf
 
                     if (destinationHeight > 0 && FitDestWidth && FitDestHeight)
                     {
-                        htmlObject.FixedDestHeight = !autoDestHeight;
+                        htmlObject.SetMultiplePages(!autoDestHeight);
 
                         if (imageWidth > destinationWidth || imageHeight > destinationHeight)
                         {
@@ -573,7 +573,7 @@ namespace DradaVexPdf
                     }
                     else if (destinationHeight > 0 && FitDestHeight)
                     {
-                        htmlObject.FixedDestHeight = !autoDestHeight;
+                        htmlObject.SetMultiplePages(!autoDestHeight);
 
                         if (imageHeight > destinationHeight)
                         {
@@ -605,10 +605,10 @@ namespace DradaVexPdf
 
                     if (currentPage != null)
                     {
-                        htmlObject.PageEvents.AddPageStartHandler(new LanriVia.HyperlinkFilter(pageEventRelay.OnPageCreating));
-                        htmlObject.PageEvents.AddPageEndHandler(new LanriVia.ImageBorderOperation(pageEventRelay.OnPageLayouting));
-                        htmlObject.PageEvents.AddTextHandler(new LanriVia.ImageClipOperation(pageEventRelay.OnPageLayoutingEnded));
-                        htmlObject.PageEvents.AddProgressHandler(new LanriVia.ElementFilter(pageEventRelay.ReleaseImages));
+                        htmlObject.GetEventHub().AddPageStartHandler(new LanriVia.HyperlinkFilter(pageEventRelay.OnPageCreating));
+                        htmlObject.GetEventHub().AddPageEndHandler(new LanriVia.ImageBorderOperation(pageEventRelay.OnPageLayouting));
+                        htmlObject.GetEventHub().AddTextHandler(new LanriVia.ImageClipOperation(pageEventRelay.OnPageLayoutingEnded));
+                        htmlObject.GetEventHub().AddProgressHandler(new LanriVia.ElementFilter(pageEventRelay.ReleaseImages));
                     }
 
                     try
@@ -624,10 +624,10 @@ namespace DradaVexPdf
                     {
                         if (currentPage != null)
                         {
-                            htmlObject.PageEvents.RemovePageStartHandler(new LanriVia.HyperlinkFilter(pageEventRelay.OnPageCreating));
-                            htmlObject.PageEvents.RemovePageEndHandler(new LanriVia.ImageBorderOperation(pageEventRelay.OnPageLayouting));
-                            htmlObject.PageEvents.RemoveTextHandler(new LanriVia.ImageClipOperation(pageEventRelay.OnPageLayoutingEnded));
-                            htmlObject.PageEvents.RemoveProgressHandler(new LanriVia.ElementFilter(pageEventRelay.ReleaseImages));
+                            htmlObject.GetEventHub().RemovePageStartHandler(new LanriVia.HyperlinkFilter(pageEventRelay.OnPageCreating));
+                            htmlObject.GetEventHub().RemovePageEndHandler(new LanriVia.ImageBorderOperation(pageEventRelay.OnPageLayouting));
+                            htmlObject.GetEventHub().RemoveTextHandler(new LanriVia.ImageClipOperation(pageEventRelay.OnPageLayoutingEnded));
+                            htmlObject.GetEventHub().RemoveProgressHandler(new LanriVia.ElementFilter(pageEventRelay.ReleaseImages));
                         }
                     }
                 }
@@ -661,16 +661,16 @@ namespace DradaVexPdf
                         }
             }
 
-            if (htmlObject.CanvasData != null)
+            if (htmlObject.GetCanvas() != null)
             {
                 if (currentPage != null && m_enableToc)
-                    currentPage.Document.htmlSections.Add(htmlObject.CanvasData);
+                    currentPage.Document.htmlSections.Add(htmlObject.GetCanvas());
 
-                if (htmlObject.CanvasData.Forms != null)
+                if (htmlObject.GetCanvas().Forms != null)
                 {
-                    for (int i = 0; i < htmlObject.CanvasData.Forms.Count; i++)
+                    for (int i = 0; i < htmlObject.GetCanvas().Forms.Count; i++)
                     {
-                        LanriVia.LayoutElement layoutElement = (LanriVia.LayoutElement)htmlObject.CanvasData.Forms.GetByIndex(i);
+                        LanriVia.LayoutElement layoutElement = (LanriVia.LayoutElement)htmlObject.GetCanvas().Forms.GetByIndex(i);
                         if (layoutElement.Children.Count == 0)
                             continue;
 

@@ -93,7 +93,7 @@ namespace DradaVexPdf
             {
                 try
                 {
-                    canvasGroup.SetHeader(value.canvasCore);
+                    canvasGroup.Header = value.canvasCore;
                 }
                 catch
                 {
@@ -104,9 +104,9 @@ namespace DradaVexPdf
             {
                 if (canvasGroup != null)
                 {
-                    if (canvasGroup.GetHeader() != null)
+                    if (canvasGroup.Header != null)
                     {
-                        return new PdfDocumentHeader(document, canvasGroup.GetHeader());
+                        return new PdfDocumentHeader(document, canvasGroup.Header);
                     }
                 }
                 return null;
@@ -119,7 +119,7 @@ namespace DradaVexPdf
             {
                 try
                 {
-                    canvasGroup.SetFooter(value.canvasCore);
+                    canvasGroup.Footer = value.canvasCore;
                 }
                 catch
                 {
@@ -130,9 +130,9 @@ namespace DradaVexPdf
             {
                 if (canvasGroup != null)
                 {
-                    if (canvasGroup.GetFooter() != null)
+                    if (canvasGroup.Footer != null)
                     {
-                        return new PdfDocumentFooter(document, canvasGroup.GetFooter());
+                        return new PdfDocumentFooter(document, canvasGroup.Footer);
                     }
                 }
                 return null;
@@ -158,7 +158,7 @@ namespace DradaVexPdf
                 RepeatingCanvas2 pageCanvasData;
                 try
                 {
-                    pageCanvasData = canvasGroup.GetCanvas(index);
+                    pageCanvasData = canvasGroup[index];
                 }
                 catch
                 {
