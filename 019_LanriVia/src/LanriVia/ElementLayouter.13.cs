@@ -155,7 +155,7 @@ namespace LanriVia {
                             if (page is CanvasContext) {
                                 pageIndex = this.pageState.Pages.IndexOf(page as CanvasContext);
                             }
-                            if (context.GetIsHidden()) {
+                            if (context.GetIsPrinted()) {
                                 bounds = System.Drawing.RectangleF.Empty;
                             }
                             sourceTop = consumed / scale;
@@ -175,7 +175,7 @@ namespace LanriVia {
                             if (page is CanvasContext) {
                                 pageIndex = this.pageState.Pages.IndexOf(page as CanvasContext);
                             }
-                            if (context.GetIsHidden()) {
+                            if (context.GetIsPrinted()) {
                                 bounds = System.Drawing.RectangleF.Empty;
                             }
                             sourceTop = consumed / scale;

@@ -37,9 +37,9 @@ namespace LanriVia
             if (metafile == null)
                 throw new Exception( RepeatingCanvasInPdfPageEventParams.DecodeString( "", 17 ) );
 
-            context.GetState().IsLayer = true;
+            context.GetValidationState().IsLayer = true;
             DrawMetafile( metafile, context );
-            context.GetState().IsLayer = false;
+            context.GetValidationState().IsLayer = false;
         }
 
         private void RenderCanvasBackground( INode element, RenderContext context, RectangleF pageBounds )

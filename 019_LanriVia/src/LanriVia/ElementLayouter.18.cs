@@ -45,7 +45,7 @@ namespace LanriVia
 			image.SetPixelFormat(image.GetPixelFormat());
 			if (context != null)
 			{
-				image.SetPixelFormat(context.GetPixelFormat());
+				image.SetPixelFormat(image.GetPixelFormat());
 			}
 
 			maskImage.SetPixelFormat(maskImage.GetPixelFormat());
@@ -140,7 +140,7 @@ namespace LanriVia
 			image.SetPixelFormat(image.GetPixelFormat());
 			if (context != null)
 			{
-				image.SetPixelFormat(context.GetPixelFormat());
+				image.SetPixelFormat(image.GetPixelFormat());
 			}
 
 			maskImage.SetBitsPerComponent(1);

@@ -47,10 +47,10 @@ namespace LanriVia
 
             //set the font size
             A_1.SetLineWidth(24f);
-            context = pageState.CreateRenderContext();
+            context = this.CreateDefaultOptions();
             context.SetShadow(PdfColor2.FromColor(Color.Gray));
             context.ScaleCanvasUniform(angle);
-            context.SetScale(diagonal / textSize.Width, 1);
+            context.ScaleCanvas(diagonal / textSize.Width, 1);
 
 
             this.DrawTextOnCanvas(origin, A_0, A_1, context);
@@ -131,7 +131,7 @@ namespace LanriVia
             }
 
             if(A_3 != null)
-                Style = A_3.GetLineStyle();
+                Style = A_3.GetContentPadding() as IPdfElement;
 
 
             //start drawing
@@ -152,7 +152,7 @@ namespace LanriVia
             {
                 fillColor = A_3.GetShadow();
                 if(!fillColor.IsEmpty || A_3.GetTiling() != null)
-                    ClosePath();
+                    this.ClosePath();
             }
 
             DrawOutline(A_3);
@@ -235,13 +235,13 @@ namespace LanriVia
             }
 
             if(A_3 != null)
-                Style = A_3.GetLineStyle();
+                Style = A_3.GetContentPadding() as IPdfElement;
 
 
             //start drawing from the center
             DrawElement(A_3);
             EmitCoordinates(A_0.X + A_0.Width / 2f, A_0.Y + A_0.Height / 2f);
-            EmitLineTo(segment[0], segment[1]);
+            WritePathPoint(segment[0], segment[1]);
 
             index = 0;
             while(index < segments.Count)
@@ -253,7 +253,7 @@ namespace LanriVia
             }
 
 
-            ClosePath();
+            this.ClosePath();
             DrawOutline(A_3);
 
             if(HasRectangleTarget(A_4, A_3))

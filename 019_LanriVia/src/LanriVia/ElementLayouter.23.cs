@@ -211,7 +211,7 @@ namespace LanriVia
 
                 WriteDirection(context.GetDirection());
                 WritePageNumber(context.GetPageNumber());
-                WriteAlignment(context.GetItemAlignment());
+                WriteAlignment(context.GetPlacement());
             }
         }
 

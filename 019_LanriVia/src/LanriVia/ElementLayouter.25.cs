@@ -175,10 +175,10 @@ namespace LanriVia {
 			}
 			
 			this.BeginText();
-			this.SelectFont(font);
+			this.SetFont(font);
 			proxy = font as CanvasProxy;
 			isTextElement = (proxy.GetSyncedCanvas() is TextElement);
-			if (isTextElement && proxy.GetSyncedCanvas().IsVisible()) {
+			if (isTextElement && proxy.GetPageMetrics().IsVisible()) {
 			
 				matrix = new TransformMatrix();
 				matrix.Translate(position.X, position.Y);
@@ -187,9 +187,9 @@ namespace LanriVia {
 			}
 			else {
 			
-				this.MoveTextPosition(position.X, position.Y, context);
+				this.FormatPoint(position.X, position.Y);
 			}
-			if ((context != null) && isTextElement && proxy.GetSyncedCanvas().IsActive()) {
+			if ((context != null) && isTextElement && proxy.GetPageMetrics().IsActive()) {
 			
 				context.SetDivider(StrokeDefaults.FillAndStroke);
 				this.RenderElement(context, context.GetGlow());
@@ -215,7 +215,7 @@ namespace LanriVia {
 					this.FormatPoint((wordSize.Width + advance), 0f);
 				}
 				line = lines[index];
-				this.ShowText(line, context, isTextElement, isCjk);
+				this.WriteText(line, context, isTextElement || isCjk, isTextElement || isCjk);
 				CommitRepeatingPage();
 			}
 			

@@ -87,13 +87,13 @@ namespace LanriVia
 
             try
             {
-                this.BeginTextObject();
+                this.BeginText();
                 this.SetFont(font);
 
                 CanvasProxy proxy = font as CanvasProxy;
                 bool isTextFont = proxy.GetSyncedCanvas() is TextElement;
 
-                if (isTextFont && proxy.GetSyncedCanvas().IsVisible())
+                if (isTextFont && proxy.GetPageMetrics().IsVisible())
                 {
                     TransformMatrix matrix = new TransformMatrix();
                     matrix.Translate(origin.X, origin.Y);
@@ -102,10 +102,10 @@ namespace LanriVia
                 }
                 else
                 {
-                    this.MoveTextPosition(origin.X, origin.Y, context);
+                    this.FormatPoint(origin.X, origin.Y);
                 }
 
-                if (context != null && isTextFont && proxy.GetSyncedCanvas().IsActive())
+                if (context != null && isTextFont && proxy.GetPageMetrics().IsActive())
                 {
                     context.SetDivider(StrokeDefaults.FillStroke);
                     this.RenderElement(context, context.GetGlow());
@@ -133,11 +133,11 @@ namespace LanriVia
                         this.FormatPoint(previousSize.Width + advance, 0f);
                     }
 
-                    this.ShowText(lines[i], context, isTextFont, isCjkFont);
+                    this.WriteText(lines[i], context, isTextFont || isCjkFont, isTextFont || isCjkFont);
                     CommitRepeatingPage();
                 }
 
-                this.EndTextObject();
+                this.EndText();
             }
             finally
             {

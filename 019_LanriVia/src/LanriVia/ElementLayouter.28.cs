@@ -97,6 +97,21 @@ namespace LanriVia
 			this.AppendToPrimary(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
 		}
 
+		private void BeginText()
+		{
+			this.AppendToPrimary("BT\n");
+		}
+
+		private void EndText()
+		{
+			this.AppendToPrimary("ET\n");
+		}
+
+		private void ClosePath()
+		{
+			this.AppendToPrimary("h\n");
+		}
+
 		private void SaveGraphicsState()
 		{
 			int key = 10;

@@ -203,7 +203,7 @@ namespace LanriVia
 		RectangleF outer = bounds;
 		if (context != null)
 		{
-		  if (context.HasInnerBorder())
+		  if (context.GetShowBorders())
 		  {
 			bounds.X += border.Left;
 			bounds.Y += border.Bottom;

@@ -125,14 +125,14 @@ namespace LanriVia
 				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 10));
 			}
 			CanvasProxy proxy = font as CanvasProxy;
-			if (proxy.GetSyncedCanvas() is CjkFont && text.Length > 0 && context != null && context.ShiftFirstCharacter())
+			if (proxy.GetSyncedCanvas() is CjkFont && text.Length > 0 && context != null && context.GetIsReadOnly())
 			{
 				x -= proxy.MeasureChar(text[0]);
 			}
 			x = ToPageUnit(x);
 			y = ToPageUnit(y);
 			float lineHeight = MeasureWidth(font, context);
-			bool alignToAscent = context == null || context.AlignToAscent();
+			bool alignToAscent = context == null || context.GetIsFixed();
 			float offset;
 			if (alignToAscent)
 			{

@@ -49,7 +49,7 @@ namespace LanriVia
             maxWidth = PdfHelper.RoundTo3(maxWidth);
             maxHeight = PdfHelper.RoundTo3(maxHeight);
 
-            if (canvas.GetSyncedCanvas() is CjkFont && text.Length > 0 && context != null && context.IsHangingPunctuation())
+            if (canvas.GetSyncedCanvas() is CjkFont && text.Length > 0 && context != null && context.GetIsReadOnly())
                 x -= canvas.MeasureChar(text[0]);
 
             if (maxWidth <= 0f)
@@ -59,7 +59,7 @@ namespace LanriVia
 
             lineHeight = MeasureWidth(font, context);
 
-            if (context == null || context.IsAscentAligned())
+            if (context == null || context.GetIsFixed())
                 baselineOffset = canvas.GetAscent();
             else
                 baselineOffset = canvas.GetDescent();
@@ -192,7 +192,7 @@ namespace LanriVia
 
             position = ToAbsolutePoint(x, y + offset);
 
-            DrawTextLine(position.X, position.Y, text, glyphs, useGlyphs, font, context, false);
+            DrawText(position.X, position.Y, text, glyphs, useGlyphs, font, context, false);
 
 
             return string.Empty;
@@ -281,17 +281,17 @@ namespace LanriVia
                 else if ((pointType & PathPointType.CloseSubpath) != 0)
                 {
                     if ((pointType & ~PathPointType.CloseSubpath) == PathPointType.Line)
-                        LineTo(point);
+                        WritePathPoint(point);
                     else if ((pointType & ~PathPointType.CloseSubpath) == PathPointType.Bezier)
                         CollectPathPoint(point, bezierPoints);
 
                     // close the path
                     bezierPoints.Clear();
-                    ClosePath();
+                    this.ClosePath();
                 }
                 else if (pointType == PathPointType.Line)
                 {
-                    LineTo(point);
+                    WritePathPoint(point);
                 }
                 else if (pointType == PathPointType.Bezier)
                 {

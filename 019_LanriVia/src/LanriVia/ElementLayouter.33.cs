@@ -99,9 +99,9 @@ namespace LanriVia
 				point.X = ToPageUnit(point.X);
 				point.Y = ToPageUnit(point.Y);
 				point = ToPagePoint(point);
-				EmitLinePoint(point);
+				WritePathPoint(point);
 			}
-			ClosePath();
+			this.ClosePath();
 			PaintPath(A_1);
 			ProcessElement(A_1);
 			CommitRepeatingPage();

@@ -74,7 +74,7 @@ namespace LanriVia
 					endPoint.X = ToPageUnit(endPoint.X);
 					endPoint.Y = ToPageUnit(endPoint.Y);
 					endPoint = ToPagePoint(endPoint);
-					AppendLineTo(endPoint);
+					WritePathPoint(endPoint);
 				}
 				else if (segments[segmentIndex].Kind == SegmentType.Bezier)
 				{
@@ -93,9 +93,9 @@ namespace LanriVia
 					AppendCurveSegment(firstControl, secondControl, curveEnd);
 				}
 			}
-			if (context != null && context.IsPathClosed())
+			if (context != null && context.GetIsCropped())
 			{
-				CloseSubpath();
+				this.ClosePath();
 			}
 			DrawOutline(context);
 			ProcessElement(context);
@@ -165,7 +165,7 @@ namespace LanriVia
 			end = this.ToPagePoint(end);
 			this.DrawElement(context);
 			this.EmitPoint(start);
-			this.AppendLineTo(end);
+			this.WritePathPoint(end);
 			this.DrawOutline(context);
 			if (this.HasRectangleTarget(clipRectangle, context))
 			{

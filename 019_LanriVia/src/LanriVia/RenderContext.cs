@@ -209,6 +209,18 @@ namespace LanriVia
 
 		public abstract bool GetShowBorders();
 
+		/// <summary>Lays out without placing: the slices get empty bounds.</summary>
+		public abstract bool GetIsPrinted();
+
+		/// <summary>Places text lines on their ascent.</summary>
+		public abstract bool GetIsFixed();
+
+		/// <summary>Lets the first character of CJK text hang out of the line.</summary>
+		public abstract bool GetIsReadOnly();
+
+		/// <summary>Closes each path before painting it.</summary>
+		public abstract bool GetIsCropped();
+
 		/// <summary>Clips each slice to its page.</summary>
 		public abstract bool GetIsClipped();
 

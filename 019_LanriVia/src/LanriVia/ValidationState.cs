@@ -30,5 +30,8 @@ namespace LanriVia
 		public Size ElementSize;
 
 		public int ElementIndex;
+
+		/// <summary>The metafile being drawn is a layer of the page.</summary>
+		public bool IsLayer;
 	}
 }
