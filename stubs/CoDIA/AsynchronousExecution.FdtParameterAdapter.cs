@@ -128,11 +128,6 @@ namespace CoDIA.Infrastructure.AsynchronousExecution
         {
             get { return _identifiers[index]; }
         }
-
-        public int Count
-        {
-            get { return _identifiers.Length; }
-        }
     }
 
     /// <summary>
@@ -181,11 +176,6 @@ namespace CoDIA.Infrastructure.AsynchronousExecution
         {
             get { return _results[index]; }
             internal set { _results[index] = value; }
-        }
-
-        public int Count
-        {
-            get { return _results.Length; }
         }
     }
 

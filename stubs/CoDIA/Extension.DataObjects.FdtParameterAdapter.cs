@@ -136,11 +136,6 @@ namespace CoDIA.Extension.Services.Implementation.Application.Communication.Tran
         public ShortIdentifier()
         {
         }
-
-        public ShortIdentifier(byte shortIdentifier)
-        {
-            this.shortIdentifier = shortIdentifier;
-        }
     }
 
     public partial class ExtendedIdentifier
@@ -165,11 +160,6 @@ namespace CoDIA.Extension.Services.Implementation.Application.Communication.Tran
     {
         public CIPNodeID()
         {
-        }
-
-        public CIPNodeID(ShortIdentifier shortIdentifier)
-        {
-            ShortIdentifier = shortIdentifier;
         }
 
         [XmlElement("ShortIdentifier")]

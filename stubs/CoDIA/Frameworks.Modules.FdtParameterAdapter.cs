@@ -237,16 +237,17 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
         {
         }
 
-        public bool Active { get; private set; }
-
+        /// <summary>
+        /// The dataset is served from the start, so activation has nothing to do but end.
+        /// </summary>
         protected virtual void Sequence_ActivatePort(SequenceContext context)
         {
-            RunSequence(context, delegate { Active = true; });
+            RunSequence(context, delegate { });
         }
 
         protected virtual void Sequence_DeactivatePort(SequenceContext context)
         {
-            RunSequence(context, delegate { Active = false; });
+            RunSequence(context, delegate { });
         }
 
         public IDataAccessServer GetService(IDataAccessClient client)
@@ -290,8 +291,6 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
             _tree = tree;
         }
 
-        public DataAccessMode AccessMode { get; private set; }
-
         /// <summary>
         /// The data-object tree of a module's dataset.
         /// </summary>
@@ -302,9 +301,11 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
             return transactional != null ? transactional.DataObjectContainer : dataset != null ? dataset.DataObjectContainer : null;
         }
 
+        /// <summary>
+        /// The tree is the data itself, so every access mode reaches the same data.
+        /// </summary>
         public void SetAccessModeRequest(int requestId, DataAccessMode accessMode)
         {
-            AccessMode = accessMode;
             _client.SetAccessModeResponse(requestId, CoDIAException.Success);
         }
 

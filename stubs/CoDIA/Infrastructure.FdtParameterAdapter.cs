@@ -26,20 +26,16 @@ namespace CoDIA.Infrastructure.Exceptions
 
         public CoDIAException(ExceptionClassification classification, string message) : base(message)
         {
-            Classification = classification;
         }
 
         public CoDIAException(ExceptionClassification classification, string message, Exception innerException)
             : base(message, innerException)
         {
-            Classification = classification;
         }
 
         protected CoDIAException(SerializationInfo info, StreamingContext context) : base(info, context)
         {
         }
-
-        public ExceptionClassification Classification { get; private set; }
     }
 }
 

@@ -66,11 +66,6 @@ namespace CoDIA.Services.Extension.Fdt.Application.DataAccess.FdtChannelParamete
         }
 
         public string Xml { get; private set; }
-
-        public override string ToString()
-        {
-            return Xml;
-        }
     }
 
     [Serializable]

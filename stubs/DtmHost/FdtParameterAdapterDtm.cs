@@ -116,6 +116,7 @@ namespace DtmHost
             MainPort.ModuleDataset = Activator.CreateInstance(types.Single(t => t.IsDefined(typeof(DatasetAttribute), false)));
             MainPort.StatemachineContribution.ModuleReleasePortsAnswered += (id, result) => Output("release ports #" + id + ": " + Describe(result));
             MainPort.InitializePort();
+            DataObjectDataAccessServer.DatasetContainer(MainPort.ModuleDataset).TransactionCompleted += delegate { Output("FDT parameter dataset: transaction finished"); };
             foreach (Type portType in types.Where(t => t.IsDefined(typeof(PortDefinitionAttribute), false)))
             {
                 DynamicPortBase port = (DynamicPortBase)Activator.CreateInstance(portType);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Xml;
 using CoDIA.BasicDataTypes;
 using CoDIA.Services.Application.DataAccess;
@@ -74,7 +75,8 @@ namespace FDTParameterAdapter.Tests
 
                 tag.SetAttribute("string", "FDT-TAG");
                 Assert.True(session.WriteFdtParameter("FDTExportedVariables", documentation.OuterXml).IsSuccess());
-                Assert.Equal("  offline device model write: Parameters.DeviceTag = FDT-TAG" + Environment.NewLine, _output.ToString());
+                Assert.Equal(new[] { "  offline device model write: Parameters.DeviceTag = FDT-TAG" }, _output.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries).Where(l => l.Contains("device model write")));
+                Assert.EndsWith("FDT parameter dataset: transaction finished" + Environment.NewLine, _output.ToString());
                 Assert.Equal("FDT-TAG", session.DeviceModel.MainPort.Tag.Value);
             }
         }
