@@ -43,6 +43,7 @@ namespace LanriVia
             public int PolyFillMode = 1;
             public int StretchMode = 1;
             public int Layout;
+            public int CharacterExtra;
             public int IcmMode = 1;
             public bool InPath;
             public Stack<DeviceState> Saved = new Stack<DeviceState>();
@@ -464,6 +465,19 @@ namespace LanriVia
             DeviceState state = State(dc);
             int previous = state.Layout;
             state.Layout = layout;
+            return previous;
+        }
+
+        public static int GetTextCharacterExtra(IntPtr dc)
+        {
+            return State(dc).CharacterExtra;
+        }
+
+        public static int SetTextCharacterExtra(IntPtr dc, int extra)
+        {
+            DeviceState state = State(dc);
+            int previous = state.CharacterExtra;
+            state.CharacterExtra = extra;
             return previous;
         }
 

@@ -61,7 +61,7 @@ namespace LanriVia
                 TextFragment[] segments = this.Segments;
                 for (int i = 0; i < segments.Length; i++)
                 {
-                    segments[i].Page().DrawImage(destRect.Location, image, destRect.Size, context, this.GetBounds());
+                    segments[i].Page.DrawImage(destRect.Location, image, destRect.Size, context, this.GetBounds());
                 }
             }
             if (this.textItems != null)
@@ -69,7 +69,7 @@ namespace LanriVia
                 TableCell[] cells = this.textItems;
                 for (int i = 0; i < cells.Length; i++)
                 {
-                    cells[i].Page().DrawImage(destRect.Location, image, destRect.Size, context, this.GetBounds());
+                    cells[i].Page.DrawImage(destRect.Location, image, destRect.Size, context, this.GetBounds());
                 }
             }
             if (this.imageItems != null)
@@ -77,7 +77,7 @@ namespace LanriVia
                 TableColumn[] columns = this.imageItems;
                 for (int i = 0; i < columns.Length; i++)
                 {
-                    columns[i].Page().DrawImage(destRect.Location, image, destRect.Size, context, this.GetBounds());
+                    columns[i].Page.DrawImage(destRect.Location, image, destRect.Size, context, this.GetBounds());
                 }
             }
         }
@@ -112,7 +112,7 @@ namespace LanriVia
                 TextFragment[] segments = this.Segments;
                 for (int i = 0; i < segments.Length; i++)
                 {
-                    segments[i].Page().DrawImage(destRect.Location, image, destRect.Size, context, this.GetBounds());
+                    segments[i].Page.DrawImage(destRect.Location, image, destRect.Size, context, this.GetBounds());
                 }
             }
             if (this.textItems != null)
@@ -120,7 +120,7 @@ namespace LanriVia
                 TableCell[] cells = this.textItems;
                 for (int i = 0; i < cells.Length; i++)
                 {
-                    cells[i].Page().DrawImage(destRect.Location, image, destRect.Size, context, this.GetBounds());
+                    cells[i].Page.DrawImage(destRect.Location, image, destRect.Size, context, this.GetBounds());
                 }
             }
             if (this.imageItems != null)
@@ -128,7 +128,7 @@ namespace LanriVia
                 TableColumn[] columns = this.imageItems;
                 for (int i = 0; i < columns.Length; i++)
                 {
-                    columns[i].Page().DrawImage(destRect.Location, image, destRect.Size, context, this.GetBounds());
+                    columns[i].Page.DrawImage(destRect.Location, image, destRect.Size, context, this.GetBounds());
                 }
             }
         }

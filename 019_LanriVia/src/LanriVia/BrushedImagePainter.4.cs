@@ -69,7 +69,7 @@ namespace LanriVia
 				{
 					foreach (TextFragment segment in Segments)
 					{
-						segment.Page().DrawLine(start, end, stroke, GetBounds());
+						segment.Page.DrawLine(start, end, stroke, GetBounds());
 					}
 				}
 
@@ -77,7 +77,7 @@ namespace LanriVia
 				{
 					foreach (TableCell item in textItems)
 					{
-						item.Page().DrawLine(start, end, stroke, GetBounds());
+						item.Page.DrawLine(start, end, stroke, GetBounds());
 					}
 				}
 
@@ -85,7 +85,7 @@ namespace LanriVia
 				{
 					foreach (TableColumn item in imageItems)
 					{
-						item.Page().DrawLine(start, end, stroke, GetBounds());
+						item.Page.DrawLine(start, end, stroke, GetBounds());
 					}
 				}
 
@@ -168,7 +168,7 @@ namespace LanriVia
 			{
 				foreach (TextFragment segment in Segments)
 				{
-					segment.Page().DrawLines(A_1, stroke, GetBounds());
+					segment.Page.DrawLines(A_1, stroke, GetBounds());
 				}
 			}
 
@@ -176,7 +176,7 @@ namespace LanriVia
 			{
 				foreach (TableCell item in textItems)
 				{
-					item.Page().DrawLines(A_1, stroke, GetBounds());
+					item.Page.DrawLines(A_1, stroke, GetBounds());
 				}
 			}
 
@@ -184,7 +184,7 @@ namespace LanriVia
 			{
 				foreach (TableColumn item in imageItems)
 				{
-					item.Page().DrawLines(A_1, stroke, GetBounds());
+					item.Page.DrawLines(A_1, stroke, GetBounds());
 				}
 			}
 		}

@@ -56,7 +56,7 @@ namespace LanriVia
             else if (this.Segments != null && this.Segments.Length != 0)
             {
                 TextFragment[] segments = this.Segments;
-                fontHandle.SetResourceName(segments[0].Page().RegisterFont(fontHandle.GetFont(), segments[0].Page().GetResources(), DpiSettings.Default));
+                fontHandle.SetResourceName(segments[0].Page.RegisterFont(fontHandle.GetFont(), segments[0].Page.GetResources(), DpiSettings.Default));
             }
             this.ProcessDrawQueue();
             bounds.Width = 2147483647f;
@@ -69,7 +69,7 @@ namespace LanriVia
                 TextFragment[] segments = this.Segments;
                 for (int i = 0; i < segments.Length; i++)
                 {
-                    segments[i].Page().DrawText(bounds, text, glyphs, useGlyphs, fontHandle, context, clipBounds, flag);
+                    segments[i].Page.DrawText(bounds, text, glyphs, useGlyphs, fontHandle, context, clipBounds, flag);
                 }
             }
             if (this.textItems != null)
@@ -77,7 +77,7 @@ namespace LanriVia
                 TableCell[] cells = this.textItems;
                 for (int i = 0; i < cells.Length; i++)
                 {
-                    cells[i].Page().DrawText(bounds, text, glyphs, useGlyphs, fontHandle, context, clipBounds, flag);
+                    cells[i].Page.DrawText(bounds, text, glyphs, useGlyphs, fontHandle, context, clipBounds, flag);
                 }
             }
             if (this.imageItems != null)
@@ -85,7 +85,7 @@ namespace LanriVia
                 TableColumn[] columns = this.imageItems;
                 for (int i = 0; i < columns.Length; i++)
                 {
-                    columns[i].Page().DrawText(bounds, text, glyphs, useGlyphs, fontHandle, context, clipBounds, flag);
+                    columns[i].Page.DrawText(bounds, text, glyphs, useGlyphs, fontHandle, context, clipBounds, flag);
                 }
             }
         }
@@ -176,7 +176,7 @@ namespace LanriVia
                 TextFragment[] segments = this.Segments;
                 for (int i = 0; i < segments.Length; i++)
                 {
-                    segments[i].Page().DrawOffsetRectangle(rect, offsetX, offsetY, context, this.GetBounds());
+                    segments[i].Page.DrawOffsetRectangle(rect, offsetX, offsetY, context, this.GetBounds());
                 }
             }
             if (this.textItems != null)
@@ -184,7 +184,7 @@ namespace LanriVia
                 TableCell[] cells = this.textItems;
                 for (int i = 0; i < cells.Length; i++)
                 {
-                    cells[i].Page().DrawOffsetRectangle(rect, offsetX, offsetY, context, this.GetBounds());
+                    cells[i].Page.DrawOffsetRectangle(rect, offsetX, offsetY, context, this.GetBounds());
                 }
             }
             if (this.imageItems != null)
@@ -192,7 +192,7 @@ namespace LanriVia
                 TableColumn[] columns = this.imageItems;
                 for (int i = 0; i < columns.Length; i++)
                 {
-                    columns[i].Page().DrawOffsetRectangle(rect, offsetX, offsetY, context, this.GetBounds());
+                    columns[i].Page.DrawOffsetRectangle(rect, offsetX, offsetY, context, this.GetBounds());
                 }
             }
         }

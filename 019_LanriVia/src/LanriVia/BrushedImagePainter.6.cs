@@ -36,7 +36,7 @@ namespace LanriVia
 				TextFragment[] array = Segments;
 				for (int i = 0; i < array.Length; i++)
 				{
-					array[i].Page().FillPolygon(points, context, GetBounds());
+					array[i].Page.FillPolygon(points, context, GetBounds());
 				}
 			}
 			if (textItems != null)
@@ -44,7 +44,7 @@ namespace LanriVia
 				TableCell[] array3 = textItems;
 				for (int i = 0; i < array3.Length; i++)
 				{
-					array3[i].Page().FillPolygon(points, context, GetBounds());
+					array3[i].Page.FillPolygon(points, context, GetBounds());
 				}
 			}
 			if (imageItems != null)
@@ -52,7 +52,7 @@ namespace LanriVia
 				TableColumn[] array2 = imageItems;
 				for (int i = 0; i < array2.Length; i++)
 				{
-					array2[i].Page().FillPolygon(points, context, GetBounds());
+					array2[i].Page.FillPolygon(points, context, GetBounds());
 				}
 			}
 		}
@@ -90,7 +90,7 @@ namespace LanriVia
 					TextFragment[] array = Segments;
 					foreach (TextFragment segment in array)
 					{
-						segment.Page().FillRectangle(rectangleF, context, GetBounds());
+						segment.Page.FillRectangle(rectangleF, context, GetBounds());
 					}
 				}
 				if (textItems != null)
@@ -98,7 +98,7 @@ namespace LanriVia
 					TableCell[] array3 = textItems;
 					foreach (TableCell obj2 in array3)
 					{
-						obj2.Page().FillRectangle(rectangleF, context, GetBounds());
+						obj2.Page.FillRectangle(rectangleF, context, GetBounds());
 					}
 				}
 				if (imageItems != null)
@@ -106,7 +106,7 @@ namespace LanriVia
 					TableColumn[] array2 = imageItems;
 					foreach (TableColumn obj in array2)
 					{
-						obj.Page().FillRectangle(rectangleF, context, GetBounds());
+						obj.Page.FillRectangle(rectangleF, context, GetBounds());
 					}
 				}
 			}

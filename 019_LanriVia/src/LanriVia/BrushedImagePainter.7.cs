@@ -151,7 +151,7 @@ namespace LanriVia
 			}
 		}
 
-		public void HandleFailure(System.Exception A_0)
+		public override void HandleFailure(System.Exception A_0)
 		{
 			ReleaseResources();
 		}
@@ -178,7 +178,7 @@ namespace LanriVia
 				TextFragment[] segments = this.Segments;
 				for (int i = 0; i < segments.Length; i++)
 				{
-					segments[i].Page().DrawRectangle(centerX, centerY, radius, extraWidth, extraHeight, A_1, this.GetBounds());
+					segments[i].Page.DrawRectangle(centerX, centerY, radius, extraWidth, extraHeight, A_1, this.GetBounds());
 				}
 			}
 			if (this.textItems != null)
@@ -186,7 +186,7 @@ namespace LanriVia
 				TableCell[] cells = this.textItems;
 				for (int i = 0; i < cells.Length; i++)
 				{
-					cells[i].Page().DrawRectangle(centerX, centerY, radius, extraWidth, extraHeight, A_1, this.GetBounds());
+					cells[i].Page.DrawRectangle(centerX, centerY, radius, extraWidth, extraHeight, A_1, this.GetBounds());
 				}
 			}
 			if (this.imageItems != null)
@@ -194,7 +194,7 @@ namespace LanriVia
 				TableColumn[] columns = this.imageItems;
 				for (int i = 0; i < columns.Length; i++)
 				{
-					columns[i].Page().DrawRectangle(centerX, centerY, radius, extraWidth, extraHeight, A_1, this.GetBounds());
+					columns[i].Page.DrawRectangle(centerX, centerY, radius, extraWidth, extraHeight, A_1, this.GetBounds());
 				}
 			}
 		}
@@ -222,7 +222,7 @@ namespace LanriVia
 				TextFragment[] segments = this.Segments;
 				for (int i = 0; i < segments.Length; i++)
 				{
-					segments[i].Page().DrawPath(A_0.PathPoints, pointTypes, A_1, bounds, this.GetBounds());
+					segments[i].Page.DrawPath(A_0.PathPoints, pointTypes, A_1, bounds, this.GetBounds());
 				}
 			}
 			if (this.textItems != null)
@@ -230,7 +230,7 @@ namespace LanriVia
 				TableCell[] cells = this.textItems;
 				for (int i = 0; i < cells.Length; i++)
 				{
-					cells[i].Page().DrawPath(A_0.PathPoints, pointTypes, A_1, bounds, this.GetBounds());
+					cells[i].Page.DrawPath(A_0.PathPoints, pointTypes, A_1, bounds, this.GetBounds());
 				}
 			}
 			if (this.imageItems != null)
@@ -238,7 +238,7 @@ namespace LanriVia
 				TableColumn[] columns = this.imageItems;
 				for (int i = 0; i < columns.Length; i++)
 				{
-					columns[i].Page().DrawPath(A_0.PathPoints, pointTypes, A_1, bounds, this.GetBounds());
+					columns[i].Page.DrawPath(A_0.PathPoints, pointTypes, A_1, bounds, this.GetBounds());
 				}
 			}
 		}
@@ -258,8 +258,8 @@ namespace LanriVia
 					for (int i = 0; i < fragments.Length; i++)
 					{
 						TextFragment fragment = fragments[i];
-						fragment.Page().Reset();
-						fragment.Page().Invalidate();
+						fragment.Page.Reset();
+						fragment.Page.Invalidate();
 					}
 				}
 			}
@@ -269,8 +269,8 @@ namespace LanriVia
 				for (int i = 0; i < cells.Length; i++)
 				{
 					TableCell cell = cells[i];
-					cell.Page().Reset();
-					cell.Page().Invalidate();
+					cell.Page.Reset();
+					cell.Page.Invalidate();
 				}
 			}
 			TableColumn[] columns = CurrentPath.ImageItems().ToArray();
@@ -279,8 +279,8 @@ namespace LanriVia
 				for (int i = 0; i < columns.Length; i++)
 				{
 					TableColumn column = columns[i];
-					column.Page().Reset();
-					column.Page().Invalidate();
+					column.Page.Reset();
+					column.Page.Invalidate();
 				}
 			}
 		}

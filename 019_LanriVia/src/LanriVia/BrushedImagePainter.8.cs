@@ -20,8 +20,8 @@ namespace LanriVia
 				for (int i = 0; i < fragments.Length; i++)
 				{
 					TextFragment fragment = fragments[i];
-					fragment.Page().ResetLayout();
-					fragment.Page().UpdateLayout();
+					fragment.Page.ResetLayout();
+					fragment.Page.UpdateLayout();
 				}
 			}
 			TableCell[] cells = this.CurrentPath.Cells().GetItems();
@@ -30,8 +30,8 @@ namespace LanriVia
 				for (int i = 0; i < cells.Length; i++)
 				{
 					TableCell cell = cells[i];
-					cell.Page().ResetLayout();
-					cell.Page().UpdateLayout();
+					cell.Page.ResetLayout();
+					cell.Page.UpdateLayout();
 				}
 			}
 			TableColumn[] columns = this.CurrentPath.Columns().GetItems();
@@ -42,8 +42,8 @@ namespace LanriVia
 			for (int i = 0; i < columns.Length; i++)
 			{
 				TableColumn column = columns[i];
-				column.Page().ResetLayout();
-				column.Page().UpdateLayout();
+				column.Page.ResetLayout();
+				column.Page.UpdateLayout();
 			}
 		}
 
@@ -81,7 +81,7 @@ namespace LanriVia
 				{
 					for (int j = 0; j < fragments.Length; j++)
 					{
-						fragments[j].Page().DrawPath(points, pathTypes, context);
+						fragments[j].Page.DrawPath(points, pathTypes, context);
 					}
 				}
 				TableCell[] cells = this.CurrentPath.Cells().GetItems();
@@ -89,7 +89,7 @@ namespace LanriVia
 				{
 					for (int j = 0; j < cells.Length; j++)
 					{
-						cells[j].Page().DrawPath(points, pathTypes, context);
+						cells[j].Page.DrawPath(points, pathTypes, context);
 					}
 				}
 				TableColumn[] columns = this.CurrentPath.Columns().GetItems();
@@ -97,7 +97,7 @@ namespace LanriVia
 				{
 					for (int j = 0; j < columns.Length; j++)
 					{
-						columns[j].Page().DrawPath(points, pathTypes, context);
+						columns[j].Page.DrawPath(points, pathTypes, context);
 					}
 				}
 			}

@@ -42,7 +42,7 @@ namespace LanriVia
                 {
                     for (int i = 0; i < fragments.Length; i++)
                     {
-                        fragments[i].Page().BeginDraw(matrix);
+                        fragments[i].Page.BeginDraw(matrix);
                     }
                 }
             }
@@ -52,7 +52,7 @@ namespace LanriVia
             {
                 for (int i = 0; i < cells.Length; i++)
                 {
-                    cells[i].Page().BeginDraw(matrix);
+                    cells[i].Page.BeginDraw(matrix);
                 }
             }
 
@@ -61,7 +61,7 @@ namespace LanriVia
             {
                 for (int i = 0; i < columns.Length; i++)
                 {
-                    columns[i].Page().BeginDraw(matrix);
+                    columns[i].Page.BeginDraw(matrix);
                 }
             }
 
@@ -81,7 +81,7 @@ namespace LanriVia
                 {
                     for (int i = 0; i < fragments.Length; i++)
                     {
-                        fragments[i].Page().EndDraw();
+                        fragments[i].Page.EndDraw();
                     }
                 }
             }
@@ -90,7 +90,7 @@ namespace LanriVia
             {
                 for (int i = 0; i < cells.Length; i++)
                 {
-                    cells[i].Page().EndDraw();
+                    cells[i].Page.EndDraw();
                 }
             }
 
@@ -98,7 +98,7 @@ namespace LanriVia
             {
                 for (int i = 0; i < columns.Length; i++)
                 {
-                    columns[i].Page().EndDraw();
+                    columns[i].Page.EndDraw();
                 }
             }
 
@@ -117,7 +117,7 @@ namespace LanriVia
                 {
                     for (int i = 0; i < Segments.Length; i++)
                     {
-                        Segments[i].Page().DrawCircle(points[endIndex], width / 2f, 0f, 0f, context);
+                        Segments[i].Page.DrawCircle(points[endIndex], width / 2f, 0f, 0f, context);
                     }
                 }
 
@@ -125,7 +125,7 @@ namespace LanriVia
                 {
                     for (int i = 0; i < textItems.Length; i++)
                     {
-                        textItems[i].Page().DrawCircle(points[endIndex], width / 2f, 0f, 0f, context);
+                        textItems[i].Page.DrawCircle(points[endIndex], width / 2f, 0f, 0f, context);
                     }
                 }
 
@@ -133,7 +133,7 @@ namespace LanriVia
                 {
                     for (int i = 0; i < imageItems.Length; i++)
                     {
-                        imageItems[i].Page().DrawCircle(points[endIndex], width / 2f, 0f, 0f, context);
+                        imageItems[i].Page.DrawCircle(points[endIndex], width / 2f, 0f, 0f, context);
                     }
                 }
 
@@ -168,7 +168,7 @@ namespace LanriVia
             {
                 for (int i = 0; i < Segments.Length; i++)
                 {
-                    Segments[i].Page().FillPolygon(triangle, context);
+                    Segments[i].Page.FillPolygon(triangle, context);
                 }
             }
 
@@ -176,7 +176,7 @@ namespace LanriVia
             {
                 for (int i = 0; i < textItems.Length; i++)
                 {
-                    textItems[i].Page().FillPolygon(triangle, context);
+                    textItems[i].Page.FillPolygon(triangle, context);
                 }
             }
 
@@ -184,7 +184,7 @@ namespace LanriVia
             {
                 for (int i = 0; i < imageItems.Length; i++)
                 {
-                    imageItems[i].Page().FillPolygon(triangle, context);
+                    imageItems[i].Page.FillPolygon(triangle, context);
                 }
             }
         }
@@ -217,7 +217,7 @@ namespace LanriVia
             }
             else if (Segments != null && Segments.Length != 0)
             {
-                size = Segments[0].Page().MeasureString(text, font, context);
+                size = Segments[0].Page.MeasureString(text, font, context);
             }
 
             if (bounds.Width > 0f && bounds.Width < 2.1474836E+09f && size.Width > bounds.Width)

@@ -199,7 +199,7 @@ namespace LanriVia
 				TextFragment[] segments = Segments;
 				for (int i = 0; i < segments.Length; i++)
 				{
-					segments[i].Page().LayoutAndDrawLines(rect, startAngle, sweepAngle, context, GetBounds());
+					segments[i].Page.LayoutAndDrawLines(rect, startAngle, sweepAngle, context, GetBounds());
 				}
 			}
 			if (textItems != null)
@@ -207,7 +207,7 @@ namespace LanriVia
 				TableCell[] cells = textItems;
 				for (int i = 0; i < cells.Length; i++)
 				{
-					cells[i].Page().LayoutAndDrawLines(rect, startAngle, sweepAngle, context, GetBounds());
+					cells[i].Page.LayoutAndDrawLines(rect, startAngle, sweepAngle, context, GetBounds());
 				}
 			}
 			if (imageItems != null)
@@ -215,7 +215,7 @@ namespace LanriVia
 				TableColumn[] columns = imageItems;
 				for (int i = 0; i < columns.Length; i++)
 				{
-					columns[i].Page().LayoutAndDrawLines(rect, startAngle, sweepAngle, context, GetBounds());
+					columns[i].Page.LayoutAndDrawLines(rect, startAngle, sweepAngle, context, GetBounds());
 				}
 			}
 		}
@@ -265,7 +265,7 @@ namespace LanriVia
 					TextFragment[] segments = Segments;
 					for (int i = 0; i < segments.Length; i++)
 					{
-						segments[i].Page().RenderQuad(start, control1, control2, end, context, GetBounds());
+						segments[i].Page.RenderQuad(start, control1, control2, end, context, GetBounds());
 					}
 				}
 				if (textItems != null)
@@ -273,7 +273,7 @@ namespace LanriVia
 					TableCell[] cells = textItems;
 					for (int i = 0; i < cells.Length; i++)
 					{
-						cells[i].Page().RenderQuad(start, control1, control2, end, context, GetBounds());
+						cells[i].Page.RenderQuad(start, control1, control2, end, context, GetBounds());
 					}
 				}
 				if (imageItems != null)
@@ -281,7 +281,7 @@ namespace LanriVia
 					TableColumn[] columns = imageItems;
 					for (int i = 0; i < columns.Length; i++)
 					{
-						columns[i].Page().RenderQuad(start, control1, control2, end, context, GetBounds());
+						columns[i].Page.RenderQuad(start, control1, control2, end, context, GetBounds());
 					}
 				}
 				start = end;

@@ -41,7 +41,7 @@ namespace LanriVia
     protected override void LayoutElement( RepeatingCanvas8 canvas )
     // -------------------------------------------------
     {
-      if ( ( this.GetBounds().IsEmpty == false ) )
+      if ( ( this.Bounds.IsEmpty == false ) )
       {
         base.LayoutElement( canvas );
       }

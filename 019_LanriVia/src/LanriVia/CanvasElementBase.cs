@@ -316,7 +316,7 @@ namespace LanriVia
         {
             if (this.pageWrapper != null)
             {
-                ((object)this.context as RepeatingCanvas6).GetElements().Remove(this.pageWrapper);
+                ((object)this.context as RepeatingCanvas6).GetElements().RemoveElement(this.pageWrapper);
             }
             walker.RemovePageEnd(new LinkCollection(this.OnPageEvent));
         }
@@ -327,7 +327,7 @@ namespace LanriVia
             {
                 this.pageWrapper = new PageWrapper(this);
             }
-            ((object)this.context as RepeatingCanvas6).GetElements().Add(this.pageWrapper);
+            ((object)this.context as RepeatingCanvas6).GetElements().AddElement(this.pageWrapper);
             walker.AddPageEnd(new LinkCollection(this.OnPageEvent));
         }
 
@@ -378,9 +378,9 @@ namespace LanriVia
                 new PathSegment(rect.Width + rect.X, rect.Y)
             };
             renderContext.SetGlow(PdfColor2.FromColor(topColor));
-            content.DrawLines(rect.X, rect.Height + rect.Y, topSegments, renderContext);
+            content.DrawElementsAtWithWriter(rect.X, rect.Height + rect.Y, topSegments, renderContext);
             renderContext.SetGlow(PdfColor2.FromColor(rightColor));
-            content.DrawLines(rect.X, rect.Height + rect.Y, rightSegments, renderContext);
+            content.DrawElementsAtWithWriter(rect.X, rect.Height + rect.Y, rightSegments, renderContext);
             this.InflateRectangle(ref rect, 0.5f);
         }
 
@@ -405,7 +405,7 @@ namespace LanriVia
                 if (color.IsEmpty)
                     return;
             }
-            content.DrawRectangle(rect, renderContext);
+            content.DrawRectWithWriter(rect, renderContext);
         }
 
         protected void DrawShadow(CanvasContent content)
@@ -417,7 +417,7 @@ namespace LanriVia
         {
             if (content == null)
                 throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 3));
-            RenderContext renderContext = content.CreateRenderContext();
+            RenderContext renderContext = content.CreateDefaultOptions();
             renderContext.SetShadow(this.Style.GetFillBrush());
             renderContext.SetDirection(PdfLineCap.Square);
             renderContext.SetStroke(RenderMode.Solid);
@@ -432,7 +432,7 @@ namespace LanriVia
             {
                 renderContext.SetGlow(PdfColor2.Empty);
                 this.InflateRectangle(ref rect, 0.5f);
-                content.DrawRectangle(rect, renderContext);
+                content.DrawRectWithWriter(rect, renderContext);
             }
             renderContext.SetShadow(PdfColor2.Empty);
             this.DrawBorder(content, renderContext, ref rect, pressed);

@@ -366,7 +366,7 @@ namespace LanriVia {
             this.isDrawn = value;
         }
 
-        public bool GetIsPrinted()
+        public override bool GetIsPrinted()
         {
             return this.isPrinted;
         }
@@ -376,7 +376,7 @@ namespace LanriVia {
             this.isPrinted = value;
         }
 
-        public bool GetIsCropped()
+        public override bool GetIsCropped()
         {
             return this.isCropped;
         }
@@ -476,7 +476,7 @@ namespace LanriVia {
             this.rows = value;
         }
 
-        public bool GetIsFixed()
+        public override bool GetIsFixed()
         {
             return this.isFixed;
         }
@@ -541,7 +541,7 @@ namespace LanriVia {
             return -1;
         }
 
-        public bool GetIsReadOnly()
+        public override bool GetIsReadOnly()
         {
             return this.isReadOnly;
         }

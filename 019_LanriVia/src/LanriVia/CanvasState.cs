@@ -203,6 +203,11 @@ namespace LanriVia
             }
         }
 
+        public int CharacterExtra()
+        {
+            return GdiNative.GetTextCharacterExtra(Hdc());
+        }
+
         public BrushRecord GetTextAlignment()
         {
             return (BrushRecord)GdiNative.GetTextAlign(Hdc());

@@ -56,7 +56,7 @@ namespace LanriVia
             IPdfElement element;
             for (int i = 0, count = Count; i < count; i++)
             {
-                if ((element = GetAt(i)) != null)
+                if ((element = GetItem(i)) != null)
                 {
                     GetWrapped().Remove(element);
                 }

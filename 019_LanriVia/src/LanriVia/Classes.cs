@@ -235,7 +235,7 @@ namespace LanriVia
 
             if (ContainsName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", code)))
             {
-                embedded = jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", code)) as PdfDictionary;
+                embedded = this[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", code)] as PdfDictionary;
             }
             else
             {
@@ -391,7 +391,7 @@ namespace LanriVia
 
             LoadSource();
             base.Serialize(writer);
-            base.ᝥ((byte[])null);
+            base.SetBytes((byte[])null);
         }
 
         /// <summary>
@@ -414,7 +414,7 @@ namespace LanriVia
 
             if (Path == null && SourceStream != null)
             {
-                ᝥ(PdfHelper.ReadStreamBytes(SourceStream));
+                SetBytes(PdfHelper.ReadStreamBytes(SourceStream));
                 SourceStream.Close();
             }
             else if (File.Exists(Path))
@@ -422,7 +422,7 @@ namespace LanriVia
                 fs = File.OpenRead(Path);
                 try
                 {
-                    ᝥ(PdfHelper.ReadStreamBytes(fs));
+                    SetBytes(PdfHelper.ReadStreamBytes(fs));
                 }
                 finally
                 {
@@ -435,11 +435,11 @@ namespace LanriVia
             {
                 paramsDictionary = new PdfDictionary();
                 sizeR = new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", code));
-                paramsDictionary.ᝣ(sizeR, new LongItem((long)ToBytes().Length));
+                paramsDictionary.Add(sizeR, new LongItem((long)ToBytes().Length));
                 creationR = new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", code));
-                paramsDictionary.ᝣ(creationR, new DateEntry(DateTime.Now));
+                paramsDictionary.Add(creationR, new DateEntry(DateTime.Now));
                 modificationR = new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", code));
-                paramsDictionary.ᝣ(modificationR, new DateEntry(DateTime.Now));
+                paramsDictionary.Add(modificationR, new DateEntry(DateTime.Now));
                 Add(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", code), paramsDictionary);
             }
         }

@@ -42,6 +42,11 @@ namespace LanriVia
             get { return this.Bottom; }
         }
 
+        public Point Location()
+        {
+            return new Point(this.Left, this.Top);
+        }
+
         public int Width()
         {
             return this.Right - this.Left;

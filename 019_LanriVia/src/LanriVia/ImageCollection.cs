@@ -16,7 +16,7 @@ namespace LanriVia
 		[SpecialName]
 		public INode ImageAt(int index)
 		{
-			return (INode)GetAt(index);
+			return (INode)GetItem(index);
 		}
 
 		public ImageCollection(ElementWalker walker)

@@ -13,7 +13,7 @@ namespace LanriVia
 		[SpecialName]
 		public TextValue ElementAt(int index)
 		{
-			return (TextValue)GetAt(index);
+			return (TextValue)GetItem(index);
 		}
 
 		public ImageCollectionView(ICollection items)

@@ -154,9 +154,38 @@ namespace LanriVia
 			catch(Exception e)
 			{
 				written = false;
-                GetEventParams().ReportError(e);
+                GetEventParams().HandleFailure(e);
 			}
 			return written;
+		}
+
+		/// <summary>
+		/// Plays a Windows metafile into a new enhanced metafile, which this canvas then owns
+		/// </summary>
+		private System.Drawing.Imaging.Metafile ConvertToEmf(System.Drawing.Imaging.Metafile metafile)
+		{
+			using (Bitmap bitmap = new Bitmap(1, 1))
+			{
+				using (Graphics graphics = Graphics.FromImage(bitmap))
+				{
+					IntPtr hdc = graphics.GetHdc();
+					System.Drawing.Imaging.Metafile emf;
+					try
+					{
+						emf = new System.Drawing.Imaging.Metafile(hdc, EmfType.EmfOnly);
+					}
+					finally
+					{
+						graphics.ReleaseHdc(hdc);
+					}
+					using (Graphics emfGraphics = Graphics.FromImage(emf))
+					{
+						emfGraphics.DrawImage(metafile, 0, 0);
+					}
+					ownsPicture = true;
+					return emf;
+				}
+			}
 		}
 
 		private void SetMetafile(System.Drawing.Imaging.Metafile metafile)

@@ -18,7 +18,7 @@ namespace LanriVia
             if (font == null)
                 throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7));
 
-            SetLabelText(caption);
+            LabelText = caption;
             SetContents(font);
             element = factory;
         }
@@ -28,7 +28,7 @@ namespace LanriVia
         [System.Runtime.CompilerServices.SpecialName]
         public string GetCaption()
         {
-            return get_LabelText();
+            return LabelText;
         }
 
         [System.Runtime.CompilerServices.SpecialName]
@@ -37,7 +37,7 @@ namespace LanriVia
             if (value == null)
                 throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 12));
 
-            SetLabelText(value);
+            LabelText = value;
         }
 
         [System.Runtime.CompilerServices.SpecialName]
@@ -58,7 +58,7 @@ namespace LanriVia
         [System.Runtime.CompilerServices.SpecialName]
         public bool GetShowFirstPage()
         {
-            return (get_Flags() & ElementFlags.ShowOnFirstPage) != 0;
+            return (Flags & ElementFlags.ShowOnFirstPage) != 0;
         }
 
         [System.Runtime.CompilerServices.SpecialName]
@@ -66,18 +66,18 @@ namespace LanriVia
         {
             if (value)
             {
-                SetFlags(get_Flags() | ElementFlags.ShowOnFirstPage);
+                Flags = Flags | ElementFlags.ShowOnFirstPage;
             }
             else
             {
-                SetFlags(get_Flags() & (~ElementFlags.ShowOnFirstPage));
+                Flags = Flags & (~ElementFlags.ShowOnFirstPage);
             }
         }
 
         [System.Runtime.CompilerServices.SpecialName]
         public bool GetShowLastPage()
         {
-            return (get_Flags() & ElementFlags.ShowOnLastPage) != 0;
+            return (Flags & ElementFlags.ShowOnLastPage) != 0;
         }
 
         [System.Runtime.CompilerServices.SpecialName]
@@ -85,11 +85,11 @@ namespace LanriVia
         {
             if (value)
             {
-                SetFlags(get_Flags() | ElementFlags.ShowOnLastPage);
+                Flags = Flags | ElementFlags.ShowOnLastPage;
             }
             else
             {
-                SetFlags(get_Flags() & (~ElementFlags.ShowOnLastPage));
+                Flags = Flags & (~ElementFlags.ShowOnLastPage);
             }
         }
 
@@ -130,7 +130,7 @@ namespace LanriVia
 
         protected override void Bind(ElementWalker walker)
         {
-            if (get_LabelText() == null)
+            if (LabelText == null)
                 throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 13));
 
             if (GetContents() == null)
@@ -158,20 +158,20 @@ namespace LanriVia
                 }
             }
 
-            if (GetPageInfo().GetRenderMode() != 0)
+            if (Style.GetFont() != 0)
             {
-                DrawBackground(GetContainer().GetCanvas());
+                DrawBackground(GetSettings().GetStart().GetPainter());
             }
             else
             {
-                DrawShadow(GetContainer().GetCanvas());
+                DrawShadow(GetSettings().GetStart().GetPainter());
             }
 
             StringBuilder builder = new StringBuilder();
-            ElementLayouter layouter = GetContainer().GetCanvas() as ElementLayouter;
+            ElementLayouter layouter = GetSettings().GetStart().GetPainter() as ElementLayouter;
             RenderContext renderContext = layouter.CreateDefaultOptions();
-            layouter.WriteElementMarkup(renderContext, GetPageInfo().GetElementData(), builder);
-            layouter.AppendValue(GetContents(), builder);
+            layouter.WriteElementMarkup(renderContext, Style.GetStrokeBrush(), builder);
+            layouter.WriteFont(GetContents(), builder);
             Add(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 13), new PdfString(builder.ToString()));
         }
 

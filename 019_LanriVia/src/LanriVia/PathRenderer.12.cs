@@ -125,7 +125,7 @@ namespace LanriVia
                     DrawFillSegments(columns);
                 }
 
-                Canvas.DrawImageWithBrush(sourceBitmap, this.CurrentState.FillBrush(), (RectangleF)destRect, (RectangleF)sourceRect, (uint)header.ᜅ, false, maskBitmap, true);
+                Canvas.DrawImageWithBrush(sourceBitmap, this.CurrentState.FillBrush(), (RectangleF)destRect, (RectangleF)sourceRect, (uint)header.RasterOp, false, maskBitmap, true);
 
                 if (clipEnabled)
                 {

@@ -8,8 +8,8 @@ namespace LanriVia {
     internal partial class PathRenderer : GraphicsCallbackBase {
         private void RenderText(IntPtr record, bool unicode) {
             EmfRecord x = (EmfRecord)this.ReadStructure(record, typeof(EmfRecord));
-            Font font = this.CurrentState.CurrentFont();
-            FontDescriptor descriptor = this.CurrentState.CurrentFontDescriptor();
+            Font font = this.CurrentState.TextFont();
+            FontDescriptor descriptor = this.CurrentState.ActiveFont();
             bool useDescriptor = font == null && descriptor != null;
             RectangleF bounds = Geometry.ToRectangleF(x.Bounds);
             bool transformed = false;
@@ -149,7 +149,7 @@ namespace LanriVia {
                     metrics = this.MeasureFontMetrics(font);
                 }
                 else if (useDescriptor) {
-                    metrics = descriptor.File().GetMetrics();
+                    metrics = descriptor.File.GetMetrics();
                 }
 
                 PointF location = origin;
@@ -368,7 +368,7 @@ namespace LanriVia {
                             text, glyphIndices, glyphs, handle, (RenderContext)null);
                     }
                     else {
-                        measured = this.renderContext.GetOverlay().Items[0].Page().MeasureText(
+                        measured = this.renderContext.GetOverlay().Items[0].Page.MeasureText(
                             text, glyphIndices, glyphs, handle, (RenderContext)null);
                     }
 
@@ -392,8 +392,8 @@ namespace LanriVia {
 
                 RectangleF textClip = RectangleF.Empty;
                 bool expandClip = true;
-                if (this.renderContext != null && this.renderContext.Settings() != null) {
-                    expandClip = this.renderContext.Settings().ExpandTextClip;
+                if (this.renderContext != null && this.renderContext.GetOptions() != null) {
+                    expandClip = this.renderContext.GetOptions().ExpandTextClip;
                 }
                 if (expandClip && this.CurrentState.CharacterExtra() == 0 && !transformed
                         && (!rightToLeft || glyphs || bounds.Width > 0)) {
@@ -454,7 +454,7 @@ namespace LanriVia {
                     format.Dispose();
                 }
 
-                if (((int)this.CurrentState.TextAlign() & 1) > 0) {
+                if (((int)this.CurrentState.GetTextAlignment() & 1) > 0) {
                     offset = x.Text.DxOffset - 2 * GraphicsCallbackBase.IntSize;
                     IntPtr dxPointer = new IntPtr(record.ToInt64() + offset);
                     DevicePoint point = x.Text.Reference;

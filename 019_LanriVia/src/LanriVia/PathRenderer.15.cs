@@ -100,7 +100,7 @@ namespace LanriVia
             {
                 if (useFontDescriptor)
                 {
-                    CurrentState.ClipPath().AddString(text, new System.Drawing.FontFamily(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 9)), (int)fontDescriptor.Style(), fontDescriptor.Size(), layoutRectangle.Location, format);
+                    CurrentState.ClipPath().AddString(text, new System.Drawing.FontFamily(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 9)), (int)fontDescriptor.Style, fontDescriptor.Size, layoutRectangle.Location, format);
                 }
                 else
                 {

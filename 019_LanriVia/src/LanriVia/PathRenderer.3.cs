@@ -100,7 +100,7 @@ namespace LanriVia {
 					break;
 			}
 
-			this.CurrentState.Cache().SetItem(pen, rec.ObjectIndex);
+			this.CurrentState.Cache().SetItem(pen, (int)rec.ObjectIndex);
 		}
 
 		private void SelectObjectByHandle(Byte[] recData) {
@@ -144,7 +144,7 @@ namespace LanriVia {
 			}
 
 			if (brush != null) {
-				this.CurrentState.Cache().SetItem(brush, rec.ObjectIndex);
+				this.CurrentState.Cache().SetItem(brush, (int)rec.ObjectIndex);
 			}
 		}
 

@@ -48,9 +48,9 @@ namespace LanriVia
       this.CurrentState.SetClipPath(new System.Drawing.Drawing2D.GraphicsPath(fillMode));
       this.CurrentState.SetClipActive(true);
       // Recorded figures from an earlier path are discarded so a new path does not reuse them.
-      if (this.renderContext.PathState().HasCoordinates)
+      if (this.renderContext.GetFooter() != null && this.renderContext.GetFooter().HasLineTo)
       {
-        this.renderContext.PathState().Figures().Clear();
+        this.renderContext.GetFooter().GetCurrentSegment().Advance();
       }
     }
 
@@ -76,14 +76,14 @@ namespace LanriVia
       bool closed = false;
       start = this.ToDevicePoint(start);
       end = this.ToDevicePoint(end);
-      if (this.renderContext.PathState().HasCoordinates)
+      if (this.renderContext.GetFooter() != null && this.renderContext.GetFooter().HasLineTo)
       {
         // Four values are consumed per line segment, start X and Y then end X and Y, so the read
         // order must match the order the coordinates were stored in.
-        double startX = this.renderContext.PathState().Coordinates().ReadNext();
-        double startY = this.renderContext.PathState().Coordinates().ReadNext();
-        double endX = this.renderContext.PathState().Coordinates().ReadNext();
-        double endY = this.renderContext.PathState().Coordinates().ReadNext();
+        double startX = this.renderContext.GetFooter().ReadNumber().ReadDouble();
+        double startY = this.renderContext.GetFooter().ReadNumber().ReadDouble();
+        double endX = this.renderContext.GetFooter().ReadNumber().ReadDouble();
+        double endY = this.renderContext.GetFooter().ReadNumber().ReadDouble();
         // Snap to the recorded path coordinates only when all four ends lie within one device unit
         // of the computed ones; a larger drift keeps the computed points, so a stray read cannot
         // move a segment far.

@@ -22,23 +22,23 @@ namespace LanriVia
         {
             BezierSegment segment = default(BezierSegment);
             segment = (BezierSegment)ReadStructureFields(record, segment);
-            PointF[] points = ConvertNativePointArray(segment.ᜂ);
+            PointF[] points = ConvertNativePointArray(segment.Points);
 
             // Any exception while building or painting the polygon is swallowed, so a bad record
             // is skipped and the remaining records still render. The polyline methods below have
             // no such guard.
             try {
                 //inside a path bracket only add the polygon to the current path
-                if (CurrentState.ᜠ()) {
+                if (CurrentState.HasClipPath()) {
                     // Inside a path bracket the polygon is only appended to the open path. It is
                     // painted later, when the bracket closes, so no bounds, page check or segments
                     // apply here.
-                    CurrentState.vp().AddPolygon(points);
+                    CurrentState.ClipPath().AddPolygon(points);
                     return;
                 }
 
                 //construct the rasterization path for the polygon
-                GraphicsPath pathPolygon = new GraphicsPath(CurrentState.ᜤ());
+                GraphicsPath pathPolygon = new GraphicsPath(CurrentState.GetPolyFillMode());
                 pathPolygon.AddPolygon(points);
                 // The bounds are taken through the graphics transform, so they are in device
                 // space, the same space the page and segment lookups use.
@@ -112,13 +112,13 @@ namespace LanriVia
         {
             BezierSegment segment = default(BezierSegment);
             segment = (BezierSegment)ReadStructureFields(record, segment);
-            PointF[] points = ConvertNativePointArray(segment.ᜂ);
+            PointF[] points = ConvertNativePointArray(segment.Points);
 
             //inside a path bracket only add polyline points to the current path
-            if (CurrentState.ᜠ()) {
+            if (CurrentState.HasClipPath()) {
                 // Inside a path bracket the points are added as connected lines and nothing is
                 // painted now.
-                CurrentState.vp().AddLines(points);
+                CurrentState.ClipPath().AddLines(points);
                 return;
             }
 
@@ -221,11 +221,11 @@ namespace LanriVia
             segment = (FlatBezierSegment)ReadStructureFields(record, segment);
             // The outline record carries its points already as floating-point values, so they are
             // converted directly instead of going through the native point conversion.
-            PointF[] points = ConvertPointFArray(segment.ᜂ);
+            PointF[] points = ConvertPointFArray(segment.Points);
 
             //inside a path bracket only add the points to the current path
-            if (CurrentState.ᜠ()) {
-                CurrentState.vp().AddLines(points);
+            if (CurrentState.HasClipPath()) {
+                CurrentState.ClipPath().AddLines(points);
                 return;
             }
 

@@ -112,7 +112,7 @@ namespace LanriVia
 			{
 				pen.DashStyle = (DashStyle)(int)record.Pen.Style;
 			}
-			this.CurrentState.Cache().SetItem(pen, record.ObjectIndex);
+			this.CurrentState.Cache().SetItem(pen, (int)record.ObjectIndex);
 		}
 
 		private void DrawPathRecord(IntPtr recordPtr)

@@ -80,7 +80,7 @@ namespace LanriVia
             bool flag = default(bool);
             BrushedImagePainter painter = default(BrushedImagePainter);
             BitmapData2 bitmapData = default(BitmapData2);
-            if (renderContext != null && !renderContext.ᡋ())
+            if (renderContext != null && !renderContext.HasOverlay())
             {
                 return;
             }
@@ -100,7 +100,7 @@ namespace LanriVia
                 bitmapData = null;
                 if (painter != null)
                 {
-                    bitmapData = painter.Renderer().GetBitmap();
+                    bitmapData = painter.Renderer().Layout;
                 }
                 if (bitmapData != null)
                 {

@@ -66,7 +66,7 @@ namespace LanriVia
                     BitmapData2 bitmap = null;
                     if (painter != null)
                     {
-                        bitmap = painter.Renderer().GetBitmap();
+                        bitmap = painter.Renderer().Layout;
                     }
 
                     // Without clipping, the reference is the target bitmap's size, truncated to
@@ -188,8 +188,8 @@ namespace LanriVia
             RoundedShape shape = (RoundedShape)this.ReadStructure(recordPointer, typeof(RoundedShape));
             // The record's radii are used as full corner sizes, so halving them gives the actual
             // radius used to trim the straight edges.
-            float radiusX = shape.Corner.RadiusX / 2.0f;
-            float radiusY = shape.Corner.RadiusY / 2.0f;
+            float radiusX = shape.Corner.Width / 2.0f;
+            float radiusY = shape.Corner.Height / 2.0f;
             RectangleF bounds = Geometry.ToRectangleF(shape.Bounds);
             GraphicsPath graphicsPath = new GraphicsPath();
             radiusX = this.ToDeviceWidth(radiusX);
@@ -205,8 +205,8 @@ namespace LanriVia
             cornerRect.Location = bounds.Location;
             // The arc box is the full radius value converted to device units, twice the halved
             // radius, so each quarter arc meets the trimmed edge ends.
-            cornerRect.Width = this.ToDeviceWidth((float)shape.Corner.RadiusX);
-            cornerRect.Height = this.ToDeviceHeight((float)shape.Corner.RadiusY);
+            cornerRect.Width = this.ToDeviceWidth((float)shape.Corner.Width);
+            cornerRect.Height = this.ToDeviceHeight((float)shape.Corner.Height);
             graphicsPath.AddArc(cornerRect, 180.0f, 90.0f);
 
             graphicsPath.AddLine(bounds.X + radiusX, bounds.Y, bounds.Right - radiusX, bounds.Y);

@@ -582,13 +582,13 @@ namespace LanriVia
                 SetColorSpace(DetectJpegColorSpace(result));
 
                 bool colorChanged = false;
-                ColorMode colorMode = GetColorMode();
-                ColorSpaceKind colorSpace = GetColorSpaceKind();
+                ColorMode colorMode = ColorMode.Rgb;
+                ColorSpaceKind colorSpace = GetColorSpace();
 
                 if (useOptionColors)
                 {
                     colorMode = options.RepeatMode();
-                    colorSpace = options.GetColorSpace();
+                    colorSpace = options.ColorSpace();
                 }
 
                 if (supported)

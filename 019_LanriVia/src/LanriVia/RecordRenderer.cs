@@ -55,6 +55,73 @@ namespace LanriVia
 
 		#region Private Methods
 
+		private bool PlayRecord(EmfPlusRecordType recordType, int flags, int dataSize, IntPtr data, PlayRecordCallback callback)
+		{
+			byte[] bytes = new byte[dataSize];
+			if (dataSize > 0 && data != IntPtr.Zero)
+				Marshal.Copy(data, bytes, 0, dataSize);
+			try
+			{
+				switch (recordType)
+				{
+					case EmfPlusRecordType.Header: PlayHeader(bytes); break;
+					case EmfPlusRecordType.EndOfFile: SaveState(); break;
+					case EmfPlusRecordType.Comment: IgnoreRecord(bytes, flags); break;
+					case EmfPlusRecordType.GetDC: IgnoreRecord(bytes, flags); break;
+					case EmfPlusRecordType.Object: PlayObject(bytes, flags); break;
+					case EmfPlusRecordType.Clear: PlayClear(bytes); break;
+					case EmfPlusRecordType.FillRects: PlayFillRects(bytes, flags); break;
+					case EmfPlusRecordType.DrawRects: PlayDrawRects(bytes, flags); break;
+					case EmfPlusRecordType.FillPolygon: PlayFillPolygon(bytes, flags); break;
+					case EmfPlusRecordType.DrawLines: PlayDrawLines(bytes, flags); break;
+					case EmfPlusRecordType.FillEllipse: PlayFillEllipse(bytes, flags); break;
+					case EmfPlusRecordType.DrawEllipse: PlayDrawEllipse(bytes, flags); break;
+					case EmfPlusRecordType.FillPie: PlayFillPie(bytes, flags); break;
+					case EmfPlusRecordType.DrawPie: PlayDrawPie(bytes, flags); break;
+					case EmfPlusRecordType.DrawArc: PlayDrawArc(bytes, flags); break;
+					case EmfPlusRecordType.FillRegion: PlayFillRegion(bytes, flags); break;
+					case EmfPlusRecordType.FillPath: PlayFillPath(bytes, flags); break;
+					case EmfPlusRecordType.DrawPath: PlayDrawPath(bytes, flags); break;
+					case EmfPlusRecordType.FillClosedCurve: PlayFillClosedCurve(bytes, flags); break;
+					case EmfPlusRecordType.DrawClosedCurve: PlayDrawClosedCurve(bytes, flags); break;
+					case EmfPlusRecordType.DrawCurve: PlayDrawCurve(bytes); break;
+					case EmfPlusRecordType.DrawBeziers: PlayDrawBeziers(bytes, flags); break;
+					case EmfPlusRecordType.DrawImage: PlayDrawImage(bytes, flags); break;
+					case EmfPlusRecordType.DrawImagePoints: PlayDrawImagePoints(bytes, flags); break;
+					case EmfPlusRecordType.DrawString: PlayDrawString(bytes, flags); break;
+					case EmfPlusRecordType.SetRenderingOrigin: PlaySetRenderingOrigin(bytes); break;
+					case EmfPlusRecordType.SetAntiAliasMode: PlaySetAntiAliasMode(bytes, flags); break;
+					case EmfPlusRecordType.SetTextRenderingHint: PlaySetTextRenderingHint(flags); break;
+					case EmfPlusRecordType.SetTextContrast: PlaySetTextContrast(flags); break;
+					case EmfPlusRecordType.SetInterpolationMode: PlaySetInterpolationMode(bytes, flags); break;
+					case EmfPlusRecordType.SetPixelOffsetMode: PlaySetPixelOffsetMode(bytes, flags); break;
+					case EmfPlusRecordType.SetCompositingMode: PlaySetCompositingMode(bytes, flags); break;
+					case EmfPlusRecordType.SetCompositingQuality: PlaySetCompositingQuality(bytes, flags); break;
+					case EmfPlusRecordType.Save: PlaySave(bytes); break;
+					case EmfPlusRecordType.Restore: PlayRestore(bytes); break;
+					case EmfPlusRecordType.BeginContainer: PlayBeginContainer(bytes, flags); break;
+					case EmfPlusRecordType.BeginContainerNoParams: PlayBeginContainerNoParams(bytes); break;
+					case EmfPlusRecordType.EndContainer: PlayEndContainer(bytes); break;
+					case EmfPlusRecordType.SetWorldTransform: PlaySetWorldTransform(bytes); break;
+					case EmfPlusRecordType.ResetWorldTransform: PlayResetWorldTransform(bytes); break;
+					case EmfPlusRecordType.MultiplyWorldTransform: PlayMultiplyWorldTransform(bytes, flags); break;
+					case EmfPlusRecordType.TranslateWorldTransform: PlayTranslateWorldTransform(bytes, flags); break;
+					case EmfPlusRecordType.ScaleWorldTransform: PlayScaleWorldTransform(bytes, flags); break;
+					case EmfPlusRecordType.RotateWorldTransform: PlayRotateWorldTransform(bytes, flags); break;
+					case EmfPlusRecordType.SetPageTransform: PlaySetPageTransform(bytes, flags); break;
+					case EmfPlusRecordType.ResetClip: PlayResetClip(bytes); break;
+					case EmfPlusRecordType.SetClipRect: PlaySetClipRect(bytes, flags); break;
+					case EmfPlusRecordType.SetClipPath: PlaySetClipPath(bytes, flags); break;
+					case EmfPlusRecordType.SetClipRegion: PlaySetClipRegion(bytes, flags); break;
+					case EmfPlusRecordType.OffsetClip: PlayOffsetClip(bytes); break;
+				}
+			}
+			catch
+			{
+			}
+			return true;
+		}
+
 		private void IgnoreRecord(byte[] data, int flags)
 		{
 		}
@@ -99,17 +166,17 @@ namespace LanriVia
 			bounds.Width -= bounds.X - 1;
 			bounds.Height -= bounds.Y - 1;
 
-			Canvas.SetClip(bounds, CombineMode.Replace);
+			Canvas.ClipToRectangle(bounds, CombineMode.Replace);
 		}
 
 		private void RestoreState()
 		{
-			Canvas.RestoreState();
+			Canvas.Initialize();
 		}
 
 		private void SaveState()
 		{
-			Canvas.SaveState();
+			Canvas.ReleaseResources();
 		}
 
 		private void PlayBeginContainer(byte[] data, int flags)
@@ -635,7 +702,7 @@ namespace LanriVia
 			GraphicsPath path = Cache.GetSlot(ObjectId(flags)) as GraphicsPath;
 			if (path == null)
 				return;
-			Canvas.SetClip(path, mode);
+			Canvas.ClipToPath(path, mode);
 		}
 
 		private void PlaySetClipRect(byte[] data, int flags)
@@ -647,7 +714,7 @@ namespace LanriVia
 			int idx = 0;
 			RectangleF rect = ReadRectangleF(data, ref idx, FloatSize);
 			CombineMode mode = CombineModeFromFlags(flags);
-			Canvas.SetClip(rect, mode);
+			Canvas.ClipToRectangle(rect, mode);
 		}
 
 		private void PlaySetClipRegion(byte[] data, int flags)
@@ -660,7 +727,7 @@ namespace LanriVia
 			Region region = Cache.GetSlot(ObjectId(flags)) as Region;
 			if (region == null)
 				return;
-			Canvas.SetClip(region, mode);
+			Canvas.ClipToRegion(region, mode);
 		}
 
 		private void PlaySetCompositingMode(byte[] data, int flags)

@@ -10,6 +10,7 @@ namespace LanriVia
     {
         public abstract void Initialize();
         public abstract void ReleaseResources();
+        public abstract void HandleFailure(System.Exception exception);
 
         public abstract GraphicsState SaveState();
         public abstract void RestoreState(GraphicsState state);

@@ -1,4 +1,5 @@
 namespace LanriVia
 {
-    internal delegate void RenderingHandler();
+    /// <summary>Called when a repeated canvas is rendered on a page</summary>
+    internal delegate void RenderingHandler(PdfState state);
 }

@@ -848,9 +848,9 @@ namespace LanriVia
 
                         if (context != null)
                         {
-                            previousMode = context.GetRenderMode();
+                            previousMode = context.GetStroke();
 
-                            context.SetRenderMode(RenderMode.Replay);
+                            context.SetStroke(RenderMode.Replay);
                         }
                     }
 
@@ -888,7 +888,7 @@ namespace LanriVia
 
                     if (context != null)
                     {
-                        context.SetRenderMode(previousMode);
+                        context.SetStroke(previousMode);
                     }
                 }
             }

@@ -89,7 +89,7 @@ namespace LanriVia
 		private void SetFirstEntry()
 		{
 			int keyIndex = 1;
-			ElementBlock recElem = (this.Content() as PageList).FirstPage();
+			ElementBlock recElem = (this.Content() as PageList).FirstPage;
 			if (recElem != null)
 			{
 				PageWrapper pageElem = new PageWrapper(recElem);
@@ -102,7 +102,7 @@ namespace LanriVia
 		private void SetLastEntry()
 		{
 			int keyIndex = 10;
-			ElementBlock recElem = (this.Content() as PageList).LastPage();
+			ElementBlock recElem = (this.Content() as PageList).LastPage;
 			if (recElem != null)
 			{
 				PageWrapper pageElem = new PageWrapper(recElem);

@@ -58,11 +58,11 @@ namespace LanriVia
 
         public System.Drawing.SizeF GetContentSize() => this.ContentSize;
 
-        public System.Drawing.SizeF GetBoxSize() => this.Box.Size();
+        public System.Drawing.SizeF GetBoxSize() => this.Box.Size;
 
         public void SetBoxSize(System.Drawing.SizeF size)
         {
-            if (this.Box == null || this.Box.Size() != size)
+            if (this.Box == null || this.Box.Size != size)
             {
                 this.Box = new CanvasBox(size);
                 this.RecalculateSize();
@@ -168,7 +168,7 @@ namespace LanriVia
             {
                 return this.topAnchor;
             }
-            return this.GetDocument().Metadata.GetTopCanvas();
+            return this.GetDocument().Metadata.Header;
         }
 
         public virtual void SetTopAnchor(RepeatingCanvas2 anchor)
@@ -187,10 +187,10 @@ namespace LanriVia
             if (this.topAnchor != null)
             {
                 this.topAnchor.pages.Add(this);
-                this.topAnchor.Scope(CanvasAction.Top);
-                if (this.GetDocument().Metadata.GetCanvases().Contains(this.topAnchor))
+                this.topAnchor.Scope = CanvasAction.Top;
+                if (this.GetDocument().Metadata.Canvases.Contains(this.topAnchor))
                 {
-                    this.GetDocument().Metadata.GetCanvases().Remove(this.topAnchor);
+                    this.GetDocument().Metadata.Canvases.Remove(this.topAnchor);
                 }
             }
             this.RecalculateSize();
@@ -202,7 +202,7 @@ namespace LanriVia
             {
                 return this.bottomAnchor;
             }
-            return this.GetDocument().Metadata.GetBottomCanvas();
+            return this.GetDocument().Metadata.Footer;
         }
 
         public virtual void SetBottomAnchor(RepeatingCanvas2 anchor)
@@ -222,10 +222,10 @@ namespace LanriVia
             if (this.bottomAnchor != null)
             {
                 this.bottomAnchor.pages.Add(this);
-                this.bottomAnchor.Scope(CanvasAction.Bottom);
-                if (this.GetDocument().Metadata.GetCanvases().Contains(this.bottomAnchor))
+                this.bottomAnchor.Scope = CanvasAction.Bottom;
+                if (this.GetDocument().Metadata.Canvases.Contains(this.bottomAnchor))
                 {
-                    this.GetDocument().Metadata.GetCanvases().Remove(this.bottomAnchor);
+                    this.GetDocument().Metadata.Canvases.Remove(this.bottomAnchor);
                 }
             }
 
@@ -238,7 +238,7 @@ namespace LanriVia
             {
                 return this.leftAnchor;
             }
-            return this.GetDocument().Metadata.GetLeftCanvas();
+            return this.GetDocument().Metadata.FirstPage;
         }
 
         public virtual void SetLeftAnchor(RepeatingCanvas2 anchor)
@@ -258,10 +258,10 @@ namespace LanriVia
             if (this.leftAnchor != null)
             {
                 this.leftAnchor.pages.Add(this);
-                this.leftAnchor.Scope(CanvasAction.Left);
-                if (this.GetDocument().Metadata.GetCanvases().Contains(this.leftAnchor))
+                this.leftAnchor.Scope = CanvasAction.Left;
+                if (this.GetDocument().Metadata.Canvases.Contains(this.leftAnchor))
                 {
-                    this.GetDocument().Metadata.GetCanvases().Remove(this.leftAnchor);
+                    this.GetDocument().Metadata.Canvases.Remove(this.leftAnchor);
                 }
             }
             this.RecalculateSize();
@@ -273,7 +273,7 @@ namespace LanriVia
             {
                 return this.rightAnchor;
             }
-            return this.GetDocument().Metadata.GetRightCanvas();
+            return this.GetDocument().Metadata.LastPage;
         }
 
         public virtual void SetRightAnchor(RepeatingCanvas2 anchor)
@@ -293,10 +293,10 @@ namespace LanriVia
             if (this.rightAnchor != null)
             {
                 this.rightAnchor.pages.Add(this);
-                this.rightAnchor.Scope(CanvasAction.Right);
-                if (this.GetDocument().Metadata.GetCanvases().Contains(this.rightAnchor))
+                this.rightAnchor.Scope = CanvasAction.Right;
+                if (this.GetDocument().Metadata.Canvases.Contains(this.rightAnchor))
                 {
-                    this.GetDocument().Metadata.GetCanvases().Remove(this.rightAnchor);
+                    this.GetDocument().Metadata.Canvases.Remove(this.rightAnchor);
                 }
             }
             this.RecalculateSize();
@@ -361,7 +361,7 @@ namespace LanriVia
             }
 
             this.childLayout = layout;
-            base.SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 16), this.childLayout);
+            base.SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 16), this.childLayout);
         }
 
         public virtual CanvasContent GetPainter()
@@ -410,7 +410,7 @@ namespace LanriVia
             {
                 return 0f;
             }
-            return this.GetTopAnchor().Size().Height;
+            return this.GetTopAnchor().Size.Height;
         }
 
         internal float GetBottomAnchorHeight()
@@ -419,7 +419,7 @@ namespace LanriVia
             {
                 return 0f;
             }
-            return this.GetBottomAnchor().Size().Height;
+            return this.GetBottomAnchor().Size.Height;
         }
 
         internal float GetLeftAnchorWidth()
@@ -428,7 +428,7 @@ namespace LanriVia
             {
                 return 0f;
             }
-            return this.GetLeftAnchor().Size().Width;
+            return this.GetLeftAnchor().Size.Width;
         }
 
         internal float GetRightAnchorWidth()
@@ -437,7 +437,7 @@ namespace LanriVia
             {
                 return 0f;
             }
-            return this.GetRightAnchor().Size().Width;
+            return this.GetRightAnchor().Size.Width;
         }
 
         public ElementWalker GetDocument() => this.document;
@@ -457,7 +457,7 @@ namespace LanriVia
         public ElementKind GetPageNumberElement()
         {
             ElementKind kind = ElementKind.None;
-            IPdfElement entry = this.GetEntry(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 0));
+            IPdfElement entry = this[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 0)];
             if (entry is LongItem)
             {
                 kind = (ElementKind)(int)(entry as LongItem).GetValue();
@@ -467,7 +467,7 @@ namespace LanriVia
 
         public void AddPageNumberElement(ElementKind kind)
         {
-            base.SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 13), new LongItem((long)(int)kind));
+            base.SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 13), new LongItem((long)(int)kind));
         }
 
         private Thickness eventHub = Thickness.Zero;
@@ -628,7 +628,7 @@ namespace LanriVia
                 throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 17));
             }
 
-            CanvasCollection canvases = this.GetDocument().Metadata.GetCanvases();
+            CanvasCollection canvases = this.GetDocument().Metadata.Canvases;
             if (canvases == null || canvases.Count <= 0)
             {
                 return;
@@ -651,7 +651,7 @@ namespace LanriVia
                 throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 13));
             }
 
-            CanvasCollection canvases = this.GetDocument().Metadata.GetCanvases();
+            CanvasCollection canvases = this.GetDocument().Metadata.Canvases;
             bool drawn = false;
             ContentBuffer previous = null;
             try
@@ -661,7 +661,7 @@ namespace LanriVia
                 int count = canvases.Count;
                 for (int i = 0; i < count; i++)
                 {
-                    RepeatingCanvas2 anchor = canvases.GetAt(i);
+                    RepeatingCanvas2 anchor = canvases[i];
                     if (!this.ShouldDrawAnchor(anchor, atStart))
                     {
                         continue;
@@ -669,7 +669,7 @@ namespace LanriVia
 
                     PdfState pageState = new PdfState(this.GetDocument().Pages.IndexOf(this), anchor);
                     anchor.RaiseRendering(pageState);
-                    if (pageState.IsCancelled())
+                    if (pageState.Handled)
                     {
                         continue;
                     }
@@ -697,9 +697,9 @@ namespace LanriVia
             foreach (CaptionBox caption in canvas.GetChildren())
             {
                 System.Drawing.RectangleF placement = anchor.GetPlacement(this);
-                System.Drawing.PointF all = new System.Drawing.PointF(placement.Location.X + caption.Bounds().X, placement.Location.Y + caption.Bounds().Y);
-                System.Drawing.RectangleF bounds = new System.Drawing.RectangleF(all, new System.Drawing.SizeF(caption.Bounds().Width, caption.Bounds().Height));
-                this.document.AddCaption(this, bounds, caption.Text());
+                System.Drawing.PointF all = new System.Drawing.PointF(placement.Location.X + caption.Bounds.X, placement.Location.Y + caption.Bounds.Y);
+                System.Drawing.RectangleF bounds = new System.Drawing.RectangleF(all, new System.Drawing.SizeF(caption.Bounds.Width, caption.Bounds.Height));
+                this.document.AddCaption(this, bounds, caption.Text);
             }
         }
 
@@ -736,7 +736,7 @@ namespace LanriVia
                 throw new System.Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8));
             }
 
-            this.SetMargins(box.Width() < box.Height() ? PageOrientation.Portrait : PageOrientation.Landscape2);
+            this.SetMargins(box.Width < box.Height ? PageOrientation.Portrait2 : PageOrientation.Landscape2);
         }
 
         private ContentBuffer CreateLayoutState()
@@ -755,10 +755,10 @@ namespace LanriVia
             if (this.Locked && list != null && list.Count > 0)
             {
                 ContentBuffer head = new ContentBuffer();
-                head.SetName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 5));
+                head.Write(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 5));
                 list.InsertElement(0, this.CreateWrapper(head));
                 ContentBuffer tail = new ContentBuffer();
-                tail.SetName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 5));
+                tail.Write(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 5));
                 list.AddElement(this.CreateWrapper(tail));
             }
             if (list == null)
@@ -819,15 +819,15 @@ namespace LanriVia
 
         private void ResizeBox(System.Drawing.SizeF size)
         {
-            this.Box.Width(size.Width);
-            this.Box.Height(size.Height);
+            this.Box.Width = size.Width;
+            this.Box.Height = size.Height;
         }
 
         private void Initialize(Thickness eventHub)
         {
             this.Margins = PageOrientation.Landscape2;
             this.childLayout = new PdfPageDictionary();
-            this.SetBoxSize(PageSizes.A4);
+            this.SetBoxSize(PageSizeConverter.ToSizeF(DradaVexPdf.PdfPageSize.A4));
             if (!this.ContainsName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18)))
             {
                 TextValue key = this.MakeKey(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18));
@@ -845,7 +845,7 @@ namespace LanriVia
         {
             if (this.elements != null &&
                 (!this.ContainsName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 10)) ||
-                 this.GetEntry(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 10)) is PageWrapper))
+                 this[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 10)] is PageWrapper))
             {
                 TextValue key = this.MakeKey(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 10));
                 base.SetElement(key, this.elements);
@@ -864,7 +864,7 @@ namespace LanriVia
             {
                 if (this.Box == null)
                 {
-                    this.Box = new CanvasBox(PageSizes.A4);
+                    this.Box = new CanvasBox(PageSizeConverter.ToSizeF(DradaVexPdf.PdfPageSize.A4));
                 }
                 this.Add(this.MakeKey(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 3)), this.Box);
             }
@@ -890,7 +890,7 @@ namespace LanriVia
                 throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 0));
             }
 
-            IPdfElement entry = this.GetEntry(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 0));
+            IPdfElement entry = this[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 0)];
             ElementList list = entry as ElementList;
             if (list == null)
             {
@@ -900,7 +900,7 @@ namespace LanriVia
 
             for (int index = 0; index < list.Count; index++)
             {
-                IPdfElement element = list.GetElementAt(index);
+                IPdfElement element = list.GetItem(index);
                 this.RenderElement(element, writer);
             }
         }
@@ -917,24 +917,24 @@ namespace LanriVia
             }
             if (element is PageWrapper)
             {
-                element = (element as PageWrapper).Inner();
+                element = (element as PageWrapper).Inner;
             }
-            writer.Owner().Renderer().Render(element, writer);
-            if (!writer.Owner().IsActive())
+            writer.Owner.Renderer().WriteElement(element, writer);
+            if (!writer.Owner.IsActive())
             {
                 return;
             }
             IDisposableResource disposable = element as IDisposableResource;
             if (disposable != null)
             {
-                disposable.Dispose();
+                ((IDisposable)disposable).Dispose();
             }
         }
 
         
         protected ElementList CreateElementList()
         {
-            return this.GetEntry(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 6)) as ElementList;
+            return this[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 6)] as ElementList;
         }
 
         
@@ -945,13 +945,13 @@ namespace LanriVia
                 throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 9));
             }
 
-            if (!anchor.ShouldRenderOnPage(this) || anchor.IsVisible() != atStart)
+            if (!anchor.ShouldRenderOnPage(this) || anchor.IsVisible != atStart)
             {
                 return false;
             }
 
             bool result;
-            switch (anchor.Scope())
+            switch (anchor.Scope)
             {
                 case CanvasAction.Top:
                     result = !this.GetShowOnFirstPage() && this.topAnchor == null;
@@ -980,7 +980,7 @@ namespace LanriVia
             }
 
             PageWrapper wrapper = new PageWrapper(state);
-            wrapper.IsWrapper(true);
+            wrapper.IsWrapper = true;
             return wrapper;
         }
     }

@@ -39,30 +39,30 @@ namespace LanriVia
 
             if (element != null)
             {
-                if ((PageEvent() as CanvasProxy).GetPageMetrics() is TextElement)
+                if ((PageEvent as CanvasProxy).GetPageMetrics() is TextElement)
                 {
                     CanvasElement2 defaultFont = element.GetDefaultFont();
                     if (defaultFont != null)
                     {
                         CanvasProxy canvasProxy = new CanvasProxy(defaultFont);
-                        canvasProxy.SetLineWidth(PageEvent().GetLineWidth());
-                        canvasProxy.SetClipped(PageEvent().IsClipped());
-                        canvasProxy.SetStroked(PageEvent().IsStroked());
-                        canvasProxy.SetDashed(PageEvent().IsDashed());
-                        canvasProxy.SetDashed(PageEvent().IsShadowed());
-                        PageEvent(canvasProxy);
+                        canvasProxy.SetLineWidth(PageEvent.GetLineWidth());
+                        canvasProxy.SetClipped(PageEvent.IsClipped());
+                        canvasProxy.SetStroked(PageEvent.IsStroked());
+                        canvasProxy.SetDashed(PageEvent.IsDashed());
+                        canvasProxy.SetDashed(PageEvent.IsShadowed());
+                        PageEvent = canvasProxy;
                     }
                 }
                 else
                 {
-                    element.Register(PageEvent());
+                    element.Register(PageEvent);
                 }
             }
 
-            if (ChildNames().Length == 0)
+            if (ChildNames.Length == 0)
                 bulletString = string.Empty;
             else
-                bulletString = ChildNames()[0];
+                bulletString = ChildNames[0];
 
             if (LabelText == null || LabelText.Length == 0)
                 DrawBackground(bulletString);
@@ -101,17 +101,17 @@ namespace LanriVia
                 findexY += CreateLayout().GetBounds().Y;
             }
 
-            if (Fitted())
-                Array.Sort(ChildNames(), Comparer.Default);
+            if (Fitted)
+                Array.Sort(ChildNames, Comparer.Default);
 
             if (IsNested())
             {
-                string[] childNames = ChildNames();
+                string[] childNames = ChildNames;
                 for (int i = 0; i < childNames.Length; i++)
                 {
                     string childName = childNames[i];
-                    bulletedListItemCanvas.DrawTextAtInBounds(findexX, findexY, childName, PageEvent(), bulletedListItemCanvasClip, AdjustLocation(CreateLayout().GetBounds()));
-                    findexY += PageEvent().GetLineHeight();
+                    bulletedListItemCanvas.DrawTextAtInBounds(findexX, findexY, childName, PageEvent, bulletedListItemCanvasClip, AdjustLocation(CreateLayout().GetBounds()));
+                    findexY += PageEvent.GetLineHeight();
                 }
             }
 
@@ -119,7 +119,7 @@ namespace LanriVia
             ElementLayouter listItemPathObjContainer = bulletedListItemCanvas as ElementLayouter;
             RenderContext renderContext = listItemPathObjContainer.CreateDefaultOptions();
             listItemPathObjContainer.WriteElementMarkup(renderContext, GetStyleSet().GetStrokeBrush(), content);
-            listItemPathObjContainer.AppendValue(PageEvent(), content);
+            listItemPathObjContainer.AppendValue(PageEvent, content);
             Add(RepeatingCanvasInPdfPageEventParams.DecodeString("", keyIndex), new PdfString(content.ToString()));
         }
 

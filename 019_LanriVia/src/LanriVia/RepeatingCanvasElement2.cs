@@ -25,27 +25,27 @@ namespace LanriVia
 
 		public RectangleF Bounds()
 		{
-			CanvasBox box = jm(RepeatingCanvasInPdfPageEventParams.DecodeString("Ⲡ乶ஹ", 7)) as CanvasBox;
+			CanvasBox box = this[RepeatingCanvasInPdfPageEventParams.DecodeString("Ⲡ乶ஹ", 7)] as CanvasBox;
 			if (box != null)
 			{
-				return box.Bounds();
+				return box.Bounds;
 			}
 			return RectangleF.Empty;
 		}
 
 		public void SetBounds(RectangleF bounds)
 		{
-			CanvasBox box = jm(RepeatingCanvasInPdfPageEventParams.DecodeString("㤶ᠸ㌺娼ா", 10)) as CanvasBox;
+			CanvasBox box = this[RepeatingCanvasInPdfPageEventParams.DecodeString("㤶ᠸ㌺娼ா", 10)] as CanvasBox;
 			if (box != null)
 			{
-				box.Bounds();
+				box.Bounds = bounds;
 			}
 			this.AddBounds(bounds);
 		}
 
 		public string Label()
 		{
-			PdfString label = jm(RepeatingCanvasInPdfPageEventParams.DecodeString("1溺ᨾ", 8)) as PdfString;
+			PdfString label = this[RepeatingCanvasInPdfPageEventParams.DecodeString("1溺ᨾ", 8)] as PdfString;
 			if (label != null)
 			{
 				return label.GetText();
@@ -55,7 +55,7 @@ namespace LanriVia
 
 		public void SetLabel(string text)
 		{
-			PdfString label = jm(RepeatingCanvasInPdfPageEventParams.DecodeString("⠶挶ᨼክㄾ䐰", 15)) as PdfString;
+			PdfString label = this[RepeatingCanvasInPdfPageEventParams.DecodeString("⠶挶ᨼክㄾ䐰", 15)] as PdfString;
 			string current = label != null ? label.GetText() : null;
 			if (current != text)
 			{
@@ -165,16 +165,16 @@ namespace LanriVia
 				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("杶睸楺礼穾䭀", 15));
 			}
 			BuildLayout();
-			CanvasBox box = jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", 15)) as CanvasBox;
+			CanvasBox box = this[RepeatingCanvasInPdfPageEventParams.DecodeString("", 15)] as CanvasBox;
 			if (box == null)
 			{
 				base.Serialize(writer);
 				return;
 			}
-			RectangleF r = box.Bounds();
-			box.Bounds(this.TransformBounds(r));
+			RectangleF r = box.Bounds;
+			box.Bounds = this.TransformBounds(r);
 			base.Serialize(writer);
-			box.Bounds(r);
+			box.Bounds = r;
 		}
 
 		protected virtual void AttachOwner()

@@ -24,11 +24,11 @@ namespace LanriVia
 			Locked = true;
 			_pdfdocument = pdfdocument;
 
-			Source = pdfdocument.ResolveObjectCore(GetByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 2)), false, repeatingelementindex);
+			Source = pdfdocument.ResolveObjectCore(this[RepeatingCanvasInPdfPageEventParams.DecodeString("", 2)], false, repeatingelementindex);
 			InitChildLayout();
 
 			// get the page box, inherited from a parent if the page doesn't define it
-			pdfelementiddynobj = GetByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 2));
+			pdfelementiddynobj = this[RepeatingCanvasInPdfPageEventParams.DecodeString("", 2)];
 			if (pdfelementiddynobj == null)
 				pdfelementiddynobj = GetInheritedElement(RepeatingCanvasInPdfPageEventParams.DecodeString("", 2));
 			if (!(pdfelementiddynobj is ElementList) && pdfelementiddynobj is PdfReference)
@@ -40,12 +40,12 @@ namespace LanriVia
 			}
 			catch
 			{
-				Box = new CanvasBox(PageSizes.A4);
+				Box = new CanvasBox(PageSizeConverter.ToSizeF(DradaVexPdf.PdfPageSize.A4));
 			}
 			Margins = GetOrientation();
-			SetElements(pdfdocument.ResolveObjectWithMode(GetByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 2)), false) as ElementList);
+			SetElements(pdfdocument.ResolveObjectWithMode(this[RepeatingCanvasInPdfPageEventParams.DecodeString("", 2)], false) as ElementList);
 
-			contentsdynobj = GetByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 2));
+			contentsdynobj = this[RepeatingCanvasInPdfPageEventParams.DecodeString("", 2)];
 			if (contentsdynobj == null)
 			{
 				SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 2), pdfelementiddynobj);
@@ -197,7 +197,7 @@ namespace LanriVia
 				ms.Write(pelementbytes, 0, pelementbytes.Length);
 			}
 			pelementbytes = ms.ToArray();
-			clone.SetContent(pelementbytes);
+			clone.SetBytes(pelementbytes);
 			clone.SetText(Guid.NewGuid().ToString());
 
 			return clone;
@@ -225,13 +225,13 @@ namespace LanriVia
 			double left, bottom, right, top;
 			object value;
 
-			value = _pdfdocument.ResolveObject(boxlist.GetAt(0));
+			value = _pdfdocument.ResolveObject(boxlist.GetItem(0));
 			left = ToNumber(value);
-			value = _pdfdocument.ResolveObject(boxlist.GetAt(1));
+			value = _pdfdocument.ResolveObject(boxlist.GetItem(1));
 			bottom = ToNumber(value);
-			value = _pdfdocument.ResolveObject(boxlist.GetAt(2));
+			value = _pdfdocument.ResolveObject(boxlist.GetItem(2));
 			right = ToNumber(value);
-			value = _pdfdocument.ResolveObject(boxlist.GetAt(3));
+			value = _pdfdocument.ResolveObject(boxlist.GetItem(3));
 			top = ToNumber(value);
 			return new RectangleF(Math.Min((float)left, (float)right), Math.Min((float)bottom, (float)top), Math.Abs((float)(right - left)), Math.Abs((float)(top - bottom)));
 		}
@@ -254,7 +254,7 @@ namespace LanriVia
 			bool notowned = !_pdfelementids_list.Contains(element);
 			bool referenced = false;
 			if (element is PageWrapper)
-				element = (element as PageWrapper).Inner();
+				element = (element as PageWrapper).Inner;
 			_pdfdocument.GetReference(element, out referenced);
 			return notowned | referenced;
 		}
@@ -267,14 +267,14 @@ namespace LanriVia
 
 			while (!found)
 			{
-				value = dictionary.GetByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 7));
+				value = dictionary[RepeatingCanvasInPdfPageEventParams.DecodeString("", 7)];
 				if (value == null)
 					return value;
 				dictionary = _pdfdocument.ResolveObjectWithMode(value, false) as PdfDictionary;
 				if (dictionary.ContainsName(name))
 				{
 					found = true;
-					value = _pdfdocument.ResolveObject(dictionary.GetByName(name));
+					value = _pdfdocument.ResolveObject(dictionary[name]);
 				}
 			}
 			return value;
@@ -285,7 +285,7 @@ namespace LanriVia
 			if (_pdfdocument != null && base.GetChildLayout() != null)
 				base.GetChildLayout().WriteAll(_pdfdocument);
 
-			IPdfElement layoutdynobj = GetByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 13));
+			IPdfElement layoutdynobj = this[RepeatingCanvasInPdfPageEventParams.DecodeString("", 13)];
 			if (layoutdynobj is PdfReference || layoutdynobj is PageWrapper)
 			{
 				_pdfdocument.ResolveObjectWithMode(layoutdynobj, false);
@@ -301,7 +301,7 @@ namespace LanriVia
 			PdfDictionary layoutdictionary;
 			PdfPageDictionary layout = null;
 
-			layoutdynobj = GetByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 0));
+			layoutdynobj = this[RepeatingCanvasInPdfPageEventParams.DecodeString("", 0)];
 			layoutdictionary = _pdfdocument.ResolveObjectWithMode(layoutdynobj, false) as PdfDictionary;
 			if (layoutdictionary != null)
 			{
@@ -324,10 +324,10 @@ namespace LanriVia
 			if (layoutdynobj is PageWrapper || layoutdynobj is PdfReference)
 			{
 				_pdfdocument.MapReference(layoutdictionary, layout);
-				((PdfDictionary)this).SetElement(RepeatingCanvasInPdfPageEventParams.DecodeString("", 0), new PageWrapper(layout));
+				((PdfDictionary)this).SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 0), new PageWrapper(layout));
 				return;
 			}
-			((PdfDictionary)this).SetElement(RepeatingCanvasInPdfPageEventParams.DecodeString("", 0), layout);
+			((PdfDictionary)this).SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 0), layout);
 		}
 	}
 }

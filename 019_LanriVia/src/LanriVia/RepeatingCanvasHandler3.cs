@@ -18,7 +18,7 @@ namespace LanriVia {
 				throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
 			}
 			this.writer = pdfWriter;
-			b = walker.Content().jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
+			b = walker.Content()[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
 			this.pagesRoot = pdfWriter.ResolveObject(b) as PdfDictionary;
 			this.Canvas = new RepeatingElement(this.pagesRoot, this, this.ᜑ().Content());
 			if (b is PageWrapper) {
@@ -90,7 +90,7 @@ namespace LanriVia {
 			if (kids == null) {
 				return;
 			}
-			((PdfDictionary) (item as RepeatingCanvas6)).SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key), page.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key)));
+			((PdfDictionary) (item as RepeatingCanvas6)).SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key), page[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key)]);
 			kids.RemoveElement(new PageWrapper(page));
 			if (kidsReference is PageWrapper) {
 				this.writer.AddPageObject(kids);
@@ -101,7 +101,7 @@ namespace LanriVia {
 			try {
 				while (nodes.MoveNext()) {
 					PdfDictionary node = (PdfDictionary) nodes.Current;
-					IPdfElement countReference = node.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
+					IPdfElement countReference = node[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
 					LongItem count = this.writer.ResolveObject(countReference) as LongItem;
 					count.SetValue(count.GetValue() - 1L);
 					if (countReference is PageWrapper) {
@@ -136,7 +136,7 @@ namespace LanriVia {
 			if (kids == null) {
 				return;
 			}
-			((PdfDictionary) (item as RepeatingCanvas6)).SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key), page.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key)));
+			((PdfDictionary) (item as RepeatingCanvas6)).SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key), page[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key)]);
 			int position = kids.IndexOfElement(pageReference);
 			kids.InsertElement(position, new PageWrapper(item as IPdfElement));
 			if (kidsReference is PageWrapper) {
@@ -148,7 +148,7 @@ namespace LanriVia {
 			try {
 				while (nodes.MoveNext()) {
 					PdfDictionary node = (PdfDictionary) nodes.Current;
-					IPdfElement countReference = node.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
+					IPdfElement countReference = node[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
 					LongItem count = this.writer.ResolveObject(countReference) as LongItem;
 					count.SetValue(count.GetValue() + 1L);
 					if (countReference is PageWrapper) {
@@ -169,7 +169,7 @@ namespace LanriVia {
 		}
 		private int ReadPageCount() {
 			int key = 7;
-			IPdfElement countReference = this.pagesRoot.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
+			IPdfElement countReference = this.pagesRoot[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
 			return (int) (this.writer.ResolveObject(countReference) as LongItem).GetValue();
 		}
 		private CanvasContext GetPageItem(int index) {
@@ -213,16 +213,16 @@ namespace LanriVia {
 			position = 0;
 			pending = new System.Collections.Stack();
 			node = null;
-			element = this.pagesRoot.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
+			element = this.pagesRoot[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
 			kids = this.writer.ResolveObject(element) as ElementList;
-			element = this.pagesRoot.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
+			element = this.pagesRoot[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
 			root = this.writer.ResolveObject(element) as ElementList;
 			state = new TraversalState(kids, root, 0);
 			while (!found && !this.IsOutOfRange(position)) {
 				while (state.Index < state.Items.Count) {
-					element = state.Items.ᜊ(state.Index);
+					element = state.Items.GetItem(state.Index);
 					node = this.writer.ResolveObject(element) as PdfDictionary;
-					element = node.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
+					element = node[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
 					if (element != null) {
 						this.rendering = true;
 						int count = (int) (this.writer.ResolveObject(element) as LongItem).GetValue();
@@ -234,8 +234,8 @@ namespace LanriVia {
 						chain.Add(node);
 						state.Index++;
 						pending.Push(state);
-						kids = this.writer.ResolveObject(node.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key))) as ElementList;
-						root = this.writer.ResolveObject(node.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key))) as ElementList;
+						kids = this.writer.ResolveObject(node[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key)]) as ElementList;
+						root = this.writer.ResolveObject(node[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key)]) as ElementList;
 						if (root == null) {
 							root = state.Root;
 						}
@@ -259,12 +259,12 @@ namespace LanriVia {
 		private ElementList GetParentKids(CanvasContext item, out IPdfElement kidsReference, out PdfDictionary parent) {
 			int key = 6;
 			PdfDictionary dictionary = item as PdfDictionary;
-			IPdfElement element = dictionary.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
+			IPdfElement element = dictionary[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
 			element = this.writer.ResolveObject(element);
 			dictionary = element as PdfDictionary;
 			ElementList kids = null;
 			if (dictionary != null) {
-				element = dictionary.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
+				element = dictionary[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
 				kids = this.writer.ResolveObject(element) as ElementList;
 			}
 			kidsReference = element;

@@ -75,10 +75,10 @@ namespace LanriVia
 		{
 			for (int index = 0; index < Count; index++)
 			{
-				IDisposableResource item = GetAt(index) as IDisposableResource;
+				IDisposableResource item = GetItem(index) as IDisposableResource;
 				if (item != null && !item.IsDisposed())
 				{
-					item.Dispose();
+					((IDisposable)item).Dispose();
 				}
 			}
 			Clear();
@@ -179,7 +179,7 @@ namespace LanriVia
 			}
 			document.SetTemplate(reference);
 			bool deferred = !(element is ContentBuffer) && !(element is EncryptionHandler) && !(element is RepeatingCanvasHandler) && !(element is RepeatingCanvasPageEvent);
-			if (deferred && pdfWriter.IsPageBuffered() && reference.PageIndex() == 0)
+			if (deferred && pdfWriter.IsPageBuffered() && reference.PageIndex == 0)
 			{
 				BufferObject(element, reference);
 			}
@@ -217,9 +217,9 @@ namespace LanriVia
 
 		private void WriteObject(IPdfElement element, PdfReference reference, PdfStreamWriter stream)
 		{
-			stream.WriteString(reference.ObjectId().ToString(CultureInfo.InvariantCulture));
+			stream.WriteString(reference.ObjectId.ToString(CultureInfo.InvariantCulture));
 			stream.WriteString(RepeatingCanvasInPdfPageEventParams.DecodeString("", 14));
-			stream.WriteString(reference.PageIndex().ToString(CultureInfo.InvariantCulture));
+			stream.WriteString(reference.PageIndex.ToString(CultureInfo.InvariantCulture));
 			stream.WriteString(RepeatingCanvasInPdfPageEventParams.DecodeString("", 14));
 			stream.WriteString(RepeatingCanvasInPdfPageEventParams.DecodeString("", 14));
 			stream.WriteString(RepeatingCanvasInPdfPageEventParams.DecodeString("", 14));
@@ -238,7 +238,7 @@ namespace LanriVia
 			PageWrapper wrapper = element as PageWrapper;
 			if (wrapper != null)
 			{
-				element = wrapper.Inner();
+				element = wrapper.Inner;
 				element = LookupMapping(element);
 				isWrapper = wrapper.IsWrapper;
 			}

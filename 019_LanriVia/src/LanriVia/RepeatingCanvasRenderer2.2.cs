@@ -39,7 +39,7 @@ namespace LanriVia
                     return this.currentPhase;
                 }
 
-                LongItem phaseItem = this.resolver.ResolveObject(this.dataStore.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7))) as LongItem;
+                LongItem phaseItem = this.resolver.ResolveObject(this.dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7)]) as LongItem;
                 if (phaseItem == null)
                 {
                     phaseItem = this.ResolveElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7)) as LongItem;
@@ -74,7 +74,7 @@ namespace LanriVia
 
             if (this.owner.Cache != null)
             {
-                (this.dataStore.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)) as PdfString).SetEncoding(PdfString.TextEncoding.Unicode);
+                (this.dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)] as PdfString).SetEncoding(PdfString.TextEncoding.Unicode);
             }
 
             if (this.Status != LoadStatus.Loaded)
@@ -82,12 +82,12 @@ namespace LanriVia
                 return;
             }
 
-            int itemCount = LoadItems().Count;
+            int itemCount = LoadItems.Count;
             for (int itemIndex = 0; itemIndex < itemCount; itemIndex++)
             {
-                FilterNode node = LoadItems().ᜊ(itemIndex) as FilterNode;
+                FilterNode node = LoadItems.GetItem(itemIndex) as FilterNode;
                 walker.RegisterElement((IPdfElement)node);
-                LoadItems().ᜉ(itemIndex, (IPdfElement)new PageWrapper(node));
+                LoadItems.SetItem(itemIndex, (IPdfElement)new PageWrapper(node));
             }
         }
 
@@ -248,11 +248,11 @@ namespace LanriVia
             PdfDictionary dictionary = this.dataStore;
             while (dictionary != null && result == null)
             {
-                IPdfElement parentEntry = dictionary.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 6));
+                IPdfElement parentEntry = dictionary[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 6)];
                 dictionary = this.resolver.ResolveObject(parentEntry) as PdfDictionary;
                 if (dictionary != null)
                 {
-                    result = this.resolver.ResolveObject(dictionary.jm(key));
+                    result = this.resolver.ResolveObject(dictionary[key]);
                 }
             }
             return result;
@@ -262,7 +262,7 @@ namespace LanriVia
         {
             get
             {
-                IPdfElement entry = this.dataStore.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 17));
+                IPdfElement entry = this.dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 17)];
                 if (entry != null)
                 {
                     this.pageLayout = this.resolver.ResolveObject(entry) as TextValue;
@@ -275,7 +275,7 @@ namespace LanriVia
         {
             get
             {
-                IPdfElement entry = this.dataStore.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 17));
+                IPdfElement entry = this.dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 17)];
                 if (entry == null)
                 {
                     return this.contentSettings;
@@ -288,7 +288,7 @@ namespace LanriVia
         {
             get
             {
-                IPdfElement entry = this.dataStore.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 3));
+                IPdfElement entry = this.dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 3)];
                 if (entry == null)
                 {
                     return this.defaultSettings;

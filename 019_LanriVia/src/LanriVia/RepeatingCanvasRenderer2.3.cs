@@ -9,7 +9,7 @@ namespace LanriVia {
             IPdfElement typeEntry;
             string typeName;
 
-            typeEntry = this.dataStore.GetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18));
+            typeEntry = this.dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18)];
             typeName = null;
             if (typeEntry != null) {
                 typeName = (this.resolver.ResolveObject(typeEntry) as TextValue).Text;
@@ -18,14 +18,14 @@ namespace LanriVia {
                 typeName = pageLayout.Text;
             }
 
-            if (typeName == null && this.dataStore.GetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18)) == null) {
+            if (typeName == null && this.dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18)] == null) {
                 typeEntry = ResolveElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18));
                 if (typeEntry != null) {
                     typeName = (this.resolver.ResolveObject(typeEntry) as TextValue).Text;
                 }
             }
 
-            flagsEntry = this.dataStore.GetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18));
+            flagsEntry = this.dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18)];
             if (flagsEntry != null) {
                 this.flags = (int)(this.resolver.ResolveObject(flagsEntry) as LongItem).GetValue();
             }
@@ -69,8 +69,8 @@ namespace LanriVia {
                     secondaryAction = new ContentChangedHandler(BindObjectAlt);
                     handlerFactory = new RenderState(this.RemoveValue);
                 }
-                else if (this.dataStore.GetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18)) != null
-                    && this.dataStore.GetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18)) != null) {
+                else if (this.dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18)] != null
+                    && this.dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18)] != null) {
                     currentState = LoadStatus.Loaded;
                     contentChangedHandler = new ContentChangedHandler(BindObject);
                     secondaryAction = new ContentChangedHandler(BindObjectAlt);
@@ -93,7 +93,7 @@ namespace LanriVia {
                 handlerFactory = new RenderState(this.ValidateState);
                 bindings = new ElementFactory(this.BuildElement);
             }
-            else if (this.dataStore.GetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18)) != null) {
+            else if (this.dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18)] != null) {
                 currentState = LoadStatus.Reloaded;
                 contentChangedHandler = new ContentChangedHandler(this.ResetState2);
                 contentFactory = new ContentFactory(this.GetDefaultValue);
@@ -105,7 +105,7 @@ namespace LanriVia {
                 throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18) + typeName + DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18));
             }
 
-            if (GetLoadStatus() != LoadStatus.Loaded && this.dataStore.GetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18)) != null) {
+            if (GetLoadStatus() != LoadStatus.Loaded && this.dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18)] != null) {
                 currentState = LoadStatus.Reloaded;
                 contentChangedHandler = new ContentChangedHandler(this.ResetState2);
                 contentFactory = new ContentFactory(this.GetDefaultValue);
@@ -115,8 +115,8 @@ namespace LanriVia {
         }
 
         private void EmitContent(PdfStreamWriter writer) {
-            if (CurrentPhase() != LoadPhase.Idle) {
-                this.dataStore.SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 16), new LongItem((long)CurrentPhase()));
+            if (CurrentPhase != LoadPhase.Idle) {
+                this.dataStore.SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 16), new LongItem((long)CurrentPhase));
             }
             this.dataStore.Serialize(writer);
         }
@@ -178,10 +178,10 @@ namespace LanriVia {
             result = previous & registered;
 
             if (GetLoadStatus() == LoadStatus.Loaded) {
-                if (LoadItems() != null) {
-                    int count = LoadItems().Count;
+                if (LoadItems != null) {
+                    int count = LoadItems.Count;
                     for (int num = 0; num < count; num++) {
-                        result &= (this.items.ElementAt(num) as FilterNode).Accepts(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 10));
+                        result &= (this.items.GetItem(num) as FilterNode).Accepts(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 10));
                     }
                 }
             }
@@ -197,9 +197,9 @@ namespace LanriVia {
 
         private void RegisterHandler(PageWrapper wrapper) {
             if (this.dataStore.ContainsName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 16))) {
-                IPdfElement element = this.dataStore.GetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 16));
+                IPdfElement element = this.dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 16)];
                 PdfDictionary parent = this.resolver.ResolveObject(element) as PdfDictionary;
-                element = parent.GetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 16));
+                element = parent[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 16)];
                 ElementList children = this.resolver.ResolveObject(element) as ElementList;
                 if (children.ContainsElement(wrapper)) {
                     children.RemoveElement(wrapper);

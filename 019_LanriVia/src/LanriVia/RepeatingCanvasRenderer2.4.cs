@@ -15,11 +15,11 @@ namespace LanriVia
 			IPdfElement element;
 			if (__n81b4e79f44288b0cdecc9b91() != LoadStatus.Loaded)
 			{
-				element = dataStore.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", 12));
+				element = dataStore[RepeatingCanvasInPdfPageEventParams.DecodeString("", 12)];
 				this.AttachToParent(element, parent);
 				return;
 			}
-			element = dataStore.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", 12));
+			element = dataStore[RepeatingCanvasInPdfPageEventParams.DecodeString("", 12)];
 			ElementList children = resolver.ResolveObject(element) as ElementList;
 			if (children == null)
 			{
@@ -28,7 +28,7 @@ namespace LanriVia
 			int count = children.Count;
 			for (int i = 0; i < count; i++)
 			{
-				FilterNode node = resolver.ResolveObject(children.ᜊ(i)) as FilterNode;
+				FilterNode node = resolver.ResolveObject(children.GetItem(i)) as FilterNode;
 				element = node.ᜉ().jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", 12));
 				PageWrapper wrapper = new PageWrapper(node.ᜉ());
 				this.AttachToParent(element, wrapper);
@@ -49,14 +49,14 @@ namespace LanriVia
 			{
 				return this.CollectChildBoxes();
 			}
-			IPdfElement element = dataStore.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", 17));
+			IPdfElement element = dataStore[RepeatingCanvasInPdfPageEventParams.DecodeString("", 17)];
 			if (element != null && __n81b4e79f44288b0cdecc9b91() != LoadStatus.ᜄ)
 			{
 				if (__n81b4e79f44288b0cdecc9b91() != LoadStatus.ᜁ && __n81b4e79f44288b0cdecc9b91() != LoadStatus.ᜅ)
 				{
 					return this.BuildBoxes(element, dataStore);
 				}
-				if (!HasStarted())
+				if (!HasStarted)
 				{
 					return this.BuildBoxes(element, dataStore);
 				}
@@ -75,13 +75,13 @@ namespace LanriVia
 		private RepeatingCanvasRenderer2.PageBox[] CollectChildBoxes()
 		{
 			ArrayList arrayList = new ArrayList();
-			if (LoadItems() != null)
+			if (LoadItems != null)
 			{
-				int count = LoadItems().Count;
+				int count = LoadItems.Count;
 				for (int i = 0; i < count; i++)
 				{
-					PdfDictionary dictionary = (LoadItems().ᜊ(i) as FilterNode).ᜉ();
-					IPdfElement element = dictionary.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", 13));
+					PdfDictionary dictionary = (LoadItems.GetItem(i) as FilterNode).ᜉ();
+					IPdfElement element = dictionary[RepeatingCanvasInPdfPageEventParams.DecodeString("", 13)];
 					RepeatingCanvasRenderer2.PageBox[] array = this.BuildBoxes(element, dictionary);
 					if (array != null)
 					{
@@ -95,7 +95,7 @@ namespace LanriVia
 		private RepeatingCanvasRenderer2.PageBox[] BuildBoxes(IPdfElement element, PdfDictionary parent)
 		{
 			PdfDictionary dictionary = resolver.ResolveObject(element) as PdfDictionary;
-			IPdfElement entry = dictionary.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", 2));
+			IPdfElement entry = dictionary[RepeatingCanvasInPdfPageEventParams.DecodeString("", 2)];
 			IPdfElement value = resolver.ResolveObject(entry);
 			RepeatingCanvasRenderer2.PageBox[] array = new RepeatingCanvasRenderer2.PageBox[1];
 			if (value is ContentBuffer)
@@ -110,7 +110,7 @@ namespace LanriVia
 			}
 			PdfDictionary states = value as PdfDictionary;
 			string name = this.ReadName(parent);
-			entry = states.jm(name);
+			entry = states[name];
 			if (entry == null)
 			{
 				return null;
@@ -124,7 +124,7 @@ namespace LanriVia
 		{
 			RectangleF bounds = this.GetBounds(parent);
 			RectangleF clipBounds;
-			IPdfElement element = buffer.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", 18));
+			IPdfElement element = buffer[RepeatingCanvasInPdfPageEventParams.DecodeString("", 18)];
 			if (element == null)
 			{
 				clipBounds = bounds;
@@ -137,12 +137,12 @@ namespace LanriVia
 				ElementList list = resolver.ResolveObject(element) as ElementList;
 				clipBounds = this.ReadRectangle(list);
 			}
-			return new RepeatingCanvasRenderer2.PageBox(new PageWrapper(buffer), bounds, clipBounds, parent.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", 18)));
+			return new RepeatingCanvasRenderer2.PageBox(new PageWrapper(buffer), bounds, clipBounds, parent[RepeatingCanvasInPdfPageEventParams.DecodeString("", 18)]);
 		}
 
 		private RectangleF GetBounds(PdfDictionary dictionary)
 		{
-			IPdfElement element = dictionary.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", 9));
+			IPdfElement element = dictionary[RepeatingCanvasInPdfPageEventParams.DecodeString("", 9)];
 			ElementList list = resolver.ResolveObject(element) as ElementList;
 			return this.ReadRectangle(list);
 		}
@@ -161,7 +161,7 @@ namespace LanriVia
 			int count = list.Count;
 			for (int i = 0; i < count; i++)
 			{
-				IPdfElement element = list.ᜊ(i);
+				IPdfElement element = list.GetItem(i);
 				Object value = resolver.ResolveObject(element);
 				array[i] = PdfHelper.ToDouble(value);
 			}
@@ -181,7 +181,7 @@ namespace LanriVia
 
 		private string ReadName(PdfDictionary dictionary)
 		{
-			IPdfElement element = dictionary.jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", 16));
+			IPdfElement element = dictionary[RepeatingCanvasInPdfPageEventParams.DecodeString("", 16)];
 			if (element == null)
 			{
 				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 16));
@@ -229,7 +229,7 @@ namespace LanriVia
 
 		private FontHandle LookupByName(string name)
 		{
-			RepeatingCanvas6 canvas = ResolvePageInfo() as RepeatingCanvas6;
+			RepeatingCanvas6 canvas = ResolvePageInfo as RepeatingCanvas6;
 			IPdfElement element = owner.__nfce4f4011d31454864e5d310().afz().jm(name);
 			if (element == null)
 			{
@@ -243,7 +243,7 @@ namespace LanriVia
 			}
 			if (result == null)
 			{
-				result = ResolvePageInfo().__nc7d253992b81faddd7f2c1f2().ld();
+				result = ResolvePageInfo.__nc7d253992b81faddd7f2c1f2().ld();
 			}
 			return result;
 		}

@@ -100,7 +100,7 @@ namespace LanriVia
 
 			if (value is bool)
 			{
-				PdfDictionary appearance = resolver.ResolveObject(dataStore.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 3))) as PdfDictionary;
+				PdfDictionary appearance = resolver.ResolveObject(dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 3)]) as PdfDictionary;
 				string onName = ReadFirstKey(appearance);
 				if ((bool)value)
 				{
@@ -135,7 +135,7 @@ namespace LanriVia
 		private string ReadFirstKey(PdfDictionary dictionary)
 		{
 			string result = null;
-			PdfDictionary entries = resolver.ResolveObject(dictionary.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 9))) as PdfDictionary;
+			PdfDictionary entries = resolver.ResolveObject(dictionary[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 9)]) as PdfDictionary;
 			foreach (DictionaryEntryWrapper entry in entries)
 			{
 				if (entry.GetKey().Text != DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 9))
@@ -195,7 +195,7 @@ namespace LanriVia
 			}
 
 			string text = value.ToString();
-			foreach (IPdfElement element in LoadItems())
+			foreach (IPdfElement element in LoadItems)
 			{
 				FilterNode node = element as FilterNode;
 				if (node.ᜈ().Text == text)

@@ -15,7 +15,7 @@ namespace LanriVia
 			int stringKey = 19;
 			PdfDictionary resources = new PdfDictionary();
 			StringBuilder content = new StringBuilder();
-			PdfString defaultAppearance = RenderSettings();
+			PdfString defaultAppearance = RenderSettings;
 			defaultAppearance.SetText(ResolveTemplate(defaultAppearance.GetText()));
 			RectangleF bounds = this.GetBounds(dataStore);
 			float lineHeight = this.ParseFloatValue(defaultAppearance.GetText());
@@ -43,7 +43,7 @@ namespace LanriVia
 			}
 			else if (value is ElementList)
 			{
-				selectedValue = ((value as ElementList).GetElement(0) as PdfString).GetText();
+				selectedValue = ((value as ElementList).GetItem(0) as PdfString).GetText();
 			}
 			else if (value is PdfString)
 			{
@@ -211,7 +211,7 @@ namespace LanriVia
 		private string[] ReadStringArray()
 		{
 			int stringKey = 9;
-			IPdfElement element = dataStore.GetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey));
+			IPdfElement element = dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey)];
 			if (element == null)
 			{
 				return null;
@@ -225,14 +225,14 @@ namespace LanriVia
 			int count = list.Count;
 			for (int i = 0; i < count; i++)
 			{
-				element = resolver.ResolveObject(list.GetElement(i));
+				element = resolver.ResolveObject(list.GetItem(i));
 				if (element is PdfString)
 				{
 					values[i] = (element as PdfString).GetText();
 				}
 				else if (element is ElementList)
 				{
-					values[i] = (resolver.ResolveObject((element as ElementList).GetElement(1)) as PdfString).GetText();
+					values[i] = (resolver.ResolveObject((element as ElementList).GetItem(1)) as PdfString).GetText();
 				}
 				else
 				{

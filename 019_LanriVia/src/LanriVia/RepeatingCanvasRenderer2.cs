@@ -46,13 +46,13 @@ namespace LanriVia {
 		public ElementList LoadItems {
 			get {
 				if (this.items == null) {
-					this.items = resolver.ResolveObject(dataStore.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 12))) as ElementList;
+					this.items = resolver.ResolveObject(dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 12)]) as ElementList;
 					if (__n81b4e79f44288b0cdecc9b91() == LoadStatus.Loaded && this.items != null) {
 						for (int index = 0; index < this.items.Count; index++) {
-							IPdfElement element = this.items.ᜊ(index);
+							IPdfElement element = this.items.GetItem(index);
 							FilterNode node = new FilterNode(resolver, element);
 							resolver.MapReference(element, node);
-							this.items.ᜉ(index, node);
+							this.items.SetItem(index, node);
 						}
 					}
 				}
@@ -67,7 +67,7 @@ namespace LanriVia {
 		public string HeaderText {
 			get {
 				if (this.headerBlock == null) {
-					var element = dataStore.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 17));
+					var element = dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 17)];
 					headerBlock = resolver.ResolveObject(element) as PdfString;
 					if (this.headerBlock == null) {
 						return null;
@@ -76,11 +76,11 @@ namespace LanriVia {
 				return this.headerBlock.GetText();
 			}
 			set {
-				if (value == null && dataStore.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 2)) != null) {
+				if (value == null && dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 2)] != null) {
 					dataStore.RemoveByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 2));
 				}
 				if (this.headerBlock == null) {
-					var element = dataStore.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 2));
+					var element = dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 2)];
 					headerBlock = resolver.ResolveObject(element) as PdfString;
 					if (this.headerBlock == null) {
 						this.headerBlock = new PdfString(value);
@@ -97,7 +97,7 @@ namespace LanriVia {
 		public string FooterText {
 			get {
 				if (footerBlock == null) {
-					var element = dataStore.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 0));
+					var element = dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 0)];
 					if (element == null) {
 						element = ResolveElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 0));
 					}
@@ -113,7 +113,7 @@ namespace LanriVia {
 					throw new System.Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 5));
 				}
 				if (footerBlock == null) {
-					var element = dataStore.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 5));
+					var element = dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 5)];
 					footerBlock = resolver.ResolveObject(element) as PdfString;
 					if (footerBlock == null) {
 						footerBlock = new PdfString(value);
@@ -151,7 +151,7 @@ namespace LanriVia {
 		}
 		public CanvasContext ResolvePageInfo {
 			get {
-				return resolver.ResolveObject(dataStore.jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 11))) as CanvasContext;
+				return resolver.ResolveObject(dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 11)]) as CanvasContext;
 			}
 		}
 		public FontHandle RootLayer {

@@ -66,7 +66,7 @@ namespace LanriVia
         {
             string title = string.Empty;
             if (ToElement().ContainsName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18))) {
-                title = (writer.ResolveObject(ToElement().GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18)))
+                title = (writer.ResolveObject(ToElement()[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18)])
                         as PdfString).GetText();
             }
             return title;
@@ -79,7 +79,7 @@ namespace LanriVia
             if (!ToElement().ContainsName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 11))) {
                 return color;
             }
-            ElementList components = writer.ResolveObject(ToElement().GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 11)))
+            ElementList components = writer.ResolveObject(ToElement()[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 11)])
                     as ElementList;
             if (components == null || components.Count != 3) {
                 return color;
@@ -89,8 +89,8 @@ namespace LanriVia
             float green = 0;
             float blue = 0;
 
-            PdfNumber redNumber = components.GetAt(0) as PdfNumber;
-            LongItem redLong = components.GetAt(0) as LongItem;
+            PdfNumber redNumber = components.GetItem(0) as PdfNumber;
+            LongItem redLong = components.GetItem(0) as LongItem;
             if (redNumber != null) {
                 red = (float)redNumber.GetValue();
             }
@@ -101,8 +101,8 @@ namespace LanriVia
                 return color;
             }
 
-            PdfNumber greenNumber = components.GetAt(1) as PdfNumber;
-            LongItem greenLong = components.GetAt(1) as LongItem;
+            PdfNumber greenNumber = components.GetItem(1) as PdfNumber;
+            LongItem greenLong = components.GetItem(1) as LongItem;
             if (greenNumber != null) {
                 green = (float)greenNumber.GetValue();
             }
@@ -113,8 +113,8 @@ namespace LanriVia
                 return color;
             }
 
-            PdfNumber blueNumber = components.GetAt(2) as PdfNumber;
-            LongItem blueLong = components.GetAt(2) as LongItem;
+            PdfNumber blueNumber = components.GetItem(2) as PdfNumber;
+            LongItem blueLong = components.GetItem(2) as LongItem;
             if (blueNumber != null) {
                 blue = (float)blueNumber.GetValue();
             }
@@ -135,9 +135,9 @@ namespace LanriVia
             OutlineStyleValue style = OutlineStyleValue.Normal;
             if (ToElement().ContainsName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 12))) {
                 int flags = 0;
-                PdfNumber flagsNumber = writer.ResolveObject(ToElement().GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 12)))
+                PdfNumber flagsNumber = writer.ResolveObject(ToElement()[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 12)])
                         as PdfNumber;
-                LongItem flagsLong = writer.ResolveObject(ToElement().GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 12)))
+                LongItem flagsLong = writer.ResolveObject(ToElement()[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 12)])
                         as LongItem;
                 if (flagsNumber != null) {
                     flags = (int)flagsNumber.GetValue();
@@ -157,7 +157,7 @@ namespace LanriVia
         private PageDestination GetDestination()
         {
             if (ToElement().ContainsName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)) && base.Content == null) {
-                IPdfElement destinationObject = writer.ResolveObject(ToElement().GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)));
+                IPdfElement destinationObject = writer.ResolveObject(ToElement()[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)]);
                 ElementList destination = destinationObject as ElementList;
                 TextValue destinationName = destinationObject as TextValue;
                 PdfString destinationString = destinationObject as PdfString;
@@ -174,33 +174,33 @@ namespace LanriVia
                     return null;
                 }
 
-                PageWrapper pageReference = destination.GetAt(0) as PageWrapper;
+                PageWrapper pageReference = destination.GetItem(0) as PageWrapper;
                 if (pageReference == null) {
                     return null;
                 }
-                if (pageReference.Inner() == null) {
+                if (pageReference.Inner == null) {
                     return null;
                 }
-                RepeatingCanvasElement3 page = pageReference.Inner() as RepeatingCanvasElement3;
+                RepeatingCanvasElement3 page = pageReference.Inner as RepeatingCanvasElement3;
                 if (page == null) {
                     return null;
                 }
 
-                base.Content = new PageDestination(page);
+                base.set_Content(new PageDestination(page));
 
-                TextValue mode = destination.GetAt(1) as TextValue;
+                TextValue mode = destination.GetItem(1) as TextValue;
                 if (TextValue.NotSameValue(mode, null) && mode.Text == DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)) {
                     SetLocationAndZoom(destination, page);
                 }
-                return base.Content as PageDestination;
+                return base.get_Content() as PageDestination;
             }
 
-            if (!ToElement().ContainsName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)) || base.Content != null) {
-                return base.Content as PageDestination;
+            if (!ToElement().ContainsName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)) || base.get_Content() != null) {
+                return base.get_Content() as PageDestination;
             }
 
-            IPdfElement actionObject = (writer.ResolveObject(ToElement().GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)))
-                    as PdfDictionary).GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8));
+            IPdfElement actionObject = (writer.ResolveObject(ToElement()[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)])
+                    as PdfDictionary)[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)];
             ElementList actionDestination = actionObject as ElementList;
             TextValue actionName = actionObject as TextValue;
             PdfString actionString = actionObject as PdfString;
@@ -217,52 +217,52 @@ namespace LanriVia
                 return null;
             }
 
-            PageWrapper actionPageReference = actionDestination.GetAt(0) as PageWrapper;
+            PageWrapper actionPageReference = actionDestination.GetItem(0) as PageWrapper;
             if (actionPageReference == null) {
                 return null;
             }
-            if (actionPageReference.Inner() == null) {
+            if (actionPageReference.Inner == null) {
                 return null;
             }
-            RepeatingCanvasElement3 actionPage = actionPageReference.Inner() as RepeatingCanvasElement3;
+            RepeatingCanvasElement3 actionPage = actionPageReference.Inner as RepeatingCanvasElement3;
             if (actionPage == null) {
                 return null;
             }
 
-            base.Content = new PageDestination(actionPage);
+            base.set_Content(new PageDestination(actionPage));
 
-            TextValue actionMode = actionDestination.GetAt(1) as TextValue;
+            TextValue actionMode = actionDestination.GetItem(1) as TextValue;
             if (!TextValue.NotSameValue(actionMode, null)) {
-                return base.Content as PageDestination;
+                return base.get_Content() as PageDestination;
             }
             if (actionMode.Text == DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)) {
                 // only the top position is given
                 float top = 0;
-                PdfNumber topNumber = actionDestination.GetAt(2) as PdfNumber;
-                LongItem topLong = actionDestination.GetAt(2) as LongItem;
+                PdfNumber topNumber = actionDestination.GetItem(2) as PdfNumber;
+                LongItem topLong = actionDestination.GetItem(2) as LongItem;
                 if (topNumber != null) {
                     top = (float)(actionPage.GetBoxSize().Height - topNumber.GetValue());
                 }
                 else if (topLong != null) {
                     top = (float)(actionPage.GetBoxSize().Height - topLong.GetValue());
                 }
-                base.Content.SetLocation(new PointF(0f, top));
+                base.get_Content().SetLocation(new PointF(0f, top));
             }
             else if (actionMode.Text == DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)) {
                 SetLocationAndZoom(actionDestination, actionPage);
             }
-            return base.Content as PageDestination;
+            return base.get_Content() as PageDestination;
         }
 
         // set the left and top position and the zoom given in the destination
         private void SetLocationAndZoom(ElementList destination, RepeatingCanvasElement3 page)
         {
-            PdfNumber leftNumber = destination.GetAt(2) as PdfNumber;
-            PdfNumber topNumber = destination.GetAt(3) as PdfNumber;
-            PdfNumber zoomNumber = destination.GetAt(4) as PdfNumber;
-            LongItem leftLong = destination.GetAt(2) as LongItem;
-            LongItem topLong = destination.GetAt(3) as LongItem;
-            LongItem zoomLong = destination.GetAt(4) as LongItem;
+            PdfNumber leftNumber = destination.GetItem(2) as PdfNumber;
+            PdfNumber topNumber = destination.GetItem(3) as PdfNumber;
+            PdfNumber zoomNumber = destination.GetItem(4) as PdfNumber;
+            LongItem leftLong = destination.GetItem(2) as LongItem;
+            LongItem topLong = destination.GetItem(3) as LongItem;
+            LongItem zoomLong = destination.GetItem(4) as LongItem;
             float top = 0;
             float left = 0;
             float zoom = 0;
@@ -281,15 +281,15 @@ namespace LanriVia
                 left = leftLong.GetValue();
             }
 
-            base.Content.SetLocation(new PointF(left, top));
+            base.get_Content().SetLocation(new PointF(left, top));
 
             if (zoomNumber != null) {
                 zoom = (float)zoomNumber.GetValue();
-                base.Content.SetZoom(zoom);
+                base.get_Content().SetZoom(zoom);
             }
             else if (zoomLong != null) {
                 zoom = zoomLong.GetValue();
-                base.Content.SetZoom(zoom);
+                base.get_Content().SetZoom(zoom);
             }
         }
 
@@ -321,27 +321,27 @@ namespace LanriVia
                 }
                 item.SetCanvas(this);
                 try {
-                    item.Color = item.GetColor();
+                    item.set_Style(item.GetColor());
                 }
                 catch {
                 }
                 try {
-                    item.Metadata = item.GetStyle();
+                    item.set_Metadata(item.GetStyle());
                 }
                 catch {
                 }
                 try {
-                    item.Content = item.GetDestination();
+                    item.set_Content(item.GetDestination());
                 }
                 catch {
                 }
                 try {
-                    item.Label = item.GetTitle();
+                    item.set_Label(item.GetTitle());
                 }
                 catch {
                 }
                 try {
-                    if (item.Label != null) {
+                    if (item.get_Label() != null) {
                         base.Content().Add(item);
                     }
                 }
@@ -355,10 +355,10 @@ namespace LanriVia
                 }
             }
 
-            IItemCursor cursor = base.Content().GetCursor();
+            IItemCursor cursor = base.Content().GetEnumerator3();
             try {
                 while (cursor.MoveNext()) {
-                    RepeatingElement3 child = (RepeatingElement3)cursor.GetCurrent();
+                    RepeatingElement3 child = (RepeatingElement3)cursor.Current();
                     try {
                         child.Parse(visited);
                     }
@@ -380,7 +380,7 @@ namespace LanriVia
             RepeatingElement3 first = null;
             PdfDictionary dictionary = parent.ToElement();
             if (dictionary.ContainsName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 11))) {
-                first = new RepeatingElement3(writer.ResolveObject(dictionary.GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 11)))
+                first = new RepeatingElement3(writer.ResolveObject(dictionary[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 11)])
                         as PdfDictionary, writer);
             }
             return first;
@@ -391,7 +391,7 @@ namespace LanriVia
         {
             ElementBlock next = null;
             if (ToElement().ContainsName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 12))) {
-                PdfDictionary dictionary = writer.ResolveObject(ToElement().GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 12)))
+                PdfDictionary dictionary = writer.ResolveObject(ToElement()[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 12)])
                         as PdfDictionary;
                 next = new RepeatingElement3(dictionary, writer);
                 writer.MapReference(dictionary, next);

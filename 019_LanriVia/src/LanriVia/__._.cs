@@ -21,7 +21,7 @@ namespace LanriVia
 
         private object ResolveValue()
         {
-            object builtInVarObj = this.resolver.ResolveObject(this.dataStore.GetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 17)));
+            object builtInVarObj = this.resolver.ResolveObject(this.dataStore[RepeatingCanvasInPdfPageEventParams.DecodeString("", 17)]);
             if (builtInVarObj == null)
             {
                 builtInVarObj = this.FormatValue();
@@ -31,12 +31,12 @@ namespace LanriVia
 
         private object FormatValue()
         {
-            return this.resolver.ResolveObject(this.dataStore.GetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 9)));
+            return this.resolver.ResolveObject(this.dataStore[RepeatingCanvasInPdfPageEventParams.DecodeString("", 9)]);
         }
 
         private void StoreElement()
         {
-            IPdfElement fieldValue = this.dataStore.GetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 17));
+            IPdfElement fieldValue = this.dataStore[RepeatingCanvasInPdfPageEventParams.DecodeString("", 17)];
             if (fieldValue != null)
             {
                 this.dataStore.SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 17), fieldValue);
@@ -46,7 +46,7 @@ namespace LanriVia
 
         private void RemoveValue()
         {
-            if (this.dataStore.GetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 16)) != null)
+            if (this.dataStore[RepeatingCanvasInPdfPageEventParams.DecodeString("", 16)] != null)
             {
                 this.dataStore.RemoveByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 16));
                 this.Dispose2();
@@ -77,28 +77,28 @@ namespace LanriVia
             {
                 text = fieldValue.ToString();
             }
-            PdfString appearance = this.RenderSettings();
+            PdfString appearance = this.RenderSettings;
             RectangleF bounds = this.GetBounds(this.dataStore);
-            CanvasContent content = this.ResolvePageInfo().CreateCanvasContent();
+            CanvasContent content = this.ResolvePageInfo.CreateCanvasContent();
             RenderContext context = content.CreateRenderContext();
             context.SetAlignment(this.ReadWrapMode());
             context.SetDirection((Direction)(((this.flags & 0x1000) > 0) ? 0 : 1));
             context.SetTextColor(this.ParseColor(appearance.GetText()));
-            SizeF pageSize = this.ResolvePageInfo().GetPageSize();
+            SizeF pageSize = this.ResolvePageInfo.GetPageSize();
             float num = pageSize.Height - bounds.Y;
-            bounds.Y = num - this.PageBounds().Height;
+            bounds.Y = num - this.PageBounds.Height;
             FontHandle font;
-            if (this.RootLayer() == null)
+            if (this.RootLayer == null)
             {
-                font = this.ActiveLayer();
+                font = this.ActiveLayer;
             }
             else
             {
-                font = this.RootLayer();
+                font = this.RootLayer;
             }
             if (font.GetFontSize() == 0f)
             {
-                font.SetFontSize(this.PageBounds().Height * 0.7f);
+                font.SetFontSize(this.PageBounds.Height * 0.7f);
             }
             bounds.Height = Math.Max(bounds.Height, font.GetLineHeight());
             RectangleF rectangleF = bounds;
@@ -121,7 +121,7 @@ namespace LanriVia
             }
             PdfStreamReader textReader = new PdfStreamReader(new MemoryStream(Encoding.ASCII.GetBytes(A_0)));
 
-            textReader.StreamPosition(0L);
+            textReader.StreamPosition = 0L;
 
             Stack stack = new Stack();
 
@@ -172,7 +172,7 @@ namespace LanriVia
         private Alignment2 ReadWrapMode()
         {
             Alignment2 show;
-            switch (CurrentPhase())
+            switch (CurrentPhase)
             {
                 case LoadPhase.Completed:
                     show = Alignment2.Right;
@@ -191,7 +191,7 @@ namespace LanriVia
         {
             StringBuilder stringBuilder = new StringBuilder();
             PdfStreamReader textReader = new PdfStreamReader(new MemoryStream(Encoding.ASCII.GetBytes(A_0)));
-            textReader.StreamPosition(0L);
+            textReader.StreamPosition = 0L;
             string text = textReader.ReadToken();
             string text2;
             for (text2 = textReader.ReadToken(); text2 != null && text2 != String.Empty; text = text2, text2 = textReader.ReadToken())
