@@ -42,6 +42,45 @@ namespace EInvoiceBatchPrint
         public static List<string> Run(string batchFile)
         {
             JObject batch = JObject.Parse(File.ReadAllText(batchFile));
+            List<QueueItem> queue = Render(batch);
+
+            string tempDir = AppDomain.CurrentDomain.BaseDirectory + Constants.TEMP_PDF_FILES_PATH;
+            if (Directory.Exists(tempDir))
+            {
+                Directory.Delete(tempDir, true);
+            }
+            var utilities = new Utilities();
+            foreach (QueueItem item in queue)
+            {
+                utilities.ConvertHtmlToMemoryWtReturn(item).Wait();
+            }
+
+            string output = (string)batch["output"];
+            Directory.CreateDirectory(output);
+            var written = new List<string>();
+            string name = PrintingInfo.taxCode + "_" + PrintingInfo.pattern.Replace("/", "");
+            if (Utilities.CheckBigFile(tempDir))
+            {
+                Console.WriteLine("The PDFs are too big to merge; they are only zipped.");
+            }
+            else
+            {
+                Utilities.MergedPdfFromDirectory(tempDir, name + ".pdf", out string mergeDir);
+                written.Add(Path.Combine(output, name + ".pdf"));
+                File.Copy(Path.Combine(mergeDir, name + ".pdf"), written[0], true);
+            }
+            written.Add(Path.Combine(output, name + ".zip"));
+            File.Delete(written.Last());
+            Utilities.CreateZipFileFromDirectory(tempDir, written.Last());
+            return written;
+        }
+
+        /// <summary>
+        /// Sets the print settings from the cached login and printer settings and turns each invoice
+        /// into its paginated HTML, in the layout that the pattern and the template flags choose.
+        /// </summary>
+        internal static List<QueueItem> Render(JObject batch)
+        {
             var login = batch["login"].ToObject<LoginCachedDTO>();
             var printer = batch["printer"].ToObject<PrinterCachedDTO>();
             string pattern = (string)batch["pattern"];
@@ -61,12 +100,7 @@ namespace EInvoiceBatchPrint
             var compiledTransform = new XslCompiledTransform();
             compiledTransform.Load(xsltUri);
 
-            string tempDir = AppDomain.CurrentDomain.BaseDirectory + Constants.TEMP_PDF_FILES_PATH;
-            if (Directory.Exists(tempDir))
-            {
-                Directory.Delete(tempDir, true);
-            }
-            var utilities = new Utilities();
+            var queue = new List<QueueItem>();
             foreach (JObject item in batch["invoices"])
             {
                 var invoice = ToDictionary(item);
@@ -78,27 +112,9 @@ namespace EInvoiceBatchPrint
                         xsltUri, (string)batch["conversionLabel"], (int)batch["rowPerPage"], (bool)batch["isPattern78"])
                     : XmlHelper.ProcessProduct(fees, rows, invoice, com, com, template, pattern, (string)batch["publishDomain"], compiledTransform,
                         xsltUri, (string)batch["conversionLabel"], (int)batch["rowPerPage"], (bool)batch["isPattern78"], (bool)batch["isCashRegister"]);
-                utilities.ConvertHtmlToMemoryWtReturn(new QueueItem { html = html, baseUrl = "", invNo = invoice["No"].ToString(), invId = id.ToString(), autoRow = (bool)batch["autoRow"] }).Wait();
+                queue.Add(new QueueItem { html = html, baseUrl = "", invNo = invoice["No"].ToString(), invId = id.ToString(), autoRow = (bool)batch["autoRow"] });
             }
-
-            string output = (string)batch["output"];
-            Directory.CreateDirectory(output);
-            var written = new List<string>();
-            string name = PrintingInfo.taxCode + "_" + pattern.Replace("/", "");
-            if (Utilities.CheckBigFile(tempDir))
-            {
-                Console.WriteLine("The PDFs are too big to merge; they are only zipped.");
-            }
-            else
-            {
-                Utilities.MergedPdfFromDirectory(tempDir, name + ".pdf", out string mergeDir);
-                written.Add(Path.Combine(output, name + ".pdf"));
-                File.Copy(Path.Combine(mergeDir, name + ".pdf"), written[0], true);
-            }
-            written.Add(Path.Combine(output, name + ".zip"));
-            File.Delete(written.Last());
-            Utilities.CreateZipFileFromDirectory(tempDir, written.Last());
-            return written;
+            return queue;
         }
 
         private static List<Dictionary<string, object>> Rows(Dictionary<string, object> invoice, string key)

@@ -6,11 +6,12 @@ namespace EInvoiceBatchPrint.Utils
     public static class FileUtil
     {
         /// <summary>
-        /// Writes the PDF at a path relative to the program's folder, where the temp folder is made.
+        /// Writes the PDF at a path relative to the program's folder, joined the way the temp folder
+        /// is.
         /// </summary>
         public static void CreatePDFFile(string path, byte[] data)
         {
-            File.WriteAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path), data);
+            File.WriteAllBytes(AppDomain.CurrentDomain.BaseDirectory + path, data);
         }
     }
 }

@@ -33,13 +33,11 @@ namespace EInvoiceBatchPrint.Utils
                         {
                             continue;
                         }
-                        // When the entry's directory does not yet exist it is created and that
-                        // entry is skipped, so that file is not extracted on this pass.
+                        // The entry's directory is created when it does not yet exist.
                         string directoryName = Path.GetDirectoryName(destFile);
                         if (directoryName != null && !Directory.Exists(directoryName))
                         {
                             Directory.CreateDirectory(directoryName);
-                            continue;
                         }
                         entry.ExtractToFile(destFile, true);
                     }
