@@ -479,11 +479,11 @@ namespace DradaVexPdf
         {
             get
             {
-                return nativeDocument.Target.GetSerialNumber();
+                return nativeDocument.Target.GetSource();
             }
             set
             {
-                nativeDocument.Target.SetSerialNumber(value);
+                nativeDocument.Target.SetSource(value);
             }
         }
         #endregion

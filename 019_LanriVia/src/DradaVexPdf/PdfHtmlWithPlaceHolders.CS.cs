@@ -143,7 +143,7 @@ namespace DradaVexPdf
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("––—", 7));
 
             parentDocument = repeatCanvas.ParentDocument;
-            repeatCanvas.canvasCore.repeatedObjects.Add(this);
+            repeatCanvas.canvasCore.htmlElements.Add(this);
             return new PdfLayoutInfo(-1, null, RectangleF.Empty);
         }
 
