@@ -3,16 +3,16 @@ using System.Drawing;
 
 namespace LanriVia
 {
-	internal class BoxedPageElement : RepeatingCanvasElement2, IPageElement2, IBaseProperties
+	internal class BoxedPageElement : RepeatingCanvasElement2, IBaseProperties
 	{
 		public NativeDestination Destination()
 		{
-			return GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 10)) as PageDestination;
+			return this[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 10)] as PageDestination;
 		}
 
 		public void SetCanvas(NativeDestination destination)
 		{
-			if (!ReferenceEquals(GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 13)) as PageDestination, destination))
+			if (!ReferenceEquals(this[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 13)] as PageDestination, destination))
 			{
 				this.AddItem(destination);
 			}

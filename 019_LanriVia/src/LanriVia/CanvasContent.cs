@@ -73,6 +73,14 @@ namespace LanriVia
 
 		string DrawStringWithMeasuredHeight(float A_0, float A_1, float A_2, string A_3, FontHandle A_4, RenderContext A_5, RectangleF A_6);
 
+		INode LayoutCore(PointF textLocation, SizeF boundsSize, INode firstPageTemplate, INode otherPagesTemplate, RenderContext renderContext, RectangleF boundsRectangle);
+
+		INode Render(PointF location, INode element, SizeF size, RenderContext context, RectangleF clipRect);
+
+		void DrawRectCore(RectangleF rectangle, RenderContext context, RectangleF clipRectangle);
+
+		void DrawLineCore(PointF start, PointF end, RenderContext context, RectangleF clipRectangle);
+
 		INode RenderLayout(PointF location, INode element, SizeF size, float maxHeight, float width, RenderContext context, RectangleF clipRect);
 
 		INode ComposeImages(PointF location, SizeF size, Image image, Image maskImage, RenderContext context, RectangleF clipRectangle, bool markMaskDirty);

@@ -140,7 +140,7 @@ namespace LanriVia
 			{
 				return false;
 			}
-			if (context.ᡧ())
+			if (context.GetIsAnimated())
 			{
 				return false;
 			}

@@ -28,7 +28,7 @@ internal class PageCollection : CanvasWrapper, ItemSource, ICollection, IEnumera
 		get { return (CanvasContext)GetItem(pindex); }
 		set
 		{
-			base.SetItemAt(pindex, value as IPdfElement);
+			base.SetItem(pindex, value as IPdfElement);
 		}
 	}
 
@@ -70,7 +70,7 @@ internal class PageCollection : CanvasWrapper, ItemSource, ICollection, IEnumera
 			pcanvasDrawElement.SetVisible(true);
 			pcanvasDrawElement.RecalculateSize();
 			pcanvasDrawElement.SetParentCanvas(page as RepeatingCanvas6);
-			this.GetHost().Renderer().RegisterClone(page as IPdfElement, pcanvasDrawElement);
+			this.GetHost().Renderer().MergeElements(page as IPdfElement, pcanvasDrawElement);
 		}
 
 		base.Add2(pcanvasDrawElement);
@@ -97,7 +97,7 @@ internal class PageCollection : CanvasWrapper, ItemSource, ICollection, IEnumera
 			pcanvasDrawElement.SetVisible(true);
 			pcanvasDrawElement.RecalculateSize();
 			pcanvasDrawElement.SetParentCanvas(page as RepeatingCanvas6);
-			this.GetHost().Renderer().RegisterClone(page as IPdfElement, pcanvasDrawElement);
+			this.GetHost().Renderer().MergeElements(page as IPdfElement, pcanvasDrawElement);
 		}
 
 		base.Insert(index, pcanvasDrawElement);
@@ -154,6 +154,14 @@ internal class PageCollection : CanvasWrapper, ItemSource, ICollection, IEnumera
     /// </summary>
     /// <param name="childCollection"></param>
     /// <param name="elementsToRemove"></param>
+    private static CanvasContext GetOutlinePage(ElementBlock child)
+    {
+		NativeDestination destination = child.get_Content();
+		if (destination == null && child.get_Source() is ITargetProvider)
+			destination = (child.get_Source() as ITargetProvider).GetTarget();
+		return destination == null ? null : destination.GetCanvas();
+    }
+
     private void RemovePages(PageList childCollection, Hashtable elementsToRemove)
     {
 		if (childCollection == null || childCollection.Count == 0)
@@ -163,11 +171,11 @@ internal class PageCollection : CanvasWrapper, ItemSource, ICollection, IEnumera
 		while (indexToRemove < childCollection.Count)
 		{
 			ElementBlock child = childCollection.PageAt(indexToRemove) as ElementBlock;
-			if (child == null || child.GetSource() == null || child.GetSource().GetOwnerCanvas() == null)
+			if (child == null || GetOutlinePage(child) == null)
 			{
 				indexToRemove++;
 			}
-			else if (!elementsToRemove.Contains(child.GetSource().GetOwnerCanvas()))
+			else if (!elementsToRemove.Contains(GetOutlinePage(child)))
 			{
 				indexToRemove++;
 				RemovePages(child.Content() as PageList, elementsToRemove);
@@ -185,7 +193,7 @@ internal class PageCollection : CanvasWrapper, ItemSource, ICollection, IEnumera
 					{
 						while (itemToInsert.MoveNext())
 						{
-							ElementBlock childPage = (ElementBlock)itemToInsert.GetCurrent();
+							ElementBlock childPage = (ElementBlock)itemToInsert.Current();
 							childCollection.InsertPageAt(insertIndex++, childPage);
 							childPage.SetCanvas(childCollection.Document);
 						}

@@ -16,8 +16,8 @@ namespace LanriVia
       base( context, System.Drawing.RectangleF.Empty )
     // --------
     {
-      this.SetFlags( ( this.Flags | ( ElementFlags.Container | ElementFlags.Group ) ) );
-      this.SetFlags( ( this.Flags & ( ~ElementFlags.Rendered ) ) );
+      this.Flags = ( this.Flags | ( ElementFlags.Container | ElementFlags.Group ) );
+      this.Flags = ( this.Flags & ( ~ElementFlags.Rendered ) );
     }
 
     // ----------------------------------------
@@ -31,7 +31,7 @@ namespace LanriVia
     protected override void OnInitialize()
     // ----------------------------------------
     {
-      this.SetElement( "BackupCanvas", ( IPdfElement ) ( this.MakeKey( "BackupCanvas" ) ) );
+      this.SetElementByName( "BackupCanvas", ( IPdfElement ) ( this.MakeKey( "BackupCanvas" ) ) );
 
       this.SetSelectedValue();
       this.AddToggleButtons();
@@ -82,7 +82,7 @@ namespace LanriVia
         throw new System.Exception( "sourceElementID" );
       }
 
-      return this.CreateElement( bounds, fieldName, this.GetCanvasContext() );
+      return this.CreateElement( bounds, fieldName, this.Context );
     }
 
 
@@ -189,7 +189,7 @@ namespace LanriVia
       {
         foreach ( FormRadioButtonImpl sc in this.GetChildren() )
         {
-          if ( ( ( sc.FieldName == fieldName ) ) )
+          if ( ( ( sc.GetName() == fieldName ) ) )
           {
             return sc;
           }

@@ -9,7 +9,7 @@ namespace LanriVia
 	// Summary:
 	//     Represents a collection of fonts used in a PDF document.
 	[Serializable]
-	internal class ElementCollection3 : CanvasWrapper, Outline, ICollection, IEnumerable
+	internal class ElementCollection3 : CanvasWrapper, ICollection, IEnumerable
 	{
 	    //
 	    // Summary:
@@ -43,7 +43,7 @@ namespace LanriVia
 	            while (num < count)
 	            {
 	                CanvasProxy font = GetItem(num) as CanvasProxy;
-	                if (font.GetPageMetrics() != null && font.GetPageMetrics().GetStyle() == FontStyle.Regular && font.GetSyncedCanvas().GetBounds() == fontName)
+	                if (font.GetPageMetrics() != null && font.GetPageMetrics().GetStyle() == TextStyle.Standard && font.GetSyncedCanvas().GetBounds() == fontName)
 	                {
 	                    result = font;
 	                    break;
@@ -169,7 +169,7 @@ namespace LanriVia
 	    {
 	        if ((object)font == null)
 	            throw new System.Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 9));
-	        if (GetHost().RepeatMode() != HtmlToPdfDocumentMode.ConvertPagesToImages)
+	        if (GetHost().RepeatMode() != ColorMode.Pdf)
 	            embedFont = true;
 	        return AddItem(FontFactory.CreateFromSystemFont(font, null, false, embedFont));
 	    }
@@ -271,7 +271,7 @@ namespace LanriVia
 	        {
 	            throw new System.Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 0));
 	        }
-	        if (GetHost().RepeatMode() != HtmlToPdfDocumentMode.ConvertPagesToImages)
+	        if (GetHost().RepeatMode() != ColorMode.Pdf)
 	            embedFont = true;
 	        CanvasProxy created = FontFactory.CreateFromSystemFont(font, descriptor, useDescriptor, embedFont) as CanvasProxy;
 	        if (created == null)
@@ -402,9 +402,9 @@ namespace LanriVia
 	    //
 	    // Returns:
 	    //     Returns the enumerator.
-	    public IElementEnumerator GetEnumerator2()
+	    public System.Collections.IEnumerator GetEnumerator2()
 	    {
-	        return new ElementEnumerator(this);
+	        return InnerList.GetEnumerator();
 	    }
 	}
 }

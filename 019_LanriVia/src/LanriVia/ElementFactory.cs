@@ -102,7 +102,7 @@ namespace LanriVia
 			}
 			ElementCollection2 block = new ElementCollection2(A_0);
 			block.DetachHandler(this.Document());
-			block.ApplyStyle(A_1);
+			block.Style = A_1;
 			this.ElementList().InsertElement(block);
 			this.EnableIfRendered(block);
 			this.ElementMap.SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", num), new BooleanItem(true));
@@ -225,12 +225,12 @@ namespace LanriVia
 
 		public virtual void Render()
 		{
-			ITypedEnumerator enumerator = this.ElementList().CreateCursor();
+			RepeatingCanvasEnumerator enumerator = this.ElementList().CreateCursor();
 			try
 			{
 				while (enumerator.MoveNext())
 				{
-					((CanvasElementBase)enumerator.GetCurrent()).Enable();
+					((CanvasElementBase)enumerator.TypedCurrent()).Enable();
 				}
 			}
 			finally
@@ -306,7 +306,7 @@ namespace LanriVia
 
 		private void EnsureSymbolFont()
 		{
-			if ((this.Document().Resources as ElementCollection3).FindFont(BuiltInFont.ZapfDingbats) == null)
+			if ((this.Document().Resources as ElementCollection3)[BuiltInFont.ZapfDingbats] == null)
 			{
 				FontHandle font = this.Document().Resources.AddPrimitive(BuiltInFont.ZapfDingbats);
 				this.RegisterFont(font);
@@ -319,7 +319,7 @@ namespace LanriVia
 			{
 				return this.defaultFont;
 			}
-			FontHandle font = (this.Document().Resources as ElementCollection3).FindFont(BuiltInFont.Helvetica);
+			FontHandle font = (this.Document().Resources as ElementCollection3)[BuiltInFont.Helvetica];
 			if (font == null)
 			{
 				font = this.Document().Resources.AddPrimitive(BuiltInFont.Helvetica);

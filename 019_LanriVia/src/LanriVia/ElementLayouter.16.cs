@@ -14,7 +14,7 @@ namespace LanriVia
                 throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 19));
             }
 
-            DrawSized(pos, canvas.GetSize(), canvas);
+            DrawSized(pos, canvas.Size(), canvas);
         }
 
         public void DrawAtPointWithContext(PointF pos, ElementGroup canvas, RenderContext PdfDocument)
@@ -24,7 +24,7 @@ namespace LanriVia
                 throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 11));
             }
 
-            DrawSizedWithContext(pos, canvas.GetSize(), canvas, PdfDocument);
+            DrawSizedWithContext(pos, canvas.Size(), canvas, PdfDocument);
         }
 
         public void DrawInRectangle(PointF pos, ElementGroup canvas, RenderContext PdfDocument, RectangleF canvasDestSrcRect)
@@ -34,7 +34,7 @@ namespace LanriVia
                 throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 11));
             }
 
-            RenderCanvas(pos, canvas.GetSize(), canvas, PdfDocument, canvasDestSrcRect);
+            RenderCanvas(pos, canvas.Size(), canvas, PdfDocument, canvasDestSrcRect);
         }
 
         public void DrawSized(PointF pos, SizeF size, ElementGroup canvas)
@@ -81,7 +81,7 @@ namespace LanriVia
             float renderingCanvasHeight;
             if (size.Height <= 0f)
             {
-                canvasSize = canvas.GetSize();
+                canvasSize = canvas.Size();
                 renderingCanvasHeight = canvasSize.Height;
             }
             else
@@ -217,7 +217,7 @@ namespace LanriVia
             INode firstNode = ImageNodeFactory.CreateFromPath(firstPath);
             INode secondNode = ImageNodeFactory.CreateFromPath(secondPath);
 
-            return CreateElementFromNodes(pos, size, firstNode, secondNode, PdfDocument);
+            return ComposeElement(pos, size, firstNode, secondNode, PdfDocument, RectangleF.Empty);
         }
 
         public INode CreateImageElement(PointF pos, Image firstImage, Image secondImage)

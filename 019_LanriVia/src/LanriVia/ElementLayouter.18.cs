@@ -29,11 +29,11 @@ namespace LanriVia
 
 			if (TextValue.SameValue(image.GetColorSpaceName(), null))
 			{
-				sourceNode = this.pageState.Elements().Resolve(sourceNode) as ForwardingNode;
+				sourceNode = this.pageState.Elements().AddElement(sourceNode) as ForwardingNode;
 			}
 			if (TextValue.SameValue(maskImage.GetColorSpaceName(), null))
 			{
-				maskNode = this.pageState.Elements().Resolve(maskNode) as ForwardingNode;
+				maskNode = this.pageState.Elements().AddElement(maskNode) as ForwardingNode;
 			}
 
 			image = sourceNode.GetImage();
@@ -82,7 +82,7 @@ namespace LanriVia
 			this.LogValue(image.GetColorSpaceName());
 			this.ProcessElement(context);
 			CommitRepeatingPage();
-			this.layoutState.GetPlacedNodes().Add(sourceNode);
+			this.layoutState.GetChildLayout().TryAddIndirect(sourceNode);
 			return image;
 		}
 
@@ -124,11 +124,11 @@ namespace LanriVia
 
 			if (TextValue.SameValue(image.GetColorSpaceName(), null))
 			{
-				sourceNode = this.pageState.Elements().Resolve(sourceNode) as ForwardingNode;
+				sourceNode = this.pageState.Elements().AddElement(sourceNode) as ForwardingNode;
 			}
 			if (TextValue.SameValue(maskImage.GetColorSpaceName(), null))
 			{
-				maskNode = this.pageState.Elements().Resolve(maskNode) as ForwardingNode;
+				maskNode = this.pageState.Elements().AddElement(maskNode) as ForwardingNode;
 			}
 
 			image = sourceNode.GetImage();
@@ -178,7 +178,7 @@ namespace LanriVia
 			this.LogValue(image.GetColorSpaceName());
 			this.ProcessElement(context);
 			CommitRepeatingPage();
-			this.layoutState.GetPlacedNodes().Add(sourceNode);
+			this.layoutState.GetChildLayout().TryAddIndirect(sourceNode);
 			return image;
 		}
 

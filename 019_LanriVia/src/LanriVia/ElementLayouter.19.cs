@@ -138,12 +138,12 @@ namespace LanriVia {
 			A_0 = this.ToPageUnit(A_0);
 
 			if (A_1 != null) {
-				if (A_1.GetFooter() != null && A_1.GetFooter().Enabled) {
+				if (A_1.GetFooter() != null && A_1.GetFooter().IsEnabled) {
 					__just_set =
 						(
 							this.ContentHeight -
 							this.layoutState.GetTopOffset() -
-							this.layoutState.GetMargins().Right  -
+							this.layoutState.GetBottomOffset()  -
 							A_0
 						);
 				} else {

@@ -71,7 +71,7 @@ namespace LanriVia
 
             for (int i = 0; i < segments.Length; i++)
             {
-                if (startY + segments[i].get_ThirdPoint().Y > AvailableHeight)
+                if (startY + segments[i].ThirdPoint.Y > AvailableHeight)
                 {
                     exceedsPage = true;
                     break;
@@ -196,8 +196,8 @@ namespace LanriVia
 
             for (int i = 0; i < segments.Length; i++)
             {
-                PointF thirdPoint = segments[i].get_ThirdPoint();
-                segments[i].set_ThirdPoint(new PointF(thirdPoint.X, thirdPoint.Y - yOffset));
+                PointF thirdPoint = segments[i].ThirdPoint;
+                segments[i].ThirdPoint = new PointF(thirdPoint.X, thirdPoint.Y - yOffset);
             }
 
             return point;

@@ -18,11 +18,11 @@ namespace LanriVia
 				return null;
 
 			node = element as ForwardingNode;
-			if (node.GetLabel() != null && !this.layoutState.GetChildLayout().GetNames().ContainsName(node.GetLabel()))
-				this.layoutState.GetChildLayout().Add(node);
+			if (node.GetLabel() != null)
+				this.layoutState.GetChildLayout().TryAddIndirect(node);
 
 			if (TextValue.SameValue(node.GetImage().GetColorSpaceName(), null))
-				node = pageState.Elements().Resolve(node) as ForwardingNode;
+				node = pageState.Elements().AddElement(node) as ForwardingNode;
 
 			image = node.GetImage();
 			location = this.ToPagePoint2(location);
@@ -58,7 +58,7 @@ namespace LanriVia
 			this.ProcessElement(context);
 
 			this.CommitRepeatingPage();
-			this.layoutState.GetChildLayout().Add(node);
+			this.layoutState.GetChildLayout().TryAddIndirect(node);
 
 			return image;
 		}
@@ -187,7 +187,7 @@ namespace LanriVia
 			if (page == null)
 				throw new System.Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 0));
 
-			return page.GetPage(create);
+			return page.FindPageElement(create);
 		}
 		//-------------------------------------------------------------
 		private bool IsVectorElement(RenderContext context)
@@ -219,7 +219,7 @@ namespace LanriVia
 		{
 			PdfRepeatingContent sv = PdfRepeatingContent.CreateDefault();
 
-			sv.SetData(new byte[] { startColor.R, startColor.G, startColor.B, endColor.R, endColor.G, endColor.B });
+			sv.SetBytes(new byte[] { startColor.R, startColor.G, startColor.B, endColor.R, endColor.G, endColor.B });
 			return sv;
 		}
 
@@ -266,7 +266,7 @@ namespace LanriVia
 			if (uf != null && uf.GetTransform() != null)
 			{
 				var zp = new System.Drawing.PointF[] { tp, vp };
-				this.TransformPoints(uf.GetTransform().CurrentMatrix(), zp);
+				ElementLayouter.TransformPoints(uf.GetTransform().CurrentMatrix(), zp);
 				tp = System.Drawing.Point.Ceiling(zp[0]);
 				vp = System.Drawing.Point.Ceiling(zp[1]);
 			}
@@ -297,9 +297,9 @@ namespace LanriVia
 			rp.ApplySettings(this.pageState);
 
 			var zp = new CanvasAdder();
-			zp.SetContent(rp);
+			zp.AddText(rp);
 
-			this.layoutState.GetChildLayout().Add(zp);
+			this.layoutState.GetChildLayout().SetPageTarget(zp);
 			return rp;
 		}
 	}

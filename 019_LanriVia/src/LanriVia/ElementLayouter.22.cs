@@ -52,7 +52,7 @@ namespace LanriVia
             this.AppendToPrimary(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 13));
             this.AppendToPrimary(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 13));
 
-            this.layoutState.GetRepeatingPages().Add(template as RepeatingPageCanvas);
+            this.layoutState.GetChildLayout().TryAddKeyed(template as RepeatingPageCanvas);
         }
 
         #endregion
@@ -112,7 +112,7 @@ namespace LanriVia
             RectangleF proxyBounds = proxy.Bounds();
             if (!proxyBounds.IsEmpty)
             {
-                bounds.Size = context.GetTiling().Size();
+                bounds.Size = proxy.Size();
             }
             else
             {
@@ -123,7 +123,7 @@ namespace LanriVia
 
             PointF location = new PointF(bounds.Location.X, bounds.Location.Y);
             location = this.OffsetPointToPage(location, bounds, proxy);
-            template.SetLocation(location);
+            template.Location = location;
 
             RenderMode savedMode = template.PageRenderer.RenderingMode;
             template.PageRenderer.RenderingMode = RenderMode.Template;
@@ -170,9 +170,9 @@ namespace LanriVia
 
             PdfColor2 savedStrokeColor = context.GetGlow();
             context.SetGlow(context.GetShadow());
-            this.FillPath();
+            this.WriteFillOperator(context);
             this.RenderBorder(context, context.GetGlow());
-            this.RestoreState(context);
+            this.ProcessElement(context);
             context.SetGlow(savedStrokeColor);
 
             WriteError();
@@ -369,7 +369,7 @@ namespace LanriVia
         {
             if (context != null)
             {
-                return context.GetDirection();
+                return context.GetJustify();
             }
 
             return Direction.LeftToRight;

@@ -165,7 +165,7 @@ namespace LanriVia
                 context.SetContentPadding(options);
                 options.SaveState();
             }
-            layoutState.GetChildLayout().Register(pageState, options);
+            layoutState.GetChildLayout().TryAddVisited(pageState, options);
             AppendToPrimary(PdfHelper.AddLiteralPrefix(options.Caption));
             AppendToPrimary(" ");
             AppendToPrimary(" ");
@@ -198,7 +198,14 @@ namespace LanriVia
 
         private void PaintBorder(PdfColor2 fillColor, PdfColor2 strokeColor, RenderContext context)
         {
-            FillBorderEdges(fillColor, strokeColor, context);
+            DrawBorderEdges(fillColor, strokeColor, context);
+        }
+
+        /// <summary>Writes the transform of the context and ends the element.</summary>
+        private void CloseElementState(RenderContext context)
+        {
+            ApplyContextTransform(context);
+            CommitRepeatingPage();
         }
 
         private void DrawBorderEdges(PdfColor2 fillColor, PdfColor2 strokeColor, RenderContext context)

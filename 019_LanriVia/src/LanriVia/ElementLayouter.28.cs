@@ -218,7 +218,7 @@ namespace LanriVia
 				throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key));
 			}
 			canvas.SetIsPrepared(true);
-			this.layoutState.GetFontResources().Add(proxy);
+			this.layoutState.GetChildLayout().TryAddNamed(proxy);
 			this.AppendTo(canvas.GetText().ToString(), output);
 			this.AppendTo(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key), output);
 			this.AppendTo(PdfHelper.FormatNumber(font.GetLineWidth()), output);

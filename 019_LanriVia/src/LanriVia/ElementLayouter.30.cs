@@ -11,7 +11,7 @@ namespace LanriVia
         /// <returns></returns>
         private float GetUsablePageHeight(BitmapData2 page)
         {
-            return ContentHeight - (layoutState.DefaultOffsetY + layoutState.DefaultScaleY);
+            return ContentHeight - (layoutState.GetTopOffset() + layoutState.GetBottomOffset());
         }
 
 
@@ -153,16 +153,18 @@ namespace LanriVia
         /// <param name="clipRectangle"></param>
         private void LayoutChildElements(System.Drawing.PointF location, System.Drawing.SizeF size, ElementGroup group, RenderContext context, System.Drawing.RectangleF clipRectangle)
         {
+            RepeatingCanvas buffer;
+
             #region parameters validate
 
             if (group == null)
                 throw new System.Exception("Arg_ParamName_Name, ContentTemplate");
             else
             {
-                RepeatingCanvas buffer = group as RepeatingCanvas;
+                buffer = group as RepeatingCanvas;
 
-                layoutState.RepeatingCanvases().Add(buffer);
-                ToPageSize(group.Size());
+                layoutState.GetChildLayout().TryAddReferenced(buffer);
+                ToPageSize(buffer.Size());
 
                 location = ToPagePoint2(location);
                 size = ToPageSize(size);
@@ -182,12 +184,12 @@ namespace LanriVia
             // add group matrix
             TransformMatrix matrix = new TransformMatrix();
             matrix.Translate(location.X, location.Y);
-            matrix.Scale(size.Width / group.Size().Width,
-                size.Height / group.Size().Height);
+            matrix.Scale(size.Width / buffer.Size().Width,
+                size.Height / buffer.Size().Height);
             WriteValue(matrix);
 
             // write the canvas content
-            WriteNode(buffer.GetContent());
+            LogValue(buffer.GetContent());
 
             ProcessElement(context);
 
@@ -268,7 +270,7 @@ namespace LanriVia
             do
             {
                 remainingHeight -= rectangle.Height;
-                text = page.PageRenderer.DrawTextCore(rectangle, text, font, context, clipRectangle);
+                text = page.GetPainter().DrawTextCore(rectangle, text, font, context, clipRectangle);
 
                 if (text.Length == 0 && !(remainingHeight > 0f))
                     break;

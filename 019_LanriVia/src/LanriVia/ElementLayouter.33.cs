@@ -51,7 +51,7 @@ namespace LanriVia
 			A_0.Height -= lineWidth;
 			A_1.GetHeader();
 			RenderContext outlineContext = CreateDefaultOptions();
-			outlineContext.SetTransform(A_1.GetTransform());
+			outlineContext.GetTransform().SetCurrentMatrix(A_1.GetTransform().CurrentMatrix());
 			outlineContext.SetZoom(lineWidth);
 			outlineContext.SetGlow(PdfColor2.FromColor(colors.Left()));
 			outlineContext.SetShadow(PdfColor2.Empty);
@@ -102,7 +102,7 @@ namespace LanriVia
 				WritePathPoint(point);
 			}
 			this.ClosePath();
-			PaintPath(A_1);
+			PaintPath(A_1.GetShadow(), A_1.GetGlow(), A_1);
 			ProcessElement(A_1);
 			CommitRepeatingPage();
 		}

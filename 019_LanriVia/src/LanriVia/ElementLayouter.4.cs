@@ -103,7 +103,7 @@ namespace LanriVia
 				context.SetCurrentPage(-1);
 			}
 
-			ArgumentSet arguments = new ArgumentSet(PdfHelper.RequireParams(new object[] { location, text, font, context, clipBounds }), PlaceholderKind.ᜃ);
+			ArgumentSet arguments = new ArgumentSet(PdfHelper.RequireParams(new object[] { location, text, font, context, clipBounds }), PlaceholderKind.TextAtPoint);
 			this.RaiseChanged(arguments);
 
 			if (arguments.GetChanged())
@@ -118,7 +118,7 @@ namespace LanriVia
 			if (font == null)
 				throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 15));
 
-			this.ᜊ(context);
+			this.BeginOptionalContent(context);
 
 			if (this.HasRectangleTarget(clipBounds, context))
 				this.RenderRectangleElement(context, clipBounds);
@@ -141,7 +141,7 @@ namespace LanriVia
 			if (this.HasRectangleTarget(clipBounds, context))
 				this.ProcessElement(context);
 
-			this.ᜉ(context);
+			this.EndOptionalContent(context);
 
 			CommitRepeatingPage();
 		}
@@ -225,10 +225,10 @@ namespace LanriVia
 				point.X = this.ToPageUnit(point.X);
 				point.Y = this.ToPageUnit(point.Y);
 				point = this.ToPagePoint(point);
-				this.ᜇ(point);
+				this.WritePathPoint(point);
 			}
 
-			this.ᜈ();
+			this.ClosePath();
 			this.DrawOutline(context);
 			this.ProcessElement(context);
 

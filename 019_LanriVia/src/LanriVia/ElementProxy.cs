@@ -21,6 +21,26 @@ namespace LanriVia
 			this.canvas = this.walker.WrapRectangleBox(bounds) as RepeatingCanvas;
 		}
 
+		CanvasContent PdfTemplate.PageRenderer
+		{
+			get
+			{
+				return this.Id();
+			}
+		}
+
+		PointF PdfTemplate.Location
+		{
+			get
+			{
+				return this.Location();
+			}
+			set
+			{
+				this.SetLocation(value);
+			}
+		}
+
 		public CanvasContent Id()
 		{
 			return this.Layout().Layout();

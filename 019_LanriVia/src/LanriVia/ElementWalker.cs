@@ -59,7 +59,7 @@ namespace LanriVia
 			return pageWriter;
 		}
 
-		public IItemSource Elements()
+		public ImageCollection Elements()
 		{
 			return content;
 		}

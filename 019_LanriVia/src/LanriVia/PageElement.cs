@@ -17,6 +17,11 @@ namespace LanriVia
         private bool visible;
         private ElementBounds bounds;
 
+        internal CanvasElement GetCanvas()
+        {
+            return this.canvasElement;
+        }
+
         public IBoundsAccessor GetSettings()
         {
             return this.canvasElement.GetSettings();
@@ -73,14 +78,14 @@ namespace LanriVia
 
         public FieldFlags GetLayoutItem()
         {
-            return this.canvasElement.CreateLayout().ᜉ();
+            return this.canvasElement.CreateLayout().Options();
         }
 
         public void SetLayoutItem(FieldFlags value)
         {
-            if (this.canvasElement.CreateLayout().ᜉ() != value)
+            if (this.canvasElement.CreateLayout().Options() != value)
             {
-                this.canvasElement.CreateLayout().ᜊ(value);
+                this.canvasElement.CreateLayout().SetOptions(value);
             }
         }
 
@@ -120,7 +125,7 @@ namespace LanriVia
             this.pageEvent = new RepeatingCanvasPageEvent(this.document, this);
             this.GetDocument().RegisterElement(this.pageEvent);
             ElementFactory factory = document.ContentWriter as ElementFactory;
-            this.canvasElement = factory.ᜃ(canvasContext, rectangle, this.pageEvent);
+            this.canvasElement = factory.AddPageEventCanvas(canvasContext, rectangle, this.pageEvent);
         }
     }
 }

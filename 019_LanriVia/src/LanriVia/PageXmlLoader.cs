@@ -5,10 +5,8 @@ using System.Xml;
 
 namespace LanriVia
 {
-	[System.Reflection.DefaultMember("Item")]
 	internal class PageXmlLoader
 	{
-		[System.Reflection.DefaultMember("Item")]
 		internal class XmlNodeFinder
 		{
 			private PageXmlLoader loader;
