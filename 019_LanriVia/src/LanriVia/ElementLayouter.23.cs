@@ -210,7 +210,7 @@ namespace LanriVia
                 WriteFloat(context.GetZoom());
 
                 WriteDirection(context.GetDirection());
-                WritePageNumber(context.GetPageNumber());
+                WritePageNumber(context.GetDivider());
                 WriteAlignment(context.GetPlacement());
             }
         }

@@ -134,7 +134,7 @@ namespace LanriVia
             EmitCoordinates(x0, y0);
             if (context != null)
             {
-                AppendToSecondary(context.GetLimit());
+                AppendToSecondary(context.GetLimit().ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
             WriteCurveOperands(x1, y1, x2, y2, x3, y3);
             CommitRepeatingPage();

@@ -230,7 +230,7 @@ namespace LanriVia
 
 		if (context != null)
 		{
-		  PdfColor2 backColor = context.GetBackgroundColor();
+		  PdfColor2 backColor = context.GetShadow();
 		  if (!backColor.IsEmpty)
 		  {
 			context.SetZoom(0f);

@@ -110,7 +110,7 @@ namespace LanriVia
 		internal void CommitRepeatingPage()
 		{
 			LayoutResult result = new LayoutResult(OutputBuffer.ToString(), Style, ContentBuffer.ToString());
-			LayoutSize.Add(result);
+			LayoutSize.Add2(result);
 			Reset();
 		}
 

@@ -281,7 +281,7 @@ namespace LanriVia
 			this.AddVerticalLine();
 			this.AddLogo();
 			this.AddPanel();
-			if (this.get_Owner() == ColorMode.Hidden)
+			if (this.Owner == ColorMode.Hidden)
 			{
 				this.AddHeader();
 			}

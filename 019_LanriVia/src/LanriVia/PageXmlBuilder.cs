@@ -13,7 +13,7 @@ namespace LanriVia
 
         private XmlNamespaceManager namespaceManager;
 
-        private PageState pageState;
+        private ContentBuffer pageState;
 
         [System.Runtime.CompilerServices.SpecialName]
         public ElementWalker Node()
