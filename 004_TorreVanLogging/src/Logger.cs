@@ -106,6 +106,16 @@ namespace TorreVan.Logging
             Write(message, "", severity, CacheGuid);
         }
 
+        public static void Write(string message, LogSeverity severity)
+        {
+            Write(message, severity, (Guid?)null);
+        }
+
+        public static void WriteException(Exception ex, string scope)
+        {
+            WriteException(ex, scope, LogSeverity.Error);
+        }
+
         public static void WriteException(Exception ex, string scope, LogSeverity severity)
         {
             WriteException("", ex, scope, severity);
@@ -221,6 +231,11 @@ namespace TorreVan.Logging
         , Warn = 3
         , Error = 4
         , Fatal_Error = 5
+        , Debug = InfoUnimportant
+        , DEBUG = InfoUnimportant
+        , INFO = InfoImportant
+        , ERROR = Error
+        , E = Error
     }
 
 }
