@@ -371,7 +371,7 @@ namespace LanriVia
 			return fontResources;
 		}
 
-		public ItemSource Pages
+		public PageCollection Pages
 		{
 			get
 			{

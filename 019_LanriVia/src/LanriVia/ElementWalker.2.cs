@@ -171,6 +171,28 @@ namespace LanriVia
 			painter.DrawTextCore(bounds, text, font, context, RectangleF.Empty);
 		}
 
+		public RepeatingCanvas7 CreateUriLink(CanvasContext page, RectangleF bounds, string uri)
+		{
+			return new RepeatingCanvas7(bounds, page, uri);
+		}
+
+		public TextAnnotation CreateTextAnnotation(CanvasContext page, RectangleF bounds, string text)
+		{
+			return new TextAnnotation(bounds, page, text);
+		}
+
+		/// <summary>Embeds the file in the document.</summary>
+		public void AddFileAttachment(string file, string description)
+		{
+			this.EmitPageElement(new FileSource(file), Path.GetFileName(file), description);
+		}
+
+		/// <summary>Embeds the content of the stream in the document under the given file name.</summary>
+		public void AddStreamAttachment(Stream stream, string name, string description)
+		{
+			this.EmitPageElement(new FileSource(stream), name, description);
+		}
+
 		public CanvasContext BuildDefaultElement()
 		{
 			CanvasContext page = this.elementFactory.AddPage(this.Destination);

@@ -77,7 +77,7 @@ namespace LanriVia
 
 		public NativeFlags State()
 		{
-			if (!pageWriter.HasPendingCanvas())
+			if (!Renderer().HasPendingCanvas())
 			{
 				return NativeFlags.None;
 			}
@@ -86,7 +86,7 @@ namespace LanriVia
 
 		public void SetState(NativeFlags state)
 		{
-			pageWriter.SetBusy(state == NativeFlags.Busy);
+			Renderer().SetBusy(state == NativeFlags.Busy);
 		}
 
 		public ColorMode RepeatMode()
@@ -174,6 +174,62 @@ namespace LanriVia
 		public ElementWalker()
 		{
 			InitializeState();
+		}
+
+		/// <summary>Opens the PDF document read from the stream.</summary>
+		public ElementWalker(System.IO.Stream stream)
+			: this(stream, null)
+		{
+		}
+
+		/// <summary>Opens the encrypted PDF document read from the stream with its user password.</summary>
+		public ElementWalker(System.IO.Stream stream, string password)
+		{
+			this.fileName = password;
+			this.LoadFromStream(stream);
+		}
+
+		public ElementWalker(string file)
+			: this(file, null)
+		{
+		}
+
+		public ElementWalker(string file, string password)
+			: this(new System.IO.FileStream(file, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read), password)
+		{
+		}
+
+		public static RenderContext CreateRenderContext()
+		{
+			return new CanvasSettings();
+		}
+
+		/// <summary>
+		/// Writes the document: the page end handlers finish the pages first; a loaded document they copied
+		/// unchanged is not written again.
+		/// </summary>
+		public void SaveToStream(System.IO.Stream stream)
+		{
+			PdfStreamWriter writer = new PdfStreamWriter(stream, this.textEncoding);
+			writer.Owner = this;
+			PageEventArgs args = new PageEventArgs(writer);
+			long start = stream.Position;
+			this.RaisePageStart(args);
+			this.RaisePageEnd(args);
+			if (stream.Position == start)
+			{
+				this.WriteContent(writer);
+				this.Renderer().WriteContent(writer);
+			}
+			writer.Flush();
+		}
+
+		public void SaveToFile(string file)
+		{
+			using (System.IO.FileStream stream = new System.IO.FileStream(file, System.IO.FileMode.Create, System.IO.FileAccess.Write))
+			{
+				this.SaveToStream(stream);
+			}
 		}
 
 		public ElementWalker(ColorMode mode, ColorSpaceKind template, ColorProfileKind profile)

@@ -100,6 +100,16 @@ namespace LanriVia
 			this.SetText("Keywords", value);
 		}
 
+		public string GetCreator()
+		{
+			return this.GetText("Creator");
+		}
+
+		public void SetCreator(string value)
+		{
+			this.SetText("Creator", value);
+		}
+
 		public string GetProducer()
 		{
 			return this.GetText("Producer");

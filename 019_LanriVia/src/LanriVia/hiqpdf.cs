@@ -20,7 +20,7 @@ namespace LanriVia
       }
    }
 
-   internal sealed class StyledElement:  ElementBase2
+   internal sealed class StyledElement
    {
       public string  Title
       {
