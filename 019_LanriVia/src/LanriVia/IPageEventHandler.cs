@@ -1,7 +1,7 @@
 namespace LanriVia
 {
 	/// <summary>
-	/// The viewer preferences and page count of a document; RepeatingCanvasPageEvent2 implements them.
+	/// The viewer preferences of a document; RepeatingCanvasPageEvent2 implements them.
 	/// </summary>
 	internal interface IPageEventHandler
 	{
@@ -33,7 +33,5 @@ namespace LanriVia
 
 		/// <summary>Page layout.</summary>
 		PageContent PageContent { get; set; }
-
-		int GetPageCount();
 	}
 }
