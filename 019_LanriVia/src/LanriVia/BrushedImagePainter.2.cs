@@ -32,7 +32,7 @@ namespace LanriVia
                 return;
             }
             RenderContext context = PdfContentBuilder.CreateStroke(this, pen);
-            if (context != null && context.GetStyle() != null && context.GetStyle().GetKind() == 0)
+            if (context != null && context.GetItemAlignment() != null && context.GetItemAlignment().GetItemCount() == 0)
             {
                 return;
             }
@@ -54,14 +54,14 @@ namespace LanriVia
             this.ProcessDrawQueue();
             if (!this.UseFallbackRenderer)
             {
-                this.Renderer().DrawImage(destRect.Location, image, destRect.Size, context, this.GetBounds());
+                this.Renderer().DrawImage(destRect.Location, image, destRect.Size, 0f, 0f, context, this.GetBounds());
             }
             else if (this.Segments != null && this.Segments.Length != 0)
             {
                 TextFragment[] segments = this.Segments;
                 for (int i = 0; i < segments.Length; i++)
                 {
-                    segments[i].Page.DrawImage(destRect.Location, image, destRect.Size, context, this.GetBounds());
+                    segments[i].Page.DrawImage(destRect.Location, image, destRect.Size, 0f, 0f, context, this.GetBounds());
                 }
             }
             if (this.textItems != null)
@@ -69,7 +69,7 @@ namespace LanriVia
                 TableCell[] cells = this.textItems;
                 for (int i = 0; i < cells.Length; i++)
                 {
-                    cells[i].Page.DrawImage(destRect.Location, image, destRect.Size, context, this.GetBounds());
+                    cells[i].Page.DrawImage(destRect.Location, image, destRect.Size, 0f, 0f, context, this.GetBounds());
                 }
             }
             if (this.imageItems != null)
@@ -77,7 +77,7 @@ namespace LanriVia
                 TableColumn[] columns = this.imageItems;
                 for (int i = 0; i < columns.Length; i++)
                 {
-                    columns[i].Page.DrawImage(destRect.Location, image, destRect.Size, context, this.GetBounds());
+                    columns[i].Page.DrawImage(destRect.Location, image, destRect.Size, 0f, 0f, context, this.GetBounds());
                 }
             }
         }
@@ -105,14 +105,14 @@ namespace LanriVia
             this.ProcessDrawQueue();
             if (!this.UseFallbackRenderer)
             {
-                this.Renderer().DrawImage(destRect.Location, image, destRect.Size, context, this.GetBounds());
+                this.Renderer().DrawImage(destRect.Location, image, destRect.Size, 0f, 0f, context, this.GetBounds());
             }
             else if (this.Segments != null && this.Segments.Length != 0)
             {
                 TextFragment[] segments = this.Segments;
                 for (int i = 0; i < segments.Length; i++)
                 {
-                    segments[i].Page.DrawImage(destRect.Location, image, destRect.Size, context, this.GetBounds());
+                    segments[i].Page.DrawImage(destRect.Location, image, destRect.Size, 0f, 0f, context, this.GetBounds());
                 }
             }
             if (this.textItems != null)
@@ -120,7 +120,7 @@ namespace LanriVia
                 TableCell[] cells = this.textItems;
                 for (int i = 0; i < cells.Length; i++)
                 {
-                    cells[i].Page.DrawImage(destRect.Location, image, destRect.Size, context, this.GetBounds());
+                    cells[i].Page.DrawImage(destRect.Location, image, destRect.Size, 0f, 0f, context, this.GetBounds());
                 }
             }
             if (this.imageItems != null)
@@ -128,7 +128,7 @@ namespace LanriVia
                 TableColumn[] columns = this.imageItems;
                 for (int i = 0; i < columns.Length; i++)
                 {
-                    columns[i].Page.DrawImage(destRect.Location, image, destRect.Size, context, this.GetBounds());
+                    columns[i].Page.DrawImage(destRect.Location, image, destRect.Size, 0f, 0f, context, this.GetBounds());
                 }
             }
         }

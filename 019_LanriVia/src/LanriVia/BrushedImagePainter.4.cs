@@ -51,7 +51,7 @@ namespace LanriVia
 				stroke.SetZoom(stroke.GetZoom() + extraWidth);
 			}
 
-			if (stroke != null && stroke.GetContentPadding() != null && stroke.GetContentPadding().GetCount() == 0)
+			if (stroke != null && stroke.GetItemAlignment() != null && stroke.GetItemAlignment().GetItemCount() == 0)
 			{
 				return;
 			}
@@ -63,13 +63,13 @@ namespace LanriVia
 				PointF end = A_1[i];
 				if (!UseFallbackRenderer)
 				{
-					Renderer().DrawLine(start, end, stroke, GetBounds());
+					Renderer().DrawLineCore(start, end, stroke, GetBounds());
 				}
 				else if (Segments != null && Segments.Length != 0)
 				{
 					foreach (TextFragment segment in Segments)
 					{
-						segment.Page.DrawLine(start, end, stroke, GetBounds());
+						segment.Page.DrawLineCore(start, end, stroke, GetBounds());
 					}
 				}
 
@@ -77,7 +77,7 @@ namespace LanriVia
 				{
 					foreach (TableCell item in textItems)
 					{
-						item.Page.DrawLine(start, end, stroke, GetBounds());
+						item.Page.DrawLineCore(start, end, stroke, GetBounds());
 					}
 				}
 
@@ -85,7 +85,7 @@ namespace LanriVia
 				{
 					foreach (TableColumn item in imageItems)
 					{
-						item.Page.DrawLine(start, end, stroke, GetBounds());
+						item.Page.DrawLineCore(start, end, stroke, GetBounds());
 					}
 				}
 
@@ -127,7 +127,7 @@ namespace LanriVia
 			}
 
 			RenderContext stroke = PdfContentBuilder.CreateStroke(this, A_0);
-			if (stroke != null && stroke.GetContentPadding() != null && stroke.GetContentPadding().GetCount() == 0)
+			if (stroke != null && stroke.GetItemAlignment() != null && stroke.GetItemAlignment().GetItemCount() == 0)
 			{
 				return;
 			}
@@ -154,7 +154,7 @@ namespace LanriVia
 			}
 
 			RenderContext stroke = PdfContentBuilder.CreateStroke(this, A_0);
-			if (stroke != null && stroke.GetContentPadding() != null && stroke.GetContentPadding().GetCount() == 0)
+			if (stroke != null && stroke.GetItemAlignment() != null && stroke.GetItemAlignment().GetItemCount() == 0)
 			{
 				return;
 			}
@@ -162,13 +162,13 @@ namespace LanriVia
 			ProcessDrawQueue();
 			if (!UseFallbackRenderer)
 			{
-				Renderer().DrawLines(A_1, stroke, GetBounds());
+				Renderer().DrawPolygonInBounds(A_1, stroke, GetBounds());
 			}
 			else if (Segments != null && Segments.Length != 0)
 			{
 				foreach (TextFragment segment in Segments)
 				{
-					segment.Page.DrawLines(A_1, stroke, GetBounds());
+					segment.Page.DrawPolygonInBounds(A_1, stroke, GetBounds());
 				}
 			}
 
@@ -176,7 +176,7 @@ namespace LanriVia
 			{
 				foreach (TableCell item in textItems)
 				{
-					item.Page.DrawLines(A_1, stroke, GetBounds());
+					item.Page.DrawPolygonInBounds(A_1, stroke, GetBounds());
 				}
 			}
 
@@ -184,7 +184,7 @@ namespace LanriVia
 			{
 				foreach (TableColumn item in imageItems)
 				{
-					item.Page.DrawLines(A_1, stroke, GetBounds());
+					item.Page.DrawPolygonInBounds(A_1, stroke, GetBounds());
 				}
 			}
 		}

@@ -33,13 +33,13 @@ namespace LanriVia
                 throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 15));
             }
             RenderContext context = PdfContentBuilder.CreateTextFill(this, brush, format);
-            PdfColor2 fillColor = context.GetFillColor();
+            PdfColor2 fillColor = context.GetShadow();
             if (!fillColor.IsEmpty)
             {
-                context.SetTextColor(context.GetFillColor());
-                context.SetFillColor(PdfColor2.Empty);
+                context.SetShadow(context.GetShadow());
+                context.SetShadow(PdfColor2.Empty);
             }
-            context.SetCharSpacing(context.GetCharSpacing() + spacing);
+            context.SetInset(context.GetInset() + spacing);
             FontHandle fontHandle = null;
             if (useFontDescriptor)
             {
@@ -49,27 +49,18 @@ namespace LanriVia
             {
                 fontHandle = useGlyphs ? this.CreateGlyphRun(glyphs, font) : this.CreateTextRun(text, font);
             }
-            if (!this.UseFallbackRenderer)
-            {
-                fontHandle.SetResourceName(this.Renderer().RegisterFont(fontHandle.GetFont(), this.Renderer().GetResources(), DpiSettings.Default));
-            }
-            else if (this.Segments != null && this.Segments.Length != 0)
-            {
-                TextFragment[] segments = this.Segments;
-                fontHandle.SetResourceName(segments[0].Page.RegisterFont(fontHandle.GetFont(), segments[0].Page.GetResources(), DpiSettings.Default));
-            }
             this.ProcessDrawQueue();
             bounds.Width = 2147483647f;
             if (!this.UseFallbackRenderer)
             {
-                this.Renderer().DrawText(bounds, text, glyphs, useGlyphs, fontHandle, context, clipBounds, flag);
+                this.Renderer().RenderContent(bounds, text, glyphs, useGlyphs, fontHandle, context, clipBounds, flag);
             }
             else if (this.Segments != null && this.Segments.Length != 0)
             {
                 TextFragment[] segments = this.Segments;
                 for (int i = 0; i < segments.Length; i++)
                 {
-                    segments[i].Page.DrawText(bounds, text, glyphs, useGlyphs, fontHandle, context, clipBounds, flag);
+                    segments[i].Page.RenderContent(bounds, text, glyphs, useGlyphs, fontHandle, context, clipBounds, flag);
                 }
             }
             if (this.textItems != null)
@@ -77,7 +68,7 @@ namespace LanriVia
                 TableCell[] cells = this.textItems;
                 for (int i = 0; i < cells.Length; i++)
                 {
-                    cells[i].Page.DrawText(bounds, text, glyphs, useGlyphs, fontHandle, context, clipBounds, flag);
+                    cells[i].Page.RenderContent(bounds, text, glyphs, useGlyphs, fontHandle, context, clipBounds, flag);
                 }
             }
             if (this.imageItems != null)
@@ -85,7 +76,7 @@ namespace LanriVia
                 TableColumn[] columns = this.imageItems;
                 for (int i = 0; i < columns.Length; i++)
                 {
-                    columns[i].Page.DrawText(bounds, text, glyphs, useGlyphs, fontHandle, context, clipBounds, flag);
+                    columns[i].Page.RenderContent(bounds, text, glyphs, useGlyphs, fontHandle, context, clipBounds, flag);
                 }
             }
         }
@@ -121,7 +112,7 @@ namespace LanriVia
                 return;
             }
             RenderContext context = PdfContentBuilder.CreateFill(this, brush);
-            if (context != null && context.GetPattern() != null && context.GetPattern().GetItemCount() == 0)
+            if (context != null && context.GetItemAlignment() != null && context.GetItemAlignment().GetItemCount() == 0)
             {
                 return;
             }
@@ -144,7 +135,7 @@ namespace LanriVia
                 return;
             }
             RenderContext context = PdfContentBuilder.CreateFill(this, brush);
-            if (context != null && context.GetPattern() != null && context.GetPattern().GetItemCount() == 0)
+            if (context != null && context.GetItemAlignment() != null && context.GetItemAlignment().GetItemCount() == 0)
             {
                 return;
             }
@@ -162,21 +153,21 @@ namespace LanriVia
                 return;
             }
             RenderContext context = PdfContentBuilder.CreateFill(this, brush);
-            if (context != null && context.GetPattern() != null && context.GetPattern().GetItemCount() == 0)
+            if (context != null && context.GetItemAlignment() != null && context.GetItemAlignment().GetItemCount() == 0)
             {
                 return;
             }
             this.ProcessDrawQueue();
             if (!this.UseFallbackRenderer)
             {
-                this.Renderer().DrawOffsetRectangle(rect, offsetX, offsetY, context, this.GetBounds());
+                this.Renderer().DrawRectCore(rect, context, this.GetBounds());
             }
             else if (this.Segments != null && this.Segments.Length != 0)
             {
                 TextFragment[] segments = this.Segments;
                 for (int i = 0; i < segments.Length; i++)
                 {
-                    segments[i].Page.DrawOffsetRectangle(rect, offsetX, offsetY, context, this.GetBounds());
+                    segments[i].Page.DrawRectCore(rect, context, this.GetBounds());
                 }
             }
             if (this.textItems != null)
@@ -184,7 +175,7 @@ namespace LanriVia
                 TableCell[] cells = this.textItems;
                 for (int i = 0; i < cells.Length; i++)
                 {
-                    cells[i].Page.DrawOffsetRectangle(rect, offsetX, offsetY, context, this.GetBounds());
+                    cells[i].Page.DrawRectCore(rect, context, this.GetBounds());
                 }
             }
             if (this.imageItems != null)
@@ -192,7 +183,7 @@ namespace LanriVia
                 TableColumn[] columns = this.imageItems;
                 for (int i = 0; i < columns.Length; i++)
                 {
-                    columns[i].Page.DrawOffsetRectangle(rect, offsetX, offsetY, context, this.GetBounds());
+                    columns[i].Page.DrawRectCore(rect, context, this.GetBounds());
                 }
             }
         }

@@ -22,21 +22,21 @@ namespace LanriVia
 				return;
 			}
 			context = PdfContentBuilder.CreateFill(this, brush);
-			if (context != null && context.FillColor() != null && context.FillColor().Alpha() == 0)
+			if (context != null && !context.GetShadow().IsEmpty && context.GetShadow().Alpha == 0)
 			{
 				return;
 			}
 			ProcessDrawQueue();
 			if (!UseFallbackRenderer)
 			{
-				Renderer().FillPolygon(points, context, GetBounds());
+				Renderer().DrawPolygonInBounds(points, context, GetBounds());
 			}
 			else if (Segments != null && Segments.Length != 0)
 			{
 				TextFragment[] array = Segments;
 				for (int i = 0; i < array.Length; i++)
 				{
-					array[i].Page.FillPolygon(points, context, GetBounds());
+					array[i].Page.DrawPolygonInBounds(points, context, GetBounds());
 				}
 			}
 			if (textItems != null)
@@ -44,7 +44,7 @@ namespace LanriVia
 				TableCell[] array3 = textItems;
 				for (int i = 0; i < array3.Length; i++)
 				{
-					array3[i].Page.FillPolygon(points, context, GetBounds());
+					array3[i].Page.DrawPolygonInBounds(points, context, GetBounds());
 				}
 			}
 			if (imageItems != null)
@@ -52,7 +52,7 @@ namespace LanriVia
 				TableColumn[] array2 = imageItems;
 				for (int i = 0; i < array2.Length; i++)
 				{
-					array2[i].Page.FillPolygon(points, context, GetBounds());
+					array2[i].Page.DrawPolygonInBounds(points, context, GetBounds());
 				}
 			}
 		}
@@ -73,7 +73,7 @@ namespace LanriVia
 				return;
 			}
 			context = PdfContentBuilder.CreateFill(this, brush);
-			if (context != null && context.FillColor() != null && context.FillColor().Alpha() == 0)
+			if (context != null && !context.GetShadow().IsEmpty && context.GetShadow().Alpha == 0)
 			{
 				return;
 			}
@@ -83,14 +83,14 @@ namespace LanriVia
 				RectangleF rectangleF = rects[i];
 				if (!UseFallbackRenderer)
 				{
-					Renderer().FillRectangle(rectangleF, context, GetBounds());
+					Renderer().DrawRectCore(rectangleF, context, GetBounds());
 				}
 				else if (Segments != null && Segments.Length != 0)
 				{
 					TextFragment[] array = Segments;
 					foreach (TextFragment segment in array)
 					{
-						segment.Page.FillRectangle(rectangleF, context, GetBounds());
+						segment.Page.DrawRectCore(rectangleF, context, GetBounds());
 					}
 				}
 				if (textItems != null)
@@ -98,7 +98,7 @@ namespace LanriVia
 					TableCell[] array3 = textItems;
 					foreach (TableCell obj2 in array3)
 					{
-						obj2.Page.FillRectangle(rectangleF, context, GetBounds());
+						obj2.Page.DrawRectCore(rectangleF, context, GetBounds());
 					}
 				}
 				if (imageItems != null)
@@ -106,7 +106,7 @@ namespace LanriVia
 					TableColumn[] array2 = imageItems;
 					foreach (TableColumn obj in array2)
 					{
-						obj.Page.FillRectangle(rectangleF, context, GetBounds());
+						obj.Page.DrawRectCore(rectangleF, context, GetBounds());
 					}
 				}
 			}

@@ -104,18 +104,18 @@ namespace LanriVia
 			{
 				return;
 			}
-			CanvasContext canvasContext = Renderer().GetContext() as CanvasContext;
+			CanvasContext canvasContext = Renderer().Layout as CanvasContext;
 			if (canvasContext == null)
 			{
 				return;
 			}
-			Thickness margin = canvasContext.GetMargin();
+			Thickness margin = canvasContext.GetEventHub();
 			renderState = new Thickness();
 			renderState.Left = margin.Left;
 			renderState.Bottom = margin.Bottom;
 			renderState.Top = margin.Top;
 			renderState.Right = margin.Right;
-			canvasContext.GetMargin().All = 0f;
+			canvasContext.GetEventHub().All = 0f;
 		}
 
 		public override void ReleaseResources()
@@ -126,10 +126,10 @@ namespace LanriVia
 			}
 			if (!UseFallbackRenderer)
 			{
-				CanvasContext canvasContext = Renderer().GetContext() as CanvasContext;
+				CanvasContext canvasContext = Renderer().Layout as CanvasContext;
 				if (canvasContext != null)
 				{
-					Thickness margin = canvasContext.GetMargin();
+					Thickness margin = canvasContext.GetEventHub();
 					margin.Left = renderState.Left;
 					margin.Bottom = renderState.Bottom;
 					margin.Top = renderState.Top;
@@ -171,14 +171,14 @@ namespace LanriVia
 			float extraHeight = halfHeight - radius;
 			if (!UseFallbackRenderer)
 			{
-				this.Renderer().DrawRectangle(centerX, centerY, radius, extraWidth, extraHeight, A_1, this.GetBounds());
+				this.Renderer().DrawEllipseClipped(centerX, centerY, radius, extraWidth, extraHeight, A_1, this.GetBounds());
 			}
 			else if (this.Segments != null && this.Segments.Length != 0)
 			{
 				TextFragment[] segments = this.Segments;
 				for (int i = 0; i < segments.Length; i++)
 				{
-					segments[i].Page.DrawRectangle(centerX, centerY, radius, extraWidth, extraHeight, A_1, this.GetBounds());
+					segments[i].Page.DrawEllipseClipped(centerX, centerY, radius, extraWidth, extraHeight, A_1, this.GetBounds());
 				}
 			}
 			if (this.textItems != null)
@@ -186,7 +186,7 @@ namespace LanriVia
 				TableCell[] cells = this.textItems;
 				for (int i = 0; i < cells.Length; i++)
 				{
-					cells[i].Page.DrawRectangle(centerX, centerY, radius, extraWidth, extraHeight, A_1, this.GetBounds());
+					cells[i].Page.DrawEllipseClipped(centerX, centerY, radius, extraWidth, extraHeight, A_1, this.GetBounds());
 				}
 			}
 			if (this.imageItems != null)
@@ -194,7 +194,7 @@ namespace LanriVia
 				TableColumn[] columns = this.imageItems;
 				for (int i = 0; i < columns.Length; i++)
 				{
-					columns[i].Page.DrawRectangle(centerX, centerY, radius, extraWidth, extraHeight, A_1, this.GetBounds());
+					columns[i].Page.DrawEllipseClipped(centerX, centerY, radius, extraWidth, extraHeight, A_1, this.GetBounds());
 				}
 			}
 		}
@@ -209,20 +209,20 @@ namespace LanriVia
 			{
 				throw new System.Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 4));
 			}
-			A_1.SetFillKind(this.GetPathFillKind(A_0));
+			A_1.SetImage(this.GetPathFillKind(A_0));
 			System.Drawing.Drawing2D.PathPointType[] pointTypes = this.GetPathPointTypes(A_0);
 			System.Drawing.Drawing2D.Matrix transform = CurrentGraphics().Transform;
 			System.Drawing.RectangleF bounds = A_0.GetBounds(transform);
 			if (!UseFallbackRenderer)
 			{
-				this.Renderer().DrawPath(A_0.PathPoints, pointTypes, A_1, bounds, this.GetBounds());
+				this.Renderer().RenderPathElements(A_0.PathPoints, pointTypes, A_1, bounds, this.GetBounds());
 			}
 			else if (this.Segments != null && this.Segments.Length != 0)
 			{
 				TextFragment[] segments = this.Segments;
 				for (int i = 0; i < segments.Length; i++)
 				{
-					segments[i].Page.DrawPath(A_0.PathPoints, pointTypes, A_1, bounds, this.GetBounds());
+					segments[i].Page.RenderPathElements(A_0.PathPoints, pointTypes, A_1, bounds, this.GetBounds());
 				}
 			}
 			if (this.textItems != null)
@@ -230,7 +230,7 @@ namespace LanriVia
 				TableCell[] cells = this.textItems;
 				for (int i = 0; i < cells.Length; i++)
 				{
-					cells[i].Page.DrawPath(A_0.PathPoints, pointTypes, A_1, bounds, this.GetBounds());
+					cells[i].Page.RenderPathElements(A_0.PathPoints, pointTypes, A_1, bounds, this.GetBounds());
 				}
 			}
 			if (this.imageItems != null)
@@ -238,7 +238,7 @@ namespace LanriVia
 				TableColumn[] columns = this.imageItems;
 				for (int i = 0; i < columns.Length; i++)
 				{
-					columns[i].Page.DrawPath(A_0.PathPoints, pointTypes, A_1, bounds, this.GetBounds());
+					columns[i].Page.RenderPathElements(A_0.PathPoints, pointTypes, A_1, bounds, this.GetBounds());
 				}
 			}
 		}
@@ -252,7 +252,7 @@ namespace LanriVia
 			}
 			else
 			{
-				TextFragment[] fragments = CurrentPath.LineItems().ToArray();
+				TextFragment[] fragments = CurrentPath.GetOverlay().Items;
 				if (fragments != null && fragments.Length != 0)
 				{
 					for (int i = 0; i < fragments.Length; i++)
@@ -263,7 +263,7 @@ namespace LanriVia
 					}
 				}
 			}
-			TableCell[] cells = CurrentPath.TextItems().ToArray();
+			TableCell[] cells = CurrentPath.GetWatermark().Children;
 			if (cells != null)
 			{
 				for (int i = 0; i < cells.Length; i++)
@@ -273,7 +273,7 @@ namespace LanriVia
 					cell.Page.Invalidate();
 				}
 			}
-			TableColumn[] columns = CurrentPath.ImageItems().ToArray();
+			TableColumn[] columns = CurrentPath.GetBorder().Layers;
 			if (columns != null)
 			{
 				for (int i = 0; i < columns.Length; i++)

@@ -14,7 +14,7 @@ namespace LanriVia
 				this.Renderer().UpdateLayout();
 				return;
 			}
-			TextFragment[] fragments = this.CurrentPath.Fragments().GetItems();
+			TextFragment[] fragments = this.CurrentPath.GetOverlay().Items;
 			if (fragments != null && fragments.Length != 0)
 			{
 				for (int i = 0; i < fragments.Length; i++)
@@ -24,7 +24,7 @@ namespace LanriVia
 					fragment.Page.UpdateLayout();
 				}
 			}
-			TableCell[] cells = this.CurrentPath.Cells().GetItems();
+			TableCell[] cells = this.CurrentPath.GetWatermark().Children;
 			if (cells != null)
 			{
 				for (int i = 0; i < cells.Length; i++)
@@ -34,7 +34,7 @@ namespace LanriVia
 					cell.Page.UpdateLayout();
 				}
 			}
-			TableColumn[] columns = this.CurrentPath.Columns().GetItems();
+			TableColumn[] columns = this.CurrentPath.GetBorder().Layers;
 			if (columns == null)
 			{
 				return;
@@ -67,37 +67,37 @@ namespace LanriVia
 				{
 					continue;
 				}
-				RenderContext context = this.Canvas().CreateContext();
+				RenderContext context = new CanvasSettings();
 				PointF[] points = path.PathPoints;
 				PathPointType[] pathTypes = this.GetPathPointTypes(path);
-				context.SetFillKind(this.GetPathFillKind(path));
+				context.SetImage(this.GetPathFillKind(path));
 				if (!this.UseFallbackRenderer)
 				{
-					this.Renderer().DrawPath(points, pathTypes, context);
+					this.Renderer().ProcessPathPoints(points, pathTypes, context);
 					continue;
 				}
-				TextFragment[] fragments = this.CurrentPath.Fragments().GetItems();
+				TextFragment[] fragments = this.CurrentPath.GetOverlay().Items;
 				if (fragments != null && fragments.Length != 0)
 				{
 					for (int j = 0; j < fragments.Length; j++)
 					{
-						fragments[j].Page.DrawPath(points, pathTypes, context);
+						fragments[j].Page.ProcessPathPoints(points, pathTypes, context);
 					}
 				}
-				TableCell[] cells = this.CurrentPath.Cells().GetItems();
+				TableCell[] cells = this.CurrentPath.GetWatermark().Children;
 				if (cells != null)
 				{
 					for (int j = 0; j < cells.Length; j++)
 					{
-						cells[j].Page.DrawPath(points, pathTypes, context);
+						cells[j].Page.ProcessPathPoints(points, pathTypes, context);
 					}
 				}
-				TableColumn[] columns = this.CurrentPath.Columns().GetItems();
+				TableColumn[] columns = this.CurrentPath.GetBorder().Layers;
 				if (columns != null)
 				{
 					for (int j = 0; j < columns.Length; j++)
 					{
-						columns[j].Page.DrawPath(points, pathTypes, context);
+						columns[j].Page.ProcessPathPoints(points, pathTypes, context);
 					}
 				}
 			}
@@ -203,9 +203,9 @@ namespace LanriVia
 			}
 			else
 			{
-				flag = this.CurrentPath.IsUnicode();
+				flag = this.CurrentPath.GetFontEmbedding();
 			}
-			return this.Canvas().Fonts().GetFont(A_1, null, false, flag);
+			return this.Canvas().Resources.AddFontCore(A_1, null, false, flag);
 		}
 
 		public FontHandle CreateGlyphRun(ushort[] A_0, Font A_1)
@@ -219,7 +219,7 @@ namespace LanriVia
 				throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 14));
 			}
 			A_1 = A_1.Clone() as Font;
-			return this.Canvas().Fonts().GetFont(A_1, null, false, true);
+			return this.Canvas().Resources.AddFontCore(A_1, null, false, true);
 		}
 
 		public FontHandle CreateFromSource(FontDescriptor A_0)
@@ -228,7 +228,7 @@ namespace LanriVia
 			{
 				throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 13));
 			}
-			return this.Canvas().Fonts().GetFont(null, A_0, true, true);
+			return this.Canvas().Resources.AddFontCore(null, A_0, true, true);
 		}
 	}
 }

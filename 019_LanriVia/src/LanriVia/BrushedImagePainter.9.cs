@@ -37,7 +37,7 @@ namespace LanriVia
             }
             else
             {
-                TextFragment[] fragments = CurrentPath.TextLayer().GetFragments();
+                TextFragment[] fragments = CurrentPath.GetOverlay().Items;
                 if (fragments != null && fragments.Length != 0)
                 {
                     for (int i = 0; i < fragments.Length; i++)
@@ -47,7 +47,7 @@ namespace LanriVia
                 }
             }
 
-            TableCell[] cells = CurrentPath.CellLayer().GetItems();
+            TableCell[] cells = CurrentPath.GetWatermark().Children;
             if (cells != null)
             {
                 for (int i = 0; i < cells.Length; i++)
@@ -56,7 +56,7 @@ namespace LanriVia
                 }
             }
 
-            TableColumn[] columns = CurrentPath.ColumnLayer().GetItems();
+            TableColumn[] columns = CurrentPath.GetBorder().Layers;
             if (columns != null)
             {
                 for (int i = 0; i < columns.Length; i++)
@@ -76,7 +76,7 @@ namespace LanriVia
             }
             else
             {
-                TextFragment[] fragments = CurrentPath.TextLayer().GetFragments();
+                TextFragment[] fragments = CurrentPath.GetOverlay().Items;
                 if (fragments != null && fragments.Length != 0)
                 {
                     for (int i = 0; i < fragments.Length; i++)
@@ -111,13 +111,13 @@ namespace LanriVia
             {
                 if (!UseFallbackRenderer)
                 {
-                    Renderer().DrawCircle(points[endIndex], width / 2f, 0f, 0f, context);
+                    Renderer().DrawCircleWithPen(points[endIndex], width / 2f, 0f, 0f, context);
                 }
                 else if (Segments != null && Segments.Length != 0)
                 {
                     for (int i = 0; i < Segments.Length; i++)
                     {
-                        Segments[i].Page.DrawCircle(points[endIndex], width / 2f, 0f, 0f, context);
+                        Segments[i].Page.DrawCircleWithPen(points[endIndex], width / 2f, 0f, 0f, context);
                     }
                 }
 
@@ -125,7 +125,7 @@ namespace LanriVia
                 {
                     for (int i = 0; i < textItems.Length; i++)
                     {
-                        textItems[i].Page.DrawCircle(points[endIndex], width / 2f, 0f, 0f, context);
+                        textItems[i].Page.DrawCircleWithPen(points[endIndex], width / 2f, 0f, 0f, context);
                     }
                 }
 
@@ -133,7 +133,7 @@ namespace LanriVia
                 {
                     for (int i = 0; i < imageItems.Length; i++)
                     {
-                        imageItems[i].Page.DrawCircle(points[endIndex], width / 2f, 0f, 0f, context);
+                        imageItems[i].Page.DrawCircleWithPen(points[endIndex], width / 2f, 0f, 0f, context);
                     }
                 }
 
@@ -162,13 +162,13 @@ namespace LanriVia
 
             if (!UseFallbackRenderer)
             {
-                Renderer().FillPolygon(triangle, context);
+                Renderer().DrawPolygonOnCanvas(triangle, context);
             }
             else if (Segments != null && Segments.Length != 0)
             {
                 for (int i = 0; i < Segments.Length; i++)
                 {
-                    Segments[i].Page.FillPolygon(triangle, context);
+                    Segments[i].Page.DrawPolygonOnCanvas(triangle, context);
                 }
             }
 
@@ -176,7 +176,7 @@ namespace LanriVia
             {
                 for (int i = 0; i < textItems.Length; i++)
                 {
-                    textItems[i].Page.FillPolygon(triangle, context);
+                    textItems[i].Page.DrawPolygonOnCanvas(triangle, context);
                 }
             }
 
@@ -184,7 +184,7 @@ namespace LanriVia
             {
                 for (int i = 0; i < imageItems.Length; i++)
                 {
-                    imageItems[i].Page.FillPolygon(triangle, context);
+                    imageItems[i].Page.DrawPolygonOnCanvas(triangle, context);
                 }
             }
         }
@@ -213,18 +213,18 @@ namespace LanriVia
             size = SizeF.Empty;
             if (!UseFallbackRenderer)
             {
-                size = Renderer().MeasureString(text, font, context);
+                size = Renderer().MeasureTextBlock(text, font, context);
             }
             else if (Segments != null && Segments.Length != 0)
             {
-                size = Segments[0].Page.MeasureString(text, font, context);
+                size = Segments[0].Page.MeasureTextBlock(text, font, context);
             }
 
             if (bounds.Width > 0f && bounds.Width < 2.1474836E+09f && size.Width > bounds.Width)
             {
                 percent = bounds.Width / size.Width * 100f;
                 percent = PdfHelper.RoundTo3(percent);
-                context.SetHorizontalScaling(percent);
+                context.SetScale(percent);
             }
         }
     }

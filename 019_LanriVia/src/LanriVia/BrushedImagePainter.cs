@@ -130,7 +130,7 @@ namespace LanriVia
 
 		public BrushedImagePainter(ElementWalker canvas, CanvasContent pageContext, RenderContext renderContext)
 		{
-			if (renderContext != null && renderContext.Options() != null)
+			if (renderContext != null && renderContext.GetOptions() != null)
 			{
 				hasCache = renderContext.GetOptions().HasCache;
 				UseFallbackRenderer = renderContext.GetOptions().UseFallbackRenderer;
@@ -185,7 +185,7 @@ namespace LanriVia
 				return;
 			}
 			RenderContext context = PdfContentBuilder.CreateStroke(this, pen);
-			if (context != null && context.Operations() != null && context.Operations().Count() == 0)
+			if (context != null && context.GetItemAlignment() != null && context.GetItemAlignment().GetItemCount() == 0)
 			{
 				return;
 			}
@@ -239,7 +239,7 @@ namespace LanriVia
 				return;
 			}
 			RenderContext context = PdfContentBuilder.CreateStroke(this, pen);
-			if (context != null && context.Operations() != null && context.Operations().Count() == 0)
+			if (context != null && context.GetItemAlignment() != null && context.GetItemAlignment().GetItemCount() == 0)
 			{
 				return;
 			}

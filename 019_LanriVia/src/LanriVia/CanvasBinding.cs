@@ -25,7 +25,7 @@ namespace LanriVia
 			{
 				if (walker.Converter() != null)
 				{
-					walker.Converter().ᜃ(walker.Content());
+					walker.Converter().AddPageObject(walker.Content());
 				}
 			}
 		}

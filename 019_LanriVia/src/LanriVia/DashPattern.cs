@@ -32,6 +32,11 @@ namespace LanriVia
 			this.dashArray = value;
 		}
 
+		public int GetItemCount()
+		{
+			return this.dashArray.Length;
+		}
+
 		public DashPattern(float[] dashArray, float phase)
 		{
 			int num = 4;

@@ -364,11 +364,11 @@ namespace LanriVia {
 
                     SizeF measured;
                     if (!clipEnabled) {
-                        measured = ((BrushedImagePainter)this.Canvas).Renderer().MeasureText(
+                        measured = ((BrushedImagePainter)this.Canvas).Renderer().MeasureTextLine(
                             text, glyphIndices, glyphs, handle, (RenderContext)null);
                     }
                     else {
-                        measured = this.renderContext.GetOverlay().Items[0].Page.MeasureText(
+                        measured = this.renderContext.GetOverlay().Items[0].Page.MeasureTextLine(
                             text, glyphIndices, glyphs, handle, (RenderContext)null);
                     }
 

@@ -850,11 +850,11 @@ namespace LanriVia
                 TextValue key = this.MakeKey(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 10));
                 base.SetElement(key, this.elements);
             }
-            if (this.GetDocument().PageTree.GetPageCount() <= 0)
+            if (this.GetDocument().Pages.Count <= 0)
             {
                 return;
             }
-            LongItem count = new LongItem((long)this.GetDocument().PageTree.GetPageCount());
+            LongItem count = new LongItem((long)this.GetDocument().Pages.Count);
             this.Add(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 10), count);
         }
 

@@ -55,7 +55,7 @@ namespace LanriVia
                 }
                 else
                 {
-                    element.Register(PageEvent);
+                    element.RegisterFont(PageEvent);
                 }
             }
 
@@ -65,28 +65,28 @@ namespace LanriVia
                 bulletString = ChildNames[0];
 
             if (LabelText == null || LabelText.Length == 0)
-                DrawBackground(bulletString);
+                LabelText = bulletString;
 
             if (TitleText == null || TitleText.Length == 0)
-                DrawShadow(bulletString);
+                TitleText = bulletString;
 
-            if (IsNested())
-                bulletedListItemCanvas = GetOwner().GetContent();
+            if (IsAbsolute)
+                bulletedListItemCanvas = GetSettings().GetStart().GetPainter();
             else
-                bulletedListItemCanvas = GetSettings().GetParent().GetContent();
+                bulletedListItemCanvas = Context.GetPainter();
 
-            if ((int)GetStyleSet().GetFont() != 0)
-                DrawBackground(GetOwner().GetContent());
+            if ((int)Style.GetFont() != 0)
+                DrawBackground(GetSettings().GetStart().GetPainter());
             else
-                DrawShadow(GetOwner().GetContent());
+                DrawShadow(GetSettings().GetStart().GetPainter());
 
             bulletedListItemCanvasClip = new CanvasSettings();
 
-            PdfColor2 foreColor = GetStyleSet().GetStrokeBrush();
+            PdfColor2 foreColor = Style.GetStrokeBrush();
             if (foreColor.IsEmpty)
                 foreColor = PdfColor2.FromColor(Color.Black);
             else
-                foreColor = GetStyleSet().GetStrokeBrush();
+                foreColor = Style.GetStrokeBrush();
 
             bulletedListItemCanvasClip.SetGlow(foreColor);
             bulletedListItemCanvasClip.SetLabel(new CanvasSettings.LabelInfo(RepeatingCanvasInPdfPageEventParams.DecodeString("", keyIndex), true));
@@ -95,31 +95,31 @@ namespace LanriVia
             float findexX = 2f;
             float findexY = 0f;
 
-            if (IsNested())
+            if (IsAbsolute)
             {
-                findexX += CreateLayout().GetBounds().X;
-                findexY += CreateLayout().GetBounds().Y;
+                findexX += CreateLayout().Bounds().X;
+                findexY += CreateLayout().Bounds().Y;
             }
 
             if (Fitted)
                 Array.Sort(ChildNames, Comparer.Default);
 
-            if (IsNested())
+            if (IsAbsolute)
             {
                 string[] childNames = ChildNames;
                 for (int i = 0; i < childNames.Length; i++)
                 {
                     string childName = childNames[i];
-                    bulletedListItemCanvas.DrawTextAtInBounds(findexX, findexY, childName, PageEvent, bulletedListItemCanvasClip, AdjustLocation(CreateLayout().GetBounds()));
-                    findexY += PageEvent.GetLineHeight();
+                    bulletedListItemCanvas.DrawTextAtInBounds(findexX, findexY, childName, PageEvent, bulletedListItemCanvasClip, AdjustLocation(CreateLayout().Bounds()));
+                    findexY += PageEvent.GetWidth();
                 }
             }
 
             StringBuilder content = new StringBuilder();
             ElementLayouter listItemPathObjContainer = bulletedListItemCanvas as ElementLayouter;
             RenderContext renderContext = listItemPathObjContainer.CreateDefaultOptions();
-            listItemPathObjContainer.WriteElementMarkup(renderContext, GetStyleSet().GetStrokeBrush(), content);
-            listItemPathObjContainer.AppendValue(PageEvent, content);
+            listItemPathObjContainer.WriteElementMarkup(renderContext, Style.GetStrokeBrush(), content);
+            listItemPathObjContainer.WriteFont(PageEvent, content);
             Add(RepeatingCanvasInPdfPageEventParams.DecodeString("", keyIndex), new PdfString(content.ToString()));
         }
 

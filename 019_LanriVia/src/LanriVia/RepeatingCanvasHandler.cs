@@ -111,7 +111,7 @@ namespace LanriVia
             bool flag = this.document == null || !this.document.IsExpanded();
             IPdfElement x;
 
-            x = GetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 4));
+            x = this[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 4)];
             if (x != null)
             {
                 x = this.document.GetElement(x, flag);
@@ -120,7 +120,7 @@ namespace LanriVia
                 this.Mode = this.ParseMode(x as TextValue);
             }
 
-            x = GetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 4));
+            x = this[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 4)];
             if (x != null)
             {
                 x = this.document.GetElement(x, flag);
@@ -129,7 +129,7 @@ namespace LanriVia
                 this.Layout = this.ParseLayout(x as TextValue);
             }
 
-            x = GetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 4));
+            x = this[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 4)];
             if (x != null)
             {
                 x = this.document.GetElement(x, flag);
@@ -138,7 +138,7 @@ namespace LanriVia
                 this.canvasObject = x as PdfDictionary;
             }
 
-            x = GetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 4));
+            x = this[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 4)];
             if (x != null)
             {
                 x = this.document.GetElement(x, flag);
@@ -147,14 +147,14 @@ namespace LanriVia
                 this.secondaryObject = x as PdfDictionary;
             }
 
-            x = GetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 4));
+            x = this[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 4)];
             if (x == null)
                 return;
             x = this.document.GetElement(x, flag);
             if (!(x is ContentBuffer))
                 throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 4));
             this.pageLayoutEntry = new SerializedPageLayout(x as ContentBuffer);
-            this.document.Renderer().ReplaceElement(x, this.pageLayoutEntry);
+            this.document.Renderer().MergeElements(x, this.pageLayoutEntry);
         }
         
         private PageContent ParseLayout(TextValue A_0)
@@ -212,7 +212,7 @@ namespace LanriVia
                 x = new PageWrapper(canvasObject);
                 this.SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 10), x);
             }
-            if (this.document.ResourceRef.GetAction() != null)
+            if (this.document.ResourceRef.GetCanvas() != null)
             {
                 this.WriteActionEntry();
             }
@@ -222,10 +222,10 @@ namespace LanriVia
         {
             TextValue x;
             
-            if (this.document.ResourceRef.GetAction() != null)
+            if (this.document.ResourceRef.GetCanvas() != null)
             {
                 x = MakeKey(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 6));
-                this.Add(x, this.document.ResourceRef.GetAction() as ElementBase);
+                this.Add(x, this.document.ResourceRef.GetCanvas() as ElementBase);
             }
         }
         

@@ -20,13 +20,13 @@ namespace LanriVia {
 			this.writer = pdfWriter;
 			b = walker.Content()[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
 			this.pagesRoot = pdfWriter.ResolveObject(b) as PdfDictionary;
-			this.Canvas = new RepeatingElement(this.pagesRoot, this, this.ᜑ().Content());
+			this.Canvas = new RepeatingElement(this.pagesRoot, this, this.GetHost().Content());
 			if (b is PageWrapper) {
 				this.writer.MapReference(this.pagesRoot, this.Canvas);
 				x = new PageWrapper(this.Canvas);
-				walker.Content().SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key), x);
+				walker.Content().SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key), x);
 			} else {
-				walker.Content().SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key), this.Canvas);
+				walker.Content().SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key), this.Canvas);
 			}
 			pageCount = this.ReadPageCount();
 			for (int y = 0; y < pageCount; y++) {
@@ -41,18 +41,18 @@ namespace LanriVia {
 			if (this.canvasCreated) {
 				return this.Canvas;
 			}
-			if ((this.ᜑ().Content().jm(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key)) as PageWrapper) != null) {
+			if ((this.GetHost().Content()[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key)] as PageWrapper) != null) {
 				this.writer.AddPageObject(this.Canvas);
 			} else {
-				this.writer.AddPageObject(this.ᜑ().Content());
+				this.writer.AddPageObject(this.GetHost().Content());
 			}
 			this.canvasCreated = true;
 			pages = CreatePageEnumerator();
 			try {
 				while (pages.MoveNext()) {
-					canvas = (RepeatingCanvas6) pages.__nac1e8c99a8fa32309d29846f();
+					canvas = (RepeatingCanvas6) pages.CurrentItem();
 					if (canvas != null) {
-						((PdfDictionary) (canvas)).SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key), new PageWrapper(this.Canvas));
+						((PdfDictionary) (canvas)).SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key), new PageWrapper(this.Canvas));
 					}
 				}
 			}
@@ -90,7 +90,7 @@ namespace LanriVia {
 			if (kids == null) {
 				return;
 			}
-			((PdfDictionary) (item as RepeatingCanvas6)).SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key), page[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key)]);
+			((PdfDictionary) (item as RepeatingCanvas6)).SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key), page[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key)]);
 			kids.RemoveElement(new PageWrapper(page));
 			if (kidsReference is PageWrapper) {
 				this.writer.AddPageObject(kids);
@@ -136,7 +136,7 @@ namespace LanriVia {
 			if (kids == null) {
 				return;
 			}
-			((PdfDictionary) (item as RepeatingCanvas6)).SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key), page[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key)]);
+			((PdfDictionary) (item as RepeatingCanvas6)).SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key), page[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key)]);
 			int position = kids.IndexOfElement(pageReference);
 			kids.InsertElement(position, new PageWrapper(item as IPdfElement));
 			if (kidsReference is PageWrapper) {
@@ -176,7 +176,7 @@ namespace LanriVia {
 			CanvasContext item = this.pageCache[index] as CanvasContext;
 			if (item == null) {
 				item = this.FindPageNode(index) as RepeatingCanvas6;
-				(item as RepeatingCanvas6).SetDocument(this.ᜑ());
+				(item as RepeatingCanvas6).SetDocument(this.GetHost());
 				this.pageCache[index] = item;
 			}
 			return item;

@@ -56,19 +56,19 @@ namespace LanriVia
 				throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 19));
 			}
 			this.EnsureFont(walker);
-			if (GetFieldStyle().GetBorderStyle() != 0)
+			if (Style.GetFont() != 0)
 			{
-				this.DrawBackground(GetAppearance().GetContent());
+				this.DrawBackground(GetSettings().GetStart().GetPainter());
 			}
 			else
 			{
-				this.DrawShadow(GetAppearance().GetContent());
+				this.DrawShadow(GetSettings().GetStart().GetPainter());
 			}
-			if (!HasAppearance() || GetIsLocked())
+			if (!HasAppearance() || isLocked)
 			{
-				RectangleF bounds = CreateLayout().GetBounds();
-				PdfColor2 rect = GetFieldStyle().GetForeColor();
-				CanvasContent physicalGraphics = HasAppearance() ? GetAppearance().GetContent() : this.FindGroup("6").GetContent();
+				RectangleF bounds = CreateLayout().Bounds();
+				PdfColor2 rect = Style.GetStrokeBrush();
+				CanvasContent physicalGraphics = HasAppearance() ? GetSettings().GetStart().GetPainter() : this.FindGroup("6").GetPainter();
 				this.DrawCheckMark(walker, bounds, rect, physicalGraphics);
 			}
 		}
@@ -91,18 +91,18 @@ namespace LanriVia
 		{
             float x = 0f;
             float y = 0f;
-            FontHandle font = ((ElementCollection3)walker.Resources).GetStandardFont(BuiltInFont.ZapfDingbats);
+            FontHandle font = ((ElementCollection3)walker.Resources)[BuiltInFont.ZapfDingbats];
             float margin = bounds.Height * 0.2f;
-            font.SetSize(bounds.Height - margin);
+            font.SetLineWidth(bounds.Height - margin);
             RectangleF area = bounds;
-            RenderContext renderContext = walker.GetRenderContext();
+            RenderContext renderContext = content.CreateDefaultOptions();
             if (color.IsEmpty)
             {
                 color = PdfColor2.FromColor(Color.Black);
             }
-            renderContext.SetFillColor(color);
-            renderContext.SetRenderMode(RenderMode.Fill);
-            SizeF textSize = content.MeasureString("a", font);
+            renderContext.SetShadow(color);
+            renderContext.SetDivider(StrokeDefaults.Default);
+            SizeF textSize = content.MeasureTextSize("a", font);
             x = (area.Width - textSize.Width) / 2f;
             y = margin / 2f;
             if (HasAppearance())
@@ -110,18 +110,24 @@ namespace LanriVia
                 x += area.X;
                 y += area.Y;
             }
-			content.DrawString(x, y, "a", font, renderContext);
+			content.DrawTextAtOnCanvas(x, y, "a", font, renderContext);
+		}
+
+		// an appearance given as one stream rather than as a stream for each state
+		private bool HasAppearance()
+		{
+			return GetSettings().GetStart() != null;
 		}
 
 		private ElementGroup FindGroup(string name)
 		{
             TextValue key = MakeKey(name);
-            return ((RepeatingCanvas3)GetSettings()).Elements().Find(key);
+            return ((RepeatingCanvas3)GetSettings()).Elements().GetItem(key);
 		}
 
 		private void EnsureFont(ElementWalker walker)
 		{
-			bool isMissing = ((ElementCollection3)walker.Resources).GetStandardFont(BuiltInFont.ZapfDingbats) == null;
+			bool isMissing = ((ElementCollection3)walker.Resources)[BuiltInFont.ZapfDingbats] == null;
 			if (isMissing)
 			{
                 FontHandle physicalFont = walker.Resources.AddPrimitive(BuiltInFont.ZapfDingbats);

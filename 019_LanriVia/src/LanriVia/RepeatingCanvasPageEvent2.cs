@@ -74,11 +74,6 @@ namespace LanriVia
             }
         }
 
-        int IPageEventHandler.GetPageCount()
-        {
-            return this.PageIndex;
-        }
-
         public bool RepeatOnLastPage
         {
             get
@@ -364,14 +359,14 @@ namespace LanriVia
 
         private void LoadEntries()
         {
-            repeatOnFirstPage = ReadBoolean(GetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)));
-            repeatOnLastPage = ReadBoolean(GetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)));
-            repeatOnOddPages = ReadBoolean(GetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)));
-            repeatOnEvenPages = ReadBoolean(GetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)));
-            repeatOnAllPages = ReadBoolean(GetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)));
-            repeatOnSinglePage = ReadBoolean(GetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)));
-            pageMode = ReadPageMode(GetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)));
-            pagePosition = ReadPagePosition(GetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)));
+            repeatOnFirstPage = ReadBoolean(this[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)]);
+            repeatOnLastPage = ReadBoolean(this[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)]);
+            repeatOnOddPages = ReadBoolean(this[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)]);
+            repeatOnEvenPages = ReadBoolean(this[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)]);
+            repeatOnAllPages = ReadBoolean(this[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)]);
+            repeatOnSinglePage = ReadBoolean(this[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)]);
+            pageMode = ReadPageMode(this[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)]);
+            pagePosition = ReadPagePosition(this[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)]);
         }
 
         private bool ReadBoolean(IPdfElement element)

@@ -174,7 +174,7 @@ namespace LanriVia
 				rootDictionary.SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 10), reference);
 				if (document.RepeatMode() == ColorMode.Hidden || document.RepeatMode() == ColorMode.Visible)
 				{
-					rootDictionary.SetElement(RepeatingCanvasInPdfPageEventParams.DecodeString("", 10), CreateFileIdentifier());
+					rootDictionary.SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 10), CreateFileIdentifier());
 				}
 			}
 			document.SetTemplate(reference);
@@ -224,7 +224,7 @@ namespace LanriVia
 			stream.WriteString(RepeatingCanvasInPdfPageEventParams.DecodeString("", 14));
 			stream.WriteString(RepeatingCanvasInPdfPageEventParams.DecodeString("", 14));
 			element.Owner = document.RepeatMode();
-			element.Parent = document.GetParent();
+			element.Parent = document.ColorSpace();
 			element.IsEnabled = document.IsEnabled();
 			element.Serialize(stream);
 			stream.WriteString(RepeatingCanvasInPdfPageEventParams.DecodeString("", 14));
@@ -297,7 +297,7 @@ namespace LanriVia
 			}
 			PdfReference reference = Resolve(scope.Font());
 			rootDictionary.SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 16), reference);
-			rootDictionary.SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 16), scope.Font().GetPasswordSource());
+			rootDictionary.SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 16), scope.Font().FileIdArray());
 		}
 
 		private void WriteEncryptionKeyEntry()
@@ -307,7 +307,7 @@ namespace LanriVia
 			{
 				return;
 			}
-			rootDictionary.SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 12), scope.Font().GetPasswordSource());
+			rootDictionary.SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", 12), scope.Font().FileIdArray());
 		}
 
 		private ElementList CreateFileIdentifier()

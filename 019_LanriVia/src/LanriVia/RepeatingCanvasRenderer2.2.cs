@@ -72,7 +72,7 @@ namespace LanriVia
                 return;
             }
 
-            if (this.owner.Cache != null)
+            if (this.owner.Cache() != null)
             {
                 (this.dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 8)] as PdfString).SetEncoding(PdfString.TextEncoding.Unicode);
             }
@@ -124,7 +124,7 @@ namespace LanriVia
                 this.cachedValue = value;
                 this.contentChangedHandler.Invoke(value);
 
-                if (this.owner.Cache == null)
+                if (this.owner.Cache() == null)
                 {
                     return;
                 }
@@ -137,7 +137,7 @@ namespace LanriVia
                     nodeName = this.FooterText;
                 }
 
-                XmlNodeList nodes = this.owner.Cache.ᜀ().ᜀ(nodeName);
+                XmlNodeList nodes = this.owner.Cache().NodeFinder[nodeName];
                 int nodeIndex;
                 if (nodeIndexText == string.Empty)
                 {
@@ -151,7 +151,7 @@ namespace LanriVia
                 XmlNode node = nodes[nodeIndex];
                 if (node == null)
                 {
-                    node = this.owner.Cache.ᜀ().ᜁ(nodeName);
+                    node = this.owner.Cache().NodeFinder.AddElement(nodeName);
                 }
                 node.InnerText = value.ToString();
             }
@@ -182,7 +182,7 @@ namespace LanriVia
                 this.cachedSource = value;
                 this.secondaryAction.Invoke(value);
 
-                if (this.owner.Cache == null)
+                if (this.owner.Cache() == null)
                 {
                     return;
                 }
@@ -190,7 +190,7 @@ namespace LanriVia
                 Match match = new Regex("♛").Match(this.FooterText);
                 string nodeName = match.Groups["♛"].Value;
                 string nodeIndexText = match.Groups["✙"].Value;
-                XmlNodeList nodes = this.owner.Cache.ᜀ().ᜀ(nodeName);
+                XmlNodeList nodes = this.owner.Cache().NodeFinder[nodeName];
                 int nodeIndex;
                 if (nodeIndexText == string.Empty)
                 {
@@ -204,7 +204,7 @@ namespace LanriVia
                 XmlNode node = nodes[nodeIndex];
                 if (node == null)
                 {
-                    node = this.owner.Cache.ᜀ().ᜁ(nodeName);
+                    node = this.owner.Cache().NodeFinder.AddElement(nodeName);
                 }
                 node.InnerText = value.ToString();
             }

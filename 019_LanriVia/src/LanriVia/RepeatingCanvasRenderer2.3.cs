@@ -105,7 +105,7 @@ namespace LanriVia {
                 throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18) + typeName + DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18));
             }
 
-            if (GetLoadStatus() != LoadStatus.Loaded && this.dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18)] != null) {
+            if (Status != LoadStatus.Loaded && this.dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 18)] != null) {
                 currentState = LoadStatus.Reloaded;
                 contentChangedHandler = new ContentChangedHandler(this.ResetState2);
                 contentFactory = new ContentFactory(this.GetDefaultValue);
@@ -116,7 +116,7 @@ namespace LanriVia {
 
         private void EmitContent(PdfStreamWriter writer) {
             if (CurrentPhase != LoadPhase.Idle) {
-                this.dataStore.SetElement(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 16), new LongItem((long)CurrentPhase));
+                this.dataStore.SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 16), new LongItem((long)CurrentPhase));
             }
             this.dataStore.Serialize(writer);
         }
@@ -149,14 +149,41 @@ namespace LanriVia {
             TransformMatrix matrix = new TransformMatrix();
             matrix.Translate(box.Bounds.X, box.Bounds.Y);
             matrix.Scale(box.Bounds.Width / box.ClipBounds.Width, box.Bounds.Height / box.ClipBounds.Height);
-            buffer.Append(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 1));
-            buffer.Append(matrix.ToString() + DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 1));
-            buffer.Append(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 1));
+            buffer.Write(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 1));
+            buffer.Write(matrix.ToString() + DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 1));
+            buffer.Write(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 1));
             id = this.CreateUniqueId();
-            buffer.Append(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 1) + id + DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 1));
-            buffer.Append(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 1));
-            buffer.Append(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 1));
+            buffer.Write(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 1) + id + DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 1));
+            buffer.Write(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 1));
+            buffer.Write(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 1));
             return id;
+        }
+
+        // adds the appearance to the page's form resources under the name the content just used
+        private void AddPageEntry(PdfDictionary page, string name, PageBox box) {
+            PdfDictionary resources;
+            PdfDictionary forms;
+            IPdfElement entry = page[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 10)];
+            if (entry != null) {
+                resources = this.resolver.ResolveObject(entry) as PdfDictionary;
+            }
+            else {
+                resources = new PdfDictionary();
+                page.SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 10), resources);
+            }
+            entry = resources[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 10)];
+            if (entry is PageWrapper) {
+                this.resolver.AddPageObject(entry);
+            }
+            if (entry != null && !(entry is PageWrapper)) {
+                forms = this.resolver.ResolveObject(entry) as PdfDictionary;
+            }
+            else {
+                forms = new PdfDictionary();
+                resources.SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 10), forms);
+            }
+            forms.SetElementByName(name, box.Source);
+            this.resolver.AddPageObject(page);
         }
 
         private string CreateUniqueId() {
@@ -177,11 +204,11 @@ namespace LanriVia {
             }
             result = previous & registered;
 
-            if (GetLoadStatus() == LoadStatus.Loaded) {
+            if (Status == LoadStatus.Loaded) {
                 if (LoadItems != null) {
                     int count = LoadItems.Count;
                     for (int num = 0; num < count; num++) {
-                        result &= (this.items.GetItem(num) as FilterNode).Accepts(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 10));
+                        result &= (this.items.GetItem(num) as FilterNode).ContainsName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 10));
                     }
                 }
             }

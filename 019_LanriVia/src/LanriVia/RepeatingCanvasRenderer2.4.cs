@@ -13,7 +13,7 @@ namespace LanriVia
 		private void RenderChildren(PageWrapper parent)
 		{
 			IPdfElement element;
-			if (__n81b4e79f44288b0cdecc9b91() != LoadStatus.Loaded)
+			if (Status != LoadStatus.Loaded)
 			{
 				element = dataStore[RepeatingCanvasInPdfPageEventParams.DecodeString("", 12)];
 				this.AttachToParent(element, parent);
@@ -29,8 +29,8 @@ namespace LanriVia
 			for (int i = 0; i < count; i++)
 			{
 				FilterNode node = resolver.ResolveObject(children.GetItem(i)) as FilterNode;
-				element = node.ᜉ().jm(RepeatingCanvasInPdfPageEventParams.DecodeString("", 12));
-				PageWrapper wrapper = new PageWrapper(node.ᜉ());
+				element = node.Dictionary[RepeatingCanvasInPdfPageEventParams.DecodeString("", 12)];
+				PageWrapper wrapper = new PageWrapper(node.Dictionary);
 				this.AttachToParent(element, wrapper);
 			}
 		}
@@ -45,14 +45,14 @@ namespace LanriVia
 
 		private RepeatingCanvasRenderer2.PageBox[] CollectBoxes()
 		{
-			if (__n81b4e79f44288b0cdecc9b91() == LoadStatus.Loaded)
+			if (Status == LoadStatus.Loaded)
 			{
 				return this.CollectChildBoxes();
 			}
 			IPdfElement element = dataStore[RepeatingCanvasInPdfPageEventParams.DecodeString("", 17)];
-			if (element != null && __n81b4e79f44288b0cdecc9b91() != LoadStatus.ᜄ)
+			if (element != null && Status != LoadStatus.ᜄ)
 			{
-				if (__n81b4e79f44288b0cdecc9b91() != LoadStatus.ᜁ && __n81b4e79f44288b0cdecc9b91() != LoadStatus.ᜅ)
+				if (Status != LoadStatus.ᜁ && Status != LoadStatus.ᜅ)
 				{
 					return this.BuildBoxes(element, dataStore);
 				}
@@ -80,7 +80,7 @@ namespace LanriVia
 				int count = LoadItems.Count;
 				for (int i = 0; i < count; i++)
 				{
-					PdfDictionary dictionary = (LoadItems.GetItem(i) as FilterNode).ᜉ();
+					PdfDictionary dictionary = (LoadItems.GetItem(i) as FilterNode).Dictionary;
 					IPdfElement element = dictionary[RepeatingCanvasInPdfPageEventParams.DecodeString("", 13)];
 					RepeatingCanvasRenderer2.PageBox[] array = this.BuildBoxes(element, dictionary);
 					if (array != null)
@@ -220,7 +220,7 @@ namespace LanriVia
 			}
 			string text = (value as TextValue).Text;
 			Object result = text;
-			if (__n81b4e79f44288b0cdecc9b91() == LoadStatus.ᜂ)
+			if (Status == LoadStatus.ᜂ)
 			{
 				result = text != RepeatingCanvasInPdfPageEventParams.DecodeString("", 3);
 			}
@@ -230,10 +230,10 @@ namespace LanriVia
 		private FontHandle LookupByName(string name)
 		{
 			RepeatingCanvas6 canvas = ResolvePageInfo as RepeatingCanvas6;
-			IPdfElement element = owner.__nfce4f4011d31454864e5d310().afz().jm(name);
+			IPdfElement element = owner.GetPageDictionary().GetAnnotations()[name];
 			if (element == null)
 			{
-				element = canvas.GetChildLayout().afz().jm(name);
+				element = canvas.GetChildLayout().GetAnnotations()[name];
 			}
 			PdfDictionary dictionary = resolver.ResolveObject(element) as PdfDictionary;
 			FontHandle result = null;
@@ -243,7 +243,7 @@ namespace LanriVia
 			}
 			if (result == null)
 			{
-				result = ResolvePageInfo.__nc7d253992b81faddd7f2c1f2().ld();
+				result = ResolvePageInfo.GetDocument().GetDefaultFont();
 			}
 			return result;
 		}

@@ -198,13 +198,13 @@ namespace LanriVia
 			foreach (IPdfElement element in LoadItems)
 			{
 				FilterNode node = element as FilterNode;
-				if (node.ᜈ().Text == text)
+				if (node.DefaultName.Text == text)
 				{
-					node.ᜅ(true);
+					node.IsActive = true;
 				}
-				else if (node.ᜇ())
+				else if (node.IsActive)
 				{
-					node.ᜅ(false);
+					node.IsActive = false;
 				}
 			}
 			return new TextValue(text);

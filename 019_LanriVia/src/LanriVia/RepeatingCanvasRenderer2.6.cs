@@ -105,10 +105,10 @@ namespace LanriVia
 			content.Append(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey));
 			byte[] bytes = Encoding.ASCII.GetBytes(content.ToString());
 			ContentBuffer buffer = new ContentBuffer(resources, bytes);
-			buffer.SetSplittable((int)resolver.GetCurrentPage().GetCompressionLevel() != 0);
+			buffer.SetSplittable((int)resolver.GetCurrentPage().Zoom != 0);
 			buffer.SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey), new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey)));
 			buffer.SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey), new TextValue(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", stringKey)));
-			resources = owner.GetResources();
+			resources = owner.GetPageDictionary();
 			PdfDictionary resourcesCopy;
 			if (resources == null)
 			{

@@ -47,7 +47,7 @@ namespace LanriVia {
 			get {
 				if (this.items == null) {
 					this.items = resolver.ResolveObject(dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 12)]) as ElementList;
-					if (__n81b4e79f44288b0cdecc9b91() == LoadStatus.Loaded && this.items != null) {
+					if (Status == LoadStatus.Loaded && this.items != null) {
 						for (int index = 0; index < this.items.Count; index++) {
 							IPdfElement element = this.items.GetItem(index);
 							FilterNode node = new FilterNode(resolver, element);
@@ -128,7 +128,7 @@ namespace LanriVia {
 			get {
 				if (bounds == System.Drawing.RectangleF.Empty) {
 					bounds = GetBounds(dataStore);
-					System.Drawing.SizeF pageSize = ResolvePageInfo.__na14ae493ffdb45742fa501f5();
+					System.Drawing.SizeF pageSize = ResolvePageInfo.GetBoxSize();
 					bounds.Y = pageSize.Height - (bounds.Y + bounds.Height);
 				}
 				return bounds;
@@ -162,11 +162,11 @@ namespace LanriVia {
 		public FontHandle ActiveLayer {
 			get {
 				if (activeLayer == null) {
-					activeLayer = ResolvePageInfo.__nc7d253992b81faddd7f2c1f2().ld();
+					activeLayer = ResolvePageInfo.GetDocument().GetDefaultFont();
 					if (RenderSettings.GetText() != string.Empty) {
 						RepeatingCanvasRenderer2.LabelSize labelSize = ParseLineDefinition(RenderSettings.GetText());
 						activeLayer = LookupByName(labelSize.Label);
-						activeLayer.__nedc095abad6ad6b6c001fa10(labelSize.Size);
+						activeLayer.SetLineWidth(labelSize.Size);
 					}
 				}
 				return activeLayer;

@@ -34,28 +34,28 @@ namespace LanriVia
         public bool Collapsed
         {
             get { return (Flags & ElementFlags.Collapsed) != 0; }
-            set { if (value) this.ᝣ(Flags | ElementFlags.Collapsed); else this.ᝣ(Flags & ~ElementFlags.Collapsed); }
+            set { if (value) Flags = Flags | ElementFlags.Collapsed; else Flags = Flags & ~ElementFlags.Collapsed; }
         }
 
         // Gets or sets a value indicating whether the child names are sorted
         public bool Fitted
         {
             get { return (Flags & ElementFlags.Fitted) != 0; }
-            set { if (value) this.ᝣ(Flags | ElementFlags.Fitted); else this.ᝣ(Flags & ~ElementFlags.Fitted); }
+            set { if (value) Flags = Flags | ElementFlags.Fitted; else Flags = Flags & ~ElementFlags.Fitted; }
         }
 
         // Gets or sets a value indicating whether the element is visible
         public bool Visible
         {
             get { return (Flags & ElementFlags.Hidden) == 0; }
-            set { if (!value) this.ᝣ(Flags | ElementFlags.Hidden); else this.ᝣ(Flags & ~ElementFlags.Hidden); }
+            set { if (!value) Flags = Flags | ElementFlags.Hidden; else Flags = Flags & ~ElementFlags.Hidden; }
         }
 
         // Gets or sets the stretchable flag
         public bool Stretchable
         {
             get { return (Flags & ElementFlags.Stretchable) != 0; }
-            set { if (value) this.ᝣ(Flags | ElementFlags.Stretchable); else this.ᝣ(Flags & ~ElementFlags.Stretchable); }
+            set { if (value) Flags = Flags | ElementFlags.Stretchable; else Flags = Flags & ~ElementFlags.Stretchable; }
         }
         
         #endregion 

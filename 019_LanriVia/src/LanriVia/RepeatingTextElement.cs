@@ -16,7 +16,7 @@ namespace LanriVia
         public bool Wrapped
         {
             get { return (Flags & ElementFlags.Wrapped) != 0; }
-            set { if (value) this.ᝣ(Flags | ElementFlags.Wrapped); else this.ᝣ(Flags & ~ElementFlags.Wrapped); }
+            set { if (value) Flags = Flags | ElementFlags.Wrapped; else Flags = Flags & ~ElementFlags.Wrapped; }
         }
         #endregion 
 
@@ -24,7 +24,7 @@ namespace LanriVia
         // Initializes class instance
         public RepeatingTextElement(CanvasContext htmlToPdfConv, RectangleF locatorRect, string[] texts, FontHandle pdfDocument, ElementFactory parentCanvas) : base(htmlToPdfConv, locatorRect, texts, pdfDocument)
         {
-            this.ᝣ(Flags | ElementFlags.TextContent);
+            Flags = Flags | ElementFlags.TextContent;
             
             // Set the parent canvas
             element = parentCanvas;
@@ -46,18 +46,18 @@ namespace LanriVia
                     if (font != null)
                     {
                         CanvasProxy proxy = new CanvasProxy(font);
-                        proxy.__nedc095abad6ad6b6c001fa10(this.PageEvent.__n5a444e22c3bdc807ca5f3f66());
-                        proxy.SetClipped(this.PageEvent.__na389b274bf2f38fb71e2fe6e());
-                        proxy.SetStroked(this.PageEvent.__n32e1e6b9741cd3cc0153d6ff());
-                        proxy.SetDashed(this.PageEvent.__nf3ec19724b1e09e35ee10154());
-                        proxy.SetDashed(this.PageEvent.__nae7ffd98b9f328fa06ea82a3());
+                        proxy.SetLineWidth(this.PageEvent.GetLineWidth());
+                        proxy.SetClipped(this.PageEvent.IsClipped());
+                        proxy.SetStroked(this.PageEvent.IsStroked());
+                        proxy.SetDashed(this.PageEvent.IsDashed());
+                        proxy.SetDashed(this.PageEvent.IsShadowed());
 
                         this.PageEvent = proxy;
                     }
                 }
                 else
                 {
-                    element.ᜃ(this.PageEvent);
+                    element.RegisterFont(this.PageEvent);
                 }
             }
 
@@ -67,22 +67,22 @@ namespace LanriVia
                 text = string.Empty;
 
             if (LabelText == null || LabelText.Length == 0)
-                this.ᝥ(text);
+                LabelText = text;
 
             if (TitleText == null || TitleText.Length == 0)
-                this.ᝧ(text);
+                TitleText = text;
 
-            if ((int)__n8e460346e8391531988bbcb9().ᦱ() != 0)
-                this.ᝥ(__n844e20388dd97f9e974f1348().__n05c222bb61bee50d74251095());
+            if ((int)Style.GetFont() != 0)
+                this.DrawBackground(GetSettings().GetStart().GetPainter());
             else
-                this.ᝧ(__n844e20388dd97f9e974f1348().__n05c222bb61bee50d74251095());
+                this.DrawShadow(GetSettings().GetStart().GetPainter());
 
             StringBuilder sb = new StringBuilder();
-            layouter = __n844e20388dd97f9e974f1348().__n05c222bb61bee50d74251095() as ElementLayouter;
+            layouter = GetSettings().GetStart().GetPainter() as ElementLayouter;
 
             RenderContext options = layouter.CreateDefaultOptions();
-            layouter.WriteElementMarkup(options, __n8e460346e8391531988bbcb9().ᦵ(), sb);
-            layouter.AppendValue(this.PageEvent, sb);
+            layouter.WriteElementMarkup(options, Style.GetStrokeBrush(), sb);
+            layouter.WriteFont(this.PageEvent, sb);
             IPdfElement child = new PdfString(sb.ToString());
             Add(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 11), child);
 
@@ -91,13 +91,13 @@ namespace LanriVia
                 System.Array.Sort(this.ChildNames, Comparer.Default);
             }
 
-            if (__n956e6de7a9f35b6174829277())
+            if (this.Collapsed)
             {
                 RectangleF bounds;
 
-                bounds = CreateLayout().ᜀ();
+                bounds = CreateLayout().Bounds();
                 bounds.X += 2f;
-                bounds.Y += (bounds.Height - this.PageEvent.ᨱ()) / 2f;
+                bounds.Y += (bounds.Height - this.PageEvent.GetWidth()) / 2f;
                 layouter.DrawTextAt(bounds.X, bounds.Y, text, this.PageEvent);
             }
         }

@@ -79,12 +79,12 @@ namespace LanriVia
             }
             PdfString appearance = this.RenderSettings;
             RectangleF bounds = this.GetBounds(this.dataStore);
-            CanvasContent content = this.ResolvePageInfo.CreateCanvasContent();
-            RenderContext context = content.CreateRenderContext();
-            context.SetAlignment(this.ReadWrapMode());
-            context.SetDirection((Direction)(((this.flags & 0x1000) > 0) ? 0 : 1));
-            context.SetTextColor(this.ParseColor(appearance.GetText()));
-            SizeF pageSize = this.ResolvePageInfo.GetPageSize();
+            CanvasContent content = this.ResolvePageInfo.GetPainter();
+            RenderContext context = content.CreateDefaultOptions();
+            context.SetAnchorPoint(this.ReadWrapMode());
+            context.SetJustify((Direction)(((this.flags & 0x1000) > 0) ? 0 : 1));
+            context.SetShadow(this.ParseColor(appearance.GetText()));
+            SizeF pageSize = this.ResolvePageInfo.GetBoxSize();
             float num = pageSize.Height - bounds.Y;
             bounds.Y = num - this.PageBounds.Height;
             FontHandle font;
@@ -96,19 +96,19 @@ namespace LanriVia
             {
                 font = this.RootLayer;
             }
-            if (font.GetFontSize() == 0f)
+            if (font.GetLineWidth() == 0f)
             {
-                font.SetFontSize(this.PageBounds.Height * 0.7f);
+                font.SetLineWidth(this.PageBounds.Height * 0.7f);
             }
-            bounds.Height = Math.Max(bounds.Height, font.GetLineHeight());
+            bounds.Height = Math.Max(bounds.Height, font.GetWidth());
             RectangleF rectangleF = bounds;
-            SizeF size = content.MeasureString(text, font);
+            SizeF size = content.MeasureTextSize(text, font);
             if (((this.flags & 0x1000) == 0) && (size.Width > rectangleF.Width))
             {
                 rectangleF.Width = 2147483647f;
-                context.SetAlignment(Alignment2.Left);
+                context.SetAnchorPoint(Alignment2.Left);
             }
-            content.DrawString(rectangleF, text, font, context, bounds);
+            content.DrawTextCore(rectangleF, text, font, context, bounds);
             return null;
         }
 
