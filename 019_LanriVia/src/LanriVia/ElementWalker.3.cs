@@ -205,7 +205,7 @@ namespace LanriVia
 		internal CanvasElementCollectionBase CreateImageEncoder(ImageKind kind)
 		{
 			CanvasElementCollectionBase elements = null;
-			if (kind == ImageKind.Default)
+			if (kind == ImageKind.Shading)
 			{
 				elements = new CanvasElementCollection();
 			}
