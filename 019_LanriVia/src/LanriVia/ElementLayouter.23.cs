@@ -253,11 +253,43 @@ namespace LanriVia
             }
         }
 
-        private void Reset()
+        internal void Reset()
         {
             OutputBuffer.Length = 0;
             ContentBuffer.Length = 0;
             Style = (IPdfElement)null;
+        }
+
+        /// <summary>Saves the graphics state of the page (a painter's state save).</summary>
+        internal void Invalidate()
+        {
+            WriteWarning();
+            CommitRepeatingPage();
+        }
+
+        /// <summary>Restores the graphics state of the page (a painter's state restore); UpdateLayout writes it.</summary>
+        internal void ResetLayout()
+        {
+            WriteError();
+        }
+
+        internal void UpdateLayout()
+        {
+            CommitRepeatingPage();
+        }
+
+        /// <summary>Starts drawing a painter's content under its transform.</summary>
+        internal void BeginDraw(TransformMatrix matrix)
+        {
+            WriteWarning();
+            SetTransform(matrix);
+            CommitRepeatingPage();
+        }
+
+        internal void EndDraw()
+        {
+            WriteError();
+            CommitRepeatingPage();
         }
     }
 }

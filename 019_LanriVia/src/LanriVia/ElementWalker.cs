@@ -199,6 +199,19 @@ namespace LanriVia
 		{
 		}
 
+		/// <summary>Depth of the page events being raised.</summary>
+		public int EventDepth;
+
+		public PdfOpacity CreateOpacity(int opacity)
+		{
+			return new ScalingOptions(opacity);
+		}
+
+		public static GradientBrush CreateGradient(System.Drawing.Color start, System.Drawing.Color end, System.Drawing.Drawing2D.LinearGradientMode mode)
+		{
+			return new GradientBrush(mode, start, end);
+		}
+
 		public static RenderContext CreateRenderContext()
 		{
 			return new CanvasSettings();
