@@ -91,6 +91,11 @@ namespace LanriVia
             }
         }
 
+        IPdfElement IPdfLayer.GetContainer()
+        {
+            return GetElement();
+        }
+
         public IPdfElement GetElement()
         {
             return _source as IPdfElement;

@@ -5,6 +5,6 @@ namespace LanriVia
     /// </summary>
     internal interface IPdfLayer
     {
-        IPdfElement GetElement();
+        IPdfElement GetContainer();
     }
 }

@@ -130,7 +130,7 @@ namespace LanriVia
 			}
 			if (element is IPdfLayer)
 			{
-				element = (element as IPdfLayer).GetElement();
+				element = (element as IPdfLayer).GetContainer();
 			}
 			if (!Contains(element))
 			{
@@ -244,7 +244,7 @@ namespace LanriVia
 			}
 			if (element is IPdfLayer)
 			{
-				element = (element as IPdfLayer).GetElement();
+				element = (element as IPdfLayer).GetContainer();
 			}
 			bool created;
 			PdfReference reference = pdfWriter.GetReference(element, out created);

@@ -222,6 +222,59 @@ namespace LanriVia
             set { this.Source = value; }
         }
 
+        string FormFieldImpl.FieldName
+        {
+            get { return this.FooterText; }
+            set { this.FooterText = value; }
+        }
+
+        System.Drawing.RectangleF FormFieldImpl.Bounds
+        {
+            get { return this.PageBounds; }
+            set { this.PageBounds = value; }
+        }
+
+        ElementStyle FormFieldImpl.Style
+        {
+            get { return this.Owner; }
+            set { this.Owner = value; }
+        }
+
+        bool FormFieldImpl.IsVisible
+        {
+            get { return this.IsBusy; }
+            set { this.IsBusy = value; }
+        }
+
+        bool FormFieldImpl.IsPrintable
+        {
+            get { return this.IsSuspended; }
+            set { this.IsSuspended = value; }
+        }
+
+        bool FormFieldImpl.IsAbsolute
+        {
+            get { return this.IsEnabled; }
+            set { this.IsEnabled = value; }
+        }
+
+        string FormFieldImpl.AppearanceText
+        {
+            get { return this.HeaderText; }
+            set { this.HeaderText = value; }
+        }
+
+        CanvasHolder FormFieldImpl.Settings
+        {
+            get { return this.Template; }
+            set { this.Template = value; }
+        }
+
+        CanvasContext FormFieldImpl.Context
+        {
+            get { return this.ResolvePageInfo; }
+        }
+
         public bool IsEmpty
         {
             get
