@@ -238,7 +238,7 @@ namespace LanriVia
 	        if (font.GetPageMetrics() != null)
 	        {
 	            TextElement textFont = font.GetPageMetrics() as TextElement;
-	            if (textFont != null && GetHost() != null && textFont.Info.IsActive())
+	            if (textFont != null && GetHost() != null && textFont.Info.IsSymbolic())
 	                GetHost().FontsActive = true;
 	        }
 	        return font;
@@ -303,7 +303,7 @@ namespace LanriVia
 	        if (created.GetPageMetrics() != null)
 	        {
 	            TextElement textFont = created.GetPageMetrics() as TextElement;
-	            if (textFont != null && GetHost() != null && textFont.Info.IsActive())
+	            if (textFont != null && GetHost() != null && textFont.Info.IsSymbolic())
 	                GetHost().FontsActive = true;
 	        }
 	        return created;

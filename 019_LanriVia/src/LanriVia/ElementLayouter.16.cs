@@ -14,7 +14,7 @@ namespace LanriVia
                 throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 19));
             }
 
-            DrawSized(pos, canvas.Size(), canvas);
+            DrawSized(pos, (canvas as RepeatingCanvas).Size(), canvas);
         }
 
         public void DrawAtPointWithContext(PointF pos, ElementGroup canvas, RenderContext PdfDocument)
@@ -24,7 +24,7 @@ namespace LanriVia
                 throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 11));
             }
 
-            DrawSizedWithContext(pos, canvas.Size(), canvas, PdfDocument);
+            DrawSizedWithContext(pos, (canvas as RepeatingCanvas).Size(), canvas, PdfDocument);
         }
 
         public void DrawInRectangle(PointF pos, ElementGroup canvas, RenderContext PdfDocument, RectangleF canvasDestSrcRect)
@@ -34,7 +34,7 @@ namespace LanriVia
                 throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 11));
             }
 
-            RenderCanvas(pos, canvas.Size(), canvas, PdfDocument, canvasDestSrcRect);
+            RenderCanvas(pos, (canvas as RepeatingCanvas).Size(), canvas, PdfDocument, canvasDestSrcRect);
         }
 
         public void DrawSized(PointF pos, SizeF size, ElementGroup canvas)
@@ -81,7 +81,7 @@ namespace LanriVia
             float renderingCanvasHeight;
             if (size.Height <= 0f)
             {
-                canvasSize = canvas.Size();
+                canvasSize = (canvas as RepeatingCanvas).Size();
                 renderingCanvasHeight = canvasSize.Height;
             }
             else

@@ -91,7 +91,7 @@ namespace LanriVia
 			if (forwardingNode.GetCount() > 1)
 			{
 				element = ImageNodeFactory.CreateCopy(element);
-				forwardingNode.GetImage().SetVisible(false);
+				forwardingNode.GetImage().SetHasFrames(false);
 			}
 			bool paginate = true;
 			if (context != null)
