@@ -530,7 +530,7 @@ namespace LanriVia
 
         protected void OnPageEvent(object sender, PageEventArgs e)
         {
-            ElementWalker walker = e.GetContext().GetDocument();
+            ElementWalker walker = e.GetContext().Owner;
             if (this.FieldName == null)
             {
                 this.FieldName = walker.GenerateId();

@@ -34,7 +34,7 @@ namespace LanriVia
 				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", code));
 			}
 			ForwardingNode copy = new ForwardingNode(((object)source as ForwardingNode).GetImage().Clone() as PdfImage2);
-			((INode)copy).SetOrder(source.GetOrder());
+			((INode)copy).SetCurrentFrame(source.GetCurrentFrame());
 			return copy;
 		}
 	}

@@ -149,7 +149,7 @@ namespace LanriVia {
                     metrics = this.MeasureFontMetrics(font);
                 }
                 else if (useDescriptor) {
-                    metrics = descriptor.File.GetMetrics();
+                    metrics = descriptor.File.Options;
                 }
 
                 PointF location = origin;
