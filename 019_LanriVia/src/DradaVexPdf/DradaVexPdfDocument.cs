@@ -181,19 +181,19 @@ namespace DradaVexPdf
             LanriVia.CanvasContent canvasContent = objectsContainer.nativeCanvas;
             LanriVia.RenderContext renderContext = graphicsState;
             ApplyStyle(canvasContent);
-            renderContext.ᡬ(LanriVia.RenderMode.ᜁ);
+            renderContext.SetRenderMode(LanriVia.RenderMode.Shape);
 
             try
             {
-                canvasContent.ᣱ(point1.X, point1.Y, point2.X, point2.Y, renderContext, this.ClipRectangle);
+                canvasContent.DrawLineCoordsFull(point1.X, point1.Y, point2.X, point2.Y, renderContext, this.ClipRectangle);
             }
             catch
             {
                 throw new DradaVexPdfException(String.Format("Unable to write drawing path"));
             }
 
-            int pageIndex = renderContext.ᠹ();
-            RectangleF pageClippedRectangle = renderContext.ᠻ();
+            int pageIndex = renderContext.GetLastPageIndex();
+            RectangleF pageClippedRectangle = renderContext.GetLastPageRectangle();
 
             PdfPage lastPdfPage = objectsContainer as PdfPage;
 

@@ -150,8 +150,8 @@ namespace DradaVexPdf
 			CanvasContent objectsContainerCanvas = objectsContainer.nativeCanvas;
 			RenderContext objectsContainerCanvasWriter = graphicsState;
 			ApplyStyle(objectsContainerCanvas);
-			objectsContainerCanvasWriter.ᡬ(RenderMode.ᜁ);
-			objectsContainerCanvasWriter.ᡢ(AutoClosePath);
+			objectsContainerCanvasWriter.SetRenderMode(RenderMode.Shape);
+			objectsContainerCanvasWriter.SetIsCropped(AutoClosePath);
 
 			// layout output variables
 			int pageIndex = -1;
@@ -164,7 +164,7 @@ namespace DradaVexPdf
 				this.segments.CopyTo(path);
 
 				// draw the path
-				objectsContainerCanvas.ᣧ(startPoint, path, objectsContainerCanvasWriter, this.ClipRectangle);
+				objectsContainerCanvas.RenderElements(startPoint, path, objectsContainerCanvasWriter, this.ClipRectangle);
 			}
 			catch
 			{
@@ -172,8 +172,8 @@ namespace DradaVexPdf
 			}
 
 			// get the current page end page id
-			pageIndex = objectsContainerCanvasWriter.ᠹ();
-			boundingBoxOut = objectsContainerCanvasWriter.ᠻ();
+			pageIndex = objectsContainerCanvasWriter.GetLastPageIndex();
+			boundingBoxOut = objectsContainerCanvasWriter.GetLastPageRectangle();
 
 			PdfPage containerPage = objectsContainer as PdfPage;
 			if (containerPage != null)

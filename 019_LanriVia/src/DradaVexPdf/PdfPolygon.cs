@@ -64,7 +64,7 @@ namespace DradaVexPdf
 			CanvasContent objectsContainerCanvas = objectsContainer.nativeCanvas;
 			RenderContext objectsContainerCanvasWriter = graphicsState;
 			ApplyStyle(objectsContainerCanvas);
-			objectsContainerCanvasWriter.ᡬ(RenderMode.ᜁ);
+			objectsContainerCanvasWriter.SetRenderMode(RenderMode.Shape);
 
 			// layout output variables
 			int pageIndex = -1;
@@ -72,7 +72,7 @@ namespace DradaVexPdf
 
 			try
 			{
-				objectsContainerCanvas.ᣣ(this.polygonPoints, objectsContainerCanvasWriter, this.ClipRectangle);
+				objectsContainerCanvas.DrawPolygonInBounds(this.polygonPoints, objectsContainerCanvasWriter, this.ClipRectangle);
 			}
 			catch
 			{
@@ -80,8 +80,8 @@ namespace DradaVexPdf
 			}
 
 			// get the current page end page id
-			pageIndex = objectsContainerCanvasWriter.ᠹ();
-			boundingBoxOut = objectsContainerCanvasWriter.ᠻ();
+			pageIndex = objectsContainerCanvasWriter.GetLastPageIndex();
+			boundingBoxOut = objectsContainerCanvasWriter.GetLastPageRectangle();
 
 			PdfPage containerPage = objectsContainer as PdfPage;
 			if (containerPage != null)
