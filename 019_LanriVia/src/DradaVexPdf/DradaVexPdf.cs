@@ -80,12 +80,12 @@ namespace DradaVexPdf
 		/// </summary>
 		public object Value
 		{
-			get { return NativeField.getOTValue(); }
+			get { return NativeField.Value; }
 			set
 			{
 				try
 				{
-					NativeField.setOTValue(value); 
+					NativeField.Value = value; 
 				}
 				catch
 				{
@@ -100,12 +100,12 @@ namespace DradaVexPdf
 		/// </summary>
 		public object DefaultValue
 		{
-			get { return NativeField.getDefaultValue(); }
+			get { return NativeField.DefaultValue; }
 			set
 			{
 				try
 				{
-					NativeField.setDefaultValue(value); 
+					NativeField.DefaultValue = value; 
 				}
 				catch
 				{
