@@ -463,7 +463,7 @@ namespace LanriVia
                     this.Add(entry.GetKey(), entry.GetValue());
                 }
             }
-            layout.Complete();
+            layout.RemoveFromOwner();
         }
 
         protected virtual void PrepareLayout()

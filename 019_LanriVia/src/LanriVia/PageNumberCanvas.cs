@@ -160,15 +160,15 @@ namespace LanriVia
 
             if (Style.GetFont() != 0)
             {
-                DrawBackground(GetSettings().GetStart().GetPainter());
+                DrawBackground((GetSettings().GetStart() as RepeatingCanvas).Layout());
             }
             else
             {
-                DrawShadow(GetSettings().GetStart().GetPainter());
+                DrawShadow((GetSettings().GetStart() as RepeatingCanvas).Layout());
             }
 
             StringBuilder builder = new StringBuilder();
-            ElementLayouter layouter = GetSettings().GetStart().GetPainter() as ElementLayouter;
+            ElementLayouter layouter = (GetSettings().GetStart() as RepeatingCanvas).Layout() as ElementLayouter;
             RenderContext renderContext = layouter.CreateDefaultOptions();
             layouter.WriteElementMarkup(renderContext, Style.GetStrokeBrush(), builder);
             layouter.WriteFont(GetContents(), builder);

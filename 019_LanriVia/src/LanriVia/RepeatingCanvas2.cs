@@ -324,7 +324,7 @@ namespace LanriVia
                 this.canvas = this.CreateCanvas();
             }
 
-            return this.canvas.GetPainter();
+            return (this.canvas as RepeatingCanvas).Layout();
         }
 
         public bool ShowOnOddPages
@@ -723,7 +723,7 @@ namespace LanriVia
         {
             var template = this.owner.WrapSizeBox(this.bounds.Size);
 
-            (template.GetPainter() as ElementLayouter).AddChangedHandler(new PageEventHandler(this.OnElementChanged));
+            ((template as RepeatingCanvas).Layout() as ElementLayouter).AddChangedHandler(new PageEventHandler(this.OnElementChanged));
 
             return template;
         }
@@ -760,7 +760,7 @@ namespace LanriVia
 
             var rectangleF = this.Bounds;
 
-            template.SetBoxSize(rectangleF.Size);
+            (template as RepeatingCanvas).Size(rectangleF.Size);
         }
 
         private void OnElementChanged(object sender, ArgumentSet arguments)

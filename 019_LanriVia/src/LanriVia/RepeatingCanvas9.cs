@@ -71,14 +71,14 @@ namespace LanriVia
                 TitleText = bulletString;
 
             if (IsAbsolute)
-                bulletedListItemCanvas = GetSettings().GetStart().GetPainter();
+                bulletedListItemCanvas = (GetSettings().GetStart() as RepeatingCanvas).Layout();
             else
                 bulletedListItemCanvas = Context.GetPainter();
 
             if ((int)Style.GetFont() != 0)
-                DrawBackground(GetSettings().GetStart().GetPainter());
+                DrawBackground((GetSettings().GetStart() as RepeatingCanvas).Layout());
             else
-                DrawShadow(GetSettings().GetStart().GetPainter());
+                DrawShadow((GetSettings().GetStart() as RepeatingCanvas).Layout());
 
             bulletedListItemCanvasClip = new CanvasSettings();
 

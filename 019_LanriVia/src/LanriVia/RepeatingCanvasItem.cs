@@ -58,17 +58,17 @@ namespace LanriVia
 			this.EnsureFont(walker);
 			if (Style.GetFont() != 0)
 			{
-				this.DrawBackground(GetSettings().GetStart().GetPainter());
+				this.DrawBackground((GetSettings().GetStart() as RepeatingCanvas).Layout());
 			}
 			else
 			{
-				this.DrawShadow(GetSettings().GetStart().GetPainter());
+				this.DrawShadow((GetSettings().GetStart() as RepeatingCanvas).Layout());
 			}
 			if (!HasAppearance() || isLocked)
 			{
 				RectangleF bounds = CreateLayout().Bounds();
 				PdfColor2 rect = Style.GetStrokeBrush();
-				CanvasContent physicalGraphics = HasAppearance() ? GetSettings().GetStart().GetPainter() : this.FindGroup("6").GetPainter();
+				CanvasContent physicalGraphics = HasAppearance() ? (GetSettings().GetStart() as RepeatingCanvas).Layout() : (this.FindGroup("6") as RepeatingCanvas).Layout();
 				this.DrawCheckMark(walker, bounds, rect, physicalGraphics);
 			}
 		}

@@ -73,12 +73,12 @@ namespace LanriVia
                 TitleText = text;
 
             if ((int)Style.GetFont() != 0)
-                this.DrawBackground(GetSettings().GetStart().GetPainter());
+                this.DrawBackground((GetSettings().GetStart() as RepeatingCanvas).Layout());
             else
-                this.DrawShadow(GetSettings().GetStart().GetPainter());
+                this.DrawShadow((GetSettings().GetStart() as RepeatingCanvas).Layout());
 
             StringBuilder sb = new StringBuilder();
-            layouter = GetSettings().GetStart().GetPainter() as ElementLayouter;
+            layouter = (GetSettings().GetStart() as RepeatingCanvas).Layout() as ElementLayouter;
 
             RenderContext options = layouter.CreateDefaultOptions();
             layouter.WriteElementMarkup(options, Style.GetStrokeBrush(), sb);
