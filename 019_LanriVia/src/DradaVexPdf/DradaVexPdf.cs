@@ -24,12 +24,12 @@ namespace DradaVexPdf
 		/// </summary>
 		public System.Drawing.RectangleF BoundingRectangle
 		{
-			get { return NativeField.getBoundingRectangle(); }
+			get { return NativeField.Bounds; }
 			set
 			{
 				try
 				{
-					NativeField.setBoundingRectangle(value);
+					NativeField.Bounds = value;
 				}
 				catch
 				{
@@ -47,7 +47,7 @@ namespace DradaVexPdf
 			{
 				try
 				{
-					NativeField.getActions().setAction(value.implementation); 
+					NativeField.Settings.SetCanvas(value.implementation); 
 				}
 				catch
 				{
@@ -61,12 +61,12 @@ namespace DradaVexPdf
 		/// </summary>
 		public string Name
 		{
-			get { return NativeField.getName(); }
+			get { return NativeField.FieldName; }
 			set 
 			{
 				try
 				{
-					NativeField.setName(value); 
+					NativeField.FieldName = value; 
 				}
 				catch
 				{
@@ -119,12 +119,12 @@ namespace DradaVexPdf
 		/// </summary>
 		public bool ReadOnly
 		{
-			get { return NativeField.isReadOnly(); }
+			get { return NativeField.IsLocked; }
 			set
 			{ 
 				try
 				{
-					NativeField.setReadOnly(value); 
+					NativeField.IsLocked = value; 
 				}
 				catch
 				{
@@ -138,12 +138,12 @@ namespace DradaVexPdf
 		/// </summary>
 		public bool Required
 		{
-			get { return NativeField.isRequired(); }
+			get { return NativeField.IsVisible; }
 			set
 			{
 				try
 				{
-					NativeField.setRequired(value); 
+					NativeField.IsVisible = value; 
 				}
 				catch
 				{
@@ -157,12 +157,12 @@ namespace DradaVexPdf
 		/// </summary>
 		public bool Export
 		{
-			get { return NativeField.isExport(); }
+			get { return NativeField.IsPrintable; }
 			set
 			{
 				try
 				{
-					NativeField.setExport(value); 
+					NativeField.IsPrintable = value; 
 				}
 				catch
 				{
@@ -176,12 +176,12 @@ namespace DradaVexPdf
 		/// </summary>
 		public string ToolTip
 		{
-			get { return NativeField.getToolTip(); }
+			get { return NativeField.AppearanceText; }
 			set
 			{
 				try
 				{
-					NativeField.setToolTip(value); 
+					NativeField.AppearanceText = value; 
 				}
 				catch
 				{
@@ -195,12 +195,12 @@ namespace DradaVexPdf
 		/// </summary>
 		public PdfFormFieldStyle Style
 		{
-			get { return PdfFormFieldStyle.Wrap(NativeField.getStyle()); }
+			get { return PdfFormFieldStyle.Wrap(NativeField.Style); }
 			set 
 			{
 				try
 				{
-					NativeField.setStyle(value.styleImpl); 
+					NativeField.Style = value.styleImpl; 
 				}
 				catch
 				{
@@ -214,12 +214,12 @@ namespace DradaVexPdf
 		/// </summary>		
 		public bool Flatten
 		{
-			get { return NativeField.isFlatten(); }
+			get { return NativeField.IsAbsolute; }
 			set
 			{
 				try
 				{
-					NativeField.setFlatten(value); 
+					NativeField.IsAbsolute = value; 
 				}
 				catch
 				{

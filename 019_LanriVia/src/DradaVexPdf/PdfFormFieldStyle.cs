@@ -40,8 +40,8 @@ namespace DradaVexPdf
         /// </summary>
         public PdfBorderStyle BorderStyle
         {
-            get { return PdfEnumConverter.ToPublicBorderStyle(((StyleSet)styleImpl).GetFont()); }
-            set { ((StyleSet)styleImpl).SetFont(PdfEnumConverter.ToInternalBorderStyle(value)); }
+            get { return PdfEnumConverter.ToPublicBorderStyle(styleImpl.GetFont()); }
+            set { styleImpl.SetFont(PdfEnumConverter.ToInternalBorderStyle(value)); }
         }
 
         /// <summary>
@@ -49,8 +49,8 @@ namespace DradaVexPdf
         /// </summary>
         public PdfColor BackColor
         {
-            get { return new PdfColor(((StyleSet)styleImpl).GetFillBrush()); }
-            set { ((StyleSet)styleImpl).SetFillBrush(value.Native); }
+            get { return new PdfColor(styleImpl.GetFillBrush()); }
+            set { styleImpl.SetFillBrush(value.Native); }
         }
 
         /// <summary>
@@ -58,8 +58,8 @@ namespace DradaVexPdf
         /// </summary>
         public PdfColor ForeColor
         {
-            get { return new PdfColor(((StyleSet)styleImpl).GetStrokeBrush()); }
-            set { ((StyleSet)styleImpl).SetStrokeBrush(value.Native); }
+            get { return new PdfColor(styleImpl.GetStrokeBrush()); }
+            set { styleImpl.SetStrokeBrush(value.Native); }
         }
 
         /// <summary>
@@ -67,8 +67,8 @@ namespace DradaVexPdf
         /// </summary>
         public PdfColor BorderColor
         {
-            get { return new PdfColor(((StyleSet)styleImpl).GetShadowBrush()); }
-            set { ((StyleSet)styleImpl).SetShadowBrush(value.Native); }
+            get { return new PdfColor(styleImpl.GetShadowBrush()); }
+            set { styleImpl.SetShadowBrush(value.Native); }
         }
 
         #endregion
