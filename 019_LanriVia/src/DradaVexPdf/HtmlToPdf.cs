@@ -481,8 +481,8 @@ namespace DradaVexPdf
                     i++;
                 }
 
-                htmlPdfHeight = b.GetLastPageReference().GetPainter().ConvertLength(htmlHeight, DpiSettings.Pixel, b.GetLastPageReference().GetPainter().GetUnit());
-                htmlPdfWidth = b.GetLastPageReference().GetPainter().ConvertLength(htmlWidth, DpiSettings.Pixel, b.GetLastPageReference().GetPainter().GetUnit());
+                htmlPdfHeight = b.GetLastPageReference().GetPainter().ConvertUnits(htmlHeight, DpiSettings.Pixel, b.GetLastPageReference().GetPainter().ScaleMode);
+                htmlPdfWidth = b.GetLastPageReference().GetPainter().ConvertUnits(htmlWidth, DpiSettings.Pixel, b.GetLastPageReference().GetPainter().ScaleMode);
 
                 if (HtmlLoadedEvent != null)
                     HtmlLoadedEvent(new HtmlLoadedParams((int)(htmlWidth + 0.5), (int)(htmlHeight + 0.5), htmlPdfWidth, htmlPdfHeight));
@@ -516,7 +516,7 @@ namespace DradaVexPdf
                 }
                 else if (!Document.FitPageWidth && !Document.FitPageHeight && Document.ResizePageWidth)
                 {
-                    float resizedHtmlWidth = b.GetLastPageReference().GetPainter().ConvertLength(firstImageSize.Width, DpiSettings.Pixel, b.GetLastPageReference().GetPainter().GetUnit());
+                    float resizedHtmlWidth = b.GetLastPageReference().GetPainter().ConvertUnits(firstImageSize.Width, DpiSettings.Pixel, b.GetLastPageReference().GetPainter().ScaleMode);
                     CanvasContext lastPage = b.GetLastPageReference();
                     float resizedPageWidth = Document.DestX + resizedHtmlWidth + Document.Margins.Left + Document.Margins.Right;
                     SizeF currentPageSize = b.GetLastPageReference().GetBoxSize();
@@ -572,7 +572,7 @@ namespace DradaVexPdf
                 pageHeight = b.GetLastPageReference().GetContentHeight();
                 pageWidth = b.GetLastPageReference().GetContentWidth();
 
-                float firstImagePdfWidth = b.GetLastPageReference().GetPainter().ConvertLength(firstImageSize.Width, DpiSettings.Pixel, b.GetLastPageReference().GetPainter().GetUnit());
+                float firstImagePdfWidth = b.GetLastPageReference().GetPainter().ConvertUnits(firstImageSize.Width, DpiSettings.Pixel, b.GetLastPageReference().GetPainter().ScaleMode);
                 float destWidth = pageWidth;
                 float destHeight = 0f;
                 bool fitHeightLimited = false;
@@ -673,7 +673,7 @@ namespace DradaVexPdf
 
                 try
                 {
-                    b.GetLastPageReference().GetPainter().RenderImages(destPoint, images, imgSizes, destSize.Width, maxPageHeight, renderWidth,
+                    b.GetLastPageReference().GetPainter().ComposeImages(destPoint, images, imgSizes, destSize.Width, maxPageHeight, renderWidth,
                         renderContext, RectangleF.Empty, out lastPageIndex, out selectedHtmlElementsRect, out pageRects);
                 }
                 catch
@@ -1047,9 +1047,9 @@ namespace DradaVexPdf
             Color bkColor = Document.Header.BackgroundColor;
             if (!bkColor.IsEmpty)
             {
-                RenderContext bgContext = headerCanvas.GetCanvasContent().CreateRenderContext();
-                bgContext.SetFillColor(PdfColor2.FromColor(Document.Header.BackgroundColor));
-                headerCanvas.GetCanvasContent().FillRectangle(new PointF(0f, 0f), new SizeF(headerCanvas.Size.Width, headerCanvas.Size.Height), bgContext);
+                RenderContext bgContext = headerCanvas.GetCanvasContent().CreateDefaultOptions();
+                bgContext.SetShadow(PdfColor2.FromColor(Document.Header.BackgroundColor));
+                headerCanvas.GetCanvasContent().DrawRectAtWithWriter(new PointF(0f, 0f), new SizeF(headerCanvas.Size.Width, headerCanvas.Size.Height), bgContext);
             }
 
             // add header elements to PDF
@@ -1076,9 +1076,9 @@ namespace DradaVexPdf
             Color bkColor = Document.Footer.BackgroundColor;
             if (!bkColor.IsEmpty)
             {
-                RenderContext bgContext = footerCanvas.GetCanvasContent().CreateRenderContext();
-                bgContext.SetFillColor(PdfColor2.FromColor(Document.Footer.BackgroundColor));
-                footerCanvas.GetCanvasContent().FillRectangle(new PointF(0f, 0f), new SizeF(footerCanvas.Size.Width, footerCanvas.Size.Height), bgContext);
+                RenderContext bgContext = footerCanvas.GetCanvasContent().CreateDefaultOptions();
+                bgContext.SetShadow(PdfColor2.FromColor(Document.Footer.BackgroundColor));
+                footerCanvas.GetCanvasContent().DrawRectAtWithWriter(new PointF(0f, 0f), new SizeF(footerCanvas.Size.Width, footerCanvas.Size.Height), bgContext);
             }
 
             // add footer elements to PDF

@@ -112,7 +112,7 @@ namespace DradaVexPdf
 			// add this object into the page layout
 			try
 			{
-				ci.drawEllipseArc(m_ellipseRectangle, m_startAngle, m_arcAngle, objImpl, ClipRectangle);
+				ci.LayoutAlignedLines(m_ellipseRectangle, m_startAngle, m_arcAngle, objImpl, ClipRectangle);
 			}
 			catch
 			{

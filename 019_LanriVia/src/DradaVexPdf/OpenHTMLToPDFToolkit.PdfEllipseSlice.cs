@@ -113,7 +113,7 @@ namespace DradaVexPdf
 			// add this object into the page layout
 			try
 			{
-				ci.drawEllipseSlice(m_ellipseRectangle, m_startAngle, m_sliceAngle, objImpl, ClipRectangle);
+				ci.LayoutAndDrawLines(m_ellipseRectangle, m_startAngle, m_sliceAngle, objImpl, ClipRectangle);
 			}
 			catch
 			{

@@ -95,7 +95,7 @@ namespace DradaVexPdf
 
             try
             {
-                canvasContent.DrawBezierCurve(this.p1, this.p2, this.p3, this.p4, renderContext, ClipRectangle);
+                canvasContent.RenderQuad(this.p1, this.p2, this.p3, this.p4, renderContext, ClipRectangle);
             }
             catch
             {

@@ -19,7 +19,7 @@ namespace DradaVexPdf
 
         public PdfDocument ParentDocument { get { return document; } }
 
-        public System.Drawing.RectangleF DrawableRectangle { get { int errorCode = 3;try { return nativeCanvas.GetDrawableRectangle(); } catch { throw new DradaVexPdfException(string.Format(RepeatingCanvasInPdfPageEventParams.DecodeString("", errorCode))); } } }
+        public System.Drawing.RectangleF DrawableRectangle { get { int errorCode = 3;try { return nativeCanvas.Bounds; } catch { throw new DradaVexPdfException(string.Format(RepeatingCanvasInPdfPageEventParams.DecodeString("", errorCode))); } } }
 
         public abstract PdfLayoutInfo Layout(PdfObject pdfObject);
 

@@ -236,22 +236,22 @@ namespace DradaVexPdf
 
         internal void ApplyStyle(LanriVia.CanvasContent content)
         {
-            graphicsState.SetFillColor(BackColor.Native);
-            graphicsState.SetStrokeColor(ForeColor.Native);
+            graphicsState.SetShadow(BackColor.Native);
+            graphicsState.SetGlow(ForeColor.Native);
 
             bool flag = (Gradient != null);
-            graphicsState.SetGradient(flag ? Gradient.nativeGradient : null);
+            graphicsState.SetTiling(flag ? Gradient.nativeGradient : null);
 
-            graphicsState.SetLineJoin(LanriVia.PdfEnumConverter.ToInternalLineJoin(LineStyle.LineJoinStyle));
-            graphicsState.SetLineCap(LanriVia.PdfEnumConverter.ToInternalLineCap(LineStyle.LineCapStyle));
-            graphicsState.SetLineWidth(LineStyle.LineWidth);
+            graphicsState.SetPlacement(LanriVia.PdfEnumConverter.ToInternalLineJoin(LineStyle.LineJoinStyle));
+            graphicsState.SetDirection(LanriVia.PdfEnumConverter.ToInternalLineCap(LineStyle.LineCapStyle));
+            graphicsState.SetZoom(LineStyle.LineWidth);
 
             if (LineStyle.LineDashPattern != PdfLineDashPattern.Default)
             {
-                graphicsState.SetDashPattern(LanriVia.DashPattern.FromStyle(LanriVia.PdfEnumConverter.ToDashStyle(LineStyle.LineDashPattern), LineStyle.LineWidth));
+                graphicsState.SetItemAlignment(LanriVia.DashPattern.FromStyle(LanriVia.PdfEnumConverter.ToDashStyle(LineStyle.LineDashPattern), LineStyle.LineWidth));
             }
 
-            graphicsState.SetExtendedState(content.GetTransparencyState(opacity, LanriVia.PdfEnumConverter.ToInternalBlendingMode(blendingMode)));
+            graphicsState.SetContentPadding(content.CreateLayoutElement(opacity, LanriVia.PdfEnumConverter.ToInternalBlendingMode(blendingMode)));
         }
     }
 }

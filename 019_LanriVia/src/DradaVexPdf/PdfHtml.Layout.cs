@@ -177,8 +177,8 @@ namespace DradaVexPdf
                 for (int i = 0; i < tileSizes.Length; i++)
                     htmlPixelsHeight += tileSizes[i].Height;
 
-                float htmlHeight = canvasContent.ConvertToPoints(htmlPixelsHeight, DpiSettings.Pixel, canvasContent.Resolution);
-                float htmlWidth = canvasContent.ConvertToPoints(firstTileSize.Width, DpiSettings.Pixel, canvasContent.Resolution);
+                float htmlHeight = canvasContent.ConvertUnits(htmlPixelsHeight, DpiSettings.Pixel, canvasContent.ScaleMode);
+                float htmlWidth = canvasContent.ConvertUnits(firstTileSize.Width, DpiSettings.Pixel, canvasContent.ScaleMode);
 
                 if (htmlLoadedHandler != null)
                     htmlLoadedHandler(new HtmlLoadedParams(firstTileSize.Width, (int)htmlPixelsHeight, htmlWidth, htmlHeight));
@@ -228,7 +228,7 @@ namespace DradaVexPdf
 
                 try
                 {
-                    canvasContent.DrawImageTiles(new PointF(destX, destY), tileImages, tileSizes, drawSize.Width, maxDrawHeight, maxDrawWidth, htmlObject, ClipRectangle,
+                    canvasContent.ComposeImages(new PointF(destX, destY), tileImages, tileSizes, drawSize.Width, maxDrawHeight, maxDrawWidth, htmlObject, ClipRectangle,
                         out startPageIndex, out endPageLayoutRectangle, out layoutRectangles);
                 }
                 catch (Exception ex)

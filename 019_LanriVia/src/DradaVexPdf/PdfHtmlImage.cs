@@ -533,9 +533,9 @@ namespace DradaVexPdf
                         imagePixelsHeight += tileSizes[i].Height;
 
                     // the arithmetic is in points
-                    float imageHeight = canvasContent.ConvertToPoints(imagePixelsHeight, LanriVia.DpiSettings.Pixel, canvasContent.Resolution);
-                    float imageWidth = canvasContent.ConvertToPoints(imagePixelsWidth, LanriVia.DpiSettings.Pixel, canvasContent.Resolution);
-                    float firstTileWidth = canvasContent.ConvertToPoints(firstTileSize.Width, LanriVia.DpiSettings.Pixel, canvasContent.Resolution);
+                    float imageHeight = canvasContent.ConvertUnits(imagePixelsHeight, LanriVia.DpiSettings.Pixel, canvasContent.ScaleMode);
+                    float imageWidth = canvasContent.ConvertUnits(imagePixelsWidth, LanriVia.DpiSettings.Pixel, canvasContent.ScaleMode);
+                    float firstTileWidth = canvasContent.ConvertUnits(firstTileSize.Width, LanriVia.DpiSettings.Pixel, canvasContent.ScaleMode);
                     drawSize = new SizeF(imageWidth, imageHeight);
 
                     if (destinationHeight > 0 && FitDestWidth && FitDestHeight)
@@ -613,7 +613,7 @@ namespace DradaVexPdf
 
                     try
                     {
-                        canvasContent.DrawImageTiles(destLocation, tileImages, tileSizes, drawSize.Width, maxDrawHeight, maxDrawWidth, htmlObject, ClipRectangle,
+                        canvasContent.ComposeImages(destLocation, tileImages, tileSizes, drawSize.Width, maxDrawHeight, maxDrawWidth, htmlObject, ClipRectangle,
                             out startPageIndex, out endPageLayoutRectangle, out layoutRectangles);
                     }
                     catch (Exception ex)

@@ -372,7 +372,7 @@ namespace DradaVexPdf
 
 					try
 					{
-						canvas.DrawImage(position, this.imageReader, size, -1f, -1f, trans, this.ClipRectangle);
+						canvas.RenderLayout(position, this.imageReader, size, -1f, -1f, trans, this.ClipRectangle);
 					}
 					catch
 					{
@@ -508,7 +508,7 @@ namespace DradaVexPdf
 				{
 					if (!this.alphaBlending || !hasAlpha || noTransparency)
 					{
-						canvas.DrawImage(position, this.imageReader, size, -1f, -1f, trans, this.ClipRectangle);
+						canvas.RenderLayout(position, this.imageReader, size, -1f, -1f, trans, this.ClipRectangle);
 					}
 					else
 					{
@@ -516,11 +516,11 @@ namespace DradaVexPdf
 						Image transparencyMask = CreateTransparent(this.image);
 						if (transparencyMask == null)
 						{
-							canvas.DrawImage(position, this.imageReader, size, -1f, -1f, trans, this.ClipRectangle);
+							canvas.RenderLayout(position, this.imageReader, size, -1f, -1f, trans, this.ClipRectangle);
 						}
 						else
 						{
-							canvas.DrawMaskedImage(position, size, this.image, transparencyMask, trans, this.ClipRectangle);
+							canvas.ComposeImages(position, size, this.image, transparencyMask, trans, this.ClipRectangle, false);
 						}
 					}
 				}

@@ -123,7 +123,7 @@ namespace DradaVexPdf
             foundPos = System.Drawing.RectangleF.Empty;
             try
             {
-                content.DrawRectangle(rectX, rectY, rectWidth, rectHeight, context, ClipRectangle);
+                content.DrawRectCoordsFull(rectX, rectY, rectWidth, rectHeight, context, ClipRectangle);
             }
             catch
             {

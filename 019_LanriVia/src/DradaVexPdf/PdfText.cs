@@ -424,9 +424,9 @@ namespace DradaVexPdf
 			try
 			{
 				if (destHeight < 0)
-					canvasContent.DrawTextInWidth(destX, destY, destWidth, text, fontHandle, textContext, ClipRectangle);
+					canvasContent.DrawStringWithMeasuredHeight(destX, destY, destWidth, text, fontHandle, textContext, ClipRectangle);
 				else
-					canvasContent.DrawTextInRectangle(destX, destY, destWidth, destHeight, text, fontHandle, textContext, ClipRectangle);
+					canvasContent.DrawStringInClipRect(destX, destY, destWidth, destHeight, text, fontHandle, textContext, ClipRectangle);
 			}
 			catch
 			{
