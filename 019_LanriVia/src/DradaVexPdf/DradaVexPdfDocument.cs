@@ -181,7 +181,7 @@ namespace DradaVexPdf
             LanriVia.CanvasContent canvasContent = objectsContainer.nativeCanvas;
             LanriVia.RenderContext renderContext = graphicsState;
             ApplyStyle(canvasContent);
-            renderContext.SetRenderMode(LanriVia.RenderMode.Shape);
+            renderContext.SetStroke(LanriVia.RenderMode.Shape);
 
             try
             {
@@ -192,8 +192,8 @@ namespace DradaVexPdf
                 throw new DradaVexPdfException(String.Format("Unable to write drawing path"));
             }
 
-            int pageIndex = renderContext.GetLastPageIndex();
-            RectangleF pageClippedRectangle = renderContext.GetLastPageRectangle();
+            int pageIndex = renderContext.GetCurrentPage();
+            RectangleF pageClippedRectangle = renderContext.GetPageBounds();
 
             PdfPage lastPdfPage = objectsContainer as PdfPage;
 

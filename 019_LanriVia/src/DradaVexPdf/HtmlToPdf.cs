@@ -259,7 +259,7 @@ namespace DradaVexPdf
             RenderContext renderContext = b.GetRenderContext();
             renderContext.SetValidationEnabled(true);
             renderContext.SetTextEnabled(true);
-            renderContext.SetRenderMode(RenderMode.Standard);
+            renderContext.SetStroke(RenderMode.Standard);
             renderContext.SetImagesEnabled(true);
             renderContext.SetAvoidImageBreak(!Document.ImagesCutAllowed);
             renderContext.SetFontEmbedding(Document.FontEmbedding);
@@ -268,12 +268,12 @@ namespace DradaVexPdf
             renderContext.SetRetrieveExcludedElements(RetrieveExcludedElements);
             renderContext.SetConvertInternalLinks(Document.ConvertInternalLinks);
             renderContext.SetUseXmlParser(true);
-            renderContext.SetEventHub(new PageEventHub());
-            renderContext.SetPathStream(new PathStream());
+            renderContext.SetBackground(new PageEventHub());
+            renderContext.SetFooter(new PathStream());
             renderContext.SetOverridePageSize(true);
             renderContext.SetOverridePageSettings(false);
             renderContext.SetOffsetX(0f);
-            renderContext.SetOffsetY(0f);
+            renderContext.SetVerticalOffset(0f);
             renderContext.SetCustomTagHandling(true);
             renderContext.SetImageCompressionQuality(75);
             renderContext.SetImageSubsampling(100);
@@ -398,8 +398,8 @@ namespace DradaVexPdf
                 else
                     renderedImages = htmlToImage.RenderHtmlPagesWithHeaders(htmlStr, baseUrl, externalStylesheetsBaseUrl, out canvas, out httpResponseHeaders);
 
-                renderContext.SetHttpResponseHeaders(httpResponseHeaders);
-                renderContext.SetTrimmedAreas(new Hashtable());
+                renderContext.SetAttributes(httpResponseHeaders);
+                renderContext.SetCache(new Hashtable());
 
                 images = new Image[renderedImages.Length];
                 imgSizes = new Size[renderedImages.Length];
@@ -463,7 +463,7 @@ namespace DradaVexPdf
                 if (creationDate.CompareTo(DateTime.MinValue) != 0)
                     b.CurrentElement().SetCreationDate(Document.Properties.CreationDate);
 
-                renderContext.SetCanvas(canvas);
+                renderContext.SetHeader(canvas);
 
                 if (images == null || images.Length == 0)
                     throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 9));
@@ -666,10 +666,10 @@ namespace DradaVexPdf
                     throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 9));
 
                 HtmlEventsCallbackConverter lcCallback = new HtmlEventsCallbackConverter(this, doc, renderedImages);
-                renderContext.GetEventHub().AddPageStartHandler(new HyperlinkFilter(lcCallback.OnPageCreating));
-                renderContext.GetEventHub().AddPageEndHandler(new ImageBorderOperation(lcCallback.OnPageLayouting));
-                renderContext.GetEventHub().AddTextHandler(new ImageClipOperation(lcCallback.OnPageLayoutingEnded));
-                renderContext.GetEventHub().AddProgressHandler(new ElementFilter(lcCallback.ReleaseRepeatCanvases));
+                renderContext.GetBackground().AddPageStartHandler(new HyperlinkFilter(lcCallback.OnPageCreating));
+                renderContext.GetBackground().AddPageEndHandler(new ImageBorderOperation(lcCallback.OnPageLayouting));
+                renderContext.GetBackground().AddTextHandler(new ImageClipOperation(lcCallback.OnPageLayoutingEnded));
+                renderContext.GetBackground().AddProgressHandler(new ElementFilter(lcCallback.ReleaseRepeatCanvases));
 
                 try
                 {
@@ -682,10 +682,10 @@ namespace DradaVexPdf
                 }
                 finally
                 {
-                    renderContext.GetEventHub().RemovePageStartHandler(new HyperlinkFilter(lcCallback.OnPageCreating));
-                    renderContext.GetEventHub().RemovePageEndHandler(new ImageBorderOperation(lcCallback.OnPageLayouting));
-                    renderContext.GetEventHub().RemoveTextHandler(new ImageClipOperation(lcCallback.OnPageLayoutingEnded));
-                    renderContext.GetEventHub().RemoveProgressHandler(new ElementFilter(lcCallback.ReleaseRepeatCanvases));
+                    renderContext.GetBackground().RemovePageStartHandler(new HyperlinkFilter(lcCallback.OnPageCreating));
+                    renderContext.GetBackground().RemovePageEndHandler(new ImageBorderOperation(lcCallback.OnPageLayouting));
+                    renderContext.GetBackground().RemoveTextHandler(new ImageClipOperation(lcCallback.OnPageLayoutingEnded));
+                    renderContext.GetBackground().RemoveProgressHandler(new ElementFilter(lcCallback.ReleaseRepeatCanvases));
                 }
             }
             finally
@@ -730,12 +730,12 @@ namespace DradaVexPdf
 
         private void PostProcessDocument(HtmlElementInfoCollection htmlElementsInfoCollection, RenderContext renderContext, PdfDocument doc, float scale, ref int pageNo, ref int lastPageIndex, ref int tocPagesCount)
         {
-            if (renderContext.GetCanvas() != null)
+            if (renderContext.GetHeader() != null)
             {
-                FormFieldBuilder.CreateFormFields(doc, renderContext.GetCanvas(), Document.AutoPdfForm, scale);
+                FormFieldBuilder.CreateFormFields(doc, renderContext.GetHeader(), Document.AutoPdfForm, scale);
 
                 System.Collections.ArrayList pagesIndexes;
-                String tocHtml = fillTableOfContents(renderContext.GetCanvas(), doc.Pages.Count, pageNo, 0, true, out pagesIndexes);
+                String tocHtml = fillTableOfContents(renderContext.GetHeader(), doc.Pages.Count, pageNo, 0, true, out pagesIndexes);
 
                 if (tocHtml != null && tocHtml.Length > 0)
                 {
@@ -782,7 +782,7 @@ namespace DradaVexPdf
                     String doctocPathName = tocHtml;
 
                     if (Document.TableOfContents.AddPageNumbers && !Document.TableOfContents.ExclusivePageNumbering)
-                        doctocPathName = fillTableOfContents(renderContext.GetCanvas(), doc.Pages.Count, pageNo, tocPagesNo, false, out pagesIndexes);
+                        doctocPathName = fillTableOfContents(renderContext.GetHeader(), doc.Pages.Count, pageNo, tocPagesNo, false, out pagesIndexes);
 
                     if (doctocPathName != null && doctocPathName.Length > 0)
                     {
@@ -831,7 +831,7 @@ namespace DradaVexPdf
                             if (infoAreaTest == null)
                                 continue;
 
-                            ContentBox entry = (ContentBox)renderContext.GetCanvas().Graphics.GetByIndex(entryIndex);
+                            ContentBox entry = (ContentBox)renderContext.GetHeader().Graphics.GetByIndex(entryIndex);
                             PdfDestination destination = new PdfDestination(doc.Pages[entry.Index() + tocPagesCount], entry.Origin());
 
                             for (int j = 0; j < infoAreaTest.PdfRegions.Length; j++)
@@ -846,11 +846,11 @@ namespace DradaVexPdf
                     }
                 }
 
-                if (renderContext.GetCanvas().Forms != null)
+                if (renderContext.GetHeader().Forms != null)
                 {
-                    for (int i = 0; i < renderContext.GetCanvas().Forms.Count; i++)
+                    for (int i = 0; i < renderContext.GetHeader().Forms.Count; i++)
                     {
-                        LayoutElement element = (LayoutElement)renderContext.GetCanvas().Forms.GetByIndex(i);
+                        LayoutElement element = (LayoutElement)renderContext.GetHeader().Forms.GetByIndex(i);
                         if (element.Children.Count == 0)
                             continue;
 

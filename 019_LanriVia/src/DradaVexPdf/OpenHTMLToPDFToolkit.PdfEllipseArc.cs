@@ -104,7 +104,7 @@ namespace DradaVexPdf
 			RenderContext objImpl = graphicsState;
 
 			ApplyStyle(ci);
-			objImpl.SetRenderMode(RenderMode.Shape);
+			objImpl.SetStroke(RenderMode.Shape);
 
 			int pageIndex = -1;
 			RectangleF bounds = RectangleF.Empty;
@@ -118,8 +118,8 @@ namespace DradaVexPdf
 			{
 				throw new DradaVexPdfException(string.Format(RepeatingCanvasInPdfPageEventParams.DecodeString("", 9)));
 			}
-			pageIndex = objImpl.getTargetPageIndex();
-			bounds = objImpl.getRenderedBounds();
+			pageIndex = objImpl.GetCurrentPage();
+			bounds = objImpl.GetPageBounds();
 
 			PdfPage page = null;
 			if(objectsContainer is PdfPage && pageIndex >= 0)

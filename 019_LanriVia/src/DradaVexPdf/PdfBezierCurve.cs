@@ -91,7 +91,7 @@ namespace DradaVexPdf
             canvasContent = objectsContainer.nativeCanvas;
             renderContext = graphicsState;
             ApplyStyle(canvasContent);
-            renderContext.SetRenderMode(RenderMode.Stroke);
+            renderContext.SetStroke(RenderMode.Stroke);
 
             try
             {
@@ -102,8 +102,8 @@ namespace DradaVexPdf
                 throw new DradaVexPdfException(string.Format(RepeatingCanvasInPdfPageEventParams.DecodeString("", errorCode)));
             }
 
-            pageIndex = renderContext.GetPageIndex();
-            bounds = renderContext.GetBounds();
+            pageIndex = renderContext.GetCurrentPage();
+            bounds = renderContext.GetPageBounds();
 
             page = objectsContainer as PdfPage;
             if (page != null)

@@ -104,7 +104,7 @@ namespace DradaVexPdf
             int b = 5;
             try
             {
-                graphicsState.Translate(dx, dy);
+                graphicsState.MoveCanvas(dx, dy);
             }
             catch
             {
@@ -124,7 +124,7 @@ namespace DradaVexPdf
             int b = 16;
             try
             {
-                graphicsState.Scale(scaleX, scaleY);
+                graphicsState.ScaleCanvas(scaleX, scaleY);
             }
             catch
             {
@@ -138,12 +138,12 @@ namespace DradaVexPdf
         /// </summary>
         /// <param name="angle">The rotation angle, in degrees. The sign of this parameter determines the rotation direction</param>
         /// <exception cref="DradaVexPdfException">The rotation could not be applied</exception>
-        public void SetRotationAngle(float angle)
+        public void SetScale(float angle)
         {
             int b = 15;
             try
             {
-                graphicsState.Rotate(angle);
+                graphicsState.ScaleCanvasUniform(angle);
             }
             catch
             {
@@ -164,7 +164,7 @@ namespace DradaVexPdf
             int b = 14;
             try
             {
-                graphicsState.Skew(angleX, angleY);
+                graphicsState.SetCanvasDepth(angleX, angleY);
             }
             catch
             {

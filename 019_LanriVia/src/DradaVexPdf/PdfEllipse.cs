@@ -101,7 +101,7 @@ namespace DradaVexPdf
 			canvasContent = objectsContainer.nativeCanvas;
 			var renderContext = graphicsState;
 			ApplyStyle(canvasContent);
-			renderContext.SetRenderMode(hiqpdf.RenderMode.Shape);
+			renderContext.SetStroke(hiqpdf.RenderMode.Shape);
 
 			minRadius = Math.Min(xRadius, yRadius);
 			extraX = xRadius - minRadius;
@@ -120,8 +120,8 @@ namespace DradaVexPdf
 				throw new DradaVexPdfException(string.Format(RepeatingCanvasInPdfPageEventParams.DecodeString("", 18), new object[0]));
 			}
 
-			pageIndex = renderContext.GetLastPageIndex();
-			pageRectangle = renderContext.GetLastPageRectangle();
+			pageIndex = renderContext.GetCurrentPage();
+			pageRectangle = renderContext.GetPageBounds();
 
 			int layoutPageIndex = pageIndex;
 			PdfPage layoutPage = (objectsContainer is PdfPage) ?

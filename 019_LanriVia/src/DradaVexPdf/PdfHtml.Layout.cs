@@ -34,9 +34,9 @@ namespace DradaVexPdf
             htmlObject.SetRetrieveExcludedElements(RetrieveExcludedElements);
             htmlObject.SetTopPadding(TopPadding);
             htmlObject.SetBottomPadding(BottomPadding);
-            htmlObject.SetEventHub(new PageEventHub());
-            htmlObject.SetPathStream(new PathStream());
-            htmlObject.GetPathStream().IsStroked = ForceNewPdfPages;
+            htmlObject.SetBackground(new PageEventHub());
+            htmlObject.SetFooter(new PathStream());
+            htmlObject.GetFooter().IsStroked = ForceNewPdfPages;
             htmlObject.SetFontEmbedding(fontEmbedding);
             htmlObject.SetRepeatTheadStacked(repeatTheadStacked);
             htmlObject.SetRepeatTfootStacked(repeatTfootStacked);
@@ -151,7 +151,7 @@ namespace DradaVexPdf
                     htmlDocumentHeader.Author = htmlData.Creator;
                 }
 
-                htmlObject.SetCanvas(htmlData);
+                htmlObject.SetHeader(htmlData);
 
                 float destinationWidth = destWidth;
                 float destinationHeight = destHeight;
@@ -220,10 +220,10 @@ namespace DradaVexPdf
                 EventRouter eventRouter = new EventRouter(this, objectsContainer.ParentDocument, htmlImageTiles);
                 if (currentPage != null)
                 {
-                    htmlObject.GetEventHub().AddPageStartHandler(new HyperlinkFilter(eventRouter.RaisePageCreating));
-                    htmlObject.GetEventHub().AddPageEndHandler(new ImageBorderOperation(eventRouter.RaisePageLayouting));
-                    htmlObject.GetEventHub().AddTextHandler(new ImageClipOperation(eventRouter.RaisePageLayoutingEnded));
-                    htmlObject.GetEventHub().AddProgressHandler(new ElementFilter(eventRouter.ReleaseConvertedImages));
+                    htmlObject.GetBackground().AddPageStartHandler(new HyperlinkFilter(eventRouter.RaisePageCreating));
+                    htmlObject.GetBackground().AddPageEndHandler(new ImageBorderOperation(eventRouter.RaisePageLayouting));
+                    htmlObject.GetBackground().AddTextHandler(new ImageClipOperation(eventRouter.RaisePageLayoutingEnded));
+                    htmlObject.GetBackground().AddProgressHandler(new ElementFilter(eventRouter.ReleaseConvertedImages));
                 }
 
                 try
@@ -239,10 +239,10 @@ namespace DradaVexPdf
                 {
                     if (currentPage != null)
                     {
-                        htmlObject.GetEventHub().RemovePageStartHandler(new HyperlinkFilter(eventRouter.RaisePageCreating));
-                        htmlObject.GetEventHub().RemovePageEndHandler(new ImageBorderOperation(eventRouter.RaisePageLayouting));
-                        htmlObject.GetEventHub().RemoveTextHandler(new ImageClipOperation(eventRouter.RaisePageLayoutingEnded));
-                        htmlObject.GetEventHub().RemoveProgressHandler(new ElementFilter(eventRouter.ReleaseConvertedImages));
+                        htmlObject.GetBackground().RemovePageStartHandler(new HyperlinkFilter(eventRouter.RaisePageCreating));
+                        htmlObject.GetBackground().RemovePageEndHandler(new ImageBorderOperation(eventRouter.RaisePageLayouting));
+                        htmlObject.GetBackground().RemoveTextHandler(new ImageClipOperation(eventRouter.RaisePageLayoutingEnded));
+                        htmlObject.GetBackground().RemoveProgressHandler(new ElementFilter(eventRouter.ReleaseConvertedImages));
                     }
                 }
             }
@@ -261,16 +261,16 @@ namespace DradaVexPdf
                 }
             }
 
-            if (htmlObject.GetCanvas() != null)
+            if (htmlObject.GetHeader() != null)
             {
                 if (currentPage != null && enableTableOfContents)
-                    currentPage.Document.htmlSections.Add(htmlObject.GetCanvas());
+                    currentPage.Document.htmlSections.Add(htmlObject.GetHeader());
 
-                if (htmlObject.GetCanvas().Forms != null)
+                if (htmlObject.GetHeader().Forms != null)
                 {
-                    for (int i = 0; i < htmlObject.GetCanvas().Forms.Count; i++)
+                    for (int i = 0; i < htmlObject.GetHeader().Forms.Count; i++)
                     {
-                        LayoutElement layoutElement = (LayoutElement)htmlObject.GetCanvas().Forms.GetByIndex(i);
+                        LayoutElement layoutElement = (LayoutElement)htmlObject.GetHeader().Forms.GetByIndex(i);
                         if (layoutElement.Children.Count == 0)
                             continue;
 

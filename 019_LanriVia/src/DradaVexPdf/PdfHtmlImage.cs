@@ -460,9 +460,9 @@ namespace DradaVexPdf
             htmlObject.SingleHtmlConversion = true;
             htmlObject.SetTopPadding(TopPadding);
             htmlObject.SetBottomPadding(BottomPadding);
-            htmlObject.SetEventHub(new LanriVia.PageEventHub());
-            htmlObject.SetPathStream(new LanriVia.PathStream());
-            htmlObject.GetPathStream().IsStroked = ForceNewPdfPages;
+            htmlObject.SetBackground(new LanriVia.PageEventHub());
+            htmlObject.SetFooter(new LanriVia.PathStream());
+            htmlObject.GetFooter().IsStroked = ForceNewPdfPages;
 
             if (m_rasterizeContent || m_rasterizeText || m_rasterizeGraphics)
             {
@@ -497,7 +497,7 @@ namespace DradaVexPdf
                     htmlDocumentHeader.Author = htmlImageData.Creator;
                 }
 
-                htmlObject.SetCanvas(htmlImageData);
+                htmlObject.SetHeader(htmlImageData);
 
                 float destinationWidth = m_destWidth;
                 float destinationHeight = m_destHeight;
@@ -605,10 +605,10 @@ namespace DradaVexPdf
 
                     if (currentPage != null)
                     {
-                        htmlObject.GetEventHub().AddPageStartHandler(new LanriVia.HyperlinkFilter(pageEventRelay.OnPageCreating));
-                        htmlObject.GetEventHub().AddPageEndHandler(new LanriVia.ImageBorderOperation(pageEventRelay.OnPageLayouting));
-                        htmlObject.GetEventHub().AddTextHandler(new LanriVia.ImageClipOperation(pageEventRelay.OnPageLayoutingEnded));
-                        htmlObject.GetEventHub().AddProgressHandler(new LanriVia.ElementFilter(pageEventRelay.ReleaseImages));
+                        htmlObject.GetBackground().AddPageStartHandler(new LanriVia.HyperlinkFilter(pageEventRelay.OnPageCreating));
+                        htmlObject.GetBackground().AddPageEndHandler(new LanriVia.ImageBorderOperation(pageEventRelay.OnPageLayouting));
+                        htmlObject.GetBackground().AddTextHandler(new LanriVia.ImageClipOperation(pageEventRelay.OnPageLayoutingEnded));
+                        htmlObject.GetBackground().AddProgressHandler(new LanriVia.ElementFilter(pageEventRelay.ReleaseImages));
                     }
 
                     try
@@ -624,10 +624,10 @@ namespace DradaVexPdf
                     {
                         if (currentPage != null)
                         {
-                            htmlObject.GetEventHub().RemovePageStartHandler(new LanriVia.HyperlinkFilter(pageEventRelay.OnPageCreating));
-                            htmlObject.GetEventHub().RemovePageEndHandler(new LanriVia.ImageBorderOperation(pageEventRelay.OnPageLayouting));
-                            htmlObject.GetEventHub().RemoveTextHandler(new LanriVia.ImageClipOperation(pageEventRelay.OnPageLayoutingEnded));
-                            htmlObject.GetEventHub().RemoveProgressHandler(new LanriVia.ElementFilter(pageEventRelay.ReleaseImages));
+                            htmlObject.GetBackground().RemovePageStartHandler(new LanriVia.HyperlinkFilter(pageEventRelay.OnPageCreating));
+                            htmlObject.GetBackground().RemovePageEndHandler(new LanriVia.ImageBorderOperation(pageEventRelay.OnPageLayouting));
+                            htmlObject.GetBackground().RemoveTextHandler(new LanriVia.ImageClipOperation(pageEventRelay.OnPageLayoutingEnded));
+                            htmlObject.GetBackground().RemoveProgressHandler(new LanriVia.ElementFilter(pageEventRelay.ReleaseImages));
                         }
                     }
                 }
@@ -661,16 +661,16 @@ namespace DradaVexPdf
                         }
             }
 
-            if (htmlObject.GetCanvas() != null)
+            if (htmlObject.GetHeader() != null)
             {
                 if (currentPage != null && m_enableToc)
-                    currentPage.Document.htmlSections.Add(htmlObject.GetCanvas());
+                    currentPage.Document.htmlSections.Add(htmlObject.GetHeader());
 
-                if (htmlObject.GetCanvas().Forms != null)
+                if (htmlObject.GetHeader().Forms != null)
                 {
-                    for (int i = 0; i < htmlObject.GetCanvas().Forms.Count; i++)
+                    for (int i = 0; i < htmlObject.GetHeader().Forms.Count; i++)
                     {
-                        LanriVia.LayoutElement layoutElement = (LanriVia.LayoutElement)htmlObject.GetCanvas().Forms.GetByIndex(i);
+                        LanriVia.LayoutElement layoutElement = (LanriVia.LayoutElement)htmlObject.GetHeader().Forms.GetByIndex(i);
                         if (layoutElement.Children.Count == 0)
                             continue;
 

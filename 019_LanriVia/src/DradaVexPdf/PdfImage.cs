@@ -245,15 +245,15 @@ namespace DradaVexPdf
 			// prepare the rendering state
 			LanriVia.CanvasContent canvas = objectsContainer.nativeCanvas;
 			LanriVia.RenderContext trans = this.graphicsState;
-			trans.SetEventHub(new LanriVia.PageEventHub());
-			trans.SetPathStream(new LanriVia.PathStream());
-			trans.GetPathStream().IsStroked = this.ForceNewPdfPages;
+			trans.SetBackground(new LanriVia.PageEventHub());
+			trans.SetFooter(new LanriVia.PathStream());
+			trans.GetFooter().IsStroked = this.ForceNewPdfPages;
 			base.ApplyStyle(canvas);
 			trans.SetDrawingImage(true);
 			trans.SetCanBreak(true);
 			trans.SetCanSplit(!this.Cropping);
 			trans.SetUseLayout(true);
-			trans.SetRenderMode(LanriVia.RenderMode.Image);
+			trans.SetStroke(LanriVia.RenderMode.Image);
 
 			if (base.rotated || base.translated || base.scaled)
 			{
@@ -365,9 +365,9 @@ namespace DradaVexPdf
 
 					if (page != null)
 					{
-						trans.GetEventHub().AddPageStartHandler(new LanriVia.HyperlinkFilter(pdfImageEvents.OnPageCreating));
-						trans.GetEventHub().AddPageEndHandler(new LanriVia.ImageBorderOperation(pdfImageEvents.OnPageLayouting));
-						trans.GetEventHub().AddTextHandler(new LanriVia.ImageClipOperation(pdfImageEvents.OnPageLayoutingEnded));
+						trans.GetBackground().AddPageStartHandler(new LanriVia.HyperlinkFilter(pdfImageEvents.OnPageCreating));
+						trans.GetBackground().AddPageEndHandler(new LanriVia.ImageBorderOperation(pdfImageEvents.OnPageLayouting));
+						trans.GetBackground().AddTextHandler(new LanriVia.ImageClipOperation(pdfImageEvents.OnPageLayoutingEnded));
 					}
 
 					try
@@ -382,15 +382,15 @@ namespace DradaVexPdf
 					{
 						if (page != null)
 						{
-							trans.GetEventHub().RemovePageStartHandler(new LanriVia.HyperlinkFilter(pdfImageEvents.OnPageCreating));
-							trans.GetEventHub().RemovePageEndHandler(new LanriVia.ImageBorderOperation(pdfImageEvents.OnPageLayouting));
-							trans.GetEventHub().RemoveTextHandler(new LanriVia.ImageClipOperation(pdfImageEvents.OnPageLayoutingEnded));
+							trans.GetBackground().RemovePageStartHandler(new LanriVia.HyperlinkFilter(pdfImageEvents.OnPageCreating));
+							trans.GetBackground().RemovePageEndHandler(new LanriVia.ImageBorderOperation(pdfImageEvents.OnPageLayouting));
+							trans.GetBackground().RemoveTextHandler(new LanriVia.ImageClipOperation(pdfImageEvents.OnPageLayoutingEnded));
 						}
 					}
 
 					// check the current pdf page again
-					pageIndex = trans.GetPageIndex();
-					layoutRect = trans.GetLayoutBounds();
+					pageIndex = trans.GetCurrentPage();
+					layoutRect = trans.GetPageBounds();
 					position.Y = 0f;
 
 					int nextPageIndex = pageIndex + 1;
@@ -499,9 +499,9 @@ namespace DradaVexPdf
 
 				if (page != null)
 				{
-					trans.GetEventHub().AddPageStartHandler(new LanriVia.HyperlinkFilter(pdfImageEvents.OnPageCreating));
-					trans.GetEventHub().AddPageEndHandler(new LanriVia.ImageBorderOperation(pdfImageEvents.OnPageLayouting));
-					trans.GetEventHub().AddTextHandler(new LanriVia.ImageClipOperation(pdfImageEvents.OnPageLayoutingEnded));
+					trans.GetBackground().AddPageStartHandler(new LanriVia.HyperlinkFilter(pdfImageEvents.OnPageCreating));
+					trans.GetBackground().AddPageEndHandler(new LanriVia.ImageBorderOperation(pdfImageEvents.OnPageLayouting));
+					trans.GetBackground().AddTextHandler(new LanriVia.ImageClipOperation(pdfImageEvents.OnPageLayoutingEnded));
 				}
 
 				try
@@ -532,14 +532,14 @@ namespace DradaVexPdf
 				{
 					if (page != null)
 					{
-						trans.GetEventHub().RemovePageStartHandler(new LanriVia.HyperlinkFilter(pdfImageEvents.OnPageCreating));
-						trans.GetEventHub().RemovePageEndHandler(new LanriVia.ImageBorderOperation(pdfImageEvents.OnPageLayouting));
-						trans.GetEventHub().RemoveTextHandler(new LanriVia.ImageClipOperation(pdfImageEvents.OnPageLayoutingEnded));
+						trans.GetBackground().RemovePageStartHandler(new LanriVia.HyperlinkFilter(pdfImageEvents.OnPageCreating));
+						trans.GetBackground().RemovePageEndHandler(new LanriVia.ImageBorderOperation(pdfImageEvents.OnPageLayouting));
+						trans.GetBackground().RemoveTextHandler(new LanriVia.ImageClipOperation(pdfImageEvents.OnPageLayoutingEnded));
 					}
 				}
 
-				pageIndex = trans.GetPageIndex();
-				layoutRect = trans.GetLayoutBounds();
+				pageIndex = trans.GetCurrentPage();
+				layoutRect = trans.GetPageBounds();
 			}
 
 			PdfPage resultPage = null;

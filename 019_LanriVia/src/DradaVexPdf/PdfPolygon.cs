@@ -64,7 +64,7 @@ namespace DradaVexPdf
 			CanvasContent objectsContainerCanvas = objectsContainer.nativeCanvas;
 			RenderContext objectsContainerCanvasWriter = graphicsState;
 			ApplyStyle(objectsContainerCanvas);
-			objectsContainerCanvasWriter.SetRenderMode(RenderMode.Shape);
+			objectsContainerCanvasWriter.SetStroke(RenderMode.Shape);
 
 			// layout output variables
 			int pageIndex = -1;
@@ -80,8 +80,8 @@ namespace DradaVexPdf
 			}
 
 			// get the current page end page id
-			pageIndex = objectsContainerCanvasWriter.GetLastPageIndex();
-			boundingBoxOut = objectsContainerCanvasWriter.GetLastPageRectangle();
+			pageIndex = objectsContainerCanvasWriter.GetCurrentPage();
+			boundingBoxOut = objectsContainerCanvasWriter.GetPageBounds();
 
 			PdfPage containerPage = objectsContainer as PdfPage;
 			if (containerPage != null)

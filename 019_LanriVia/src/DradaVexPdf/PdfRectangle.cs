@@ -117,7 +117,7 @@ namespace DradaVexPdf
             RenderContext context = graphicsState;
 
             ApplyStyle(content);
-            context.SetRenderMode(RenderMode.Layout);
+            context.SetStroke(RenderMode.Layout);
 
             pageIndex = -1;
             foundPos = System.Drawing.RectangleF.Empty;
@@ -129,7 +129,7 @@ namespace DradaVexPdf
             {
                 throw new DradaVexPdfException(string.Format(RepeatingCanvasInPdfPageEventParams.DecodeString("\x8436\x8756\xa5f9\xb91c\x8030\x8344\x8b64\x842c\x8b7c\xac03", 4), new object[] { }));
             }
-            pageIndex = context.GetLastPageIndex();
+            pageIndex = context.GetCurrentPage();
 
             PdfPage container = (objectsContainer as PdfPage);
             if (container != null)

@@ -398,17 +398,17 @@ namespace DradaVexPdf
 			RenderContext textContext = graphicsState;
 			ApplyStyle(canvasContent);
 
-			textContext.SetRenderMode(cropping ? RenderMode.Cropped : RenderMode.Wrapped);
+			textContext.SetStroke(cropping ? RenderMode.Cropped : RenderMode.Wrapped);
 
-			textContext.SetHorizontalAlign(PdfEnumConverter.ToInternalTextHAlign(HorizontalAlign));
-			textContext.SetVerticalAlign(PdfEnumConverter.ToInternalTextVAlign(VerticalAlign));
-			textContext.SetRightToLeft(order == PdfTextOrder.RightToLeft);
+			textContext.SetAnchorPoint(PdfEnumConverter.ToInternalTextHAlign(HorizontalAlign));
+			textContext.SetJustify(PdfEnumConverter.ToInternalTextVAlign(VerticalAlign));
+			textContext.SetIsEditable(order == PdfTextOrder.RightToLeft);
 
-			textContext.SetCharSpacing(CharSpacing);
-			textContext.SetWordSpacing(WordSpacing);
-			textContext.SetLineSpacing(LineSpacing);
-			textContext.SetRotationAngle(RotationAngle);
-			textContext.SetRise(Rise);
+			textContext.SetOffset(CharSpacing);
+			textContext.SetInset(WordSpacing);
+			textContext.SetGap(LineSpacing);
+			textContext.SetScale(RotationAngle);
+			textContext.SetRatio(Rise);
 
 			if (destWidth < 0)
 			{
@@ -433,13 +433,13 @@ namespace DradaVexPdf
 				throw new DradaVexPdfException(string.Format(RepeatingCanvasInPdfPageEventParams.DecodeString("", 5), Array.Empty<object>()));
 			}
 
-			int pageIndex = textContext.GetLastPageIndex();
+			int pageIndex = textContext.GetCurrentPage();
 
 			PdfPage page = null;
-			if (objectsContainer is PdfPage && textContext.GetLastPageIndex() >= 0)
-				page = objectsContainer.ParentDocument.Pages[textContext.GetLastPageIndex()];
+			if (objectsContainer is PdfPage && textContext.GetCurrentPage() >= 0)
+				page = objectsContainer.ParentDocument.Pages[textContext.GetCurrentPage()];
 
-			return new PdfLayoutInfo(pageIndex, page, textContext.GetLastPageRectangle());
+			return new PdfLayoutInfo(pageIndex, page, textContext.GetPageBounds());
 		}
 
 		#endregion
