@@ -68,6 +68,8 @@ namespace LanriVia
 
 		private bool singleFrame;
 
+		private bool useLayout;
+
 		private ValidationState validationState;
 
 		// graphics state
@@ -375,6 +377,23 @@ namespace LanriVia
 		public void SetCanSplit(bool value) => this.canSplit = value;
 
 		public void SetHasTransform(bool value) => this.hasTransform = value;
+
+		public void SetUseLayout(bool value) => this.useLayout = value;
+
+		// options of an HTML image placed on a page
+		public bool ProtectSourceImage { get; set; }
+
+		public bool SkipOutput { get; set; }
+
+		public bool ImageExportMayBeEnabled { get; set; }
+
+		public bool KeepOriginalImages { get; set; }
+
+		public RenderMode Cropping { get; set; }
+
+		public bool SingleHtmlConversion { get; set; }
+
+		public bool RasterizeOutput { get; set; }
 
 		public void SetSingleFrame(bool value) => this.singleFrame = value;
 	}
