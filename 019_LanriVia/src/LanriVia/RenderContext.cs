@@ -223,6 +223,8 @@ namespace LanriVia
 		/// <summary>Closes each path before painting it.</summary>
 		public abstract bool GetIsCropped();
 
+		public abstract void SetIsCropped(bool value);
+
 		/// <summary>Clips each slice to its page.</summary>
 		public abstract bool GetIsClipped();
 
