@@ -256,7 +256,7 @@ namespace DradaVexPdf
                 b.Outlines.SetName(Document.Security.OpenPassword);
             }
 
-            RenderContext renderContext = b.GetRenderContext();
+            RenderContext renderContext = ElementWalker.CreateRenderContext();
             renderContext.SetValidationEnabled(true);
             renderContext.SetTextEnabled(true);
             renderContext.SetStroke(RenderMode.Standard);
@@ -1281,7 +1281,7 @@ namespace DradaVexPdf
             ElementWalker nativeDoc = InternalConvertHTMLToDocument(url, htmlStr, baseUrl, extStylesheetsBaseUrl, ignoreBaseUrlForLocalFiles).nativeDocument;
             try
             {
-                nativeDoc.Save(output);
+                nativeDoc.SaveToStream(output);
             }
             catch (Exception ex)
             {

@@ -19,12 +19,12 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				return m_pdfDocument.nativeDocument.getDocumentViewer().get_HideToolbar();
+				return m_pdfDocument.nativeDocument.PageTree.GetHideToolbar();
 			}
 
 			set
 			{
-				m_pdfDocument.nativeDocument.getDocumentViewer().set_HideToolbar(value);
+				m_pdfDocument.nativeDocument.PageTree.SetHideToolbar(value);
 			}
 		}
 
@@ -38,12 +38,12 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				return m_pdfDocument.nativeDocument.getDocumentViewer().get_HideMenuBar();
+				return m_pdfDocument.nativeDocument.PageTree.GetHideMenuBar();
 			}
 
 			set
 			{
-				m_pdfDocument.nativeDocument.getDocumentViewer().set_HideMenuBar(value);
+				m_pdfDocument.nativeDocument.PageTree.SetHideMenuBar(value);
 			}
 		}
 
@@ -58,12 +58,12 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				return m_pdfDocument.nativeDocument.getDocumentViewer().get_HideWindowUI();
+				return m_pdfDocument.nativeDocument.PageTree.GetHideWindowUI();
 			}
 
 			set
 			{
-				m_pdfDocument.nativeDocument.getDocumentViewer().set_HideWindowUI(value);
+				m_pdfDocument.nativeDocument.PageTree.SetHideWindowUI(value);
 			}
 		}
 
@@ -78,12 +78,12 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				return m_pdfDocument.nativeDocument.getDocumentViewer().get_FitWindow();
+				return m_pdfDocument.nativeDocument.PageTree.GetFitWindow();
 			}
 
 			set
 			{
-				m_pdfDocument.nativeDocument.getDocumentViewer().set_FitWindow(value);
+				m_pdfDocument.nativeDocument.PageTree.SetFitWindow(value);
 			}
 		}
 
@@ -97,12 +97,12 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				return m_pdfDocument.nativeDocument.getDocumentViewer().get_CenterWindow();
+				return m_pdfDocument.nativeDocument.PageTree.GetCenterWindow();
 			}
 
 			set
 			{
-				m_pdfDocument.nativeDocument.getDocumentViewer().set_CenterWindow(value);
+				m_pdfDocument.nativeDocument.PageTree.SetCenterWindow(value);
 			}
 		}
 
@@ -117,12 +117,12 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				return m_pdfDocument.nativeDocument.getDocumentViewer().get_DisplayDocTitle();
+				return m_pdfDocument.nativeDocument.PageTree.GetDisplayDocTitle();
 			}
 
 			set
 			{
-				m_pdfDocument.nativeDocument.getDocumentViewer().set_DisplayDocTitle(value);
+				m_pdfDocument.nativeDocument.PageTree.SetDisplayDocTitle(value);
 			}
 		}
 
@@ -139,12 +139,12 @@ namespace DradaVexPdf
 			get
 			{
 				return PdfEnumConverter.ToPublicFullScreenExitMode(
-					m_pdfDocument.nativeDocument.getDocumentViewer().get_ExitFullScreenPageMode());
+					m_pdfDocument.nativeDocument.PageTree.GetNonFullScreenPageMode());
 			}
 
 			set
 			{
-				m_pdfDocument.nativeDocument.getDocumentViewer().set_ExitFullScreenPageMode(
+				m_pdfDocument.nativeDocument.PageTree.SetNonFullScreenPageMode(
 					PdfEnumConverter.ToInternalFullScreenExitMode(value));
 			}
 		}
@@ -160,12 +160,12 @@ namespace DradaVexPdf
 			get
 			{
 				return PdfEnumConverter.ToPublicReadingOrder(
-					m_pdfDocument.nativeDocument.getDocumentViewer().get_Direction());
+					m_pdfDocument.nativeDocument.PageTree.GetDirection());
 			}
 
 			set
 			{
-				m_pdfDocument.nativeDocument.getDocumentViewer().set_Direction(
+				m_pdfDocument.nativeDocument.PageTree.SetDirection(
 					PdfEnumConverter.ToInternalReadingOrder(value));
 			}
 		}
@@ -181,12 +181,12 @@ namespace DradaVexPdf
 			get
 			{
 				return PdfEnumConverter.ToPublicPageMode(
-					m_pdfDocument.nativeDocument.getDocumentViewer().get_PageMode());
+					m_pdfDocument.nativeDocument.PageTree.GetPageMode());
 			}
 
 			set
 			{
-				m_pdfDocument.nativeDocument.getDocumentViewer().set_PageMode(
+				m_pdfDocument.nativeDocument.PageTree.SetPageMode(
 					PdfEnumConverter.ToInternalPageMode(value));
 			}
 		}
@@ -202,12 +202,12 @@ namespace DradaVexPdf
 			get
 			{
 				return PdfEnumConverter.ToPublicPageLayout(
-					m_pdfDocument.nativeDocument.getDocumentViewer().get_PageLayout());
+					m_pdfDocument.nativeDocument.PageTree.GetPageLayout());
 			}
 
 			set
 			{
-				m_pdfDocument.nativeDocument.getDocumentViewer().set_PageLayout(
+				m_pdfDocument.nativeDocument.PageTree.SetPageLayout(
 					PdfEnumConverter.ToInternalPageLayout(value));
 			}
 		}

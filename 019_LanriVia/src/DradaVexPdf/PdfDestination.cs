@@ -32,7 +32,7 @@ namespace DradaVexPdf
 
 			try
 			{
-				Native = page.ParentDocument.nativeDocument.CreatePageDestination(page.backend);
+				Native = page.ParentDocument.nativeDocument.WrapInBox(page.backend);
 			}
 			catch
 			{
@@ -51,7 +51,7 @@ namespace DradaVexPdf
 
 			try
 			{
-				Native = page.ParentDocument.nativeDocument.CreatePointDestination(page.backend, point);
+				Native = page.ParentDocument.nativeDocument.CreateBoxAt(page.backend, point);
 			}
 			catch
 			{
@@ -72,7 +72,7 @@ namespace DradaVexPdf
 
 			try
 			{
-				Native = page.ParentDocument.nativeDocument.CreatePointDestination(LanriVia.PdfEnumConverter.ToInternalDestinationViewMode(viewMode), point, page.backend);
+				Native = page.ParentDocument.nativeDocument.CreatePositionedBox(LanriVia.PdfEnumConverter.ToInternalDestinationViewMode(viewMode), point, page.backend);
 			}
 			catch
 			{
@@ -136,7 +136,7 @@ namespace DradaVexPdf
 
                 try
                 {
-                    Native = _page.ParentDocument.nativeDocument.CreatePageDestination(_page.backend);
+                    Native = _page.ParentDocument.nativeDocument.WrapInBox(_page.backend);
                 }
                 catch
                 {

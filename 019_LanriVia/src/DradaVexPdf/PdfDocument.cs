@@ -1863,7 +1863,7 @@ namespace DradaVexPdf
 
             try
             {
-                attachment = nativeDocument.CreateFileAttachment(page.backend, iconBounds, file);
+                attachment = nativeDocument.CreateStreamElement(page.backend, iconBounds, new System.IO.MemoryStream(System.IO.File.ReadAllBytes(file)), System.IO.Path.GetFileName(file));
                 pdfAttachment = PdfAttachment.Create(this, attachment);
                 pdfAttachment.IconType = iconType;
             }

@@ -31,12 +31,12 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				return pdfDocument.nativeDocument.GetDocumentInfo().GetAuthor();
+				return pdfDocument.nativeDocument.CurrentElement().GetAuthor();
 			}
 
 			set
 			{
-				pdfDocument.nativeDocument.GetDocumentInfo().SetAuthor(value);
+				pdfDocument.nativeDocument.CurrentElement().SetAuthor(value);
 			}
 		}
 
@@ -47,12 +47,12 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				return pdfDocument.nativeDocument.GetDocumentInfo().GetCreationDate();
+				return pdfDocument.nativeDocument.CurrentElement().GetCreationDate();
 			}
 
 			set
 			{
-				pdfDocument.nativeDocument.GetDocumentInfo().SetCreationDate(value);
+				pdfDocument.nativeDocument.CurrentElement().SetCreationDate(value);
 			}
 		}
 
@@ -63,12 +63,12 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				return pdfDocument.nativeDocument.GetDocumentInfo().GetKeywords();
+				return pdfDocument.nativeDocument.CurrentElement().GetKeywords();
 			}
 
 			set
 			{
-				pdfDocument.nativeDocument.GetDocumentInfo().SetKeywords(value);
+				pdfDocument.nativeDocument.CurrentElement().SetKeywords(value);
 			}
 		}
 
@@ -79,12 +79,12 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				return pdfDocument.nativeDocument.GetDocumentInfo().GetSubject();
+				return pdfDocument.nativeDocument.CurrentElement().GetSubject();
 			}
 
 			set
 			{
-				pdfDocument.nativeDocument.GetDocumentInfo().SetSubject(value);	
+				pdfDocument.nativeDocument.CurrentElement().SetSubject(value);	
 			}
 		}
 
@@ -95,7 +95,7 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				return pdfDocument.nativeDocument.GetDocumentInfo().GetProducer();
+				return pdfDocument.nativeDocument.CurrentElement().GetProducer();
 			}
 		}
 
@@ -106,12 +106,12 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				return pdfDocument.nativeDocument.GetDocumentInfo().GetTitle();
+				return pdfDocument.nativeDocument.CurrentElement().GetTitle();
 			}
 
 			set
 			{
-				pdfDocument.nativeDocument.GetDocumentInfo().SetTitle(value);
+				pdfDocument.nativeDocument.CurrentElement().SetTitle(value);
 			}
 		}
 

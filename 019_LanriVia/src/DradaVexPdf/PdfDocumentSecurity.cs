@@ -45,7 +45,7 @@ namespace DradaVexPdf
 		{
 			try
 			{
-				pdfDocSecurityImpl = pdfDocument.nativeDocument.GetSecurity();
+				pdfDocSecurityImpl = pdfDocument.nativeDocument.Outlines;
 			}
 			catch
 			{

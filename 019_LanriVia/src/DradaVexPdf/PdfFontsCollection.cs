@@ -35,7 +35,7 @@ namespace DradaVexPdf
 				int result;
 				try
 				{
-					result = this.document.nativeDocument.GetFonts().Count;
+					result = this.document.nativeDocument.Resources.Count;
 				}
 				catch
 				{
@@ -52,7 +52,7 @@ namespace DradaVexPdf
 				LanriVia.FontHandle nativeFont;
 				try
 				{
-					nativeFont = this.document.nativeDocument.GetFonts().GetFont(index);
+					nativeFont = this.document.nativeDocument.Resources[index];
 				}
 				catch
 				{
@@ -71,7 +71,7 @@ namespace DradaVexPdf
 			LanriVia.FontHandle nativeFont;
 			try
 			{
-				nativeFont = this.document.nativeDocument.GetFonts().CreateFont(fontFilePath);
+				nativeFont = this.document.nativeDocument.Resources.AddFontBytes(System.IO.File.ReadAllBytes(fontFilePath));
 			}
 			catch
 			{
@@ -90,7 +90,7 @@ namespace DradaVexPdf
 			LanriVia.FontHandle nativeFont;
 			try
 			{
-				nativeFont = this.document.nativeDocument.GetFonts().CreateFont(font, embed);
+				nativeFont = this.document.nativeDocument.Resources.AddFontWithEmbedding(font, embed);
 			}
 			catch
 			{
@@ -104,7 +104,7 @@ namespace DradaVexPdf
 			LanriVia.FontHandle nativeFont;
 			try
 			{
-				nativeFont = this.document.nativeDocument.GetFonts().CreateStandardFont(LanriVia.PdfEnumConverter.ToInternalStandardFont(font));
+				nativeFont = this.document.nativeDocument.Resources.AddPrimitive(LanriVia.PdfEnumConverter.ToInternalStandardFont(font));
 			}
 			catch
 			{
@@ -124,7 +124,7 @@ namespace DradaVexPdf
 				this.collection = collection;
 				try
 				{
-					this.enumerator = collection.document.nativeDocument.GetFonts().GetFontEnumerator();
+					this.enumerator = collection.document.nativeDocument.Resources.GetEnumerator2();
 				}
 				catch
 				{

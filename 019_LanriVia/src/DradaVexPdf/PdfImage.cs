@@ -492,8 +492,8 @@ namespace DradaVexPdf
 				SizeF size = new SizeF(displayedWidth, displayedHeight);
 
 				bool hasAlpha = this.image != null ? Image.IsAlphaPixelFormat(this.image.PixelFormat) : false;
-				bool noTransparency = objectsContainer.ParentDocument.nativeDocument.GetColorMode() == LanriVia.ColorMode.Grayscale
-					|| objectsContainer.ParentDocument.nativeDocument.GetColorMode() == LanriVia.ColorMode.Cmyk;
+				bool noTransparency = objectsContainer.ParentDocument.nativeDocument.RepeatMode() == LanriVia.ColorMode.Grayscale
+					|| objectsContainer.ParentDocument.nativeDocument.RepeatMode() == LanriVia.ColorMode.Cmyk;
 
 				PageEventRelay pdfImageEvents = new PageEventRelay(this, objectsContainer.ParentDocument);
 

@@ -47,7 +47,7 @@ namespace DradaVexPdf
 			{
                 try
                 {
-                    return document.nativeDocument.GetPageList().Count;
+                    return document.nativeDocument.Pages.Count;
                 }
                 catch
                 {
@@ -70,7 +70,7 @@ namespace DradaVexPdf
                 LanriVia.CanvasContext page;
                 try
                 {
-                    page = document.nativeDocument.GetPageList().GetPage(index);
+                    page = document.nativeDocument.Pages[index];
                     if (page == null)
                         return null;
                 }
@@ -85,7 +85,7 @@ namespace DradaVexPdf
             {
                 try
                 {
-                    document.nativeDocument.GetPageList().SetPage(index, value.backend);
+                    document.nativeDocument.Pages[index] = value.backend;
                 }
                 catch
                 {
@@ -106,7 +106,7 @@ namespace DradaVexPdf
             LanriVia.CanvasContext page;
             try
             {
-                page = document.nativeDocument.GetPageList().AddPage(document.Margins.marginValues);
+                page = document.nativeDocument.Pages.AddPage(document.Margins.marginValues);
             }
             catch
             {
@@ -125,7 +125,7 @@ namespace DradaVexPdf
             LanriVia.CanvasContext page;
             try
             {
-                page = document.nativeDocument.GetPageList().AddPage(margins.marginValues);
+                page = document.nativeDocument.Pages.AddPage(margins.marginValues);
             }
             catch
             {
@@ -146,7 +146,7 @@ namespace DradaVexPdf
             LanriVia.CanvasContext page;
             try
             {
-                page = document.nativeDocument.GetPageList().AddPage(new System.Drawing.SizeF(size.Width, size.Height), margins.marginValues);
+                page = document.nativeDocument.Pages.AddPageWithSize(new System.Drawing.SizeF(size.Width, size.Height), margins.marginValues);
             }
             catch
             {
@@ -168,7 +168,7 @@ namespace DradaVexPdf
             LanriVia.CanvasContext page;
             try
             {
-                page = document.nativeDocument.GetPageList().AddPage(new System.Drawing.SizeF(size.Width, size.Height),
+                page = document.nativeDocument.Pages.AddPageWithOrientation(new System.Drawing.SizeF(size.Width, size.Height),
 				    LanriVia.PdfEnumConverter.ToInternalPageOrientation(orientation),
 				    margins.marginValues);
             }
@@ -194,7 +194,7 @@ namespace DradaVexPdf
             LanriVia.CanvasContext page;
             try
             {
-                page = document.nativeDocument.GetPageList().AddPageAtIndex(index, new System.Drawing.SizeF(size.Width, size.Height),
+                page = document.nativeDocument.Pages.InsertPage(index, new System.Drawing.SizeF(size.Width, size.Height),
                     LanriVia.PdfEnumConverter.ToInternalPageOrientation(orientation),
                     margins.marginValues);
             }
@@ -214,7 +214,7 @@ namespace DradaVexPdf
         {
             try
             {
-                return document.nativeDocument.GetPageList().Add(page.backend);
+                return document.nativeDocument.Pages.Add(page.backend);
             }
             catch
             {
@@ -231,7 +231,7 @@ namespace DradaVexPdf
         {
             try
             {
-                document.nativeDocument.GetPageList().AddAtIndex(index, page.backend);
+                document.nativeDocument.Pages.Insert(index, page.backend);
             }
             catch
             {
@@ -250,7 +250,7 @@ namespace DradaVexPdf
         {
             try
             {
-                return document.nativeDocument.GetPageList().IndexOf(page.backend);
+                return document.nativeDocument.Pages.IndexOf(page.backend);
             }
             catch
             {
@@ -266,7 +266,7 @@ namespace DradaVexPdf
         {
             try
             {
-                document.nativeDocument.GetPageList().Remove(page.backend);
+                document.nativeDocument.Pages.Remove(page.backend);
             }
             catch
             {
@@ -303,7 +303,7 @@ namespace DradaVexPdf
                 try
                 {
                     this.enumerable = enumerable;
-                    this.enumerator = enumerable.Document.nativeDocument.GetPageList().GetEnumerator();
+                    this.enumerator = ((System.Collections.IEnumerable)enumerable.Document.nativeDocument.Pages).GetEnumerator();
                 }
                 catch
                 {

@@ -19,7 +19,7 @@ namespace DradaVexPdf
             try
             {
                 document = pdfDocument;
-                canvasGroup = pdfDocument.nativeDocument.CreateRepeatCanvasGroup();
+                canvasGroup = pdfDocument.nativeDocument.Metadata;
             }
             catch
             {
