@@ -23,6 +23,14 @@ namespace LanriVia
                 return _first; 
             } 			
 		}
+
+		public PdfColor2 Second
+        {
+			get 
+            {
+                return _second; 
+            } 			
+		}
 		#endregion Properties	
 		
 		#region Constructors and destructor		

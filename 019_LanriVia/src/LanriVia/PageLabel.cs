@@ -55,15 +55,15 @@ namespace LanriVia
 
         protected override void Bind(ElementWalker walker)
         {
-            this.SetAlternateText(this.Title);
-            this.SetToolTip(this.Title);
+            this.LabelText = this.Title;
+            this.AppearanceText = this.Title;
 
-            if (this.Style.GetBorderMode() == 0)
-                this.DrawContent(this.GetRenderContext().GetCanvas(), true);
+            if (this.Style.GetFont() == 0)
+                this.DrawContent((this.GetSettings().GetStart() as RepeatingCanvas).Layout(), true);
             else
-                this.DrawBackground(this.GetRenderContext().GetCanvas());
+                this.DrawBackground((this.GetSettings().GetStart() as RepeatingCanvas).Layout());
 
-            this.DrawCanvas(this.GetRenderContext().GetCanvas());
+            this.DrawCanvas((this.GetSettings().GetStart() as RepeatingCanvas).Layout());
         }
 
         protected override void LayoutElement(RepeatingCanvas8 canvas)
@@ -80,10 +80,10 @@ namespace LanriVia
             RectangleF rect = this.Bounds;
             this.InflateRectangle(ref rect, 1f);
 
-            size = canvas.MeasureString(this.Title, this.Content);
+            size = canvas.MeasureTextSize(this.Title, this.Content);
 
             textFormat = new CanvasSettings();
-            textFormat.SetGlow(this.Style.GetTextColor().IsEmpty ? PdfColor2.FromColor(Color.Black) : this.Style.GetTextColor());
+            textFormat.SetGlow(this.Style.GetStrokeBrush().IsEmpty ? PdfColor2.FromColor(Color.Black) : this.Style.GetStrokeBrush());
             textFormat.SetStroke(RenderMode.Left);
 
             // center the rectangle for the font size
@@ -92,7 +92,7 @@ namespace LanriVia
             xx = Pos(xx);
             yy = Pos(yy);
 
-            canvas.DrawString(xx + rect.X, yy + rect.Y, this.Title, this.Content, textFormat, rect);
+            canvas.DrawTextAtInBounds(xx + rect.X, yy + rect.Y, this.Title, this.Content, textFormat, rect);
         }
 
         private float Pos(float x)

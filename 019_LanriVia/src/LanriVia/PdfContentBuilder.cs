@@ -14,8 +14,8 @@ namespace LanriVia
 			{
 				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("蠸妱儻载䀵鰷₹賻㝽Ƚ县榁阃ᠥɇउ呋੍एԑ", 9));
 			}
-			RenderContext context = painter.Canvas().CreateRenderContext();
-			context.SetRenderMode(RenderMode.Normal);
+			RenderContext context = ElementWalker.CreateRenderContext();
+			context.SetStroke(RenderMode.Normal);
 			return context;
 		}
 
@@ -30,15 +30,15 @@ namespace LanriVia
 				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("尞嵟度视", 5));
 			}
 			RenderContext context = BeginContent(painter);
-			context.SetLineWidth(pen.Width);
-			context.SetStrokeColor(PdfColor2.FromColor(pen.Color));
+			context.SetZoom(pen.Width);
+			context.SetGlow(PdfColor2.FromColor(pen.Color));
 			ApplyDashPattern(context, pen);
 			ApplyLineJoin(context, pen);
-			if (context.GetDashPattern() == null)
+			if (context.GetItemAlignment() == null)
 			{
 				ApplyLineCap(context, pen);
 			}
-			ApplyOpacity(painter, context.GetStrokeColor(), context);
+			ApplyOpacity(painter, context.GetGlow(), context);
 			return context;
 		}
 
@@ -77,8 +77,8 @@ namespace LanriVia
 			PathGradientBrush pathGradientBrush = brush as PathGradientBrush;
 			if (solidBrush != null)
 			{
-				context.SetFillColor(PdfColor2.FromColor(solidBrush.Color));
-				ApplyOpacity(painter, context.GetFillColor(), context);
+				context.SetShadow(PdfColor2.FromColor(solidBrush.Color));
+				ApplyOpacity(painter, context.GetShadow(), context);
 			}
 			else if (linearGradientBrush != null)
 			{
@@ -100,21 +100,21 @@ namespace LanriVia
 				}
 				if (array.Length >= 2)
 				{
-					context.SetFillPattern(painter.Canvas().CreateLinearGradient(array[0], array[array.Length - 1], LinearGradientMode.Horizontal));
-					ApplyOpacity(painter, context.GetFillColor(), context);
-					(context.GetFillPattern() as GradientBrush).SetTransform(linearGradientBrush.Transform);
+					context.SetTiling(ElementWalker.CreateGradient(array[0], array[array.Length - 1], LinearGradientMode.Horizontal));
+					ApplyOpacity(painter, context.GetShadow(), context);
+					(context.GetTiling() as GradientBrush).SetTransform(linearGradientBrush.Transform);
 				}
 			}
 			else if (textureBrush != null)
 			{
 				Image image = textureBrush.Image;
-				PdfTemplate template = painter.Canvas().CreateTemplate((SizeF)image.Size);
-				template.GetCanvas().DrawImage(PointF.Empty, image);
-				context.SetFillPattern(template);
+				PdfTemplate template = painter.Canvas().GetRectangleBox((SizeF)image.Size);
+				(template.PageRenderer as ElementLayouter).AddImage(PointF.Empty, image);
+				context.SetTiling((IBaseStyle)template);
 			}
 			else if (pathGradientBrush != null)
 			{
-				ApplyOpacity(painter, context.GetFillColor(), context);
+				ApplyOpacity(painter, context.GetShadow(), context);
 			}
 			return context;
 		}
@@ -153,8 +153,8 @@ namespace LanriVia
 				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("尞嵟度视", 14));
 			}
 			RenderContext context = CreateFill(painter, brush);
-			context.SetTextAlignment(stringFormat.Alignment);
-			context.SetLineAlignment(stringFormat.LineAlignment);
+			context.SetAnchorPoint((Alignment2)stringFormat.Alignment);
+			context.SetJustify((Direction)stringFormat.LineAlignment);
 			return context;
 		}
 
@@ -174,7 +174,7 @@ namespace LanriVia
 			}
 			int opacity = color.Alpha * 100 / 255;
 			PdfOpacity pdfOpacity = painter.Canvas().CreateOpacity(opacity);
-			context.SetOpacity(pdfOpacity);
+			context.SetContentPadding(pdfOpacity);
 		}
 
 		private static void ApplyLineCap(RenderContext context, Pen pen)
@@ -191,18 +191,18 @@ namespace LanriVia
 			switch (lineCap)
 			{
 			case LineCap.Flat:
-				context.SetLineCap(PdfLineCap.Butt);
+				context.SetDirection(PdfLineCap.Butt);
 				return;
 			case LineCap.Square:
-				context.SetLineCap(PdfLineCap.Square);
+				context.SetDirection(PdfLineCap.Square);
 				return;
 			case LineCap.Round:
-				context.SetLineCap(PdfLineCap.Round);
+				context.SetDirection(PdfLineCap.Round);
 				return;
 			}
 			if (lineCap == LineCap.RoundAnchor)
 			{
-				context.SetLineCap(PdfLineCap.Round);
+				context.SetDirection(PdfLineCap.Round);
 			}
 		}
 
@@ -221,13 +221,13 @@ namespace LanriVia
 			{
 			case LineJoin.Miter:
 			case LineJoin.MiterClipped:
-				context.SetLineJoin(PdfLineJoin.Miter);
+				context.SetPlacement(PdfLineJoin.Miter);
 				return;
 			case LineJoin.Bevel:
-				context.SetLineJoin(PdfLineJoin.Bevel);
+				context.SetPlacement(PdfLineJoin.Bevel);
 				return;
 			case LineJoin.Round:
-				context.SetLineJoin(PdfLineJoin.Round);
+				context.SetPlacement(PdfLineJoin.Round);
 				return;
 			}
 		}
@@ -250,10 +250,10 @@ namespace LanriVia
 			if (pen.DashStyle == DashStyle.Custom && pen.DashPattern != null)
 			{
 				float[] value = DashPattern.Scale(pen.DashPattern, num);
-				context.SetDashPattern(DashPattern.Create(value, pen.DashOffset));
+				context.SetItemAlignment(DashPattern.Create(value, pen.DashOffset));
 				return;
 			}
-			context.SetDashPattern(DashPattern.FromStyle(pen.DashStyle, num));
+			context.SetItemAlignment(DashPattern.FromStyle(pen.DashStyle, num));
 		}
 	}
 }

@@ -181,7 +181,7 @@ namespace LanriVia
             int count = ElementList().Count;
             while (index < count)
             {
-                ElementList().GetElementAt(index).__n7e6de8310002e8a3b1672ab1(true);
+                (ElementList().GetElementAt(index) as FormFieldImpl).IsAbsolute = true;
                 index++;
             }
             rendered = true;
@@ -252,7 +252,7 @@ namespace LanriVia
             while (index >= 0)
             {
                 renderer = base.ElementList().GetElementAt(index) as IPageRenderer;
-                if (renderer != null && !renderer.IsReady())
+                if (renderer != null && !renderer.IsReady)
                 {
                     renderer.BuildChildren(sender as ElementWalker);
                 }

@@ -390,7 +390,7 @@ namespace LanriVia
             }
             if (element is IPdfLayer)
             {
-                element = ((IPdfLayer)element).GetElement();
+                element = ((IPdfLayer)element).GetContainer();
             }
             PdfReference reference = references[element] as PdfReference;
             if (reference == null)

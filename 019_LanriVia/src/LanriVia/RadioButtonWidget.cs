@@ -138,13 +138,13 @@ namespace LanriVia
         internal void PaintCircle()
         {
             float margin = Math.Min(base.Bounds().Width, base.Bounds().Height) / 2f - 0.5f;
-            DrawWidget(margin, Style.BorderStyle == InternalBorderStyle.Inset);
+            DrawWidget(margin, Style.GetFont() == InternalBorderStyle.Inset);
         }
 
         private void DrawWidget(float radius, bool inset)
         {
             RectangleF rect = base.Bounds();
-            CanvasContent canvas = Owner().Canvas;
+            CanvasContent canvas = Owner().GetPainter();
 
             // draw border
             if (inset)
@@ -153,54 +153,54 @@ namespace LanriVia
                 DrawFlatBorder(canvas, radius, rect);
 
             // draw check mark
-            if (Group.IsFlattened)
-                canvas = Owner().Canvas;
+            if (Group.IsAbsolute)
+                canvas = Owner().GetPainter();
             else
-                canvas = ((RepeatingCanvas3)Content()).Elements().Get(MakeKey(fieldName)).Canvas;
+                canvas = (((RepeatingCanvas3)Content()).Elements().GetItem(MakeKey(fieldName)) as RepeatingCanvas).Layout();
 
-            RenderContext context = canvas.CreateRenderContext();
-            context.Mode = RenderMode.FillAndStroke;
-            PdfColor2 foreColor = Style.ForeColor;
-            PdfColor2 markColor = foreColor.IsEmpty ? PdfColor2.FromColor(Color.Black) : Style.ForeColor;
-            context.FillColor = markColor;
-            context.StrokeColor = markColor;
-            context.LineWidth = 0.5f;
+            RenderContext context = canvas.CreateDefaultOptions();
+            context.SetStroke(RenderMode.FillAndStroke);
+            PdfColor2 foreColor = Style.GetStrokeBrush();
+            PdfColor2 markColor = foreColor.IsEmpty ? PdfColor2.FromColor(Color.Black) : Style.GetStrokeBrush();
+            context.SetShadow(markColor);
+            context.SetGlow(markColor);
+            context.SetZoom(0.5f);
 
-            bool flattened = Group.IsFlattened;
+            bool flattened = Group.IsAbsolute;
             if (flattened || Checked)
-                canvas.DrawCircle(GetCenter(rect, flattened), radius / 2f, context);
+                canvas.DrawCircleAt(GetCenter(rect, flattened), radius / 2f, context);
         }
 
         private void DrawInsetBorder(CanvasContent canvas, RectangleF rect)
         {
-            RenderContext context = canvas.CreateRenderContext();
-            context.FillColor = Style.BackColor;
-            PdfColor2 backColor = context.FillColor;
+            RenderContext context = canvas.CreateDefaultOptions();
+            context.SetShadow(Style.GetFillBrush());
+            PdfColor2 backColor = context.GetShadow();
             if (backColor.IsEmpty)
-                context.FillColor = PdfColor2.FromColor(Color.White);
+                context.SetShadow(PdfColor2.FromColor(Color.White));
 
-            context.StrokeColor = PdfColor2.Empty;
-            context.Mode = RenderMode.FillAndStroke;
+            context.SetGlow(PdfColor2.Empty);
+            context.SetStroke(RenderMode.FillAndStroke);
 
             RectangleF outer = Deflate(rect, 0.5f);
             DrawBevel(canvas, outer, Color.Gray, Color.LightGray);
 
             RectangleF inner = Deflate(outer, 0.5f);
-            canvas.DrawCircle(inner.X + inner.Width / 2f, inner.Y + inner.Width / 2f, inner.Width / 2f, context, RectangleF.Empty);
+            canvas.StrokeCircleClipped(inner.X + inner.Width / 2f, inner.Y + inner.Width / 2f, inner.Width / 2f, context, RectangleF.Empty);
             DrawBevel(canvas, inner, Color.DimGray, Color.DarkGray);
         }
 
         private void DrawBevel(CanvasContent canvas, RectangleF rect, Color upperColor, Color lowerColor)
         {
-            RenderContext context = canvas.CreateRenderContext();
-            context.FillColor = PdfColor2.Empty;
-            context.LineWidth = 0.5f;
+            RenderContext context = canvas.CreateDefaultOptions();
+            context.SetShadow(PdfColor2.Empty);
+            context.SetZoom(0.5f);
 
-            context.StrokeColor = PdfColor2.FromColor(upperColor);
-            canvas.DrawArc(rect, 45f, 180f, context);
+            context.SetGlow(PdfColor2.FromColor(upperColor));
+            canvas.LayoutAndDrawLines(rect, 45f, 180f, context, RectangleF.Empty);
 
-            context.StrokeColor = PdfColor2.FromColor(lowerColor);
-            canvas.DrawArc(rect, 45f, -180f, context);
+            context.SetGlow(PdfColor2.FromColor(lowerColor));
+            canvas.LayoutAndDrawLines(rect, 45f, -180f, context, RectangleF.Empty);
         }
 
         private RectangleF Deflate(RectangleF rect, float amount)
@@ -215,17 +215,25 @@ namespace LanriVia
 
         private void DrawFlatBorder(CanvasContent canvas, float radius, RectangleF rect)
         {
-            RenderContext context = canvas.CreateRenderContext();
-            context.Mode = RenderMode.FillAndStroke;
-            context.FillColor = Style.BackColor;
-            context.LineWidth = 0.5f;
+            RenderContext context = canvas.CreateDefaultOptions();
+            context.SetStroke(RenderMode.FillAndStroke);
+            context.SetShadow(Style.GetFillBrush());
+            context.SetZoom(0.5f);
 
-            context.StrokeColor = Style.BorderStyle == InternalBorderStyle.Underline ? PdfColor2.Empty : Style.BorderColor;
-            PdfColor2 strokeColor = context.StrokeColor;
+            context.SetGlow(Style.GetFont() == InternalBorderStyle.Underline ? PdfColor2.Empty : Style.GetShadowBrush());
+            PdfColor2 strokeColor = context.GetGlow();
             if (strokeColor.IsEmpty)
-                context.StrokeColor = PdfColor2.FromColor(Color.Black);
+                context.SetGlow(PdfColor2.FromColor(Color.Black));
 
-            canvas.DrawCircle(GetCenter(rect, true), radius, context, rect);
+            canvas.DrawCircleClipped(GetCenter(rect, true), radius, context, rect);
+        }
+
+        /// <summary>
+        /// Takes the widget off its page when its group leaves the document.
+        /// </summary>
+        internal void ResetState()
+        {
+            RemoveFromOwner();
         }
 
         private void WriteAppearanceState()

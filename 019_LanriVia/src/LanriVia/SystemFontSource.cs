@@ -387,7 +387,7 @@ namespace LanriVia
         public override FontHandle CreateCopy()
         {
             FontHandle copy = new TextElement(this.font);
-            copy.SetFontSize(GetFontSize());
+            copy.SetLineWidth(GetFontSize());
             return copy;
         }
 

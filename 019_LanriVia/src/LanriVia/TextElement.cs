@@ -450,7 +450,7 @@ namespace LanriVia
             {
                 copy = new TextElement(this.FontSource);
             }
-            copy.SetFontSize(this.GetFontSize());
+            copy.SetLineWidth(this.GetFontSize());
             return copy;
         }
 

@@ -28,14 +28,14 @@ namespace LanriVia
 
 			TextElement element = ( font as CanvasProxy ).GetPageMetrics() as TextElement;
 			bool hasSourceFont = element != null && element.SourceFont != null;
-			bool rightToLeft = context != null && context.IsRightToLeft();
+			bool rightToLeft = context != null && context.GetIsEditable();
 
 			string[] result = null;
 			string line = null;
 
 			if( hasSourceFont )
 			{
-				if( context == null || context.GetWordSpacing() == 0f )
+				if( context == null || context.GetOffset() == 0f )
 				{
 					line = EncodeTextForFont( text, element, rightToLeft );
 				}
@@ -58,7 +58,7 @@ namespace LanriVia
 
 				if( element != null )
 				{
-					if( context == null || context.GetWordSpacing() == 0f )
+					if( context == null || context.GetOffset() == 0f )
 					{
 						line = RegisterText( element, line );
 					}

@@ -148,7 +148,7 @@ namespace LanriVia
             }
             if (A_0 is IPdfLayer)
             {
-                this.inner = ((IPdfLayer)A_0).GetElement();
+                this.inner = ((IPdfLayer)A_0).GetContainer();
                 return;
             }
             this.inner = A_0;
