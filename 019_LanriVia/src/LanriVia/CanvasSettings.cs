@@ -381,7 +381,7 @@ namespace LanriVia {
             return this.isCropped;
         }
 
-        public void SetIsCropped(bool value)
+        public override void SetIsCropped(bool value)
         {
             this.isCropped = value;
         }
