@@ -210,16 +210,16 @@ namespace DradaVexPdf
             b.HasChanges = true;
             b.PageCount = Document.ImagesCompression;
 
-            b.PageTree.SetHideToolbar(Document.Viewer.HideToolbar);
-            b.PageTree.SetHideMenuBar(Document.Viewer.HideMenuBar);
-            b.PageTree.SetHideWindowUI(Document.Viewer.HideWindowUI);
-            b.PageTree.SetFitWindow(Document.Viewer.FitWindow);
-            b.PageTree.SetCenterWindow(Document.Viewer.CenterWindow);
-            b.PageTree.SetDisplayDocTitle(Document.Viewer.DisplayDocTitle);
-            b.PageTree.SetNonFullScreenPageMode(PdfEnumConverter2.FullScreenExitToAction(Document.Viewer.ExitFullScreenPageMode));
-            b.PageTree.SetPageLayout(PdfEnumConverter2.PageLayoutToKind(Document.Viewer.PageLayout));
-            b.PageTree.SetPageMode(PdfEnumConverter2.PageModeToKind(Document.Viewer.PageMode));
-            b.PageTree.SetDirection(PdfEnumConverter2.ReadingOrderToKind(Document.Viewer.Direction));
+            b.PageTree.RepeatOnFirstPage = Document.Viewer.HideToolbar;
+            b.PageTree.RepeatOnLastPage = Document.Viewer.HideMenuBar;
+            b.PageTree.RepeatOnOddPages = Document.Viewer.HideWindowUI;
+            b.PageTree.RepeatOnEvenPages = Document.Viewer.FitWindow;
+            b.PageTree.RepeatOnAllPages = Document.Viewer.CenterWindow;
+            b.PageTree.RepeatOnSinglePage = Document.Viewer.DisplayDocTitle;
+            b.PageTree.PageMode = PdfEnumConverter2.FullScreenExitToAction(Document.Viewer.ExitFullScreenPageMode);
+            b.PageTree.PageContent = PdfEnumConverter2.PageLayoutToKind(Document.Viewer.PageLayout);
+            b.PageTree.Page = PdfEnumConverter2.PageModeToKind(Document.Viewer.PageMode);
+            b.PageTree.PagePosition = PdfEnumConverter2.ReadingOrderToKind(Document.Viewer.Direction);
 
             if (Document.Security.IsEncryptionRequired())
             {

@@ -19,12 +19,12 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				return m_pdfDocument.nativeDocument.PageTree.GetHideToolbar();
+				return m_pdfDocument.nativeDocument.PageTree.RepeatOnFirstPage;
 			}
 
 			set
 			{
-				m_pdfDocument.nativeDocument.PageTree.SetHideToolbar(value);
+				m_pdfDocument.nativeDocument.PageTree.RepeatOnFirstPage = value;
 			}
 		}
 
@@ -38,12 +38,12 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				return m_pdfDocument.nativeDocument.PageTree.GetHideMenuBar();
+				return m_pdfDocument.nativeDocument.PageTree.RepeatOnLastPage;
 			}
 
 			set
 			{
-				m_pdfDocument.nativeDocument.PageTree.SetHideMenuBar(value);
+				m_pdfDocument.nativeDocument.PageTree.RepeatOnLastPage = value;
 			}
 		}
 
@@ -58,12 +58,12 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				return m_pdfDocument.nativeDocument.PageTree.GetHideWindowUI();
+				return m_pdfDocument.nativeDocument.PageTree.RepeatOnOddPages;
 			}
 
 			set
 			{
-				m_pdfDocument.nativeDocument.PageTree.SetHideWindowUI(value);
+				m_pdfDocument.nativeDocument.PageTree.RepeatOnOddPages = value;
 			}
 		}
 
@@ -78,12 +78,12 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				return m_pdfDocument.nativeDocument.PageTree.GetFitWindow();
+				return m_pdfDocument.nativeDocument.PageTree.RepeatOnEvenPages;
 			}
 
 			set
 			{
-				m_pdfDocument.nativeDocument.PageTree.SetFitWindow(value);
+				m_pdfDocument.nativeDocument.PageTree.RepeatOnEvenPages = value;
 			}
 		}
 
@@ -97,12 +97,12 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				return m_pdfDocument.nativeDocument.PageTree.GetCenterWindow();
+				return m_pdfDocument.nativeDocument.PageTree.RepeatOnAllPages;
 			}
 
 			set
 			{
-				m_pdfDocument.nativeDocument.PageTree.SetCenterWindow(value);
+				m_pdfDocument.nativeDocument.PageTree.RepeatOnAllPages = value;
 			}
 		}
 
@@ -117,12 +117,12 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				return m_pdfDocument.nativeDocument.PageTree.GetDisplayDocTitle();
+				return m_pdfDocument.nativeDocument.PageTree.RepeatOnSinglePage;
 			}
 
 			set
 			{
-				m_pdfDocument.nativeDocument.PageTree.SetDisplayDocTitle(value);
+				m_pdfDocument.nativeDocument.PageTree.RepeatOnSinglePage = value;
 			}
 		}
 
@@ -139,13 +139,13 @@ namespace DradaVexPdf
 			get
 			{
 				return PdfEnumConverter.ToPublicFullScreenExitMode(
-					m_pdfDocument.nativeDocument.PageTree.GetNonFullScreenPageMode());
+					m_pdfDocument.nativeDocument.PageTree.PageMode);
 			}
 
 			set
 			{
-				m_pdfDocument.nativeDocument.PageTree.SetNonFullScreenPageMode(
-					PdfEnumConverter.ToInternalFullScreenExitMode(value));
+				m_pdfDocument.nativeDocument.PageTree.PageMode = 
+					PdfEnumConverter.ToInternalFullScreenExitMode(value);
 			}
 		}
 
@@ -160,13 +160,13 @@ namespace DradaVexPdf
 			get
 			{
 				return PdfEnumConverter.ToPublicReadingOrder(
-					m_pdfDocument.nativeDocument.PageTree.GetDirection());
+					m_pdfDocument.nativeDocument.PageTree.PagePosition);
 			}
 
 			set
 			{
-				m_pdfDocument.nativeDocument.PageTree.SetDirection(
-					PdfEnumConverter.ToInternalReadingOrder(value));
+				m_pdfDocument.nativeDocument.PageTree.PagePosition = 
+					PdfEnumConverter.ToInternalReadingOrder(value);
 			}
 		}
 
@@ -181,13 +181,13 @@ namespace DradaVexPdf
 			get
 			{
 				return PdfEnumConverter.ToPublicPageMode(
-					m_pdfDocument.nativeDocument.PageTree.GetPageMode());
+					m_pdfDocument.nativeDocument.PageTree.Page);
 			}
 
 			set
 			{
-				m_pdfDocument.nativeDocument.PageTree.SetPageMode(
-					PdfEnumConverter.ToInternalPageMode(value));
+				m_pdfDocument.nativeDocument.PageTree.Page = 
+					PdfEnumConverter.ToInternalPageMode(value);
 			}
 		}
 
@@ -202,13 +202,13 @@ namespace DradaVexPdf
 			get
 			{
 				return PdfEnumConverter.ToPublicPageLayout(
-					m_pdfDocument.nativeDocument.PageTree.GetPageLayout());
+					m_pdfDocument.nativeDocument.PageTree.PageContent);
 			}
 
 			set
 			{
-				m_pdfDocument.nativeDocument.PageTree.SetPageLayout(
-					PdfEnumConverter.ToInternalPageLayout(value));
+				m_pdfDocument.nativeDocument.PageTree.PageContent = 
+					PdfEnumConverter.ToInternalPageLayout(value);
 			}
 		}
 

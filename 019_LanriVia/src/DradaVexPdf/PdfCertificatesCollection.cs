@@ -21,7 +21,7 @@ namespace DradaVexPdf
 			{
 				throw new DradaVexPdfException(string.Format(RepeatingCanvasInPdfPageEventParams.DecodeString("", 6), new object[0]));
 			}
-			else if (nativeList.GetCertificates() == null)
+			else if (nativeList.GetItems() == null)
 			{
 				throw new DradaVexPdfException(string.Format(RepeatingCanvasInPdfPageEventParams.DecodeString("", 6), new object[0]));
 			}
@@ -57,7 +57,7 @@ namespace DradaVexPdf
 			{
 				try
 				{
-					return certificates.GetCertificates().Count;
+					return certificates.GetItems().Count;
 				}
 				catch
 				{
@@ -154,7 +154,7 @@ namespace DradaVexPdf
 
 				try
 				{
-					result = PdfCertificate.FromNative(certificates.GetCertificates().GetItem(index));
+					result = PdfCertificate.FromNative(certificates.GetItems()[index]);
 				}
 				catch
 				{
@@ -175,7 +175,7 @@ namespace DradaVexPdf
 				collection = certificatesCollection;
 				try
 				{
-					enumerator = certificatesCollection.certificates.GetCertificates().GetEnumerator();
+					enumerator = certificatesCollection.certificates.GetItems().GetEnumerator();
 				}
 				catch
 				{

@@ -2033,13 +2033,13 @@ namespace DradaVexPdf
 
             try
             {
-                destAnnot = nativeDocument.PageEvents.CreateSignatureField(pdfPage.backend, boundingRectangle, signature.CertificateRef.Handle);
-                destAnnot.SetReason(signature.SigningReason);
-                destAnnot.SetLocation(signature.SigningLocation);
-                destAnnot.SetContactInfo(signature.SignerContactInfo);
+                destAnnot = nativeDocument.PageEvents.BuildRenderer(pdfPage.backend, boundingRectangle, signature.CertificateRef.Handle);
+                destAnnot.SetTitle(signature.SigningReason);
+                destAnnot.SetText(signature.SigningLocation);
+                destAnnot.SetDescription(signature.SignerContactInfo);
 
                 if (nativeDocument.RepeatMode() == LanriVia.ColorMode.Rgb)
-                    destAnnot.GetAppearance().SetBox(nativeDocument.WrapRectangleBox(boundingRectangle));
+                    destAnnot.GetSettings().SetStart(nativeDocument.WrapRectangleBox(boundingRectangle));
             }
             catch
             {
@@ -2062,7 +2062,7 @@ namespace DradaVexPdf
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", sErrIdx));
             }
 
-            nativeDocument.ResourceRef.SetOpenAction(action.implementation);
+            nativeDocument.ResourceRef.SetCanvas(action.implementation);
         }
 
         /// <summary>

@@ -40,7 +40,7 @@ namespace DradaVexPdf
 			}
 			set
 			{
-				this.NativeFont.SetClipped(value);
+				((LanriVia.CanvasProxy)this.NativeFont).SetClipped(value);
 			}
 		}
 		
@@ -52,7 +52,7 @@ namespace DradaVexPdf
 			}
 			set
 			{
-				this.NativeFont.SetStroked(value);
+				((LanriVia.CanvasProxy)this.NativeFont).SetStroked(value);
 			}
 		}
 		

@@ -181,7 +181,7 @@ namespace DradaVexPdf
         {
             get
             {
-                return Impl.FieldName;
+                return Impl.GetName();
             }
         }
 
@@ -192,7 +192,7 @@ namespace DradaVexPdf
         {
             get
             {
-                return Impl.Checked;
+                return Impl.GetChecked();
             }
         }
 
@@ -203,13 +203,13 @@ namespace DradaVexPdf
         {
             get
             {
-                return Impl.Bounds;
+                return Impl.GetBoundingRectangle();
             }
             set
             {
                 try
                 {
-                    Impl.Bounds = value;
+                    Impl.SetBoundingRectangle(value);
                 }
                 catch
                 {

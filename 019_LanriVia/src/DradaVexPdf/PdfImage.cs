@@ -249,7 +249,7 @@ namespace DradaVexPdf
 			trans.SetFooter(new LanriVia.PathStream());
 			trans.GetFooter().IsStroked = this.ForceNewPdfPages;
 			base.ApplyStyle(canvas);
-			trans.SetDrawingImage(true);
+			trans.SetIsDrawn(true);
 			trans.SetCanBreak(true);
 			trans.SetCanSplit(!this.Cropping);
 			trans.SetUseLayout(true);
@@ -285,8 +285,8 @@ namespace DradaVexPdf
 				for (int frame = 0; frame < frameCount; frame++)
 				{
 					this.imageReader.SetCurrentFrame(frame);
-					float frameWidth = this.imageReader.GetPixelWidth() / this.imageReader.GetHorizontalResolution() * 72f;
-					float frameHeight = this.imageReader.GetPixelHeight() / this.imageReader.GetVerticalResolution() * 72f;
+					float frameWidth = this.imageReader.GetPixelWidth() / this.imageReader.GetHorizontalDpi() * 72f;
+					float frameHeight = this.imageReader.GetPixelHeight() / this.imageReader.GetVerticalDpi() * 72f;
 
 					// determine the displayed width
 					if (this.canvasWidth > 0f)
@@ -414,8 +414,8 @@ namespace DradaVexPdf
 			{
 				PdfPage page = objectsContainer as PdfPage;
 				trans.SetSingleFrame(true);
-				float imageWidth = this.imageReader.GetPixelWidth() / this.imageReader.GetHorizontalResolution() * 72f;
-				float imageHeight = this.imageReader.GetPixelHeight() / this.imageReader.GetVerticalResolution() * 72f;
+				float imageWidth = this.imageReader.GetPixelWidth() / this.imageReader.GetHorizontalDpi() * 72f;
+				float imageHeight = this.imageReader.GetPixelHeight() / this.imageReader.GetVerticalDpi() * 72f;
 
 				// determine the displayed width
 				if (this.canvasWidth > 0f)

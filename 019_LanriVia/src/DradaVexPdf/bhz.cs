@@ -78,7 +78,7 @@ namespace DradaVexPdf
 		{
 			get
 			{
-				return PdfEnumConverter.ToPublicPageRotation(backend.GetPageRotation());
+				return PdfEnumConverter.ToPublicPageRotation(backend.GetPageNumberElement());
 			}
 			set
 			{
