@@ -467,8 +467,8 @@ namespace SelneLix
                         try
                         {
                             // encrypt document
-                            localPDF.Security.EncryptionLevel = PdfEncryptionLevel.Encrypt128BitAes;
-                            localPDF.Security.EncryptionMode = PdfEncryptionMode.Advanced;
+                            localPDF.Security.EncryptionLevel = PdfEncryptionLevel.High;
+                            localPDF.Security.EncryptionMode = PdfEncryptionMode.AES;
                             localPDF.Security.OpenPassword = password;
                             localPDF.Security.PermissionsPassword = password;
 
@@ -657,8 +657,8 @@ namespace SelneLix
             // add pdf attachment only if its not only and directly an encrypted pdf attachment from the outlook mail
             if (!onlyEncryptPDFAttachments)
             {
-                pdfFile.Security.EncryptionLevel = PdfEncryptionLevel.Encrypt128BitAes;
-                pdfFile.Security.EncryptionMode = PdfEncryptionMode.Advanced;
+                pdfFile.Security.EncryptionLevel = PdfEncryptionLevel.High;
+                pdfFile.Security.EncryptionMode = PdfEncryptionMode.AES;
                 pdfFile.Security.OpenPassword = password;
                 pdfFile.Security.PermissionsPassword = password;
 

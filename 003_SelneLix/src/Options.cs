@@ -7,12 +7,8 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using TorreVan;
-using TorreVan.AppUtils;
-using TorreVan.Extensions;
 using TorreVan.Logging;
 using CryptoHelper;
-using Telerik.WinControls;
 using SelneLix.licensing;
 
 namespace SelneLix {
@@ -56,7 +52,7 @@ namespace SelneLix {
                 checkBoxCompatibilityMode.CheckedChanged += CheckBoxCompatibilityMode_CheckedChanged;
 
                 var v = System.Reflection.Assembly.GetExecutingAssembly();
-                label_Version.Text = LicenseManager.GetVersionString();
+                label_Version.Text = SelneLix.licensing.LicenseManager.GetVersionString();
 
 
 
@@ -150,7 +146,7 @@ namespace SelneLix {
                     client.Encoding = Encoding.UTF8;
                     // The request runs on the UI thread, so the dialog is blocked until the portal
                     // answers.
-                    var r = client.DownloadString("https://portal.example/auth.php?eMail=" + email + "&publicKey=" + publicKeyAsString +"&shash="+LicenseManager.GetLicensenumberHash());
+                    var r = client.DownloadString("https://portal.example/auth.php?eMail=" + email + "&publicKey=" + publicKeyAsString +"&shash="+SelneLix.licensing.LicenseManager.GetLicensenumberHash());
                     // The portal reports errors as text starting with "Fehler:". Only the part
                     // after that prefix is shown. For example, "Fehler: X" shows " X" with its
                     // leading space.

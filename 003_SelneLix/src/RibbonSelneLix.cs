@@ -42,6 +42,11 @@ namespace SelneLix
             Instance = this;
         }
 
+        public string GetCustomUI(string ribbonID)
+        {
+            return GetResourceText("SelneLix.RibbonSelneLix.xml");
+        }
+
         #region ImageCallbacks
         /// <summary>
         /// Imagecombo callbacks
@@ -360,6 +365,12 @@ namespace SelneLix
         {
             LicenseManagerUI licenseManagerUI = new LicenseManagerUI();
             licenseManagerUI.ShowDialog();
+        }
+
+        public void openOptions(Office.IRibbonControl control)
+        {
+            Options options = new Options();
+            options.ShowDialog();
         }
 
         public void saveContentAsTemplate(Office.IRibbonControl control)

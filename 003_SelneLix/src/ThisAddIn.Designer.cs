@@ -15,6 +15,8 @@ namespace SelneLix
     {
         private static Microsoft.Office.Tools.Outlook.Factory _factory;
         
+        private static ThisAddIn _ThisAddIn;
+        
         private static ThisRibbonCollection _ThisRibbonCollection;
         
         private static ThisFormRegionCollection _ThisFormRegionCollection;

@@ -250,6 +250,20 @@ namespace SelneLix
 
 
         public static List<Outlook.Items> lstSentFoldersItems = new List<Outlook.Items>();
+
+        /// <summary>
+        /// Hooks Items_ItemAdd to the items of a sent folder once. The items are kept in
+        /// lstSentFoldersItems, so the event source lives as long as the add-in.
+        /// </summary>
+        internal void SetItemsAddEvent(Outlook.MAPIFolder folder)
+        {
+            Outlook.Items items = folder.Items;
+            if (lstSentFoldersItems.Contains(items))
+                return;
+            items.ItemAdd += new Outlook.ItemsEvents_ItemAddEventHandler(Items_ItemAdd);
+            lstSentFoldersItems.Add(items);
+        }
+
         /// <summary>
         /// Maps a file GUID to the readable copy of a mail that is being sent encrypted. The entry
         /// is removed once Items_ItemAdd has filed the copy.
@@ -761,6 +775,18 @@ namespace SelneLix
 
 
         #region VSTO generated code
+
+        /// <summary>
+        /// Required method for Designer support - do not modify
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InternalStartup()
+        {
+            this.Startup += new System.EventHandler(ThisAddIn_Startup);
+            this.Shutdown += new System.EventHandler(ThisAddIn_Shutdown);
+            this.Application.Startup += new Outlook.ApplicationEvents_11_StartupEventHandler(Application_Startup);
+            this.Application.ItemSend += new Outlook.ApplicationEvents_11_ItemSendEventHandler(Application_ItemSend);
+        }
 
         internal global::Microsoft.Office.Tools.CustomTaskPaneCollection CustomTaskPanes;
 

@@ -355,7 +355,9 @@ namespace SelneLix.licensing
 
                 string currentVersion = GetVersionString();
 
-                currentVersion = currentVersion.Substring(15, currentVersion.Length - (DEMO_ALLOWS_MAIL_EVERY_HOURS + (currentVersion.Length - currentVersion.IndexOf("("))));
+                // The version stands between the assembly name and " (".
+                int versionStart = Assembly.GetExecutingAssembly().GetName().Name.Length + 1;
+                currentVersion = currentVersion.Substring(versionStart, currentVersion.IndexOf(" (") - versionStart);
 
                 string s;
                 // Encoding.Default is the system ANSI code page.
