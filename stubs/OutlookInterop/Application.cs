@@ -14,9 +14,9 @@ namespace Microsoft.Office.Interop.Outlook
 
     public enum OlItemType { olMailItem }
     public enum OlDefaultFolders { olFolderSentMail }
-    public enum OlBodyFormat { olFormatUnspecified, olFormatPlain, olFormatHTML, olFormatRichText }
-    public enum OlAttachmentType { olByValue, olEmbeddeditem }
-    public enum OlImportance { olImportanceLow, olImportanceNormal, olImportanceHigh }
+    public enum OlBodyFormat { olFormatPlain, olFormatHTML, olFormatRichText }
+    public enum OlAttachmentType { olEmbeddeditem }
+    public enum OlImportance { olImportanceNormal }
     public enum OlAddressEntryUserType
     {
         olExchangeUserAddressEntry, olExchangeDistributionListAddressEntry, olExchangeRemoteUserAddressEntry,
