@@ -39,21 +39,16 @@ namespace SelneLix.Tests
         }
 
         [Fact]
-        public void DecryptAddsTheReadableCopyOfAnEncryptedPdfAttachment()
+        public void EncryptNowEncryptsThePdfOfTheOpenMailAndDecryptAddsItsReadableCopy()
         {
-            string encrypted = Path.Combine(user.Home, "Vertrag.pdf");
-            PdfDocument document = PdfDocument.FromFile(User.Data("Vertrag.pdf"));
-            document.Security.EncryptionLevel = PdfEncryptionLevel.High;
-            document.Security.EncryptionMode = PdfEncryptionMode.AES;
-            document.Security.OpenPassword = "geheim";
-            document.Security.PermissionsPassword = "geheim";
-            document.WriteToFile(encrypted);
-            document.Close();
+            user.Setting("onlyAndDirectlyEncryptPDFAttachments", true);
 
-            string output = user.Run("--password=geheim", "--subject=Vertrag", "--attach=" + encrypted, "--ribbon=doDecrypt", "--out=" + user.Out);
+            string output = user.Run("--password=geheim", "--to=kunde@example.com", "--subject=Vertrag", "--attach=" + User.Data("Vertrag.pdf"),
+                "--ribbon=encryptMail", "--ribbon=doDecrypt", "--out=" + user.Out);
 
             Assert.Contains("RenviVel - PDF entschlüsseln", output);
-            Assert.Contains("draft: subject=Vertrag | to= | attachments=Vertrag.pdf, dec_Vertrag.pdf\n", output);
+            Assert.Contains("draft: subject=Vertrag | to=kunde@example.com | attachments=Vertrag.pdf, dec_Vertrag.pdf\n", output);
+            SendTests.AssertOpensOnlyWith(Path.Combine(user.Out, "draft", "Vertrag.pdf"), "geheim");
             PdfDocument.FromFile(Path.Combine(user.Out, "draft", "dec_Vertrag.pdf")).Close();
         }
 
