@@ -36,14 +36,14 @@ namespace LanriVia
 		}
 	}
 
-	/// <summary>A piece of text with its value and style</summary>
+	/// <summary>A page break mark with its position and side</summary>
 	internal class TabSegment : FlowSegment
 	{
 		private float value;
 
-		private TextStyle style;
+		private Side style;
 
-		public TabSegment(float value, TextStyle style, RectangleF bounds, bool flag)
+		public TabSegment(float value, Side style, RectangleF bounds, bool flag)
 			: base(bounds, flag)
 		{
 			this.value = value;
@@ -55,7 +55,7 @@ namespace LanriVia
 			return value;
 		}
 
-		public TextStyle Style()
+		public Side Style()
 		{
 			return style;
 		}

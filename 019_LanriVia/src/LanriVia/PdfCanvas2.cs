@@ -123,7 +123,7 @@ namespace LanriVia
             get { return this.layout; }
         }
 
-        public void AddText(float value, TextStyle style, RectangleF bounds, bool flag)
+        public void AddText(float value, Side style, RectangleF bounds, bool flag)
         {
             TabSegment segment = new TabSegment(value, style, bounds, flag);
             this.texts.Add(segment, segment);
