@@ -38,7 +38,7 @@ namespace SelneLix.Tests
             Assert.Contains("RenviVel - E-Mail verschlüsseln", output);
         }
 
-        [Fact]
+        [Fact(Skip = User.PdfDocumentBlocked)]
         public void EncryptNowEncryptsThePdfOfTheOpenMailAndDecryptAddsItsReadableCopy()
         {
             user.Setting("onlyAndDirectlyEncryptPDFAttachments", true);

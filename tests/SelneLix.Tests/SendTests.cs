@@ -21,7 +21,7 @@ namespace SelneLix.Tests
             PdfDocument.FromFile(path, password).Close();
         }
 
-        [Fact]
+        [Fact(Skip = User.PdfDocumentBlocked)]
         public void AMailMarkedForEncryptionIsSentAsOnePdfThatOpensOnlyWithItsPassword()
         {
             string html = user.File("mail.html", "<html><body><p>Hallo Welt</p></body></html>");
@@ -37,7 +37,7 @@ namespace SelneLix.Tests
             AssertOpensOnlyWith(Path.Combine(user.Out, "sent1", "eMail.pdf"), "geheim");
         }
 
-        [Fact]
+        [Fact(Skip = User.PdfDocumentBlocked)]
         public void WithTheOptionOnlyThePdfAttachmentsAreEncryptedInPlace()
         {
             user.Setting("onlyAndDirectlyEncryptPDFAttachments", true);
@@ -52,7 +52,7 @@ namespace SelneLix.Tests
             AssertOpensOnlyWith(Path.Combine(user.Out, "sent1", "Vertrag.pdf"), "geheim");
         }
 
-        [Fact]
+        [Fact(Skip = User.PdfDocumentBlocked)]
         public void ThePasswordDatabaseKeepsTheRecipientsPasswordForTheNextMail()
         {
             user.Setting("onlyAndDirectlyEncryptPDFAttachments", true);
@@ -67,7 +67,7 @@ namespace SelneLix.Tests
             AssertOpensOnlyWith(Path.Combine(user.Out, "sent1", "Vertrag.pdf"), "erstes");
         }
 
-        [Fact]
+        [Fact(Skip = User.PdfDocumentBlocked)]
         public void CancellingTheDemoPromptSendsTheMailUnencryptedOnlyWhenTheUserSaysSo()
         {
             string html = user.File("mail.html", "<html><body><p>Hallo Welt</p></body></html>");

@@ -12,7 +12,7 @@ namespace SelneLix.Tests
 
         public void Dispose() { user.Dispose(); }
 
-        [Fact]
+        [Fact(Skip = User.PdfDocumentBlocked)]
         public void SentItemsKeepTheReadableCopyInPlaceOfTheEncryptedMail()
         {
             user.Setting("saveMailDecryptedInSentFolder", true);

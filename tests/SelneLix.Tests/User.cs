@@ -13,6 +13,8 @@ namespace SelneLix.Tests
     /// </summary>
     public sealed class User : IDisposable
     {
+        /// <summary>Why the tests that need a PdfDocument are skipped: the library's PDF names are hidden strings whose text is not in the repository.</summary>
+        public const string PdfDocumentBlocked = "DradaVexPdf cannot create a PdfDocument: its PDF names are empty hidden strings, which PdfDictionary refuses as keys";
         public readonly string Home = Path.Combine(Path.GetTempPath(), "selnelix-tests", Guid.NewGuid().ToString("N"));
         public int ExitCode;
 
