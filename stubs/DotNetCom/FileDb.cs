@@ -12,10 +12,13 @@ namespace DotNetCom
         {
             DataSet data = new DataSet("FileDb");
             string path = DataSource(cnc);
-            if (File.Exists(path))
+            // Opened rather than tested with File.Exists, which under MONO_IOMAP misses a Windows path that opens.
+            try
             {
-                data.ReadXml(path, XmlReadMode.ReadSchema);
+                using (FileStream file = File.OpenRead(path)) data.ReadXml(file, XmlReadMode.ReadSchema);
             }
+            catch (FileNotFoundException) { }
+            catch (DirectoryNotFoundException) { }
             DataTable result = data.Tables[table] ?? data.Tables.Add(table);
             foreach (string column in columns)
             {
@@ -26,7 +29,7 @@ namespace DotNetCom
 
         internal static void Save(DataTable table, string cnc)
         {
-            table.DataSet.WriteXml(DataSource(cnc), XmlWriteMode.WriteSchema);
+            using (FileStream file = File.Create(DataSource(cnc))) table.DataSet.WriteXml(file, XmlWriteMode.WriteSchema);
         }
 
         private static string DataSource(string cnc)

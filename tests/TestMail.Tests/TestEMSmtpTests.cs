@@ -62,6 +62,12 @@ namespace TestMail.Tests
             Set("tbSujet", "Offre spéciale");
         }
 
+        /// <summary>Under MONO_IOMAP=all a Windows path of the form names folders below the current one: they are made here.</summary>
+        private static void WindowsFolder(string path)
+        {
+            Directory.CreateDirectory(path.Substring(0, path.LastIndexOf('\\')).Replace('\\', '/'));
+        }
+
         private static MimeMessage Parse(SmtpMessage mail)
         {
             return MimeMessage.Load(new MemoryStream(Encoding.UTF8.GetBytes(mail.Data)));
@@ -76,6 +82,7 @@ namespace TestMail.Tests
                 File.WriteAllText("report.txt", "report body");
                 File.WriteAllText("terms.txt", "terms body");
                 File.WriteAllBytes("logo.png", new byte[] { 137, 80, 78, 71 });
+                WindowsFolder(@"E:\brol\client\PromoMail.html");
                 File.WriteAllText(@"E:\brol\client\PromoMail.html", "<p>Promo</p><img src=\"logo.png\">");
                 FillServer(server.Configuration.Port);
                 Set("tbTo", "first@mail.example,second@mail.example");
@@ -189,6 +196,7 @@ namespace TestMail.Tests
             string selectDb = @"Z:\develop\DotNet\Studio\DLL\Test_DotNetCom\Test_DotNetCom\bin\Debug\email.mdb";
             string saveDb = @"Z:\develop\DotNet\Studio\DLL\Test_DotNetCom\Test_DotNetCom\bin\Debug\emails.mdb";
             string err = "";
+            WindowsFolder(selectDb);
             Assert.True(new EMSmtp { CncEmailsAdress = "Data Source=" + selectDb }.SaveEmailInDB("rsmith@sample.example;", ref err));
 
             using (DialogAnswer answer = new DialogAnswer(form, DialogResult.OK))
