@@ -1,0 +1,105 @@
+using System;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.IO;
+using System.Text;
+using Xunit;
+
+namespace DradaVexPdf.Tests
+{
+    /// <summary>Reading a PDF back through the library's helper process (the reader stand-in, with poppler).</summary>
+    public class PdfReadTests
+    {
+        [Fact]
+        public void RasterizerGivesAnImageOfEachPage()
+        {
+            PdfRasterizer rasterizer = new PdfRasterizer();
+            rasterizer.SetRdaFilePath(Helpers.Reader);
+            rasterizer.DPI = 72;
+
+            PdfPageRasterImage[] pages = rasterizer.RasterizeToImageObjects(Helpers.TwoPagePdf());
+
+            Assert.Equal(new[] { 1, 2 }, Array.ConvertAll(pages, p => p.PdfPageNumber));
+            Bitmap first = (Bitmap)pages[0].ImageObject;
+            Assert.Equal(new Size(612, 792), first.Size);
+            Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), first.GetPixel(90, 210).ToArgb());
+            Assert.Equal(2, rasterizer.PdfInfo.PdfPageCount);
+        }
+
+        [Fact]
+        public void TextExtractGivesTheTextOfThePagesAsked()
+        {
+            PdfTextExtract extract = new PdfTextExtract();
+            extract.SetRdaFilePath(Helpers.Reader);
+            string pdf = Helpers.TwoPagePdf();
+
+            string all = extract.ExtractText(pdf);
+            string second = extract.ExtractText(pdf, 2, 2);
+
+            Assert.Contains("Hello reader", all);
+            Assert.Contains("Second page", all);
+            Assert.Contains("Second page", second);
+            Assert.DoesNotContain("Hello", second);
+        }
+
+        [Fact]
+        public void SearchFindsTheWordWhereItStandsAndMatchesCaseOnlyWhenAsked()
+        {
+            PdfTextExtract extract = new PdfTextExtract();
+            extract.SetRdaFilePath(Helpers.Reader);
+            string pdf = Helpers.TwoPagePdf();
+
+            PdfTextSearchItem[] found = extract.SearchText(pdf, "READER", false, true);
+            PdfTextSearchItem[] caseMatched = extract.SearchText(pdf, "READER", true, true);
+
+            PdfTextSearchItem item = Assert.Single(found);
+            Assert.Equal(1, item.PdfPageNumber);
+            Assert.InRange(item.BoundingRectangle.Left, 120f, 140f);
+            Assert.InRange(item.BoundingRectangle.Top, 70f, 96f);
+            Assert.Empty(caseMatched);
+        }
+
+        [Fact]
+        public void ImagesExtractGivesTheImagesOfTheDocument()
+        {
+            PdfImagesExtract extract = new PdfImagesExtract();
+            extract.SetRdaFilePath(Helpers.Reader);
+
+            ExtractedPdfImage image = Assert.Single(extract.ExtractToImageObjects(Helpers.TwoPagePdf()));
+
+            Assert.Equal(1, image.PdfPageNumber);
+            Bitmap bitmap = (Bitmap)image.ImageObject;
+            Assert.Equal(new Size(2, 2), bitmap.Size);
+            Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), bitmap.GetPixel(0, 0).ToArgb());
+            Assert.Equal(Color.FromArgb(0, 0, 255).ToArgb(), bitmap.GetPixel(0, 1).ToArgb());
+        }
+
+        [Fact]
+        public void PrinterPrintsEachPageThroughThePrintQueue()
+        {
+            PdfPrinter printer = new PdfPrinter();
+            printer.SetRdaFilePath(Helpers.Reader);
+            printer.SilentPrinting = true;
+            printer.DPI = 72;
+            string output = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".ps");
+            printer.PrinterSettings.PrintToFile = true;
+            printer.PrinterSettings.PrintFileName = output;
+            int printed = 0;
+            printer.PdfPagePrintedEvent += e => printed++;
+
+            printer.PrintPdf(Helpers.TwoPagePdf());
+
+            Assert.Equal(2, printed);
+            Assert.Contains("%%Pages: 2", File.ReadAllText(output));
+        }
+
+        [Fact]
+        public void AFileThatIsNoPdfIsReportedAsTheHelpersError()
+        {
+            PdfRasterizer rasterizer = new PdfRasterizer();
+            rasterizer.SetRdaFilePath(Helpers.Reader);
+
+            Assert.Throws<DradaVexPdfException>(() => rasterizer.RasterizeToImageObjects(Encoding.ASCII.GetBytes("no PDF")));
+        }
+    }
+}
