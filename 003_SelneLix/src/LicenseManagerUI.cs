@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using TorreVan.Logging;
@@ -16,11 +15,7 @@ namespace SelneLix {
         private readonly Label label_Version = new Label { Name = "label_Version" };
 
         public LicenseManagerUI() {
-            Text = "RenviVel - Lizenz";
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterScreen;
-            ClientSize = new Size(400, 150);
-            Controls.Add(new Label { Text = "Lizenznummer:", Location = new Point(12, 12), AutoSize = true });
+            PasswordBox.SetUpDialog(this, "RenviVel - Lizenz", 150, "Lizenznummer:");
             textBox_LicenseNumber.SetBounds(12, 35, 376, 20);
             textBox_LicenseNumber.Text = SettingsManager.licenseNumber;
             label_LicenseState.SetBounds(12, 65, 376, 20);

@@ -13,11 +13,7 @@ namespace SelneLix {
         private readonly Label label_OnlinePortal = new Label { Name = "label_OnlinePortal" };
 
         public PasswordBox() {
-            Text = "RenviVel - E-Mail verschlüsseln";
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterScreen;
-            ClientSize = new Size(400, 185);
-            Controls.Add(new Label { Text = "Passwort für die verschlüsselte E-Mail:", Location = new Point(12, 12), AutoSize = true });
+            SetUpDialog(this, "RenviVel - E-Mail verschlüsseln", 185, "Passwort für die verschlüsselte E-Mail:");
             textBox_Password.UseSystemPasswordChar = true;
             textBox_Password.SetBounds(12, 35, 376, 20);
             checkBox_EncryptSubject.Text = "Betreff verschlüsseln";
@@ -48,6 +44,30 @@ namespace SelneLix {
         public bool OnlyAndDirectlyEncryptPDFAttachments {
             get { return checkBox_OnlyPDFAttachments.Checked; }
             set { checkBox_OnlyPDFAttachments.Checked = value; }
+        }
+
+        /// <summary>
+        /// Lays the form out as a fixed dialog, 400 wide, in the middle of the screen, with its
+        /// title and its first line of text.
+        /// </summary>
+        internal static void SetUpDialog(Form form, string title, int height, string prompt) {
+            form.Text = title;
+            form.FormBorderStyle = FormBorderStyle.FixedDialog;
+            form.StartPosition = FormStartPosition.CenterScreen;
+            form.ClientSize = new Size(400, height);
+            form.Controls.Add(new Label { Text = prompt, Location = new Point(12, 12), AutoSize = true });
+        }
+
+        /// <summary>
+        /// Lays the form out as a dialog that asks for one password: the prompt, the hidden
+        /// password field, OK and Abbrechen. Returns the OK button.
+        /// </summary>
+        internal static Button SetUpPasswordPrompt(Form form, TextBox password, string title, string prompt) {
+            SetUpDialog(form, title, 100, prompt);
+            password.UseSystemPasswordChar = true;
+            password.SetBounds(12, 35, 376, 20);
+            form.Controls.Add(password);
+            return AddButtons(form, 65);
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace SelneLix {
@@ -10,15 +9,7 @@ namespace SelneLix {
         private readonly TextBox textBox_Password = new TextBox { Name = "textBox_Password" };
 
         public PasswordBoxDecryption() {
-            Text = "RenviVel - PDF entschlüsseln";
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterScreen;
-            ClientSize = new Size(400, 100);
-            Controls.Add(new Label { Text = "Passwort der PDF-Datei:", Location = new Point(12, 12), AutoSize = true });
-            textBox_Password.UseSystemPasswordChar = true;
-            textBox_Password.SetBounds(12, 35, 376, 20);
-            Controls.Add(textBox_Password);
-            PasswordBox.AddButtons(this, 65);
+            PasswordBox.SetUpPasswordPrompt(this, textBox_Password, "RenviVel - PDF entschlüsseln", "Passwort der PDF-Datei:");
         }
 
         public string UserPassword {

@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.Windows.Forms;
 using SelneLix.DB;
 
@@ -14,15 +13,7 @@ namespace SelneLix {
         private readonly TextBox textBox_Password = new TextBox { Name = "textBox_Password" };
 
         public PasswordManagerOpenDb() {
-            Text = "RenviVel - Passwortdatenbank öffnen";
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterScreen;
-            ClientSize = new Size(400, 100);
-            Controls.Add(new Label { Text = "Passwort der Passwortdatenbank:", Location = new Point(12, 12), AutoSize = true });
-            textBox_Password.UseSystemPasswordChar = true;
-            textBox_Password.SetBounds(12, 35, 376, 20);
-            Controls.Add(textBox_Password);
-            Button ok = PasswordBox.AddButtons(this, 65);
+            Button ok = PasswordBox.SetUpPasswordPrompt(this, textBox_Password, "RenviVel - Passwortdatenbank öffnen", "Passwort der Passwortdatenbank:");
             ok.DialogResult = DialogResult.None;
             ok.Click += button_OK_Click;
         }
