@@ -27,6 +27,19 @@ namespace DradaVexPdf.Tests
         }
 
         [Fact]
+        public void RasterizingToFilesWritesAFileForEachPage()
+        {
+            PdfRasterizer rasterizer = new PdfRasterizer();
+            rasterizer.SetRdaFilePath(Helpers.Reader);
+            rasterizer.DPI = 72;
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+
+            rasterizer.RasterizeToImageFiles(Helpers.TwoPagePdf(), folder, "page");
+
+            Assert.Equal(2, Directory.GetFiles(folder).Length);
+        }
+
+        [Fact]
         public void TextExtractGivesTheTextOfThePagesAsked()
         {
             PdfTextExtract extract = new PdfTextExtract();
@@ -99,7 +112,9 @@ namespace DradaVexPdf.Tests
             PdfRasterizer rasterizer = new PdfRasterizer();
             rasterizer.SetRdaFilePath(Helpers.Reader);
 
-            Assert.Throws<DradaVexPdfException>(() => rasterizer.RasterizeToImageObjects(Encoding.ASCII.GetBytes("no PDF")));
+            DradaVexPdfException error = Assert.Throws<DradaVexPdfException>(() => rasterizer.RasterizeToImageObjects(Encoding.ASCII.GetBytes("no PDF")));
+
+            Assert.EndsWith("ConversionExitCode1", error.Message);
         }
     }
 }

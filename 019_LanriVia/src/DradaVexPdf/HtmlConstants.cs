@@ -1,7 +1,7 @@
 namespace DradaVexPdf
 {
     /// <summary>
-    /// Keys of the library's messages; the texts are in the resource table (see RP), which is not part of this source
+    /// Keys of the library's messages; the texts are in the resource table (see RP)
     /// </summary>
     internal static class HtmlConstants
     {

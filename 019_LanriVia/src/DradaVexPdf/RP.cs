@@ -3,8 +3,8 @@ using System.Resources;
 namespace DradaVexPdf
 {
     /// <summary>
-    /// The resource table of the library's messages, looked up by key. The table is not part of this
-    /// source; while it is missing, a lookup gives back the key itself.
+    /// The resource table of the library's messages (Resources.resx), looked up by key; a key the table
+    /// lacks gives back the key itself.
     /// </summary>
     internal static class RP
     {

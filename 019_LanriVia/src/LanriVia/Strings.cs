@@ -3,7 +3,7 @@ using DradaVexPdf;
 namespace LanriVia
 {
 	/// <summary>
-	/// The texts of the engine, looked up by key in the library's resource table (see RP); the table is not part of this source
+	/// The texts of the engine, looked up by key in the library's resource table (see RP), which does not hold them
 	/// </summary>
 	internal static class Strings
 	{
