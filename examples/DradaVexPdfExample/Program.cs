@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using DradaVexPdf;
+using VelraRen;
+
+namespace DradaVexPdfExample
+{
+    static class Program
+    {
+        static int Main(string[] args)
+        {
+            if (args.Length != 4)
+            {
+                Console.Error.WriteLine("usage: DradaVexPdfExample <html file> <pdf file> <word> <output folder>");
+                return 2;
+            }
+            string html = new Uri(Path.GetFullPath(args[0])).AbsoluteUri, pdf = args[1], word = args[2];
+            string output = Directory.CreateDirectory(args[3]).FullName;
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+
+            HtmlToImage htmlToImage = new HtmlToImage();
+            htmlToImage.SetDepFilePath(Path.Combine(folder, "DradaVexPdfRenderer.exe"));
+            string png = Path.Combine(output, Path.GetFileNameWithoutExtension(args[0]) + ".png");
+            File.WriteAllBytes(png, htmlToImage.ConvertUrlToMemory(html));
+            Console.WriteLine("image: " + png);
+
+            PdfRasterizer rasterizer = new PdfRasterizer();
+            rasterizer.SetRdaFilePath(Path.Combine(folder, "DradaVexPdfReader.exe"));
+            rasterizer.RasterizeToImageFiles(pdf, output, Path.GetFileNameWithoutExtension(pdf));
+            Console.WriteLine("pages: " + string.Join(", ", Directory.GetFiles(output, Path.GetFileNameWithoutExtension(pdf) + "_*")));
+
+            PdfTextExtract extract = new PdfTextExtract();
+            extract.SetRdaFilePath(Path.Combine(folder, "DradaVexPdfReader.exe"));
+            Console.WriteLine(extract.ExtractText(pdf));
+            foreach (PdfTextSearchItem item in extract.SearchText(pdf, word, false, true))
+                Console.WriteLine("\"" + word + "\" on page " + item.PdfPageNumber + " at " + item.BoundingRectangle);
+
+            VelraRenClass velraRen = new VelraRenClass();
+            velraRen.ConvertHtmlToPdf(html, null, Path.Combine(output, Path.GetFileNameWithoutExtension(args[0]) + ".pdf"));
+            Console.WriteLine("VelraRen: " + velraRen.Mensagem);
+            return 0;
+        }
+    }
+}
