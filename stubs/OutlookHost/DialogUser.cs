@@ -42,11 +42,14 @@ namespace OutlookHost
             }
         }
 
-        /// <summary>Waits (at most 30 seconds) until ready holds and no dialog has been open for half a second.</summary>
+        /// <summary>Waits (at most 30 seconds) until ready holds and then no dialog has been open for half a second.</summary>
         public void WaitUntilAnswered(Func<bool> ready)
         {
             DateTime until = DateTime.Now.AddSeconds(30);
-            while (DateTime.Now < until && !(ready() && DateTime.Now - lastOpen > TimeSpan.FromSeconds(0.5)))
+            while (DateTime.Now < until && !ready())
+                Thread.Sleep(100);
+            lastOpen = DateTime.Now;
+            while (DateTime.Now < until && DateTime.Now - lastOpen <= TimeSpan.FromSeconds(0.5))
                 Thread.Sleep(100);
         }
 

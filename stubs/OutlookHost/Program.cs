@@ -1,5 +1,6 @@
 // The command line of the Outlook stand-in (see Host): starts Outlook with the add-in, opens a
-// draft, calls ribbon callbacks, sends the draft and shows the draft and Sent Items.
+// draft, calls ribbon callbacks, sends the draft and shows the draft, a mail the add-in opened and
+// Sent Items.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -91,6 +92,9 @@ namespace OutlookHost
                 draft.Send();
             if (draft != null && !draft.Sent)
                 Show("draft", draft, outDir);
+            Outlook.MailItem opened = host.Application.ActiveInspector()?.CurrentItem as Outlook.MailItem;
+            if (opened != null && opened != draft)
+                Show("opened", opened, outDir);
             int index = 0;
             foreach (Outlook.MailItem sent in host.Application.Session.GetDefaultFolder(Outlook.OlDefaultFolders.olFolderSentMail).Items)
                 Show("sent" + ++index, sent, outDir);

@@ -50,6 +50,17 @@ namespace SelneLix.Tests
         }
 
         [Fact]
+        public void ALockedFormOpensWithItsInputsDisabled()
+        {
+            user.Setting("disableOptionsGUI", true);
+
+            string output = user.Run("--ribbon=openOptions", "--answer");
+
+            Assert.Contains("checkBoxCompatibilityMode=False (disabled)", output);
+            Assert.Contains("textBox_Subject= (disabled)", output);
+        }
+
+        [Fact]
         public void TheAddressCheckRefusesWhatIsNoAddress()
         {
             user.Setting("enableOnlineFeatures", true);

@@ -74,6 +74,15 @@ namespace SelneLix.Tests
         }
 
         [Fact]
+        public void ContactSupportOpensTheSupportMailWithTheInstalledVersion()
+        {
+            string output = user.Run("--answer", "--ribbon=openContactSupport");
+
+            Assert.Contains("opened: subject=RenviVel - Supportanfrage | to=support@vendor.example | attachments=\n", output);
+            Assert.Matches(@"opened body: Installierte Version: SelneLix \d+\.\d+\.\d+ \(direct\)<br />", output);
+        }
+
+        [Fact]
         public void TheMailContentIsSavedAsTheTemplateOfEncryptedMails()
         {
             string html = user.File("vorlage.html", "<html><body><p>Bitte öffnen Sie die PDF mit unserem Passwort.</p></body></html>");
