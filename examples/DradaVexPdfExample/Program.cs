@@ -16,27 +16,28 @@ namespace DradaVexPdfExample
             }
             string html = new Uri(Path.GetFullPath(args[0])).AbsoluteUri, pdf = args[1], word = args[2];
             string output = Directory.CreateDirectory(args[3]).FullName;
-            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            string folder = AppDomain.CurrentDomain.BaseDirectory, reader = Path.Combine(folder, "DradaVexPdfReader.exe");
+            string htmlName = Path.GetFileNameWithoutExtension(args[0]), pdfName = Path.GetFileNameWithoutExtension(pdf);
 
             HtmlToImage htmlToImage = new HtmlToImage();
             htmlToImage.SetDepFilePath(Path.Combine(folder, "DradaVexPdfRenderer.exe"));
-            string png = Path.Combine(output, Path.GetFileNameWithoutExtension(args[0]) + ".png");
+            string png = Path.Combine(output, htmlName + ".png");
             File.WriteAllBytes(png, htmlToImage.ConvertUrlToMemory(html));
             Console.WriteLine("image: " + png);
 
             PdfRasterizer rasterizer = new PdfRasterizer();
-            rasterizer.SetRdaFilePath(Path.Combine(folder, "DradaVexPdfReader.exe"));
-            rasterizer.RasterizeToImageFiles(pdf, output, Path.GetFileNameWithoutExtension(pdf));
-            Console.WriteLine("pages: " + string.Join(", ", Directory.GetFiles(output, Path.GetFileNameWithoutExtension(pdf) + "_*")));
+            rasterizer.SetRdaFilePath(reader);
+            rasterizer.RasterizeToImageFiles(pdf, output, pdfName);
+            Console.WriteLine("pages: " + string.Join(", ", Directory.GetFiles(output, pdfName + "_*")));
 
             PdfTextExtract extract = new PdfTextExtract();
-            extract.SetRdaFilePath(Path.Combine(folder, "DradaVexPdfReader.exe"));
+            extract.SetRdaFilePath(reader);
             Console.WriteLine(extract.ExtractText(pdf));
             foreach (PdfTextSearchItem item in extract.SearchText(pdf, word, false, true))
                 Console.WriteLine("\"" + word + "\" on page " + item.PdfPageNumber + " at " + item.BoundingRectangle);
 
             VelraRenClass velraRen = new VelraRenClass();
-            velraRen.ConvertHtmlToPdf(html, null, Path.Combine(output, Path.GetFileNameWithoutExtension(args[0]) + ".pdf"));
+            velraRen.ConvertHtmlToPdf(html, null, Path.Combine(output, htmlName + ".pdf"));
             Console.WriteLine("VelraRen: " + velraRen.Mensagem);
             return 0;
         }
