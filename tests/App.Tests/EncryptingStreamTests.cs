@@ -4,6 +4,9 @@ using System.Security.Cryptography;
 using App.Encryption;
 using Xunit;
 
+// Mono's runtime now and then crashes when two test classes start at once: one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace App.Tests
 {
     public class EncryptingStreamTests

@@ -2,6 +2,9 @@ using System.Drawing;
 using System.Text;
 using Xunit;
 
+// Mono's runtime now and then crashes when two test classes start at once: one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace DradaVexPdf.Tests
 {
     /// <summary>HTML to image and to SVG through the library's renderer process (the renderer stand-in, with chromium).</summary>

@@ -3,6 +3,9 @@ using Microsoft.Xrm.Sdk;
 using WOClientPlugin;
 using Xunit;
 
+// Mono's runtime now and then crashes when two test classes start at once: one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace MSCRM2011.Tests
 {
     /// <summary>The field mappings between the chat client's visitors and CRM records.</summary>

@@ -8,6 +8,9 @@ using ExchangePickerHost;
 using ThinkAutomationExchange;
 using Xunit;
 
+// Mono's runtime now and then crashes when two test classes start at once: one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ThinkAutomationExchange.Tests
 {
     // Drives the picker the way the example host does, answering the dialog from a timer on its
