@@ -56,9 +56,9 @@ namespace ZenbeFen.Components.CoDIAbased.AboutBoxDialog.InfoFileReader
 			// line.
 			sbXml1.AppendFormat(@"{0}{1}", indentStr, "<DeviceTypeProject>"); 
 			{
-				sbXml1.AppendFormat(@"{0}{1}{2}{3}", indentStr,     "    ",   "<File name=\"", _FileName      + "\">"); 
+				sbXml1.AppendFormat(@"{0}{1}{2}{3}", indentStr,     "    ",   "<File name=\"", System.Security.SecurityElement.Escape(_FileName) + "\">"); 
 				{
-					sbXml1.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "        ", "MD5",            _MD5             ); 
+					sbXml1.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "        ", "MD5",            System.Security.SecurityElement.Escape(_MD5)); 
 				}
 				sbXml1.AppendFormat(@"{0}{1}{2}", indentStr, "    ", "</File>"); 
 			}
