@@ -12,5 +12,10 @@ namespace VelraRen
         /// empty. Outcomes are reported through Mensagem, not exceptions.
         /// </summary>
         void ConvertHtmlToPdf(string CaminhoHTML, string CodigoHTML, string CaminhoPDF);
+
+        /// <summary>
+        /// Outcome message of the last conversion.
+        /// </summary>
+        string Mensagem { get; }
     }
 }
