@@ -77,7 +77,7 @@ namespace VelraRen
             try
             {
                 // Passing a file path opens it with the application associated with its extension.
-                Process.Start(CaminhoPDF);
+                using (Process.Start(CaminhoPDF)) { }
             }
             catch (Exception ex)
             {
