@@ -394,6 +394,12 @@ namespace SelneLix
                 {
                     if (MessageBox.Show("Die Datei " + att.FileName + " kann vom Empfänger möglicherweise nicht geöffnet werden. Der Adobe Acrobat unterstützt das Öffnen von Dateien mit der Endung " + Path.GetExtension(att.FileName) + " nicht. Möchten Sie fortfahren?", "Hinweis", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == System.Windows.Forms.DialogResult.No)
                     {
+                        if (tmpEncryptedPdfFile.Exists) tmpEncryptedPdfFile.Delete();
+                        if (null != pdfFile)
+                            pdfFile.Close();
+                        dirMailFiles.Delete(true);
+                        if (saveInSent)
+                            ThisAddIn.dicItems.Remove(guid);
                         return false;
                     }
                 }
@@ -500,6 +506,8 @@ namespace SelneLix
                 {
                     pdfFile.CreateAttachmentFromFile(savedAttFilePath, "");
                 }
+
+                if (File.Exists(tmpEncFileName)) File.Delete(tmpEncFileName);
             }
             #endregion
 
@@ -524,6 +532,8 @@ namespace SelneLix
                         dirMailTMP.Create();
 
                         string myMail = "";
+                        if (mailRecipientsSorted.Count == 0)
+                            mailRecipientsSorted = GetMailRecipientsOrdered(mailItem);
                         string smptSender = string.Join(";", mailRecipientsSorted.ToArray());
 
                         myMail = GetSenderMailAddress(mailItem);
@@ -731,6 +741,7 @@ namespace SelneLix
                                 "&mhash=" + mHash);
                         }
 
+                        string previousHash = mHash;
                         try
                         {
                             mHash = webClient.DownloadString(actionUrl.AbsoluteUri);
@@ -752,6 +763,7 @@ namespace SelneLix
                             }
                             else
                             {
+                                mHash = previousHash;
                                 throw new System.Exception("Portal error");
                             }
                         }
