@@ -78,9 +78,9 @@ namespace SelneLix {
             checkBox_remindToEncryptEmailsForAllRecipients.Enabled = !SettingsManager.disableOptionsGUI;
             checkBox_remindToEncryptEmailsForStoredRecipients.Enabled = !SettingsManager.disableOptionsGUI;;
             checkBox_EnableOnlinePortal.Enabled = !SettingsManager.disableOptionsGUI;
-            checkBoxConfirmEncrpytedMailChanged.Enabled = !SettingsManager.disableOptionsGUI;
+            checkBoxConfirmEncrpytedMailChanged.Enabled = !SettingsManager.disableOptionsGUI && !checkBoxCompatibilityMode.Checked;
             checkBoxEmbedMSGFileInPDF.Enabled = !SettingsManager.disableOptionsGUI;
-            checkBoxSaveSentMailUnencrypted.Enabled = !SettingsManager.disableOptionsGUI;
+            checkBoxSaveSentMailUnencrypted.Enabled = !SettingsManager.disableOptionsGUI && !checkBoxCompatibilityMode.Checked;
             checkBoxCompatibilityMode.Enabled = !SettingsManager.disableOptionsGUI;
             checkBoxEnableInPlacePDFEncryption.Enabled = !SettingsManager.disableOptionsGUI;
             checkBoxKeepSubjectUnencrypted.Enabled = !SettingsManager.disableOptionsGUI;;
@@ -140,8 +140,10 @@ namespace SelneLix {
                 // The address is URL-encoded so that characters like '@' or '+' survive the query
                 // string.
                 string email = WebUtility.UrlEncode(textBox_EMailToVerify.Text);
-                RSACryptoServiceProvider prov = RSACSPHelper.LoadCertificate(SettingsManager.userCertificate);
-                string publicKeyAsString = RSACSPHelper.GetPublicKeyAsString(prov);
+                string publicKeyAsString;
+                using (RSACryptoServiceProvider prov = RSACSPHelper.LoadCertificate(SettingsManager.userCertificate)) {
+                    publicKeyAsString = RSACSPHelper.GetPublicKeyAsString(prov);
+                }
                 using (var client = new WebClient()) {
                     client.Encoding = Encoding.UTF8;
                     // The request runs on the UI thread, so the dialog is blocked until the portal
