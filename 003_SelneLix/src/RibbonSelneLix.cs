@@ -184,6 +184,7 @@ namespace SelneLix
 
 
             var tempFilePath = Path.GetTempFileName();
+            File.Delete(tempFilePath);
 
             var tempFolder = new DirectoryInfo(Path.Combine(Path.GetTempPath(), "renvivel"));
             if (!tempFolder.Exists)
@@ -415,7 +416,7 @@ namespace SelneLix
                 if (File.Exists(Path.Combine(MailEncrypter.GetTemplateFolder(), @"secured-by-altevel.png")))
                 {
                     File.Copy(Path.Combine(MailEncrypter.GetTemplateFolder(), @"secured-by-altevel.png"),
-                    Path.Combine(ThisAddIn.diCustomMailTemplateFolder.FullName, "secured-by-altevel.png"));
+                    Path.Combine(ThisAddIn.diCustomMailTemplateFolder.FullName, "secured-by-altevel.png"), true);
                 }
 
             }
@@ -450,7 +451,7 @@ namespace SelneLix
 
             if (MailEncrypter.HasEncryptionFlag(mailItem))
             {
-                this.toogleButtonEncryptState = MailEncrypter.GetEncryptionFlagValue(mailItem);
+                this._toogleButtonEncryptState = MailEncrypter.GetEncryptionFlagValue(mailItem);
             }
             else
             {
@@ -460,13 +461,13 @@ namespace SelneLix
                 if (SettingsManager.remindToEncryptEmailsForAllRecipients)
                 {
                     MailEncrypter.SetEncryptionFlag(mailItem, true);
-                    this.toogleButtonEncryptState = true;
+                    this._toogleButtonEncryptState = true;
                 }
                 // Sonst setzen wir den Button zurück
                 else
                 {
                     MailEncrypter.SetEncryptionFlag(mailItem, false);
-                    this.toogleButtonEncryptState = false;
+                    this._toogleButtonEncryptState = false;
                 }
             }
 
@@ -486,7 +487,7 @@ namespace SelneLix
 
             if (MailEncrypter.HasEncryptionFlag(mailItem))
             {
-                this.toogleButtonEncryptState = MailEncrypter.GetEncryptionFlagValue(mailItem);
+                this._toogleButtonEncryptState = MailEncrypter.GetEncryptionFlagValue(mailItem);
             }
             else
             {
@@ -496,13 +497,13 @@ namespace SelneLix
                 if (SettingsManager.remindToEncryptEmailsForAllRecipients)
                 {
                     MailEncrypter.SetEncryptionFlag(mailItem, true);
-                    this.toogleButtonEncryptState = true;
+                    this._toogleButtonEncryptState = true;
                 }
                 // Sonst setzen wir den Button zurück
                 else
                 {
                     MailEncrypter.SetEncryptionFlag(mailItem, false);
-                    this.toogleButtonEncryptState = false;
+                    this._toogleButtonEncryptState = false;
                 }
             }
 
