@@ -93,7 +93,9 @@ namespace SelneLix
                     {
                         PasswordManagerOpenDb dlg = new PasswordManagerOpenDb();
                         dlg.dbHelper = dbh;
-                        if (dlg.ShowDialog() == DialogResult.OK)
+                        DialogResult dlgResult = dlg.ShowDialog();
+                        dlg.Dispose();
+                        if (dlgResult == DialogResult.OK)
                         {
                             return true;
                         }
@@ -297,6 +299,8 @@ namespace SelneLix
                     TorreVan.Logging.Logger.Write("mail is unencrypted", System.Reflection.MethodBase.GetCurrentMethod().Name, TorreVan.Logging.LogSeverity.Debug);
                     return;
                 }
+                if (fileGuid == null)
+                    return;
                 TorreVan.Logging.Logger.Write(string.Format("mail is encrypted (MailEncrypter.HasEncryptionFlag(mailItem) = {0}, dicItems.ContainsKey(fileGuid) = {1}", MailEncrypter.HasEncryptionFlag(mailItem), dicItems.ContainsKey(fileGuid)), System.Reflection.MethodBase.GetCurrentMethod().Name, TorreVan.Logging.LogSeverity.Debug);
                 if (dicItems.ContainsKey(fileGuid))
                 {
@@ -312,37 +316,48 @@ namespace SelneLix
                     Redemption.RedemptionLoader.DllLocation64Bit = File.Exists(Path.Combine(ThisAddIn.AddInDirectory.FullName, "dlls\\redemption64.dll")) ? Path.Combine(ThisAddIn.AddInDirectory.FullName, "dlls\\redemption64.dll") : Path.Combine(ThisAddIn.AddInDirectory.FullName, "dlls\\redemption64.dll.deploy");
                     Redemption.RedemptionLoader.DllLocation32Bit = File.Exists(Path.Combine(ThisAddIn.AddInDirectory.FullName, "dlls\\redemption.dll")) ? Path.Combine(ThisAddIn.AddInDirectory.FullName, "dlls\\redemption.dll") : Path.Combine(ThisAddIn.AddInDirectory.FullName, "dlls\\redemption.dll.deploy");
                     Redemption.RDOSession redemptionSession = Redemption.RedemptionLoader.new_RDOSession();
-                    // Shares Outlook's own MAPI session, so the EntryID of the item Outlook just
-                    // added resolves in the same stores without a separate logon.
-                    redemptionSession.MAPIOBJECT = Application.Session.MAPIOBJECT;
+                    Redemption.RDOMail redemptionMail = null;
+                    Redemption.RDOMail redemptionMailUnencryptedCopy = null;
+                    try
+                    {
+                        // Shares Outlook's own MAPI session, so the EntryID of the item Outlook just
+                        // added resolves in the same stores without a separate logon.
+                        redemptionSession.MAPIOBJECT = Application.Session.MAPIOBJECT;
 
 
-                    Redemption.RDOMail redemptionMail = redemptionSession.GetMessageFromID(mailItem.EntryID);
+                        redemptionMail = redemptionSession.GetMessageFromID(mailItem.EntryID);
 
-                    Redemption.RDOMail redemptionMailUnencryptedCopy = redemptionSession.GetRDOObjectFromOutlookObject(mailItemUnencrypted);
+                        redemptionMailUnencryptedCopy = redemptionSession.GetRDOObjectFromOutlookObject(mailItemUnencrypted);
 
 
 
-                    // The kept copy takes its sent state, time, sender and recipients from the
-                    // message that was actually sent, so in the sent folder it stands in for the
-                    // encrypted one.
-                    redemptionMailUnencryptedCopy.Subject = "[Verschlüsselt versendet mit RenviVel] " + redemptionMailUnencryptedCopy.Subject;
-                    redemptionMailUnencryptedCopy.Sent = true;
-                    redemptionMailUnencryptedCopy.SentOn = redemptionMail.SentOn;
-                    redemptionMailUnencryptedCopy.SenderName = redemptionMail.SenderName;
-                    redemptionMailUnencryptedCopy.Sender = redemptionMail.Sender;
-                    redemptionMailUnencryptedCopy.Recipients = redemptionMail.Recipients;
-                    redemptionMailUnencryptedCopy.MarkRead(true);
-                    redemptionMailUnencryptedCopy.Save();
+                        // The kept copy takes its sent state, time, sender and recipients from the
+                        // message that was actually sent, so in the sent folder it stands in for the
+                        // encrypted one.
+                        redemptionMailUnencryptedCopy.Subject = "[Verschlüsselt versendet mit RenviVel] " + redemptionMailUnencryptedCopy.Subject;
+                        redemptionMailUnencryptedCopy.Sent = true;
+                        redemptionMailUnencryptedCopy.SentOn = redemptionMail.SentOn;
+                        redemptionMailUnencryptedCopy.SenderName = redemptionMail.SenderName;
+                        redemptionMailUnencryptedCopy.Sender = redemptionMail.Sender;
+                        redemptionMailUnencryptedCopy.Recipients = redemptionMail.Recipients;
+                        redemptionMailUnencryptedCopy.MarkRead(true);
+                        redemptionMailUnencryptedCopy.Save();
 
-                    // The copy is moved into the folder the sent item landed in before the
-                    // encrypted original is deleted, so a failing move leaves the sent mail in
-                    // place.
-                    redemptionMailUnencryptedCopy.Move((Redemption.RDOFolder)redemptionMail.Parent);
-                    redemptionMail.Delete();
-
-                    Marshal.ReleaseComObject(redemptionSession);
-                    redemptionSession = null;
+                        // The copy is moved into the folder the sent item landed in before the
+                        // encrypted original is deleted, so a failing move leaves the sent mail in
+                        // place.
+                        redemptionMailUnencryptedCopy.Move((Redemption.RDOFolder)redemptionMail.Parent);
+                        redemptionMail.Delete();
+                    }
+                    finally
+                    {
+                        if (redemptionMailUnencryptedCopy != null)
+                            Marshal.ReleaseComObject(redemptionMailUnencryptedCopy);
+                        if (redemptionMail != null)
+                            Marshal.ReleaseComObject(redemptionMail);
+                        Marshal.ReleaseComObject(redemptionSession);
+                        redemptionSession = null;
+                    }
 
                     TorreVan.Logging.Logger.Write("mail " + fileGuid + " saved to sent", System.Reflection.MethodBase.GetCurrentMethod().Name, TorreVan.Logging.LogSeverity.Debug);
 
@@ -449,9 +464,9 @@ namespace SelneLix
 
 
 
-            foreach (Outlook.Attachment attachment in targetItem.Attachments)
+            for (int i = targetItem.Attachments.Count; i >= 1; i--)
             {
-                attachment.Delete();
+                targetItem.Attachments[i].Delete();
             }
 
             DirectoryInfo diMailDownload = MailEncrypter.GetTempDirMailCopy(false);
