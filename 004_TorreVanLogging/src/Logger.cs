@@ -16,8 +16,8 @@ namespace TorreVan.Logging
         public static LogSeverity DefaultMinimumSeverity = LogSeverity.InfoImportant;
 
         /// <summary>
-        /// Key is the Guid handed out by BeginCache; Begin, End and the flush loop lock on this
-        /// dictionary, but Write and CacheExists read and append to it without the lock.
+        /// Key is the Guid handed out by BeginCache; Begin, End, Write and the flush loop lock on
+        /// this dictionary, but CacheExists reads it without the lock.
         /// </summary>
         private static Dictionary<Guid, LogCache> Caches = new Dictionary<Guid, LogCache>();
 
@@ -86,7 +86,12 @@ namespace TorreVan.Logging
         public static void EndAndFlushAllCaches()
         {
             // Keys are copied first because EndAndFlushCache removes entries while iterating.
-            foreach (Guid key in new List<Guid>(Caches.Keys))
+            List<Guid> keys;
+            lock (Caches)
+            {
+                keys = new List<Guid>(Caches.Keys);
+            }
+            foreach (Guid key in keys)
             {
                 EndAndFlushCache(key);
             }
@@ -166,15 +171,23 @@ namespace TorreVan.Logging
             LogSeverity minimumLogSeverity = DefaultMinimumSeverity;
 
             // A missing, empty or already ended cache Guid falls through to an immediate write.
-            if (CacheGuid.HasValue && CacheGuid != Guid.Empty && Caches.ContainsKey(CacheGuid.Value))
+            if (CacheGuid.HasValue && CacheGuid != Guid.Empty)
             {
-                // Cached messages skip the severity filter here; it is applied once when the cache
-                // is flushed.
-                Caches[CacheGuid.Value].CacheContent.AppendLine(message);
-                if (severity > Caches[CacheGuid.Value].MaximumSeverity)
-                    Caches[CacheGuid.Value].MaximumSeverity = severity;
+                lock (Caches)
+                {
+                    LogCache cache;
+                    if (Caches.TryGetValue(CacheGuid.Value, out cache))
+                    {
+                        // Cached messages skip the severity filter here; it is applied once when the cache
+                        // is flushed.
+                        cache.CacheContent.AppendLine(message);
+                        if (severity > cache.MaximumSeverity)
+                            cache.MaximumSeverity = severity;
+                        return;
+                    }
+                }
             }
-            else
+
             {
                 // Unknown has value 0, so it is dropped unless the minimum is lowered to Unknown.
                 if ( severity < minimumLogSeverity) return; 
@@ -210,12 +223,13 @@ namespace TorreVan.Logging
         {
             switch (severity)
             {
+                case LogSeverity.Fatal_Error:
                 case LogSeverity.Error: return EventLogEntryType.Error; 
                 case LogSeverity.InfoUnimportant:
                 case LogSeverity.InfoImportant: return EventLogEntryType.Information; 
                 case LogSeverity.Warn: 
                 case LogSeverity.Unknown: return EventLogEntryType.Warning; 
-                // Fatal_Error falls here and is logged as Information, not Error.
+                // Any other value is logged as Information.
                 default: return EventLogEntryType.Information; 
             }
 
