@@ -225,11 +225,9 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 			String lockReference, TransactionRequestBase[] transactions)
 		{
 			var bag = _bagContainer.GetBagByAssociation(requestId);
-			// Only the first lock reference seen for a request id is kept, so a later call with
-			// the same id and a different reference does not change what follow-up rounds use.
-			// Entries are never removed here, so the map grows by one per distinct request id.
-			if (!_lockReferences.ContainsKey(requestId))
-				_lockReferences.Add(requestId, lockReference);
+			// The latest lock reference for a request id is kept for follow-up rounds; the entry
+			// is removed once the final response is returned to the client.
+			_lockReferences[requestId] = lockReference;
 
 			// A null transaction array is passed on as null instead of being mapped.
 			if (transactions != null)
@@ -257,6 +255,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 
 			if (response.Result.IsSuccess() == false)
 			{
+				_lockReferences.Remove(requestId);
 				var responses = response.GetResponses().ToArray();
 				_transactionClient.ExecuteTransactionsResponse(requestId, response.Result, handle, responses);
 			}
@@ -273,6 +272,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 				}
 				else
 				{
+					_lockReferences.Remove(requestId);
 					var responses = response.GetResponses().ToArray();
 					// On the success path the server's original result is forwarded, while on the
 					// failure path above the mapped result replaces it.
