@@ -114,10 +114,11 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
                 context.BreakAfterYield = true;
             }
 
-            // A failed open leaves _connectionHandle unset, so the end sequence skips the close
-            // and reports failure.
+            // A failed open clears _connectionHandle, which may still hold the closed connection
+            // of an earlier scan, so the end sequence skips the close and reports failure.
             if (!context.ExecutionResult.IsSuccessful())
             {
+                _connectionHandle = null;
                 EndScanTopology(null);
             }
             else
