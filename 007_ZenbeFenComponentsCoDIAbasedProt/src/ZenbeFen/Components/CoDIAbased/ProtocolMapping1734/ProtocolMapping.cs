@@ -189,9 +189,9 @@ namespace ZenbeFen.Components.CoDIAbased.ProtocolMapping1734
                     var result = CoDIAException.Success;
                     var cipResponse = response as DataExchangeResponse;
                     transaction = ConvertResponse(requestId, instanceId, cipResponse, out result);
-                    // The container reports the last converted result, so a later success
-                    // overwrites an earlier failure within the same batch.
-                    responseResult = result != CoDIAException.Success ? result : CoDIAException.Success;
+                    // The container reports the last failing converted result, so a later success
+                    // keeps an earlier failure within the same batch.
+                    responseResult = result != CoDIAException.Success ? result : responseResult;
                 }
                 else
                 {
