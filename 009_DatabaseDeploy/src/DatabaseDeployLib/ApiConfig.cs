@@ -50,7 +50,7 @@ public static class ApiConfig
 		/// <summary>
 		/// When no system person is found, 0 is used.
 		/// </summary>
-		public int GetCurrentPersonId() => Person.GetSystem()?.iPersonId ?? 0;
+		public int GetCurrentPersonId() => GetContext().SystemPersonIdCache ?? Person.GetSystem()?.iPersonId ?? 0;
 
 		public string GetDatabaseName()
 		{
