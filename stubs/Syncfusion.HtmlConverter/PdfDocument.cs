@@ -16,5 +16,10 @@ namespace Syncfusion.Pdf
         {
             stream.Write(data, 0, data.Length);
         }
+
+        // Holds no native resource: the converted PDF is a managed array.
+        public void Close(bool completely)
+        {
+        }
     }
 }

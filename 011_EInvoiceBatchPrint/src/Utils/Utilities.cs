@@ -202,6 +202,7 @@ namespace EInvoiceBatchPrint.Utils
                     Syncfusion.Pdf.PdfDocument doc = htmlConverter.Convert(item.html, xmlPDFRendererUrl);
                     MemoryStream memoryStream = new MemoryStream();
                     doc.Save(memoryStream);
+                    doc.Close(true);
                     var bytes = memoryStream.ToArray();
                     memoryStream.Close();
                     memoryStream.Dispose();
@@ -397,9 +398,8 @@ namespace EInvoiceBatchPrint.Utils
 
                 }
                 document.Close();
-                // GetBuffer returns the whole internal buffer, which can be longer than the
-                // written data.
-                return memoryStream.GetBuffer();
+                // ToArray returns only the written data.
+                return memoryStream.ToArray();
             }
         }
 
@@ -468,6 +468,14 @@ namespace EInvoiceBatchPrint.Utils
 
                     stream_i.Close();
 
+                }
+
+                if (page == null)
+                {
+                    fileToRead.Close();
+                    textReader.Dispose();
+                    reader.Close();
+                    return pdfSourceFile;
                 }
 
                 doc.Close();
