@@ -59,8 +59,9 @@ namespace EInvoiceBatchPrint.Utils
                 // When the account fields are missing, paymentCode stays empty and the result
                 // holds only the extra info and checksum.
                 return GenPaymentCode(paymentCode, new string[] { extraInfo, purpose});
-            } catch (Exception)
+            } catch (Exception ex)
             {
+                _log.Error("Generate", ex);
             }
             return string.Empty;
         }
@@ -148,12 +149,12 @@ namespace EInvoiceBatchPrint.Utils
         public static string GenBase64QrCodeImage(string code)
         {
             string base64 = "";
-            QRCoder.QRCodeGenerator qrGenerator = new QRCoder.QRCodeGenerator();
+            using (QRCoder.QRCodeGenerator qrGenerator = new QRCoder.QRCodeGenerator())
             // High error correction lets the code survive damage at the cost of a denser symbol.
-            QRCoder.QRCodeData qrCodeData = qrGenerator.CreateQrCode(code, QRCoder.QRCodeGenerator.ECCLevel.H);
-            QRCoder.QRCode qrCode = new QRCoder.QRCode(qrCodeData);
-            // 20 pixels per module; the bitmap is not disposed here.
-            var cropedBmp = qrCode.GetGraphic(20);
+            using (QRCoder.QRCodeData qrCodeData = qrGenerator.CreateQrCode(code, QRCoder.QRCodeGenerator.ECCLevel.H))
+            using (QRCoder.QRCode qrCode = new QRCoder.QRCode(qrCodeData))
+            // 20 pixels per module; the bitmap is disposed after encoding.
+            using (var cropedBmp = qrCode.GetGraphic(20))
             using (MemoryStream ms = new MemoryStream())
             {
                 cropedBmp.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
