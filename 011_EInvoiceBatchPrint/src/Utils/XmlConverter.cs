@@ -43,9 +43,8 @@ namespace EInvoiceBatchPrint.Utils
                     }
                 }
 
-                // These replace the literal two-character sequences backslash-r and backslash-t,
-                // not carriage returns or tabs.
-                return Encoding.UTF8.GetString(content.ToArray()).Replace("\\r", "").Replace("\\t", "");
+                // These remove carriage returns and tabs from the output.
+                return Encoding.UTF8.GetString(content.ToArray()).Replace("\r", "").Replace("\t", "");
             }
             catch
             {
