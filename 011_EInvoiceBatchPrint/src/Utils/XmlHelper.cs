@@ -742,7 +742,7 @@ $@"                                Ký ngày: {publishDate}</p></div>", arisingD
             {
                 if (type.Equals("SALE"))
                 {
-                    hdon.DLHDon.TTChung.HDDCKPTQuan = invoice.ContainsKey("IsNonTariffZone") ? 1 : 0;
+                    hdon.DLHDon.TTChung.HDDCKPTQuan = invoice.ContainsKey("IsNonTariffZone") && invoice["IsNonTariffZone"] != null && Convert.ToBoolean(invoice["IsNonTariffZone"]) ? 1 : 0;
                     hdon.DLHDon.TTChung.HDDCKPTQuanSpecified = true;
                 }
                 if (type.Equals("VAT"))
@@ -1053,7 +1053,7 @@ $@"                                Ký ngày: {publishDate}</p></div>", arisingD
                     HHDVu.STT = (int)Convert.ToDecimal(item["No"]);
                     HHDVu.STTSpecified = true;
                 }
-                else if (extra != null && extra.ContainsKey("Pos") && !string.IsNullOrWhiteSpace((string)extra["Pos"]) && Convert.ToDecimal(extra["Pos"].ToString()) > 0)
+                else if (extra != null && extra.ContainsKey("Pos") && !string.IsNullOrWhiteSpace(extra["Pos"]?.ToString()) && Convert.ToDecimal(extra["Pos"].ToString()) > 0)
                 {
                     HHDVu.STT = (int)Convert.ToDecimal(extra["Pos"].ToString());
                     HHDVu.STTSpecified = true;
@@ -1134,8 +1134,8 @@ $@"                                Ký ngày: {publishDate}</p></div>", arisingD
                         {
                             HDonDLHDonNDHDonDSHHDVuHHDVuTTKhacTTin hhbk = new HDonDLHDonNDHDonDSHHDVuHHDVuTTKhacTTin();
                             hhbk.TTruong = item2.Key;
-                            hhbk.DLieu = item2.Value.ToString();
-                            hhbk.KDLieu = DetermineType(item2.Value);
+                            hhbk.DLieu = item2.Value?.ToString() ?? string.Empty;
+                            hhbk.KDLieu = DetermineType(item2.Value ?? string.Empty);
                             lstTTKhac.Add(hhbk);
                         }
                     }
@@ -1148,7 +1148,7 @@ $@"                                Ký ngày: {publishDate}</p></div>", arisingD
 
             // Rows with Feature 2 or 4 are ignored when deciding which rate groups appear. Rate
             // codes: -1 KCT, -2 KKKNT, -3 other, -5 CTTC.
-            var prodNotDiscount = productInvs.Where(p => (double)ConvertToDecimal(p["Feature"]) != 2 && (double)ConvertToDecimal(p["Feature"]) != 4);
+            var prodNotDiscount = productInvs.Where(p => { double f = p.ContainsKey("Feature") ? (double)ConvertToDecimal(p["Feature"]) : 1; return f != 2 && f != 4; });
             var prod0VAT = prodNotDiscount.Any(p => (double)ConvertToDecimal(p["VATRate"]) == 0);
             var prod5VAT = prodNotDiscount.Any(p => (double)ConvertToDecimal(p["VATRate"]) == 5);
             var prod8VAT = prodNotDiscount.Any(p => (double)ConvertToDecimal(p["VATRate"]) == 8);
@@ -1332,14 +1332,17 @@ $@"                                Ký ngày: {publishDate}</p></div>", arisingD
                 hdon.DLHDon.NDHDon.TToan.DSLPhi.LPhi = lFee.ToArray();
                 foreach (var i in invFees)
                 {
-                    HDonDLHDonNDHDonTToanTTKhacTTin tk = new HDonDLHDonNDHDonTToanTTKhacTTin();
-                    tk.TTruong = (string)i["Name"] + "-TyLe";
-                    // The fee rate is rounded to whole numbers and does not take part in the
-                    // DiscountInv rule.
-                    tk.DLieu = GetMoney(ConvertToDecimal(i["FeeRate"]), ivSignal, hasDiscount, 0).ToString();
-                    tk.KDLieu = DetermineType(i["FeeRate"]);
-                    lstTTToan.Add(tk);
                     if (i.ContainsKey("FeeRate"))
+                    {
+                        HDonDLHDonNDHDonTToanTTKhacTTin tk = new HDonDLHDonNDHDonTToanTTKhacTTin();
+                        tk.TTruong = (string)i["Name"] + "-TyLe";
+                        // The fee rate is rounded to whole numbers and does not take part in the
+                        // DiscountInv rule.
+                        tk.DLieu = GetMoney(ConvertToDecimal(i["FeeRate"]), ivSignal, hasDiscount, 0).ToString();
+                        tk.KDLieu = DetermineType(i["FeeRate"]);
+                        lstTTToan.Add(tk);
+                    }
+                    if (i.ContainsKey("VATRate"))
                     {
                         decimal VATRate = ConvertToDecimal(i["VATRate"]);
                         HDonDLHDonNDHDonTToanTTKhacTTin tk2 = new HDonDLHDonNDHDonTToanTTKhacTTin();
@@ -1406,7 +1409,7 @@ $@"                                Ký ngày: {publishDate}</p></div>", arisingD
                     HDonDLHDonTTKhacTTin extra = new HDonDLHDonTTKhacTTin();
                     extra.TTruong = item.Key;
                     extra.DLieu = item.Value?.ToString() ?? string.Empty;
-                    extra.KDLieu = DetermineType(item.Value?.ToString() ?? string.Empty);
+                    extra.KDLieu = DetermineType(item.Value ?? string.Empty);
                     listTK.Add(extra);
                 }
             }
