@@ -46,9 +46,17 @@ namespace CoDIA.Extension.EDDDataTypes.Utilities
 		
 		public string Evaluate(IU32DataType argument, string template)
 		{
-			// Values above int.MaxValue become negative here, so they cannot match an item whose
-			// value is treated as unsigned.
-			return Evaluate((int)argument.Value, template);
+			// The value is widened to long so that values above int.MaxValue stay unsigned.
+			long value = (long)argument.Value;
+			foreach (IEnumListItem item in _List)
+			{
+				if ((long)item.Value == value)
+				{
+					return Evaluate(item, template)?.ToString();
+				}
+			}
+			
+			return value + "?";
 		}
 		
 		public string Evaluate(IU16DataType argument, string template)
