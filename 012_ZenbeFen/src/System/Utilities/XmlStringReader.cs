@@ -38,12 +38,14 @@ namespace System.Utilities {
     /// the search stops at the current element's own end tag.
     /// </summary>
     public bool MoveToSubElement(string name) {
+      if(IsEmptyElement)
+        return false;
       string startName = Name;
       uint nesting = 1;
       do {
         Read();
         MoveToContent();
-        if(Name == startName && NodeType == XmlNodeType.Element)
+        if(Name == startName && NodeType == XmlNodeType.Element && !IsEmptyElement)
           nesting++;
         else if(Name == startName && NodeType == XmlNodeType.EndElement)
           nesting--;
