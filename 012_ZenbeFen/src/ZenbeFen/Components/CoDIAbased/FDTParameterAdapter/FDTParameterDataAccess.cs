@@ -603,7 +603,7 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
                     	}
               		}
 	                else if (reader.Name == "BitEnumeratorVariable") {
-		                if (reader.MoveToSubElement("BitVariable")) {
+		                if (reader.MoveToSubElement("BitVariable") && !reader.IsEmptyElement) {
 		                	reader.Read();
 		                	reader.MoveToContent();
 		                	// A bit enumerator can hold several EnumeratorEntry elements; each one
