@@ -81,12 +81,14 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
         public override XmlSchemaCollection GetSchemaCollection(string schemaDir)
         {
             // The collection is static, so the schemaDir of the first call is used for every later
-            // call and every Mapper instance. Only the data types schema is added.
+            // call and every Mapper instance. The data types schema and the basic channel schema are added.
             if (_SchemaCollection == null)
             {
                 XmlSchemaCollection schemaCollection = new XmlSchemaCollection();
                 schemaCollection.Add(fdt,
                     Path.Combine(schemaDir, SchemaFileNames.fdtDataTypesSchema));
+                schemaCollection.Add(Default,
+                    Path.Combine(schemaDir, SchemaFileNames.FDTBasicChannelParameterSchema));
                 _SchemaCollection = schemaCollection;
             }
             return _SchemaCollection;
