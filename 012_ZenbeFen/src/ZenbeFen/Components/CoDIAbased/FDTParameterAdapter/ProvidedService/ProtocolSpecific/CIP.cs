@@ -807,9 +807,9 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
 					break;
 				
 				case LogicalSegment.eLogicalFormat.eBit16:
-					// BitConverter.ToUInt32 needs at least four bytes from index 0 and reads them
+					// BitConverter.ToUInt16 needs at least two bytes from index 0 and reads them
 					// in the machine's byte order.
-					retVal = BitConverter.ToUInt32(value, 0);
+					retVal = BitConverter.ToUInt16(value, 0);
 					break;
 
 				case LogicalSegment.eLogicalFormat.eBit32:
