@@ -30,18 +30,21 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
 			this.memberPosition = memberPosition;
 			this.memberSize = memberSize;
 			this._OneField = ChannelReference;
+			this.Selector = FieldKindSelector.ChannelReference;
 		}
 		public AssemblyMember(uint memberPosition, uint memberSize, CoDIA.Extension.Services.Implementation.Application.Communication.TransactionManagementService.CIP.CIPObjectAddress CIPObjectAddress)
 		{
 			this.memberPosition = memberPosition;
 			this.memberSize = memberSize;
 			this._OneField = CIPObjectAddress;
+			this.Selector = FieldKindSelector.CIPObjectAddress;
 		}
 		public AssemblyMember(uint memberPosition, uint memberSize, Constant Constant)
 		{
 			this.memberPosition = memberPosition;
 			this.memberSize = memberSize;
 			this._OneField = Constant;
+			this.Selector = FieldKindSelector.Constant;
 		}
 		
 		[XmlAttribute]
