@@ -12,11 +12,11 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
     public abstract class FdtRWBase : FdtElementBase
 	{
 		[XmlIgnore]
-		public bool readAccess;
+		public bool readAccess = true;
 
 		/// <summary>
 		/// With DefaultValue "1", a true value is left out when written, and a missing attribute is
-		/// not assigned on read, so the field keeps the C# default of false.
+		/// not assigned on read, so the field keeps its initial value of true.
 		/// </summary>
 		[XmlAttribute("readAccess",Namespace="x-schema:FDTDataTypesSchema.xml"), DefaultValue("1")]
 		public string readAccessSerialize
