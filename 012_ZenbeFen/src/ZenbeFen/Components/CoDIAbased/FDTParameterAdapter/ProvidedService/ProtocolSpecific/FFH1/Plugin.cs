@@ -660,11 +660,11 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
     public class AddressSubfieldsNminus2 : FdtRWBase
     {
         /// <summary>
-        /// Unlike its siblings, this array has no default. XmlSerializer omits an attribute whose
-        /// value is null, so a fresh instance writes no addressSubfieldsNminus2 attribute.
+        /// Like its siblings, this array defaults to one zero byte. XmlSerializer omits an attribute
+        /// whose value is null, so only a null assigned later leaves the attribute out.
         /// </summary>
         [System.Xml.Serialization.XmlAttribute(DataType = "hexBinary")]
-        public byte[] addressSubfieldsNminus2;
+        public byte[] addressSubfieldsNminus2 = new byte[1];
     }
 
 
