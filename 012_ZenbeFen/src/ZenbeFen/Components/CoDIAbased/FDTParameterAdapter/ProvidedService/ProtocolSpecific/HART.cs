@@ -162,6 +162,8 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
                 // On failure the stored address keeps its previous value.
                 Log.Error(this, "could not extract and assign address from xmlDocument:\n" +
                     xmlStr);
+                context.SetSequenceResult(
+                    new InvalidParameterException("Could not extract slave address from bus information document."));
             }
 
             // end command handling
