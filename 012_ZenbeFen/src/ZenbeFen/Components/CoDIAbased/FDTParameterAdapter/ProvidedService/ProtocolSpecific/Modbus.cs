@@ -290,7 +290,7 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
                     }
                     // This only checks that the element had at least one address. A port on its
                     // own does not satisfy it.
-                    DbC.Assert(this, slaveAddressAttribute != null || ipAddressAttribute != null, "No slaveAddress or tcpAddress found in" + Environment.NewLine + doc);
+                    DbC.Assert(this, slaveAddressAttribute != null || ipAddressAttribute != null, "No slaveAddress or tcpAddress found in" + Environment.NewLine + doc.OuterXml);
                 }
                 else Log.Error(this, "Cannot find element ModbusSerial or ModbusTCP in XML:" + Environment.NewLine + xmlStr);
 
