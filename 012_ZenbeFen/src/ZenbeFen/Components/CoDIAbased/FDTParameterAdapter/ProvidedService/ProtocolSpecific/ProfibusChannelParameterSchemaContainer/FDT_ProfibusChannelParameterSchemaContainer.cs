@@ -242,11 +242,13 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
     /// </summary>
     public override System.Xml.Schema.XmlSchemaCollection GetSchemaCollection(string schemaDir) {
       // The collection is cached in a static the first time. Later schemaDir values are ignored,
-      // and only the data-types schema is loaded.
+      // and the data-types and channel parameter schemas are loaded.
       if(_SchemaCollection == null) {
         XmlSchemaCollection schemas = new XmlSchemaCollection();
         schemas.Add(fdt,
           Path.Combine(schemaDir, SchemaFileNames.fdtDataTypesSchema));
+        schemas.Add(Default,
+          Path.Combine(schemaDir, SchemaFileNames.FDTProfibusChannelParameterSchema));
         _SchemaCollection = schemas;
       }
       return _SchemaCollection;
