@@ -51,6 +51,7 @@ namespace ZenbeFen.Components.CoDIAbased.GatewayInterfaces.Infrastructure
         {
             if (items == null)
                 throw new ArgumentNullException("items");
+            items = items.ToArray();
             // The type comes from the first item and every other item is checked against it. An
             // empty or null list throws, because the kind could not be told.
             var firstItem = items.FirstOrDefault();
@@ -73,11 +74,10 @@ namespace ZenbeFen.Components.CoDIAbased.GatewayInterfaces.Infrastructure
         #region Methods
         private void DefineSelection(IEnumerable<TransactionResponseRequest> items)
         {
-            // These projections are deferred, so items is read again on each Get call. In a
-            // request container, GetResponses yields one null per item, for example three nulls
-            // for three requests.
-            _requests = items.Select(x => x.Request);
-            _responses = items.Select(x => x.Response);
+            // The projections are taken once here. In a request container, GetResponses yields
+            // an empty result, and the reverse holds for a response container.
+            _requests = IsRequests ? items.Select(x => x.Request).ToArray() : Enumerable.Empty<TransactionRequestBase>();
+            _responses = IsResponses ? items.Select(x => x.Response).ToArray() : Enumerable.Empty<TransactionResponseBase>();
         }
 
         private void ValidateConsistency(IEnumerable<TransactionResponseRequest> items)
