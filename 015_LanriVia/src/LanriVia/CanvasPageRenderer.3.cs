@@ -250,6 +250,7 @@ namespace LanriVia
 					for (int i = 0; i < endItems.Length; i++)
 					{
 						LineItem item = endItems[i];
+						double offset = 0.0;
 						Cell[] cells = ((Column)columnMap[item]).ᜂ();
 						for (int j = 0; j < cells.Length; j++)
 						{
@@ -260,9 +261,13 @@ namespace LanriVia
 							}
 							else
 							{
-								total = Math.Max(total, (double)cell.ᜇ().Height);
+								offset += cell.ᜇ().Height;
 							}
 							block.IsClosed(true);
+						}
+						if (!stackColumns)
+						{
+							total = Math.Max(total, offset);
 						}
 					}
 
