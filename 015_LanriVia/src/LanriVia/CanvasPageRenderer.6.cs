@@ -57,8 +57,8 @@ namespace LanriVia
                 horizontalOverlap = (left >= clipLeft && left < clipLeft + clipWidth)
                     || (left + width > clipLeft && left + width <= clipLeft + clipWidth);
                 spansHorizontally = left < clipLeft && left + width > clipLeft + clipWidth;
-                // An item that spans the clip horizontally passes even without vertical overlap.
-                if (!((verticalOverlap && horizontalOverlap) || spansHorizontally))
+                // An item that spans the clip horizontally passes only if it also overlaps vertically.
+                if (!(verticalOverlap && (horizontalOverlap || spansHorizontally)))
                     continue;
 
                 // Clip the vertical extent: if the top lies inside the clip, keep it and cut only
@@ -157,7 +157,7 @@ namespace LanriVia
                 horizontalOverlap = (left >= clipLeft && left < clipLeft + clipWidth)
                     || (left + width > clipLeft && left + width <= clipLeft + clipWidth);
                 spansHorizontally = left < clipLeft && left + width > clipLeft + clipWidth;
-                if (!((verticalOverlap && horizontalOverlap) || spansHorizontally))
+                if (!(verticalOverlap && (horizontalOverlap || spansHorizontally)))
                     continue;
                 // This area is not trimmed, so it can extend beyond the clip.
                 area = new RectangleF((float)left, (float)top, (float)width, (float)height);
