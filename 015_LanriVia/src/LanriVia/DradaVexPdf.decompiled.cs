@@ -50,12 +50,25 @@ namespace LanriVia
 						}
 						SetBackgroundLayers(null);
 						SetCells(null);
-						Matrix matrix = new Matrix(worldTransform.M11, worldTransform.M12, worldTransform.M21, worldTransform.M22, worldTransform.Dx, worldTransform.Dy);
-						Canvas().MultiplyTransform(matrix, MatrixOrder.Prepend);
+						using (Matrix matrix = new Matrix(worldTransform.M11, worldTransform.M12, worldTransform.M21, worldTransform.M22, worldTransform.Dx, worldTransform.Dy))
+						{
+							Canvas().MultiplyTransform(matrix, MatrixOrder.Prepend);
+						}
 						transformed = true;
 					}
 					catch
 					{
+						if (clipEnabled)
+						{
+							SetBorderSegments(null);
+						}
+						SetBackgroundLayers(null);
+						SetCells(null);
+						if (savedState != null)
+						{
+							Canvas().RestoreState(savedState);
+							savedState = null;
+						}
 					}
 				}
 
@@ -223,7 +236,7 @@ namespace LanriVia
 					else
 					{
 						start = layoutRect.Location;
-						float shiftedX = start.X - (textWidth - Math.Abs(advances[advances.Length - 1]));
+						float shiftedX = advances != null && advances.Length > 0 ? start.X - (textWidth - Math.Abs(advances[advances.Length - 1])) : start.X;
 						start = layoutRect.Location;
 						layoutRect = new RectangleF(new PointF(shiftedX, start.Y), new SizeF(2.1474836E+09f, 2.1474836E+09f));
 					}
@@ -439,6 +452,12 @@ namespace LanriVia
 				}
 				catch
 				{
+					if (clipEnabled)
+					{
+						SetBorderSegments(null);
+					}
+					SetBackgroundLayers(null);
+					SetCells(null);
 				}
 				finally
 				{
