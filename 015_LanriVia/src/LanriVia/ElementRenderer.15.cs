@@ -54,9 +54,9 @@ namespace LanriVia
                         this.RenderElements((BandRun[])null);
                         this.RenderElements((DecorationRun[])null);
 
-                        Matrix matrix = new Matrix(worldTransform.M11, worldTransform.M12, worldTransform.M21, worldTransform.M22,
-                            worldTransform.Dx, worldTransform.Dy);
-                        this.GetCanvas().ApplyMatrixTransform(matrix, MatrixOrder.Prepend);
+                        using (Matrix matrix = new Matrix(worldTransform.M11, worldTransform.M12, worldTransform.M21, worldTransform.M22,
+                            worldTransform.Dx, worldTransform.Dy))
+                            this.GetCanvas().ApplyMatrixTransform(matrix, MatrixOrder.Prepend);
                         transformApplied = true;
                     }
                     catch
@@ -105,7 +105,7 @@ namespace LanriVia
                 }
                 else
                 {
-                    text = isUnicode ? Encoding.Unicode.GetString(textBytes) : Encoding.ASCII.GetString(textBytes);
+                    text = isUnicode ? Encoding.Unicode.GetString(textBytes) : Encoding.Default.GetString(textBytes);
                     if (text == null || text.Length == 0)
                         return;
                     foreach (char c in text)
@@ -201,7 +201,7 @@ namespace LanriVia
                     }
                     else
                     {
-                        float left = layoutRect.X - (totalWidth - Math.Abs(advances[advances.Length - 1]));
+                        float left = advances == null ? layoutRect.X : layoutRect.X - (totalWidth - Math.Abs(advances[advances.Length - 1]));
                         layoutRect = new RectangleF(new PointF(left, layoutRect.Y), new SizeF(Unbounded, Unbounded));
                     }
 
@@ -327,10 +327,11 @@ namespace LanriVia
                 if (((int)this.GetCache().OutputMode() & 1) > 0)
                 {
                     offset = textItem.Text.DxOffset - 2 * CanvasBase.RecordFieldSize;
-                    IntPtr dxPointer = new IntPtr(record.ToInt64() + offset);
+                    IntPtr dxPointer = textItem.Text.DxOffset > 0 ? new IntPtr(record.ToInt64() + offset) : IntPtr.Zero;
+                    string nativeText = isUnicode || glyphMode ? Encoding.Unicode.GetString(textBytes) : Encoding.Default.GetString(textBytes);
                     NativePoint nativeReference = textItem.Text.Reference;
                     CanvasBase.CheckResult(GdiNative.ExtTextOut(this.GetCache().Hdc(), nativeReference.X, nativeReference.Y,
-                        textItem.Text.Options, ref textItem.Text.Rectangle, text, charCount, dxPointer));
+                        textItem.Text.Options, ref textItem.Text.Rectangle, nativeText, nativeText.Length, dxPointer));
                 }
             }
             finally
