@@ -88,10 +88,13 @@ namespace LanriVia
                     case System.Drawing.Imaging.EmfPlusRecordType.EmfPolyLineTo:
                         this.DrawPolylineTo(data);
                         break;
-                    // Only the 32-bit poly-polyline record is routed, always with true; no 16-bit
-                    // poly-polyline record reaches DrawPolyPolyline.
+                    // DrawPolyPolyline serves both poly-polyline records: true for the 32-bit
+                    // record and false for the 16-bit one.
                     case System.Drawing.Imaging.EmfPlusRecordType.EmfPolyPolyline:
                         this.DrawPolyPolyline(this.ReadBytes(data, dataSize), true);
+                        break;
+                    case System.Drawing.Imaging.EmfPlusRecordType.EmfPolyPolyline16:
+                        this.DrawPolyPolyline(this.ReadBytes(data, dataSize), false);
                         break;
                     // ReplayPolyPath serves both poly-polygon records: true for this 32-bit record
                     // and false for EmfPolyPolygon16 further down.
