@@ -33,6 +33,7 @@ namespace LanriVia
             PointF[] points = NativePointsToPointF(segment.Points);
             // Any exception from here on ends the method silently, so this record is skipped and
             // the caller continues.
+            GraphicsPath path = null;
             try
             {
                 // inside a path bracket the polygon is only added to the current path
@@ -46,7 +47,7 @@ namespace LanriVia
 
                 // The path uses the cache's current fill mode, which decides how FillPath treats
                 // self-intersecting polygons.
-                GraphicsPath path = new GraphicsPath(GetCache().GetFillMode());
+                path = new GraphicsPath(GetCache().GetFillMode());
                 path.AddPolygon(points);
                 // Bounds are taken through the graphics transform, so they are in transformed
                 // space; for example, points (0,0),(10,0),(10,5) under a scale of 2 give bounds
@@ -102,6 +103,8 @@ namespace LanriVia
             }
             catch
             {
+                if (path != null)
+                    path.Dispose();
                 return;
             }
         }
@@ -131,9 +134,9 @@ namespace LanriVia
             // bounds are 10,5 with size 30 by 55. These stay in record coordinates; no graphics
             // transform is applied as it is for polygons.
             float minX = float.MaxValue;
-            float maxX = 0f;
+            float maxX = float.MinValue;
             float minY = float.MaxValue;
-            float maxY = 0f;
+            float maxY = float.MinValue;
             foreach (PointF point in points)
             {
                 if (point.Y < minY)
@@ -157,7 +160,7 @@ namespace LanriVia
                 // The vertical span is rescanned from the points; in the example above, topY 5 and
                 // bottomY 60 give height 55, equal to bounds.Height.
                 float topY = float.MaxValue;
-                float bottomY = 0f;
+                float bottomY = float.MinValue;
                 foreach (PointF point in points)
                 {
                     if (point.Y < topY)
@@ -215,9 +218,9 @@ namespace LanriVia
             // The bounding box comes from the same min and max scan as in RenderLines, and it is
             // also in record coordinates.
             float minX = float.MaxValue;
-            float maxX = 0f;
+            float maxX = float.MinValue;
             float minY = float.MaxValue;
-            float maxY = 0f;
+            float maxY = float.MinValue;
             foreach (PointF point in points)
             {
                 if (point.Y < minY)
@@ -239,7 +242,7 @@ namespace LanriVia
             if (clipEnabled)
             {
                 float topY = float.MaxValue;
-                float bottomY = 0f;
+                float bottomY = float.MinValue;
                 foreach (PointF point in points)
                 {
                     if (point.Y < topY)
