@@ -40,9 +40,9 @@ namespace LanriVia
 
 			// compute the bounding box
 			float minX = float.MaxValue;
-			float maxX = 0;
+			float maxX = float.MinValue;
 			float minY = float.MaxValue;
-			float maxY = 0;
+			float maxY = float.MinValue;
 
 			// For points (10,20), (30,5) and (25,40) this gives minX 10, maxX 30, minY 5 and maxY
 			// 40, so the bounds are (10, 5, 20, 35).
@@ -76,7 +76,7 @@ namespace LanriVia
 			if (clipEnabled)
 			{
 				float newMinY = float.MaxValue;
-				float newMaxY = 0;
+				float newMaxY = float.MinValue;
 				for (int i = 0; i < points.Length; i++)
 				{
 					PointF point = points[i];
@@ -172,9 +172,9 @@ namespace LanriVia
 
 			// compute the bounding box
 			float minX = float.MaxValue;
-			float maxX = 0;
+			float maxX = float.MinValue;
 			float minY = float.MaxValue;
-			float maxY = 0;
+			float maxY = float.MinValue;
 
 			for (int i = 0; i < points.Length; i++)
 			{
@@ -202,7 +202,7 @@ namespace LanriVia
 			if (clipEnabled)
 			{
 				float newMinY = float.MaxValue;
-				float newMaxY = 0;
+				float newMaxY = float.MinValue;
 				for (int i = 0; i < points.Length; i++)
 				{
 					PointF point = points[i];
