@@ -72,9 +72,9 @@ namespace LanriVia
                     // These track the bounding box of the two segment end points, which is used
                     // for the exclusion and overlap lookups.
                     float minX = float.MaxValue;
-                    float maxX = 0f;
+                    float maxX = float.MinValue;
                     float minY = float.MaxValue;
-                    float maxY = 0f;
+                    float maxY = float.MinValue;
                     foreach (PointF point in linePoints)
                     {
                         if (point.Y < minY)
