@@ -18,6 +18,7 @@ namespace LanriVia
             // read the points into recordArray
             PointF[] recordArray = ReadPoints(record.Points);
 
+            GraphicsPath polygonPath = null;
             try
             {
                 if (GetState().IsPathOpen())
@@ -27,7 +28,7 @@ namespace LanriVia
                     return;
                 }
 
-                GraphicsPath polygonPath = new GraphicsPath(GetState().GetFillMode());
+                polygonPath = new GraphicsPath(GetState().GetFillMode());
                 polygonPath.AddPolygon(recordArray);
                 RectangleF bounds = polygonPath.GetBounds(GetGraphics().Transform);
 
@@ -76,6 +77,11 @@ namespace LanriVia
             catch (Exception)
             {
             }
+            finally
+            {
+                if (polygonPath != null)
+                    polygonPath.Dispose();
+            }
         }
 
         /// <summary>
@@ -101,9 +107,9 @@ namespace LanriVia
                 return;
 
             float minX = float.MaxValue;
-            float maxX = 0f;
+            float maxX = float.MinValue;
             float minY = float.MaxValue;
-            float maxY = 0f;
+            float maxY = float.MinValue;
             foreach (PointF point in recordArray)
             {
                 if (point.Y < minY)
@@ -176,9 +182,9 @@ namespace LanriVia
                 return;
 
             float minX = float.MaxValue;
-            float maxX = 0f;
+            float maxX = float.MinValue;
             float minY = float.MaxValue;
-            float maxY = 0f;
+            float maxY = float.MinValue;
             foreach (PointF point in recordArray)
             {
                 if (point.Y < minY)
