@@ -46,7 +46,7 @@ namespace LanriVia
                 {
                     int pixel = rowOffset + column * 4;
                     byte alpha = Marshal.ReadByte(sourceScan, pixel + 3);
-                    if (alpha > 0 && alpha < 255)
+                    if (alpha > 0 && alpha < 255 && image.PixelFormat == PixelFormat.Format32bppPArgb)
                     {
                         byte blue = Marshal.ReadByte(sourceScan, pixel);
                         byte green = Marshal.ReadByte(sourceScan, pixel + 1);
