@@ -140,6 +140,7 @@ namespace LanriVia
                                 // together with the original. If the conversion returns null, the
                                 // image is drawn plainly with the canvas opacity.
                                 Bitmap indexed = this.ConvertToIndexed8bpp(image);
+                                handled = true;
                                 if (indexed != null)
                                 {
                                     if (this.isOutlineOnly)
@@ -233,9 +234,8 @@ namespace LanriVia
                                     }
                                 }
 
-                                // This point is reached only if no exception was thrown. An
-                                // exception leaves handled false, so the raster operation code
-                                // below makes a second attempt.
+                                // An exception during the conversion leaves handled false, so the
+                                // raster operation code below makes a second attempt.
                                 handled = true;
                             }
                             catch (Exception)
@@ -279,6 +279,7 @@ namespace LanriVia
                         maskContext.SetCanvasState(CanvasState.Active);
                         try
                         {
+                            handled = true;
                             if (this.isOutlineOnly)
                             {
                                 if (this.segments != null && this.segments.Length != 0)
@@ -313,9 +314,8 @@ namespace LanriVia
                                 }
                             }
 
-                            // If any target throws partway through the loop, handled stays false.
-                            // The earlier targets have then drawn the image, and the switch below
-                            // may draw it again.
+                            // handled is set before drawing, so a target that throws partway
+                            // through the loop does not make the switch below draw it again.
                             handled = true;
                         }
                         catch (Exception)
@@ -484,10 +484,10 @@ namespace LanriVia
 
                         if (this.isOutlineOnly)
                         {
-                            // In outline mode the canvas state is dereferenced without a null
-                            // check. The comparison is against the clip bounds in whole units
+                            // In outline mode a missing canvas state counts as not covering.
+                            // The comparison is against the clip bounds in whole units
                             // after truncation.
-                            if (this.canvasState.GetClip() != null)
+                            if (this.canvasState != null && this.canvasState.GetClip() != null)
                             {
                                 // Both sides are truncated to int. For example, a width of 612.9
                                 // against a bound of 612 counts as covering.
