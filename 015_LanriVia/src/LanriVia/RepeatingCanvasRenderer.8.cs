@@ -269,6 +269,10 @@ namespace LanriVia
                 for (int setIndex = 0; setIndex < endSets.Length; setIndex++)
                 {
                     BoxSet boxSet = endSets[setIndex];
+                    if (columnBoxes[boxSet] == null)
+                    {
+                        continue;
+                    }
                     DecorationRun[] runs = ((ColumnBox)columnBoxes[boxSet]).ᜂ();
                     for (int runIndex = 0; runIndex < runs.Length; runIndex++)
                     {
