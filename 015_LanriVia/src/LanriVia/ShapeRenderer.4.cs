@@ -37,9 +37,9 @@ namespace LanriVia
 
 			// measure the curve bounds
 			float minX = float.MaxValue;
-			float maxX = 0f;
+			float maxX = float.MinValue;
 			float minY = float.MaxValue;
-			float maxY = 0f;
+			float maxY = float.MinValue;
 			foreach (PointF point in transformed)
 			{
 				if (point.Y < minY)
@@ -66,7 +66,7 @@ namespace LanriVia
 			if (clipEnabled)
 			{
 				float top = float.MaxValue;
-				float bottom = 0f;
+				float bottom = float.MinValue;
 				foreach (PointF point in transformed)
 				{
 					if (point.Y < top)
@@ -158,9 +158,9 @@ namespace LanriVia
 
 			// measure the curve bounds
 			float minX = float.MaxValue;
-			float maxX = 0f;
+			float maxX = float.MinValue;
 			float minY = float.MaxValue;
-			float maxY = 0f;
+			float maxY = float.MinValue;
 			foreach (PointF point in transformed)
 			{
 				if (point.Y < minY)
@@ -184,7 +184,7 @@ namespace LanriVia
 			if (clipEnabled)
 			{
 				float top = float.MaxValue;
-				float bottom = 0f;
+				float bottom = float.MinValue;
 				foreach (PointF point in transformed)
 				{
 					if (point.Y < top)
