@@ -79,7 +79,7 @@ namespace LanriVia
 				if (drawPageBackground || !coversPage)
 				{
 					bool hidden = false;
-					if (renderContext.HiddenAreas().Count() > 0)
+					if (renderContext != null && renderContext.HiddenAreas().Count() > 0)
 					{
 						// Hidden areas are keyed in document coordinates, so the page offset is
 						// added to the vertical position.
@@ -89,25 +89,25 @@ namespace LanriVia
 
 					if (!hidden)
 					{
-						if (clipEnabled)
+						if (clipEnabled && renderContext.CurrentPage() != null)
 						{
 							SetActivePaths(renderContext.BezierPaths().FindInBand((double)(renderContext.PageOffsetY() + rect.Y),
 								renderContext.CurrentPage().Index, (double)rect.Height));
 						}
 
-						if (renderContext.BlockRegions().Count() > 0)
+						if (renderContext != null && renderContext.BlockRegions().Count() > 0)
 						{
 							SetActiveRegions(renderContext.BlockRegions().FindIntersecting(renderContext.CurrentPage().Index,
 								(double)rect.X, (double)(renderContext.PageOffsetY() + rect.Y), (double)rect.Width, (double)rect.Height));
 						}
 
-						if (renderContext.ArcSegments().Count() > 0)
+						if (renderContext != null && renderContext.ArcSegments().Count() > 0)
 						{
 							SetActiveArcs(renderContext.ArcSegments().FindIntersecting(renderContext.CurrentPage().Index,
 								(double)rect.X, (double)(renderContext.PageOffsetY() + rect.Y), (double)rect.Width, (double)rect.Height));
 						}
 
-						if (renderContext.RenderBackgrounds())
+						if (renderContext == null || renderContext.RenderBackgrounds())
 							GetCanvas().FillRectangles(CurrentState().GetBrush(), fillRects);
 
 						// The active paths, regions and arcs are cleared after the fill so the
@@ -127,7 +127,7 @@ namespace LanriVia
 				RectangleF[] strokeRects = new RectangleF[] { rect };
 
 				bool strokeHidden = false;
-				if (renderContext.HiddenAreas().Count() > 0)
+				if (renderContext != null && renderContext.HiddenAreas().Count() > 0)
 				{
 					strokeHidden = renderContext.HiddenAreas().Covers((double)rect.X, (double)(renderContext.PageOffsetY() + rect.Y),
 						(double)rect.Width, (double)rect.Height);
@@ -137,19 +137,19 @@ namespace LanriVia
 				if (strokeHidden)
 					return;
 
-				if (clipEnabled)
+				if (clipEnabled && renderContext.CurrentPage() != null)
 				{
 					SetActivePaths(renderContext.BezierPaths().FindInBand((double)(renderContext.PageOffsetY() + rect.Y),
 						renderContext.CurrentPage().Index, (double)rect.Height));
 				}
 
-				if (renderContext.BlockRegions().Count() > 0)
+				if (renderContext != null && renderContext.BlockRegions().Count() > 0)
 				{
 					SetActiveRegions(renderContext.BlockRegions().FindIntersecting(renderContext.CurrentPage().Index,
 						(double)rect.X, (double)(renderContext.PageOffsetY() + rect.Y), (double)rect.Width, (double)rect.Height));
 				}
 
-				if (renderContext.ArcSegments().Count() > 0)
+				if (renderContext != null && renderContext.ArcSegments().Count() > 0)
 				{
 					SetActiveArcs(renderContext.ArcSegments().FindIntersecting(renderContext.CurrentPage().Index,
 						(double)rect.X, (double)(renderContext.PageOffsetY() + rect.Y), (double)rect.Width, (double)rect.Height));
