@@ -52,12 +52,12 @@ namespace LanriVia
 				if (connectToCurrent)
 				{
 					PointF[] linePoints = new PointF[] { lineStart, lineEnd };
-					// The maxima start at zero, so negative coordinates leave maxX or maxY at zero
-					// and widen the rectangle toward the origin.
+					// The maxima start at the lowest float value, so negative coordinates are
+					// handled without widening the rectangle toward the origin.
 					float minX = float.MaxValue;
-					float maxX = 0f;
+					float maxX = float.MinValue;
 					float minY = float.MaxValue;
-					float maxY = 0f;
+					float maxY = float.MinValue;
 					for (int i = 0; i < linePoints.Length; i++)
 					{
 						PointF point = linePoints[i];
