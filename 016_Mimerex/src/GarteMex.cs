@@ -15,7 +15,11 @@ namespace Mimerex
             using (SqlCommand cmd = new SqlCommand("SELECT * FROM tDb", con))
             using (SqlDataReader rd = cmd.ExecuteReader())
             {
-                rd.Read();
+                if (!rd.Read())
+                {
+                    errMsg = string.Format("Error: Database version not found, program requires version {0}", CurrentGarteMex);
+                    return false;
+                }
                 // A NULL or non-int column gives 0, so the check then fails with version "0".
                 int iDbver = (rd["iDbVersion"] as int?).GetValueOrDefault();
                 // The value 100 switches to the text in the Version column, compared as it stands.
