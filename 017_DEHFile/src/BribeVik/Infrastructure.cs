@@ -46,13 +46,14 @@ namespace BribeVik
             data = new byte[info.Length];
 
             // open file
-            FileStream reader = File.OpenRead(file);
+            using (FileStream reader = File.OpenRead(file))
+            {
+               // read all data
+               reader.Read(data, 0, data.Length);
 
-            // read all data
-            reader.Read(data, 0, data.Length);
-
-            // close file 
-            reader.Close();
+               // close file 
+               reader.Close();
+            }
          }
          catch (Exception e)
          {
