@@ -888,9 +888,9 @@ public class DeviceModelReader
 				xDEHFile.AddData(xDehFile, data.Value, resourceManager, unitForDisplay_ft_in_8, unitForDisplay_ft_in_16);
 			}
 
-			// Content is created even when the structure read failed, so it may then hold a
-			// dataset without the upload data.
-			this._Content = Content.CreatexDEH(binaryHeader, xDehFile) as Content;
+			// Content is created only when the structure read succeeded; otherwise no content
+			// is exposed.
+			this._Content = coDIAException == CoDIAException.Success ? Content.CreatexDEH(binaryHeader, xDehFile) as Content : null;
 
 			context.ExecutionState = SequenceContext.SequenceExecutionState.Finished;
 			return;
