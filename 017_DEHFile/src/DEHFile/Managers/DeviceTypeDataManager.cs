@@ -484,10 +484,17 @@ namespace DEHFile.Managers
                             break;
                     }
                 }
-            }
 
-            // [log statement]
-            Log.Trace(this, "Successfully retrieved user information and device application information from host!");
+                // [log statement]
+                Log.Trace(this, "Successfully retrieved user information and device application information from host!");
+            }
+            else
+            {
+                // The failure becomes the sequence's result, so the caller does not go on with
+                // the properties at their default or earlier values.
+                Log.Error(this, "Reading user information and device application information from host failed", context.ExecutionResult.Result.ResponseCode);
+                context.SetSequenceResult(context.ExecutionResult.Result.ResponseCode);
+            }
 
             // [update state]
             context.ExecutionState = SequenceContext.SequenceExecutionState.Finished;
