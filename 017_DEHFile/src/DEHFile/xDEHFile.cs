@@ -149,7 +149,7 @@ namespace DEHFile
                 {
                     if (_BinaryHeader.Error.ExistError() == true)
                     {
-                        FileError error = _BinaryHeader.Error;
+                        return _BinaryHeader.Error;
                     }
                 }
 
