@@ -385,7 +385,7 @@ namespace LanriVia
 					bool coversPage = false;
 					if (this.hasStartDecoration)
 					{
-						if (this.context.GetBitmap() != null)
+						if (this.context != null && this.context.GetBitmap() != null)
 						{
 							// Widths and heights are truncated to integers before comparing. A
 							// 612.9 by 792.4 rectangle therefore counts as covering a 612 by 792
