@@ -146,6 +146,7 @@ namespace LanriVia
     {
       ShapeData shape = (ShapeData)ReadStruct(recordPtr, default(ShapeData));
       PointF[] points = ConvertRawPoints(shape.Points);
+      GraphicsPath path = null;
 
       try
       {
@@ -155,7 +156,7 @@ namespace LanriVia
           return;
         }
 
-        GraphicsPath path = new GraphicsPath(State().PolyFillMode());
+        path = new GraphicsPath(State().PolyFillMode());
         path.AddPolygon(points);
         RectangleF bounds = path.GetBounds(Canvas().Transform);
         bool excluded = false;
@@ -196,11 +197,14 @@ namespace LanriVia
           SetPageBoxes(null);
           SetPageFrames(null);
         }
-
-        path.Dispose();
       }
       catch
       {
+      }
+      finally
+      {
+        if (path != null)
+          path.Dispose();
       }
     }
 
