@@ -218,6 +218,7 @@ namespace LanriVia
 			cornerRect.X = bounds.X;
 			cornerRect.Y = bounds.Bottom - cornerRect.Height;
 			graphicsPath.AddArc(cornerRect, startAngle, sweepAngle);
+			graphicsPath.CloseFigure();
 
 			if (this.ᜇ().ᜠ())
 			{
