@@ -93,9 +93,9 @@ namespace LanriVia
                 {
                     PointF[] linePoints = new PointF[] { lineStart, lineEnd };
                     float minX = float.MaxValue;
-                    float maxX = 0f;
+                    float maxX = float.MinValue;
                     float minY = float.MaxValue;
-                    float maxY = 0f;
+                    float maxY = float.MinValue;
                     foreach (PointF point in linePoints)
                     {
                         if (point.Y < minY)
