@@ -266,7 +266,11 @@ namespace LanriVia
             }
 
             if (image == null)
+            {
+                if (mask != null)
+                    mask.Dispose();
                 return;
+            }
 
             RectangleF bounds = destRect;
 
