@@ -87,9 +87,10 @@ namespace LanriVia
                         this.SetPageBoxes((PageBox[])null);
                         this.SetPageFrames((PageFrame[])null);
 
-                        Matrix xform = new Matrix(gTransform.M11, gTransform.M12, gTransform.M21, gTransform.M22, gTransform.Dx, gTransform.Dy);
-
-                        this.GetGraphics().MultiplyTransform(xform, MatrixOrder.Prepend);
+                        using (Matrix xform = new Matrix(gTransform.M11, gTransform.M12, gTransform.M21, gTransform.M22, gTransform.Dx, gTransform.Dy))
+                        {
+                            this.GetGraphics().MultiplyTransform(xform, MatrixOrder.Prepend);
+                        }
 
                         transformed = true;
                     }
@@ -166,7 +167,7 @@ namespace LanriVia
                 {
                     useGlyphs = false;
 
-                    text = isUnicode ? Encoding.Unicode.GetString(textBuffer) : Encoding.ASCII.GetString(textBuffer);
+                    text = isUnicode ? Encoding.Unicode.GetString(textBuffer) : Encoding.Default.GetString(textBuffer);
 
                     if (text == null || text.Length == 0)
                     {
@@ -332,7 +333,7 @@ namespace LanriVia
                     }
                     else
                     {
-                        textRect = new RectangleF(new PointF(textRect.Location.X - (printedWidth - Math.Abs(lpDxF[lpDxF.Length - 1])), textRect.Location.Y),
+                        textRect = new RectangleF(new PointF(textRect.Location.X - (printedWidth - (lpDxF != null ? Math.Abs(lpDxF[lpDxF.Length - 1]) : 0f)), textRect.Location.Y),
                             new SizeF(int.MaxValue, int.MaxValue));
                     }
 
@@ -436,15 +437,19 @@ namespace LanriVia
                                     break;
                                 case '\u00AB':
                                     mirroredChars[i] = '\u00BB';
+                                    mirrored = true;
                                     break;
                                 case '\u00BB':
                                     mirroredChars[i] = '\u00AB';
+                                    mirrored = true;
                                     break;
                                 case '<':
                                     mirroredChars[i] = '>';
+                                    mirrored = true;
                                     break;
                                 case '>':
                                     mirroredChars[i] = '<';
+                                    mirrored = true;
                                     break;
                             }
                         }
@@ -617,8 +622,11 @@ namespace LanriVia
 
                     PointRecord reference = sdcObj.Text.Reference;
 
+                    string recordText = isUnicode ? Encoding.Unicode.GetString(textBuffer) : Encoding.Default.GetString(textBuffer);
+
                     bool result = GdiNative.ExtTextOut(this.GetDeviceState().GetHdc(), reference.X, reference.Y,
-                        sdcObj.Text.Options, ref sdcObj.Text.Rectangle, text, charCount, dxPointer);
+                        sdcObj.Text.Options, ref sdcObj.Text.Rectangle, recordText, Math.Min(charCount, recordText.Length),
+                        sdcObj.Text.DxOffset > 0 ? dxPointer : IntPtr.Zero);
 
                     IPathRenderer.CheckResult(result);
                 }
