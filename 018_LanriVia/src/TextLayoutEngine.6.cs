@@ -73,9 +73,9 @@ namespace LanriVia
 
                 bool spansHorizontally = left < clipLeft && left + width > clipLeft + clipWidth;
 
-                // A column wider than the clip on both sides is taken whatever its vertical
-                // position.
-                if (!(overlapsVertically && overlapsHorizontally) && !spansHorizontally)
+                // A column wider than the clip on both sides is taken when it also overlaps
+                // vertically.
+                if (!overlapsVertically || !(overlapsHorizontally || spansHorizontally))
                     continue;
 
                 bounds = new RectangleF((Single)left, (Single)top, (Single)width, (Single)height);
