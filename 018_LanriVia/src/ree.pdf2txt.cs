@@ -72,7 +72,7 @@ namespace LanriVia
             PointF startPoint = CurrentState().CurrentPoint();
             // AngleArc is first run on the device context only so that CurrentPoint afterwards
             // gives the point where the arc begins, which is where the leading line ends.
-            bool result = GdiNative.AngleArc(CurrentState().Hdc(), arc.Center.X, arc.Center.Y, arc.Radius, arc.StartAngle, arc.StartAngle);
+            bool result = GdiNative.AngleArc(CurrentState().Hdc(), arc.Center.X, arc.Center.Y, arc.Radius, arc.StartAngle, 0f);
             IPathRenderer.CheckResult(result);
             PointF arcStart = CurrentState().CurrentPoint();
             // AngleArc measures angles counterclockwise, while GDI+ arcs measure them clockwise,
@@ -97,9 +97,9 @@ namespace LanriVia
                 linePoints[0] = startPoint;
                 linePoints[1] = arcStart;
                 float minX = float.MaxValue;
-                float maxX = 0f;
+                float maxX = float.MinValue;
                 float minY = float.MaxValue;
-                float maxY = 0f;
+                float maxY = float.MinValue;
                 for (int i = 0; i < linePoints.Length; i++)
                 {
                     PointF point = linePoints[i];
@@ -322,12 +322,12 @@ namespace LanriVia
                 LayoutSegment[] segments = renderContext.Segments().Find(renderContext.OffsetY() + rectangleF.Y, renderContext.Page().Scale, rectangleF.Height);
                 SetActiveSegments(segments);
             }
-            if (renderContext.Boxes().Count() > 0)
+            if (renderContext != null && renderContext.Boxes().Count() > 0)
             {
                 PageBox[] boxes = renderContext.Boxes().Find(renderContext.Page().Scale, rectangleF.X, renderContext.OffsetY() + rectangleF.Y, rectangleF.Width, rectangleF.Height);
                 SetActiveSegments(boxes);
             }
-            if (renderContext.Frames().Count() > 0)
+            if (renderContext != null && renderContext.Frames().Count() > 0)
             {
                 PageFrame[] frames = renderContext.Frames().Find(renderContext.Page().Scale, rectangleF.X, renderContext.OffsetY() + rectangleF.Y, rectangleF.Width, rectangleF.Height);
                 SetActiveSegments(frames);
