@@ -46,7 +46,7 @@ namespace LanriVia
 				// A region wider than the clip on both sides fails horizontalOverlap, so it is
 				// accepted through this separate test.
 				bool spansHorizontally = left < clipLeft && left + width > clipLeft + clipWidth;
-				if (!(verticalOverlap && horizontalOverlap) && !spansHorizontally)
+				if (!(verticalOverlap && (horizontalOverlap || spansHorizontally)))
 				{
 					continue;
 				}
@@ -141,7 +141,7 @@ namespace LanriVia
 				bool verticalOverlap = (top >= clipTop && top < clipTop + clipHeight) || (top + height > clipTop && top + height <= clipTop + clipHeight) || (top < clipTop && top + height > clipTop + clipHeight);
 				bool horizontalOverlap = (left >= clipLeft && left < clipLeft + clipWidth) || (left + width > clipLeft && left + width <= clipLeft + clipWidth);
 				bool spansHorizontally = left < clipLeft && left + width > clipLeft + clipWidth;
-				if (!(verticalOverlap && horizontalOverlap) && !spansHorizontally)
+				if (!(verticalOverlap && (horizontalOverlap || spansHorizontally)))
 				{
 					continue;
 				}
