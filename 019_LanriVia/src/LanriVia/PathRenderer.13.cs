@@ -213,7 +213,7 @@ namespace LanriVia {
                     format.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
                 }
 
-                float widthSum = Math.Abs(totalWidth);
+                float widthSum = widths != null ? Math.Abs(totalWidth) : 0;
 
                 if (rightToLeft && !(glyphs && glyphIndices.Length <= 1)) {
                     PointF start;
@@ -224,7 +224,9 @@ namespace LanriVia {
                     }
                     else {
                         start = layout.Location;
-                        float startX = start.X - (widthSum - Math.Abs(widths[widths.Length - 1]));
+                        float startX = widths != null
+                            ? start.X - (widthSum - Math.Abs(widths[widths.Length - 1]))
+                            : start.X;
                         layout = new RectangleF(new PointF(startX, layout.Location.Y),
                             new SizeF(2.1474836e+09f, 2.1474836e+09f));
                     }
@@ -309,9 +311,11 @@ namespace LanriVia {
                                 }
                                 else if (current == '<') {
                                     mirroredChars[mirrorIndex] = '>';
+                                    changed = true;
                                 }
                                 else if (current == '>') {
                                     mirroredChars[mirrorIndex] = '<';
+                                    changed = true;
                                 }
                                 else if (current == '[') {
                                     mirroredChars[mirrorIndex] = ']';
@@ -334,9 +338,11 @@ namespace LanriVia {
                             }
                             else if (current == 171) {
                                 mirroredChars[mirrorIndex] = '»';
+                                changed = true;
                             }
                             else if (current == 187) {
                                 mirroredChars[mirrorIndex] = '«';
+                                changed = true;
                             }
 
                             mirrorIndex++;
@@ -456,7 +462,7 @@ namespace LanriVia {
 
                 if (((int)this.CurrentState.GetTextAlignment() & 1) > 0) {
                     offset = x.Text.DxOffset - 2 * GraphicsCallbackBase.IntSize;
-                    IntPtr dxPointer = new IntPtr(record.ToInt64() + offset);
+                    IntPtr dxPointer = x.Text.DxOffset > 0 ? new IntPtr(record.ToInt64() + offset) : IntPtr.Zero;
                     DevicePoint point = x.Text.Reference;
                     GraphicsCallbackBase.CheckResult(GdiNative.ExtTextOut(this.CurrentState.Hdc(),
                         point.X, point.Y,
