@@ -15,6 +15,7 @@ namespace LanriVia
         {
             ElementInfo element = (ElementInfo)this.ReadStructure(recordPointer, typeof(ElementInfo));
             RectangleF rect = this.ToDeviceRectangle(Geometry.ToRectangleF(element.Bounds));
+            RectangleF deviceRect = rect;
 
             // While a clip path is being built the rectangle only extends that path. It is neither
             // filled nor stroked.
@@ -138,6 +139,7 @@ namespace LanriVia
             // skipped as page-covering.
             if (this.CurrentState.StrokePen() != null)
             {
+                rect = deviceRect;
                 RectangleF[] strokeRects = new RectangleF[] { rect };
                 RectangleF strokeBounds = rect;
                 bool hidden = false;
