@@ -159,7 +159,7 @@ namespace LanriVia
 
 		/// <summary>
 		/// Parameters typed Thickness and object, so comparing with a non-Thickness gives false; a
-		/// null left with a non-null right throws.
+		/// null left with a non-null right gives false.
 		/// </summary>
 		public static bool operator ==(Thickness left, object right)
 		{
@@ -171,7 +171,7 @@ namespace LanriVia
 			}
 			else
 			{
-				if ((object)thickness == null)
+				if ((object)left == null || (object)thickness == null)
 				{
 					result = false;
 				}
