@@ -414,7 +414,7 @@ namespace MSCRM2011
             this.Settings.LoadAppSettings();
             this.Requests = new Queue<OrganizationRequest>();
             this.RequestTypes = new Hashtable();
-            this.VisitorRequests = new Hashtable();
+            this.VisitorRequests = Hashtable.Synchronized(new Hashtable());
             this.ContactMappings = new Hashtable();
             this.VisitorMappings = new Hashtable();
             EntityMapping EM = new EntityMapping();
@@ -694,7 +694,7 @@ namespace MSCRM2011
                     // visitor for this tag.
                     this.RequestTypes.Add(Tag, "UPDATE");
                     TraceLog("UpdateContactAsync", Tag + " ID Found so updating.");
-                    this.Requests.Enqueue(R);
+                    lock (this.Requests) { this.Requests.Enqueue(R); }
                 }
                 else
                 {
@@ -711,7 +711,7 @@ namespace MSCRM2011
                     this.VisitorRequests.Add(Tag, Visitor);
                     this.RequestTypes.Add(Tag, "CREATE");
                     TraceLog("UpdateContactAsync", Tag + " No ID Found so creating.");
-                    this.Requests.Enqueue(R);
+                    lock (this.Requests) { this.Requests.Enqueue(R); }
                 }
             }
             catch (Exception ex)
@@ -816,7 +816,7 @@ namespace MSCRM2011
                     this.RequestTypes.Add(Tag, RTy);
                     this.VisitorRequests[Tag] = QV;
                     TraceLog("UpdateChatAsync", Tag + " trying custom create mas_webchat.");
-                    this.Requests.Enqueue(R);
+                    lock (this.Requests) { this.Requests.Enqueue(R); }
                 }
                 else if (this.Settings.ChatCreatesActivity == true)
                 {
@@ -882,7 +882,7 @@ namespace MSCRM2011
                     QV.CRMType = "webchat";
                     this.RequestTypes.Add(Tag, RTy);
                     this.VisitorRequests[Tag] = QV;
-                    this.Requests.Enqueue(R);
+                    lock (this.Requests) { this.Requests.Enqueue(R); }
                     TraceLog("UpdateChatAsync", Tag + " creating chat activity.");
                 }
                 else
@@ -919,7 +919,7 @@ namespace MSCRM2011
                         // the note's CHAT response, it looks up RequestTypes[NewID] and finds the
                         // incident id to open in the browser.
                         this.RequestTypes.Add(ResponseG.ToString(), ActivityG.ToString());
-                        this.Requests.Enqueue(R);
+                        lock (this.Requests) { this.Requests.Enqueue(R); }
                         // The incident request is already queued, so a fresh request and tag are
                         // made for the note. Both requests then go out in order: the incident
                         // first, then the note that points at it.
@@ -964,7 +964,7 @@ namespace MSCRM2011
                     this.RequestTypes.Add(Tag, RTy);
                     this.VisitorRequests[Tag] = QV;
                     TraceLog("UpdateChatAsync", Tag + " adding notes.");
-                    this.Requests.Enqueue(R);
+                    lock (this.Requests) { this.Requests.Enqueue(R); }
                 }
             }
             catch (Exception ex)
@@ -1001,7 +1001,7 @@ namespace MSCRM2011
                     R.RequestId = new Guid?(NewG);
                     this.VisitorRequests.Add(Tag, Visitor);
                     this.RequestTypes[Tag] = "GET";
-                    this.Requests.Enqueue(R);
+                    lock (this.Requests) { this.Requests.Enqueue(R); }
                     TraceLog("GetContactAsync", Tag + " Simple Get of " + Visitor.CRMType + " " + Visitor.CRMID);
                 }
                 catch (Exception ex)
@@ -1021,7 +1021,7 @@ namespace MSCRM2011
                 {
                     QueryExpression Q = new QueryExpression();
                     FilterExpression F = new FilterExpression();
-                    if (Visitor.CRMID.StartsWith("search:"))
+                    if (Visitor.CRMID != null && Visitor.CRMID.StartsWith("search:"))
                     {
                         FT = Strings.Split(Strings.Split(Visitor.CRMID, ":", -1, CompareMethod.Binary)[1], "|", -1, CompareMethod.Binary)[0];
                         FV = Strings.Split(Visitor.CRMID, "|", -1, CompareMethod.Binary)[1];
@@ -1059,7 +1059,7 @@ namespace MSCRM2011
                     // "AUTO" tells HandleRetrieveMultiple to return only the first match as this
                     // visitor, not a result list.
                     this.RequestTypes.Add(Tag, "AUTO");
-                    this.Requests.Enqueue(R);
+                    lock (this.Requests) { this.Requests.Enqueue(R); }
                 }
                 catch (Exception ex)
                 {
@@ -1151,7 +1151,7 @@ namespace MSCRM2011
             Tag = NewG.ToString();
             this.RequestTypes.Add(Tag, "SEARCH");
             R2.RequestId = new Guid?(NewG);
-            this.Requests.Enqueue(R2);
+            lock (this.Requests) { this.Requests.Enqueue(R2); }
         }
 
         public string NewID()
@@ -1558,13 +1558,13 @@ namespace MSCRM2011
                     // between any two requests.
                     if (Requests.Count > 0)
                     {
-                        R = Requests.Dequeue();
-                        Resp = CRM.Execute(R);
+                        lock (Requests) { R = Requests.Dequeue(); }
                         // The request id is turned back into the same Guid string that was used as
                         // the tag when the request was queued. RequestTypes and VisitorRequests
                         // are keyed by that string, so HandleResponse can find the request's kind
                         // and visitor.
                         TID = R.RequestId.ToString();
+                        Resp = CRM.Execute(R);
                         HandleResponse(ref Resp, TID);
                     }
                 }
@@ -1876,8 +1876,11 @@ namespace MSCRM2011
                 DateTime MoreRecentProcess = DateAndTime.Now;
                 if (this.mWriter != null)
                 {
-                    this.mWriter.WriteLine(Conversions.ToString(MoreRecentProcess.ToUniversalTime()) + " - [" + EventType + "] " + Message);
-                    this.mWriter.Flush();
+                    lock (this.mWriter)
+                    {
+                        this.mWriter.WriteLine(Conversions.ToString(MoreRecentProcess.ToUniversalTime()) + " - [" + EventType + "] " + Message);
+                        this.mWriter.Flush();
+                    }
                 }
             }
             catch (Exception ex)
