@@ -319,6 +319,7 @@ namespace App.Encryption {
 			this.SystemCertificateList.TabIndex = 0;
 			this.SystemCertificateList.View = System.Windows.Forms.View.Details;
 			this.SystemCertificateList.Click += new System.EventHandler(this.CertificateList_Click);
+			this.SystemCertificateList.SelectedIndexChanged += new System.EventHandler(this.CertificateList_Click);
 			// 
 			// SystemIssuedToHeader
 			// 
@@ -430,6 +431,7 @@ namespace App.Encryption {
 			this.UserCertificateList.TabIndex = 0;
 			this.UserCertificateList.View = System.Windows.Forms.View.Details;
 			this.UserCertificateList.Click += new System.EventHandler(this.CertificateList_Click);
+			this.UserCertificateList.SelectedIndexChanged += new System.EventHandler(this.CertificateList_Click);
 			// 
 			// UserIssuedToHeader
 			// 
@@ -509,6 +511,7 @@ namespace App.Encryption {
 			this.PfxCertificateList.TabIndex = 0;
 			this.PfxCertificateList.View = System.Windows.Forms.View.Details;
 			this.PfxCertificateList.Click += new System.EventHandler(this.CertificateList_Click);
+			this.PfxCertificateList.SelectedIndexChanged += new System.EventHandler(this.CertificateList_Click);
 			// 
 			// PfxIssuedToHeader
 			// 
@@ -1392,6 +1395,7 @@ namespace App.Encryption {
 						SetSelectedPublicKeyOrCertificate(new CertificateEntry(CertificateHelper.iw(str)));
 					}
 				} catch (Exception ex) {
+					this.PublicKeyDataText.Modified = false;
 					MessageBox.Show(this, ex.Message, "Error Parsing Public Key Data", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				} //try
 			} //if
@@ -1432,6 +1436,7 @@ namespace App.Encryption {
 						SetSelectedPK(new CertificateEntry(10, CertificateHelper.iw(str), "", "*"));
 					}
 				} catch (Exception ex) {
+					this.SshKeyDataText.Modified = false;
 					MessageBox.Show(this, ex.Message, "Error Parsing SSH Public Key Data", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				} //try
 			} //if
@@ -1470,12 +1475,13 @@ namespace App.Encryption {
 	
 		private void UserButton_Click(object sender, EventArgs e) {
 			try {
-				AccountChangeDialog cuf = new AccountChangeDialog();
-				cuf.S(GetResourceManager());
-				
-				if(cuf.ShowDialog(this) == DialogResult.OK) {
-					m_accountManager.g(cuf.B(), cuf.u());
-					LoadUserComputerInfo();
+				using (AccountChangeDialog cuf = new AccountChangeDialog()) {
+					cuf.S(GetResourceManager());
+					
+					if(cuf.ShowDialog(this) == DialogResult.OK) {
+						m_accountManager.g(cuf.B(), cuf.u());
+						LoadUserComputerInfo();
+					}
 				}
 			} catch (Exception ex) {				
 				// If the account change fails, J() is called on the account manager before the
