@@ -22,7 +22,6 @@ namespace App.Encryption
 
 		public override void Flush()
 		{
-			FlushBuffer(true);
 			wrapped.Flush();
 		}
 
@@ -90,8 +89,15 @@ namespace App.Encryption
 
 		public override void Close()
 		{
-			Flush();
-			wrapped.Close();
+			try
+			{
+				FlushBuffer(true);
+				Flush();
+			}
+			finally
+			{
+				wrapped.Close();
+			}
 		}
 	}
 }
