@@ -244,6 +244,7 @@ namespace App.Encryption {
 				m(tempFile.o());
 			}
 			
+			try {
 			MR(request.P());
 			// An explicit site URL is used as the endpoint as given. Otherwise the request goes to
 			// "_vti_bin/_vti_aut/author.dll" under the site base URL.
@@ -259,15 +260,18 @@ namespace App.Encryption {
 				MP(2);
 			}
 
+			response.q(LQ());
+			}
+			finally {
 			// The encrypted temp file is removed only after the request finishes, because it is
 			// the request body until then.
 			if (encrypted) {
 				this.ReadBooleanValue(tempFile.o());
 			}
-			
-			response.q(LQ());
 			// The upload flag is cleared after every RPC call, so each upload must set it again.
 			pendingUpload = false;
+			}
+			
 		}
 
 		/// <summary>
@@ -836,6 +840,7 @@ namespace App.Encryption {
 			base.SendRequestWithBody("query", queryText.o());
 			base.ExecuteRequest(ListsUrl.o());
 			rowPath.g("/listitems/rs:data");
+			this.L(rowPath.o());
 			// With no matching item, the ID stays empty and the method throws 909 below.
 			if (e(base.ReadStringValue("ItemCount"), "0") != 0) {
 				rowPath.g("/z:row");
