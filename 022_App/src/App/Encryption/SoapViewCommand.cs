@@ -354,7 +354,7 @@ namespace App.Encryption
                 attributes.g(" ");
                 attributes.g(name);
                 attributes.g("='");
-                attributes.g(value);
+                attributes.g(System.Security.SecurityElement.Escape(value));
                 attributes.g("'");
             }
         }
