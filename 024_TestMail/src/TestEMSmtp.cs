@@ -72,6 +72,11 @@ namespace TestMail
         private Random r = new Random(1523);
 
         /// <summary>
+        /// Config file chosen through the load dialog; when null the AppSettings path is used.
+        /// </summary>
+        private string strLoadedCfgPath = null;
+
+        /// <summary>
         /// Required designer variable.
         /// </summary>
         private System.ComponentModel.IContainer components = null;
@@ -191,7 +196,7 @@ namespace TestMail
         private void SerializeCollection()
         {
             //Lecture du Path fichier d'email
-            string strEmailPath = System.Configuration.ConfigurationManager.AppSettings["XmlEmailCfgPath"];
+            string strEmailPath = strLoadedCfgPath ?? System.Configuration.ConfigurationManager.AppSettings["XmlEmailCfgPath"];
             // The writer is opened before the try, so an unusable path throws to the caller
             // instead of reaching the catch, which only covers serialization errors. StreamWriter
             // overwrites an existing file.
@@ -250,7 +255,7 @@ namespace TestMail
         {
 
             //Lecture du Path fichier d'email
-            string strEmailPath = System.Configuration.ConfigurationManager.AppSettings["XmlEmailCfgPath"];
+            string strEmailPath = strLoadedCfgPath ?? System.Configuration.ConfigurationManager.AppSettings["XmlEmailCfgPath"];
 
             // Opened outside the try, so a missing file throws to the caller; every caller checks
             // for a file first.
@@ -298,7 +303,15 @@ namespace TestMail
         {
             lbErr.Text = "";
             this.Refresh();
-            SerializeCollection();
+            try
+            {
+                SerializeCollection();
+            }
+            catch (Exception ex)
+            {
+                lbErr.ForeColor = System.Drawing.Color.Red;
+                lbErr.Text = String.Format("Serialisation XML Err : {0}", ex.Message);
+            }
         }
 
         //Reload Config
@@ -353,7 +366,7 @@ namespace TestMail
                 {
                     tbTo.Text = strDest;
                     tbFrom.Text = strSender;
-                    strSenderName = tbFromName.Text;
+                    tbFromName.Text = strSenderName;
                     tbCC.Text = strCC;
                     tbSujet.Text = strSubject;
                     tbBody.Text = strBody;
@@ -448,7 +461,7 @@ namespace TestMail
                 {
                     tbTo.Text = strDest;
                     tbFrom.Text = strSender;
-                    strSenderName = tbFromName.Text;
+                    tbFromName.Text = strSenderName;
                     tbCC.Text = strCC;
                     tbSujet.Text = strSubject;
                     tbBody.Text = strBody;
@@ -629,10 +642,16 @@ namespace TestMail
             objBounce.Config.Host = tbHost.Text;
             objBounce.Config.UserName = tbUserLogin.Text;
             objBounce.Config.Password = tbPassword.Text;
-            objBounce.Config.UseSSL = false;
-            // int.Parse throws on a non-numeric port here, unlike the send buttons, which report
-            // it.
-            objBounce.Config.Port = int.Parse(tbPort.Text);
+            objBounce.Config.UseSSL = cbUseSSL.Checked;
+            // A non-numeric port stops the test with a message, as the send buttons do.
+            int iPort = 0;
+            if (!int.TryParse(tbPort.Text, out iPort))
+            {
+                lbErr.ForeColor = System.Drawing.Color.Red;
+                lbErr.Text = string.Format("Invalid Port : {0}", tbPort.Text);
+                return;
+            }
+            objBounce.Config.Port = iPort;
             string strCncEmailsToBounce = ConfigurationManager.AppSettings["CncToBounce"];
             objBounce.BounceBufferCnc = strCncEmailsToBounce;
 
@@ -706,9 +725,9 @@ namespace TestMail
             {
                 if (File.Exists(loadFileDialog.FileName))
                 {
-                    // DeSerializeCollection reads the path from AppSettings each time, so it must
+                    // DeSerializeCollection reads the path from strLoadedCfgPath when set, so it must
                     // be set before the call for the chosen file to be read.
-                    System.Configuration.ConfigurationManager.AppSettings["XmlEmailCfgPath"] =loadFileDialog.FileName;
+                    strLoadedCfgPath = loadFileDialog.FileName;
                     //Lecture du Path fichier d'email
                     this.DeSerializeCollection();
                 }
