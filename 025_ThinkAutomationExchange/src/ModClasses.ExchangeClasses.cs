@@ -99,6 +99,7 @@ public partial class SimpleXmlHandler
 			this.XMLLower = null;
 			this.XMLLevel = 0;
 			this.XMLPointer = 1;
+			this.XMLExtractUntilPOS = 0;
 		}
 	}
 
@@ -272,11 +273,11 @@ public partial class SimpleXmlHandler
 				result = this.UDecode(Data);
 				if (Strings.InStr(1, Conversions.ToString(result), "&", CompareMethod.Binary) > 0)
 				{
-					result = Strings.Replace(Conversions.ToString(result), "&amp;", "&", 1, -1, CompareMethod.Binary);
 					result = Strings.Replace(Conversions.ToString(result), "&apos;", "'", 1, -1, CompareMethod.Binary);
 					result = Strings.Replace(Conversions.ToString(result), "&quot;", "\"", 1, -1, CompareMethod.Binary);
 					result = Strings.Replace(Conversions.ToString(result), "&lt;", "<", 1, -1, CompareMethod.Binary);
 					result = Strings.Replace(Conversions.ToString(result), "&gt;", ">", 1, -1, CompareMethod.Binary);
+					result = Strings.Replace(Conversions.ToString(result), "&amp;", "&", 1, -1, CompareMethod.Binary);
 				}
 				if (Strings.InStr(1, Conversions.ToString(result), "#", CompareMethod.Binary) > 0)
 				{
