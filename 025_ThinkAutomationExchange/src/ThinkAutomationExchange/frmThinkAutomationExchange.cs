@@ -270,7 +270,7 @@ namespace ThinkAutomationExchange
 			catch (Exception ex)
 			{
 				ProjectData.SetProjectError(ex);
-				Interaction.MsgBox("Error Connecting To " + EWSUrl + "\r\n\r\n" + Information.Err().Description, MsgBoxStyle.OkCancel, "ThinkAutomation");
+				Interaction.MsgBox("Error Connecting To " + EWSUrl + "\r\n\r\n" + Information.Err().Description, MsgBoxStyle.OkOnly, "ThinkAutomation");
 				Connect = false;
 				btnOK.Enabled = false;
 				TreeFolders.Enabled = false;
