@@ -38,6 +38,31 @@ namespace App.Tests
         }
 
         [Fact]
+        public void FlushingMidwayKeepsOneCipherStream()
+        {
+            byte[] data = new byte[100];
+            new Random(2).NextBytes(data);
+            string path = Path.GetTempFileName();
+            try
+            {
+                using (Aes aes = Aes.Create())
+                {
+                    EncryptingStream stream = new EncryptingStream(new FileWriter(path), aes.CreateEncryptor());
+                    stream.Write(data, 0, 40);
+                    stream.Flush();
+                    stream.Write(data, 40, 60);
+                    stream.Close();
+                    byte[] encrypted = File.ReadAllBytes(path);
+                    Assert.Equal(data, aes.CreateDecryptor().TransformFinalBlock(encrypted, 0, encrypted.Length));
+                }
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void FileWriterTurnsAnOpenFailureIntoIOException()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "out.bin");
