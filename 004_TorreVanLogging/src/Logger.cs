@@ -16,8 +16,7 @@ namespace TorreVan.Logging
         public static LogSeverity DefaultMinimumSeverity = LogSeverity.InfoImportant;
 
         /// <summary>
-        /// Key is the Guid handed out by BeginCache; Begin, End, Write and the flush loop lock on
-        /// this dictionary, but CacheExists reads it without the lock.
+        /// Key is the Guid handed out by BeginCache; every access locks on this dictionary.
         /// </summary>
         private static Dictionary<Guid, LogCache> Caches = new Dictionary<Guid, LogCache>();
 
@@ -41,10 +40,13 @@ namespace TorreVan.Logging
 
         public static bool CacheExists(Guid CacheGuid)
         {
-            if (Caches.ContainsKey(CacheGuid))
-                return true;
-            else
-                return false;
+            lock (Caches)
+            {
+                if (Caches.ContainsKey(CacheGuid))
+                    return true;
+                else
+                    return false;
+            }
         }
 
         /// <summary>
