@@ -33,6 +33,15 @@ namespace TorreVan.Logging.Tests
         }
 
         [Fact]
+        public void FatalErrorsAreLoggedAsErrors()
+        {
+            string tag = Guid.NewGuid().ToString();
+            Logger.Write("fatal " + tag, "scope", LogSeverity.Fatal_Error);
+            using (var log = new EventLog(Logger.AppName))
+                Assert.Equal(EventLogEntryType.Error, log.Entries.Cast<EventLogEntry>().Single(e => e.Message.Contains("fatal " + tag)).EntryType);
+        }
+
+        [Fact]
         public void CacheIsFlushedAtItsHighestSeverityOrDiscarded()
         {
             string tag = Guid.NewGuid().ToString();
