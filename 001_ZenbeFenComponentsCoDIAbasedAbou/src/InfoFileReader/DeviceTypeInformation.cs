@@ -76,13 +76,13 @@ namespace ZenbeFen.Components.CoDIAbased.AboutBoxDialog.InfoFileReader
             // with no line breaks between them.
             sbXml.AppendFormat(@"{0}{1}", indentStr, "<DeviceTypeInformation>"); 
             {
-                sbXml.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "    ", "Name",               _Name               ); 
-                sbXml.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "    ", "ProductFamily",      _ProductFamily      ); 
-                sbXml.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "    ", "ProductRoot",        _ProductRoot        ); 
-                sbXml.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "    ", "ProductProtocol",    _ProductProtocol    ); 
-                sbXml.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "    ", "ProductFirmware",    _ProductFirmware    ); 
-                sbXml.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "    ", "DeviceTypeVersion",  _DeviceTypeVersion  ); 
-                sbXml.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "    ", "BuildDate",          _BuildDate          );
+                sbXml.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "    ", "Name",               System.Security.SecurityElement.Escape(_Name)); 
+                sbXml.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "    ", "ProductFamily",      System.Security.SecurityElement.Escape(_ProductFamily)); 
+                sbXml.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "    ", "ProductRoot",        System.Security.SecurityElement.Escape(_ProductRoot)); 
+                sbXml.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "    ", "ProductProtocol",    System.Security.SecurityElement.Escape(_ProductProtocol)); 
+                sbXml.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "    ", "ProductFirmware",    System.Security.SecurityElement.Escape(_ProductFirmware)); 
+                sbXml.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "    ", "DeviceTypeVersion",  System.Security.SecurityElement.Escape(_DeviceTypeVersion)); 
+                sbXml.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "    ", "BuildDate",          System.Security.SecurityElement.Escape(_BuildDate));
             }
             sbXml.AppendFormat(@"{0}{1}", indentStr, "</DeviceTypeInformation>"); 
 

@@ -54,10 +54,10 @@ namespace ZenbeFen.Components.CoDIAbased.AboutBoxDialog.InfoFileReader
 
 			// Unlike DeviceTypeProject, the Package tag itself carries the name attribute and its
 			// children sit one level (four spaces) deeper; output has no line breaks.
-			sbXml1.AppendFormat(@"{0}{1}{2}{3}", indentStr,              "<Package name=\"", _Name, "\">"); 
+			sbXml1.AppendFormat(@"{0}{1}{2}{3}", indentStr,              "<Package name=\"", System.Security.SecurityElement.Escape(_Name), "\">"); 
 			{
-				sbXml1.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "    ", "PackageVersion",      _PackageVersion      ); 
-                sbXml1.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "    ", "PackageDisplayName",  _PackageDisplayName  );
+				sbXml1.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "    ", "PackageVersion",      System.Security.SecurityElement.Escape(_PackageVersion)); 
+                sbXml1.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "    ", "PackageDisplayName",  System.Security.SecurityElement.Escape(_PackageDisplayName));
             }
 			sbXml1.AppendFormat(@"{0}{1}", indentStr, "</Package>"); 
 
