@@ -73,6 +73,19 @@ namespace AboutBox.Tests
         }
 
         [Fact]
+        public void About_box_shows_names_with_markup_characters_as_the_info_file_holds_them()
+        {
+            string file = WriteInfoFile(InfoFile.Replace("Test gateway", "Test &amp; gateway").Replace("tg.xml", "tg&amp;co.xml")
+                .Replace("Test package", "Tools &lt;&amp;&gt; drivers"));
+            string shown;
+            Assert.Equal(0, Open(out shown, "--info=" + file));
+            File.Delete(file);
+            Assert.Contains("<Name>Test &amp; gateway</Name>", shown);
+            Assert.Contains("<File name=\"tg&amp;co.xml\">", shown);
+            Assert.Contains("<PackageDisplayName>Tools &lt;&amp;&gt; drivers</PackageDisplayName>", shown);
+        }
+
+        [Fact]
         public void About_box_refuses_an_info_file_that_lacks_a_required_element()
         {
             string file = WriteInfoFile(InfoFile.Replace("<PackageVersion>5.4</PackageVersion>", ""));
