@@ -19,6 +19,16 @@ namespace DradaVexPdf.Tests
         }
 
         [Fact]
+        public void ACallerOfTheComInterfaceReadsTheOutcome()
+        {
+            IEvletecPdf velraRen = new VelraRenClass();
+
+            velraRen.ConvertHtmlToPdf("", null, Path.Combine(Path.GetTempPath(), "none.pdf"));
+
+            Assert.Equal("Msg 01: Nenhum html informado", velraRen.Mensagem);
+        }
+
+        [Fact]
         public void ThePathWinsOverTheHtmlTextAndItsFailureIsReported()
         {
             VelraRenClass velraRen = new VelraRenClass();
