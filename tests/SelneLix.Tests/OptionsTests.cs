@@ -61,6 +61,17 @@ namespace SelneLix.Tests
         }
 
         [Fact]
+        public void InCompatibilityModeTheFormOpensWithTheSettingsItBlocksDisabled()
+        {
+            user.Setting("compatibilityMode", true);
+
+            string output = user.Run("--ribbon=openOptions", "--answer");
+
+            Assert.Contains("checkBoxSaveSentMailUnencrypted=False (disabled)", output);
+            Assert.Contains("checkBoxConfirmEncrpytedMailChanged=False (disabled)", output);
+        }
+
+        [Fact]
         public void TheAddressCheckRefusesWhatIsNoAddress()
         {
             user.Setting("enableOnlineFeatures", true);
