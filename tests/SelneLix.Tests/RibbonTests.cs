@@ -74,6 +74,15 @@ namespace SelneLix.Tests
         }
 
         [Fact]
+        public void DecryptWithNothingEncryptedLeavesNoFileInTheTempFolder()
+        {
+            string output = user.Run("--answer", "--subject=Nachricht", "--ribbon=doDecrypt");
+
+            Assert.Contains("Keine verschlüsselten Daten gefunden!", output);
+            Assert.Empty(Directory.GetFiles(Path.Combine(user.Home, "tmp")));
+        }
+
+        [Fact]
         public void ContactSupportOpensTheSupportMailWithTheInstalledVersion()
         {
             string output = user.Run("--answer", "--ribbon=openContactSupport");
