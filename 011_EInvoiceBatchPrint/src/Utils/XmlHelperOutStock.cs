@@ -309,8 +309,8 @@ namespace EInvoiceBatchPrint.Utils
                         {
                             C78PXK.HDonDLHDonNDHDonDSHHDVuHHDVuTTKhacTTin TTinAdjust = new C78PXK.HDonDLHDonNDHDonDSHHDVuHHDVuTTKhacTTin();
                             TTinAdjust.TTruong = kvAdj.Key;
-                            TTinAdjust.DLieu = kvAdj.Value.ToString();
-                            TTinAdjust.KDLieu = XmlHelper.DetermineType(kvAdj.Value);
+                            TTinAdjust.DLieu = kvAdj.Value?.ToString() ?? string.Empty;
+                            TTinAdjust.KDLieu = XmlHelper.DetermineType(kvAdj.Value ?? string.Empty);
                             TTinAdjusts.Add(TTinAdjust);
                         }
                     }
@@ -334,8 +334,8 @@ namespace EInvoiceBatchPrint.Utils
                 {
                     C78PXK.HDonDLHDonTTKhacTTin ttin = new C78PXK.HDonDLHDonTTKhacTTin();
                     ttin.TTruong = kv.Key;
-                    ttin.DLieu = kv.Value.ToString();
-                    ttin.KDLieu = XmlHelper.DetermineType(kv.Value);
+                    ttin.DLieu = kv.Value?.ToString() ?? string.Empty;
+                    ttin.KDLieu = XmlHelper.DetermineType(kv.Value ?? string.Empty);
                     ttkhaccps.Add(ttin);
                 }
             }
