@@ -1,15 +1,18 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using CoDIA.Extension.Services.Implementation.Application.Communication.CommunicationManagementService.CIP;
 using CoDIA.Extension.Services.Implementation.Application.Communication.TransactionManagementService.CIP;
 using CoDIA.Extension.Services.Implementation.Application.Communication.TransactionManagementService.CIP.Transaction;
 using CoDIA.Infrastructure.DesignByContract;
+using CoDIA.Services.Application.Communication;
 using CoDIA.Services.Application.Communication.TransactionManagementService;
 using CoDIA.Services.Implementation.ServiceData.Application.Communication.CommunicationManagementService.HART;
 using CoDIA.Services.Implementation.ServiceData.Application.Communication.ScanningService.HART;
 using CoDIA.Services.Implementation.ServiceData.Application.Communication.TransactionManagementService.HART;
 using DtmHost;
 using Xunit;
+using ZenbeFen.Components.CoDIAbased.CommunicationManagement;
 using ZenbeFen.Components.CoDIAbased.GatewayInterfaces;
 using ZenbeFen.Components.CoDIAbased.GatewayInterfaces.Infrastructure;
 using ZenbeFen.Components.CoDIAbased.ProtocolMapping1734;
@@ -28,6 +31,20 @@ namespace GatewayDtm.Tests
             public void AddProperty(string key, string value) { _properties[key] = value; }
 
             public string GetProperty(string key) { return _properties.ContainsKey(key) ? _properties[key] : null; }
+        }
+
+        private class OneBag : IBagContainer
+        {
+            private readonly IBag _bag;
+
+            public OneBag(IBag bag) { _bag = bag; }
+
+            public void AssociateBagWith(IBag bag, int key) { }
+            public void AssociateBagWith(IBag bag, object key) { }
+            public IBag GetBagByAssociation(int key) { return _bag; }
+            public IBag GetBagByAssociation(object key) { return _bag; }
+            public void RemoveBagAssociation(int key) { }
+            public void RemoveBagAssociation(object key) { }
         }
 
         private class Slot : IDataSource
@@ -154,6 +171,45 @@ namespace GatewayDtm.Tests
             scan.SetTransactionResponse(new TransactionResponseBase[] { new HartTransactionResponse(0, HartTransactionResponse.eStatusType.HART_COMMUNICATION_STATUS, 0, 0, null) });
             _mapping.CreateIdentifyExecutionTransactionRequest(bag, scan);
             Assert.Empty(((HartFoundDevicesInformation)scan.FoundDevicesInformation).Devices);
+        }
+
+        [Fact]
+        public void A_batch_keeps_its_failure_and_a_container_gives_only_its_own_kind()
+        {
+            IBag bag = Opened("Ch0");
+            Start(7, bag);
+            TransactionResponseRequestContainer next = _mapping.CreateExecuteTransactionsResponse(7, bag, new TransactionResponseBase[] { Reply(0x4E, 0x21, 1, 9, 4) });
+            TransactionResponseRequestContainer batch = _mapping.CreateExecuteTransactionsResponse(7, bag, new TransactionResponseBase[] { Reply(0x10), Reply(0x4F, 0, 1, 0, 0x40, 2, 0xAA, 0xBB) });
+
+            Assert.Empty(next.GetResponses());
+            Assert.IsType<TransactionAbortedException>(batch.Result);
+            Assert.Equal(2, batch.GetResponses().Count());
+            Assert.Empty(batch.GetRequests());
+        }
+
+        [Fact]
+        public void A_request_id_used_again_under_a_new_lock_polls_under_that_lock()
+        {
+            GatewayDevice gateway = new GatewayDevice();
+            gateway.Add(new HartDevice { Channel = 0, Tag = "PT-101", ManufacturerId = 38, DeviceType = 5, DeviceId = 0x123456 });
+            Bag bag = new Bag();
+            HostClient child = new HostClient(new FrameHost(TextWriter.Null));
+            GatewayCommunicationClient client = new GatewayCommunicationClient(_mapping);
+            ParentCommunication parent = new ParentCommunication(gateway, client);
+            client.SetCommHandler(child);
+            client.SetParentServer(parent);
+            client.SetBagContainer(new OneBag(bag));
+            parent.OpenConnectionRequest(1, 0, "child", _mapping.CreateOpenConnectionRequest(bag, new HartOpenRequestParameters(null, 0, "Ch0")));
+            ConnectionHandle handle = (ConnectionHandle)child.Last("OpenConnectionResponse").Values[0];
+
+            for (int round = 0; round < 2; round++)
+            {
+                client.LockConnectionRequest(2, handle);
+                string lockReference = (string)child.Last("LockConnectionResponse").Values[1];
+                client.ExecuteTransactionsRequest(7, handle, lockReference, new TransactionRequestBase[] { new HartTransactionRequest(0, new byte[0]) });
+                Assert.True(child.Last("ExecuteTransactionsResponse").Result.IsSuccess(), "round " + round);
+                client.UnlockConnectionRequest(3, handle, lockReference);
+            }
         }
     }
 }
