@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Text;
 using Xunit;
 using Utilities = EInvoiceBatchPrint.Utils.Utilities;
 
@@ -68,6 +69,15 @@ namespace EInvoiceBatchPrint.Tests
             var reader = new PdfReader(Utilities.RemoveBlankPdfPages(merged));
 
             Assert.Equal(2, reader.NumberOfPages);
+        }
+
+        [Fact]
+        public void MergedDataEndsAtItsEndMarkerAndADocumentWithoutTextIsKeptWhole()
+        {
+            byte[] merged = Utilities.MergeFiles(new List<byte[]> { Pdf("Trang mot", null), Pdf(null, "Trang ba") });
+
+            Assert.EndsWith("%%EOF", Encoding.ASCII.GetString(merged).TrimEnd());
+            Assert.Equal(2, new PdfReader(Utilities.RemoveBlankPdfPages(Pdf(null, null))).NumberOfPages);
         }
 
         [Fact]
