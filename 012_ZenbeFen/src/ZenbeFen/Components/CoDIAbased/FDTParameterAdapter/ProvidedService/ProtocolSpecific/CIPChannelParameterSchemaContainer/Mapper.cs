@@ -74,8 +74,10 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
 			// differs.
 			if(_SchemaCollection == null){
 				XmlSchemaCollection rValue = new XmlSchemaCollection();
-				// Only the FDT data types schema is loaded, under the fdt namespace.
+				// The FDT data types schema is loaded under the fdt namespace, the channel parameter
+				// schema under the default namespace.
 				rValue.Add(fdt, Path.Combine(schemaDir, SchemaFileNames.fdtDataTypesSchema));
+				rValue.Add(Default, Path.Combine(schemaDir, SchemaFileNames.FDTCIPChannelParameterSchema));
 				_SchemaCollection = rValue;
 			}
 			return _SchemaCollection;
