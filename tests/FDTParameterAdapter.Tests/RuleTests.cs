@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using System.Xml;
 using CoDIA.BasicDataTypes;
 using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
@@ -11,6 +12,7 @@ using CoDIA.Services.Application.DataAccess.DataAccessService;
 using CoDIA.Services.Extension.Fdt.Application.DataAccess.FdtChannelParameterService;
 using CoDIA.Services.Extension.Fdt.Topology;
 using DtmHost;
+using ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.ProtocolSpecific.FFH1;
 using Xunit;
 
 namespace FDTParameterAdapter.Tests
@@ -79,6 +81,56 @@ namespace FDTParameterAdapter.Tests
                 bus.LoadXml(session.ReadFdtParameter("FDTBusInformation"));
                 Assert.Equal(value, bus.SelectSingleNode(attribute).Value);
             }
+        }
+
+        /// <summary>
+        /// The result of a write, which must end within a few seconds.
+        /// </summary>
+        private static CoDIAException Within(Func<CoDIAException> write)
+        {
+            Task<CoDIAException> task = Task.Run(write);
+            Assert.True(task.Wait(TimeSpan.FromSeconds(10)), "the write did not end");
+            return task.Result;
+        }
+
+        [Fact]
+        public void HART_bus_information_without_a_slave_address_is_refused_and_keeps_the_address()
+        {
+            using (FdtParameterAdapterSession session = JobTests.Session(_host, "HART", "never"))
+            {
+                Assert.True(session.WriteFdtParameter("FDTBusInformation", "<BusInformation><SlaveAddress slaveAddress=\"7\"/></BusInformation>").IsSuccess());
+                Assert.IsType<CannotWriteDataObjectException>(session.WriteFdtParameter("FDTBusInformation", "<BusInformation><MasterSlaveBus busAddress=\"9\"/></BusInformation>"));
+                Assert.IsType<CannotWriteDataObjectException>(Within(() => session.WriteFdtParameter("FDTBusInformation", "<BusInformation/>")));
+                Assert.Contains("slaveAddress=\"7\"", session.ReadFdtParameter("FDTBusInformation"));
+                Assert.False(session.DataSynchronization.Locked);
+            }
+        }
+
+        [Fact]
+        public void Empty_elements_in_the_exported_variables_write_nothing()
+        {
+            using (FdtParameterAdapterSession session = JobTests.Session(_host, "HART"))
+            {
+                string variables = "<Variables xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">"
+                    + "<Variable><Value fdt:nodeId=\"Parameters.DeviceTag\"/></Variable>"
+                    + "<Variable><Value fdt:nodeId=\"Parameters.SlotNumber\"><Variant><NumberData number=\"3\"/></Variant></Value></Variable>"
+                    + "<Variable><Value fdt:nodeId=\"Parameters.DeviceType\"><Variant><BitEnumeratorVariable><BitVariable/></BitEnumeratorVariable></Variant></Value></Variable>"
+                    + "</Variables>";
+                Assert.True(Within(() => session.WriteFdtParameter("FDTExportedVariables", variables)).IsSuccess());
+                Assert.DoesNotContain("device model write", _output.ToString());
+            }
+        }
+
+        [Fact]
+        public void FF_H1_access_rights_read_back_as_written()
+        {
+            ListOfH1NmaVfds management = new ListOfH1NmaVfds();
+            management.H1NmaVfd[0].SMIB.AddressAssignment.PdTag.readAccess = true;
+            management.H1NmaVfd[0].SMIB.AddressAssignment.DeviceId.readAccess = false;
+            Mapper mapper = new Mapper();
+            AddressAssignment read = mapper.Deserialize(mapper.Serialize(management)).H1NmaVfd[0].SMIB.AddressAssignment;
+            Assert.True(read.PdTag.readAccess);
+            Assert.False(read.DeviceId.readAccess);
         }
 
         [Fact]
