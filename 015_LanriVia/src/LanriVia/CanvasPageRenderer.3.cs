@@ -244,12 +244,15 @@ namespace LanriVia
 					}
 
 					// End items only add to the reserved height; nothing is drawn for them here.
-					// They must have an entry in columnMap, or the cast gives null and the loop
-					// throws.
+					// An item without an entry in columnMap adds nothing.
 					LineItem[] endItems = block.EndPoints.ᜁ();
 					for (int i = 0; i < endItems.Length; i++)
 					{
 						LineItem item = endItems[i];
+						if (columnMap[item] == null)
+						{
+							continue;
+						}
 						double offset = 0.0;
 						Cell[] cells = ((Column)columnMap[item]).ᜂ();
 						for (int j = 0; j < cells.Length; j++)
