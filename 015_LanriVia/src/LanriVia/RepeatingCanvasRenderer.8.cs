@@ -273,6 +273,7 @@ namespace LanriVia
                     {
                         continue;
                     }
+                    double offset = 0d;
                     DecorationRun[] runs = ((ColumnBox)columnBoxes[boxSet]).ᜂ();
                     for (int runIndex = 0; runIndex < runs.Length; runIndex++)
                     {
@@ -283,11 +284,13 @@ namespace LanriVia
                         }
                         else
                         {
-                            // Unlike the start sets, which take the larger of per-set sums, this
-                            // takes the height of the single tallest run.
-                            total = Math.Max(total, (double)run.ᜇ().Height);
+                            offset += run.ᜇ().Height;
                         }
                         row.Locked(true);
+                    }
+                    if (!stackColumns)
+                    {
+                        total = Math.Max(total, offset);
                     }
                 }
 
