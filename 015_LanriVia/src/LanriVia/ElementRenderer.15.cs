@@ -61,6 +61,15 @@ namespace LanriVia
                     }
                     catch
                     {
+                        if (clipEnabled)
+                            this.RenderElements((ClipRegion[])null);
+                        this.RenderElements((BandRun[])null);
+                        this.RenderElements((DecorationRun[])null);
+                        if (savedState != null)
+                        {
+                            this.GetCanvas().RestoreState(savedState);
+                            savedState = null;
+                        }
                     }
                 }
 
@@ -190,7 +199,7 @@ namespace LanriVia
                 if (rightToLeft)
                     format.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
 
-                float totalWidth = Math.Abs(totalAdvance);
+                float totalWidth = advances != null ? Math.Abs(totalAdvance) : 0f;
 
                 // right to left text
                 if (rightToLeft && (!glyphMode || glyphs.Length > 1))
@@ -317,6 +326,10 @@ namespace LanriVia
                 }
                 catch
                 {
+                    if (clipEnabled)
+                        this.RenderElements((ClipRegion[])null);
+                    this.RenderElements((BandRun[])null);
+                    this.RenderElements((DecorationRun[])null);
                 }
                 finally
                 {
