@@ -115,7 +115,7 @@ namespace LanriVia
 				else
 				{
 					isGlyphs = false;
-					text = isUnicode ? Encoding.Unicode.GetString(textBytes) : Encoding.ASCII.GetString(textBytes);
+					text = isUnicode ? Encoding.Unicode.GetString(textBytes) : Encoding.Default.GetString(textBytes);
 					if (text == null || text.Length == 0)
 					{
 						return;
@@ -221,7 +221,7 @@ namespace LanriVia
 				{
 					format.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
 				}
-				float textWidth = Math.Abs(totalAdvance);
+				float textWidth = advances != null ? Math.Abs(totalAdvance) : 0f;
 
 				if (rightToLeft && (!isGlyphs || glyphs.Length > 1))
 				{
@@ -467,9 +467,10 @@ namespace LanriVia
 				if (((int)DeviceContext().TextAlign() & 1) > 0)
 				{
 					offset = run.Text.DxOffset - 2 * RendererBase.RecordPrefixSize;
-					IntPtr advancePtr = new IntPtr(recordData.ToInt64() + offset);
+					IntPtr advancePtr = run.Text.DxOffset > 0 ? new IntPtr(recordData.ToInt64() + offset) : IntPtr.Zero;
+					string nativeText = isUnicode || isGlyphs ? Encoding.Unicode.GetString(textBytes) : Encoding.Default.GetString(textBytes);
 					PathPoint textReference = run.Text.Reference;
-					RendererBase.CheckResult(GdiNative.ExtTextOut(DeviceContext().Hdc(), textReference.X, textReference.Y, run.Text.Options, ref run.Text.Rectangle, text, charCount, advancePtr));
+					RendererBase.CheckResult(GdiNative.ExtTextOut(DeviceContext().Hdc(), textReference.X, textReference.Y, run.Text.Options, ref run.Text.Rectangle, nativeText, nativeText.Length, advancePtr));
 				}
 			}
 			finally
