@@ -179,8 +179,12 @@ namespace LanriVia
                       
                     case EmfPlusRecordType.EmfPolyPolyline:
                         // The true flag marks this as the 32-bit-point record. The 16-bit
-                        // poly-polygon and poly-draw cases below pass false for the same handlers.
+                        // cases below pass false for the same handlers.
                         ParseGraphicsPath(GetRecordData(data, dataSize), true);
+                        break;
+
+                    case EmfPlusRecordType.EmfPolyPolyline16:
+                        ParseGraphicsPath(GetRecordData(data, dataSize), false);
                         break;
                       
                     case EmfPlusRecordType.EmfPolyPolygon:
