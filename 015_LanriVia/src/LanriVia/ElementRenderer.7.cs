@@ -42,9 +42,9 @@ namespace LanriVia
 
             // compute the bounds of the polyline
             float minX = float.MaxValue;
-            float maxX = 0f;
+            float maxX = float.MinValue;
             float minY = float.MaxValue;
-            float maxY = 0f;
+            float maxY = float.MinValue;
             for (int i = 0; i < polyline.Length; i++)
             {
                 PointF point = polyline[i];
@@ -81,7 +81,7 @@ namespace LanriVia
             if (this.clipEnabled)
             {
                 float top = float.MaxValue;
-                float bottom = 0f;
+                float bottom = float.MinValue;
                 for (int i = 0; i < polyline.Length; i++)
                 {
                     PointF point = polyline[i];
@@ -155,9 +155,9 @@ namespace LanriVia
 
             // compute the bounds of the polyline
             float minX = float.MaxValue;
-            float maxX = 0f;
+            float maxX = float.MinValue;
             float minY = float.MaxValue;
-            float maxY = 0f;
+            float maxY = float.MinValue;
             for (int i = 0; i < polyline.Length; i++)
             {
                 PointF point = polyline[i];
@@ -194,7 +194,7 @@ namespace LanriVia
             if (this.clipEnabled)
             {
                 float top = float.MaxValue;
-                float bottom = 0f;
+                float bottom = float.MinValue;
                 for (int i = 0; i < polyline.Length; i++)
                 {
                     PointF point = polyline[i];
