@@ -138,9 +138,9 @@ namespace LanriVia
 			{
 				PointF[] linePoints = new PointF[] { startPoint, endPoint };
 				float left = float.MaxValue;
-				float right = 0f;
+				float right = float.MinValue;
 				float top = float.MaxValue;
-				float bottom = 0f;
+				float bottom = float.MinValue;
 				foreach (PointF point in linePoints)
 				{
 					if (point.Y < top)
