@@ -144,9 +144,9 @@ namespace LanriVia
 			using (Pen pen = new Pen(color))
 			{
 				float minX = float.MaxValue;
-				float maxX = 0f;
+				float maxX = float.MinValue;
 				float minY = float.MaxValue;
-				float maxY = 0f;
+				float maxY = float.MinValue;
 				foreach (PointF current in points)
 				{
 					if (current.Y < minY)
