@@ -147,9 +147,9 @@ namespace LanriVia
 				// line from the current position to the start of the arc
 				PointF[] linePoints = new PointF[] { start, arcStart };
 				float minX = float.MaxValue;
-				float maxX = 0f;
+				float maxX = float.MinValue;
 				float minY = float.MaxValue;
-				float maxY = 0f;
+				float maxY = float.MinValue;
 				foreach (PointF pt in linePoints)
 				{
 					if (pt.Y < minY)
