@@ -166,10 +166,15 @@ namespace LanriVia
                     }
 
                     // End markers add their columns' heights to the offset but queue nothing to
-                    // draw. The cast assumes every end marker has an entry in columnGroups.
+                    // draw. A marker without an entry in columnGroups adds nothing.
                     Cell2[] endMarkers = state.EndMarker.ToArray();
                     foreach (Cell2 marker in endMarkers)
                     {
+                        if (columnGroups[marker] == null)
+                        {
+                            continue;
+                        }
+                        double columnHeight = 0d;
                         TableColumn[] columnArray = ((ColumnCollection)columnGroups[marker]).ToColumnArray;
                         for (int i = 0; i < columnArray.Length; i++)
                         {
@@ -180,9 +185,13 @@ namespace LanriVia
                             }
                             else
                             {
-                                blockHeight = Math.Max(blockHeight, (double)column.Bounds.Height);
+                                columnHeight += column.Bounds.Height;
                             }
                             state.IsLocked = true;
+                        }
+                        if (!stackColumns)
+                        {
+                            blockHeight = Math.Max(blockHeight, columnHeight);
                         }
                     }
 
