@@ -57,6 +57,9 @@ namespace LanriVia
                     case EmfPlusRecordType.EmfPolyPolyline:
                         this.ReadPathData2(this.ReadRecordData(data, dataSize), true);
                         break;
+                    case EmfPlusRecordType.EmfPolyPolyline16:
+                        this.ReadPathData2(this.ReadRecordData(data, dataSize), false);
+                        break;
                     case EmfPlusRecordType.EmfPolyPolygon:
                         this.RenderPathRecord(this.ReadRecordData(data, dataSize), true);
                         break;
