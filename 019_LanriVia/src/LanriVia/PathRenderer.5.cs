@@ -129,7 +129,7 @@ namespace LanriVia
 
             // The bounds are the min and max of the points. For example, (10,20) and (30,5) give
             // X=10, Y=5, Width=20, Height=15.
-            float xmin = float.MaxValue, xmax = 0, ymin = float.MaxValue, ymax = 0;
+            float xmin = float.MaxValue, xmax = float.MinValue, ymin = float.MaxValue, ymax = float.MinValue;
             PointF[] pts = points;
 
             for (int i = 0; i < pts.Length; i++) {
@@ -169,7 +169,7 @@ namespace LanriVia
 
             if (clipEnabled) {
                 // Only the Y range is needed here, because the clip lookup is by vertical band.
-                float clipYMin = float.MaxValue, clipYMax = 0;
+                float clipYMin = float.MaxValue, clipYMax = float.MinValue;
 
                 for (int i = 0; i < pts.Length; i++) {
                     PointF point = pts[i];
@@ -234,7 +234,7 @@ namespace LanriVia
                 return;
             }
 
-            float xmin = float.MaxValue, xmax = 0, ymin = float.MaxValue, ymax = 0;
+            float xmin = float.MaxValue, xmax = float.MinValue, ymin = float.MaxValue, ymax = float.MinValue;
             PointF[] pts = points;
 
             for (int i = 0; i < pts.Length; i++) {
@@ -271,7 +271,7 @@ namespace LanriVia
             }
 
             if (clipEnabled) {
-                float clipYMin = float.MaxValue, clipYMax = 0;
+                float clipYMin = float.MaxValue, clipYMax = float.MinValue;
 
                 for (int i = 0; i < pts.Length; i++) {
                     PointF point = pts[i];
