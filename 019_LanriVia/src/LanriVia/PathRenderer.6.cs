@@ -24,9 +24,9 @@ namespace LanriVia
                 return;
 
             float minX = float.MaxValue;
-            float maxX = 0f;
+            float maxX = float.MinValue;
             float minY = float.MaxValue;
-            float maxY = 0f;
+            float maxY = float.MinValue;
             foreach (PointF point in devicePoints)
             {
                 if (point.Y < minY)
@@ -54,7 +54,7 @@ namespace LanriVia
             if (clipEnabled)
             {
                 float top = float.MaxValue;
-                float bottom = 0f;
+                float bottom = float.MinValue;
                 foreach (PointF point in devicePoints)
                 {
                     if (point.Y < top)
@@ -109,9 +109,9 @@ namespace LanriVia
                 return;
 
             float minX = float.MaxValue;
-            float maxX = 0f;
+            float maxX = float.MinValue;
             float minY = float.MaxValue;
-            float maxY = 0f;
+            float maxY = float.MinValue;
             foreach (PointF point in devicePoints)
             {
                 if (point.Y < minY)
@@ -139,7 +139,7 @@ namespace LanriVia
             if (clipEnabled)
             {
                 float top = float.MaxValue;
-                float bottom = 0f;
+                float bottom = float.MinValue;
                 foreach (PointF point in devicePoints)
                 {
                     if (point.Y < top)
