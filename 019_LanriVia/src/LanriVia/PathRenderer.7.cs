@@ -146,9 +146,9 @@ namespace LanriVia
 					endPoint
 				};
 				float minX = float.MaxValue;
-				float maxX = 0f;
+				float maxX = float.MinValue;
 				float minY = float.MaxValue;
-				float maxY = 0f;
+				float maxY = float.MinValue;
 				for (int i = 0; i < line.Length; i++)
 				{
 					PointF point = line[i];
