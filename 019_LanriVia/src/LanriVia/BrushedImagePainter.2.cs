@@ -227,7 +227,7 @@ namespace LanriVia
                 {
                     int offset = rowOffset + column * 4;
                     byte alpha = System.Runtime.InteropServices.Marshal.ReadByte(scan0, offset + 3);
-                    if (alpha > 0 && alpha < 255)
+                    if (alpha > 0 && alpha < 255 && image.PixelFormat == System.Drawing.Imaging.PixelFormat.Format32bppPArgb)
                     {
                         byte blue = System.Runtime.InteropServices.Marshal.ReadByte(scan0, offset);
                         byte green = System.Runtime.InteropServices.Marshal.ReadByte(scan0, offset + 1);
