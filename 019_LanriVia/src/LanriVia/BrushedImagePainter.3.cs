@@ -42,7 +42,7 @@ namespace LanriVia
 					// Each source pixel is read as 4 bytes with alpha at offset 3, so the source
 					// must be a 32-bit format with alpha last, as in GDI+ BGRA order.
 					byte b = Marshal.ReadByte(intPtr, rowOffset + b5 * 4 + 3);
-					if (b > 0 && b < byte.MaxValue)
+					if (b > 0 && b < byte.MaxValue && image.PixelFormat == PixelFormat.Format32bppPArgb)
 					{
 						byte b4 = Marshal.ReadByte(intPtr, rowOffset + b5 * 4);
 						byte b6 = Marshal.ReadByte(intPtr, rowOffset + b5 * 4 + 1);
