@@ -23,11 +23,10 @@ namespace LanriVia
 			{
 				return;
 			}
-			// The maxima start at 0, not at float.MinValue.
 			float minX = float.MaxValue;
-			float maxX = 0f;
+			float maxX = float.MinValue;
 			float minY = float.MaxValue;
-			float maxY = 0f;
+			float maxY = float.MinValue;
 			for (int i = 0; i < points.Length; i++)
 			{
 				PointF point = points[i];
@@ -112,9 +111,9 @@ namespace LanriVia
 				return;
 			}
 			float minX = float.MaxValue;
-			float maxX = 0f;
+			float maxX = float.MinValue;
 			float minY = float.MaxValue;
-			float maxY = 0f;
+			float maxY = float.MinValue;
 			for (int i = 0; i < curvePoints.Length; i++)
 			{
 				PointF point = curvePoints[i];
@@ -220,9 +219,9 @@ namespace LanriVia
 				return;
 			}
 			float minX = float.MaxValue;
-			float maxX = 0f;
+			float maxX = float.MinValue;
 			float minY = float.MaxValue;
-			float maxY = 0f;
+			float maxY = float.MinValue;
 			for (int i = 0; i < curvePoints.Length; i++)
 			{
 				PointF point = curvePoints[i];
