@@ -14,6 +14,7 @@ namespace LanriVia
 		{
 			BoxElement element = (BoxElement)(object)this.ᜃ(record, typeof(BoxElement));
 			RectangleF bounds = this.ᜃ(BoundsCalculator.ᜉ(element.ᜀ));
+			RectangleF recordBounds = bounds;
 			// While a clipping path is being built, the rectangle only extends that path and
 			// nothing is painted.
 			if (this.ᜇ().ᜠ())
@@ -121,7 +122,8 @@ namespace LanriVia
 				return;
 			}
 
-			// The outline uses the same bounds as the fill, including any inset applied above.
+			// The outline uses the record's bounds, without the inset applied to the fill.
+			bounds = recordBounds;
 			RectangleF[] outlineRectangles = new RectangleF[1];
 			outlineRectangles[0] = bounds;
 			RectangleF outlineBounds = bounds;
