@@ -322,7 +322,7 @@ namespace LanriVia
                     sf.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
                 }
 
-                float printedWidth = Math.Abs(actualWidth);
+                float printedWidth = lpDxF != null ? Math.Abs(actualWidth) : 0f;
 
                 if (isReversedText && (!useGlyphs || glyphs.Length > 1))
                 {
