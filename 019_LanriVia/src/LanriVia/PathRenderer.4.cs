@@ -197,7 +197,8 @@ namespace LanriVia
       record = (FlatBezierSegment)this.ReadStructureFields(data, record);
       System.Drawing.PointF[] points = this.ConvertPointFArray(record.Points);
       // Any failure while building or painting skips this record so playback continues; the
-      // temporary path is then not disposed.
+      // temporary path is disposed either way.
+      System.Drawing.Drawing2D.GraphicsPath path = null;
       try
       {
         // Inside an open path the polygon is added to the clip path instead of being painted.
@@ -206,7 +207,7 @@ namespace LanriVia
           this.CurrentState.ClipPath().AddPolygon(points);
           return;
         }
-        System.Drawing.Drawing2D.GraphicsPath path = new System.Drawing.Drawing2D.GraphicsPath(this.CurrentState.GetPolyFillMode());
+        path = new System.Drawing.Drawing2D.GraphicsPath(this.CurrentState.GetPolyFillMode());
         path.AddPolygon(points);
         // Bounds include the current graphics transform, so hidden-area and region tests use the
         // same space as the drawn output.
@@ -250,10 +251,16 @@ namespace LanriVia
           this.DrawCurveSegments((TableCell[])null);
           this.DrawFillSegments((TableColumn[])null);
         }
-        path.Dispose();
       }
       catch
       {
+      }
+      finally
+      {
+        if (path != null)
+        {
+          path.Dispose();
+        }
       }
     }
 
