@@ -126,7 +126,7 @@ namespace LanriVia
 			empty.Width = (float)(2 * radius);
 			empty.Height = (float)(2 * radius);
 			PointF startPoint = this.CurrentState.GetPosition();
-			GraphicsCallbackBase.CheckResult(GdiNative.AngleArc(this.CurrentState.Hdc(), record.Center.X, record.Center.Y, record.Radius, record.StartAngle, record.StartAngle));
+			GraphicsCallbackBase.CheckResult(GdiNative.AngleArc(this.CurrentState.Hdc(), record.Center.X, record.Center.Y, record.Radius, record.StartAngle, 0f));
 			PointF endPoint = this.CurrentState.GetPosition();
 			float startAngle = -record.StartAngle;
 			float sweepAngle = -record.SweepAngle;
