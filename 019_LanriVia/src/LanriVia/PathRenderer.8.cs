@@ -120,12 +120,12 @@ namespace LanriVia
                 TextFragment[] array = renderContext.GetOverlay().Find(renderContext.GetVerticalOffset() + rectangleF.Y, renderContext.GetCurrentPage(), rectangleF.Height);
                 DrawLineSegments(array);
             }
-            if (renderContext.GetWatermark().Count > 0)
+            if (renderContext != null && renderContext.GetWatermark().Count > 0)
             {
                 TableCell[] array2 = renderContext.GetWatermark().Filter(renderContext.GetCurrentPage(), rectangleF.X, renderContext.GetVerticalOffset() + rectangleF.Y, rectangleF.Width, rectangleF.Height);
                 DrawCurveSegments(array2);
             }
-            if (renderContext.GetBorder().Count > 0)
+            if (renderContext != null && renderContext.GetBorder().Count > 0)
             {
                 TableColumn[] array3 = renderContext.GetBorder().Filter(renderContext.GetCurrentPage(), rectangleF.X, renderContext.GetVerticalOffset() + rectangleF.Y, rectangleF.Width, rectangleF.Height);
                 DrawFillSegments(array3);
