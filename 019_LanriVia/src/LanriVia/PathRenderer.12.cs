@@ -58,6 +58,10 @@ namespace LanriVia
 
             if (sourceBitmap == null)
             {
+                if (maskBitmap != null)
+                {
+                    maskBitmap.Dispose();
+                }
                 return;
             }
 
