@@ -225,6 +225,7 @@ namespace LanriVia
             cornerRect.X = bounds.X;
             cornerRect.Y = bounds.Bottom - cornerRect.Height;
             graphicsPath.AddArc(cornerRect, 90.0f, 90.0f);
+            graphicsPath.CloseFigure();
 
             if (this.CurrentState.HasClipPath())
             {
