@@ -116,7 +116,7 @@ namespace LanriVia {
                     glyphs = false;
                     text = unicode
                         ? Encoding.Unicode.GetString(textBytes)
-                        : Encoding.ASCII.GetString(textBytes);
+                        : Encoding.Default.GetString(textBytes);
                     if (text == null || text.Length == 0) {
                         return;
                     }
@@ -464,10 +464,13 @@ namespace LanriVia {
                     offset = x.Text.DxOffset - 2 * GraphicsCallbackBase.IntSize;
                     IntPtr dxPointer = x.Text.DxOffset > 0 ? new IntPtr(record.ToInt64() + offset) : IntPtr.Zero;
                     DevicePoint point = x.Text.Reference;
+                    string recordText = unicode
+                        ? Encoding.Unicode.GetString(textBytes)
+                        : Encoding.Default.GetString(textBytes);
                     GraphicsCallbackBase.CheckResult(GdiNative.ExtTextOut(this.CurrentState.Hdc(),
                         point.X, point.Y,
                         x.Text.Options, ref x.Text.Rectangle,
-                        text, charCount, dxPointer));
+                        recordText, Math.Min(charCount, recordText.Length), dxPointer));
                 }
             }
             finally {
