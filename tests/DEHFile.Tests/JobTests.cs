@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
 using BribeVik.Managers;
@@ -7,10 +8,14 @@ using CoDIA.Extension.Services.Implementation.Application.Communication.Transact
 using CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService;
 using DEHFile;
 using DEHFile.Managers;
+using DEHFile.StandardReduced;
 using DtmHost;
+using EH.DeviceModel.DataAccess.Common;
 using EH.DeviceModel.DataAccess.Data.FileStructure;
 using Xunit;
 using FileType = EH.DeviceModel.DataAccess.Data.BinaryHeader.FileType;
+using DeviceVersion = EH.DeviceModel.DataAccess.Data.BinaryHeader.DeviceVersion;
+using Protocol = EH.DeviceModel.DataAccess.Data.BinaryHeader.Protocol;
 
 // The sequence runtime keeps its sequences in one table for the whole process.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -194,6 +199,21 @@ namespace DEHFile.Tests
             Assert.Null(ident.SimpleVersionCheck("17", "1", "5", "9").CheckResultText);
             Assert.NotNull(ident.SimpleVersionCheck("17", "1", "33", "9").CheckResultText);
             Assert.NotNull(ident.SimpleVersionCheck("18", "1", "3", "9").CheckResultText);
+        }
+
+        [Theory]
+        [InlineData("DeviceTypeInformation.DeviceName")]
+        [InlineData(DEHFileSession.UploadMenu)]
+        public void An_xdeh_upload_whose_host_read_fails_gives_no_file(string missing)
+        {
+            DeviceModel model = DeviceModel.CreateSample(new DataAccessClient());
+            model.HostValues.Remove(missing);
+            model.Menus.Remove(missing);
+            DeviceModelReader reader = new DeviceModelReader();
+            reader.Sequence_ReadDeviceModel(null, model, new IdentDataManager("Parameters.Manufacturer", "Parameters.DeviceID", "Parameters.DeviceRevision", "Parameters.DDRevision", null, null, null, null),
+                new HostResources(), "FT-101", 1, FileType.EHDD_X_EXCHANGE, null, default(CompareConfiguration), new Hashtable(), false, "ft-in-8", "ft-in-16", DEHFileSession.HeaderOptions,
+                DeviceVersion.Version1, Protocol.CDI, DEHFileSession.UploadMenu, new ProgressManagerConnector(), DEHFileSession.OfflineMenu, 3);
+            Assert.Null(reader.DEHFile);
         }
     }
 }
