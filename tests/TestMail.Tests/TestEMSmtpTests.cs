@@ -191,6 +191,48 @@ namespace TestMail.Tests
         }
 
         [Fact]
+        public void SaveAndTestBouncesReportWhatStopsThem()
+        {
+            Directory.CreateDirectory("DataTest.xml");
+            Click("btSave");
+            Assert.StartsWith("Serialisation XML Err : ", Get<Control>("lbErr").Text);
+
+            Set("tbPort", "pop");
+            Click("bt_TestBounces");
+            Assert.Equal("Invalid Port : pop", Get<Control>("lbErr").Text);
+        }
+
+        [Fact]
+        public void LoadCfgXmlReadsTheChosenFile()
+        {
+            FillServer(2525);
+            Click("btSave");
+            File.Copy("DataTest.xml", "Other.xml");
+            Set("tbHost", "smtp.mail.example");
+            Click("btSave");
+            // The file dialog takes the file name typed into it only through its Open button.
+            using (Timer open = new Timer { Interval = 50 })
+            {
+                open.Tick += (sender, e) =>
+                {
+                    foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f != form && f.Visible).ToList())
+                    {
+                        Descendants(dialog).OfType<ComboBox>().First(box => box.Text == "DataTest.xml").Text = "Other.xml";
+                        Descendants(dialog).OfType<Button>().First(b => b.Text == "Open").PerformClick();
+                    }
+                };
+                open.Start();
+                Click("btLoadCfgXml");
+            }
+            Assert.Equal("127.0.0.1", Get<Control>("tbHost").Text);
+        }
+
+        private static IEnumerable<Control> Descendants(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Descendants(child)));
+        }
+
+        [Fact]
         public void SelectFromAndSaveIntoTheMailDatabase()
         {
             string selectDb = @"Z:\develop\DotNet\Studio\DLL\Test_DotNetCom\Test_DotNetCom\bin\Debug\email.mdb";
