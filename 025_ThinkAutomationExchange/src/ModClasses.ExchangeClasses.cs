@@ -295,11 +295,11 @@ public partial class SimpleXmlHandler
 				// For types not listed, entities and "#x..;" sequences are decoded, but UDecode
 				// and the "#1A;" sequence are not applied.
 				result = Data;
-				result = Strings.Replace(Conversions.ToString(result), "&amp;", "&", 1, -1, CompareMethod.Binary);
 				result = Strings.Replace(Conversions.ToString(result), "&apos;", "'", 1, -1, CompareMethod.Binary);
 				result = Strings.Replace(Conversions.ToString(result), "&quot;", "\"", 1, -1, CompareMethod.Binary);
 				result = Strings.Replace(Conversions.ToString(result), "&lt;", "<", 1, -1, CompareMethod.Binary);
 				result = Strings.Replace(Conversions.ToString(result), "&gt;", ">", 1, -1, CompareMethod.Binary);
+				result = Strings.Replace(Conversions.ToString(result), "&amp;", "&", 1, -1, CompareMethod.Binary);
 				result = Strings.Replace(Conversions.ToString(result), "#xD;", "\r", 1, -1, CompareMethod.Binary);
 				result = Strings.Replace(Conversions.ToString(result), "#xA;", "\n", 1, -1, CompareMethod.Binary);
 				result = Strings.Replace(Conversions.ToString(result), "#x9;", "\t", 1, -1, CompareMethod.Binary);
