@@ -44,6 +44,34 @@ namespace ThinkAutomationExchange.Tests
         }
 
         [Fact]
+        public void TextThatLooksLikeAnEntityReadsBackAsWritten()
+        {
+            string text = "&lt;b&gt; &amp; &quot;";
+            SimpleXmlHandler writer = new SimpleXmlHandler();
+            writer.Append(text, "Name");
+            writer.Append(text, "Other");
+            SimpleXmlHandler reader = new SimpleXmlHandler();
+            reader.XML = Written(writer);
+
+            Assert.Equal(text, Read(reader, "", "Name"));
+            Assert.Equal(text, Read(reader, null, "Other"));
+        }
+
+        [Fact]
+        public void ExtractUntilStopsAtTheTagInNewlyLoadedText()
+        {
+            SimpleXmlHandler reader = new SimpleXmlHandler();
+            reader.ExtractUntil = "Rules";
+            reader.XML = "<A>1</A><Rules></Rules>";
+            Assert.Equal(1, Read(reader, 0, "A"));
+
+            reader.XML = "<B>22222222</B><A>2</A><Rules></Rules><C>3</C>";
+            Assert.Equal(2, Read(reader, 0, "A"));
+            object var = 0;
+            Assert.False(reader.Extract(ref var, "C"));
+        }
+
+        [Fact]
         public void APasswordStoredWithoutEncryptionReadsAsPlainText()
         {
             SimpleXmlHandler reader = new SimpleXmlHandler();
