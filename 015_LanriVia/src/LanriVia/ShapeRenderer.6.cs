@@ -128,7 +128,7 @@ namespace LanriVia
 			rect.Height = 2 * xRad;
 
 			PointF start = this.CurrentState().CurrentPosition();
-			RendererBase.CheckResult(GdiNative.AngleArc(this.CurrentState().Hdc(), rec.Center.X, rec.Center.Y, rec.Radius, rec.StartAngle, rec.StartAngle));
+			RendererBase.CheckResult(GdiNative.AngleArc(this.CurrentState().Hdc(), rec.Center.X, rec.Center.Y, rec.Radius, rec.StartAngle, 0f));
 			PointF arcStart = this.CurrentState().CurrentPosition();
 			float arcStartAngle = -rec.StartAngle;
 			float arcAngle = -rec.SweepAngle;
