@@ -238,7 +238,7 @@ namespace LanriVia
                         for (int i = 0; i < sourceChars.Length; i++)
                         {
                             mirroredChars[i] = MirrorCharacter(sourceChars[i], out isBracket);
-                            if (isBracket)
+                            if (mirroredChars[i] != sourceChars[i])
                                 changed = true;
                         }
                         if (changed)
