@@ -286,15 +286,19 @@ namespace LanriVia
 								break;
 							case '«':
 								mirrored[i] = '»';
+								bracketMirrored = true;
 								break;
 							case '»':
 								mirrored[i] = '«';
+								bracketMirrored = true;
 								break;
 							case '<':
 								mirrored[i] = '>';
+								bracketMirrored = true;
 								break;
 							case '>':
 								mirrored[i] = '<';
+								bracketMirrored = true;
 								break;
 							}
 						}
