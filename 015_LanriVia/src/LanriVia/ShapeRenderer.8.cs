@@ -14,6 +14,7 @@ namespace LanriVia
 		{
 			BoxElement box = (BoxElement)ReadRecord(recordData, typeof(BoxElement));
 			RectangleF rect = TransformRect(BoundsHelper.ToRectangle(box.Bounds));
+			RectangleF boxRect = rect;
 
 			// while a path is being recorded the box only extends the current path
 			if (CurrentState().IsRecordingPath())
@@ -120,10 +121,10 @@ namespace LanriVia
 				}
 			}
 
-			// The stroke uses the inset rectangle too when a brush was present, because rect was
-			// replaced above.
+			// The stroke uses the record's bounds, without the inset applied to the fill.
 			if (CurrentState().GetPen() != null)
 			{
+				rect = boxRect;
 				RectangleF[] strokeRects = new RectangleF[] { rect };
 
 				bool strokeHidden = false;
