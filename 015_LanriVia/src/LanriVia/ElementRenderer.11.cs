@@ -23,6 +23,7 @@ namespace LanriVia
 		{
 			ElementInfo x = (ElementInfo)ReadStructure(A_0, typeof(ElementInfo));
 			RectangleF y = LogicalToDeviceRectangle(GeometryHelper.ToRectangleF(x.Bounds));
+			RectangleF bounds = y;
 			// While a clip path is being collected, the rectangle only joins that path and nothing
 			// is drawn.
 			if (GetCache().HasPath()) {
@@ -108,8 +109,8 @@ namespace LanriVia
 			if (GetCache().StrokePen() == null) {
 				return;
 			}
-			// y may have been inset by the fill step, so in that case the outline follows the
-			// inset rectangle rather than the original bounds.
+			// The outline uses the record's bounds, without the inset applied to the fill.
+			y = bounds;
 			RectangleF[] strokeRects = new RectangleF[] { y };
 			RectangleF strokeBounds = y;
 			bool strokeExcluded = false;
