@@ -67,6 +67,15 @@ namespace LanriVia {
                         transformed = true;
                     }
                     catch {
+                        if (clipEnabled) {
+                            DrawLineSegments(null);
+                        }
+                        DrawCurveSegments(null);
+                        DrawFillSegments(null);
+                        if (savedState != null) {
+                            this.Canvas.RestoreState(savedState);
+                            savedState = null;
+                        }
                     }
                 }
 
@@ -455,6 +464,11 @@ namespace LanriVia {
                     }
                 }
                 catch {
+                    if (clipEnabled) {
+                        DrawLineSegments(null);
+                    }
+                    DrawCurveSegments(null);
+                    DrawFillSegments(null);
                 }
                 finally {
                     format.Dispose();
