@@ -94,7 +94,22 @@ namespace LanriVia
 
                         transformed = true;
                     }
-                    catch { }
+                    catch
+                    {
+                        if (this.isActive)
+                        {
+                            this.SetSegments((LayoutSegment[])null);
+                        }
+
+                        this.SetPageBoxes((PageBox[])null);
+                        this.SetPageFrames((PageFrame[])null);
+
+                        if (savedState != null)
+                        {
+                            this.GetGraphics().Restore(savedState);
+                            savedState = null;
+                        }
+                    }
                 }
 
                 int charCount = sdcObj.Text.CharCount;
@@ -607,7 +622,16 @@ namespace LanriVia
                             this.SetPageFrames((PageFrame[])null);
                         }
                     }
-                    catch { }
+                    catch
+                    {
+                        if (this.isActive)
+                        {
+                            this.SetSegments((LayoutSegment[])null);
+                        }
+
+                        this.SetPageBoxes((PageBox[])null);
+                        this.SetPageFrames((PageFrame[])null);
+                    }
                 }
                 finally
                 {
