@@ -45,8 +45,7 @@ namespace LanriVia
                 // Built after the inset, so the fill uses the shrunken rect while the stroke below
                 // uses the original bounds.
                 RectangleF[] fillRects = new RectangleF[] { rect };
-                // A null context counts as filling the whole page. The null check stops here,
-                // though: later lines call renderContext without checking it.
+                // A null context counts as filling the whole page.
                 bool fillWholePage = this.renderContext == null || this.renderContext.FillsWholePage();
                 bool coversPage = false;
 
@@ -85,7 +84,7 @@ namespace LanriVia
                 if (fillWholePage || !coversPage)
                 {
                     bool hidden = false;
-                    if (this.renderContext.GetMargins().Count() > 0)
+                    if (this.renderContext != null && this.renderContext.GetMargins().Count() > 0)
                     {
                         // Excluded areas are tested in context coordinates, so VerticalOffset is
                         // added to Y. If the check finds a match, neither the fill nor its
@@ -103,13 +102,13 @@ namespace LanriVia
                             this.DrawLineSegments(ASourceLayerRectPointsPercent);
                         }
 
-                        if (this.renderContext.GetWatermark().Count > 0)
+                        if (this.renderContext != null && this.renderContext.GetWatermark().Count > 0)
                         {
                             TableCell[] ABrushParams = this.renderContext.GetWatermark().Filter(this.renderContext.GetCurrentPage(), rect.X, this.renderContext.GetVerticalOffset() + rect.Y, rect.Width, rect.Height);
                             this.DrawCurveSegments(ABrushParams);
                         }
 
-                        if (this.renderContext.GetBorder().Count > 0)
+                        if (this.renderContext != null && this.renderContext.GetBorder().Count > 0)
                         {
                             TableColumn[] AFillContent = this.renderContext.GetBorder().Filter(this.renderContext.GetCurrentPage(), rect.X, this.renderContext.GetVerticalOffset() + rect.Y, rect.Width, rect.Height);
                             this.DrawFillSegments(AFillContent);
@@ -117,7 +116,7 @@ namespace LanriVia
 
                         // With FillsEnabled off, the overlays still run; only the fill itself is
                         // suppressed.
-                        if (this.renderContext.GetIsDrawn())
+                        if (this.renderContext == null || this.renderContext.GetIsDrawn())
                         {
                             this.Canvas.FillRectangles(this.CurrentState.FillBrush(), fillRects);
                         }
@@ -143,7 +142,7 @@ namespace LanriVia
                 RectangleF[] strokeRects = new RectangleF[] { rect };
                 RectangleF strokeBounds = rect;
                 bool hidden = false;
-                if (this.renderContext.GetMargins().Count() > 0)
+                if (this.renderContext != null && this.renderContext.GetMargins().Count() > 0)
                 {
                     hidden = this.renderContext.GetMargins().HitTest(strokeBounds.X, this.renderContext.GetVerticalOffset() + strokeBounds.Y, strokeBounds.Width, strokeBounds.Height);
                 }
@@ -156,13 +155,13 @@ namespace LanriVia
                         this.DrawLineSegments(ASourceLayerRectPointsPercent);
                     }
 
-                    if (this.renderContext.GetWatermark().Count > 0)
+                    if (this.renderContext != null && this.renderContext.GetWatermark().Count > 0)
                     {
                         TableCell[] ABrushParams = this.renderContext.GetWatermark().Filter(this.renderContext.GetCurrentPage(), strokeBounds.X, this.renderContext.GetVerticalOffset() + strokeBounds.Y, strokeBounds.Width, strokeBounds.Height);
                         this.DrawCurveSegments(ABrushParams);
                     }
 
-                    if (this.renderContext.GetBorder().Count > 0)
+                    if (this.renderContext != null && this.renderContext.GetBorder().Count > 0)
                     {
                         TableColumn[] AFillContent = this.renderContext.GetBorder().Filter(this.renderContext.GetCurrentPage(), strokeBounds.X, this.renderContext.GetVerticalOffset() + strokeBounds.Y, strokeBounds.Width, strokeBounds.Height);
                         this.DrawFillSegments(AFillContent);
