@@ -78,7 +78,7 @@ namespace LanriVia
 				if (fillFullPage || !isFullPage)
 				{
 					bool isExcluded = false;
-					if (renderContext.asp().ᜁ() > 0)
+					if (renderContext != null && renderContext.asp().ᜁ() > 0)
 					{
 						// Exclusion and layout lookups take the vertical position relative to the
 						// page stack, so the context offset is added to Y.
@@ -91,17 +91,17 @@ namespace LanriVia
 							LayoutSegment[] segments = renderContext.asj().ᜁ((double)(renderContext.asv() + bounds.Y), renderContext.asf().ᜅ, (double)bounds.Height);
 							this.ᜃ(segments);
 						}
-						if (renderContext.asl().ᜃ() > 0)
+						if (renderContext != null && renderContext.asl().ᜃ() > 0)
 						{
 							PageBox[] boxes = renderContext.asl().ᜂ(renderContext.asf().ᜅ, (double)bounds.X, (double)(renderContext.asv() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
 							this.ᜃ(boxes);
 						}
-						if (renderContext.asn().ᜃ() > 0)
+						if (renderContext != null && renderContext.asn().ᜃ() > 0)
 						{
 							PageFrame[] frames = renderContext.asn().ᜂ(renderContext.asf().ᜅ, (double)bounds.X, (double)(renderContext.asv() + bounds.Y), (double)bounds.Width, (double)bounds.Height);
 							this.ᜃ(frames);
 						}
-						if (renderContext.ᥑ())
+						if (renderContext == null || renderContext.ᥑ())
 						{
 							this.ᜉ().vs(this.ᜇ().xz(), fillRectangles);
 						}
@@ -128,7 +128,7 @@ namespace LanriVia
 			outlineRectangles[0] = bounds;
 			RectangleF outlineBounds = bounds;
 			bool isOutlineExcluded = false;
-			if (renderContext.asp().ᜁ() > 0)
+			if (renderContext != null && renderContext.asp().ᜁ() > 0)
 			{
 				isOutlineExcluded = renderContext.asp().ᜁ((double)outlineBounds.X, (double)(renderContext.asv() + outlineBounds.Y), (double)outlineBounds.Width, (double)outlineBounds.Height);
 			}
@@ -141,12 +141,12 @@ namespace LanriVia
 				LayoutSegment[] outlineSegments = renderContext.asj().ᜁ((double)(renderContext.asv() + bounds.Y), renderContext.asf().ᜅ, (double)bounds.Height);
 				this.ᜃ(outlineSegments);
 			}
-			if (renderContext.asl().ᜃ() > 0)
+			if (renderContext != null && renderContext.asl().ᜃ() > 0)
 			{
 				PageBox[] outlineBoxes = renderContext.asl().ᜂ(renderContext.asf().ᜅ, (double)outlineBounds.X, (double)(renderContext.asv() + outlineBounds.Y), (double)outlineBounds.Width, (double)outlineBounds.Height);
 				this.ᜃ(outlineBoxes);
 			}
-			if (renderContext.asn().ᜃ() > 0)
+			if (renderContext != null && renderContext.asn().ᜃ() > 0)
 			{
 				PageFrame[] outlineFrames = renderContext.asn().ᜂ(renderContext.asf().ᜅ, (double)outlineBounds.X, (double)(renderContext.asv() + outlineBounds.Y), (double)outlineBounds.Width, (double)outlineBounds.Height);
 				this.ᜃ(outlineFrames);
