@@ -73,7 +73,7 @@ namespace LanriVia
 				if (checkExclusions || !coversPage) {
 					RectangleF fillBounds = y;
 					bool excluded = false;
-					if (renderContext.GetExclusions().Count() > 0) {
+					if (renderContext != null && renderContext.GetExclusions().Count() > 0) {
 						excluded = renderContext.GetExclusions().Intersects((double)fillBounds.X, (double)(renderContext.GetOffsetY() + fillBounds.Y), (double)fillBounds.Width, (double)fillBounds.Height);
 					}
 					if (!excluded) {
@@ -83,17 +83,17 @@ namespace LanriVia
 							ClipRegion[] regions = renderContext.GetClipRegions().GetRegions((double)(renderContext.GetOffsetY() + y.Y), renderContext.GetPageInfo().PageIndex, (double)y.Height);
 							RenderElements(regions);
 						}
-						if (renderContext.GetBands().Count() > 0) {
+						if (renderContext != null && renderContext.GetBands().Count() > 0) {
 							BandRun[] bands = renderContext.GetBands().GetRuns(renderContext.GetPageInfo().PageIndex, (double)y.X, (double)(renderContext.GetOffsetY() + y.Y), (double)y.Width, (double)y.Height);
 							RenderElements(bands);
 						}
-						if (renderContext.GetDecorations().Count() > 0) {
+						if (renderContext != null && renderContext.GetDecorations().Count() > 0) {
 							DecorationRun[] decorations = renderContext.GetDecorations().GetRuns(renderContext.GetPageInfo().PageIndex, (double)y.X, (double)(renderContext.GetOffsetY() + y.Y), (double)y.Width, (double)y.Height);
 							RenderElements(decorations);
 						}
 						// The surrounding elements are opened even when fill is disabled, so the
 						// open/close sequence runs either way.
-						if (renderContext.IsFillEnabled()) {
+						if (renderContext == null || renderContext.IsFillEnabled()) {
 							GetCanvas().FillRectangles(GetCache().FillBrush(), fillRects);
 						}
 						// Passing null arrays closes what was opened above. Clip regions are
@@ -114,7 +114,7 @@ namespace LanriVia
 			RectangleF[] strokeRects = new RectangleF[] { y };
 			RectangleF strokeBounds = y;
 			bool strokeExcluded = false;
-			if (renderContext.GetExclusions().Count() > 0) {
+			if (renderContext != null && renderContext.GetExclusions().Count() > 0) {
 				strokeExcluded = renderContext.GetExclusions().Intersects((double)strokeBounds.X, (double)(renderContext.GetOffsetY() + strokeBounds.Y), (double)strokeBounds.Width, (double)strokeBounds.Height);
 			}
 			if (strokeExcluded) {
@@ -124,11 +124,11 @@ namespace LanriVia
 				ClipRegion[] regions = renderContext.GetClipRegions().GetRegions((double)(renderContext.GetOffsetY() + y.Y), renderContext.GetPageInfo().PageIndex, (double)y.Height);
 				RenderElements(regions);
 			}
-			if (renderContext.GetBands().Count() > 0) {
+			if (renderContext != null && renderContext.GetBands().Count() > 0) {
 				BandRun[] bands = renderContext.GetBands().GetRuns(renderContext.GetPageInfo().PageIndex, (double)strokeBounds.X, (double)(renderContext.GetOffsetY() + strokeBounds.Y), (double)strokeBounds.Width, (double)strokeBounds.Height);
 				RenderElements(bands);
 			}
-			if (renderContext.GetDecorations().Count() > 0) {
+			if (renderContext != null && renderContext.GetDecorations().Count() > 0) {
 				DecorationRun[] decorations = renderContext.GetDecorations().GetRuns(renderContext.GetPageInfo().PageIndex, (double)strokeBounds.X, (double)(renderContext.GetOffsetY() + strokeBounds.Y), (double)strokeBounds.Width, (double)strokeBounds.Height);
 				RenderElements(decorations);
 			}
