@@ -252,6 +252,10 @@ namespace LanriVia
 
                     foreach (LayoutNode node in state.PendingNodes.ToArray())
                     {
+                        if (nodeFrames[node] == null)
+                            continue;
+
+                        double nodeHeight = 0d;
                         PageFrameList pendingFrames = (PageFrameList)nodeFrames[node];
 
                         foreach (PageFrame pageFrame in pendingFrames.ToArray())
@@ -259,10 +263,13 @@ namespace LanriVia
                             if (stackBottom)
                                 stackedHeight += pageFrame.Bounds().Height;
                             else
-                                stackedHeight = Math.Max(stackedHeight, (double)pageFrame.Bounds().Height);
+                                nodeHeight += pageFrame.Bounds().Height;
 
                             state.SetBottomContent(true);
                         }
+
+                        if (!stackBottom)
+                            stackedHeight = Math.Max(stackedHeight, nodeHeight);
                     }
 
                     if (state.HasBottomContent())
