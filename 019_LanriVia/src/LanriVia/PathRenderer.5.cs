@@ -27,6 +27,7 @@ namespace LanriVia
             // Any exception while building or painting the polygon is swallowed, so a bad record
             // is skipped and the remaining records still render. The polyline methods below have
             // no such guard.
+            GraphicsPath pathPolygon = null;
             try {
                 //inside a path bracket only add the polygon to the current path
                 if (CurrentState.HasClipPath()) {
@@ -38,7 +39,7 @@ namespace LanriVia
                 }
 
                 //construct the rasterization path for the polygon
-                GraphicsPath pathPolygon = new GraphicsPath(CurrentState.GetPolyFillMode());
+                pathPolygon = new GraphicsPath(CurrentState.GetPolyFillMode());
                 pathPolygon.AddPolygon(points);
                 // The bounds are taken through the graphics transform, so they are in device
                 // space, the same space the page and segment lookups use.
@@ -93,11 +94,14 @@ namespace LanriVia
                     DrawCurveSegments(null);
                     DrawFillSegments(null);
                 }
-
-                pathPolygon.Dispose();
             }
             catch {
                 //silently absorb any exception
+            }
+            finally {
+                if (pathPolygon != null) {
+                    pathPolygon.Dispose();
+                }
             }
         }
         #endregion
