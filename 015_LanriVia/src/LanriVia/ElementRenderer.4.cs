@@ -281,6 +281,7 @@ namespace LanriVia
 
             // Any exception while building or drawing the polygon is caught and ignored, and the
             // record then draws nothing further.
+            GraphicsPath path = null;
             try
             {
                 // Inside a path the polygon is added to the clip path as a closed figure and is
@@ -291,7 +292,7 @@ namespace LanriVia
                     return;
                 }
 
-                GraphicsPath path = new GraphicsPath(GetCache().PolyFillMode());
+                path = new GraphicsPath(GetCache().PolyFillMode());
                 path.AddPolygon(points);
                 // Bounds are measured under the current Graphics transform, so hidden-area and run
                 // lookups use transformed coordinates.
@@ -351,13 +352,16 @@ namespace LanriVia
                     RenderElements((BandRun[])null);
                     RenderElements((DecorationRun[])null);
                 }
-
-                // Only the temporary path is disposed here; the clip path in the cache is not
-                // touched.
-                path.Dispose();
             }
             catch
             {
+            }
+            finally
+            {
+                // Only the temporary path is disposed here; the clip path in the cache is not
+                // touched.
+                if (path != null)
+                    path.Dispose();
             }
         }
 
