@@ -58,15 +58,15 @@ namespace TorreVan.Logging
             {
                 if (Caches.ContainsKey(CacheGuid))
                 {
-                    LogCache tcache = Caches[CacheGuid];
+                    LogCache cache = Caches[CacheGuid];
 
                     // Flushed in chunks of 20000 characters; for example 45000 characters become
                     // entries of 20000, 20000 and 5000. Every chunk carries the cache's highest
                     // severity.
-                    string t = tcache.CacheContent.ToString();
+                    string content = cache.CacheContent.ToString();
 
-                    for (int i = 0; i < tcache.CacheContent.Length; i += 20000)
-                        Write(t.Substring(i, Math.Min(20000, t.Substring(i).Length)), tcache.scope, tcache.MaximumSeverity, null, false);
+                    for (int i = 0; i < cache.CacheContent.Length; i += 20000)
+                        Write(content.Substring(i, Math.Min(20000, content.Substring(i).Length)), cache.scope, cache.MaximumSeverity, null, false);
 
                     // Removed even if nothing was written, so a Guid cannot be flushed twice.
                     Caches.Remove(CacheGuid);
