@@ -200,7 +200,7 @@ namespace TorreVan.Logging
                     // swallowed and only go to Debug output so logging never throws to callers.
                     if (!EventLog.SourceExists("Application"))
                         EventLog.CreateEventSource("Application", AppName);
-                    EventLog.WriteEntry("Application", "Belnozo Encrypt -" + scope + "\r\n\r\n" + message, EntryTypeFromSeverity(severity));
+                    EventLog.WriteEntry("Application", AppName + " -" + scope + "\r\n\r\n" + message, EntryTypeFromSeverity(severity));
                 }
                 catch (Exception exx)
                 {
