@@ -44,7 +44,7 @@ namespace ZenbeFen.Components.CoDIAbased.AboutBoxDialog.InfoFileReader
 
 		internal string ToXmlString(int indent)
 		{
-			StringBuilder sbXml1 = new StringBuilder( );
+			StringBuilder sbXml = new StringBuilder( );
 
 			string indentStr = string.Empty;
 
@@ -54,17 +54,17 @@ namespace ZenbeFen.Components.CoDIAbased.AboutBoxDialog.InfoFileReader
 
 			// Segments are appended without line breaks, so the whole element comes out on one
 			// line.
-			sbXml1.AppendFormat(@"{0}{1}", indentStr, "<DeviceTypeProject>"); 
+			sbXml.AppendFormat(@"{0}{1}", indentStr, "<DeviceTypeProject>"); 
 			{
-				sbXml1.AppendFormat(@"{0}{1}{2}{3}", indentStr,     "    ",   "<File name=\"", System.Security.SecurityElement.Escape(_FileName) + "\">"); 
+				sbXml.AppendFormat(@"{0}{1}{2}{3}", indentStr,     "    ",   "<File name=\"", System.Security.SecurityElement.Escape(_FileName) + "\">"); 
 				{
-					sbXml1.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "        ", "MD5",            System.Security.SecurityElement.Escape(_MD5)); 
+					sbXml.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "        ", "MD5",            System.Security.SecurityElement.Escape(_MD5)); 
 				}
-				sbXml1.AppendFormat(@"{0}{1}{2}", indentStr, "    ", "</File>"); 
+				sbXml.AppendFormat(@"{0}{1}{2}", indentStr, "    ", "</File>"); 
 			}
-			sbXml1.AppendFormat(@"{0}{1}", indentStr, "</DeviceTypeProject>"); 
+			sbXml.AppendFormat(@"{0}{1}", indentStr, "</DeviceTypeProject>"); 
 
-			return sbXml1.ToString( ); 
+			return sbXml.ToString( ); 
 		}
 
         #endregion

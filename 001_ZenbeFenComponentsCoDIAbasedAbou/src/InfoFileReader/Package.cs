@@ -46,7 +46,7 @@ namespace ZenbeFen.Components.CoDIAbased.AboutBoxDialog.InfoFileReader
 
 		internal string ToXmlString(int indent)
 		{
-			StringBuilder sbXml1 = new StringBuilder( );
+			StringBuilder sbXml = new StringBuilder( );
 
 			string indentStr = string.Empty;
 
@@ -54,14 +54,14 @@ namespace ZenbeFen.Components.CoDIAbased.AboutBoxDialog.InfoFileReader
 
 			// Unlike DeviceTypeProject, the Package tag itself carries the name attribute and its
 			// children sit one level (four spaces) deeper; output has no line breaks.
-			sbXml1.AppendFormat(@"{0}{1}{2}{3}", indentStr,              "<Package name=\"", System.Security.SecurityElement.Escape(_Name), "\">"); 
+			sbXml.AppendFormat(@"{0}{1}{2}{3}", indentStr,              "<Package name=\"", System.Security.SecurityElement.Escape(_Name), "\">"); 
 			{
-				sbXml1.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "    ", "PackageVersion",      System.Security.SecurityElement.Escape(_PackageVersion)); 
-                sbXml1.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "    ", "PackageDisplayName",  System.Security.SecurityElement.Escape(_PackageDisplayName));
+				sbXml.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "    ", "PackageVersion",      System.Security.SecurityElement.Escape(_PackageVersion)); 
+                sbXml.AppendFormat(@"{0}{1}<{2}>{3}</{2}>", indentStr, "    ", "PackageDisplayName",  System.Security.SecurityElement.Escape(_PackageDisplayName));
             }
-			sbXml1.AppendFormat(@"{0}{1}", indentStr, "</Package>"); 
+			sbXml.AppendFormat(@"{0}{1}", indentStr, "</Package>"); 
 
-			return sbXml1.ToString( ); 
+			return sbXml.ToString( ); 
 		}
 		#endregion
 	}
