@@ -196,7 +196,7 @@ namespace SelneLix
             bool isMessageEncrypted = false;
             bool isAttachmentEncrypted = false;
             string plainText = "";
-            var senderMail = dbHelper.GetValue(mailItem.SenderEmailAddress);
+            var password = dbHelper.GetValue(mailItem.SenderEmailAddress);
             for (int iIndex = mailItem.Attachments.Count; iIndex > 0; iIndex--)
             {
 
@@ -229,7 +229,7 @@ namespace SelneLix
                         try
                         {
                             //decrypt
-                            DradaVexPdf.PdfDocument pdfDocument = DradaVexPdf.PdfDocument.FromFile(fiPDFOriginal.FullName, senderMail);
+                            DradaVexPdf.PdfDocument pdfDocument = DradaVexPdf.PdfDocument.FromFile(fiPDFOriginal.FullName, password);
                             pdfDocument.SerialNumber = "YOUR-HIQPDF-SERIAL-NUMBER";
                             pdfDocument.Security.OpenPassword = "";
                             pdfDocument.Security.PermissionsPassword = "";
@@ -241,7 +241,7 @@ namespace SelneLix
                             PasswordBoxDecryption passwordBox = new PasswordBoxDecryption();
                             if (passwordBox.ShowDialog() == DialogResult.OK)
                             {
-                                senderMail = passwordBox.UserPassword;
+                                password = passwordBox.UserPassword;
                             }
                             else
                             {
@@ -277,8 +277,8 @@ namespace SelneLix
                         var htmlBodyEncoded = match.Groups[2].Value;
 
                         certRsa = RSACSPHelper.LoadCertificate(SettingsManager.userCertificate);
-                        senderMail = Encoding.UTF8.GetString(certRsa.Decrypt(Convert.FromBase64String(mailPassword), false));
-                        plainText = OpenSSL.Decrypt(htmlBodyEncoded, senderMail);
+                        password = Encoding.UTF8.GetString(certRsa.Decrypt(Convert.FromBase64String(mailPassword), false));
+                        plainText = OpenSSL.Decrypt(htmlBodyEncoded, password);
 
                     }
                     catch (Exception ex)
@@ -290,8 +290,8 @@ namespace SelneLix
                     if (match.Groups[3].Value != "")
                     {
                         var attPlainText = match.Groups[3].Value.Split(new string[] { "######" }, StringSplitOptions.None);
-                        var fileName = OpenSSL.Decrypt(attPlainText[0], senderMail);
-                        var fileContent = OpenSSL.DecryptAsBytes(attPlainText[1], senderMail);
+                        var fileName = OpenSSL.Decrypt(attPlainText[0], password);
+                        var fileContent = OpenSSL.DecryptAsBytes(attPlainText[1], password);
 
                         var newFile = new FileInfo(Path.Combine(Path.GetTempPath(), Path.GetFileName(fileName)));
                         File.WriteAllBytes(newFile.FullName, fileContent);
