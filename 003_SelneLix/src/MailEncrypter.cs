@@ -116,7 +116,7 @@ namespace SelneLix
             {
                 MailItem itemCopy = ThisAddIn.Instance.Application.CreateItem(OlItemType.olMailItem);
                 ThisAddIn.CopyMailItemPartsToBeEncrypted(ref itemCopy, ref mailItem);
-                ThisAddIn.CopyMailItemPartsIndepedentFromEncryption(ref itemCopy, ref mailItem);
+                ThisAddIn.CopyMailItemPartsIndependentFromEncryption(ref itemCopy, ref mailItem);
                 ThisAddIn.dicItems.Add(guid, itemCopy);
                 ThisAddIn.Instance.SetItemsAddEvent(mailItem.SaveSentMessageFolder);
             }
@@ -386,7 +386,7 @@ namespace SelneLix
 
             foreach (Attachment att in mailItem.Attachments)
             {
-                if (isEmbeddedRessource(att))
+                if (IsEmbeddedResource(att))
                 {
                     continue;
                 }
@@ -415,7 +415,7 @@ namespace SelneLix
             // create all encrypted files and store their filepath within the list
             foreach (Attachment att in mailItem.Attachments)
             {
-                if (isEmbeddedRessource(att))
+                if (IsEmbeddedResource(att))
                 {
                     continue;
                 }
@@ -929,16 +929,16 @@ namespace SelneLix
 
             DirectoryInfo diTemp = GetTempDir();
             DirectoryInfo dirMailFiles = GetTempDirMail();
-            DirectoryInfo dicCopyFiles = GetTempDirMailCopy();
+            DirectoryInfo dirCopyFiles = GetTempDirMailCopy();
 
             if (tmpEncryptedPdfFile.Exists) tmpEncryptedPdfFile.Delete();
             if (dirMailFiles.Exists) dirMailFiles.Delete(true);
-            if (dicCopyFiles.Exists) dicCopyFiles.Delete(true);
+            if (dirCopyFiles.Exists) dirCopyFiles.Delete(true);
             if (diTemp.Exists) diTemp.Delete(true);
 
             diTemp.Create();
             dirMailFiles.Create();
-            dicCopyFiles.Create();
+            dirCopyFiles.Create();
 
             return tmpEncryptedPdfFile;
         }
@@ -1003,7 +1003,7 @@ namespace SelneLix
             return str;
         }
 
-        private static bool isEmbeddedRessource(Attachment oAttachment)
+        private static bool IsEmbeddedResource(Attachment oAttachment)
         {
             string cid = oAttachment.PropertyAccessor.GetProperty("http://schemas.microsoft.com/mapi/proptag/0x3712001E");
             if (cid != string.Empty && (oAttachment.FileName.ToLower().EndsWith(".jpg") || oAttachment.FileName.ToLower().EndsWith(".png") ||

@@ -55,9 +55,9 @@ namespace SelneLix
                 // CodeBase is used rather than Location because a shadow-copied assembly's
                 // Location points to the shadow copy, while the "dlls" folder lies next to the
                 // installed file.
-                System.Reflection.Assembly executingAssemlby = System.Reflection.Assembly.GetExecutingAssembly();
-                string codeBase = executingAssemlby.Location;
-                Uri uri = new Uri(executingAssemlby.CodeBase);
+                System.Reflection.Assembly executingAssembly = System.Reflection.Assembly.GetExecutingAssembly();
+                string codeBase = executingAssembly.Location;
+                Uri uri = new Uri(executingAssembly.CodeBase);
                 // LocalPath turns the file URI from CodeBase into a plain Windows path.
                 return new DirectoryInfo(Path.GetDirectoryName(uri.LocalPath.ToString()));
             }
@@ -554,7 +554,7 @@ namespace SelneLix
         /// Copies only To, CC, importance and the read-receipt request. Body, subject and
         /// attachments are copied by CopyMailItemPartsToBeEncrypted.
         /// </summary>
-        internal static void CopyMailItemPartsIndepedentFromEncryption(ref Outlook.MailItem targetItem, ref Outlook.MailItem sourceItem)
+        internal static void CopyMailItemPartsIndependentFromEncryption(ref Outlook.MailItem targetItem, ref Outlook.MailItem sourceItem)
         {
 
             targetItem.To = sourceItem.To;
