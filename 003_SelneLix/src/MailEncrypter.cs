@@ -534,7 +534,6 @@ namespace SelneLix
                         string myMail = "";
                         if (mailRecipientsSorted.Count == 0)
                             mailRecipientsSorted = GetMailRecipientsOrdered(mailItem);
-                        string smptSender = string.Join(";", mailRecipientsSorted.ToArray());
 
                         myMail = GetSenderMailAddress(mailItem);
 
@@ -1078,9 +1077,7 @@ namespace SelneLix
                 mailRecipientsSorted.Add(email);
             }
 
-            List<string> rd = mailRecipientsSorted.OrderBy(p => p).ToList();
-
-            return rd;
+            return mailRecipientsSorted.OrderBy(p => p).ToList();
         }
         internal static void SetEncryptionFlag(MailItem mailItem, bool encryptMail)
         {

@@ -51,7 +51,6 @@ namespace SelneLix {
                 // so loading does not fire it. The initial render is done explicitly below.
                 checkBoxCompatibilityMode.CheckedChanged += CheckBoxCompatibilityMode_CheckedChanged;
 
-                var v = System.Reflection.Assembly.GetExecutingAssembly();
                 label_Version.Text = SelneLix.licensing.LicenseManager.GetVersionString();
 
 

@@ -386,8 +386,7 @@ namespace SelneLix
             Microsoft.Office.Interop.Outlook.Inspector inspector = Globals.ThisAddIn.Application.ActiveInspector();
             MailItem mailItem = inspector.CurrentItem as MailItem;
             mailItem.Save();
-            int default_mailFormat = (int)mailItem.BodyFormat;
-            SettingsManager.defaultMailFormat = default_mailFormat;
+            SettingsManager.defaultMailFormat = (int)mailItem.BodyFormat;
             SettingsManager.Save();
             FileInfo fi = ThisAddIn.fiCustomMailTemplate;
             try

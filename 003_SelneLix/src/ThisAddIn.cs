@@ -56,10 +56,9 @@ namespace SelneLix
                 // Location points to the shadow copy, while the "dlls" folder lies next to the
                 // installed file.
                 System.Reflection.Assembly executingAssembly = System.Reflection.Assembly.GetExecutingAssembly();
-                string codeBase = executingAssembly.Location;
                 Uri uri = new Uri(executingAssembly.CodeBase);
                 // LocalPath turns the file URI from CodeBase into a plain Windows path.
-                return new DirectoryInfo(Path.GetDirectoryName(uri.LocalPath.ToString()));
+                return new DirectoryInfo(Path.GetDirectoryName(uri.LocalPath));
             }
         }
 
@@ -719,7 +718,7 @@ namespace SelneLix
                         try
                         {
 
-                            encryptionSuccess = MailEncrypter.EncryptMailItem(Item as Outlook.MailItem);
+                            encryptionSuccess = MailEncrypter.EncryptMailItem(mailItem);
 
                             // If the user chooses to send unencrypted, the mail's encryption flag
                             // is cleared before it goes out.
