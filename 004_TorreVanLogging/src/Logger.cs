@@ -202,9 +202,9 @@ namespace TorreVan.Logging
                         EventLog.CreateEventSource("Application", AppName);
                     EventLog.WriteEntry("Application", AppName + " -" + scope + "\r\n\r\n" + message, EntryTypeFromSeverity(severity));
                 }
-                catch (Exception exx)
+                catch (Exception ex)
                 {
-                    Debug.WriteLine(exx.Message + "\r\n" + exx.StackTrace);
+                    Debug.WriteLine(ex.Message + "\r\n" + ex.StackTrace);
                 }
             }
         }
