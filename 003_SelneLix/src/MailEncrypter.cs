@@ -531,11 +531,11 @@ namespace SelneLix
 
                         dirMailTMP.Create();
 
-                        string myMail = "";
+                        string senderAddress = "";
                         if (mailRecipientsSorted.Count == 0)
                             mailRecipientsSorted = GetMailRecipientsOrdered(mailItem);
 
-                        myMail = GetSenderMailAddress(mailItem);
+                        senderAddress = GetSenderMailAddress(mailItem);
 
                         // create a copy mail of the current mail and use it in our pdf as the original mail
                         using (SmtpClient client = new SmtpClient("localhost"))
@@ -543,7 +543,7 @@ namespace SelneLix
                             client.DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory;
                             client.PickupDirectoryLocation = dirMailTMP.FullName;
 
-                            using (System.Net.Mail.MailMessage msg = new System.Net.Mail.MailMessage(myMail, mailRecipientsSorted[0]))
+                            using (System.Net.Mail.MailMessage msg = new System.Net.Mail.MailMessage(senderAddress, mailRecipientsSorted[0]))
                             {
                                 if (mailItem.BodyFormat == OlBodyFormat.olFormatHTML)
                                 {

@@ -252,8 +252,8 @@ namespace SelneLix
                         break;
                     }
 
-                    Attachment fa = mailItem.Attachments.Add(fiPDF.FullName, Type.Missing, Type.Missing, Type.Missing);
-                    fa.DisplayName = "dec_" + oAtt.DisplayName;
+                    Attachment decryptedAttachment = mailItem.Attachments.Add(fiPDF.FullName, Type.Missing, Type.Missing, Type.Missing);
+                    decryptedAttachment.DisplayName = "dec_" + oAtt.DisplayName;
 
                     isAttachmentEncrypted = true;
 
