@@ -29,7 +29,7 @@ namespace ZenbeFen.Components.CoDIAbased.TopologyHandling
             _client = client;
         }
 
-        public void SetDtmAccessSever(IDtmAccessServer dtmAccessServer)
+        public void SetDtmAccessServer(IDtmAccessServer dtmAccessServer)
         {
             _dtmAccessServer = dtmAccessServer;
         }

@@ -30,7 +30,7 @@ namespace ZenbeFen.Components.CoDIAbased.TopologyHandling
 
         public void SetDtmAccessServer(IDtmAccessServer dtmAccessServer)
         {
-            _server.SetDtmAccessSever(dtmAccessServer);
+            _server.SetDtmAccessServer(dtmAccessServer);
         }
 
         public void SetClient(ITopologyEventsClient client)
