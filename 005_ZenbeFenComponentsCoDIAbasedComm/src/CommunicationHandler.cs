@@ -2139,9 +2139,9 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 		}
 
 		/// <summary>
-		/// Exposes the scanning socket under the member name as it stands.
+		/// Exposes the scanning socket.
 		/// </summary>
-		public ITransactionManagementServer ScanningScocket
+		public ITransactionManagementServer ScanningSocket
 		{
 			get { return _scanning;	}
 		}

@@ -24,7 +24,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 
         /// <summary>
         /// Order matters: the client gets the shared bag container and handler before the scanning
-        /// handler is linked, and the scanning handler needs the handler's ScanningScocket, so the
+        /// handler is linked, and the scanning handler needs the handler's ScanningSocket, so the
         /// communication handler must exist first.
         /// </summary>
         public CommunicationManagementController(ICommunicationClient communicationClient, IScanningMapping scanningMapping)
@@ -41,7 +41,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
             _scanningHandler = new ScanningHandler(this, scanningMapping);
             // Connects scanning to the parent side through the communication handler's scanning
             // socket, and the next line connects the reverse direction.
-            _scanningHandler.SetParentCommunicationClient(_communicationHandler.ScanningScocket);
+            _scanningHandler.SetParentCommunicationClient(_communicationHandler.ScanningSocket);
             _communicationHandler.SetScanningCommunicationClient(_scanningHandler);
             _scanningHandler.SetBagContainer(container);
         }
