@@ -15,13 +15,13 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement.CoDIAbased.Comm
         /// Stays null until SetClient is called, and every forwarded request passes this value on
         /// to the handler as it is at the time of the call.
         /// </summary>
-        private ITransactionManagementClient _client_deprecated;
+        private ITransactionManagementClient _client;
         private CommunicationHandler _handler;
 
         internal CommunicationSocket(CommunicationHandler handler)
         {
             _handler = handler;
-            _client_deprecated = null;
+            _client = null;
         }
 
         /// <summary>
@@ -29,27 +29,27 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement.CoDIAbased.Comm
         /// </summary>
         internal void SetClient(ITransactionManagementClient client)
         {
-            _client_deprecated = client;
+            _client = client;
         }
 
-        void ITransactionManagementServer.ExecuteTransactionsRequest(int requestId, ConnectionHandle handle, string lockReference, TransactionRequestBase[] transactions) => _handler.ExecuteTransactionsRequest(requestId, handle, lockReference, transactions, _client_deprecated);
+        void ITransactionManagementServer.ExecuteTransactionsRequest(int requestId, ConnectionHandle handle, string lockReference, TransactionRequestBase[] transactions) => _handler.ExecuteTransactionsRequest(requestId, handle, lockReference, transactions, _client);
 
-        void ITransactionManagementServer.LockConnectionRequest(int requestId, ConnectionHandle handle) => _handler.LockConnectionRequest(requestId, handle, _client_deprecated);
+        void ITransactionManagementServer.LockConnectionRequest(int requestId, ConnectionHandle handle) => _handler.LockConnectionRequest(requestId, handle, _client);
 
-        void ITransactionManagementServer.UnlockConnectionRequest(int requestId, ConnectionHandle handle, string lockReference) => _handler.UnlockConnectionRequest(requestId, handle, lockReference, _client_deprecated);
+        void ITransactionManagementServer.UnlockConnectionRequest(int requestId, ConnectionHandle handle, string lockReference) => _handler.UnlockConnectionRequest(requestId, handle, lockReference, _client);
 
-        void ICommunicationManagementServer.AbortConnectionRequest(int requestId, ConnectionHandle handle, AbortRequestParameters parameters) => _handler.AbortConnectionRequest(requestId, handle, parameters, _client_deprecated);
+        void ICommunicationManagementServer.AbortConnectionRequest(int requestId, ConnectionHandle handle, AbortRequestParameters parameters) => _handler.AbortConnectionRequest(requestId, handle, parameters, _client);
 
-        void ICommunicationManagementServer.CloseConnectionRequest(int requestId, ConnectionHandle handle, CloseRequestParameters parameters) => _handler.CloseConnectionRequest(requestId, handle, parameters, _client_deprecated);
+        void ICommunicationManagementServer.CloseConnectionRequest(int requestId, ConnectionHandle handle, CloseRequestParameters parameters) => _handler.CloseConnectionRequest(requestId, handle, parameters, _client);
 
-        void ICommunicationManagementServer.OpenConnectionRequest(int requestId, int clientReference, string connectionName, OpenRequestParameters parameters) => _handler.OpenConnectionRequest(requestId, clientReference, connectionName, parameters, _client_deprecated);
+        void ICommunicationManagementServer.OpenConnectionRequest(int requestId, int clientReference, string connectionName, OpenRequestParameters parameters) => _handler.OpenConnectionRequest(requestId, clientReference, connectionName, parameters, _client);
 
-        void ICommunicationManagementServer.ProtectConnectionRequest(int requestId, ConnectionHandle handle) => _handler.ProtectConnectionRequest(requestId, handle, _client_deprecated);
+        void ICommunicationManagementServer.ProtectConnectionRequest(int requestId, ConnectionHandle handle) => _handler.ProtectConnectionRequest(requestId, handle, _client);
 
-        void ICommunicationManagementServer.RegisterRequest(int requestId) => _handler.RegisterRequest(requestId, _client_deprecated);
+        void ICommunicationManagementServer.RegisterRequest(int requestId) => _handler.RegisterRequest(requestId, _client);
 
-        void ICommunicationManagementServer.UnprotectConnectionRequest(int requestId, ConnectionHandle handle) => _handler.UnprotectConnectionRequest(requestId, handle, _client_deprecated);
+        void ICommunicationManagementServer.UnprotectConnectionRequest(int requestId, ConnectionHandle handle) => _handler.UnprotectConnectionRequest(requestId, handle, _client);
 
-        void ICommunicationManagementServer.UnregisterRequest(int requestId) => _handler.UnregisterRequest(requestId, _client_deprecated);
+        void ICommunicationManagementServer.UnregisterRequest(int requestId) => _handler.UnregisterRequest(requestId, _client);
     }
 }
