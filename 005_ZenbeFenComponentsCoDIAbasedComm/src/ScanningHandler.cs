@@ -5,7 +5,7 @@ using CoDIA.Infrastructure.AsynchronousExecution.Implementation;
 using CoDIA.Infrastructure.Exceptions;
 
 using ScanningService = CoDIA.Services.Application.Communication.ScanningService;
-using TransactionManagmentService = CoDIA.Services.Application.Communication.TransactionManagementService;
+using TransactionManagementService = CoDIA.Services.Application.Communication.TransactionManagementService;
 using CommunicationManagementService = CoDIA.Services.Application.Communication.CommunicationManagementService;
 
 using CommandSequencing = CoDIA.Services.Implementation; //Used for server side behaviour
@@ -19,13 +19,13 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
     /// as it arrives. At the end it closes the connection and sends ScanFinishedNotification. All
     /// per-scan state is held in fields, so the shown code tracks only one scan at a time.
     /// </summary>
-    internal class ScanningHandler : CommandSequencing.ServiceBase, ScanningService.IScanningServer, TransactionManagmentService.ITransactionManagementClient, CommunicationManagementService.ICommunicationManagementClient
+    internal class ScanningHandler : CommandSequencing.ServiceBase, ScanningService.IScanningServer, TransactionManagementService.ITransactionManagementClient, CommunicationManagementService.ICommunicationManagementClient
     {
         readonly CommunicationManagementController _controller;
         GatewayInterfaces.IBagContainer _bagContainer;
         ScanningService.IScanningClient _childScanningClient;
         GatewayInterfaces.IScanningMapping _scanMapping;
-        TransactionManagmentService.ITransactionManagementServer _commServer;
+        TransactionManagementService.ITransactionManagementServer _commServer;
         ScanningService.ScanningHandle _scanningHandle;
         GatewayInterfaces.Infrastructure.ScanDevParameters _scanDevParameters;
         CoDIA.Services.Application.Communication.ConnectionHandle _connectionHandle;
@@ -274,7 +274,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
         /// Each successful response feeds the mapping, which builds the next request set. The next
         /// update then either continues the loop or ends it.
         /// </summary>
-        void TransactionManagmentService.ITransactionManagementClient.ExecuteTransactionsResponse(int requestId, CoDIAException result, CoDIA.Services.Application.Communication.ConnectionHandle handle, TransactionManagmentService.TransactionResponseBase[] transactionResponses)
+        void TransactionManagementService.ITransactionManagementClient.ExecuteTransactionsResponse(int requestId, CoDIAException result, CoDIA.Services.Application.Communication.ConnectionHandle handle, TransactionManagementService.TransactionResponseBase[] transactionResponses)
         {
             GatewayInterfaces.IBag srcbag;
             if (!result.IsSuccess())
@@ -296,17 +296,17 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
             // runs after the update has been handled on both success and failure.
             CoRoutine.ContinueSequence(requestId, result, new object[] { handle, transactionResponses });
         }
-        void TransactionManagmentService.ITransactionManagementClient.LockConnectionResponse(int requestId, CoDIAException result, CoDIA.Services.Application.Communication.ConnectionHandle handle, string lockReference)
+        void TransactionManagementService.ITransactionManagementClient.LockConnectionResponse(int requestId, CoDIAException result, CoDIA.Services.Application.Communication.ConnectionHandle handle, string lockReference)
         {
             throw new System.NotSupportedException();
         }
 
-        void TransactionManagmentService.ITransactionManagementClient.LockStateChangedNotification(CoDIA.Services.Application.Communication.ConnectionHandle handle, bool newLockState)
+        void TransactionManagementService.ITransactionManagementClient.LockStateChangedNotification(CoDIA.Services.Application.Communication.ConnectionHandle handle, bool newLockState)
         {
             throw new System.NotSupportedException();
         }
 
-        void TransactionManagmentService.ITransactionManagementClient.UnlockConnectionResponse(int requestId, CoDIAException result, CoDIA.Services.Application.Communication.ConnectionHandle handle)
+        void TransactionManagementService.ITransactionManagementClient.UnlockConnectionResponse(int requestId, CoDIAException result, CoDIA.Services.Application.Communication.ConnectionHandle handle)
         {
             throw new System.NotSupportedException();
         }
@@ -317,7 +317,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
         /// <summary>
         /// Registration as a client at its parent communication server.
         /// </summary>
-        public void SetParentCommunicationClient(TransactionManagmentService.ITransactionManagementServer server)
+        public void SetParentCommunicationClient(TransactionManagementService.ITransactionManagementServer server)
         {
             _commServer = server;
         }
@@ -363,7 +363,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
                     _childScanningClient.ScanUpdateNotification(_scanningHandle, deviceMessage);
 
                 }
-                TransactionManagmentService.TransactionRequestBase[] transactionRequests;
+                TransactionManagementService.TransactionRequestBase[] transactionRequests;
                 transactionRequests = ScanParameters.TransactionRequests;
                  // Cleared before sending, so the next response starts with an empty request list.
                  ScanParameters.ClearTransactionRequests();
@@ -382,7 +382,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
         #endregion
         #endregion
         #region Helper Methods
-        void Sequence_ExecuteTransactionsRequest(SequenceContext context, TransactionManagmentService.TransactionRequestBase[] transactionRequests)
+        void Sequence_ExecuteTransactionsRequest(SequenceContext context, TransactionManagementService.TransactionRequestBase[] transactionRequests)
         {
             RunSequence(context, new SequenceFunction(Sequence_ExecuteTransactionsRequest_Step), transactionRequests);
         }
@@ -392,7 +392,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
         void Sequence_ExecuteTransactionsRequest_Step(SequenceContext context)
         {
             // Index 0 is the request array passed through RunSequence.
-            TransactionManagmentService.TransactionRequestBase[] transactionRequests = (TransactionManagmentService.TransactionRequestBase[])context.SequenceParameters[0];
+            TransactionManagementService.TransactionRequestBase[] transactionRequests = (TransactionManagementService.TransactionRequestBase[])context.SequenceParameters[0];
             context.ExecutionState = SequenceContext.SequenceExecutionState.Running;
 
             if (context.ExecutionPosition == 0)
