@@ -3,7 +3,7 @@ using CoDIA.Services.Application.Communication.CommunicationManagementService;
 using CoDIA.Services.Application.Communication.TransactionManagementService;
 using CoDIA.Services.Implementation;
 
-namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement.CoDIAbased.CommunicationManagement
+namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 {
     /// <summary>
     /// Server endpoint handed to a child client; every interface call is passed straight to the
