@@ -22,12 +22,6 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 	public class CommunicationHandler:
         ITransactionManagementClient, ICommunicationManagementClient, IAbstractClient
 	{
-        /// <summary>
-        /// Also cast to ICommunicationManagementServer and ITransactionManagementServer below. The
-        /// object passed in must implement every interface
-        /// it is cast to, or the cast throws InvalidCastException at the first request that uses
-        /// it.
-        /// </summary>
         private readonly ICommunicationClient _communicationClient = null;
         private readonly ConnectionsMapping _connectionsMapping = null;
 
@@ -131,7 +125,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 					// Send close connection request
 					closeRequestParameters = new CloseRequestParameters();
 
-					((ICommunicationManagementServer)_communicationClient).CloseConnectionRequest(context.RequestIdentifier, handle, closeRequestParameters);
+					_communicationClient.CloseConnectionRequest(context.RequestIdentifier, handle, closeRequestParameters);
 
 					// Wait until request is completed
 					context.Yield();
@@ -370,7 +364,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 					// string.
 					transactionId = System.Guid.NewGuid();
 
-					((ICommunicationManagementServer)_communicationClient).OpenConnectionRequest(requestId, clientReference, transactionId.ToString(), newRequestParameters);
+					_communicationClient.OpenConnectionRequest(requestId, clientReference, transactionId.ToString(), newRequestParameters);
 
 					// Wait until request is completed
 					context.Yield();
@@ -416,7 +410,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 				// client is told the result.
 				_connectionsMapping.AddChildConnection(connectionHandle);
 
-				((ICommunicationManagementClient)client).OpenConnectionResponse(requestId, context.ExecutionResult.Result.ResponseCode, connectionHandle, responseParameters);
+				client.OpenConnectionResponse(requestId, context.ExecutionResult.Result.ResponseCode, connectionHandle, responseParameters);
 
 				// Leaves the queue only after the client has been answered, then wakes the next
 				// queued open, abort or close.
@@ -525,7 +519,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 			// sequence is resumed.
 			IBag tempBag = _bagContainer.GetBagByAssociation(requestId);
 			int requestIdentifier;
-			if(Int32.TryParse((string)tempBag.GetProperty(requestId.ToString()),out requestIdentifier))
+			if(Int32.TryParse(tempBag.GetProperty(requestId.ToString()),out requestIdentifier))
 				CoDIA.Infrastructure.AsynchronousExecution.CoRoutine.ContinueSequence(requestIdentifier,result, handle, parameters);
 		}
 
@@ -595,7 +589,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 						// queue, so the queue is never blocked by it.
 						if (false==_connectionsMapping.ChildConnectionIsValid(handle))
 						{
-							((ICommunicationManagementClient)client).AbortConnectionResponse(requestId, new CannotAbortConnectionException("Invalid handle"), null);
+							client.AbortConnectionResponse(requestId, new CannotAbortConnectionException("Invalid handle"), null);
 							context.ExecutionState = SequenceContext.SequenceExecutionState.Finished;
 							return;
 						}
@@ -636,7 +630,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 					// response code is the one from the current execution result: after a wait in
 					// the queue it is whatever ContinuePendingRequests resumed with.
 					abortResponseParameters = new AbortResponseParameters();
-					((ICommunicationManagementClient)client).AbortConnectionResponse(requestId, context.ExecutionResult.Result.ResponseCode, abortResponseParameters);
+					client.AbortConnectionResponse(requestId, context.ExecutionResult.Result.ResponseCode, abortResponseParameters);
 
 					// Despite its name, this flag holds the result of LastConnection, meaning this
 					// child is the only one left on the parent.
@@ -648,7 +642,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 
 						closeRequestParameters = new CloseRequestParameters();
 
-						((ICommunicationManagementServer)_communicationClient).CloseConnectionRequest(context.RequestIdentifier, connectionHandle, closeRequestParameters);
+						_communicationClient.CloseConnectionRequest(context.RequestIdentifier, connectionHandle, closeRequestParameters);
 
 						// Wait until request is completed
 						context.Yield();
@@ -815,7 +809,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 						// parameter.
 						if (false==_connectionsMapping.ChildConnectionIsValid(handle))
 						{
-							((ICommunicationManagementClient)client).CloseConnectionResponse(requestId, new CannotCloseConnectionException("Invalid handle"), null);
+							client.CloseConnectionResponse(requestId, new CannotCloseConnectionException("Invalid handle"), null);
 							context.ExecutionState = SequenceContext.SequenceExecutionState.Finished;
 							return;
 						}
@@ -859,14 +853,14 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 					// finished in the meantime.
 					otherConnectionsLeft = (false==_connectionsMapping.LastConnection());
 					if(otherConnectionsLeft)
-						((ICommunicationManagementServer)_communicationClient).CloseConnectionRequest(context.RequestIdentifier, null, parameters);
+						_communicationClient.CloseConnectionRequest(context.RequestIdentifier, null, parameters);
 					else
 					{
 						// No other child connections for this parent server connection
 						parentConnectionHandle = _connectionsMapping.GetParentServerConnection();
 
 						// this should be the handle of the connection to the server
-						((ICommunicationManagementServer)_communicationClient).CloseConnectionRequest(context.RequestIdentifier, parentConnectionHandle, parameters);
+						_communicationClient.CloseConnectionRequest(context.RequestIdentifier, parentConnectionHandle, parameters);
 					}
 
 					// Wait until request is completed
@@ -910,7 +904,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 					_bagContainer.RemoveBagAssociation(handle);
 				}
 
-				((ICommunicationManagementClient)client).CloseConnectionResponse(requestId, context.ExecutionResult.Result.ResponseCode, closeResponseParameters);
+				client.CloseConnectionResponse(requestId, context.ExecutionResult.Result.ResponseCode, closeResponseParameters);
 				// The queue is released whatever the outcome.
 				_nextOpenCloseConnectionRequests.Remove(context.RequestIdentifier);
 				ContinuePendingRequests(_nextOpenCloseConnectionRequests);
@@ -1031,7 +1025,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 					if (false==_connectionsMapping.ChildConnectionIsValid(handle))
 					{
 						CoDIAException exception = new CoDIAException("ConnectionHandle is unknown. ProtectConnection is not possible");
-						((ICommunicationManagementClient)client).ProtectConnectionResponse(requestId, exception, handle);
+						client.ProtectConnectionResponse(requestId, exception, handle);
 
 						context.ExecutionState = SequenceContext.SequenceExecutionState.Finished;
 						return;
@@ -1044,7 +1038,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 					// this should be the handle of the connection to the server
 					connectionHandleToTheServer = _connectionsMapping.GetParentServerConnection();
 
-					((ICommunicationManagementServer)_communicationClient).ProtectConnectionRequest(context.RequestIdentifier, connectionHandleToTheServer);
+					_communicationClient.ProtectConnectionRequest(context.RequestIdentifier, connectionHandleToTheServer);
 
 					// Wait until request is completed
 					context.Yield();
@@ -1073,7 +1067,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 
 				_connectionsMapping.RemovePendingRequest(context.RequestIdentifier);
 
-				((ICommunicationManagementClient)client).ProtectConnectionResponse(requestId, context.ExecutionResult.Result.ResponseCode, clientHandle);
+				client.ProtectConnectionResponse(requestId, context.ExecutionResult.Result.ResponseCode, clientHandle);
 				context.ExecutionState = SequenceContext.SequenceExecutionState.Finished;
 				return;
 			}
@@ -1188,7 +1182,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 					if (false==_connectionsMapping.ChildConnectionIsValid(handle))
 					{
 						CoDIAException exception = new CoDIAException("ConnectionHandle is unknown. UnprotectConnection is not possible");
-						((ICommunicationManagementClient)client).UnprotectConnectionResponse(requestId, exception, handle);
+						client.UnprotectConnectionResponse(requestId, exception, handle);
 
 						context.ExecutionState = SequenceContext.SequenceExecutionState.Finished;
 						return;
@@ -1199,7 +1193,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 					// this should be the handle of the connection to the server
 					connectionHandleToTheServer = _connectionsMapping.GetParentServerConnection();
 
-					((ICommunicationManagementServer)_communicationClient).UnprotectConnectionRequest(context.RequestIdentifier, connectionHandleToTheServer);
+					_communicationClient.UnprotectConnectionRequest(context.RequestIdentifier, connectionHandleToTheServer);
 
 					// Wait until request is completed
 					context.Yield();
@@ -1228,7 +1222,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 
 				_connectionsMapping.RemovePendingRequest(context.RequestIdentifier);
 
-				((ICommunicationManagementClient)client).UnprotectConnectionResponse(requestId, context.ExecutionResult.Result.ResponseCode, clientHandle);
+				client.UnprotectConnectionResponse(requestId, context.ExecutionResult.Result.ResponseCode, clientHandle);
 				context.ExecutionState = SequenceContext.SequenceExecutionState.Finished;
 				return;
 			}
@@ -1334,7 +1328,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 					if (CoDIA.Infrastructure.AsynchronousExecution.CoRoutine.Diagnostic.AutomaticBreakpoints.ProcessAtomaticBreak(context))
 						System.Diagnostics.Debugger.Break();
 
-					((ICommunicationManagementServer)_communicationClient).RegisterRequest(context.RequestIdentifier);
+					_communicationClient.RegisterRequest(context.RequestIdentifier);
 
 					// Wait until request is completed
 					context.Yield();
@@ -1356,7 +1350,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 				if (CoDIA.Infrastructure.AsynchronousExecution.CoRoutine.Diagnostic.AutomaticBreakpoints.ProcessAtomaticBreak(context))
 					System.Diagnostics.Debugger.Break();
 
-				((ICommunicationManagementClient)client).RegisterResponse(requestId, context.ExecutionResult.Result.ResponseCode);
+				client.RegisterResponse(requestId, context.ExecutionResult.Result.ResponseCode);
 				context.ExecutionState = SequenceContext.SequenceExecutionState.Finished;
 				return;
 			}
@@ -1456,7 +1450,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 					if (CoDIA.Infrastructure.AsynchronousExecution.CoRoutine.Diagnostic.AutomaticBreakpoints.ProcessAtomaticBreak(context))
 						System.Diagnostics.Debugger.Break();
 
-					((ICommunicationManagementServer)_communicationClient).UnregisterRequest(context.RequestIdentifier);
+					_communicationClient.UnregisterRequest(context.RequestIdentifier);
 
 					// Wait until request is completed
 					context.Yield();
@@ -1478,7 +1472,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 				if (CoDIA.Infrastructure.AsynchronousExecution.CoRoutine.Diagnostic.AutomaticBreakpoints.ProcessAtomaticBreak(context))
 					System.Diagnostics.Debugger.Break();
 
-				((ICommunicationManagementClient)client).UnregisterResponse(requestId, context.ExecutionResult.Result.ResponseCode);
+				client.UnregisterResponse(requestId, context.ExecutionResult.Result.ResponseCode);
 				context.ExecutionState = SequenceContext.SequenceExecutionState.Finished;
 				return;
 			}
@@ -1665,7 +1659,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 						bag = _bagContainer.GetBagByAssociation(handle);
 						_bagContainer.AssociateBagWith(bag, context.RequestIdentifier);
 
-						((ITransactionManagementServer)_communicationClient).ExecuteTransactionsRequest(context.RequestIdentifier, connectionHandleToTheServer, lockReference, transactions);
+						_communicationClient.ExecuteTransactionsRequest(context.RequestIdentifier, connectionHandleToTheServer, lockReference, transactions);
 
 						// Wait until request is completed
 						context.Yield();
@@ -1857,7 +1851,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 					if (false==_connectionsMapping.ChildConnectionIsValid(handle))
 					{
 						CoDIAException exception = new CoDIAException("ConnectionHandle is unknown. LockConnection is not possible");
-						((ITransactionManagementClient)client).LockConnectionResponse(requestId, exception, handle, string.Empty);
+						client.LockConnectionResponse(requestId, exception, handle, string.Empty);
 						context.ExecutionState = SequenceContext.SequenceExecutionState.Finished;
 						return;
 					}
@@ -1867,7 +1861,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 					// this should be the handle of the connection to the server
 					connectionHandleToTheServer = _connectionsMapping.GetParentServerConnection();
 
-					((ITransactionManagementServer)_communicationClient).LockConnectionRequest(context.RequestIdentifier, connectionHandleToTheServer);
+					_communicationClient.LockConnectionRequest(context.RequestIdentifier, connectionHandleToTheServer);
 
 					// Wait until request is completed
 					context.Yield();
@@ -1900,7 +1894,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 
 				_connectionsMapping.RemovePendingRequest(context.RequestIdentifier);
 
-				((ITransactionManagementClient)client).LockConnectionResponse(requestId, context.ExecutionResult.Result.ResponseCode, clientHandle, lockReference);
+				client.LockConnectionResponse(requestId, context.ExecutionResult.Result.ResponseCode, clientHandle, lockReference);
 				context.ExecutionState = SequenceContext.SequenceExecutionState.Finished;
 				return;
 			}
@@ -2015,7 +2009,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 					if (false==_connectionsMapping.ChildConnectionIsValid(handle))
 					{
 						CoDIAException exception = new CoDIAException("ConnectionHandle is unknown. UnlockConnection is not possible");
-						((ITransactionManagementClient)client).UnlockConnectionResponse(requestId, exception, handle);
+						client.UnlockConnectionResponse(requestId, exception, handle);
 						context.ExecutionState = SequenceContext.SequenceExecutionState.Finished;
 						return;
 					}
@@ -2025,7 +2019,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 					// this should be the handle of the connection to the server
 					connectionHandleToTheServer = _connectionsMapping.GetParentServerConnection();
 
-					((ITransactionManagementServer)_communicationClient).UnlockConnectionRequest(context.RequestIdentifier, connectionHandleToTheServer, lockReference);
+					_communicationClient.UnlockConnectionRequest(context.RequestIdentifier, connectionHandleToTheServer, lockReference);
 
 					// Wait until request is completed
 					context.Yield();
@@ -2053,7 +2047,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
 				clientHandle = _connectionsMapping.GetChildClientHandleForRequest(context.RequestIdentifier);
 				_connectionsMapping.RemovePendingRequest(context.RequestIdentifier);
 
-				((ITransactionManagementClient)client).UnlockConnectionResponse(requestId, context.ExecutionResult.Result.ResponseCode, clientHandle);
+				client.UnlockConnectionResponse(requestId, context.ExecutionResult.Result.ResponseCode, clientHandle);
 				context.ExecutionState = SequenceContext.SequenceExecutionState.Finished;
 				return;
 			}

@@ -33,7 +33,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
             // One container instance is shared by the client, the communication handler and the
             // scanning handler.
             var container = new BagContainer();
-            _communicationClient.SetBagContainer((IBagContainer)container);
+            _communicationClient.SetBagContainer(container);
             _communicationHandler = new CommunicationHandler(_communicationClient);
             _communicationHandler.SetBagContainer(container);
             _communicationClient.SetCommHandler(_communicationHandler);

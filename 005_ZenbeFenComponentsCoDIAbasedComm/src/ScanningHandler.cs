@@ -105,7 +105,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
                 int dummyRequestId = 0;
                 CommunicationManagementService.OpenRequestParameters openrequestparms;
                 openrequestparms = _scanMapping.CreateOpenConnectionRequest(parameters);
-                ((CommunicationManagementService.ICommunicationManagementServer)_commServer).OpenConnectionRequest(context.RequestIdentifier, dummyRequestId, requestIdentifier, openrequestparms);
+                _commServer.OpenConnectionRequest(context.RequestIdentifier, dummyRequestId, requestIdentifier, openrequestparms);
                 context.Yield();
                 // True means the coroutine is suspended waiting for one response. The method
                 // returns and is re-entered from OpenConnectionResponse.
@@ -244,7 +244,7 @@ namespace ZenbeFen.Components.CoDIAbased.CommunicationManagement
                     int dummyRequestId = context.RequestIdentifier;
                     CommunicationManagementService.CloseRequestParameters closerequestparms;
                     closerequestparms = _scanMapping.CreateCloseConnectionRequest();
-                    ((CommunicationManagementService.ICommunicationManagementServer)_commServer).CloseConnectionRequest(dummyRequestId, _connectionHandle, closerequestparms);
+                    _commServer.CloseConnectionRequest(dummyRequestId, _connectionHandle, closerequestparms);
                     context.Yield();
                     if (context.WaitForResponse(1))
                     {
