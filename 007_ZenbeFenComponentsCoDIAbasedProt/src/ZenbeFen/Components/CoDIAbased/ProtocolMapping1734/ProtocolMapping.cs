@@ -211,21 +211,21 @@ namespace ZenbeFen.Components.CoDIAbased.ProtocolMapping1734
         {
             // Service codes 91 and 78 answer the init step, 79 the query step and 77 a scan;
             // anything else aborts the transaction.
-            bool initResponse = response.ServiceResponse.serviceCode == 91
-                || response.ServiceResponse.serviceCode == 78;// whitelabeled services, no documentation about constant, sniffed out
+            bool initResponse = response.ServiceResponse.serviceCode == DeviceInitCommand.AssetSWPassThroughInit
+                || response.ServiceResponse.serviceCode == DeviceInitLadderCommand.AssetSWPassThroughInit;// whitelabeled services, no documentation about constant, sniffed out
             if (initResponse)
             {
                 return ConvertInitResponse(requestId, instanceId, response, out responseResult);
             }
 
 
-            bool queryResponse = response.ServiceResponse.serviceCode == 79;
+            bool queryResponse = response.ServiceResponse.serviceCode == DeviceQueryCommand.AssetSWPassThroughQuery;
             if (queryResponse)
             {
                 return ConvertQueryResponse(requestId, response, out responseResult);
             }
 
-            bool scanResponse = response.ServiceResponse.serviceCode == 77;
+            bool scanResponse = response.ServiceResponse.serviceCode == DeviceScanCommand.AssetSWPassThroughScan;
             if (scanResponse)
             {
                 return ConvertScanResponse(response, out responseResult);
