@@ -246,7 +246,7 @@ namespace ZenbeFen.Components.CoDIAbased.ProtocolMapping1734
             responseStatus.Unpack(response.CommunicationData.byteArray);
             TransactionResponseRequest transaction = null;
 
-            switch ((CIPStatus)responseStatus.QueryStatus)
+            switch (responseStatus.QueryStatus)
             {
                 case CIPStatus.DrDead:
                     responseResult = new CommunicationErrorException();
@@ -305,7 +305,7 @@ namespace ZenbeFen.Components.CoDIAbased.ProtocolMapping1734
 
             // Busy and running mean the result is not ready, so the same query is sent again; any
             // other status except dead is taken as the final HART reply.
-            switch ((CIPStatus)responseStatus.QueryStatus)
+            switch (responseStatus.QueryStatus)
             {
                 case CIPStatus.DrDead:
                     responseResult = new CommunicationErrorException();
