@@ -15,8 +15,7 @@ using System.Globalization;
     {
         public override string ToString()
         {
-            // Decimal text of the hex value, so 0x3A is returned as "58".
-            return ((uint)0x3A).ToString();
+            return Configuration_DeviceModelBasis.ManufacturerID.ToString();
         }
     }
 
@@ -24,8 +23,7 @@ using System.Globalization;
     {
         public override string ToString()
         {
-            // 0x18 is returned as "24".
-            return ((uint)0x18).ToString();
+            return Configuration_DeviceModelBasis.DeviceId.ToString();
         }
     }
     
@@ -46,7 +44,7 @@ using System.Globalization;
             // DD-Vers.:58-24-1-1;**DEVICE_TYPE::10;**PRODUCT_NAME::1734sc-IE2CH;**".
             return string.Format("{0}:{1} DD-Vers.:{2}-{3}-{4}-{5};**DEVICE_TYPE::{6};**PRODUCT_NAME::{7};**",
                                  "1734sc-IE2CH",
-                                 ClassificationId.dtmSpecific, 0x3A, 0x18, 1, 1, 0x0A, "1734sc-IE2CH");
+                                 ClassificationId.dtmSpecific, Configuration_DeviceModelBasis.ManufacturerID, Configuration_DeviceModelBasis.DeviceId, 1, 1, Configuration_DeviceModelBasis.DeviceType, "1734sc-IE2CH");
         }
     }
 
