@@ -1040,12 +1040,12 @@ $@"                                Ký ngày: {publishDate}</p></div>", arisingD
                 // Feature gives the row kind and defaults to 1. Feature 3 is a discount row,
                 // written with absolute amounts and added to the discount total. Feature 4 gets no
                 // tax-rate text. Feature 5 carries the special fields listed below.
-                int isDiscountProduct = item.ContainsKey("Feature") ? (int)item["Feature"] : 1;
-                int v_ProdSignal = isDiscountProduct == 3 ? -1 : 1;
+                int feature = item.ContainsKey("Feature") ? (int)item["Feature"] : 1;
+                int v_ProdSignal = feature == 3 ? -1 : 1;
 
 
                 HDonDLHDonNDHDonDSHHDVuHHDVu HHDVu = new HDonDLHDonNDHDonDSHHDVuHHDVu();
-                HHDVu.TChat = isDiscountProduct;
+                HHDVu.TChat = feature;
                 // The row number comes from "No" when it is present. Otherwise it comes from Extra
                 // "Pos" when that is positive. Otherwise no STT is written.
                 if (item.ContainsKey("No") && !string.IsNullOrWhiteSpace((string)item["No"]))
@@ -1076,17 +1076,17 @@ $@"                                Ký ngày: {publishDate}</p></div>", arisingD
                     HHDVu.TLCKhauSpecified = true;
                     HHDVu.STCKhau = item.ContainsKey("DiscountAmount") && item["DiscountAmount"] != null ? ConvertToDecimal(item["DiscountAmount"]) : 0;
                     HHDVu.STCKhauSpecified = true;
-                    if (isDiscountProduct != 4 && !type.Equals("SALE"))
+                    if (feature != 4 && !type.Equals("SALE"))
                     {
                         HHDVu.TSuat = GetVATRateDescription((float)(double)item["VATRate"], vatRateOther);
                     }
                 }
-                if (isDiscountProduct == 3)
+                if (feature == 3)
                 {
                     v_DiscountTotal += item.ContainsKey("Total") && item["Total"] != null ? Math.Abs(ConvertToDecimal(item["Total"])) : 0;
                 }
                 HHDVu.TTHHDTrung = new HDonDLHDonNDHDonDSHHDVuHHDVuTTHHDTrung();
-                if (isDiscountProduct == 5)
+                if (feature == 5)
                 {
                     List<string> keys = new List<string> { "SKhung", "SMay", "BKSPTVChuyen", "TNGHang", "DCNGHang", "MSTNGHang", "MDDNGHang" };
                     if (extra != null)
