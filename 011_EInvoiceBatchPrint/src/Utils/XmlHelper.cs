@@ -1040,8 +1040,8 @@ $@"                                Ký ngày: {publishDate}</p></div>", arisingD
                 // Feature gives the row kind and defaults to 1. Feature 3 is a discount row,
                 // written with absolute amounts and added to the discount total. Feature 4 gets no
                 // tax-rate text. Feature 5 carries the special fields listed below.
-                int feature = item.ContainsKey("Feature") ? (int)item["Feature"] : 1;
-                int v_ProdSignal = feature == 3 ? -1 : 1;
+                int feature = item.ContainsKey("Feature") ? (int)item["Feature"] : PROD_TYPE.GOODS_SERVICES;
+                int v_ProdSignal = feature == PROD_TYPE.DISCOUNT ? -1 : 1;
 
 
                 HDonDLHDonNDHDonDSHHDVuHHDVu HHDVu = new HDonDLHDonNDHDonDSHHDVuHHDVu();
@@ -1076,17 +1076,17 @@ $@"                                Ký ngày: {publishDate}</p></div>", arisingD
                     HHDVu.TLCKhauSpecified = true;
                     HHDVu.STCKhau = item.ContainsKey("DiscountAmount") && item["DiscountAmount"] != null ? ConvertToDecimal(item["DiscountAmount"]) : 0;
                     HHDVu.STCKhauSpecified = true;
-                    if (feature != 4 && !type.Equals("SALE"))
+                    if (feature != PROD_TYPE.NOTE_DESCRIPTION && !type.Equals("SALE"))
                     {
                         HHDVu.TSuat = GetVATRateDescription((float)(double)item["VATRate"], vatRateOther);
                     }
                 }
-                if (feature == 3)
+                if (feature == PROD_TYPE.DISCOUNT)
                 {
                     v_DiscountTotal += item.ContainsKey("Total") && item["Total"] != null ? Math.Abs(ConvertToDecimal(item["Total"])) : 0;
                 }
                 HHDVu.TTHHDTrung = new HDonDLHDonNDHDonDSHHDVuHHDVuTTHHDTrung();
-                if (feature == 5)
+                if (feature == PROD_TYPE.SPECIAL)
                 {
                     List<string> keys = new List<string> { "SKhung", "SMay", "BKSPTVChuyen", "TNGHang", "DCNGHang", "MSTNGHang", "MDDNGHang" };
                     if (extra != null)
@@ -1148,7 +1148,7 @@ $@"                                Ký ngày: {publishDate}</p></div>", arisingD
 
             // Rows with Feature 2 or 4 are ignored when deciding which rate groups appear. Rate
             // codes: -1 KCT, -2 KKKNT, -3 other, -5 CTTC.
-            var prodNotDiscount = productInvs.Where(p => { double f = p.ContainsKey("Feature") ? (double)ConvertToDecimal(p["Feature"]) : 1; return f != 2 && f != 4; });
+            var prodNotDiscount = productInvs.Where(p => { double f = p.ContainsKey("Feature") ? (double)ConvertToDecimal(p["Feature"]) : PROD_TYPE.GOODS_SERVICES; return f != PROD_TYPE.SALE_OFF && f != PROD_TYPE.NOTE_DESCRIPTION; });
             var prod0VAT = prodNotDiscount.Any(p => (double)ConvertToDecimal(p["VATRate"]) == 0);
             var prod5VAT = prodNotDiscount.Any(p => (double)ConvertToDecimal(p["VATRate"]) == 5);
             var prod8VAT = prodNotDiscount.Any(p => (double)ConvertToDecimal(p["VATRate"]) == 8);
@@ -1163,7 +1163,7 @@ $@"                                Ký ngày: {publishDate}</p></div>", arisingD
             // Only ForAdjustReduce gets -1. In GetMoney this sign only controls whether the
             // absolute value is taken.
             int ivSignal = invoiceType == InvoiceType.ForAdjustReduce ? -1 : 1;
-            bool hasDiscount = productInvs.Where(p => p.ContainsKey("Feature") && (int)p["Feature"] == 3).Any();
+            bool hasDiscount = productInvs.Where(p => p.ContainsKey("Feature") && (int)p["Feature"] == PROD_TYPE.DISCOUNT).Any();
 
             var compCfg = ((Dictionary<string, object>)company["_Config"]);
             // DiscountInv "1" in the company config makes GetMoney drop the sign on non-reduce

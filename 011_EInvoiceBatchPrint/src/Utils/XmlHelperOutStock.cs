@@ -273,7 +273,7 @@ namespace EInvoiceBatchPrint.Utils
                 var dicExtra = XmlHelper.GetDicFromExtra<Dictionary<string, object>>((string)product_item["Extra"]);
                 // Rows without a Feature value are treated as feature 1, ordinary goods or
                 // services.
-                var Feature = product_item.ContainsKey("Feature") ? ((int)product_item["Feature"]) : 1;
+                var Feature = product_item.ContainsKey("Feature") ? ((int)product_item["Feature"]) : EInvoiceBatchPrint.DTO.PROD_TYPE.GOODS_SERVICES;
                 hdon.DLHDon.NDHDon.DSHHDVu.HHDVu[i] = new C78PXK.HDonDLHDonNDHDonDSHHDVuHHDVu();
                 hdon.DLHDon.NDHDon.DSHHDVu.HHDVu[i].TChat = Feature;
                 // The row number is emitted only when present, and it is cast to string, so it
