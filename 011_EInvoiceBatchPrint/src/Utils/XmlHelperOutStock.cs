@@ -295,7 +295,7 @@ namespace EInvoiceBatchPrint.Utils
                 decimal thTien = product_item.ContainsKey("Total") && product_item["Total"] != null ? Convert.ToDecimal(product_item["Total"]) : decimal.Zero;
                 // Only goods and services rows keep the sign of their total; discount, note and
                 // other rows are written as absolute values.
-                hdon.DLHDon.NDHDon.DSHHDVu.HHDVu[i].ThTien = Feature == (decimal)EInvoiceBatchPrint.DTO.PROD_TYPE.GOODS_SERVICES ? thTien : Math.Abs(thTien);
+                hdon.DLHDon.NDHDon.DSHHDVu.HHDVu[i].ThTien = Feature == EInvoiceBatchPrint.DTO.PROD_TYPE.GOODS_SERVICES ? thTien : Math.Abs(thTien);
 
                 hdon.DLHDon.NDHDon.DSHHDVu.HHDVu[i].ThTienSpecified = true;
                 hdon.DLHDon.NDHDon.DSHHDVu.HHDVu[i].TTKhac = new C78PXK.HDonDLHDonNDHDonDSHHDVuHHDVuTTKhac();
