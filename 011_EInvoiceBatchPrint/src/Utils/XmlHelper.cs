@@ -1356,7 +1356,7 @@ $@"                                Ký ngày: {publishDate}</p></div>", arisingD
                         HDonDLHDonNDHDonTToanTTKhacTTin tk2 = new HDonDLHDonNDHDonTToanTTKhacTTin();
                         tk2.TTruong = (string)i["Name"] + "-TienThue";
                         tk2.DLieu = GetMoney(ConvertToDecimal(i["VATAmount"]), ivSignal, hasDiscount, 6, isDiscountInv).ToString();
-                        tk2.KDLieu = DetermineType((object)ConvertToDecimal(i["VATAmount"]));
+                        tk2.KDLieu = DetermineType(ConvertToDecimal(i["VATAmount"]));
                         lstTTToan.Add(tk2);
                     }
                     if (i.ContainsKey("TotalCharge"))
@@ -1364,7 +1364,7 @@ $@"                                Ký ngày: {publishDate}</p></div>", arisingD
                         HDonDLHDonNDHDonTToanTTKhacTTin tk2 = new HDonDLHDonNDHDonTToanTTKhacTTin();
                         tk2.TTruong = (string)i["Name"] + "-TongTien";
                         tk2.DLieu = GetMoney(ConvertToDecimal(i["TotalCharge"]), ivSignal, hasDiscount, 6, isDiscountInv).ToString();
-                        tk2.KDLieu = DetermineType((object)ConvertToDecimal(i["TotalCharge"]));
+                        tk2.KDLieu = DetermineType(ConvertToDecimal(i["TotalCharge"]));
                         lstTTToan.Add(tk2);
                     }
                 }
