@@ -188,11 +188,11 @@ namespace DatabaseDeploy
 
 			// A switch given without a following value leaves Value null, so these two switches
 			// are rejected in that case. /collation and /maxparallel are not checked here.
-			foreach (var conn in new[] { CmdParam.Conn, CmdParam.LangId })
+			foreach (var param in new[] { CmdParam.Conn, CmdParam.LangId })
 			{
-				if (CmdLine[(int)conn].IsPresent && CmdLine[(int)conn].Value is null)
+				if (CmdLine[(int)param].IsPresent && CmdLine[(int)param].Value is null)
 				{
-					WriteColorLine(ConsoleColor.Red, $"Error: Parameter '{CmdLine[(int)conn].Name}' needs value");
+					WriteColorLine(ConsoleColor.Red, $"Error: Parameter '{CmdLine[(int)param].Name}' needs value");
 					ShowHelp();
 					WaitForKey();
 					return 1;
