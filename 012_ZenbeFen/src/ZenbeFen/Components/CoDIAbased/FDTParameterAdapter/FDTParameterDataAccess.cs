@@ -120,7 +120,7 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
               context.Yield();
               if (context.WaitForResponse(position))
               {
-                context.PushObject(((object)(reference_string)));
+                context.PushObject(reference_string);
                 context.SequenceParameters[0] = reference;
                 return;
               }
@@ -230,7 +230,7 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
             context.Yield();
             if (context.WaitForResponse(1))
             {
-              context.PushObject(((object)(element_string)));
+              context.PushObject(element_string);
               context.SequenceParameters[0] = element;
               return;
             }
@@ -285,7 +285,7 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
                 context.Yield();
                 if (context.WaitForResponse(position))
                 {
-                  context.PushObject(((object)(element_string)));
+                  context.PushObject(element_string);
                   context.SequenceParameters[0] = element;
                   return;
                 }
@@ -304,7 +304,7 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
           context.Yield();
           if (context.WaitForResponse(4))
           {
-            context.PushObject(((object)(element_string)));
+            context.PushObject(element_string);
             context.SequenceParameters[0] = element;
             return;
           }
@@ -323,7 +323,7 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
           context.Yield();
           if (context.WaitForResponse(5))
           {
-            context.PushObject(((object)(element_string)));
+            context.PushObject(element_string);
             context.SequenceParameters[0] = element;
             return;
           }
@@ -402,9 +402,9 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
                 context.Yield();
                 if (context.WaitForResponse(1))
                 {
-                  context.PushObject(((object)(responses)));
-                  context.PushObject(((object)(result)));
-                  context.PushObject(((object)(i)));
+                  context.PushObject(responses);
+                  context.PushObject(result);
+                  context.PushObject(i);
                   context.SequenceParameters[0] = ((object)(id));
                   context.SequenceParameters[1] = ((object)(references));
                   return;
@@ -499,11 +499,11 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
                 context.Yield();
                 if (context.WaitForResponse(1))
                 {
-                  context.PushObject(((object)(donateResponses)));
-                  context.PushObject(((object)(result)));
-                  context.PushObject(((object)(donateIndex)));
-                  context.PushObject(((object)(data)));
-                  context.PushObject(((object)(index)));
+                  context.PushObject(donateResponses);
+                  context.PushObject(result);
+                  context.PushObject(donateIndex);
+                  context.PushObject(data);
+                  context.PushObject(index);
                   context.SequenceParameters[0] = ((object)(id));
                   context.SequenceParameters[1] = ((object)(datas));
                   return;
@@ -642,8 +642,8 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
             context.Yield();
             if (context.WaitForResponse(1))
             {
-              context.PushObject(((object)(drarr)));
-              context.PushObject(((object)(strarr)));
+              context.PushObject(drarr);
+              context.PushObject(strarr);
               context.SequenceParameters[0] = ((object)(argument));
               return;
             }
@@ -687,8 +687,8 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
                 context.Yield();
                 if (context.WaitForResponse(2))
                 {
-                  context.PushObject(((object)(drarr)));
-                  context.PushObject(((object)(strarr)));
+                  context.PushObject(drarr);
+                  context.PushObject(strarr);
                   context.SequenceParameters[0] = ((object)(argument));
                   return;
                 }
