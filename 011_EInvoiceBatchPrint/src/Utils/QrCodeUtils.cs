@@ -35,8 +35,7 @@ namespace EInvoiceBatchPrint.Utils
             var qrGenerator = new QRCodeGenerator();
             var qrCodeData = qrGenerator.CreateQrCode( text , config.ECC);
             Base64QRCode qrCode = new Base64QRCode(qrCodeData);
-            string qrCodeAsBase64 = qrCode.GetGraphic(config.PixelPerMode);
-            return qrCodeAsBase64;
+            return qrCode.GetGraphic(config.PixelPerMode);
         }
       
 

@@ -44,13 +44,11 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.Basics.DataAccessUs
     }
 
     public DataReference GetDataReference() {
-      DataReference dataReference = new DataReference(new DataObjectReferenceValue(Name), ClientReference);
-      return dataReference;
+      return new DataReference(new DataObjectReferenceValue(Name), ClientReference);
     }
 
     public DataAccessService.WriteRequestData GetWriteRequestData() {
-      DataAccessService.WriteRequestData data = new DataAccessService.WriteRequestData(new DataObjectReferenceValue(Name), ClientReference, BaseValue);
-      return data;
+      return new DataAccessService.WriteRequestData(new DataObjectReferenceValue(Name), ClientReference, BaseValue);
     }
   }
 }

@@ -101,8 +101,7 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
         /// <returns>Serialized specialized container</returns>
         public string Serialize(FDT container)
         {
-            string telegram = base.Serialize(container);
-            return telegram;
+            return base.Serialize(container);
         }
 
         /// <summary>

@@ -91,8 +91,7 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
 		/// <param name="container">The schema container to serialize.</param>
 		/// <returns>The XML code describing an instance of the FDT channel description compliant to the FDT schema specification.</returns>
 		public string Serialize(FDT container){
-			string rValue = base.Serialize(container);
-			return rValue;
+			return base.Serialize(container);
 		}
 		
 		/// <summary>

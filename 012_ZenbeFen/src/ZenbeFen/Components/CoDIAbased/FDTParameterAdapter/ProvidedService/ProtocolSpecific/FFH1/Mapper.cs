@@ -111,8 +111,7 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
 		/// <returns>The serialized telegram.</returns>
 		public string Serialize(ListOfH1NmaVfds container)
 		{
-			string telegram = base.Serialize(container);
-			return telegram;
+			return base.Serialize(container);
 		}
 
 		/// <summary>

@@ -233,8 +233,7 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
     /// </summary>
     public override System.Xml.Serialization.XmlSerializerNamespaces RequiredXmlNamespaceDeclarations() {
       XmlQualifiedName[] XmlNamespaces = { new XmlQualifiedName("fdt", fdt) };
-      System.Xml.Serialization.XmlSerializerNamespaces _XmlNamespaces = new System.Xml.Serialization.XmlSerializerNamespaces(XmlNamespaces);
-      return _XmlNamespaces;
+      return new System.Xml.Serialization.XmlSerializerNamespaces(XmlNamespaces);
     }
 
     /// <summary>
@@ -255,8 +254,7 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
     }
 
     public string Serialize(FDT container) {
-      string xmlResponse = base.Serialize(container);
-      return xmlResponse;
+      return base.Serialize(container);
     }
 
     public FDT Deserialize(string xmltelegram) {
