@@ -18,7 +18,7 @@ namespace MSCRM2011
 
         public frmCRM2011()
         {
-            Load += new EventHandler(frmCRM4_Load);
+            Load += new EventHandler(frmCRM2011_Load);
             WebAccessURL = "";
             InitializeComponent();
         }
@@ -38,7 +38,7 @@ namespace MSCRM2011
                 // replacing or clearing MSD never leaves a previous instance raising events into
                 // this form. Delegates compare equal by target and method, so the fresh ones
                 // created here still unsubscribe those added on an earlier call.
-                global::MSCRM2011.MSD2011.SettingsChangeEventHandler value2 = new global::MSCRM2011.MSD2011.SettingsChangeEventHandler(MSG_SettingsChange);
+                global::MSCRM2011.MSD2011.SettingsChangeEventHandler value2 = new global::MSCRM2011.MSD2011.SettingsChangeEventHandler(MSD_SettingsChange);
                 global::MSCRM2011.MSD2011.ContactReturnEventHandler value3 = new global::MSCRM2011.MSD2011.ContactReturnEventHandler(MSD_ContactReturn);
                 global::MSCRM2011.MSD2011.ContactsReturnEventHandler value4 = new global::MSCRM2011.MSD2011.ContactsReturnEventHandler(MSD_ContactsReturn);
                 global::MSCRM2011.MSD2011.LoggedInEventHandler value5 = new global::MSCRM2011.MSD2011.LoggedInEventHandler(MSD_LoggedIn);
@@ -84,7 +84,7 @@ namespace MSCRM2011
                 __clsWOPlugin_UpdatePluginSettingsEventEventHandler value7 = new __clsWOPlugin_UpdatePluginSettingsEventEventHandler(WOP_UpdatePluginSettings);
                 __clsWOPlugin_ChatChangeEventEventHandler value8 = new __clsWOPlugin_ChatChangeEventEventHandler(WOP_ChatChange);
                 __clsWOPlugin_CallbackChangeEventEventHandler value9 = new __clsWOPlugin_CallbackChangeEventEventHandler(WOP_CallbackChange);
-                __clsWOPlugin_ShowConfigurationEventEventHandler value10 = new __clsWOPlugin_ShowConfigurationEventEventHandler(WOPlugin_ShowConfiguration);
+                __clsWOPlugin_ShowConfigurationEventEventHandler value10 = new __clsWOPlugin_ShowConfigurationEventEventHandler(WOP_ShowConfiguration);
                 clsWOPlugin _WOP2 = _WOP;
                 if (_WOP2 != null)
                 {
@@ -123,7 +123,7 @@ namespace MSCRM2011
         private Hashtable ChatContacts;
         private Hashtable CallContacts;
 
-        private void frmCRM4_Load(object sender, EventArgs e)
+        private void frmCRM2011_Load(object sender, EventArgs e)
         {
             MyName = "MSCRM2011";
             MSD = new MSD2011();
@@ -368,7 +368,7 @@ namespace MSCRM2011
 
         }
 
-        private void MSG_SettingsChange(string Setting)
+        private void MSD_SettingsChange(string Setting)
         {
             try
             {
@@ -407,7 +407,7 @@ namespace MSCRM2011
             }
         }
 
-        private void WOPlugin_ShowConfiguration(ref string PluginName)
+        private void WOP_ShowConfiguration(ref string PluginName)
         {
             if (PluginName == MyName && this.InvokeRequired)
             {
