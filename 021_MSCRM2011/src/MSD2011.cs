@@ -1359,34 +1359,34 @@ namespace MSCRM2011
         public void HandleRetrieveMultiple(ref RetrieveMultipleResponse Resp, string TID)
         {
 
-            int StringCount = Resp.EntityCollection.Entities.Count;
+            int EntityCount = Resp.EntityCollection.Entities.Count;
 
             // Compared with VB semantics, so a missing entry (null) is not equal to "AUTO".
-            bool IsUpdate = Operators.ConditionalCompareObjectEqual(this.RequestTypes[TID], "AUTO", false);
-            TraceLog("HandleRetrieveMultiple", " Found " + Conversions.ToString(StringCount) + " count entities u TID" + TID);
-            Entity TestV;
+            bool IsAutoLookup = Operators.ConditionalCompareObjectEqual(this.RequestTypes[TID], "AUTO", false);
+            TraceLog("HandleRetrieveMultiple", " Found " + Conversions.ToString(EntityCount) + " count entities u TID" + TID);
+            Entity FirstEntity;
 
             tpVisitorContact ContactV = BlankVisitor();
             SearchMapping SM = null;
             tpVisitorContact[] VC;
             int i;
 
-            if (StringCount == 0)
+            if (EntityCount == 0)
             {
-                if (IsUpdate != true)
+                if (IsAutoLookup != true)
                 {
                     RaiseError(PluginError.errNoContacts, "");
                 }
             }
-            else if (IsUpdate == true)
+            else if (IsAutoLookup == true)
             {
-                TestV = (Resp.EntityCollection.Entities)[0];
+                FirstEntity = (Resp.EntityCollection.Entities)[0];
                 object Q = this.VisitorRequests[TID];
                 ContactV = Q == null ? default(tpVisitorContact) : (tpVisitorContact)Q;
                 this.VisitorRequests.Remove(TID);
-                if (ContactMappings.ContainsKey(TestV.LogicalName.ToLower() + ">tpVisitorContact") == true)
+                if (ContactMappings.ContainsKey(FirstEntity.LogicalName.ToLower() + ">tpVisitorContact") == true)
                 {
-                    ContactV = (tpVisitorContact)EntityToContact(TestV, ContactV);
+                    ContactV = (tpVisitorContact)EntityToContact(FirstEntity, ContactV);
                 }
                 else
                 {
@@ -1873,12 +1873,12 @@ namespace MSCRM2011
 
             try
             {
-                DateTime MoreRecentProcess = DateAndTime.Now;
+                DateTime Now = DateAndTime.Now;
                 if (this.mWriter != null)
                 {
                     lock (this.mWriter)
                     {
-                        this.mWriter.WriteLine(Conversions.ToString(MoreRecentProcess.ToUniversalTime()) + " - [" + EventType + "] " + Message);
+                        this.mWriter.WriteLine(Conversions.ToString(Now.ToUniversalTime()) + " - [" + EventType + "] " + Message);
                         this.mWriter.Flush();
                     }
                 }
