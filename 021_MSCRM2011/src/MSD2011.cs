@@ -502,7 +502,7 @@ namespace MSCRM2011
                 string LogDir = Application.LocalUserAppDataPath.Replace("\\" + Application.ProductVersion, "");
                 // One file per local day, opened for append, so restarts on the same day add to
                 // the same file.
-                this.mWriter = new StreamWriter(LogDir + "\\tracelog-" + Conversions.ToString(Strings.Format(DateAndTime.Now, "yyyy-MM-dd")) + ".txt", true);
+                this.mWriter = new StreamWriter(LogDir + "\\tracelog-" + Strings.Format(DateAndTime.Now, "yyyy-MM-dd") + ".txt", true);
             }
             catch (Exception ex)
             {
@@ -1386,7 +1386,7 @@ namespace MSCRM2011
                 this.VisitorRequests.Remove(TID);
                 if (ContactMappings.ContainsKey(FirstEntity.LogicalName.ToLower() + ">tpVisitorContact") == true)
                 {
-                    ContactV = (tpVisitorContact)EntityToContact(FirstEntity, ContactV);
+                    ContactV = EntityToContact(FirstEntity, ContactV);
                 }
                 else
                 {
@@ -1447,7 +1447,7 @@ namespace MSCRM2011
             // Unmapped entities return the stored visitor unchanged.
             if (this.ContactMappings.ContainsKey(CResp.LogicalName.ToLower() + ">tpVisitorContact"))
             {
-                QV = (tpVisitorContact)EntityToContact(CResp, QV);
+                QV = EntityToContact(CResp, QV);
             }
             this.VisitorRequests.Remove(TID);
             ContactReturnEventHandler contactReturn = this.ContactReturnEvent;
@@ -1732,8 +1732,7 @@ namespace MSCRM2011
             }
             else
             {
-                EntityMapping m = M;
-                V.CRMID = m.FE(entity, M["crmid"], V.CRMID);
+                V.CRMID = M.FE(entity, M["crmid"], V.CRMID);
                 // When the id changed, or the previous id was null, a fresh visitor is started
                 // that keeps only the id and type. This stops fields of a different record from
                 // being mixed in; an empty old id keeps the current fields.
@@ -1756,23 +1755,22 @@ namespace MSCRM2011
                 // Each field falls back to its current value when the mapping leaves it out or the
                 // entity lacks the attribute. For example, account has no "state" mapping, so
                 // State is kept.
-                V.City = m.FE(entity, M["city"], V.City);
-                V.Company = m.FE(entity, M["company"], V.Company);
-                V.Country = m.FE(entity, M["country"], V.Country);
-                V.Email = m.FE(entity, M["email"], V.Email);
-                V.Fax = m.FE(entity, M["fax"], V.Fax);
-                V.FriendlyName = m.FE(entity, M["friendlyname"], V.FriendlyName);
-                V.Notes = m.FE(entity, M["notes"], V.Notes);
-                V.ParentID = m.FE(entity, M["parentid"], V.ParentID);
-                V.Phone = m.FE(entity, M["phone"], V.Phone);
-                V.PostalCode = m.FE(entity, M["postalcode"], V.PostalCode);
-                V.State = m.FE(entity, M["state"], V.State);
-                V.Street = m.FE(entity, M["street"], V.Street);
-                V.WebAddress = m.FE(entity, M["webaddress"], V.WebAddress);
+                V.City = M.FE(entity, M["city"], V.City);
+                V.Company = M.FE(entity, M["company"], V.Company);
+                V.Country = M.FE(entity, M["country"], V.Country);
+                V.Email = M.FE(entity, M["email"], V.Email);
+                V.Fax = M.FE(entity, M["fax"], V.Fax);
+                V.FriendlyName = M.FE(entity, M["friendlyname"], V.FriendlyName);
+                V.Notes = M.FE(entity, M["notes"], V.Notes);
+                V.ParentID = M.FE(entity, M["parentid"], V.ParentID);
+                V.Phone = M.FE(entity, M["phone"], V.Phone);
+                V.PostalCode = M.FE(entity, M["postalcode"], V.PostalCode);
+                V.State = M.FE(entity, M["state"], V.State);
+                V.Street = M.FE(entity, M["street"], V.Street);
+                V.WebAddress = M.FE(entity, M["webaddress"], V.WebAddress);
                 // The "~case" template gives incidents the type "case"; otherwise the lowercase
                 // logical name is used.
-                V.CRMType = m.FE(entity, M["crmtype"], entity.LogicalName.ToLower());
-                m = null;
+                V.CRMType = M.FE(entity, M["crmtype"], entity.LogicalName.ToLower());
                 R = V;
             }
             return R;
