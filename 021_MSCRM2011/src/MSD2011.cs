@@ -507,7 +507,6 @@ namespace MSCRM2011
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
                 ProjectData.ClearProjectError();
             }
         }
@@ -653,7 +652,6 @@ namespace MSCRM2011
                     catch (Exception ex2)
                     {
                         ProjectData.SetProjectError(ex2);
-                        Exception ex3 = ex2;
                         TraceLog("VerifyActivityEntity", "Activity Entity Not Found: " + EntityName);
                         R = "No Entity";
                         ProjectData.ClearProjectError();
@@ -1202,7 +1200,6 @@ namespace MSCRM2011
                     catch (Exception ex)
                     {
                         ProjectData.SetProjectError(ex);
-                        Exception ex2 = ex;
                         ProjectData.ClearProjectError();
                     }
                 }
@@ -1821,7 +1818,6 @@ namespace MSCRM2011
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception E = ex;
                 R.AppendLine("Serialization of V failed");
                 ProjectData.ClearProjectError();
             }
@@ -1884,7 +1880,6 @@ namespace MSCRM2011
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception E = ex;
                 ProjectData.ClearProjectError();
             }
         }
