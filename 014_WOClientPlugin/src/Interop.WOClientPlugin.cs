@@ -35,7 +35,7 @@ internal sealed partial class __clsWOPlugin_EventProvider : WOClientPlugin.__cls
         // that triggered Init then throws, and m_ConnectionPoint and the helper list keep their
         // previous values.
         m_ConnectionPointContainer.FindConnectionPoint(ref tmp2, out tmp);
-        m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)tmp;
+        m_ConnectionPoint = tmp;
         m_aEventSinkHelpers = new System.Collections.ArrayList();
     }
 
