@@ -697,7 +697,7 @@ namespace BribeVik
                tt.Value = dummy.InnerText;
                // Boolean.Parse throws if the HideDate attribute is missing or empty, so Time
                // values must always write that attribute.
-               tt.HideDate = Boolean.Parse(((XmlElement)dummy).GetAttribute("HideDate")); 
+               tt.HideDate = Boolean.Parse(dummy.GetAttribute("HideDate")); 
                // Always marked as specified, so the HideDate attribute is always written when the
                // object is serialized.
                tt.HideDateSpecified = true;
