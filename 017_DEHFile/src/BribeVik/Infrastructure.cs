@@ -740,10 +740,10 @@ namespace BribeVik
       }
 
       /// <summary>
-      /// Converts a VariableType into a cominiel value.
+      /// Converts a VariableType into a CoDIAValue.
       /// </summary>
       ///<param name="value">VariableType to convert</param>
-      /// <returns>The corresponding cominiel value</returns>
+      /// <returns>The corresponding CoDIAValue</returns>
       public static CoDIAValue GetPersistency(DEHFile.xDEH.Schemas.Crossplatform_DEHSchema_V1.VariableType value)
       {
          CoDIAValue result = null;
@@ -960,10 +960,10 @@ namespace BribeVik
       }
 
       /// <summary>
-      /// Converts a WriteList-parameter into a cominiel value.
+      /// Converts a WriteList-parameter into a CoDIAValue.
       /// </summary>
       /// <param name="value">VariableType to convert</param>
-      /// <returns>The corresponding cominiel value</returns>
+      /// <returns>The corresponding CoDIAValue</returns>
       public static CoDIAValue GetPersistency(DEHFile.xDEH.Schemas.DEH_WriteList.ParameterType value)
       {
          CoDIAValue result = null;
