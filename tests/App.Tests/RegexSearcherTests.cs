@@ -8,11 +8,11 @@ namespace App.Tests
         [Fact]
         public void FlagsChooseTheOptionsAndBitOneWinsOverBitTwo()
         {
-            Assert.True(new RegexSearcher("^b", 2).FindMatches("a\nb").c());
-            Assert.False(new RegexSearcher("^b", 3).FindMatches("a\nb").c());
-            Assert.True(new RegexSearcher("a.b", 1).FindMatches("a\nb").c());
-            Assert.True(new RegexSearcher("B", 4).FindMatches("abc").c());
-            Assert.False(new RegexSearcher("B", 0).FindMatches("abc").c());
+            Assert.True(new RegexSearcher("^b", 2).FindMatches("a\nb").HasMatches());
+            Assert.False(new RegexSearcher("^b", 3).FindMatches("a\nb").HasMatches());
+            Assert.True(new RegexSearcher("a.b", 1).FindMatches("a\nb").HasMatches());
+            Assert.True(new RegexSearcher("B", 4).FindMatches("abc").HasMatches());
+            Assert.False(new RegexSearcher("B", 0).FindMatches("abc").HasMatches());
         }
 
         [Fact]

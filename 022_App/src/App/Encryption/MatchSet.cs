@@ -12,13 +12,13 @@ namespace App.Encryption {
         /// <summary>
         /// True when the search found anything.
         /// </summary>
-        public bool c() {
+        public bool HasMatches() {
             return matches.Count > 0;
         }
         /// <summary>
         /// The input with every match replaced; the replacement may name groups ($1, ${name}).
         /// </summary>
-        public string i(string replacement) {
+        public string ReplaceAll(string replacement) {
             System.Text.StringBuilder result = new System.Text.StringBuilder();
             int last = 0;
             foreach (System.Text.RegularExpressions.Match match in matches) {

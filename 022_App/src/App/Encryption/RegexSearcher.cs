@@ -33,11 +33,11 @@ namespace App.Encryption {
             // Flags 0 means a case-sensitive search with neither Singleline nor Multiline.
             RegexSearcher searcher = new RegexSearcher(pattern, 0);
             MatchSet matches = searcher.FindMatches(input);
-            // When c() is false, the input comes back unchanged.
-            if (!matches.c()) {
+            // When HasMatches() is false, the input comes back unchanged.
+            if (!matches.HasMatches()) {
                 return input;
             }
-            else return matches.i(replacement);
+            else return matches.ReplaceAll(replacement);
         }
     }
 }
