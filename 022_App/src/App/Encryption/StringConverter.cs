@@ -5,7 +5,7 @@ namespace App.Encryption {
 		/// <summary>
 		/// Decodes bytes in the given charset, UTF-8 when none is given.
 		/// </summary>
-		internal static string s(byte[] data, string charset) {
+		internal static string Decode(byte[] data, string charset) {
 			if (data == null) {
 				return null;
 			}

@@ -16,7 +16,7 @@ public class SpadminSSLServerAuthenticationEventArgs : System.EventArgs {
   {
     get
     {
-      return App.Encryption.StringConverter.s(CertEncodedB, Charset);
+      return App.Encryption.StringConverter.Decode(CertEncodedB, Charset);
     }
   }
   internal string _CertSubject = null;
