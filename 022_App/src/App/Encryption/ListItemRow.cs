@@ -1,8 +1,5 @@
 using System;
 
-#pragma warning disable 0105
-#pragma warning restore 0219
-
 namespace App.Encryption
 {
   internal sealed class ListItemRow : ICloneable

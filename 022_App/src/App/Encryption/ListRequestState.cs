@@ -1,6 +1,3 @@
-#pragma warning disable 0105
-#pragma warning restore 0219
-
 namespace App.Encryption
 {
   internal sealed class ListRequestState
