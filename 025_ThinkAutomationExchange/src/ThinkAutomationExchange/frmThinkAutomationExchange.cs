@@ -282,7 +282,6 @@ namespace ThinkAutomationExchange
 
 		private void FillTree()
 		{
-			Independentsoft.Exchange.Folder MailFolder;
 			Independentsoft.Exchange.FindFolderResponse colFolders = default;
 
 			TreeFolders.ImageList = ImageList1;
@@ -305,8 +304,7 @@ namespace ThinkAutomationExchange
 				}
 				foreach (Independentsoft.Exchange.Folder currentMailFolder in colFolders.Folders)
 				{
-					MailFolder = currentMailFolder;
-					AddFolder(MailFolder);
+					AddFolder(currentMailFolder);
 					if (Cancelled)
 					{
 						break;
@@ -320,8 +318,7 @@ namespace ThinkAutomationExchange
 			catch (Independentsoft.Exchange.ServiceRequestException ex)
 			{
 				ProjectData.SetProjectError(ex);
-				Independentsoft.Exchange.ServiceRequestException exr = ex;
-				Interaction.MsgBox(exr.Message, MsgBoxStyle.OkOnly, null);
+				Interaction.MsgBox(ex.Message, MsgBoxStyle.OkOnly, null);
 				TreeFolders.Enabled = false;
 				btnOK.Enabled = false;
 				DialogResult = DialogResult.Cancel;
@@ -330,8 +327,7 @@ namespace ThinkAutomationExchange
 			catch (WebException ex)
 			{
 				ProjectData.SetProjectError(ex);
-				WebException exw = ex;
-                Interaction.MsgBox(exw.Message, MsgBoxStyle.OkOnly, null);
+                Interaction.MsgBox(ex.Message, MsgBoxStyle.OkOnly, null);
 				TreeFolders.Enabled = false;
 				btnOK.Enabled = false;
 				DialogResult = DialogResult.Cancel;
@@ -412,7 +408,7 @@ namespace ThinkAutomationExchange
 					// parent (the folder root) becomes a root node labelled with the mailbox name.
 					// Later top-level folders share the same parent id and find this node.
 					// Nodes.Find searches by key (node Name), so ids must be used as keys.
-					mParentNode = TreeFolders.Nodes.Add(ParentID, System.Convert.ToString((OtherMailbox.Length == 0 ? UserName : OtherMailbox)));
+					mParentNode = TreeFolders.Nodes.Add(ParentID, (OtherMailbox.Length == 0 ? UserName : OtherMailbox));
 					mParentNode.ImageIndex = 2;
 				}
 				else
@@ -564,8 +560,7 @@ namespace ThinkAutomationExchange
 			}
 			if (Strings.Mid(FolderPath, checked(FolderPath.Length))+"" == ")"+"")
 			{
-				int TempPos = 0;
-				TempPos = Strings.InStrRev(FolderPath, " (");
+				int TempPos = Strings.InStrRev(FolderPath, " (");
 				if (TempPos > 0)
 				{
 					FolderPath = Strings.Mid(FolderPath, 1, TempPos).Trim();
