@@ -145,10 +145,10 @@ public partial class SimpleXmlHandler
 			}
 			// The stop tag is located once per ExtractUntil setting; if it is absent, the limit is
 			// dropped so the search isn't repeated.
-			if (Operators.ConditionalCompareObjectGreater(this.XMLExtractUntil.Length, 0, false) && Operators.ConditionalCompareObjectEqual(this.XMLExtractUntilPOS, 0, false))
+			if (this.XMLExtractUntil.Length > 0 && this.XMLExtractUntilPOS == 0)
 			{
 				this.XMLExtractUntilPOS = Strings.InStr(1, this.XMLLower, this.XMLExtractUntil, CompareMethod.Binary);
-				if (Operators.ConditionalCompareObjectEqual(this.XMLExtractUntilPOS, 0, false))
+				if (this.XMLExtractUntilPOS == 0)
 				{
 					this.XMLExtractUntil = "";
 				}
@@ -171,10 +171,10 @@ public partial class SimpleXmlHandler
 					startPos = 0;
 				}
 				string Data;
-				if (Operators.ConditionalCompareObjectGreater(startPos, 0, false))
+				if (startPos > 0)
 				{
 					int endPos = Strings.InStr(checked(startPos + 1), this.XMLLower, "</" + Element + ">", CompareMethod.Binary);
-					if (Operators.ConditionalCompareObjectGreater(endPos, 0, false))
+					if (endPos > 0)
 					{
 						// Worked example with "<Port>25</Port>" and Element "port": startPos 1,
 						// the value starts at 1+4+2=7, endPos is 9, so the length is 9-7=2, giving
@@ -413,7 +413,7 @@ public partial class SimpleXmlHandler
 		ProjectData.ClearProjectError();
 		try
 		{
-			if (Operators.ConditionalCompareObjectGreater(Strings.Len(Data), 0, false))
+			if (Strings.Len(Data) > 0)
 			{
 				this.XMLRM.Append(string.Concat(new string[]
 				{
@@ -447,9 +447,9 @@ public partial class SimpleXmlHandler
 		ProjectData.ClearProjectError();
 		try
 		{
-			if (Operators.ConditionalCompareObjectGreater(Strings.Len(XML), 0, false))
+			if (Strings.Len(XML) > 0)
 			{
-				if (Operators.ConditionalCompareObjectGreater(Strings.Len(SectionName), 0, false))
+				if (Strings.Len(SectionName) > 0)
 				{
 					this.XMLSectionStart(SectionName);
 				}
@@ -459,13 +459,13 @@ public partial class SimpleXmlHandler
 				while (index <= upperBound)
 				{
 					string Data = Strings.Trim(lines[checked((int)index)]);
-					if (Operators.ConditionalCompareObjectGreater(Strings.Len(Data), 0, false))
+					if (Strings.Len(Data) > 0)
 					{
 						this.XMLRM.Append(this.XMLIndent() + Data + this.XMLTerminator);
 					}
 					index += 1L;
 				}
-				if (Operators.ConditionalCompareObjectGreater(Strings.Len(SectionName), 0, false))
+				if (Strings.Len(SectionName) > 0)
 				{
 					this.XMLSectionEnd(SectionName);
 				}
@@ -514,7 +514,7 @@ public partial class SimpleXmlHandler
 	private string XMLIndent()
 	{
 		string result;
-		if (Operators.ConditionalCompareObjectGreater(this.XMLLevel, 0, false) && Operators.CompareString(this.XMLTerminator, "\n", false) == 0)
+		if (this.XMLLevel > 0 && Operators.CompareString(this.XMLTerminator, "\n", false) == 0)
 		{
 			result = new string('\t', this.XMLLevel);
 		}
@@ -551,7 +551,7 @@ public partial class SimpleXmlHandler
 			// The depth is lowered before the closing tag is written so it lines up with its
 			// opening tag, and it never goes below zero. Start and end names are not checked
 			// against each other.
-			if (Operators.ConditionalCompareObjectGreater(this.XMLLevel, 0, false))
+			if (this.XMLLevel > 0)
 			{
 				this.XMLLevel--;
 			}
