@@ -62,8 +62,7 @@ public partial class SimpleXmlHandler
 	{
 		get
 		{
-			string result = this.XMLTerminator;
-			return result;
+			return this.XMLTerminator;
 		}
 		set
 		{
@@ -75,8 +74,7 @@ public partial class SimpleXmlHandler
 	{
 		get
 		{
-			string result = this.XMLString;
-			return result;
+			return this.XMLString;
 		}
 		set
 		{
@@ -107,8 +105,7 @@ public partial class SimpleXmlHandler
 	{
 		get
 		{
-			string result = this.XMLExtractUntil;
-			return result;
+			return this.XMLExtractUntil;
 		}
 		set
 		{
