@@ -69,7 +69,7 @@ namespace TestMail
         /// Fixed seed, so every run of the program produces the same sequence of mail ids, starting
         /// over at each launch.
         /// </summary>
-        private Random r = new Random(1523);
+        private Random mailIdRandom = new Random(1523);
 
         /// <summary>
         /// Config file chosen through the load dialog; when null the AppSettings path is used.
@@ -153,7 +153,7 @@ namespace TestMail
 
 
                 //Ajout des attribut personalisé X-Mailer,X-Priority,...
-                int iRnd = r.Next();   
+                int iRnd = mailIdRandom.Next();   
                 string strRnd = iRnd.ToString();
                 // Keeps the last four digits of the random number, e.g. 1234567 becomes "4567",
                 // which goes into the mailid value of the custom header.
