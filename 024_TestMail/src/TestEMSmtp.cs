@@ -98,11 +98,11 @@ namespace TestMail
             // replaces any Body read from the saved settings.
             if(!string.IsNullOrEmpty(this.tbGabarit.Text)&&chkSendFile.Checked&&File.Exists(this.tbGabarit.Text))
             {
-                string strContener =File.ReadAllText(this.tbGabarit.Text);
+                string strContent =File.ReadAllText(this.tbGabarit.Text);
                 // An empty template file leaves the current body untouched.
-                if(!string.IsNullOrEmpty(strContener))
+                if(!string.IsNullOrEmpty(strContent))
                 {
-                    tbBody.Text = strContener;
+                    tbBody.Text = strContent;
                 }
             }
         }
@@ -627,10 +627,10 @@ namespace TestMail
         {
             if(!string.IsNullOrEmpty(this.tbGabarit.Text)&&chkSendFile.Checked&&File.Exists(this.tbGabarit.Text))
             {
-                string strContener =File.ReadAllText(this.tbGabarit.Text);
-                if(!string.IsNullOrEmpty(strContener))
+                string strContent =File.ReadAllText(this.tbGabarit.Text);
+                if(!string.IsNullOrEmpty(strContent))
                 {
-                    tbBody.Text = strContener;
+                    tbBody.Text = strContent;
                 }
             }
         }
@@ -703,19 +703,19 @@ namespace TestMail
         private void btLoadCfgXml_Click(object sender, EventArgs e)
         {
             string strEmailPath = System.Configuration.ConfigurationManager.AppSettings["XmlEmailCfgPath"];
-            string strIntialDir ="";
+            string strInitialDir ="";
             // The initial folder comes from the configured file only when it exists; otherwise the
             // dialog picks its own.
             if ( File.Exists(strEmailPath))
             {
                 FileInfo fi = new FileInfo(strEmailPath);
-                strIntialDir = fi.Directory.ToString();
+                strInitialDir = fi.Directory.ToString();
             }
             OpenFileDialog loadFileDialog = new OpenFileDialog();
             // Puts the process current directory back after the dialog, so relative paths such as
             // DataTest.xml keep resolving as before.
             loadFileDialog.RestoreDirectory = true;
-            loadFileDialog.InitialDirectory =strIntialDir;
+            loadFileDialog.InitialDirectory =strInitialDir;
 
             loadFileDialog.FileName = strEmailPath;
             loadFileDialog.DefaultExt = "xml";
