@@ -13,7 +13,7 @@ namespace RpsSignLibrary
         private string _SubjectName;
         private X509Certificate2 _cert;
 
-        private void init()
+        private void LoadCertificate()
         {
             // Runs on every signing call, so the store is searched again each time and a changed
             // subject name takes effect at once.
@@ -48,7 +48,7 @@ namespace RpsSignLibrary
 
         public string RSAPKCS1Signature(string Value)
         {
-            init();
+            LoadCertificate();
             // The cast only succeeds for keys held by the legacy CryptoAPI provider; a certificate
             // with no private key or a CNG key throws here.
             RSACryptoServiceProvider cryptoServiceProvider = (RSACryptoServiceProvider)_cert.PrivateKey;
