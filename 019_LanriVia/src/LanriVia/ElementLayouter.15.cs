@@ -1,6 +1,0 @@
-namespace LanriVia
-{
-    internal partial class ElementLayouter : CanvasContent, IRenderable
-    {
-    }
-}
