@@ -55,11 +55,12 @@ namespace CoDIA.Infrastructure.AsynchronousExecution
         }
 
         /// <summary>
-        /// Marks where the sequence waits for all answers of the requests.
+        /// Marks where the sequence waits for all answers of the requests, which it or its child
+        /// sequence created.
         /// </summary>
         public void Yield(AsyncRequestCollection requests)
         {
-            if (requests.Owner != this)
+            if (requests.Owner != this && requests.Owner.Parent != this)
                 throw new InvalidOperationException("The requests were created for another sequence.");
         }
     }

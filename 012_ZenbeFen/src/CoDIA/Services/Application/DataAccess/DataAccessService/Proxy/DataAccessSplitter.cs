@@ -240,9 +240,9 @@ namespace CoDIA.Services.Application.DataAccess.DataAccessService.Proxy
                 {
                     _Reference[_dal_index].SetAccessModeRequest(((RequestIdentifierCollection)_dal_requestList)[_dal_index], accessMode);
                 }
-                // This yield passes no request collection, unlike Commit, Rollback and Freeze,
+                // This yield passes the request collection, like Commit, Rollback and Freeze,
                 // which pass _dal_requestList.
-                context.Yield();
+                context.Yield(_dal_requestList);
                 if (context.WaitForResponse(1))
                 {
                     context.PushObject(subSequenceContext1);
