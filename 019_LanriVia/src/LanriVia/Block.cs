@@ -105,9 +105,9 @@ namespace LanriVia
         /// </summary>
         /// <param name="start">Range start</param>
         /// <param name="zOrder">The z-order</param>
-        /// <param name="end">Range end</param>
+        /// <param name="length">Range length</param>
         /// <returns>The matching text fragments</returns>
-        public TextFragment[] Find(double start, int zOrder, double end)
+        public TextFragment[] Find(double start, int zOrder, double length)
         {
             ArrayList list = new ArrayList();
             bool found = false;
@@ -117,7 +117,7 @@ namespace LanriVia
                 // Only the first contiguous run of matches is returned: scanning stops at the
                 // first non-match after a hit. The list must already be ordered so that matching
                 // fragments sit next to each other, or later matches are lost.
-                if (zOrder == item.ZOrder && item.OverlapsRange(start, end))
+                if (zOrder == item.ZOrder && item.OverlapsRange(start, length))
                 {
                     list.Add(item);
                     found = true;
