@@ -15,82 +15,82 @@ using FILETIME = System.Runtime.InteropServices.ComTypes.FILETIME;
 
 namespace LanriVia
 {
-    /// <summary>CRYPT_INTEGER_BLOB: ᜀ the byte count, ᜁ the bytes</summary>
+    /// <summary>CRYPT_INTEGER_BLOB</summary>
     [StructLayout(LayoutKind.Sequential)]
     internal struct EncodedData
     {
-        public int ᜀ;
-        public IntPtr ᜁ;
+        public int cbData;
+        public IntPtr pbData;
     }
 
-    /// <summary>CRYPT_ALGORITHM_IDENTIFIER: ᜀ the object identifier, ᜁ the parameters</summary>
+    /// <summary>CRYPT_ALGORITHM_IDENTIFIER</summary>
     [StructLayout(LayoutKind.Sequential)]
     internal struct AlgorithmId
     {
         [MarshalAs(UnmanagedType.LPStr)]
-        public string ᜀ;
-        public EncodedData ᜁ;
+        public string pszObjId;
+        public EncodedData Parameters;
     }
 
-    /// <summary>CERT_CONTEXT: encoding type, encoded bytes and their count, ᜃ the CERT_INFO, store</summary>
+    /// <summary>CERT_CONTEXT</summary>
     [StructLayout(LayoutKind.Sequential)]
     internal struct CertBlobHolder
     {
-        public uint ᜀ;
-        public IntPtr ᜁ;
-        public uint ᜂ;
-        public IntPtr ᜃ;
-        public IntPtr ᜄ;
+        public uint dwCertEncodingType;
+        public IntPtr pbCertEncoded;
+        public uint cbCertEncoded;
+        public IntPtr pCertInfo;
+        public IntPtr hCertStore;
     }
 
-    /// <summary>The start of CERT_INFO: version, serial number, signature algorithm, issuer, not before, not after, subject</summary>
+    /// <summary>The start of CERT_INFO, up to the subject</summary>
     [StructLayout(LayoutKind.Sequential)]
     internal struct CertificateRecord
     {
-        public int ᜀ;
-        public EncodedData ᜁ;
-        public AlgorithmId ᜂ;
-        public EncodedData ᜃ;
-        public FILETIME ᜄ;
-        public FILETIME ᜅ;
-        public EncodedData ᜆ;
+        public int dwVersion;
+        public EncodedData SerialNumber;
+        public AlgorithmId SignatureAlgorithm;
+        public EncodedData Issuer;
+        public FILETIME NotBefore;
+        public FILETIME NotAfter;
+        public EncodedData Subject;
     }
 
-    /// <summary>CRYPT_SIGN_MESSAGE_PARA: size, encoding, ᜂ the signing certificate, ᜃ the hash algorithm, the certificates, CRLs and attributes</summary>
+    /// <summary>CRYPT_SIGN_MESSAGE_PARA</summary>
     [StructLayout(LayoutKind.Sequential)]
     internal struct SignMessagePara
     {
-        public uint ᜀ;
-        public uint ᜁ;
-        public IntPtr ᜂ;
-        public AlgorithmId ᜃ;
-        public IntPtr ᜄ;
-        public uint ᜅ;
-        public IntPtr ᜆ;
-        public uint ᜇ;
-        public IntPtr ᜈ;
-        public uint ᜉ;
-        public IntPtr ᜊ;
-        public uint ᜋ;
-        public IntPtr ᜌ;
-        public uint ᜍ;
-        public uint ᜎ;
+        public uint cbSize;
+        public uint dwMsgEncodingType;
+        public IntPtr pSigningCert;
+        public AlgorithmId HashAlgorithm;
+        public IntPtr pvHashAuxInfo;
+        public uint cMsgCert;
+        public IntPtr rgpMsgCert;
+        public uint cMsgCrl;
+        public IntPtr rgpMsgCrl;
+        public uint cAuthAttr;
+        public IntPtr rgAuthAttr;
+        public uint cUnauthAttr;
+        public IntPtr rgUnauthAttr;
+        public uint dwFlags;
+        public uint dwInnerContentType;
     }
 
     /// <summary>CERT_NAME_INFO: the count and the array of relative names</summary>
     [StructLayout(LayoutKind.Sequential)]
     internal struct CertNameInfo
     {
-        public int ᜀ;
-        public IntPtr ᜁ;
+        public int cRDN;
+        public IntPtr rgRDN;
     }
 
     /// <summary>CERT_RDN: the count and the array of attributes</summary>
     [StructLayout(LayoutKind.Sequential)]
     internal struct AttributeList
     {
-        public int ᜀ;
-        public IntPtr ᜁ;
+        public int cRDNAttr;
+        public IntPtr rgRDNAttr;
     }
 
     /// <summary>CERT_RDN_ATTR: object identifier, value type, value</summary>
@@ -98,9 +98,9 @@ namespace LanriVia
     internal struct AttributeEntry
     {
         [MarshalAs(UnmanagedType.LPStr)]
-        public string ᜀ;
-        public int ᜁ;
-        public EncodedData ᜂ;
+        public string pszObjId;
+        public int dwValueType;
+        public EncodedData Value;
     }
 
     internal static class CryptApi
@@ -113,20 +113,20 @@ namespace LanriVia
             byte[] encoded = certificate.RawData;
             byte[] serial = certificate.GetSerialNumber();
             CertificateRecord info = new CertificateRecord();
-            info.ᜀ = certificate.Version - 1;
-            info.ᜁ = Blob(serial);
-            info.ᜂ.ᜀ = certificate.SignatureAlgorithm.Value;
-            info.ᜃ = Blob(certificate.IssuerName.RawData);
-            info.ᜄ = FileTime(certificate.NotBefore);
-            info.ᜅ = FileTime(certificate.NotAfter);
-            info.ᜆ = Blob(certificate.SubjectName.RawData);
+            info.dwVersion = certificate.Version - 1;
+            info.SerialNumber = Blob(serial);
+            info.SignatureAlgorithm.pszObjId = certificate.SignatureAlgorithm.Value;
+            info.Issuer = Blob(certificate.IssuerName.RawData);
+            info.NotBefore = FileTime(certificate.NotBefore);
+            info.NotAfter = FileTime(certificate.NotAfter);
+            info.Subject = Blob(certificate.SubjectName.RawData);
             IntPtr infoPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(CertificateRecord)));
             Marshal.StructureToPtr(info, infoPtr, false);
             CertBlobHolder context = new CertBlobHolder();
-            context.ᜀ = 65537;
-            context.ᜁ = Blob(encoded).ᜁ;
-            context.ᜂ = (uint)encoded.Length;
-            context.ᜃ = infoPtr;
+            context.dwCertEncodingType = 65537;
+            context.pbCertEncoded = Blob(encoded).pbData;
+            context.cbCertEncoded = (uint)encoded.Length;
+            context.pCertInfo = infoPtr;
             IntPtr handle = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(CertBlobHolder)));
             Marshal.StructureToPtr(context, handle, false);
             lock (certificates)
@@ -189,14 +189,14 @@ namespace LanriVia
                 dataStart += rdn.Count * attributeSize;
             }
             CertNameInfo nameInfo = new CertNameInfo();
-            nameInfo.ᜀ = names.Count;
-            nameInfo.ᜁ = new IntPtr(rdnStart);
+            nameInfo.cRDN = names.Count;
+            nameInfo.rgRDN = new IntPtr(rdnStart);
             Marshal.StructureToPtr(nameInfo, output, false);
             for (int i = 0; i < names.Count; i++)
             {
                 AttributeList list = new AttributeList();
-                list.ᜀ = names[i].Count;
-                list.ᜁ = new IntPtr(attributeStart);
+                list.cRDNAttr = names[i].Count;
+                list.rgRDNAttr = new IntPtr(attributeStart);
                 Marshal.StructureToPtr(list, new IntPtr(rdnStart + i * rdnSize), false);
                 foreach (KeyValuePair<string, KeyValuePair<int, byte[]>> attribute in names[i])
                 {
@@ -227,7 +227,7 @@ namespace LanriVia
             X509Certificate2 certificate;
             lock (certificates)
             {
-                if (!certificates.TryGetValue(para.ᜂ, out certificate))
+                if (!certificates.TryGetValue(para.pSigningCert, out certificate))
                 {
                     return false;
                 }
@@ -241,9 +241,9 @@ namespace LanriVia
             }
             SignedCms cms = new SignedCms(new ContentInfo(content.ToArray()), detached);
             CmsSigner signer = new CmsSigner(certificate);
-            if (!string.IsNullOrEmpty(para.ᜃ.ᜀ))
+            if (!string.IsNullOrEmpty(para.HashAlgorithm.pszObjId))
             {
-                signer.DigestAlgorithm = new Oid(para.ᜃ.ᜀ);
+                signer.DigestAlgorithm = new Oid(para.HashAlgorithm.pszObjId);
             }
             cms.ComputeSignature(signer, true);
             byte[] signature = cms.Encode();
@@ -269,9 +269,9 @@ namespace LanriVia
         private static EncodedData Blob(byte[] data)
         {
             EncodedData blob = new EncodedData();
-            blob.ᜀ = data.Length;
-            blob.ᜁ = Marshal.AllocHGlobal(Math.Max(1, data.Length));
-            Marshal.Copy(data, 0, blob.ᜁ, data.Length);
+            blob.cbData = data.Length;
+            blob.pbData = Marshal.AllocHGlobal(Math.Max(1, data.Length));
+            Marshal.Copy(data, 0, blob.pbData, data.Length);
             return blob;
         }
 

@@ -11,8 +11,8 @@ namespace LanriVia
 	internal class CertificateContext : NativeCertificate, ICloneable, IDisposable
 	{
 		private SignMessagePara signPara;
-		private int encodingType;
-		private byte[] encodedBlob;
+		private int version;
+		private byte[] serialNumber;
 		private string subjectName;
 		private string issuerName;
 		private IntPtr handle;
@@ -21,14 +21,14 @@ namespace LanriVia
 		private DateTime validTo;
 		private bool disposed;
 
-		public int EncodingType()
+		public int Version()
 		{
-			return this.encodingType;
+			return this.version;
 		}
 
-		public byte[] EncodedBlob()
+		public byte[] SerialNumber()
 		{
-			return this.encodedBlob;
+			return this.serialNumber;
 		}
 
 		public string SubjectName()
@@ -120,33 +120,33 @@ namespace LanriVia
 		private void SetContext(IntPtr certContext)
 		{
 			this.handle = certContext;
-			CertificateRecord info = (CertificateRecord)Marshal.PtrToStructure(((CertBlobHolder)Marshal.PtrToStructure(certContext, typeof(CertBlobHolder))).ᜃ, typeof(CertificateRecord));
-			this.encodingType = info.ᜀ;
-			this.encodedBlob = new byte[info.ᜁ.ᜀ];
-			Marshal.Copy(info.ᜁ.ᜁ, this.encodedBlob, 0, this.encodedBlob.Length);
-			string algorithmId = info.ᜂ.ᜀ;
-			this.subjectName = this.DecodeName(info.ᜃ);
-			this.issuerName = this.DecodeName(info.ᜆ);
-			this.validTo = this.FileTimeToDateTime(info.ᜄ);
-			this.validFrom = this.FileTimeToDateTime(info.ᜅ);
+			CertificateRecord info = (CertificateRecord)Marshal.PtrToStructure(((CertBlobHolder)Marshal.PtrToStructure(certContext, typeof(CertBlobHolder))).pCertInfo, typeof(CertificateRecord));
+			this.version = info.dwVersion;
+			this.serialNumber = new byte[info.SerialNumber.cbData];
+			Marshal.Copy(info.SerialNumber.pbData, this.serialNumber, 0, this.serialNumber.Length);
+			string algorithmId = info.SignatureAlgorithm.pszObjId;
+			this.issuerName = this.DecodeName(info.Issuer);
+			this.subjectName = this.DecodeName(info.Subject);
+			this.validFrom = this.FileTimeToDateTime(info.NotBefore);
+			this.validTo = this.FileTimeToDateTime(info.NotAfter);
 			this.signPara = new SignMessagePara();
-			this.signPara.ᜀ = (uint)Marshal.SizeOf(typeof(SignMessagePara));
-			this.signPara.ᜁ = 65537;
-			this.signPara.ᜂ = this.handle;
-			this.signPara.ᜃ.ᜀ = algorithmId;
-			this.signPara.ᜃ.ᜁ.ᜀ = 0;
-			this.signPara.ᜄ = new IntPtr(0);
-			this.signPara.ᜅ = 1;
-			this.signPara.ᜆ = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(IntPtr)));
-			Marshal.StructureToPtr<IntPtr>(this.handle, this.signPara.ᜆ, true);
-			this.signPara.ᜇ = 0;
-			this.signPara.ᜈ = new IntPtr(0);
-			this.signPara.ᜉ = 0;
-			this.signPara.ᜊ = new IntPtr(0);
-			this.signPara.ᜋ = 0;
-			this.signPara.ᜌ = new IntPtr(0);
-			this.signPara.ᜍ = 0;
-			this.signPara.ᜎ = 0;
+			this.signPara.cbSize = (uint)Marshal.SizeOf(typeof(SignMessagePara));
+			this.signPara.dwMsgEncodingType = 65537;
+			this.signPara.pSigningCert = this.handle;
+			this.signPara.HashAlgorithm.pszObjId = algorithmId;
+			this.signPara.HashAlgorithm.Parameters.cbData = 0;
+			this.signPara.pvHashAuxInfo = new IntPtr(0);
+			this.signPara.cMsgCert = 1;
+			this.signPara.rgpMsgCert = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(IntPtr)));
+			Marshal.StructureToPtr<IntPtr>(this.handle, this.signPara.rgpMsgCert, true);
+			this.signPara.cMsgCrl = 0;
+			this.signPara.rgpMsgCrl = new IntPtr(0);
+			this.signPara.cAuthAttr = 0;
+			this.signPara.rgAuthAttr = new IntPtr(0);
+			this.signPara.cUnauthAttr = 0;
+			this.signPara.rgUnauthAttr = new IntPtr(0);
+			this.signPara.dwFlags = 0;
+			this.signPara.dwInnerContentType = 0;
 		}
 
 		private DateTime FileTimeToDateTime(System.Runtime.InteropServices.ComTypes.FILETIME fileTime)
@@ -163,36 +163,36 @@ namespace LanriVia
 			int key = 1;
 			IntPtr ptr = IntPtr.Zero;
 			int size = 0;
-			CryptApi.CryptDecodeObject(65537, new IntPtr(7), name.ᜁ, name.ᜀ, 0, ptr, ref size);
+			CryptApi.CryptDecodeObject(65537, new IntPtr(7), name.pbData, name.cbData, 0, ptr, ref size);
 			ptr = Marshal.AllocHGlobal(size);
-			CryptApi.CryptDecodeObject(65537, new IntPtr(7), name.ᜁ, name.ᜀ, 0, ptr, ref size);
+			CryptApi.CryptDecodeObject(65537, new IntPtr(7), name.pbData, name.cbData, 0, ptr, ref size);
 			CertNameInfo nameInfo = (CertNameInfo)Marshal.PtrToStructure(ptr, typeof(CertNameInfo));
 			string attributeId = string.Empty;
-			ptr = nameInfo.ᜁ;
+			ptr = nameInfo.rgRDN;
 			AttributeEntry attribute = new AttributeEntry();
 			int i = 0;
-			while (DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key) != attributeId && nameInfo.ᜀ != i)
+			while (DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", key) != attributeId && nameInfo.cRDN != i)
 			{
 				AttributeList list = (AttributeList)Marshal.PtrToStructure(ptr, typeof(AttributeList));
-				attribute = (AttributeEntry)Marshal.PtrToStructure(list.ᜁ, typeof(AttributeEntry));
-				attributeId = attribute.ᜀ;
+				attribute = (AttributeEntry)Marshal.PtrToStructure(list.rgRDNAttr, typeof(AttributeEntry));
+				attributeId = attribute.pszObjId;
 				ptr = new IntPtr(ptr.ToInt64() + Marshal.SizeOf(list));
 				i++;
 			}
 
-			byte[] value = new byte[attribute.ᜂ.ᜀ];
+			byte[] value = new byte[attribute.Value.cbData];
 			if (value.Length == 0)
 			{
 				return null;
 			}
 
-			Marshal.Copy(attribute.ᜂ.ᜁ, value, 0, value.Length);
-			if (attribute.ᜁ == 4)
+			Marshal.Copy(attribute.Value.pbData, value, 0, value.Length);
+			if (attribute.dwValueType == 4)
 			{
 				return PdfHelper.BytesToString(value);
 			}
 
-			if (attribute.ᜁ == 12)
+			if (attribute.dwValueType == 12)
 			{
 				return Encoding.Unicode.GetString(value, 0, value.Length);
 			}
@@ -200,36 +200,34 @@ namespace LanriVia
 			return string.Empty;
 		}
 
-		// The CERT_INFO fields read in SetContext are, in order: version, serial number, signature
-		// algorithm, issuer, not before, not after, subject.
 		int NativeCertificate.GetVersion()
 		{
-			return this.EncodingType();
+			return this.Version();
 		}
 
 		byte[] NativeCertificate.GetSerialNumber()
 		{
-			return this.EncodedBlob();
+			return this.SerialNumber();
 		}
 
 		string NativeCertificate.GetIssuer()
 		{
-			return this.SubjectName();
+			return this.IssuerName();
 		}
 
 		string NativeCertificate.GetSubject()
 		{
-			return this.IssuerName();
+			return this.SubjectName();
 		}
 
 		DateTime NativeCertificate.GetValidFrom()
 		{
-			return this.ValidTo();
+			return this.ValidFrom();
 		}
 
 		DateTime NativeCertificate.GetValidTo()
 		{
-			return this.ValidFrom();
+			return this.ValidTo();
 		}
 
 		public void Dispose()
@@ -245,8 +243,8 @@ namespace LanriVia
 		{
 			CertificateContext copy = this.MemberwiseClone() as CertificateContext;
 			copy.handle = CryptApi.CertDuplicateCertificateContext(this.handle);
-			copy.encodedBlob = new byte[this.encodedBlob.Length];
-			this.encodedBlob.CopyTo(copy.encodedBlob, 0);
+			copy.serialNumber = new byte[this.serialNumber.Length];
+			this.serialNumber.CopyTo(copy.serialNumber, 0);
 			return copy;
 		}
 	}
