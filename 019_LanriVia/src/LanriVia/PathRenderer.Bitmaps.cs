@@ -146,43 +146,43 @@ namespace LanriVia
             }
         }
 
-        private Bitmap DrawBitmapRegion(Bitmap A_0, Rectangle A_1)
+        private Bitmap DrawBitmapRegion(Bitmap source, Rectangle region)
         {
-            if (A_1.Left < 0 || A_1.Top < 0 || A_1.Right > A_0.Width || A_1.Bottom > A_0.Height)
+            if (region.Left < 0 || region.Top < 0 || region.Right > source.Width || region.Bottom > source.Height)
             {
                 throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("p/TtwyjFABBvQ67NHTNfWqriWYH1Rl0jh5M6v2pTCfypVdDO7Pk4+5a8X7mwKoI4ncYuL/DUmSmT4zB3meflB3nmadQddlhVuOb7n5tFQKKaM5zwT25CDxToEvkc12eeUjDW/JXfJaACsi6M2NJEmeH3jIKwchFVyXuP8IfQqqMsFD2VLBxo4nSVv1rYjshe2IQzmBXGWvv3uK/YWDVqva5IVsOgtDj3vVgf5OYtNGSSZmXjaXb+REgqmwYAvK4w==", 13));
             }
 
-            Bitmap ᜅ = new Bitmap(A_1.Width, A_1.Height, A_0.PixelFormat);
+            Bitmap bitmap = new Bitmap(region.Width, region.Height, source.PixelFormat);
             try
             {
-                ᜅ.SetResolution(A_0.HorizontalResolution, A_0.VerticalResolution);
+                bitmap.SetResolution(source.HorizontalResolution, source.VerticalResolution);
             }
             catch
             {
-                ᜅ.Dispose();
+                bitmap.Dispose();
                 throw;
             }
 
-            Graphics ᜈ = null;
+            Graphics graphics = null;
             try
             {
-                ᜈ = Graphics.FromImage(ᜅ);
-                ᜈ.DrawImage(A_0, 0, 0, A_1, GraphicsUnit.Pixel);
+                graphics = Graphics.FromImage(bitmap);
+                graphics.DrawImage(source, 0, 0, region, GraphicsUnit.Pixel);
             }
             catch
             {
-                ᜅ.Dispose();
+                bitmap.Dispose();
                 throw;
             }
             finally
             {
-                if (ᜈ != null)
+                if (graphics != null)
                 {
-                    ᜈ.Dispose();
+                    graphics.Dispose();
                 }
             }
-            return ᜅ;
+            return bitmap;
         }
 
         private Bitmap CopyBitmapRegion(Bitmap A_0, Rectangle A_1)

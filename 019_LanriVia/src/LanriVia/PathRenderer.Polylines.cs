@@ -48,7 +48,7 @@ namespace LanriVia
 
                 //check if the polygon must be placed on another page
                 if (renderContext.GetMargins().Count() > 0) {
-                    // Adding the page offset ᠷ() to Y turns a page-relative position into a
+                    // Adding the page offset GetVerticalOffset() to Y turns a page-relative position into a
                     // document-wide one before the shape is tested against other pages.
                     isPolygonIncorrect = renderContext.GetMargins().HitTest(boundsPathPolygon.X, renderContext.GetVerticalOffset() + boundsPathPolygon.Y, boundsPathPolygon.Width, boundsPathPolygon.Height);
                 }
