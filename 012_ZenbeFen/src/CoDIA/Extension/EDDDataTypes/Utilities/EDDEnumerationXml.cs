@@ -33,6 +33,11 @@ namespace CoDIA.Extension.EDDDataTypes.Utilities
 		/// </summary>
 		public string Evaluate(int argument, string template)
 		{
+			return Evaluate((long)argument, template);
+		}
+		
+		private string Evaluate(long argument, string template)
+		{
 			foreach (IEnumListItem item in _List)
 			{
 				if ((long)item.Value == argument)
@@ -47,16 +52,7 @@ namespace CoDIA.Extension.EDDDataTypes.Utilities
 		public string Evaluate(IU32DataType argument, string template)
 		{
 			// The value is widened to long so that values above int.MaxValue stay unsigned.
-			long value = (long)argument.Value;
-			foreach (IEnumListItem item in _List)
-			{
-				if ((long)item.Value == value)
-				{
-					return Evaluate(item, template)?.ToString();
-				}
-			}
-			
-			return value + "?";
+			return Evaluate((long)argument.Value, template);
 		}
 		
 		public string Evaluate(IU16DataType argument, string template)
