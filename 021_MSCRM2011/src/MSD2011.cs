@@ -5,6 +5,7 @@ using System.Xml.Linq;
 using System.Windows.Forms;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Threading;
@@ -342,7 +343,7 @@ namespace MSCRM2011
 
         private int WebChatTypeCode;
 
-        private Queue<OrganizationRequest> Requests;
+        private ConcurrentQueue<OrganizationRequest> Requests;
 
         private Hashtable VisitorRequests;
 
@@ -412,7 +413,7 @@ namespace MSCRM2011
             this.mWriter = null;
             this.Settings = new AppSettings();
             this.Settings.LoadAppSettings();
-            this.Requests = new Queue<OrganizationRequest>();
+            this.Requests = new ConcurrentQueue<OrganizationRequest>();
             this.RequestTypes = new Hashtable();
             this.VisitorRequests = Hashtable.Synchronized(new Hashtable());
             this.ContactMappings = new Hashtable();
@@ -692,7 +693,7 @@ namespace MSCRM2011
                     // visitor for this tag.
                     this.RequestTypes.Add(Tag, "UPDATE");
                     TraceLog("UpdateContactAsync", Tag + " ID Found so updating.");
-                    lock (this.Requests) { this.Requests.Enqueue(R); }
+                    this.Requests.Enqueue(R);
                 }
                 else
                 {
@@ -709,7 +710,7 @@ namespace MSCRM2011
                     this.VisitorRequests.Add(Tag, Visitor);
                     this.RequestTypes.Add(Tag, "CREATE");
                     TraceLog("UpdateContactAsync", Tag + " No ID Found so creating.");
-                    lock (this.Requests) { this.Requests.Enqueue(R); }
+                    this.Requests.Enqueue(R);
                 }
             }
             catch (Exception ex)
@@ -814,7 +815,7 @@ namespace MSCRM2011
                     this.RequestTypes.Add(Tag, RTy);
                     this.VisitorRequests[Tag] = QV;
                     TraceLog("UpdateChatAsync", Tag + " trying custom create mas_webchat.");
-                    lock (this.Requests) { this.Requests.Enqueue(R); }
+                    this.Requests.Enqueue(R);
                 }
                 else if (this.Settings.ChatCreatesActivity == true)
                 {
@@ -880,7 +881,7 @@ namespace MSCRM2011
                     QV.CRMType = "webchat";
                     this.RequestTypes.Add(Tag, RTy);
                     this.VisitorRequests[Tag] = QV;
-                    lock (this.Requests) { this.Requests.Enqueue(R); }
+                    this.Requests.Enqueue(R);
                     TraceLog("UpdateChatAsync", Tag + " creating chat activity.");
                 }
                 else
@@ -917,7 +918,7 @@ namespace MSCRM2011
                         // the note's CHAT response, it looks up RequestTypes[NewID] and finds the
                         // incident id to open in the browser.
                         this.RequestTypes.Add(ResponseG.ToString(), ActivityG.ToString());
-                        lock (this.Requests) { this.Requests.Enqueue(R); }
+                        this.Requests.Enqueue(R);
                         // The incident request is already queued, so a fresh request and tag are
                         // made for the note. Both requests then go out in order: the incident
                         // first, then the note that points at it.
@@ -962,7 +963,7 @@ namespace MSCRM2011
                     this.RequestTypes.Add(Tag, RTy);
                     this.VisitorRequests[Tag] = QV;
                     TraceLog("UpdateChatAsync", Tag + " adding notes.");
-                    lock (this.Requests) { this.Requests.Enqueue(R); }
+                    this.Requests.Enqueue(R);
                 }
             }
             catch (Exception ex)
@@ -999,7 +1000,7 @@ namespace MSCRM2011
                     R.RequestId = new Guid?(NewG);
                     this.VisitorRequests.Add(Tag, Visitor);
                     this.RequestTypes[Tag] = "GET";
-                    lock (this.Requests) { this.Requests.Enqueue(R); }
+                    this.Requests.Enqueue(R);
                     TraceLog("GetContactAsync", Tag + " Simple Get of " + Visitor.CRMType + " " + Visitor.CRMID);
                 }
                 catch (Exception ex)
@@ -1057,7 +1058,7 @@ namespace MSCRM2011
                     // "AUTO" tells HandleRetrieveMultiple to return only the first match as this
                     // visitor, not a result list.
                     this.RequestTypes.Add(Tag, "AUTO");
-                    lock (this.Requests) { this.Requests.Enqueue(R); }
+                    this.Requests.Enqueue(R);
                 }
                 catch (Exception ex)
                 {
@@ -1149,7 +1150,7 @@ namespace MSCRM2011
             Tag = NewG.ToString();
             this.RequestTypes.Add(Tag, "SEARCH");
             R2.RequestId = new Guid?(NewG);
-            lock (this.Requests) { this.Requests.Enqueue(R2); }
+            this.Requests.Enqueue(R2);
         }
 
         public string NewID()
@@ -1553,9 +1554,8 @@ namespace MSCRM2011
                     }
                     // Only one request is run per pass, so a reset or a shutdown is noticed
                     // between any two requests.
-                    if (Requests.Count > 0)
+                    if (Requests.TryDequeue(out R))
                     {
-                        lock (Requests) { R = Requests.Dequeue(); }
                         // The request id is turned back into the same Guid string that was used as
                         // the tag when the request was queued. RequestTypes and VisitorRequests
                         // are keyed by that string, so HandleResponse can find the request's kind
