@@ -7,6 +7,7 @@ using Mimerex.Global.Connection;
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using Xunit;
 
 namespace DatabaseDeploy.Tests
@@ -142,6 +143,18 @@ namespace DatabaseDeploy.Tests
 			Assert.Equal(263, Scalar<int>("TenantB", "SELECT iDbVersion FROM tDb"));
 			Assert.Single(Directory.GetFiles(Path.Combine(folder, "logs"), "TenantA-*.log"));
 			Assert.Single(Directory.GetFiles(Path.Combine(folder, "logs"), "TenantB-*.log"));
+		}
+
+		[Fact]
+		public void MultitenantFailure_BeforeTheLogsFolderExists_IsWrittenToTheTenantsLog()
+		{
+			// The stand-ins never fail in tenant setup, so the failure is handed to the logging directly.
+			var logFile = Path.Combine(folder, "logs", "TenantA.log");
+			var logFailure = Type.GetType("DatabaseDeploy.Program, DatabaseDeploy").GetMethod("LogFailure", BindingFlags.NonPublic | BindingFlags.Static);
+
+			logFailure.Invoke(null, new object[] { true, "TenantA", logFile, new InvalidOperationException("Tenant setup failed.") });
+
+			Assert.Contains("Tenant setup failed.", File.ReadAllText(logFile));
 		}
 
 		[Fact]

@@ -404,6 +404,8 @@ namespace DatabaseDeploy
 			{
 				if (e != null)
 				{
+					// The failure can come before DeployDatabase created the logs folder.
+					Directory.CreateDirectory(Path.GetDirectoryName(logFile));
 					WriteLineToFile(logFile, e.ToString());
 				}
 				WriteColorLine(ConsoleColor.Red, dbName + " deployment failed. " + (e != null ? $"Error: {e}" : String.Empty));
