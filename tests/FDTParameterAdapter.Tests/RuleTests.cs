@@ -5,6 +5,7 @@ using System.Xml;
 using CoDIA.BasicDataTypes;
 using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Interfaces;
+using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Services.Application.DataAccess;
 using CoDIA.Services.Application.DataAccess.BaseSubscriptionService;
@@ -12,6 +13,7 @@ using CoDIA.Services.Application.DataAccess.DataAccessService;
 using CoDIA.Services.Extension.Fdt.Application.DataAccess.FdtChannelParameterService;
 using CoDIA.Services.Extension.Fdt.Topology;
 using DtmHost;
+using ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.Basics.DataAccessUserContainer;
 using ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.ProtocolSpecific.FFH1;
 using Xunit;
 
@@ -159,6 +161,48 @@ namespace FDTParameterAdapter.Tests
                 Assert.Equal("Could not lock the Dataset -- write not possible", locked.InnerException.Message);
                 Assert.Equal(string.Empty, session.ReadFdtParameter("FDTTag"));
             }
+        }
+
+        private class TagMember : DataAccessMemberBase
+        {
+            public TagMember() : base("Parameters.DeviceTag") { }
+            public override CoDIAValue BaseValue { get { return new StringValue("TIC-1"); } }
+            public override void Assign(CoDIAValue val) { }
+        }
+
+        /// <summary>
+        /// A device that refuses every write, at once or when told to answer.
+        /// </summary>
+        private class RefusingDevice : IDataAccessServer
+        {
+            public bool AnswerAtOnce;
+            public int RequestId;
+            public void WriteDataObjectsRequest(int requestId, WriteRequestData[] writeRequestDatas)
+            {
+                RequestId = requestId;
+                if (AnswerAtOnce)
+                    Answer();
+            }
+            public void Answer() { CoRoutine.ContinueSequence(RequestId, new CoDIAException("device refused")); }
+            public void SetAccessModeRequest(int requestId, DataAccessMode accessMode) { }
+            public void ReadDataObjectsRequest(int requestId, DataReference[] dataReferences) { }
+            public void CommitRequest(int requestId) { }
+            public void RollbackRequest(int requestId) { }
+            public void FreezeRequest(int requestId) { }
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void A_group_write_the_device_refuses_reports_the_failure(bool answerAtOnce)
+        {
+            RefusingDevice device = new RefusingDevice { AnswerAtOnce = answerAtOnce };
+            SequenceContext context = new SequenceContext();
+            new DataAccessMemberGroupBase().Sequence_Write(context, device, new DataAccessMemberBase[] { new TagMember() });
+            if (!answerAtOnce)
+                device.Answer();
+            Assert.False(context.SequenceResult.ResponseCode.IsSuccess());
+            Assert.Equal("device refused", context.SequenceResult.ResponseCode.InnerException.Message);
         }
 
         [Fact]

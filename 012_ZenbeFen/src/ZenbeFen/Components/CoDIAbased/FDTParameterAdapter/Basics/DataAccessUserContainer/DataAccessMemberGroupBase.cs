@@ -95,22 +95,26 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.Basics.DataAccessUs
         // yield until arrival of response
         context.Yield();
 
-        // When no response is available yet, BreakAfterYield lets the coroutine return and
-        // re-enter here later instead of blocking.
+        // When no response is available yet, the locals are saved and the sequence returns, to be
+        // entered again at position 1 when the response arrives.
         if (context.WaitForResponse(1)) {
-
-          // resume here on arrival of response first time the sequence function is called
-          if(!context.ExecutionResult.IsSuccessful()) {
-            // error handling
-            message = "Could not successfully write parameters.";
-            // The failure is logged and also returned through the sequence result; no exception is
-            // thrown to the caller.
-            Log.Error(typeof(DataAccessContainerBase), message, context.ExecutionResult.Result.ResponseCode);
-            exception = new CoDIAException(message,context.ExecutionResult.Result.ResponseCode);
-          }
-        } else {
-          context.BreakAfterYield = true;
+          context.PushObject(exception);
+          context.PushObject(requestData);
+          context.PushObject(writeValues.Length);
+          context.PushObject(message);
+          return;
         }
+        context.BreakAfterYield = true;
+      }
+
+      // resume here on arrival of response, in the same pass or at position 1
+      if(!context.ExecutionResult.IsSuccessful()) {
+        // error handling
+        message = "Could not successfully write parameters.";
+        // The failure is logged and also returned through the sequence result; no exception is
+        // thrown to the caller.
+        Log.Error(typeof(DataAccessContainerBase), message, context.ExecutionResult.Result.ResponseCode);
+        exception = new CoDIAException(message,context.ExecutionResult.Result.ResponseCode);
       }
 
       // This is reached both on success and on error, so the context always ends Finished with a
