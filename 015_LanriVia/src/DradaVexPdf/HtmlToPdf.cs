@@ -968,6 +968,7 @@ namespace DradaVexPdf
 						{
 							for (int i = tocPageCount; i < estimatedPageCount; i++)
 								document.AddPageAtIndex(tocPageIndex + tocPageCount, tocPageSize, tocMargins, tocOrientation);
+							tocPageCount = estimatedPageCount;
 						}
 
 						if (Document.TableOfContents.ExclusivePageNumbering)

@@ -813,6 +813,7 @@ namespace DradaVexPdf
                                 doc.AddPageAtIndex(pageNo + tocPagesCount, tocPageSize, tocMargins, tocPageOrientation);
                                 i++;
                             }
+                            tocPagesCount = tocPagesNo;
                         }
 
                         if (Document.TableOfContents.ExclusivePageNumbering)
