@@ -35,6 +35,7 @@ namespace DradaVexPdf
             set
             {
                 base.XRadius = value;
+                base.YRadius = value;
             }
         }
     }
