@@ -105,7 +105,7 @@ namespace DradaVexPdf
 		/// <p>Specifies that the header or footer will also be included in the first page of the pdf document, while the remaining  content of the pdf document will avoid the top part with the height equal to header, for the top header canvas; and avoid the bottom part with the height equal to footer, for the bottom footer canvas.</p>
 		/// <p>If set to false, the header or footer will be included in the pdf page starting with the second so it will not be repeated in the first pdf page.</p>
 		/// </remarks>
-		public bool RepeatInFirstPage { get { return Core.IsRepeatedInFirstPage(); } set { Core.SetIsEnabled(value); } }
+		public bool RepeatInFirstPage { get { return Core.IsEnabled(); } set { Core.SetIsEnabled(value); } }
 		
 		/// <summary>
 		/// Gets or sets whether the header or footer canvas is repeated in the even pdf pages. This property applies only to header or footer canvases added to PdfDocument.
