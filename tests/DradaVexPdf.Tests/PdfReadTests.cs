@@ -107,6 +107,30 @@ namespace DradaVexPdf.Tests
         }
 
         [Fact]
+        public void PageCountReadsTheWholeStreamWhenEachReadGivesFewBytes()
+        {
+            PdfRasterizer rasterizer = new PdfRasterizer();
+            rasterizer.SetRdaFilePath(Helpers.Reader);
+            PdfPrinter printer = new PdfPrinter();
+            printer.SetRdaFilePath(Helpers.Reader);
+            byte[] pdf = File.ReadAllBytes(Helpers.TwoPagePdf());
+
+            Assert.Equal(2, rasterizer.PdfPageCount(new TrickleStream(pdf)));
+            Assert.Equal(2, printer.PdfPageCount(new TrickleStream(pdf)));
+        }
+
+        /// <summary>A stream that gives at most 100 bytes for each read, as network and buffered streams may.</summary>
+        class TrickleStream : MemoryStream
+        {
+            public TrickleStream(byte[] data) : base(data) { }
+
+            public override int Read(byte[] buffer, int offset, int count)
+            {
+                return base.Read(buffer, offset, Math.Min(count, 100));
+            }
+        }
+
+        [Fact]
         public void AFileThatIsNoPdfIsReportedAsTheHelpersError()
         {
             PdfRasterizer rasterizer = new PdfRasterizer();

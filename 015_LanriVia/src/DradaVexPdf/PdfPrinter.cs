@@ -206,8 +206,9 @@ namespace DradaVexPdf
 				throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 12));
 
 			// read pdf bytes
-			byte[] pdfBytes = new byte[pdfStream.Length];
-			pdfStream.Read(pdfBytes, 0, pdfBytes.Length);
+			MemoryStream pdfMemoryStream = new MemoryStream();
+			pdfStream.CopyTo(pdfMemoryStream);
+			byte[] pdfBytes = pdfMemoryStream.ToArray();
 
 			return PdfPageCount(pdfBytes);
 		}
@@ -267,8 +268,9 @@ namespace DradaVexPdf
 				throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 0));
 
 			// read pdf bytes
-			byte[] pdfBytes = new byte[pdfStream.Length];
-			pdfStream.Read(pdfBytes, 0, pdfBytes.Length);
+			MemoryStream pdfMemoryStream = new MemoryStream();
+			pdfStream.CopyTo(pdfMemoryStream);
+			byte[] pdfBytes = pdfMemoryStream.ToArray();
 
 			PrintPdf(pdfBytes, firstPdfPageNumber, lastPdfPageNumber);
 		}

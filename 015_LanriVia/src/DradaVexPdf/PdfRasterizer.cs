@@ -156,8 +156,9 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(resources.GetString("DradaVexPdfMissingParameter"));
 
-            byte[] pdfBuffer = new byte[pdfStream.Length];
-            pdfStream.Read(pdfBuffer, 0, (int)pdfBuffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] pdfBuffer = pdfMemoryStream.ToArray();
 
             return PdfPageCount(pdfBuffer);
         }
@@ -266,8 +267,9 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(resources.GetString("DradaVexPdfMissingParameter"));
 
-            byte[] pdfBuffer = new byte[pdfStream.Length];
-            pdfStream.Read(pdfBuffer, 0, (int)pdfBuffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] pdfBuffer = pdfMemoryStream.ToArray();
 
             RaisePageRasterizedEvent(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber);
         }
@@ -391,8 +393,9 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(resources.GetString("DradaVexPdfMissingParameter"));
 
-            byte[] pdfBuffer = new byte[pdfStream.Length];
-            pdfStream.Read(pdfBuffer, 0, (int)pdfBuffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] pdfBuffer = pdfMemoryStream.ToArray();
 
             RasterizeToImageFiles(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber, outputDirectory, outputFileName);
         }
@@ -506,8 +509,9 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(resources.GetString("DradaVexPdfMissingParameter"));
 
-            byte[] pdfBuffer = new byte[pdfStream.Length];
-            pdfStream.Read(pdfBuffer, 0, (int)pdfBuffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] pdfBuffer = pdfMemoryStream.ToArray();
 
             RasterizeToTiffFile(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber, outputFileName);
         }
@@ -620,8 +624,9 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(resources.GetString("DradaVexPdfMissingParameter"));
 
-            byte[] pdfBuffer = new byte[pdfStream.Length];
-            pdfStream.Read(pdfBuffer, 0, (int)pdfBuffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] pdfBuffer = pdfMemoryStream.ToArray();
 
             return RasterizeToImageObjects(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber);
         }
@@ -738,8 +743,9 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(resources.GetString("DradaVexPdfMissingParameter"));
 
-            byte[] pdfBuffer = new byte[pdfStream.Length];
-            pdfStream.Read(pdfBuffer, 0, (int)pdfBuffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] pdfBuffer = pdfMemoryStream.ToArray();
 
             return RasterizeToTiff(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber);
         }

@@ -331,8 +331,9 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 19));
 
-            byte[] pdfBuffer = new byte[pdfStream.Length];
-            pdfStream.Read(pdfBuffer, 0, pdfBuffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] pdfBuffer = pdfMemoryStream.ToArray();
 
             return PdfPageCount(pdfBuffer);
         }
@@ -437,8 +438,9 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 7));
 
-            byte[] pdfBuffer = new byte[pdfStream.Length];
-            pdfStream.Read(pdfBuffer, 0, pdfBuffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] pdfBuffer = pdfMemoryStream.ToArray();
 
             PrintPdf(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber);
         }

@@ -166,8 +166,9 @@ namespace DradaVexPdf
                 throw new DradaVexPdfException("pdfStream");
             }
 
-            byte[] buffer = new byte[pdfStream.Length];
-            pdfStream.Read(buffer, 0, buffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] buffer = pdfMemoryStream.ToArray();
 
             return this.PdfPageCount(buffer);
         }
@@ -224,8 +225,9 @@ namespace DradaVexPdf
                 throw new DradaVexPdfException("pdfStream");
             }
 
-            byte[] buffer = new byte[pdfStream.Length];
-            pdfStream.Read(buffer, 0, buffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] buffer = pdfMemoryStream.ToArray();
 
             this.RaisePageRasterizedEvent(buffer, firstPdfPageNumber, lastPdfPageNumber);
         }
@@ -280,8 +282,9 @@ namespace DradaVexPdf
                 throw new DradaVexPdfException("pdfStream");
             }
 
-            byte[] buffer = new byte[pdfStream.Length];
-            pdfStream.Read(buffer, 0, buffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] buffer = pdfMemoryStream.ToArray();
 
             this.RasterizeToImageFiles(buffer, firstPdfPageNumber, lastPdfPageNumber, outputDirectory, outputFileName);
         }
@@ -336,8 +339,9 @@ namespace DradaVexPdf
                 throw new DradaVexPdfException("pdfStream");
             }
 
-            byte[] buffer = new byte[pdfStream.Length];
-            pdfStream.Read(buffer, 0, buffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] buffer = pdfMemoryStream.ToArray();
 
             this.RasterizeToTiffFile(buffer, firstPdfPageNumber, lastPdfPageNumber, outputFileName);
         }
@@ -395,8 +399,9 @@ namespace DradaVexPdf
                 throw new DradaVexPdfException("pdfStream");
             }
 
-            byte[] buffer = new byte[pdfStream.Length];
-            pdfStream.Read(buffer, 0, buffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] buffer = pdfMemoryStream.ToArray();
 
             return this.RasterizeToImageObjects(buffer, firstPdfPageNumber, lastPdfPageNumber);
         }
@@ -456,8 +461,9 @@ namespace DradaVexPdf
                 throw new DradaVexPdfException("pdfStream");
             }
 
-            byte[] buffer = new byte[pdfStream.Length];
-            pdfStream.Read(buffer, 0, buffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] buffer = pdfMemoryStream.ToArray();
 
             return this.RasterizeToTiff(buffer, firstPdfPageNumber, lastPdfPageNumber);
         }
