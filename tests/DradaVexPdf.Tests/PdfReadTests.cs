@@ -107,16 +107,22 @@ namespace DradaVexPdf.Tests
         }
 
         [Fact]
-        public void PageCountReadsTheWholeStreamWhenEachReadGivesFewBytes()
+        public void EachReaderReadsTheWholeStreamWhenEachReadGivesFewBytes()
         {
             PdfRasterizer rasterizer = new PdfRasterizer();
             rasterizer.SetRdaFilePath(Helpers.Reader);
             PdfPrinter printer = new PdfPrinter();
             printer.SetRdaFilePath(Helpers.Reader);
+            PdfTextExtract textExtract = new PdfTextExtract();
+            textExtract.SetRdaFilePath(Helpers.Reader);
+            PdfImagesExtract imagesExtract = new PdfImagesExtract();
+            imagesExtract.SetRdaFilePath(Helpers.Reader);
             byte[] pdf = File.ReadAllBytes(Helpers.TwoPagePdf());
 
             Assert.Equal(2, rasterizer.PdfPageCount(new TrickleStream(pdf)));
             Assert.Equal(2, printer.PdfPageCount(new TrickleStream(pdf)));
+            Assert.Contains("Second page", textExtract.ExtractText(new TrickleStream(pdf)));
+            Assert.Equal(2, imagesExtract.PdfPageCount(new TrickleStream(pdf)));
         }
 
         /// <summary>A stream that gives at most 100 bytes for each read, as network and buffered streams may.</summary>

@@ -201,8 +201,9 @@ namespace DradaVexPdf
             if (pdfStream == ((null)))
                 throw new DradaVexPdfException(("Error extracting text from PDF - the input pdfStream is null"));
             
-            byte[] pdfBuffer = (new byte[pdfStream.Length]);
-            pdfStream.Read(pdfBuffer, (0), (pdfBuffer.Length));
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] pdfBuffer = pdfMemoryStream.ToArray();
             return ExtractText(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber);
         }
 
@@ -282,8 +283,9 @@ namespace DradaVexPdf
             if (pdfStream == ((null)))
                 throw new DradaVexPdfException(("Error getting PDF page count - the input pdfStream is null"));
 
-            byte[] pdfBuffer = (new byte[pdfStream.Length]);
-            pdfStream.Read(pdfBuffer, (0), (pdfBuffer.Length));
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] pdfBuffer = pdfMemoryStream.ToArray();
             return PdfPageCount(pdfBuffer);
 
         }
@@ -411,8 +413,9 @@ namespace DradaVexPdf
             if (pdfStream == ((null)))
                 throw new DradaVexPdfException(("Error searching text in PDF - the input pdfStream is null"));
 
-            byte[] pdfBuffer = (new byte[pdfStream.Length]);
-            pdfStream.Read(pdfBuffer, (0), (pdfBuffer.Length));
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] pdfBuffer = pdfMemoryStream.ToArray();
             return SearchText(pdfBuffer, text, firstPdfPageNumber, lastPdfPageNumber, matchCase, matchWholeWord);
         }
 

@@ -196,8 +196,9 @@ namespace DradaVexPdf {
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 10));
 
-            byte[] pdfBuffer = new byte[pdfStream.Length];
-            pdfStream.Read(pdfBuffer, 0, pdfBuffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] pdfBuffer = pdfMemoryStream.ToArray();
 
             return PdfPageCount(pdfBuffer);
         }
@@ -325,8 +326,9 @@ namespace DradaVexPdf {
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 0));
 
-            byte[] pdfBuffer = new byte[pdfStream.Length];
-            pdfStream.Read(pdfBuffer, 0, pdfBuffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] pdfBuffer = pdfMemoryStream.ToArray();
 
             RaisePageConvertedToHtmlEvent(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber);
         }
@@ -453,8 +455,9 @@ namespace DradaVexPdf {
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 3));
 
-            byte[] pdfBuffer = new byte[pdfStream.Length];
-            pdfStream.Read(pdfBuffer, 0, pdfBuffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] pdfBuffer = pdfMemoryStream.ToArray();
 
             ConvertToHtmlFiles(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber, outputDirectory, outputFileName);
         }
@@ -573,8 +576,9 @@ namespace DradaVexPdf {
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 7));
 
-            byte[] pdfBuffer = new byte[pdfStream.Length];
-            pdfStream.Read(pdfBuffer, 0, pdfBuffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] pdfBuffer = pdfMemoryStream.ToArray();
 
             return ConvertToHtml(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber);
         }

@@ -123,8 +123,9 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 5));
 
-            byte[] pdfBuffer = new byte[pdfStream.Length];
-            pdfStream.Read(pdfBuffer, 0, pdfBuffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] pdfBuffer = pdfMemoryStream.ToArray();
 
             return PdfPageCount(pdfBuffer);
         }
@@ -238,8 +239,9 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 16));
             
-            byte[] pdfBuffer = new byte[pdfStream.Length];
-            pdfStream.Read(pdfBuffer, 0, pdfBuffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] pdfBuffer = pdfMemoryStream.ToArray();
 
             RaiseImageExtractedEvent(pdfBuffer, firstPdfPageNumber, lastPdfPagePageNumber);
         }
@@ -372,8 +374,9 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 8));
             
-            byte[] pdfBuffer = new byte[pdfStream.Length];
-            pdfStream.Read(pdfBuffer, 0, pdfBuffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] pdfBuffer = pdfMemoryStream.ToArray();
 
             ExtractToImageFiles(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber, outputDirectory, outputFileName);
         }
@@ -499,8 +502,9 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 17));
 
-            byte[] pdfBuffer = new byte[pdfStream.Length];
-            pdfStream.Read(pdfBuffer, 0, pdfBuffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] pdfBuffer = pdfMemoryStream.ToArray();
 
             return ExtractToImageObjects(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber);
         }

@@ -169,8 +169,9 @@ namespace DradaVexPdf
 			{
 				throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 18));
 			}
-			byte[] array = new byte[pdfStream.Length];
-			pdfStream.Read(array, 0, array.Length);
+			MemoryStream pdfMemoryStream = new MemoryStream();
+			pdfStream.CopyTo(pdfMemoryStream);
+			byte[] array = pdfMemoryStream.ToArray();
 			return this.ExtractText(array, firstPdfPageNumber, lastPdfPageNumber);
 		}
 
@@ -212,8 +213,9 @@ namespace DradaVexPdf
 			{
 				throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 18));
 			}
-			byte[] array = new byte[pdfStream.Length];
-			pdfStream.Read(array, 0, array.Length);
+			MemoryStream pdfMemoryStream = new MemoryStream();
+			pdfStream.CopyTo(pdfMemoryStream);
+			byte[] array = pdfMemoryStream.ToArray();
 			return this.PdfPageCount(array);
 		}
 
@@ -266,8 +268,9 @@ namespace DradaVexPdf
 			{
 				throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 13));
 			}
-			byte[] array = new byte[pdfStream.Length];
-			pdfStream.Read(array, 0, array.Length);
+			MemoryStream pdfMemoryStream = new MemoryStream();
+			pdfStream.CopyTo(pdfMemoryStream);
+			byte[] array = pdfMemoryStream.ToArray();
 			return this.SearchText(array, text, firstPdfPageNumber, lastPdfPageNumber, matchCase, matchWholeWord);
 		}
 

@@ -144,8 +144,9 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 18));
 
-            byte[] buffer = new byte[pdfStream.Length];
-            pdfStream.Read(buffer, 0, buffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] buffer = pdfMemoryStream.ToArray();
             return PdfPageCount(buffer);
         }
 
@@ -255,8 +256,9 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 19));
 
-            byte[] pdfBuffer = new byte[pdfStream.Length];
-            pdfStream.Read(pdfBuffer, 0, pdfBuffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] pdfBuffer = pdfMemoryStream.ToArray();
             RaisePageConvertedToHtmlEvent(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber);
         }
 
@@ -381,8 +383,9 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 15));
 
-            byte[] pdfBuffer = new byte[pdfStream.Length];
-            pdfStream.Read(pdfBuffer, 0, pdfBuffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] pdfBuffer = pdfMemoryStream.ToArray();
             ConvertToHtmlFiles(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber, outputDirectory, outputFileName);
         }
 
@@ -496,8 +499,9 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 9));
 
-            byte[] pdfBuffer = new byte[pdfStream.Length];
-            pdfStream.Read(pdfBuffer, 0, pdfBuffer.Length);
+            MemoryStream pdfMemoryStream = new MemoryStream();
+            pdfStream.CopyTo(pdfMemoryStream);
+            byte[] pdfBuffer = pdfMemoryStream.ToArray();
             return ConvertToHtml(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber);
         }
 
