@@ -136,8 +136,7 @@ namespace LanriVia
             if (this.identityBytes == null)
             {
                 this.identityBytes = new byte[16];
-                for (byte i = 0; i < 16; i++)
-                    this.identityBytes[i] = i;
+                RandomNumberGenerator.Create().GetBytes(this.identityBytes);
             }
             return this.identityBytes;
         }

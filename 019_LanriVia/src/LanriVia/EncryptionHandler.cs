@@ -147,10 +147,7 @@ namespace LanriVia
 			if (fileId == null)
 			{
 				fileId = new byte[16];
-				for (byte i = 0; i < 16; i++)
-				{
-					fileId[i] = i;
-				}
+				RandomNumberGenerator.Create().GetBytes(fileId);
 			}
 			return fileId;
 		}
