@@ -9,7 +9,8 @@ namespace LanriVia
     internal class CbcCipher
     {
 
-        /// <summary>Chaining block, initialized with the initialization vector
+        /// <summary>Chaining block, initialized with the initialization vector when decrypting; when encrypting it starts
+    /// at zero, so the buffered initialization vector is itself encrypted into the first output block
     /// </summary>
         private byte[] chainBlock = new byte[16];
 
@@ -50,10 +51,13 @@ namespace LanriVia
                 this.cipher = new BlockCipherCore(BlockCipherCore.KeyVariant.Key256, key);
             }
             System.Array.Copy(iv, 0, this.buffer, 0, iv.Length);
-            System.Array.Copy(iv, 0, this.chainBlock, 0, iv.Length);
             if (encrypt)
             {
                 this.bufferIndex = this.buffer.Length;
+            }
+            else
+            {
+                System.Array.Copy(iv, 0, this.chainBlock, 0, iv.Length);
             }
             this.encrypting = encrypt;
         }
