@@ -34,8 +34,6 @@ namespace LanriVia
 
 		public int CountLines(float width, CanvasStyle style, RenderContext context)
 		{
-			if (context == null)
-				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 11));
 			if (style == null)
 				throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 11));
 			double lineHeight = GetLineHeight(style, context);
