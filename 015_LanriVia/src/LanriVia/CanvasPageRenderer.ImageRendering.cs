@@ -111,7 +111,7 @@ namespace LanriVia
                 totalHeight = imagePdfHeight;
 
             ContainerElement imageElem = imageElement as ContainerElement;
-            if (imageElem.GetChildCount() > 1)
+            if (imageElem != null && imageElem.GetChildCount() > 1)
             {
                 imageElement = ImageFactory.Create(imageElement);
                 imageElem.GetOptions().SetShared(false);
