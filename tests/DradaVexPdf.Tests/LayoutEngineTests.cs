@@ -103,5 +103,28 @@ namespace DradaVexPdf.Tests
             Assert.Equal(new PointF(0, 100), points[0]);
             Assert.Equal(new PointF(100, 50), points[1]);
         }
+
+        [Theory]
+        [InlineData("LanriVia.RepeatingTextElement")]
+        [InlineData("LanriVia.RepeatingCanvas9")]
+        public void AChoiceFieldOnTheDefaultFontKeepsItsStrikeoutAndUnderline(string field)
+        {
+            Type textElement = Library.GetType("LanriVia.TextElement", true);
+            object font = New("LanriVia.CanvasProxy", FormatterServices.GetUninitializedObject(textElement));
+            Call(font, "SetShadowed", true);
+            object factory = FormatterServices.GetUninitializedObject(Library.GetType("LanriVia.ElementFactory", true));
+            factory.GetType().GetField("defaultFont", Any).SetValue(factory, FormatterServices.GetUninitializedObject(textElement));
+            object choice = FormatterServices.GetUninitializedObject(Library.GetType(field, true));
+            Library.GetType("LanriVia.RepeatingElement2", true).GetField("pageEvent", Any).SetValue(choice, font);
+            Library.GetType("LanriVia.CanvasElementBase", true).GetField("element", Any).SetValue(choice, factory);
+
+            // the font is swapped first; the drawing after it needs a page, which there is none of here
+            Assert.Throws<TargetInvocationException>(() => Call(choice, "Bind", new object[] { null }));
+
+            object swapped = choice.GetType().GetProperty("PageEvent").GetValue(choice);
+            Assert.NotSame(font, swapped);
+            Assert.True((bool)Call(swapped, "IsShadowed"));
+            Assert.False((bool)Call(swapped, "IsDashed"));
+        }
     }
 }

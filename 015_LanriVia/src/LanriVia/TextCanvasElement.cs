@@ -171,7 +171,7 @@ namespace LanriVia
 						metrics.SetBold(this.get_Document().IsBold());
 						metrics.SetItalic(this.get_Document().IsItalic());
 						metrics.SetUnderline(this.get_Document().IsUnderline());
-						metrics.SetUnderline(this.get_Document().IsStrikeout());
+						metrics.SetStrikeout(this.get_Document().IsStrikeout());
 						this.set_Document(metrics);
 					}
 				}

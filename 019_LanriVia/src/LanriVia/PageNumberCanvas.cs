@@ -152,7 +152,7 @@ namespace LanriVia
                         proxy.SetClipped(GetContents().IsClipped());
                         proxy.SetStroked(GetContents().IsStroked());
                         proxy.SetDashed(GetContents().IsDashed());
-                        proxy.SetDashed(GetContents().IsShadowed());
+                        proxy.SetShadowed(GetContents().IsShadowed());
                         SetContents(proxy);
                     }
                 }

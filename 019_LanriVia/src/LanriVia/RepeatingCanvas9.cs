@@ -49,7 +49,7 @@ namespace LanriVia
                         canvasProxy.SetClipped(PageEvent.IsClipped());
                         canvasProxy.SetStroked(PageEvent.IsStroked());
                         canvasProxy.SetDashed(PageEvent.IsDashed());
-                        canvasProxy.SetDashed(PageEvent.IsShadowed());
+                        canvasProxy.SetShadowed(PageEvent.IsShadowed());
                         PageEvent = canvasProxy;
                     }
                 }

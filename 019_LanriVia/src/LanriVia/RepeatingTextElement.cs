@@ -50,7 +50,7 @@ namespace LanriVia
                         proxy.SetClipped(this.PageEvent.IsClipped());
                         proxy.SetStroked(this.PageEvent.IsStroked());
                         proxy.SetDashed(this.PageEvent.IsDashed());
-                        proxy.SetDashed(this.PageEvent.IsShadowed());
+                        proxy.SetShadowed(this.PageEvent.IsShadowed());
 
                         this.PageEvent = proxy;
                     }
