@@ -104,6 +104,21 @@ namespace DradaVexPdf.Tests
             Assert.Equal(new PointF(100, 50), points[1]);
         }
 
+        [Fact]
+        public void AnAnchorComparesEqualToItselfSoItsPageCanFindItAgain()
+        {
+            object header = New("LanriVia.PdfCanvas2");
+            SortedList anchors = (SortedList)header.GetType().GetProperty("Anchors").GetValue(header);
+            object anchor = New("LanriVia.CanvasItem", new RectangleF(10, 20, 30, 40), "a", "top", null);
+            object twin = New("LanriVia.CanvasItem", new RectangleF(10, 20, 30, 40), "b", "top", null);
+            anchors.Add(anchor, anchor);
+            anchors.Add(twin, twin);
+
+            Assert.Equal(0, Call(New("LanriVia.CanvasItemComparer"), "Compare", anchor, anchor));
+            Assert.Equal(2, anchors.Count);
+            Assert.True(anchors.ContainsKey(anchor));
+        }
+
         [Theory]
         [InlineData("LanriVia.RepeatingTextElement")]
         [InlineData("LanriVia.RepeatingCanvas9")]
