@@ -264,7 +264,7 @@ namespace LanriVia
 			{
 				throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 2));
 			}
-			if (index >= get_Count() - 1)
+			if (index >= get_Count())
 			{
 				return;
 			}
