@@ -80,7 +80,7 @@ namespace LanriVia
                 height = rendSize.Height;
             }
             float elementHeight = height;
-            addedHeight = elementHeight;
+            addedHeight = Math.Min(addedHeight, elementHeight);
             elementDisplayOptions.Width = elementDisplayOptions.IsEmpty ? width : elementDisplayOptions.Width;
             elementDisplayOptions.Height = addedHeight;
             elementDisplayOptions.Location = topLeft;

@@ -89,7 +89,7 @@ namespace LanriVia
                 renderingCanvasHeight = size.Height;
             }
 
-            useSpace = renderingCanvasHeight;
+            useSpace = Math.Min(useSpace, renderingCanvasHeight);
 
             canvasDestSrcRect.Width = canvasDestSrcRect.IsEmpty ? canvasWidth : canvasDestSrcRect.Width;
             canvasDestSrcRect.Height = useSpace;
