@@ -101,7 +101,7 @@ internal class EntryCollection : EntryCollectionBase, IEntryList, ICollection, I
         }
         base.bal(entry as IElement);
         ArrayElement pl = new ArrayElement(entry as IElement);
-        State.RemoveItem(pl);
+        State.AddItem(pl);
     }
 
     public void Insert(CacheEntry entry)
