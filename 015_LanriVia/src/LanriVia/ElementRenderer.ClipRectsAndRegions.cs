@@ -56,9 +56,9 @@ namespace LanriVia
             GetCache().CurrentPosition();
 
             byte[] types = new byte[typeCount];
-            for (int k = offset; k < typeCount; k += step)
+            for (int k = 0; k < typeCount; k++)
             {
-                byte bt = data[k];
+                byte bt = data[offset + k];
 
                 PathPointType pt = PathPointType.Start;
 
@@ -68,13 +68,13 @@ namespace LanriVia
                     pt |= PathPointType.CloseSubpath;
                 }
 
-                if ((bt & 2) > 0)
+                if ((bt & 6) == 2)
                 {
                     // line
                     pt |= PathPointType.Line;
                 }
 
-                if ((bt & 4) > 0)
+                if ((bt & 6) == 4)
                 {
                     // bezier
                     pt |= PathPointType.Bezier;

@@ -51,13 +51,13 @@ namespace LanriVia
             typeCount = Math.Min( points.Length, data.Length - offset);
             this.State().PrepareShape( );
             types = new byte[typeCount];
-            for(index = offset ; index < typeCount ; index += valueSize)
+            for(index = 0 ; index < typeCount ; index++)
             {
                 type = PathPointType.Start;
-                byte flags = data[index];
+                byte flags = data[offset + index];
                 if (( flags & 1) > 0) type |= PathPointType.CloseSubpath;
-                if (( flags & 2) > 0) type |= PathPointType.Line;
-                if (( flags & 4) > 0) type |= PathPointType.Bezier;
+                if (( flags & 6) == 2) type |= PathPointType.Line;
+                if (( flags & 6) == 4) type |= PathPointType.Bezier;
                 types[index] = (byte) type;
             }
             path = new GraphicsPath( points, types);
