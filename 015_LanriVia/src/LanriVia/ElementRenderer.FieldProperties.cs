@@ -129,7 +129,11 @@ namespace LanriVia
             set
             {
                 if (value == null && document.GetEntry(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.ResolveString("", 13)) != null)
+                {
                     document.RemoveEntry(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.ResolveString("", 13));
+                    textBlock = null;
+                    return;
+                }
 
                 if (textBlock == null)
                 {

@@ -78,6 +78,8 @@ namespace LanriVia {
 			set {
 				if (value == null && dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 2)] != null) {
 					dataStore.RemoveByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 2));
+					this.headerBlock = null;
+					return;
 				}
 				if (this.headerBlock == null) {
 					var element = dataStore[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 2)];
