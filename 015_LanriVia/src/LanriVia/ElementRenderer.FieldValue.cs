@@ -164,6 +164,9 @@ namespace LanriVia {
             Match match = regex.Match(GetFieldPath());
             string path = match.Groups[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("",6)].Value;
             string index = match.Groups[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("",6)].Value;
+            if (path==string.Empty) {
+                path=GetFieldPath();
+            }
             XmlNodeList nodes = pageProvider.GetMetadata().GetDocument().SelectNodes(path);
             int position = index==string.Empty? 0 : int.Parse(index, CultureInfo.InvariantCulture);
             XmlNode node = nodes[position];

@@ -236,6 +236,8 @@ namespace LanriVia
             Match match = regex.Match(GetFooterText());
             string text = match.Groups[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 15)].Value;
             string text2 = match.Groups[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 15)].Value;
+            if (text == string.Empty)
+                text = GetFooterText();
             XmlNodeList xmlNodeList = documentRoot.ContentWriter().ᜀ().ᜀ(text);
 
             int index;

@@ -190,6 +190,11 @@ namespace LanriVia
                 Match match = new Regex("♛").Match(this.FooterText);
                 string nodeName = match.Groups["♛"].Value;
                 string nodeIndexText = match.Groups["✙"].Value;
+                if (nodeName == string.Empty)
+                {
+                    nodeName = this.FooterText;
+                }
+
                 XmlNodeList nodes = this.owner.Cache().NodeFinder[nodeName];
                 int nodeIndex;
                 if (nodeIndexText == string.Empty)

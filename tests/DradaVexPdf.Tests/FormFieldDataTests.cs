@@ -1,0 +1,55 @@
+using System;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Xml;
+using Xunit;
+
+namespace DradaVexPdf.Tests
+{
+    /// <summary>A loaded form field writing its values into the form's XML data, reached through the library's internal classes.</summary>
+    public class FormFieldDataTests
+    {
+        static readonly Assembly Library = typeof(PdfDocumentMargins).Assembly;
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+        static object Blank(string type)
+        {
+            return FormatterServices.GetUninitializedObject(Library.GetType(type, true));
+        }
+
+        static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, Any).SetValue(target, value);
+        }
+
+        static void Ignore(object value)
+        {
+        }
+
+        [Fact]
+        public void ADefaultValueIsWrittenToTheDataNodeNamedByAFieldPathWithoutIndex()
+        {
+            XmlDocument data = new XmlDocument();
+            data.LoadXml("<amount>1</amount>");
+            object loader = Blank("LanriVia.PageXmlLoader");
+            Set(loader, "document", data);
+            object finder = Blank("LanriVia.PageXmlLoader+XmlNodeFinder");
+            Set(finder, "loader", loader);
+            Set(finder, "namespaceManager", new XmlNamespaceManager(data.NameTable));
+            Set(loader, "nodeFinder", finder);
+            object form = Blank("LanriVia.PdfPageTree");
+            Set(form, "xmlLoader", loader);
+
+            object field = Blank("LanriVia.RepeatingCanvasRenderer2");
+            Type fieldType = field.GetType();
+            Set(field, "owner", form);
+            Set(field, "isReady", true);
+            Set(field, "footerBlock", Activator.CreateInstance(Library.GetType("LanriVia.PdfString", true), Any, null, new object[] { "amount" }, null));
+            Set(field, "secondaryAction", Delegate.CreateDelegate(fieldType.GetNestedType("ContentChangedHandler", Any), typeof(FormFieldDataTests).GetMethod("Ignore", BindingFlags.NonPublic | BindingFlags.Static)));
+
+            fieldType.GetProperty("Source", Any).SetValue(field, "42");
+
+            Assert.Equal("42", data.DocumentElement.InnerText);
+        }
+    }
+}
