@@ -260,9 +260,9 @@ namespace LanriVia
 
 			if (selectedIndex > -1)
 			{
-				if (textH * selectedIndex > cr.Height)
+				if (textH * (selectedIndex + 1) > cr.Height)
 				{
-					startIndex = selectedIndex - (int)(cr.Height / textH);
+					startIndex = selectedIndex - (int)(cr.Height / textH - 1f);
 				}
 
 				float top = cr.Height - (selectedIndex - startIndex + 1) * textH - textH * 0.2f;

@@ -202,8 +202,8 @@ namespace LanriVia {
 
 			if (selectedIndex > -1) {
 				// scroll so that the selected entry is visible
-				if (lineHeight * selectedIndex > bounds.Height)
-					firstVisibleIndex = selectedIndex - (int)(bounds.Height / lineHeight);
+				if (lineHeight * (selectedIndex + 1) > bounds.Height)
+					firstVisibleIndex = selectedIndex - (int)(bounds.Height / lineHeight - 1f);
 
 				// highlight rectangle
 				float highlightY = bounds.Height - (selectedIndex - firstVisibleIndex + 1) * lineHeight - lineHeight * 0.2f;

@@ -64,9 +64,9 @@ namespace LanriVia
 			}
 			if (selectedIndex > -1)
 			{
-				if (lineHeight * selectedIndex > bounds.Height)
+				if (lineHeight * (selectedIndex + 1) > bounds.Height)
 				{
-					firstVisible = selectedIndex - (int)(bounds.Height / lineHeight);
+					firstVisible = selectedIndex - (int)(bounds.Height / lineHeight - 1f);
 				}
 				float highlightY = bounds.Height - (selectedIndex - firstVisible + 1) * lineHeight - lineHeight * 0.2f;
 				float highlightX = 1f;
