@@ -72,12 +72,12 @@ namespace LanriVia
 			// borders still draw when backgrounds are off.
 			if (GetCache().FillBrush() != null && renderContext.DrawBackgrounds())
 			{
-				GetCanvas().FillRectangle(GetCache().FillBrush(), bounds);
+				GetCanvas().FillEllipse(GetCache().FillBrush(), bounds);
 			}
 
 			if (GetCache().StrokePen() != null)
 			{
-				GetCanvas().DrawRectangleBorder(GetCache().StrokePen(), bounds);
+				GetCanvas().DrawEllipse(GetCache().StrokePen(), bounds);
 			}
 
 			// Clip is closed under the same clipEnabled test that opened it; the band and

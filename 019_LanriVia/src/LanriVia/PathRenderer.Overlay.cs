@@ -8,7 +8,7 @@ namespace LanriVia
     {
         /// <summary>
         /// Ellipse record: with an active clip path the ellipse only extends that clip; otherwise
-        /// its bounding box is filled and outlined as a rectangle, not as an ellipse.
+        /// the ellipse inside its bounding box is filled and outlined.
         /// </summary>
         private void PaintShape(nint recordPointer)
         {
@@ -54,11 +54,11 @@ namespace LanriVia
             // Fill needs both a brush and renderContext.GetIsDrawn(); the outline needs only a pen.
             if (CurrentState.FillBrush() != null && renderContext.GetIsDrawn())
             {
-                Canvas.FillRectangle(CurrentState.FillBrush(), rectf);
+                Canvas.FillEllipse(CurrentState.FillBrush(), rectf);
             }
             if (CurrentState.StrokePen() != null)
             {
-                Canvas.DrawRectangle(CurrentState.StrokePen(), rectf);
+                Canvas.DrawEllipse(CurrentState.StrokePen(), rectf);
             }
             // Region arrays are reset to null after painting so later records do not inherit them;
             // the text reset pairs with the clipEnabled set above.

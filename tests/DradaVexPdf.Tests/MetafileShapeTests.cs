@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Runtime.InteropServices;
+using System.Runtime.Serialization;
+using Xunit;
+
+namespace DradaVexPdf.Tests
+{
+    /// <summary>Shapes of metafile records played onto a canvas that records the calls it gets.</summary>
+    public class MetafileShapeTests
+    {
+        static readonly Assembly Library = typeof(PdfDocumentMargins).Assembly;
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+        /// <summary>The names of the calls the canvas got, in order.</summary>
+        public static class Log
+        {
+            public static readonly List<string> Calls = new List<string>();
+
+            public static void Record(string call)
+            {
+                Calls.Add(call);
+            }
+        }
+
+        /// <summary>A PDF page canvas whose every drawing call only records its name.</summary>
+        static object RecordingCanvas()
+        {
+            Type canvas = Library.GetType("LanriVia.RenderBase", true);
+            ModuleBuilder module = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("RecordingCanvas"), AssemblyBuilderAccess.Run).DefineDynamicModule("RecordingCanvas");
+            TypeBuilder type = module.DefineType("RecordingCanvas", TypeAttributes.Public, Library.GetType("LanriVia.BrushedImagePainter", true));
+            foreach (MethodInfo method in canvas.GetMethods(Any))
+            {
+                if (!method.IsAbstract)
+                    continue;
+                ParameterInfo[] parameters = method.GetParameters();
+                MethodBuilder body = type.DefineMethod(method.Name, MethodAttributes.Public | MethodAttributes.Virtual | MethodAttributes.HideBySig, method.ReturnType, Array.ConvertAll(parameters, p => p.ParameterType));
+                ILGenerator il = body.GetILGenerator();
+                il.Emit(OpCodes.Ldstr, method.Name);
+                il.Emit(OpCodes.Call, typeof(Log).GetMethod("Record"));
+                if (method.ReturnType != typeof(void))
+                    il.Emit(OpCodes.Ldloc, il.DeclareLocal(method.ReturnType));
+                il.Emit(OpCodes.Ret);
+                type.DefineMethodOverride(body, method);
+            }
+            // never run: the canvas is made without a constructor call
+            type.DefineConstructor(MethodAttributes.Private, CallingConventions.Standard, Type.EmptyTypes).GetILGenerator().Emit(OpCodes.Ret);
+            return FormatterServices.GetUninitializedObject(type.CreateType());
+        }
+
+        [Fact]
+        public void AnEllipseRecordIsFilledAndOutlinedAsAnEllipse()
+        {
+            object context = Activator.CreateInstance(Library.GetType("LanriVia.CanvasSettings", true), true);
+            context.GetType().GetMethod("SetIsDrawn", Any).Invoke(context, new object[] { true });
+            object player = Activator.CreateInstance(Library.GetType("LanriVia.PathRenderer", true), Any, null, new object[] { MetafileType.Emf, context }, null);
+            player.GetType().GetMethod("SetCanvas", Any).Invoke(player, new[] { RecordingCanvas() });
+            object state = player.GetType().GetField("canvasState", Any).GetValue(player);
+            state.GetType().GetField("hdc", Any).SetValue(state, new IntPtr(0x7A11));
+            state.GetType().GetMethod("SetFillBrush", Any).Invoke(state, new object[] { Brushes.Red });
+            state.GetType().GetMethod("SetStrokePen", Any).Invoke(state, new object[] { Pens.Black });
+            IntPtr record = Marshal.AllocHGlobal(16);
+            try
+            {
+                Marshal.Copy(new[] { 10, 20, 110, 70 }, 0, record, 4);
+                Log.Calls.Clear();
+
+                player.GetType().GetMethod("PaintShape", Any).Invoke(player, new object[] { record });
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(record);
+            }
+
+            Assert.Equal(new[] { "FillEllipse", "DrawEllipse" }, Log.Calls.ToArray());
+        }
+    }
+}
