@@ -1,0 +1,27 @@
+using System;
+using System.Reflection;
+using Xunit;
+
+namespace DradaVexPdf.Tests
+{
+    /// <summary>The library's stream filters, reached through their internal classes.</summary>
+    public class StreamFilterTests
+    {
+        static readonly Assembly Library = typeof(PdfDocumentMargins).Assembly;
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+        [Fact]
+        public void FlateDataHeldOneByteACharInAStringDecompressesToTheOriginalBytes()
+        {
+            object filter = Activator.CreateInstance(Library.GetType("LanriVia.FlateStreamFilter", true), true);
+            byte[] original = new byte[256];
+            for (int i = 0; i < original.Length; i++)
+                original[i] = (byte)(i * 7);
+            byte[] packed = (byte[])filter.GetType().GetMethod("Compress", Any).Invoke(filter, new object[] { original });
+            string text = new string(Array.ConvertAll(packed, b => (char)b));
+
+            Assert.Contains(packed, b => b > 127);
+            Assert.Equal(original, (byte[])filter.GetType().GetMethod("DecompressString", Any).Invoke(filter, new object[] { text }));
+        }
+    }
+}
