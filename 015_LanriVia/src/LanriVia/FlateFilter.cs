@@ -108,7 +108,7 @@ namespace LanriVia
 			{
 				throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString(string.Empty, 5));
 			}
-			using (MemoryStream memoryStream = new MemoryStream(Encoding.GetEncoding(28591).GetBytes(input)))
+			using (MemoryStream memoryStream = new MemoryStream(PdfUtilities.ToRawBytes(input)))
 			{
 				using (Stream stream = DecompressStream(memoryStream))
 				{

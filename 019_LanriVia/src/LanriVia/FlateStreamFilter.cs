@@ -96,7 +96,7 @@ namespace LanriVia
 			if (text == null)
 				throw new Exception("Invalid parameter");
 
-			using (MemoryStream textStream = new MemoryStream(System.Text.Encoding.GetEncoding(28591).GetBytes(text)))
+			using (MemoryStream textStream = new MemoryStream(PdfHelper.ToByteArray(text)))
 			using (Stream outStream = DecompressStream(textStream))
 				return PdfHelper.ReadStreamBytes(outStream);
 		}
