@@ -5,25 +5,13 @@ using System.Runtime.Serialization;
 using System.Security.Cryptography;
 using System.Text;
 using Xunit;
+using static DradaVexPdf.Tests.Helpers;
 
 namespace DradaVexPdf.Tests
 {
     /// <summary>The AES chaining and the standard security handler's file identifier, reached through their internal classes.</summary>
     public class EncryptionTests
     {
-        static readonly Assembly Library = typeof(PdfDocumentMargins).Assembly;
-        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
-
-        static object New(string type, params object[] args)
-        {
-            return Activator.CreateInstance(Library.GetType(type, true), Any, null, args, null);
-        }
-
-        static object Call(object target, string method, params object[] args)
-        {
-            return target.GetType().GetMethod(method, Any).Invoke(target, args);
-        }
-
         /// <summary>Encrypts the data as the security handler does: the cipher's whole blocks, then its padded last block.</summary>
         static byte[] Encrypt(byte[] key, byte[] iv, byte[] data)
         {

@@ -3,15 +3,13 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using System.Xml;
 using Xunit;
+using static DradaVexPdf.Tests.Helpers;
 
 namespace DradaVexPdf.Tests
 {
     /// <summary>A loaded form field writing its values into the form's XML data, reached through the library's internal classes.</summary>
     public class FormFieldDataTests
     {
-        static readonly Assembly Library = typeof(PdfDocumentMargins).Assembly;
-        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
-
         static object Blank(string type)
         {
             return FormatterServices.GetUninitializedObject(Library.GetType(type, true));
@@ -44,7 +42,7 @@ namespace DradaVexPdf.Tests
             Type fieldType = field.GetType();
             Set(field, "owner", form);
             Set(field, "isReady", true);
-            Set(field, "footerBlock", Activator.CreateInstance(Library.GetType("LanriVia.PdfString", true), Any, null, new object[] { "amount" }, null));
+            Set(field, "footerBlock", New("LanriVia.PdfString", "amount"));
             Set(field, "secondaryAction", Delegate.CreateDelegate(fieldType.GetNestedType("ContentChangedHandler", Any), typeof(FormFieldDataTests).GetMethod("Ignore", BindingFlags.NonPublic | BindingFlags.Static)));
 
             fieldType.GetProperty("Source", Any).SetValue(field, "42");

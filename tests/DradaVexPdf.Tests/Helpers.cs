@@ -1,12 +1,27 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Text;
 
 namespace DradaVexPdf.Tests
 {
     static class Helpers
     {
+        /// <summary>The library, whose internal classes the tests reach by reflection, and the members they reach.</summary>
+        public static readonly Assembly Library = typeof(PdfDocumentMargins).Assembly;
+        public const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+        public static object New(string type, params object[] args)
+        {
+            return Activator.CreateInstance(Library.GetType(type, true), Any, null, args, null);
+        }
+
+        public static object Call(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethod(method, Any).Invoke(target, args);
+        }
+
         /// <summary>The stand-ins of the library's helper programs, copied beside the tests.</summary>
         public static readonly string Renderer = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DradaVexPdfRenderer.exe");
         public static readonly string Reader = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DradaVexPdfReader.exe");

@@ -7,25 +7,13 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Runtime.Serialization;
 using Xunit;
+using static DradaVexPdf.Tests.Helpers;
 
 namespace DradaVexPdf.Tests
 {
     /// <summary>The layout engine's page regions, margins and metafile drawing, reached through its internal classes.</summary>
     public class LayoutEngineTests
     {
-        static readonly Assembly Library = typeof(PdfDocumentMargins).Assembly;
-        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
-
-        static object New(string type, params object[] args)
-        {
-            return Activator.CreateInstance(Library.GetType(type, true), Any, null, args, null);
-        }
-
-        static object Call(object target, string method, params object[] args)
-        {
-            return target.GetType().GetMethod(method, Any).Invoke(target, args);
-        }
-
         /// <summary>
         /// Lays one text region (Forms) and one link region (Annotations) with the given bounds out on a page
         /// slice 0..800 high and 100..500 wide, and returns the rectangles recorded for each.

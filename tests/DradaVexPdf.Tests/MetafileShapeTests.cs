@@ -7,15 +7,13 @@ using System.Reflection.Emit;
 using System.Runtime.InteropServices;
 using System.Runtime.Serialization;
 using Xunit;
+using static DradaVexPdf.Tests.Helpers;
 
 namespace DradaVexPdf.Tests
 {
     /// <summary>Shapes of metafile records played onto a canvas that records the calls it gets.</summary>
     public class MetafileShapeTests
     {
-        static readonly Assembly Library = typeof(PdfDocumentMargins).Assembly;
-        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-
         /// <summary>The names of the calls the canvas got, in order.</summary>
         public static class Log
         {
@@ -55,21 +53,21 @@ namespace DradaVexPdf.Tests
         [Fact]
         public void AnEllipseRecordIsFilledAndOutlinedAsAnEllipse()
         {
-            object context = Activator.CreateInstance(Library.GetType("LanriVia.CanvasSettings", true), true);
-            context.GetType().GetMethod("SetIsDrawn", Any).Invoke(context, new object[] { true });
-            object player = Activator.CreateInstance(Library.GetType("LanriVia.PathRenderer", true), Any, null, new object[] { MetafileType.Emf, context }, null);
-            player.GetType().GetMethod("SetCanvas", Any).Invoke(player, new[] { RecordingCanvas() });
+            object context = New("LanriVia.CanvasSettings");
+            Call(context, "SetIsDrawn", true);
+            object player = New("LanriVia.PathRenderer", MetafileType.Emf, context);
+            Call(player, "SetCanvas", RecordingCanvas());
             object state = player.GetType().GetField("canvasState", Any).GetValue(player);
             state.GetType().GetField("hdc", Any).SetValue(state, new IntPtr(0x7A11));
-            state.GetType().GetMethod("SetFillBrush", Any).Invoke(state, new object[] { Brushes.Red });
-            state.GetType().GetMethod("SetStrokePen", Any).Invoke(state, new object[] { Pens.Black });
+            Call(state, "SetFillBrush", Brushes.Red);
+            Call(state, "SetStrokePen", Pens.Black);
             IntPtr record = Marshal.AllocHGlobal(16);
             try
             {
                 Marshal.Copy(new[] { 10, 20, 110, 70 }, 0, record, 4);
                 Log.Calls.Clear();
 
-                player.GetType().GetMethod("PaintShape", Any).Invoke(player, new object[] { record });
+                Call(player, "PaintShape", record);
             }
             finally
             {

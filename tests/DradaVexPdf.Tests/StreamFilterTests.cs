@@ -1,15 +1,13 @@
 using System;
 using System.Reflection;
 using Xunit;
+using static DradaVexPdf.Tests.Helpers;
 
 namespace DradaVexPdf.Tests
 {
     /// <summary>The library's stream filters, reached through their internal classes.</summary>
     public class StreamFilterTests
     {
-        static readonly Assembly Library = typeof(PdfDocumentMargins).Assembly;
-        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-
         [Fact]
         public void FlateDataHeldOneByteACharInAStringDecompressesToTheOriginalBytes()
         {
@@ -17,11 +15,11 @@ namespace DradaVexPdf.Tests
             byte[] original = new byte[256];
             for (int i = 0; i < original.Length; i++)
                 original[i] = (byte)(i * 7);
-            byte[] packed = (byte[])filter.GetType().GetMethod("Compress", Any).Invoke(filter, new object[] { original });
+            byte[] packed = (byte[])Call(filter, "Compress", original);
             string text = new string(Array.ConvertAll(packed, b => (char)b));
 
             Assert.Contains(packed, b => b > 127);
-            Assert.Equal(original, (byte[])filter.GetType().GetMethod("DecompressString", Any).Invoke(filter, new object[] { text }));
+            Assert.Equal(original, (byte[])Call(filter, "DecompressString", text));
         }
     }
 }
