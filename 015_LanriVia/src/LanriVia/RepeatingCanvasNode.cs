@@ -47,6 +47,7 @@ namespace LanriVia
                     else if (resolved is ContentBase)
                     {
                         list = new ElementList();
+                        list.Add(contents);
                         dictionary.jp(RepeatingCanvasInPdfPageEventParams.DecodeString("ankivnmra", 13), list);
                     }
                     else

@@ -91,6 +91,7 @@ namespace LanriVia
                 else if (resolved is ContentBuffer)
                 {
                     list = new ElementList();
+                    list.AddElement(contents);
                     page.SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", seed), list);
                 }
                 else
