@@ -167,6 +167,7 @@ namespace LanriVia
 			HeadTable post = this.ReadHeadTable(reader);
 			if (post == null)
 			{
+				post = new HeadTable();
 				float angle = (float)(-Math.Atan2((double)horizontal.CaretSlopeRun, (double)horizontal.CaretSlopeRise));
 				post.SetItalicAngle((float)PdfUtilities.ToDegrees(angle));
 			}

@@ -168,6 +168,7 @@ namespace LanriVia
             FontHeader fontHeader = this.ReadFontHeader(reader);
             if (fontHeader == null)
             {
+                fontHeader = new FontHeader();
                 float angle = (float)(-Math.Atan2(metrics.CaretSlopeRun, metrics.CaretSlopeRise));
                 fontHeader.SetItalicAngle((float)EnumHelper.ToDegrees(angle));
             }

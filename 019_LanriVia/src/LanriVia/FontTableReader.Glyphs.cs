@@ -172,6 +172,7 @@ namespace LanriVia
 			RenderState post = this.ReadEntryHeader(reader);
 			if (post == null)
 			{
+				post = new RenderState();
 				float angle = (float)-Math.Atan2(hhea.shift, hhea.index);
 				post.LineWidth = (float)PdfHelper.RadiansToDegrees(angle);
 			}
