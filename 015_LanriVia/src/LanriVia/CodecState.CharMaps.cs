@@ -218,7 +218,7 @@ namespace LanriVia
 			HeadTable table = new HeadTable();
 			int high = this.ConvertBigEndianBytes(reader.ReadBytes(2));
 			int low = this.ConvertBigEndianBytes(reader.ReadBytes(2));
-			table.ItalicAngle = (low + high) / 16384f;
+			table.ItalicAngle = (short)high + low / 65536f;
 			this.SkipBytes(reader, 4);
 			table.IsFixedPitch = this.ConvertBigEndianBytes(reader.ReadBytes(4)) != 0;
 			return table;

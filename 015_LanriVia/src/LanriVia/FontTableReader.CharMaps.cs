@@ -256,7 +256,7 @@ namespace LanriVia
             FontHeader header = new FontHeader();
             int first = BytesToBigEndianInt32(br.ReadBytes(2));
             int second = BytesToBigEndianInt32(br.ReadBytes(2));
-            header.ᜂ((second + first) / 16384f);
+            header.ᜂ((short)first + second / 65536f);
 
             SkipBytes(br, 4);
             header.ᜂ(BytesToBigEndianInt32(br.ReadBytes(4)) != 0);

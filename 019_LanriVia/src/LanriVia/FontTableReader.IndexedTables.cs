@@ -189,7 +189,7 @@ namespace LanriVia
             RenderState state = new RenderState();
             int first = this.ToBigEndianInt32(A_0.ReadBytes(2));
             int second = this.ToBigEndianInt32(A_0.ReadBytes(2));
-            state.LineWidth = (second + first) / 16384f;
+            state.LineWidth = (short)first + second / 65536f;
             this.SeekRelative(A_0, 4);
             state.Visible = this.ToBigEndianInt32(A_0.ReadBytes(4)) != 0;
             return state;
