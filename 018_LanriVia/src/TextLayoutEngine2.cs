@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Drawing;
+using System.Globalization;
 using DradaVexPdf;
 
 namespace LanriVia
@@ -94,7 +95,7 @@ namespace LanriVia
                             string fontSizeNumber = fontSizeText.Substring(0, fontSizeText.Length - PdfDocumentControl.DecryptString("", stringKey).Length).Trim();
                             try
                             {
-                                fontSize = float.Parse(fontSizeNumber) * 72f / 96f * fontScale;
+                                fontSize = float.Parse(fontSizeNumber, CultureInfo.InvariantCulture) * 72f / 96f * fontScale;
                                 if (fontSize > 2f)
                                 {
                                     fontSize = (int)(fontSize - 2f);
@@ -113,7 +114,7 @@ namespace LanriVia
                             string fontSizeNumber = fontSizeText.Substring(0, fontSizeText.Length - PdfDocumentControl.DecryptString("", stringKey).Length).Trim();
                             try
                             {
-                                fontSize = float.Parse(fontSizeNumber) * fontScale;
+                                fontSize = float.Parse(fontSizeNumber, CultureInfo.InvariantCulture) * fontScale;
                                 if (fontSize > 2f)
                                 {
                                     fontSize = (int)(fontSize - 2f);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Drawing;
+using System.Globalization;
 using DradaVexPdf;
 
 namespace LanriVia
@@ -95,7 +96,7 @@ namespace LanriVia
 							string number = sizeText.Substring(0, sizeText.Length - RepeatingCanvasInPdfPageEventParams.DecodeString("", StringKey).Length).Trim();
 							try
 							{
-								fontSize = AdjustFontSize(float.Parse(number) * 72f / 96f * scale);
+								fontSize = AdjustFontSize(float.Parse(number, CultureInfo.InvariantCulture) * 72f / 96f * scale);
 							}
 							catch
 							{
@@ -106,7 +107,7 @@ namespace LanriVia
 							string number = sizeText.Substring(0, sizeText.Length - RepeatingCanvasInPdfPageEventParams.DecodeString("", StringKey).Length).Trim();
 							try
 							{
-								fontSize = AdjustFontSize(float.Parse(number) * scale);
+								fontSize = AdjustFontSize(float.Parse(number, CultureInfo.InvariantCulture) * scale);
 							}
 							catch
 							{

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Drawing;
+using System.Globalization;
 using DradaVexPdf;
 
 namespace LanriVia
@@ -102,7 +103,7 @@ namespace LanriVia
 							string number = sizeText.Substring(0, sizeText.Length - RepeatingCanvasInPdfPageEventParams.b("", textKey).Length).Trim();
 							try
 							{
-								fontSize = float.Parse(number) * 72f / 96f * scale;
+								fontSize = float.Parse(number, CultureInfo.InvariantCulture) * 72f / 96f * scale;
 								if (fontSize > 2f)
 								{
 									fontSize = (int)(fontSize - 2f);
@@ -121,7 +122,7 @@ namespace LanriVia
 							string number = sizeText.Substring(0, sizeText.Length - RepeatingCanvasInPdfPageEventParams.b("", textKey).Length).Trim();
 							try
 							{
-								fontSize = float.Parse(number) * scale;
+								fontSize = float.Parse(number, CultureInfo.InvariantCulture) * scale;
 								if (fontSize > 2f)
 								{
 									fontSize = (int)(fontSize - 2f);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Drawing;
+using System.Globalization;
 using DradaVexPdf;
 
 namespace LanriVia
@@ -104,7 +105,7 @@ namespace LanriVia
                             string sizeText = style.Substring(0, style.Length - DecodedString().Length).Trim();
                             try
                             {
-                                fontSize = float.Parse(sizeText) * 72f / 96f * scale;
+                                fontSize = float.Parse(sizeText, CultureInfo.InvariantCulture) * 72f / 96f * scale;
                                 if (fontSize > 2f)
                                     fontSize = (int)(fontSize - 2f);
                                 if (fontSize <= 0f)
@@ -119,7 +120,7 @@ namespace LanriVia
                             string sizeText = style.Substring(0, style.Length - DecodedString().Length).Trim();
                             try
                             {
-                                fontSize = float.Parse(sizeText) * scale;
+                                fontSize = float.Parse(sizeText, CultureInfo.InvariantCulture) * scale;
                                 if (fontSize > 2f)
                                     fontSize = (int)(fontSize - 2f);
                                 if (fontSize <= 0f)
