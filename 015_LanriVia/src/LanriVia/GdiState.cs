@@ -469,6 +469,7 @@ namespace LanriVia
 			A_0.cache = this.cache;
 			A_0.hdc = this.hdc;
 			A_0.font = this.font;
+			A_0.fontSpec = this.fontSpec;
 			A_0.brush = this.brush;
 			A_0.pen = this.pen;
 			A_0.clipPath = this.clipPath;

@@ -438,6 +438,7 @@ namespace LanriVia
             target.cache = cache;
             target.hdc = hdc;
             target.textFont = textFont;
+            target.activeFont = activeFont;
             target.fillBrush = fillBrush;
             target.strokePen = strokePen;
             target.clipPath = clipPath;

@@ -1,0 +1,24 @@
+using System.Drawing;
+using Xunit;
+using static DradaVexPdf.Tests.Helpers;
+
+namespace DradaVexPdf.Tests
+{
+    /// <summary>Colour values and the font of a saved drawing state.</summary>
+    public class FontAndColourTests
+    {
+        [Fact]
+        public void RestoringASavedStateBringsBackItsFont()
+        {
+            object saved = New("LanriVia.FontDescriptor", null, 12f, FontStyle.Bold);
+            object state = New("LanriVia.CanvasState");
+            Call(state, "SetActiveFont", saved);
+
+            Call(state, "Push2");
+            Call(state, "SetActiveFont", New("LanriVia.FontDescriptor", null, 8f, FontStyle.Italic));
+            Call(state, "Pop2", -1);
+
+            Assert.Same(saved, Call(state, "ActiveFont"));
+        }
+    }
+}
