@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using Xunit;
 using static DradaVexPdf.Tests.Helpers;
@@ -7,6 +8,21 @@ namespace DradaVexPdf.Tests
     /// <summary>Colour values and the font of a saved drawing state.</summary>
     public class FontAndColourTests
     {
+        [Fact]
+        public void AGrayColourHasTheBlackOfItsDarkness()
+        {
+            object white = New("LanriVia.PdfColor2", 1f);
+            object gray = New("LanriVia.PdfColor2", 0.25f);
+
+            Assert.Equal(new[] { 0f, 0f, 0f, 0f }, Cmyk(white));
+            Assert.Equal(new[] { 0f, 0f, 0f, 0.75f }, Cmyk(gray));
+        }
+
+        static float[] Cmyk(object colour)
+        {
+            return Array.ConvertAll(new[] { "Cyan", "Magenta", "Yellow", "Black" }, name => (float)colour.GetType().GetProperty(name, Any).GetValue(colour));
+        }
+
         [Fact]
         public void RestoringASavedStateBringsBackItsFont()
         {

@@ -187,10 +187,10 @@ namespace LanriVia
 			mG = (byte)(value * 255f);
 			mB = (byte)(value * 255f);
 
-			mC = value;
-			mM = value;
-			mY = value;
-			mK = value;
+			mC = 0.0f;
+			mM = 0.0f;
+			mY = 0.0f;
+			mK = 1.0f - value;
 			mGray = value;
 			mAlpha = 255;
 

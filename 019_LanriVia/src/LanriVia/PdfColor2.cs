@@ -267,10 +267,10 @@ namespace LanriVia
 			red = (byte)(gray * 255f);
 			green = (byte)(gray * 255f);
 			blue = (byte)(gray * 255f);
-			cyan = gray;
-			magenta = gray;
-			yellow = gray;
-			black = gray;
+			cyan = 0f;
+			magenta = 0f;
+			yellow = 0f;
+			black = 1f - gray;
 			brightness = gray;
 			alpha = byte.MaxValue;
 			isSet = true;
