@@ -114,7 +114,7 @@ namespace LanriVia
 				}
 				else if (i == 2)
 				{
-					return new PdfPoint((byte)red, (byte)green, (byte)value);
+					return new PdfPoint((byte)(red * 255f), (byte)(green * 255f), (byte)(value * 255f));
 				}
 			}
 			return result;

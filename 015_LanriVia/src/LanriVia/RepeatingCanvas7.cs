@@ -93,7 +93,7 @@ namespace LanriVia
                 else
                     return result;
 
-                result = new PdfColor2((byte)red, (byte)green, (byte)blue);
+                result = new PdfColor2((byte)(red * 255f), (byte)(green * 255f), (byte)(blue * 255f));
             }
 
             return result;

@@ -114,7 +114,7 @@ namespace LanriVia
                     else
                         return PdfColor.ᜀ();
 
-                    return new PdfColor((byte)red, (byte)green, (byte)blue);
+                    return new PdfColor((byte)(red * 255f), (byte)(green * 255f), (byte)(blue * 255f));
                 }
             }
 

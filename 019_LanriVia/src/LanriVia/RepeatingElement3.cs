@@ -125,7 +125,7 @@ namespace LanriVia
                 return color;
             }
 
-            color = new PdfColor2((byte)red, (byte)green, (byte)blue);
+            color = new PdfColor2((byte)(red * 255f), (byte)(green * 255f), (byte)(blue * 255f));
             return color;
         }
 
