@@ -37,7 +37,7 @@ namespace LanriVia
             }
             else
             {
-                return -1;
+                return itemA == itemB ? 0 : -1;
             }
         }
     }

@@ -164,7 +164,7 @@ namespace LanriVia
 			{
 				return (int)(firstBounds.Width - secondBounds.Width);
 			}
-			return -1;
+			return first == second ? 0 : -1;
 		}
 	}
 	/// <summary>
@@ -191,7 +191,7 @@ namespace LanriVia
 			{
 				return (int)(firstBounds.X - secondBounds.X);
 			}
-			return -1;
+			return first == second ? 0 : -1;
 		}
 	}
 	/// <summary>
@@ -271,7 +271,7 @@ namespace LanriVia
 			{
 				return (int)(0f - firstBounds.Width + secondBounds.Width);
 			}
-			return -1;
+			return first == second ? 0 : -1;
 		}
 	}
 	internal class PageEntry

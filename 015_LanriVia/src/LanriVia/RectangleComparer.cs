@@ -31,7 +31,7 @@ namespace LanriVia
 			{
 				return (int)(-rect.Width + other.Width);
 			}
-			return -1;
+			return first == second ? 0 : -1;
 		}
 	}
 }

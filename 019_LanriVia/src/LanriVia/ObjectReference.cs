@@ -289,7 +289,7 @@ namespace LanriVia
 				if (thisBounds.Height == anotherBounds.Height)
 				{
 				  if (thisBounds.Width == anotherBounds.Width)
-					return -1;
+					return thisElement == anotherElement ? 0 : -1;
 
 				  return (int) (anotherBounds.Width - thisBounds.Width);
 				}

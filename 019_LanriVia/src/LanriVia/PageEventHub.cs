@@ -259,7 +259,7 @@ namespace LanriVia
 			{
 				return (int)(-firstBounds.Width + secondBounds.Width);
 			}
-			return -1;
+			return first == second ? 0 : -1;
 		}
 	}
 

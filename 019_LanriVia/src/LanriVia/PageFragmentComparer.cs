@@ -46,7 +46,7 @@ internal class PageFragmentComparer : IComparer
 				return (int) (-bounds.Width + right.Bounds().Width);
 			}
 
-			return -1;
+			return left == right ? 0 : -1;
 		}
 
 		throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("cmp", 18));

@@ -36,7 +36,7 @@ internal class TextRunComparer : IComparer
 				return (int) (bounds.X - right.Bounds().X);
 			}
 
-			return -1;
+			return left == right ? 0 : -1;
 		}
 
 		throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("cmp", 1));

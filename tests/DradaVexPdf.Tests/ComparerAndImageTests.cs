@@ -1,0 +1,38 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Runtime.Serialization;
+using Xunit;
+using static DradaVexPdf.Tests.Helpers;
+
+namespace DradaVexPdf.Tests
+{
+    /// <summary>The page's sorted item lists, image copies, PNG row filters and corner shifting, reached through their internal classes.</summary>
+    public class ComparerAndImageTests
+    {
+        /// <summary>Each sorted list of a page with an item and a second item of the same bounds.</summary>
+        public static IEnumerable<object[]> PageLists()
+        {
+            RectangleF bounds = new RectangleF(10, 20, 30, 40);
+            yield return new object[] { "Forms", New("LanriVia.LayoutElement", "span", "a", bounds, null, null, null, null, null, null), New("LanriVia.LayoutElement", "span", "b", bounds, null, null, null, null, null, null) };
+            yield return new object[] { "Graphics", New("LanriVia.ContentBox", 1u, bounds, "a"), New("LanriVia.ContentBox", 1u, bounds, "b") };
+            yield return new object[] { "Images", New("LanriVia.PageFragment", 1u, bounds, "a"), New("LanriVia.PageFragment", 1u, bounds, "b") };
+            yield return new object[] { "Destinations", New("LanriVia.PageTextRun", bounds, "a"), New("LanriVia.PageTextRun", bounds, "b") };
+        }
+
+        [Theory]
+        [MemberData(nameof(PageLists))]
+        public void AnItemComparesEqualToItselfSoItsPageListCanFindItAgain(string list, object item, object twin)
+        {
+            object header = New("LanriVia.PdfCanvas2");
+            SortedList items = (SortedList)header.GetType().GetProperty(list).GetValue(header);
+            items.Add(item, item);
+            items.Add(twin, twin);
+
+            Assert.Equal(2, items.Count);
+            Assert.True(items.ContainsKey(item));
+        }
+    }
+}
