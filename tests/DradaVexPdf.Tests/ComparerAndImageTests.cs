@@ -34,5 +34,17 @@ namespace DradaVexPdf.Tests
             Assert.Equal(2, items.Count);
             Assert.True(items.ContainsKey(item));
         }
+
+        [Fact]
+        public void DisposingACopyOfAnImageLeavesTheOriginalItsData()
+        {
+            object image = New("LanriVia.PdfImage2", new MemoryStream(new byte[] { 1, 2, 3 }));
+            MemoryStream written = new MemoryStream();
+
+            Call(Call(image, "Clone"), "Dispose");
+            Call(image, "CopyImageData", written, null);
+
+            Assert.Equal(new byte[] { 1, 2, 3 }, written.ToArray());
+        }
     }
 }

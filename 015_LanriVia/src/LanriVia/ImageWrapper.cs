@@ -363,11 +363,11 @@ namespace LanriVia
         {
             if (this.Source != null)
             {
-                return new ImageWrapper(this.Source);
+                return new ImageWrapper((Image)this.Source.Clone());
             }
             if (this.encodedStream != null)
             {
-                return new ImageWrapper(this.encodedStream)
+                return new ImageWrapper(new MemoryStream(this.encodedStream.ToArray()))
                 {
                     EncodedData = this.EncodedData,
                     bitsPerComponent = this.bitsPerComponent,

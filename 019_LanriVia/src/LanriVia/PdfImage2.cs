@@ -401,12 +401,12 @@ namespace LanriVia
         public override object Clone()
         {
             if (SourceImage != null)
-                return new PdfImage2(SourceImage);
+                return new PdfImage2((Image)SourceImage.Clone());
 
             if (memoryBuffer == null)
                 return null;
 
-            return new PdfImage2(memoryBuffer)
+            return new PdfImage2(new MemoryStream(memoryBuffer.ToArray()))
             {
                 EncodedBytes = EncodedBytes,
                 BitsPerComponent = BitsPerComponent,
