@@ -46,5 +46,17 @@ namespace DradaVexPdf.Tests
 
             Assert.Equal(new byte[] { 1, 2, 3 }, written.ToArray());
         }
+
+        [Fact]
+        public void RowsEncodedWithThePaethFilterDecodeToTheSameBytes()
+        {
+            Type png = Library.GetType("LanriVia.PngFilter", true);
+            byte[] rows = { 10, 20, 30, 40, 50, 60, 5, 90, 15 };
+            object paeth = png.GetField("paethFilter", Any).GetValue(null);
+
+            byte[] encoded = (byte[])png.GetMethod("ProcessRows", Any).Invoke(null, new object[] { rows, 3, paeth, true });
+
+            Assert.Equal(rows, (byte[])png.GetMethod("FilterScanlines", Any).Invoke(null, new object[] { encoded, 3 }));
+        }
     }
 }

@@ -71,7 +71,7 @@ namespace LanriVia
         private static void EncodeRowPaeth(byte[] src, long srcIdx, int bpp, byte[] dst, long dstIdx, int stride)
         {
             long prevIdx = srcIdx - bpp;
-            dst[dstIdx] = 3;
+            dst[dstIdx] = (byte)FilterType.Paeth;
             dstIdx++;
             byte up;
             byte upLeft, left;

@@ -44,7 +44,7 @@ namespace LanriVia
 		private static void PaethFilterRow(byte[] input, long inputPos, int rowLength, byte[] output, long outputPos, int outputRowLength)
 		{
 			long abovePos = inputPos - (long)rowLength;
-			output[outputPos] = 3;
+			output[outputPos] = (byte)PngFilter.FilterType.Paeth;
 			outputPos += 1L;
 			for (int i = 0; i < rowLength; i++)
 			{
