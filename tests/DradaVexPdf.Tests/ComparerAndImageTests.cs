@@ -58,5 +58,17 @@ namespace DradaVexPdf.Tests
 
             Assert.Equal(rows, (byte[])png.GetMethod("FilterScanlines", Any).Invoke(null, new object[] { encoded, 3 }));
         }
+
+        [Fact]
+        public void FourCornersAreShiftedUpByTheHighestOfAllFour()
+        {
+            object layouter = FormatterServices.GetUninitializedObject(Library.GetType("LanriVia.ElementLayouter", true));
+            object[] corners = { new PointF(0, 50), new PointF(10, 40), new PointF(10, 30), new PointF(0, 20) };
+
+            layouter.GetType().GetMethod("NormalizeFourPoints", Any).Invoke(layouter, corners);
+
+            Assert.Equal(new PointF(0, 0), corners[3]);
+            Assert.Equal(new PointF(0, 30), corners[0]);
+        }
     }
 }

@@ -69,7 +69,7 @@ namespace LanriVia
 		public static float MinYOfCorners(PointF first, PointF second, PointF third, PointF fourth)
 		{
 			float b = Math.Min(first.Y, second.Y);
-			float num = Math.Min(second.Y, third.Y);
+			float num = Math.Min(third.Y, fourth.Y);
 			return Math.Min(b, num);
 		}
 		public static float MinYOfPoints(PointF[] points)

@@ -166,7 +166,7 @@ namespace LanriVia
 
         private void NormalizeFourPoints(ref PointF firstPoint, ref PointF secondPoint, ref PointF thirdPoint, ref PointF fourthPoint)
         {
-            float yOffset = PdfHelper.MinYOfThreePoints(firstPoint, secondPoint, thirdPoint, fourthPoint);
+            float yOffset = PdfHelper.MinYOfFourPoints(firstPoint, secondPoint, thirdPoint, fourthPoint);
             firstPoint.Y -= yOffset;
             secondPoint.Y -= yOffset;
             thirdPoint.Y -= yOffset;

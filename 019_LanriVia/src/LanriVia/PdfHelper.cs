@@ -101,9 +101,9 @@ namespace LanriVia
 		}
 
 		
-		public static float MinYOfThreePoints(PointF A_0, PointF A_1, PointF A_2, PointF A_3)
+		public static float MinYOfFourPoints(PointF A_0, PointF A_1, PointF A_2, PointF A_3)
 		{
-			return (float)Math.Min(Math.Min(A_0.Y, A_1.Y), Math.Min(A_1.Y, A_2.Y));
+			return (float)Math.Min(Math.Min(A_0.Y, A_1.Y), Math.Min(A_2.Y, A_3.Y));
 		}
 
 		
