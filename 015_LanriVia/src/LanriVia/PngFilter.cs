@@ -146,10 +146,10 @@ namespace LanriVia
 
         private static void DecodeRowPaeth(byte[] src, long srcIdx, int bpp, byte[] dst, long dstIdx, int stride)
         {
-            long prevIdx = srcIdx - bpp;
+            long prevIdx = dstIdx - stride;
             int col = 0;
             byte up, upLeft, left;
-            while (col < bpp)
+            while (col < stride)
             {
                 if (prevIdx < 0)
                 {
@@ -175,7 +175,7 @@ namespace LanriVia
                 }
                 else
                 {
-                    left = dst[srcIdx - 1];
+                    left = dst[dstIdx - 1];
                 }
 
                 dst[dstIdx] = (byte)(src[srcIdx] + PaethPredictor(left, up, upLeft));
