@@ -398,10 +398,10 @@ namespace LanriVia
         {
             TextFont font;
 
-            if ((this.Document().mn() as FontCollection).FindItem(FontReference.ZapfDingbats) != null)
-                return;
+            font = (this.Document().mn() as FontCollection).FindItem(FontReference.ZapfDingbats);
+            if (font == null)
+                font = this.Document().mn().AddFromFontHandle(FontReference.ZapfDingbats);
 
-            font = this.Document().mn().AddFromFontHandle(FontReference.ZapfDingbats);
             this.RegisterFont(font);
         }
 

@@ -306,11 +306,12 @@ namespace LanriVia
 
 		private void EnsureSymbolFont()
 		{
-			if ((this.Document().Resources as ElementCollection3)[BuiltInFont.ZapfDingbats] == null)
+			FontHandle font = (this.Document().Resources as ElementCollection3)[BuiltInFont.ZapfDingbats];
+			if (font == null)
 			{
-				FontHandle font = this.Document().Resources.AddPrimitive(BuiltInFont.ZapfDingbats);
-				this.RegisterFont(font);
+				font = this.Document().Resources.AddPrimitive(BuiltInFont.ZapfDingbats);
 			}
+			this.RegisterFont(font);
 		}
 
 		public CanvasElement2 GetDefaultFont()
