@@ -28,6 +28,9 @@ namespace LanriVia
             _evenPages = Dereference(item) as PageEventBase;
 
             item = GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.GetString("", 18));
+            _allPages = Dereference(item) as PageEventBase;
+
+            item = GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.GetString("", 18));
             if (item != null)
             {
                 _resources = new ResourceList(Dereference(item) as ElementList);
@@ -55,6 +58,9 @@ namespace LanriVia
 
             item = GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.GetString("", 9));
             _evenPages = resolver.Resolve(item) as PageEventBase;
+
+            item = GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.GetString("", 9));
+            _allPages = resolver.Resolve(item) as PageEventBase;
 
             item = GetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.GetString("", 9));
             if (item != null)
@@ -93,6 +99,12 @@ namespace LanriVia
             {
                 _oddPages = new PageEventBase(other._oddPages);
                 SetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.GetString("", 4), _oddPages);
+            }
+
+            if (other._allPages != null)
+            {
+                _allPages = new PageEventBase(other._allPages);
+                SetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.GetString("", 4), _allPages);
             }
 
             if (other._lastPage != null)

@@ -101,6 +101,8 @@ namespace LanriVia {
 			element = this[RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
 			kids = this.Unwrap(element) as PdfDictionary;
 			element = this[RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
+			outlines = this.Unwrap(element) as PdfDictionary;
+			element = this[RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
 			if (element != null) {
 				texts = new TextCollection(this.Unwrap(element) as ElementList);
 			}
@@ -127,6 +129,8 @@ namespace LanriVia {
 			annotations = writer.ResolveObject(element) as PdfDictionary;
 			element = this[RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
 			kids = writer.ResolveObject(element) as PdfDictionary;
+			element = this[RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
+			outlines = writer.ResolveObject(element) as PdfDictionary;
 			element = this[RepeatingCanvasInPdfPageEventParams.DecodeString("", key)];
 			if (element != null) {
 				if ((list = writer.ResolveObject(element) as ElementList) != null) {
@@ -158,6 +162,10 @@ namespace LanriVia {
 			if (source.annotations != null) {
 				annotations = new PdfDictionary(source.annotations);
 				this.SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("XᢖՉ8_D-Ս", key), (IPdfElement)annotations);
+			}
+			if (source.outlines != null) {
+				outlines = new PdfDictionary(source.outlines);
+				this.SetElementByName(RepeatingCanvasInPdfPageEventParams.DecodeString("", key), (IPdfElement)outlines);
 			}
 			if (source.metadata != null) {
 				metadata = new PdfDictionary(source.metadata);
