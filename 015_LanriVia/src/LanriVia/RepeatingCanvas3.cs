@@ -197,6 +197,7 @@ this.WriteContent();
 internal RectangleF TransformBounds(RectangleF bounds)
 {
 RectangleF pdfRect = bounds;
+if (this.source == null) return pdfRect;
 RepeatingCanvasRenderer renderer = this.source.Renderer() as RepeatingCanvasRenderer;
 renderer.AdvanceRectangle(ref pdfRect);
 PointF location = renderer.TransformPoint(pdfRect.X, pdfRect.Y);

@@ -318,6 +318,10 @@ namespace LanriVia
 		internal RectangleF TransformBounds(RectangleF bounds)
 		{
 			RectangleF result = bounds;
+			if (owner == null)
+			{
+				return result;
+			}
 			ElementLayouter layouter = owner.GetPainter() as ElementLayouter;
 			layouter.MoveToNextLine(ref result);
 			PointF location = layouter.ToPagePoint(result.X, result.Y);
