@@ -6,7 +6,7 @@ using static DradaVexPdf.Tests.Helpers;
 
 namespace DradaVexPdf.Tests
 {
-    /// <summary>The annotations placed on a page, reached through the library's internal classes.</summary>
+    /// <summary>A page's margins and the annotations placed on it, reached through the library's internal classes.</summary>
     public class PageStructureTests
     {
         static object Blank(string type)
@@ -17,6 +17,21 @@ namespace DradaVexPdf.Tests
         static void Set(object target, string field, object value)
         {
             target.GetType().GetField(field, Any).SetValue(target, value);
+        }
+
+        [Fact]
+        public void MarginsGivenToAPageKeepItsContentSizeUpToDate()
+        {
+            object page = Blank("LanriVia.RepeatingCanvas6");
+            Set(page, "document", Blank("LanriVia.ElementWalker"));
+            Set(page, "Box", New("LanriVia.CanvasBox", new SizeF(600, 800)));
+            Set(page, "eventHub", New("LanriVia.Thickness", 10f));
+            object margins = New("LanriVia.Thickness", 20f);
+
+            Call(page, "AttachEventHub", margins);
+            margins.GetType().GetProperty("Left").SetValue(margins, 50f);
+
+            Assert.Equal(530f, (float)Call(page, "GetContentWidth"));
         }
 
         [Fact]

@@ -400,6 +400,7 @@ namespace LanriVia
 
             style.RemoveChangedHandler(new EventHandler(OnStyleChanged));
             style = value;
+            style.AddChangedHandler(new EventHandler(OnStyleChanged));
             RecalculateContentSize();
         }
 
@@ -823,6 +824,7 @@ namespace LanriVia
         private void AttachEventHandlers()
         {
             GetDocument().Canvases().AddChangedHandler(new EventHandler(OnCanvasesChanged));
+            Style().RemoveChangedHandler(new EventHandler(OnStyleChanged));
             Style().AddChangedHandler(new EventHandler(OnStyleChanged));
         }
 

@@ -342,6 +342,7 @@ namespace LanriVia
             }
             this.eventHub.Changed -= new EventHandler(this.OnEventHubChanged);
             this.eventHub = eventHub;
+            this.eventHub.Changed += new EventHandler(this.OnEventHubChanged);
             this.RecalculateSize();
         }
 
@@ -776,6 +777,7 @@ namespace LanriVia
         private void SubscribeEvents()
         {
             this.GetDocument().Metadata.Changed += new EventHandler(this.OnDocumentChanged);
+            this.GetEventHub().Changed -= new EventHandler(this.OnEventHubChanged);
             this.GetEventHub().Changed += new EventHandler(this.OnEventHubChanged);
         }
 
