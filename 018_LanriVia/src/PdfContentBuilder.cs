@@ -493,11 +493,12 @@ namespace LanriVia
         private void EnsureZapfDingbatsFont()
         {
             IFontProvider provider = this.GetDocument().GetFontProvider() as IFontProvider;
-            if (provider.FindStandardFont(StandardFont.ZapfDingbats) == null)
+            IFont x = provider.FindStandardFont(StandardFont.ZapfDingbats);
+            if (x == null)
             {
-                IFont x = this.GetDocument().GetFontProvider().CreateStandardFont(StandardFont.ZapfDingbats);
-                this.ResolveFont(x);
+                x = this.GetDocument().GetFontProvider().CreateStandardFont(StandardFont.ZapfDingbats);
             }
+            this.ResolveFont(x);
         }
 
         /// <summary>
