@@ -100,6 +100,8 @@ namespace LanriVia
 			value = ᡤ(PdfDocumentControl.DecryptString("", seed));
 			headerNode = Unwrap(value) as BaseElement;
 			value = ᡤ(PdfDocumentControl.DecryptString("", seed));
+			sidebarNode = Unwrap(value) as BaseElement;
+			value = ᡤ(PdfDocumentControl.DecryptString("", seed));
 			if (value != null)
 			{
 				linkList = new PdfLinkList(Unwrap(value) as ItemList);
@@ -124,6 +126,8 @@ namespace LanriVia
 			footerNode = registry.ᜂ(value) as BaseElement;
 			value = ᡤ(PdfDocumentControl.DecryptString("", seed));
 			headerNode = registry.ᜂ(value) as BaseElement;
+			value = ᡤ(PdfDocumentControl.DecryptString("", seed));
+			sidebarNode = registry.ᜂ(value) as BaseElement;
 			value = ᡤ(PdfDocumentControl.DecryptString("", seed));
 			if (value != null)
 			{
@@ -159,6 +163,11 @@ namespace LanriVia
 			{
 				footerNode = new BaseElement(source.footerNode);
 				base.ᝮ(PdfDocumentControl.DecryptString("", seed), footerNode);
+			}
+			if (source.sidebarNode != null)
+			{
+				sidebarNode = new BaseElement(source.sidebarNode);
+				base.ᝮ(PdfDocumentControl.DecryptString("", seed), sidebarNode);
 			}
 			if (source.bodyNode != null)
 			{
