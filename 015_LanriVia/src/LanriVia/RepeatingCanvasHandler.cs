@@ -258,6 +258,11 @@ namespace LanriVia
 				ContentElement reference = new ContentElement(header);
 				SetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 1), reference);
 			}
+			if (footer != null && !ContainsKey(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 1)))
+			{
+				ContentElement reference = new ContentElement(footer);
+				SetItem(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 1), reference);
+			}
 			if (document.GetSettings().GetEntry() != null)
 			{
 				AddSettingsEntry();

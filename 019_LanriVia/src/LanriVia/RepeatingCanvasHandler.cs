@@ -212,6 +212,11 @@ namespace LanriVia
                 x = new PageWrapper(canvasObject);
                 this.SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 10), x);
             }
+            if (secondaryObject != null && !ContainsName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 10)))
+            {
+                x = new PageWrapper(secondaryObject);
+                this.SetElementByName(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 10), x);
+            }
             if (this.document.ResourceRef.GetCanvas() != null)
             {
                 this.WriteActionEntry();
