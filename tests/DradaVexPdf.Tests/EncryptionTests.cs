@@ -9,9 +9,19 @@ using static DradaVexPdf.Tests.Helpers;
 
 namespace DradaVexPdf.Tests
 {
-    /// <summary>The AES chaining and the standard security handler's file identifier, reached through their internal classes.</summary>
+    /// <summary>
+    /// The AES chaining and the standard security handler's file identifier, password padding and key, reached through
+    /// their internal classes.
+    /// </summary>
     public class EncryptionTests
     {
+        /// <summary>The 32 bytes that the PDF standard pads passwords with.</summary>
+        static readonly byte[] Padding =
+        {
+            0x28, 0xBF, 0x4E, 0x5E, 0x4E, 0x75, 0x8A, 0x41, 0x64, 0x00, 0x4E, 0x56, 0xFF, 0xFA, 0x01, 0x08,
+            0x2E, 0x2E, 0x00, 0xB6, 0xD0, 0x68, 0x3E, 0x80, 0x2F, 0x0C, 0xA9, 0xFE, 0x64, 0x53, 0x69, 0x7A,
+        };
+
         /// <summary>Encrypts the data as the security handler does: the cipher's whole blocks, then its padded last block.</summary>
         static byte[] Encrypt(byte[] key, byte[] iv, byte[] data)
         {
@@ -49,6 +59,22 @@ namespace DradaVexPdf.Tests
             object other = New("LanriVia.EncryptionHandler", document);
 
             Assert.NotEqual((byte[])Call(one, "GetFileId"), (byte[])Call(other, "GetFileId"));
+        }
+
+        [Fact]
+        public void TheFileKeyIsTheOneAReaderDerivesFromThePasswordPaddedWithTheStandardBytes()
+        {
+            object document = FormatterServices.GetUninitializedObject(Library.GetType("LanriVia.ElementWalker", true));
+            object handler = New("LanriVia.EncryptionHandler", document);
+            Call(handler, "SetKeyStrength", Enum.Parse(Library.GetType("LanriVia.ElementTarget", true), "Key40Bit"));
+            Call(handler, "SetUserPassword", "user");
+
+            byte[] input = Encoding.ASCII.GetBytes("user").Concat(Padding).Take(32)
+                .Concat((byte[])Call(handler, "GetOwnerKey"))
+                .Concat(BitConverter.GetBytes(Convert.ToInt32(Call(handler, "GetPasswordSource"))))
+                .Concat((byte[])Call(handler, "GetFileId")).ToArray();
+            using (MD5 md5 = MD5.Create())
+                Assert.Equal(md5.ComputeHash(input).Take(5), (byte[])Call(handler, "GetEncryptedUserPassword"));
         }
     }
 }
