@@ -10,8 +10,8 @@ using static DradaVexPdf.Tests.Helpers;
 namespace DradaVexPdf.Tests
 {
     /// <summary>
-    /// The AES chaining and the standard security handler's file identifier, password padding and key, reached through
-    /// their internal classes.
+    /// The AES chaining, the standard security handler's file identifier, password padding and key, and the AES key of
+    /// each object, reached through their internal classes.
     /// </summary>
     public class EncryptionTests
     {
@@ -75,6 +75,23 @@ namespace DradaVexPdf.Tests
                 .Concat((byte[])Call(handler, "GetFileId")).ToArray();
             using (MD5 md5 = MD5.Create())
                 Assert.Equal(md5.ComputeHash(input).Take(5), (byte[])Call(handler, "GetEncryptedUserPassword"));
+        }
+
+        [Fact]
+        public void AnAesObjectIsEncryptedWithTheKeyOfItsNumberAndTheStandardSalt()
+        {
+            object handler = Activator.CreateInstance(Library.GetType("LanriVia.PdfSecurityHandler", true), true);
+            Call(handler, "SetCryptMethod", Enum.Parse(Library.GetType("CryptFilterKind", true), "Aes"));
+            byte[] text = Encoding.ASCII.GetBytes("Content of object 7");
+
+            byte[] encrypted = (byte[])Call(handler, "ComputeObjectKey", 7L, text, true);
+
+            byte[] key;
+            using (MD5 md5 = MD5.Create())
+                key = md5.ComputeHash(((byte[])Call(handler, "EncryptionKey")).Concat(new byte[] { 7, 0, 0, 0, 0 }).Concat(Encoding.ASCII.GetBytes("sAlT")).ToArray());
+            using (Aes aes = Aes.Create())
+            using (ICryptoTransform decryptor = aes.CreateDecryptor(key, encrypted.Take(16).ToArray()))
+                Assert.Equal(text, decryptor.TransformFinalBlock(encrypted, 16, encrypted.Length - 16));
         }
     }
 }

@@ -43,7 +43,7 @@ namespace LanriVia
 
 		private CryptFilterKind cryptMethod = CryptFilterKind.Rc4;
 
-		private static readonly byte[] aesSalt = new byte[] { 0, 0, 0, 0 };
+		private static readonly byte[] aesSalt = new byte[] { 115, 65, 108, 84 };
 
 		private RandomNumberGenerator random = RandomNumberGenerator.Create();
 
