@@ -452,9 +452,13 @@ namespace LanriVia
 							i++;
 						}
 					}
-					else if (i < length - 1 && (text[i + 1] == '\r' || text[i + 1] == '\n') && c != text[i + 1])
+					else
 					{
-						i++;
+						builder.Append('\n');
+						if (i < length - 1 && (text[i + 1] == '\r' || text[i + 1] == '\n') && c != text[i + 1])
+						{
+							i++;
+						}
 					}
 				}
 				else

@@ -413,9 +413,13 @@ namespace LanriVia
 						i++;
 					}
 				}
-				else if (pairedLineBreak)
+				else
 				{
-					i++;
+					builder.Append('\n');
+					if (pairedLineBreak)
+					{
+						i++;
+					}
 				}
 				escaped = false;
 			}
