@@ -168,11 +168,11 @@ namespace LanriVia
                 {
                     System.Drawing.RectangleF r = e.PageSettings.PrintableArea;
 
-                    double w = e.PageSettings.Landscape ? r.Height
-                        : r.Width - e.PageSettings.Margins.Left - e.PageSettings.Margins.Right;
+                    double w = (e.PageSettings.Landscape ? r.Height
+                        : r.Width) - e.PageSettings.Margins.Left - e.PageSettings.Margins.Right;
 
-                    double h = e.PageSettings.Landscape ? r.Width
-                        : r.Height - e.PageSettings.Margins.Top - e.PageSettings.Margins.Bottom;
+                    double h = (e.PageSettings.Landscape ? r.Width
+                        : r.Height) - e.PageSettings.Margins.Top - e.PageSettings.Margins.Bottom;
 
                     if ((double)m_repeatingCanvasInPdfPage.Width / m_repeatingCanvasInPdfPage.Height > w / h)
                         h = (double)m_repeatingCanvasInPdfPage.Height / m_repeatingCanvasInPdfPage.Width * w;

@@ -116,8 +116,8 @@ namespace LanriVia
                 {
                     // resize the page image to fit the printable area of the page
                     System.Drawing.RectangleF printableArea = e.PageSettings.PrintableArea;
-                    double width = e.PageSettings.Landscape ? printableArea.Height : printableArea.Width - e.PageSettings.Margins.Left - e.PageSettings.Margins.Right;
-                    double height = e.PageSettings.Landscape ? printableArea.Width : printableArea.Height - e.PageSettings.Margins.Top - e.PageSettings.Margins.Bottom;
+                    double width = (e.PageSettings.Landscape ? printableArea.Height : printableArea.Width) - e.PageSettings.Margins.Left - e.PageSettings.Margins.Right;
+                    double height = (e.PageSettings.Landscape ? printableArea.Width : printableArea.Height) - e.PageSettings.Margins.Top - e.PageSettings.Margins.Bottom;
 
                     // resize to fit on width or height
                     if ((double)this.pageImage.Width / (double)this.pageImage.Height > width / height)

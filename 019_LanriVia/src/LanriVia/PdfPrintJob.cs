@@ -142,8 +142,8 @@ namespace LanriVia
 				{
 					RectangleF printableArea = e.PageSettings.PrintableArea;
 
-					double width = e.PageSettings.Landscape ? printableArea.Height : printableArea.Width - e.PageSettings.Margins.Left - e.PageSettings.Margins.Right;
-                    double height = e.PageSettings.Landscape ? printableArea.Width : printableArea.Height - e.PageSettings.Margins.Top - e.PageSettings.Margins.Bottom;
+					double width = (e.PageSettings.Landscape ? printableArea.Height : printableArea.Width) - e.PageSettings.Margins.Left - e.PageSettings.Margins.Right;
+                    double height = (e.PageSettings.Landscape ? printableArea.Width : printableArea.Height) - e.PageSettings.Margins.Top - e.PageSettings.Margins.Bottom;
 					
 					if ((double)this.pageImage.Width / (double)this.pageImage.Height > width / height)
                         height = (double)this.pageImage.Height / (double)this.pageImage.Width * width;
