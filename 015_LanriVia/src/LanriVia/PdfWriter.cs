@@ -418,7 +418,7 @@ namespace LanriVia
 			}
 			else
 			{
-				xrefStream = currentDictionary as ContentBase;
+				xrefStream = CurrentDictionary as ContentBase;
 			}
 			ElementList index = new ElementList();
 			ScalarElement reference = GetReference((IPdfObject)xrefStream);

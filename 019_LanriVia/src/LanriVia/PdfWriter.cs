@@ -439,7 +439,7 @@ namespace LanriVia
 
         private ContentBuffer BuildXrefStream(long previousXref, long position)
         {
-            ContentBuffer buffer = (reader != null) ? new ContentBuffer() : trailer as ContentBuffer;
+            ContentBuffer buffer = (reader != null) ? new ContentBuffer() : GetPagesRoot() as ContentBuffer;
             ElementList index = new ElementList();
             PdfReference reference = GetOrCreateReference(buffer);
             RegisterObject(position, reference);
