@@ -338,12 +338,15 @@ namespace LanriVia
             {
                 try
                 {
+                    // ending the helper ends the read, which may not be aborted, before the caller frees the buffer
+                    helperProcess.Kill();
                     thrTemp.Abort();
                 }
                 catch
                 {
 
                 }
+                thrTemp.Join();
 
                 throw new Exception(HtmlToPdf.Resources.GetResString("ConversionWriteToPipeException"));
             }
