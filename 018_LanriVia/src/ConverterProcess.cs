@@ -1133,11 +1133,14 @@ namespace LanriVia
             {
                 try
                 {
+                    // ending the child ends the read, which may not be aborted, before the caller frees the buffer
+                    process.Kill();
                     thread.Abort();
                 }
                 catch
                 {
                 }
+                thread.Join();
                 throw new Exception(PdfDocumentControl.DecryptString("", 18));
             }
             if (reader.Failed)

@@ -1087,11 +1087,14 @@ namespace LanriVia
             {
                 try
                 {
+                    // ending the child ends the read, which may not be aborted, before the caller frees the buffer
+                    proc.Kill();
                     thread.Abort();
                 }
                 catch
                 {
                 }
+                thread.Join();
                 throw new Exception(Res.Get(429));
             }
             if (reader.IsFinished())

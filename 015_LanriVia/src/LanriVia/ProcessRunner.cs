@@ -614,11 +614,14 @@ namespace LanriVia
                     //terminate it
                     try
                     {
+                        //ending the child ends the read, which may not be aborted, before the caller frees the buffer
+                        process.Kill();
                         thread.Abort();
                     }
                     catch
                     {
                     }
+                    thread.Join();
                     throw new System.Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.b("", 13));
                 }
                 else

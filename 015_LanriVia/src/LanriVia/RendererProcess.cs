@@ -1313,7 +1313,9 @@ namespace LanriVia
             }
             else
             {
-                try { readdataThread.Abort(); } catch { }
+                // ending the child ends the read, which may not be aborted, before the caller frees the buffer
+                try { HtmlToPdfServiceProcess_.Kill(); readdataThread.Abort(); } catch { }
+                readdataThread.Join();
                 throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("", 2));
             }
         }

@@ -541,11 +541,14 @@ namespace LanriVia
    {
     try
     {
+     // ending the child ends the read, which may not be aborted, before the caller frees the buffer
+     this.process.Kill();
      thread.Abort();
     }
     catch
     {
     }
+    thread.Join();
     throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("",5));
    }
    if (item.Completed())
