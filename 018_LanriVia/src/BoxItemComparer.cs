@@ -34,7 +34,7 @@ namespace LanriVia
 			{
 				return (int)(firstMargin.Width - secondMargin.Width);
 			}
-			return -1;
+			return first == second ? 0 : -1;
 		}
 	}
 }

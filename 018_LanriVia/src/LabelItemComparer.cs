@@ -34,7 +34,7 @@ namespace LanriVia
 			{
 				return (int)(-firstBounds.Width + secondBounds.Width);
 			}
-			return -1;
+			return first == second ? 0 : -1;
 		}
 	}
 }

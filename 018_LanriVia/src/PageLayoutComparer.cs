@@ -26,7 +26,7 @@ namespace LanriVia
 			{
 				return (int)(firstArea.X - secondArea.X);
 			}
-			return -1;
+			return first == second ? 0 : -1;
 		}
 	}
 }

@@ -29,11 +29,11 @@ namespace LanriVia
 			}
 			if (firstStyled && secondStyled)
 			{
-				return -1;
+				return first == second ? 0 : -1;
 			}
 			if (first.Height == second.Height)
 			{
-				return -1;
+				return first == second ? 0 : -1;
 			}
 			return (int)(-(first.Height - second.Height));
 		}

@@ -20,6 +20,9 @@ namespace DradaVexPdf.Tests
             yield return new object[] { "Graphics", New("LanriVia.ContentBox", 1u, bounds, "a"), New("LanriVia.ContentBox", 1u, bounds, "b") };
             yield return new object[] { "Images", New("LanriVia.PageFragment", 1u, bounds, "a"), New("LanriVia.PageFragment", 1u, bounds, "b") };
             yield return new object[] { "Destinations", New("LanriVia.PageTextRun", bounds, "a"), New("LanriVia.PageTextRun", bounds, "b") };
+            yield return new object[] { "Texts", New("LanriVia.LabelItem", bounds, "a"), New("LanriVia.LabelItem", bounds, "b") };
+            object top = Enum.ToObject(Library.GetType("LanriVia.Side", true), 0);
+            yield return new object[] { "Texts", New("LanriVia.TabSegment", 1f, top, bounds, false), New("LanriVia.TabSegment", 1f, top, bounds, false) };
         }
 
         [Theory]

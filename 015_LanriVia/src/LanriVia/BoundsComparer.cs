@@ -38,7 +38,7 @@ namespace LanriVia
 			{
 				return (int)(secondBounds.Width - firstBounds.Width);
 			}
-			return -1;
+			return first == second ? 0 : -1;
 		}
 	}
 }

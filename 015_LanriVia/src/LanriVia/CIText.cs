@@ -145,7 +145,7 @@ namespace LanriVia
 			{
 				return (int)(firstBounds.X - secondBounds.X);
 			}
-			return -1;
+			return first == second ? 0 : -1;
 		}
 	}
 
@@ -177,7 +177,7 @@ namespace LanriVia
 			{
 				return (int)(-firstBounds.Width + secondBounds.Width);
 			}
-			return -1;
+			return first == second ? 0 : -1;
 		}
 	}
 

@@ -34,7 +34,7 @@ namespace LanriVia
 
             if (first is TabSegment)
             {
-                return -1;
+                return first == second ? 0 : -1;
             }
             if (second is TabSegment)
             {
@@ -43,7 +43,7 @@ namespace LanriVia
 
             if (first.SecondaryOrder() == second.SecondaryOrder())
             {
-                return -1;
+                return first == second ? 0 : -1;
             }
             return (int)(-(first.SecondaryOrder() - second.SecondaryOrder()));
         }
