@@ -20,19 +20,19 @@ namespace LanriVia
 
 			if (firstMargin.Y != secondMargin.Y)
 			{
-				return (int)(firstMargin.Y - secondMargin.Y);
+				return Math.Sign(firstMargin.Y - secondMargin.Y);
 			}
 			if (firstMargin.X != secondMargin.X)
 			{
-				return (int)(firstMargin.X - secondMargin.X);
+				return Math.Sign(firstMargin.X - secondMargin.X);
 			}
 			if (firstMargin.Height != secondMargin.Height)
 			{
-				return (int)(firstMargin.Height - secondMargin.Height);
+				return Math.Sign(firstMargin.Height - secondMargin.Height);
 			}
 			if (firstMargin.Width != secondMargin.Width)
 			{
-				return (int)(firstMargin.Width - secondMargin.Width);
+				return Math.Sign(firstMargin.Width - secondMargin.Width);
 			}
 			return first == second ? 0 : -1;
 		}

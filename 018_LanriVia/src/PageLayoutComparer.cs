@@ -20,11 +20,11 @@ namespace LanriVia
 
 			if (firstArea.Y != secondArea.Y)
 			{
-				return (int)(firstArea.Y - secondArea.Y);
+				return Math.Sign(firstArea.Y - secondArea.Y);
 			}
 			if (firstArea.X != secondArea.X)
 			{
-				return (int)(firstArea.X - secondArea.X);
+				return Math.Sign(firstArea.X - secondArea.X);
 			}
 			return first == second ? 0 : -1;
 		}

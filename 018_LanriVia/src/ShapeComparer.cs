@@ -15,7 +15,7 @@ namespace LanriVia
 			LineItem second = (LineItem)y;
 			if (first.Y != second.Y)
 			{
-				return (int)(first.Y - second.Y);
+				return Math.Sign(first.Y - second.Y);
 			}
 			bool firstStyled = first is StyledShape;
 			bool secondStyled = second is StyledShape;
@@ -35,7 +35,7 @@ namespace LanriVia
 			{
 				return first == second ? 0 : -1;
 			}
-			return (int)(-(first.Height - second.Height));
+			return Math.Sign(-(first.Height - second.Height));
 		}
 	}
 }

@@ -39,6 +39,17 @@ namespace DradaVexPdf.Tests
         }
 
         [Fact]
+        public void TwoFormFieldsLessThanAPointApartAreBothKept()
+        {
+            object header = New("LanriVia.PdfCanvas2");
+
+            Call(header, "AddForm", "input", "a", new RectangleF(10, 100.3f, 30, 40), null, null, null, null, null, null);
+            Call(header, "AddForm", "input", "b", new RectangleF(10, 100.8f, 30, 40), null, null, null, null, null, null);
+
+            Assert.Equal(2, ((SortedList)header.GetType().GetProperty("Forms").GetValue(header)).Count);
+        }
+
+        [Fact]
         public void DisposingACopyOfAnImageLeavesTheOriginalItsData()
         {
             object image = New("LanriVia.PdfImage2", new MemoryStream(new byte[] { 1, 2, 3 }));

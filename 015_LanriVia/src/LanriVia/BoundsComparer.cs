@@ -24,19 +24,19 @@ namespace LanriVia
 
 			if (firstBounds.Y != secondBounds.Y)
 			{
-				return (int)(firstBounds.Y - secondBounds.Y);
+				return Math.Sign(firstBounds.Y - secondBounds.Y);
 			}
 			if (firstBounds.X != secondBounds.X)
 			{
-				return (int)(firstBounds.X - secondBounds.X);
+				return Math.Sign(firstBounds.X - secondBounds.X);
 			}
 			if (firstBounds.Height != secondBounds.Height)
 			{
-				return (int)(secondBounds.Height - firstBounds.Height);
+				return Math.Sign(secondBounds.Height - firstBounds.Height);
 			}
 			if (firstBounds.Width != secondBounds.Width)
 			{
-				return (int)(secondBounds.Width - firstBounds.Width);
+				return Math.Sign(secondBounds.Width - firstBounds.Width);
 			}
 			return first == second ? 0 : -1;
 		}

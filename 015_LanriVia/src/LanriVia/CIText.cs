@@ -107,19 +107,19 @@ namespace LanriVia
 			RectangleF secondBounds = second.Bounds();
 			if (firstBounds.Y != secondBounds.Y)
 			{
-				return (int)(firstBounds.Y - secondBounds.Y);
+				return Math.Sign(firstBounds.Y - secondBounds.Y);
 			}
 			if (firstBounds.X != secondBounds.X)
 			{
-				return (int)(firstBounds.X - secondBounds.X);
+				return Math.Sign(firstBounds.X - secondBounds.X);
 			}
 			if (firstBounds.Height != secondBounds.Height)
 			{
-				return (int)(firstBounds.Height - secondBounds.Height);
+				return Math.Sign(firstBounds.Height - secondBounds.Height);
 			}
 			if (firstBounds.Width != secondBounds.Width)
 			{
-				return (int)(firstBounds.Width - secondBounds.Width);
+				return Math.Sign(firstBounds.Width - secondBounds.Width);
 			}
 			return first == second ? 0 : -1;
 		}
@@ -139,11 +139,11 @@ namespace LanriVia
 			RectangleF secondBounds = second.get_Bounds();
 			if (firstBounds.Y != secondBounds.Y)
 			{
-				return (int)(firstBounds.Y - secondBounds.Y);
+				return Math.Sign(firstBounds.Y - secondBounds.Y);
 			}
 			if (firstBounds.X != secondBounds.X)
 			{
-				return (int)(firstBounds.X - secondBounds.X);
+				return Math.Sign(firstBounds.X - secondBounds.X);
 			}
 			return first == second ? 0 : -1;
 		}
@@ -163,19 +163,19 @@ namespace LanriVia
 			RectangleF secondBounds = second.Bounds();
 			if (firstBounds.Y != secondBounds.Y)
 			{
-				return (int)(firstBounds.Y - secondBounds.Y);
+				return Math.Sign(firstBounds.Y - secondBounds.Y);
 			}
 			if (firstBounds.X != secondBounds.X)
 			{
-				return (int)(firstBounds.X - secondBounds.X);
+				return Math.Sign(firstBounds.X - secondBounds.X);
 			}
 			if (firstBounds.Height != secondBounds.Height)
 			{
-				return (int)(-firstBounds.Height + secondBounds.Height);
+				return Math.Sign(-firstBounds.Height + secondBounds.Height);
 			}
 			if (firstBounds.Width != secondBounds.Width)
 			{
-				return (int)(-firstBounds.Width + secondBounds.Width);
+				return Math.Sign(-firstBounds.Width + secondBounds.Width);
 			}
 			return first == second ? 0 : -1;
 		}

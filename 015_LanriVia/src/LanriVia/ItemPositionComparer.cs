@@ -18,22 +18,22 @@ namespace LanriVia
             if (boundingBoxA.Y != boundingBoxB.Y)
             {
                 // top to bottom
-                return (int)(boundingBoxA.Y - boundingBoxB.Y);
+                return Math.Sign(boundingBoxA.Y - boundingBoxB.Y);
             }
             else if (boundingBoxA.X != boundingBoxB.X)
             {
                 // left to right
-                return (int)(boundingBoxA.X - boundingBoxB.X);
+                return Math.Sign(boundingBoxA.X - boundingBoxB.X);
             }
             else if (boundingBoxA.Height != boundingBoxB.Height)
             {
                 // larger height first
-                return (int)(-boundingBoxA.Height + boundingBoxB.Height);
+                return Math.Sign(-boundingBoxA.Height + boundingBoxB.Height);
             }
             else if (boundingBoxA.Width != boundingBoxB.Width)
             {
                 // larger width first
-                return (int)(-boundingBoxA.Width + boundingBoxB.Width);
+                return Math.Sign(-boundingBoxA.Width + boundingBoxB.Width);
             }
             else
             {

@@ -17,19 +17,19 @@ namespace LanriVia
 			RectangleF other = second.GetBounds();
 			if (rect.Y != other.Y)
 			{
-				return (int)(rect.Y - other.Y);
+				return Math.Sign(rect.Y - other.Y);
 			}
 			if (rect.X != other.X)
 			{
-				return (int)(rect.X - other.X);
+				return Math.Sign(rect.X - other.X);
 			}
 			if (rect.Height != other.Height)
 			{
-				return (int)(-rect.Height + other.Height);
+				return Math.Sign(-rect.Height + other.Height);
 			}
 			if (rect.Width != other.Width)
 			{
-				return (int)(-rect.Width + other.Width);
+				return Math.Sign(-rect.Width + other.Width);
 			}
 			return first == second ? 0 : -1;
 		}

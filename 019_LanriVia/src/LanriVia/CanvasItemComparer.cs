@@ -28,22 +28,22 @@ internal class CanvasItemComparer : IComparer
 
 			if (bounds.Y != right.Bounds().Y)
 			{
-				return (int) (bounds.Y - right.Bounds().Y);
+				return Math.Sign(bounds.Y - right.Bounds().Y);
 			}
 
 			if (bounds.X != right.Bounds().X)
 			{
-				return (int) (bounds.X - right.Bounds().X);
+				return Math.Sign(bounds.X - right.Bounds().X);
 			}
 
 			if (bounds.Height != right.Bounds().Height)
 			{
-				return (int) (bounds.Height - right.Bounds().Height);
+				return Math.Sign(bounds.Height - right.Bounds().Height);
 			}
 
 			if (bounds.Width != right.Bounds().Width)
 			{
-				return (int) (bounds.Width - right.Bounds().Width);
+				return Math.Sign(bounds.Width - right.Bounds().Width);
 			}
 
 			return left == right ? 0 : -1;

@@ -29,7 +29,7 @@ namespace LanriVia
 
             if (first.PrimaryOrder() != second.PrimaryOrder())
             {
-                return (int)(first.PrimaryOrder() - second.PrimaryOrder());
+                return Math.Sign(first.PrimaryOrder() - second.PrimaryOrder());
             }
 
             if (first is TabSegment)
@@ -45,7 +45,7 @@ namespace LanriVia
             {
                 return first == second ? 0 : -1;
             }
-            return (int)(-(first.SecondaryOrder() - second.SecondaryOrder()));
+            return Math.Sign(-(first.SecondaryOrder() - second.SecondaryOrder()));
         }
     }
 }

@@ -291,16 +291,16 @@ namespace LanriVia
 				  if (thisBounds.Width == anotherBounds.Width)
 					return thisElement == anotherElement ? 0 : -1;
 
-				  return (int) (anotherBounds.Width - thisBounds.Width);
+				  return Math.Sign(anotherBounds.Width - thisBounds.Width);
 				}
 
-				return (int) (anotherBounds.Height - thisBounds.Height);
+				return Math.Sign(anotherBounds.Height - thisBounds.Height);
 			  }
 
-			  return (int) (thisBounds.X - anotherBounds.X);
+			  return Math.Sign(thisBounds.X - anotherBounds.X);
 			}
 
-			return (int) (thisBounds.Y - anotherBounds.Y);
+			return Math.Sign(thisBounds.Y - anotherBounds.Y);
 		  }
 
 		  throw new Exception(RepeatingCanvasInPdfPageEventParams.DecodeString("َॼޝਸ଎ग", 11));

@@ -28,12 +28,12 @@ internal class TextRunComparer : IComparer
 
 			if (bounds.Y != right.Bounds().Y)
 			{
-				return (int) (bounds.Y - right.Bounds().Y);
+				return Math.Sign(bounds.Y - right.Bounds().Y);
 			}
 
 			if (bounds.X != right.Bounds().X)
 			{
-				return (int) (bounds.X - right.Bounds().X);
+				return Math.Sign(bounds.X - right.Bounds().X);
 			}
 
 			return left == right ? 0 : -1;
