@@ -74,6 +74,17 @@ namespace DradaVexPdf.Tests
         }
 
         [Fact]
+        public void PaethRowsTakeNoUpperLeftByteInTheFirstColumn()
+        {
+            Type png = Library.GetType("LanriVia.PngFilter", true);
+            byte[] rows = { 4, 0, 10, 4, 10, 0, 4, 0, 0 };
+
+            byte[] decoded = (byte[])png.GetMethod("FilterScanlines", Any).Invoke(null, new object[] { rows, 2 });
+
+            Assert.Equal(new byte[] { 0, 10, 10, 10, 10, 10 }, decoded);
+        }
+
+        [Fact]
         public void FourCornersAreShiftedUpByTheHighestOfAllFour()
         {
             object layouter = FormatterServices.GetUninitializedObject(Library.GetType("LanriVia.ElementLayouter", true));

@@ -87,7 +87,7 @@ namespace LanriVia
                     up = src[prevIdx];
                 }
 
-                if (prevIdx < 1)
+                if (col < 1 || prevIdx < 1)
                 {
                     upLeft = 0;
                 }
@@ -160,7 +160,7 @@ namespace LanriVia
                     up = dst[prevIdx];
                 }
 
-                if (prevIdx < 1)
+                if (col < 1 || prevIdx < 1)
                 {
                     upLeft = 0;
                 }

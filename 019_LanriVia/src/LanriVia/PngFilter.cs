@@ -67,7 +67,7 @@ namespace LanriVia
 					above = input[abovePos];
 				}
 				byte upperLeft;
-				if (abovePos < 1L)
+				if (i == 0 || abovePos < 1L)
 				{
 					upperLeft = 0;
 				}
@@ -138,7 +138,7 @@ namespace LanriVia
 					above = output[abovePos];
 				}
 				byte upperLeft;
-				if (abovePos < 1L)
+				if (i == 0 || abovePos < 1L)
 				{
 					upperLeft = 0;
 				}
