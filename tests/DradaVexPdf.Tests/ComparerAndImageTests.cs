@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using System.Runtime.Serialization;
 using Xunit;
 using static DradaVexPdf.Tests.Helpers;
 
@@ -87,7 +86,7 @@ namespace DradaVexPdf.Tests
         [Fact]
         public void FourCornersAreShiftedUpByTheHighestOfAllFour()
         {
-            object layouter = FormatterServices.GetUninitializedObject(Library.GetType("LanriVia.ElementLayouter", true));
+            object layouter = Blank("LanriVia.ElementLayouter");
             object[] corners = { new PointF(0, 50), new PointF(10, 40), new PointF(10, 30), new PointF(0, 20) };
 
             layouter.GetType().GetMethod("NormalizeFourPoints", Any).Invoke(layouter, corners);

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Serialization;
 using System.Security.Cryptography;
 using System.Text;
 using Xunit;
@@ -54,7 +53,7 @@ namespace DradaVexPdf.Tests
         public void EachEncryptedDocumentGetsItsOwnFileIdentifier()
         {
             // A document cannot be set up here, so the handlers belong to a bare one.
-            object document = FormatterServices.GetUninitializedObject(Library.GetType("LanriVia.ElementWalker", true));
+            object document = Blank("LanriVia.ElementWalker");
             object one = New("LanriVia.EncryptionHandler", document);
             object other = New("LanriVia.EncryptionHandler", document);
 
@@ -64,7 +63,7 @@ namespace DradaVexPdf.Tests
         [Fact]
         public void TheFileKeyIsTheOneAReaderDerivesFromThePasswordPaddedWithTheStandardBytes()
         {
-            object document = FormatterServices.GetUninitializedObject(Library.GetType("LanriVia.ElementWalker", true));
+            object document = Blank("LanriVia.ElementWalker");
             object handler = New("LanriVia.EncryptionHandler", document);
             Call(handler, "SetKeyStrength", Enum.Parse(Library.GetType("LanriVia.ElementTarget", true), "Key40Bit"));
             Call(handler, "SetUserPassword", "user");

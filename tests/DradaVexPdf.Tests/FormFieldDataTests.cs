@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using System.Runtime.Serialization;
 using System.Xml;
 using Xunit;
 using static DradaVexPdf.Tests.Helpers;
@@ -10,16 +9,6 @@ namespace DradaVexPdf.Tests
     /// <summary>A loaded form field writing its values into the form's XML data, reached through the library's internal classes.</summary>
     public class FormFieldDataTests
     {
-        static object Blank(string type)
-        {
-            return FormatterServices.GetUninitializedObject(Library.GetType(type, true));
-        }
-
-        static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, Any).SetValue(target, value);
-        }
-
         static void Ignore(object value)
         {
         }

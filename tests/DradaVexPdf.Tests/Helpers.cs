@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Text;
 
 namespace DradaVexPdf.Tests
@@ -20,6 +21,17 @@ namespace DradaVexPdf.Tests
         public static object Call(object target, string method, params object[] args)
         {
             return target.GetType().GetMethod(method, Any).Invoke(target, args);
+        }
+
+        /// <summary>An object of the library's type with no constructor run, for state that a constructor would need a whole document for.</summary>
+        public static object Blank(string type)
+        {
+            return FormatterServices.GetUninitializedObject(Library.GetType(type, true));
+        }
+
+        public static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, Any).SetValue(target, value);
         }
 
         /// <summary>The stand-ins of the library's helper programs, copied beside the tests.</summary>

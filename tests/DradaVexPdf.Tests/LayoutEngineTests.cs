@@ -30,7 +30,7 @@ namespace DradaVexPdf.Tests
 
             Type layouterType = Library.GetType("LanriVia.ElementLayouter", true);
             object layouter = FormatterServices.GetUninitializedObject(layouterType);
-            object page = FormatterServices.GetUninitializedObject(Library.GetType("LanriVia.RepeatingCanvas", true));
+            object page = Blank("LanriVia.RepeatingCanvas");
             page.GetType().GetField("layout", Any).SetValue(page, layouter);
             RectangleF clip = new RectangleF(100, 0, 400, 800);
             foreach (string method in new[] { "LayoutWrappedRuns", "LayoutSimpleRuns" })
@@ -115,9 +115,9 @@ namespace DradaVexPdf.Tests
             Type textElement = Library.GetType("LanriVia.TextElement", true);
             object font = New("LanriVia.CanvasProxy", FormatterServices.GetUninitializedObject(textElement));
             Call(font, "SetShadowed", true);
-            object factory = FormatterServices.GetUninitializedObject(Library.GetType("LanriVia.ElementFactory", true));
+            object factory = Blank("LanriVia.ElementFactory");
             factory.GetType().GetField("defaultFont", Any).SetValue(factory, FormatterServices.GetUninitializedObject(textElement));
-            object choice = FormatterServices.GetUninitializedObject(Library.GetType(field, true));
+            object choice = Blank(field);
             Library.GetType("LanriVia.RepeatingElement2", true).GetField("pageEvent", Any).SetValue(choice, font);
             Library.GetType("LanriVia.CanvasElementBase", true).GetField("element", Any).SetValue(choice, factory);
 

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Runtime.Serialization;
 using Xunit;
 using static DradaVexPdf.Tests.Helpers;
 
@@ -9,16 +8,6 @@ namespace DradaVexPdf.Tests
     /// <summary>A page's margins and the annotations placed on it, reached through the library's internal classes.</summary>
     public class PageStructureTests
     {
-        static object Blank(string type)
-        {
-            return FormatterServices.GetUninitializedObject(Library.GetType(type, true));
-        }
-
-        static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, Any).SetValue(target, value);
-        }
-
         [Fact]
         public void MarginsGivenToAPageKeepItsContentSizeUpToDate()
         {

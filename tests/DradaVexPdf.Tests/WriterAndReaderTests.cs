@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.Serialization;
 using System.Text;
 using Xunit;
 using static DradaVexPdf.Tests.Helpers;
@@ -14,7 +13,7 @@ namespace DradaVexPdf.Tests
         static object Parse(string text)
         {
             // The parser only keeps its file reader, which would need a whole file to be set up.
-            object file = FormatterServices.GetUninitializedObject(Library.GetType("LanriVia.PdfReader", true));
+            object file = Blank("LanriVia.PdfReader");
             object tokens = New("LanriVia.PdfStreamReader", new MemoryStream(Encoding.ASCII.GetBytes(text)));
             object parser = New("LanriVia.PdfParser", file, tokens);
             Call(parser, "JumpToOffset", 0L);
