@@ -5,7 +5,7 @@ using static DradaVexPdf.Tests.Helpers;
 
 namespace DradaVexPdf.Tests
 {
-    /// <summary>Colour values and the font of a saved drawing state.</summary>
+    /// <summary>Colour values, the font of a saved drawing state and the style of a font made from a system font.</summary>
     public class FontAndColourTests
     {
         [Fact]
@@ -35,6 +35,17 @@ namespace DradaVexPdf.Tests
             Call(state, "Pop2", -1);
 
             Assert.Same(saved, Call(state, "ActiveFont"));
+        }
+
+        [Fact]
+        public void ASystemFontKeepsItsStylesInTheFontItCreates()
+        {
+            FontStyle style = FontStyle.Bold | FontStyle.Italic | FontStyle.Underline;
+            object font = Blank("LanriVia.SystemFontSource");
+            Set(font, "font", new Font(FontFamily.GenericSansSerif, 12f, style));
+            Call(font, "SetFontSize", 12f);
+
+            Assert.Equal(style, ((Font)Call(font, "CreateFont")).Style);
         }
     }
 }

@@ -437,9 +437,9 @@ namespace LanriVia
 				return null;
 			FontStyle fontStyle = (FontStyle)this.Metrics().StyleFlags();
 			if (this.IsBold())
-				fontStyle &= FontStyle.Underline;
+				fontStyle |= FontStyle.Underline;
 			if (this.IsItalic())
-				fontStyle &= FontStyle.Strikeout;
+				fontStyle |= FontStyle.Strikeout;
 			return new Font(this.Metrics().FamilyName(), this.Size(), fontStyle);
 		}
 

@@ -447,10 +447,10 @@ namespace LanriVia
             FontStyle style = Font().Style;
 
             if (IsBold())
-                style &= FontStyle.Underline;
+                style |= FontStyle.Underline;
 
             if (IsItalic())
-                style &= FontStyle.Strikeout;
+                style |= FontStyle.Strikeout;
 
             return new Font(Font().Name, Size(), style);
         }

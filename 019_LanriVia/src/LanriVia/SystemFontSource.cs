@@ -443,10 +443,10 @@ namespace LanriVia
                 FontStyle fontStyle = CurrentFont.Style;
 
                 if (IsDirty())
-                    fontStyle &= FontStyle.Underline;
+                    fontStyle |= FontStyle.Underline;
 
                 if (IsLocked())
-                    fontStyle &= FontStyle.Strikeout;
+                    fontStyle |= FontStyle.Strikeout;
 
                 font = new Font(CurrentFont.Name, GetFontSize(), fontStyle);
             }
