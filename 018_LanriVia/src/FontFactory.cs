@@ -123,7 +123,7 @@ namespace LanriVia
 
 			obj = ResolveObject(registry, element.ᡤ(DradaVexPdf.PdfDocumentControl.DecryptString("", 9)));
 			entry = obj as ChildEntry;
-			if (entry.ᜄ() != DradaVexPdf.PdfDocumentControl.DecryptString("", 9))
+			if (entry == null || entry.ᜄ() != DradaVexPdf.PdfDocumentControl.DecryptString("", 9))
 				return null;
 
 			obj = ResolveObject(registry, element.ᡤ(DradaVexPdf.PdfDocumentControl.DecryptString("", 9)));
@@ -138,7 +138,7 @@ namespace LanriVia
 			obj = element.ᡤ(DradaVexPdf.PdfDocumentControl.DecryptString("", 9));
 			noMetrics &= obj == null;
 
-			if (entry.ᜄ() == null || !noMetrics)
+			if (entry == null || entry.ᜄ() == null || !noMetrics)
 				return null;
 
 			try

@@ -103,7 +103,7 @@ namespace LanriVia
 			{
 				fontName = ResolveIndirect(writer, fontDictionary[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7)]) as TextValue;
 
-				if (fontName.Text == DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7))
+				if (TextValue.NotSameValue(fontName, null) && fontName.Text == DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7))
 				{
 					fontName = ResolveIndirect(writer, fontDictionary[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7)]) as TextValue;
 
@@ -113,7 +113,7 @@ namespace LanriVia
 					isStandardFont &= fontDictionary[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7)] == null;
 					isStandardFont &= fontDictionary[DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 7)] == null;
 
-					if (fontName.Text != null & isStandardFont)
+					if (TextValue.NotSameValue(fontName, null) && fontName.Text != null & isStandardFont)
 					{
 						try
 						{
