@@ -11,7 +11,7 @@ namespace LanriVia
         private System.Xml.XmlDocument document;
         private XmlNodeQuery navigator;
         private InfoRegistry registry;
-        private System.Collections.Hashtable streamsByName = null;
+        private System.Collections.Hashtable streamsByName = new System.Collections.Hashtable();
         private PdfWriterBase rootStream = null;
 
         /// <summary>

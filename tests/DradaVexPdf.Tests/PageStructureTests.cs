@@ -1,11 +1,12 @@
 using System;
 using System.Drawing;
+using System.Text;
 using Xunit;
 using static DradaVexPdf.Tests.Helpers;
 
 namespace DradaVexPdf.Tests
 {
-    /// <summary>A page's margins and the annotations placed on it, reached through the library's internal classes.</summary>
+    /// <summary>A page's margins, the annotations placed on it and the form's XML data, reached through the library's internal classes.</summary>
     public class PageStructureTests
     {
         [Fact]
@@ -31,6 +32,15 @@ namespace DradaVexPdf.Tests
             RectangleF bounds = new RectangleF(10, 20, 30, 40);
 
             Assert.Equal(bounds, (RectangleF)Call(annotation, "TransformBounds", bounds));
+        }
+
+        [Fact]
+        public void FormDataStoredAsOneStreamHasNoStreamUnderAName()
+        {
+            object stream = New("LanriVia.ContentBuffer", New("LanriVia.PdfDictionary"), Encoding.UTF8.GetBytes("<xdp><datasets/></xdp>"));
+            object data = New("LanriVia.PageXmlLoader", Blank("LanriVia.PdfWriter"), stream);
+
+            Assert.Null(data.GetType().GetProperty("Item", Any).GetValue(data, new object[] { "datasets" }));
         }
     }
 }

@@ -116,7 +116,7 @@ namespace LanriVia
 
 		private XmlSelector _xml;
 
-		private Hashtable _namedheaders;
+		private Hashtable _namedheaders = new Hashtable();
 
 		private ContentBase _header;
 

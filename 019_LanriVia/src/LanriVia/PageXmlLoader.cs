@@ -84,7 +84,7 @@ namespace LanriVia
 		private XmlDocument document;
 		private XmlNodeFinder nodeFinder;
 		private PdfWriter writer;
-		private Hashtable packets;
+		private Hashtable packets = new Hashtable();
 		private ContentBuffer content;
 
 		internal XmlNodeFinder NodeFinder
