@@ -380,6 +380,7 @@ namespace LanriVia
             var x = new ChoiceField(graphics, bounds, renderer);
             x.Accept(this.GetDocument());
             this.GetElementList().Add(x);
+            this.RenderIfClosed(x);
             this.UpdateCountEntry();
 
             return x;

@@ -6,7 +6,7 @@ using static DradaVexPdf.Tests.Helpers;
 
 namespace DradaVexPdf.Tests
 {
-    /// <summary>A page's margins, the annotations placed on it and the form's XML data, reached through the library's internal classes.</summary>
+    /// <summary>A page's margins, the annotations and fields placed on it and the form's XML data, reached through the library's internal classes.</summary>
     public class PageStructureTests
     {
         [Fact]
@@ -32,6 +32,23 @@ namespace DradaVexPdf.Tests
             RectangleF bounds = new RectangleF(10, 20, 30, 40);
 
             Assert.Equal(bounds, (RectangleF)Call(annotation, "TransformBounds", bounds));
+        }
+
+        [Fact]
+        public void ASignatureFieldAddedAfterTheFieldsWereRenderedIsRenderedAtOnce()
+        {
+            object document = Blank("LanriVia.ElementWalker");
+            object fields = Blank("LanriVia.ElementFactory");
+            Set(fields, "walker", document);
+            Set(fields, "ElementMap", New("LanriVia.PdfDictionary"));
+            Call(fields, "Render");
+
+            // the entry names of the field dictionary are empty here, so adding may stop once the field is listed
+            Record.Exception(() => Call(fields, "AddPageEventCanvas", Blank("LanriVia.RepeatingCanvas6"), new RectangleF(10, 20, 30, 40),
+                New("LanriVia.RepeatingCanvasPageEvent", document, null)));
+            object field = Call(Call(fields, "ElementList"), "GetElementAt", 0);
+
+            Assert.True((bool)field.GetType().GetProperty("IsAbsolute").GetValue(field));
         }
 
         [Fact]

@@ -279,6 +279,7 @@ namespace LanriVia
             TemplateElement markdownTextElement = new TemplateElement(textStyle, layoutRectangle, markdownText);
             markdownTextElement.AttachLayer(Document());
             Elements().awz(markdownTextElement);
+            PrepareElement(markdownTextElement);
             SetTemplateEntry();
             return markdownTextElement;
         }

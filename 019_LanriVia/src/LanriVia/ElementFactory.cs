@@ -219,6 +219,7 @@ namespace LanriVia
 			CanvasElement canvas = new CanvasElement(A_0, A_1, A_2);
 			canvas.DetachHandler(this.Document());
 			this.ElementList().InsertElement(canvas);
+			this.EnableIfRendered(canvas);
 			this.ClearFlags();
 			return canvas;
 		}
