@@ -61,7 +61,7 @@ namespace LanriVia
             {
                 totalHeight = layout.abt().Height;
             }
-            height = totalHeight;
+            height = Math.Min(height, totalHeight);
             bounds.Width = (bounds.IsEmpty ? width : bounds.Width);
             bounds.Height = height;
             bounds.Location = location;

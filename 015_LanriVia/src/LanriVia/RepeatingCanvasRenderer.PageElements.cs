@@ -74,7 +74,7 @@ namespace LanriVia
             if(size.Height <= 0)
                 canvasSize = repeatingCanvas.oe();
             float height = size.Height > 0 ? size.Height : canvasSize.Height;
-            availableHeight = height;
+            availableHeight = Math.Min(availableHeight, height);
 
             bounds.Width = bounds.IsEmpty ? canvasWidth : bounds.Width;
             bounds.Height = availableHeight;
