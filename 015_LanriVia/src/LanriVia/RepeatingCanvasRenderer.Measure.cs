@@ -39,8 +39,6 @@ namespace LanriVia
 		
 		public int CountPages(float height, TextFont font, RenderContext renderContext)
 		{
-			if (renderContext == null)
-				throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 14));
 			if (font == null)
 				throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 14));
 			
