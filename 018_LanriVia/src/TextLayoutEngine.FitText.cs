@@ -143,7 +143,7 @@ namespace LanriVia
 				A_3.SetLayoutArea(new RectangleF(A_0.X, A_0.Y, A_0.Width, Math.Min(A_0.Height, this.GetAvailableHeight(A_0.Y))));
 			}
 			PageGraphics graphics = GetCurrentGraphics() as PageGraphics;
-			if (graphics != null)
+			if (graphics != null && A_3 != null)
 			{
 				A_3.SetPageIndex(this.resources.GetPages().IndexOf(graphics));
 			}
@@ -205,7 +205,7 @@ namespace LanriVia
 					A_5.SetLayoutArea(new RectangleF(A_0.X, A_0.Y, A_0.Width, Math.Min(A_0.Height, this.GetAvailableHeight(A_0.Y))));
 				}
 				PageGraphics graphics = GetCurrentGraphics() as PageGraphics;
-				if (graphics != null)
+				if (graphics != null && A_5 != null)
 				{
 					A_5.SetPageIndex(this.resources.GetPages().IndexOf(graphics));
 				}

@@ -107,6 +107,23 @@ namespace DradaVexPdf.Tests
             Assert.True(anchors.ContainsKey(anchor));
         }
 
+        [Fact]
+        public void GlyphsAreDrawnOnAPageWithoutARenderContext()
+        {
+            object page = Blank("LanriVia.RepeatingCanvas6");
+            object document = Blank("LanriVia.ElementWalker");
+            Set(page, "document", document);
+            Set(page, "Box", New("LanriVia.CanvasBox", new SizeF(600, 800)));
+            Set(page, "eventHub", New("LanriVia.Thickness", 10f));
+            object layouter = New("LanriVia.ElementLayouter", document, page);
+            object font = New("LanriVia.CanvasProxy", Blank("LanriVia.TextElement"));
+
+            object drawn = layouter.GetType().GetMethod("RenderContent", Any).Invoke(layouter, new object[]
+                { new RectangleF(10, 20, 300, 40), null, new ushort[0], true, font, null, RectangleF.Empty, true });
+
+            Assert.Equal(string.Empty, drawn);
+        }
+
         [Theory]
         [InlineData("LanriVia.RepeatingTextElement")]
         [InlineData("LanriVia.RepeatingCanvas9")]

@@ -286,7 +286,7 @@ namespace LanriVia
             if (context != null)
                 context.SetRenderedBounds(new RectangleF(bounds.X, bounds.Y, bounds.Width, Math.Min(bounds.Height, this.GetVerticalOffset(bounds.Y))));
             AnnotationParent parent = this.Canvas() as AnnotationParent;
-            if (parent != null)
+            if (parent != null && context != null)
                 context.SetRenderedPageIndex(this.layoutContext.GetPages().IndexOf(parent));
             if (this.HasVisibleArea(clipRectangle, context))
                 this.ApplyPageState(context);
@@ -358,7 +358,7 @@ namespace LanriVia
                     context.SetRenderedBounds(new RectangleF(bounds.X, bounds.Y, bounds.Width, Math.Min(bounds.Height, this.GetVerticalOffset(bounds.Y))));
 
                 AnnotationParent parent = this.Canvas() as AnnotationParent;
-                if (parent != null)
+                if (parent != null && context != null)
                     context.SetRenderedPageIndex(this.layoutContext.GetPages().IndexOf(parent));
             }
             finally

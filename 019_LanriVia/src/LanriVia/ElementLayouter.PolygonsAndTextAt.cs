@@ -59,7 +59,7 @@ namespace LanriVia
 
 				CanvasContext canvasContext = Layout as CanvasContext;
 
-				if (canvasContext != null)
+				if (canvasContext != null && context != null)
 					context.SetCurrentPage(pageState.Pages.IndexOf(canvasContext));
 
 				return result;
