@@ -8,7 +8,7 @@ using static DradaVexPdf.Tests.Helpers;
 
 namespace DradaVexPdf.Tests
 {
-    /// <summary>The page's sorted item lists, image copies, PNG row filters and corner shifting, reached through their internal classes.</summary>
+    /// <summary>The page's sorted item lists, a sorted map, image copies, PNG row filters and corner shifting, reached through their internal classes.</summary>
     public class ComparerAndImageTests
     {
         /// <summary>Each sorted list of a page with an item and a second item of the same bounds.</summary>
@@ -46,6 +46,16 @@ namespace DradaVexPdf.Tests
             Call(header, "AddForm", "input", "b", new RectangleF(10, 100.8f, 30, 40), null, null, null, null, null, null);
 
             Assert.Equal(2, ((SortedList)header.GetType().GetProperty("Forms").GetValue(header)).Count);
+        }
+
+        [Fact]
+        public void ASortedMapFindsTheIndexOfANullValue()
+        {
+            object map = New("LanriVia.SortedArrayMap", 4);
+            Call(map, "Add", "a", 1);
+            Call(map, "Add", "b", null);
+
+            Assert.Equal(1, Call(map, "IndexOfValue", new object[] { null }));
         }
 
         [Fact]

@@ -383,7 +383,7 @@ namespace LanriVia
 
 			while (enumerator.MoveNext())
 			{
-				if (enumerator.Value.Equals(value))
+				if (object.Equals(enumerator.Value, value))
 				{
 					foundKey = enumerator.Key;
 					break;

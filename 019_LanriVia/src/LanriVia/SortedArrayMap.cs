@@ -237,7 +237,7 @@ namespace LanriVia
             enumerator.Reset();
             while (enumerator.MoveNext())
             {
-                if (enumerator.Value.Equals(value))
+                if (object.Equals(enumerator.Value, value))
                 {
                     foundKey = enumerator.Key;
                     break;
