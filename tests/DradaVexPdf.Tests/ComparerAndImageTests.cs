@@ -8,7 +8,7 @@ using static DradaVexPdf.Tests.Helpers;
 
 namespace DradaVexPdf.Tests
 {
-    /// <summary>The page's sorted item lists, a sorted map, image copies, PNG row filters and corner shifting, reached through their internal classes.</summary>
+    /// <summary>The page's sorted item lists, a sorted map, a transform's scaling, image copies, PNG row filters and corner shifting, reached through their internal classes.</summary>
     public class ComparerAndImageTests
     {
         /// <summary>Each sorted list of a page with an item and a second item of the same bounds.</summary>
@@ -56,6 +56,20 @@ namespace DradaVexPdf.Tests
             Call(map, "Add", "b", null);
 
             Assert.Equal(1, Call(map, "IndexOfValue", new object[] { null }));
+        }
+
+        [Fact]
+        public void ATransformReportsTheProductOfItsScalings()
+        {
+            object transform = New("LanriVia.TransformMatrix");
+            Assert.Equal(1f, Call(transform, "ScaleX"));
+
+            var scale = transform.GetType().GetMethod("Scale", new[] { typeof(float), typeof(float) });
+            scale.Invoke(transform, new object[] { 3f, 3f });
+            scale.Invoke(transform, new object[] { 3f, 3f });
+
+            Assert.Equal(9f, Call(transform, "ScaleX"));
+            Assert.Equal(9f, Call(transform, "ScaleY"));
         }
 
         [Fact]

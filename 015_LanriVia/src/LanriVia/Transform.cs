@@ -23,8 +23,8 @@ namespace LanriVia
     private float m_offsetY;
     private float m_offsetXR;
     private float m_offsetYR;
-    private float m_scalingX;
-    private float m_scalingY;
+    private float m_scalingX = 1f;
+    private float m_scalingY = 1f;
 
     /// <summary>
     /// The rotation, in degrees
@@ -80,8 +80,8 @@ namespace LanriVia
 
       m_matrix.Multiply(matrix);
 
-      m_scalingX += x;
-      m_scalingY += y;
+      m_scalingX *= x;
+      m_scalingY *= y;
     } // Scale
 
     /// <summary>

@@ -8,9 +8,9 @@ namespace LanriVia
 
 		private float offsetY;
 
-		private float scaleX;
+		private float scaleX = 1f;
 
-		private float scaleY;
+		private float scaleY = 1f;
 
 		private float rotation;
 
@@ -85,8 +85,8 @@ namespace LanriVia
 		{
 			System.Drawing.Drawing2D.Matrix scaling = new System.Drawing.Drawing2D.Matrix(x, 0f, 0f, y, 0f, 0f);
 			matrix.Multiply(scaling);
-			scaleX += x;
-			scaleY += y;
+			scaleX *= x;
+			scaleY *= y;
 		}
 
 		public void Scale(System.Drawing.SizeF size)
