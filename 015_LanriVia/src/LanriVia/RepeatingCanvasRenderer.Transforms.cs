@@ -144,7 +144,7 @@ namespace LanriVia
             if ( null == s )
                 throw new Exception( "s string is null" );
 
-            return System.Text.RegularExpressions.Regex.Replace(s, "/class=\".*?\"/", string.Empty);
+            return System.Text.RegularExpressions.Regex.Replace(s, "class=\".*?\"", string.Empty);
         }
 
         // converts the specified point to PDF points
