@@ -50,6 +50,36 @@ namespace DradaVexPdf.Tests
             return FormatterServices.GetUninitializedObject(type.CreateType());
         }
 
+        /// <summary>The arguments of the drawing calls a layouter announces, each call then taken as done.</summary>
+        static readonly List<object[]> Announced = new List<object[]>();
+
+        static void Announce(object sender, object arguments)
+        {
+            Announced.Add((object[])Call(arguments, "GetArguments"));
+            Call(arguments, "SetChanged", true);
+        }
+
+        [Fact]
+        public void AWatermarkRunsAlongTheDiagonalOfTheInnerArea()
+        {
+            object page = Blank("LanriVia.RepeatingCanvas");
+            Set(page, "bounds", new RectangleF(0, 0, 400, 300));
+            object layouter = Blank("LanriVia.ElementLayouter");
+            Set(layouter, "layoutState", page);
+            Type handler = Library.GetType("LanriVia.PageEventHandler", true);
+            Set(layouter, "changeHandler", Delegate.CreateDelegate(handler, typeof(MetafileShapeTests).GetMethod("Announce", Any)));
+            object courier = Blank("LanriVia.CourierFont");
+            Library.GetType("LanriVia.CanvasElement2", true).GetField("fontSize", Any).SetValue(courier, 12f);
+            object font = New("LanriVia.CanvasProxy", courier);
+            Announced.Clear();
+
+            Call(layouter, "DrawRotatedText", "Draft", font);
+
+            // the diagonal of a 400 x 300 area makes 36.87 degrees with its width (cosine 400 / 500); the context keeps the rotation as its depth
+            object context = Assert.Single(Announced)[3];
+            Assert.Equal(-36.87f, (float)Call(context, "GetCanvasDepth"), 2);
+        }
+
         [Fact]
         public void AnEllipseRecordIsFilledAndOutlinedAsAnEllipse()
         {

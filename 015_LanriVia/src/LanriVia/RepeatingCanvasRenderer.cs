@@ -378,7 +378,7 @@ namespace LanriVia
             float height = InnerHeight;
             float diagonal = (float)System.Math.Sqrt((double)(width * width + height * height));
             float scale = diagonal / textSize.Width;
-            float angle = (float)(-PdfUtilities.ToDegrees((float)System.Math.Cos((double)(float)PdfUtilities.ToRadians(Width / diagonal))));
+            float angle = (float)(-PdfUtilities.ToDegrees((float)System.Math.Acos((double)(width / diagonal))));
             font.SetSize(24.0f);
 
             RenderContext renderContext = this.layoutContext.CreateRenderContext();

@@ -41,8 +41,8 @@ namespace LanriVia
 
             //calc the angle off line and text
             //cosine = cathethus adjacent / hypothenuse
-            angle = (float)PdfHelper.DegreesToRadians(ContentWidth / diagonal);
-            angle = (float)-PdfHelper.RadiansToDegrees((float)Math.Cos(angle));
+            angle = (float)Math.Acos(width / diagonal);
+            angle = (float)-PdfHelper.RadiansToDegrees(angle);
 
 
             //set the font size
