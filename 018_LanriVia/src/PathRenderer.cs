@@ -241,7 +241,7 @@ namespace LanriVia
 			{
 				return;
 			}
-			Point[] points = this.ReadPointArray(record, pointCount, ref offset, compactPoints);
+			Point[] points = this.ReadPointArray(record, pointCount, ref offset, !compactPoints);
 			int firstPoint = 0;
 			GraphicsPath graphicsPath = new GraphicsPath(this.State().PolyFillMode());
 			for (int i = 0; i < polygonCount; i++)

@@ -173,7 +173,7 @@ namespace LanriVia
             GetCache().SetPolyFillMode(fillMode);
         }
 
-        private void ReplayPolyPath(byte[] data, bool compactPoints)
+        private void ReplayPolyPath(byte[] data, bool isInt32)
         {
             if (data == null)
                 throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 2));
@@ -190,12 +190,12 @@ namespace LanriVia
             if (polygonCount < 0 || pointCount < 0 || polygonCount > remaining / intSize)
                 return;
             remaining -= polygonCount * intSize;
-            int pointSize = compactPoints ? 2 * sizeof(short) : 2 * intSize;
+            int pointSize = isInt32 ? 2 * intSize : 2 * sizeof(short);
             if (pointCount > remaining / pointSize)
                 return;
 
             int[] polygonPointCounts = ReadIntArray(data, polygonCount, ref offset);
-            Point[] points = ReadPointArray(data, pointCount, ref offset, compactPoints);
+            Point[] points = ReadPointArray(data, pointCount, ref offset, isInt32);
 
             int pointIndex = 0;
             GraphicsPath path = new GraphicsPath(GetCache().PolyFillMode());

@@ -236,7 +236,7 @@ namespace LanriVia
 			this.GetState().Set(polygon_fill_mode);
 		}
 
-		private void DrawPathRecords(byte[] emf_record_data, bool is_16bit)
+		private void DrawPathRecords(byte[] emf_record_data, bool is_32bit)
 		{
 			if (emf_record_data == null)
 				throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 1));
@@ -253,13 +253,13 @@ namespace LanriVia
 			int num_points = BitConverter.ToInt32(emf_record_data, pos);
 			pos += int_size;
 
-			long point_size = is_16bit ? 4L : 8L;
+			long point_size = is_32bit ? 8L : 4L;
 			if (num_polygons < 0 || num_points < 0 ||
 				(long)num_polygons * int_size + (long)num_points * point_size > (long)emf_record_data.Length - pos)
 				throw new Exception(DradaVexPdf.RepeatingCanvasInPdfPageEventParams.DecodeString("", 1));
 
 			int[] polygon_point_counts = this.ReadInt32Array(emf_record_data, num_polygons, ref pos);
-			Point[] all_points = this.ReadPoints(emf_record_data, num_points, ref pos, is_16bit);
+			Point[] all_points = this.ReadPoints(emf_record_data, num_points, ref pos, is_32bit);
 
 			int point_offset = 0;
 			GraphicsPath path = new GraphicsPath(this.GetState().GetFillMode());
