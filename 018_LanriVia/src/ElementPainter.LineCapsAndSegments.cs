@@ -97,27 +97,27 @@ namespace LanriVia
 				case System.Drawing.Drawing2D.LineCap.Round:
 					if (!hasStartDecoration)
 					{
-						Engine.FillCircle(points[endIndex], width / 2f, 0f, 0f, drawContext);
+						Engine.FillCircle(points[endIndex], width, 0f, 0f, drawContext);
 					}
 					else if (leadSegments != null && leadSegments.Length > 0)
 					{
 						foreach (LayoutSegment segment in leadSegments)
 						{
-							segment.Element.FillCircle(points[endIndex], width / 2f, 0f, 0f, drawContext);
+							segment.Element.FillCircle(points[endIndex], width, 0f, 0f, drawContext);
 						}
 					}
 					if (fallbackRuns != null)
 					{
 						foreach (PageBox pageBox in fallbackRuns)
 						{
-							pageBox.CurrentPage.FillCircle(points[endIndex], width / 2f, 0f, 0f, drawContext);
+							pageBox.CurrentPage.FillCircle(points[endIndex], width, 0f, 0f, drawContext);
 						}
 					}
 					if (endCaps != null)
 					{
 						foreach (PageFrame pageFrame in endCaps)
 						{
-							pageFrame.CurrentPage.FillCircle(points[endIndex], width / 2f, 0f, 0f, drawContext);
+							pageFrame.CurrentPage.FillCircle(points[endIndex], width, 0f, 0f, drawContext);
 						}
 					}
 					break;

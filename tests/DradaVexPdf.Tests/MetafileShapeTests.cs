@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Runtime.InteropServices;
 using System.Runtime.Serialization;
+using System.Text;
 using Xunit;
 using static DradaVexPdf.Tests.Helpers;
 
@@ -78,6 +80,29 @@ namespace DradaVexPdf.Tests
             // the diagonal of a 400 x 300 area makes 36.87 degrees with its width (cosine 400 / 500); the context keeps the rotation as its depth
             object context = Assert.Single(Announced)[3];
             Assert.Equal(-36.87f, (float)Call(context, "GetCanvasDepth"), 2);
+        }
+
+        [Fact]
+        public void ARoundLineCapIsAsWideAsThePen()
+        {
+            object page = Blank("LanriVia.RepeatingCanvas");
+            Set(page, "bounds", new RectangleF(0, 0, 400, 300));
+            Library.GetType("LanriVia.ContentBuffer", true).GetField("objectTable", Any).SetValue(page, New("LanriVia.RepeatingCanvasCollection"));
+            object layouter = Blank("LanriVia.ElementLayouter");
+            Set(layouter, "layoutState", page);
+            Set(layouter, "contentBuffer", new StringBuilder());
+            Set(layouter, "textBuffer", new StringBuilder());
+            Type painterType = Library.GetType("LanriVia.BrushedImagePainter", true);
+            object painter = RecordingCanvas();
+            painterType.GetField("pageContext", Any).SetValue(painter, layouter);
+            object context = New("LanriVia.CanvasSettings");
+
+            // a stroke hands its caps half the width of its pen, here one of 8
+            PointF[] line = { new PointF(10, 10), new PointF(100, 10) };
+            painterType.GetMethod("DrawLineEnds", Any).Invoke(painter, new object[] { LineCap.Round, line, 0, 1, 4f, context });
+
+            // the cap is drawn as a disc in the box the context is given
+            Assert.Equal(8f, ((RectangleF)Call(context, "GetPageBounds")).Width);
         }
 
         [Fact]

@@ -96,27 +96,27 @@ namespace LanriVia
 			{
 				if (!this.isOutlineOnly)
 				{
-					this.CurrentSection().ᠾ(A_1[A_3], A_4 / 2f, 0f, 0f, A_5);
+					this.CurrentSection().ᠾ(A_1[A_3], A_4, 0f, 0f, A_5);
 				}
 				else if (this.segments != null && this.segments.Length != 0)
 				{
 					for (int i = 0; i < this.segments.Length; i++)
 					{
-						this.segments[i].ᜇ().ᠾ(A_1[A_3], A_4 / 2f, 0f, 0f, A_5);
+						this.segments[i].ᜇ().ᠾ(A_1[A_3], A_4, 0f, 0f, A_5);
 					}
 				}
 				if (this.bodyElements != null)
 				{
 					for (int i = 0; i < this.bodyElements.Length; i++)
 					{
-						this.bodyElements[i].ᜍ().ᠾ(A_1[A_3], A_4 / 2f, 0f, 0f, A_5);
+						this.bodyElements[i].ᜍ().ᠾ(A_1[A_3], A_4, 0f, 0f, A_5);
 					}
 				}
 				if (this.dashes != null)
 				{
 					for (int i = 0; i < this.dashes.Length; i++)
 					{
-						this.dashes[i].ᜍ().ᠾ(A_1[A_3], A_4 / 2f, 0f, 0f, A_5);
+						this.dashes[i].ᜍ().ᠾ(A_1[A_3], A_4, 0f, 0f, A_5);
 					}
 				}
 				return;

@@ -95,27 +95,27 @@ namespace LanriVia
       {
         if (!this.isVisible)
         {
-          this.Page().ᠾ(A_1[A_3], A_4 / 2f, 0f, 0f, A_5);
+          this.Page().ᠾ(A_1[A_3], A_4, 0f, 0f, A_5);
         }
         else if (this.headerElements != null && this.headerElements.Length != 0)
         {
           ClipRegion[] regions = this.headerElements;
           for (int i = 0; i < regions.Length; i++)
-            regions[i].ᜇ().ᠾ(A_1[A_3], A_4 / 2f, 0f, 0f, A_5);
+            regions[i].ᜇ().ᠾ(A_1[A_3], A_4, 0f, 0f, A_5);
         }
 
         if (this.curveSegments != null)
         {
           BandRun[] bands = this.curveSegments;
           for (int i = 0; i < bands.Length; i++)
-            bands[i].ᜍ().ᠾ(A_1[A_3], A_4 / 2f, 0f, 0f, A_5);
+            bands[i].ᜍ().ᠾ(A_1[A_3], A_4, 0f, 0f, A_5);
         }
 
         if (this.imageLayers != null)
         {
           DecorationRun[] decorations = this.imageLayers;
           for (int i = 0; i < decorations.Length; i++)
-            decorations[i].ᜍ().ᠾ(A_1[A_3], A_4 / 2f, 0f, 0f, A_5);
+            decorations[i].ᜍ().ᠾ(A_1[A_3], A_4, 0f, 0f, A_5);
         }
         return;
       }

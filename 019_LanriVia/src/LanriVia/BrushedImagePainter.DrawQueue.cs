@@ -111,13 +111,13 @@ namespace LanriVia
             {
                 if (!UseFallbackRenderer)
                 {
-                    Renderer().DrawCircleWithPen(points[endIndex], width / 2f, 0f, 0f, context);
+                    Renderer().DrawCircleWithPen(points[endIndex], width, 0f, 0f, context);
                 }
                 else if (Segments != null && Segments.Length != 0)
                 {
                     for (int i = 0; i < Segments.Length; i++)
                     {
-                        Segments[i].Page.DrawCircleWithPen(points[endIndex], width / 2f, 0f, 0f, context);
+                        Segments[i].Page.DrawCircleWithPen(points[endIndex], width, 0f, 0f, context);
                     }
                 }
 
@@ -125,7 +125,7 @@ namespace LanriVia
                 {
                     for (int i = 0; i < textItems.Length; i++)
                     {
-                        textItems[i].Page.DrawCircleWithPen(points[endIndex], width / 2f, 0f, 0f, context);
+                        textItems[i].Page.DrawCircleWithPen(points[endIndex], width, 0f, 0f, context);
                     }
                 }
 
@@ -133,7 +133,7 @@ namespace LanriVia
                 {
                     for (int i = 0; i < imageItems.Length; i++)
                     {
-                        imageItems[i].Page.DrawCircleWithPen(points[endIndex], width / 2f, 0f, 0f, context);
+                        imageItems[i].Page.DrawCircleWithPen(points[endIndex], width, 0f, 0f, context);
                     }
                 }
 
