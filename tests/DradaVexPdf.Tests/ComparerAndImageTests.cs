@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using Xunit;
 using static DradaVexPdf.Tests.Helpers;
 
@@ -64,7 +65,7 @@ namespace DradaVexPdf.Tests
             object transform = New("LanriVia.TransformMatrix");
             Assert.Equal(1f, Call(transform, "ScaleX"));
 
-            var scale = transform.GetType().GetMethod("Scale", new[] { typeof(float), typeof(float) });
+            MethodInfo scale = transform.GetType().GetMethod("Scale", new[] { typeof(float), typeof(float) });
             scale.Invoke(transform, new object[] { 3f, 3f });
             scale.Invoke(transform, new object[] { 3f, 3f });
 

@@ -61,13 +61,19 @@ namespace DradaVexPdf.Tests
             Call(arguments, "SetChanged", true);
         }
 
-        [Fact]
-        public void AWatermarkRunsAlongTheDiagonalOfTheInnerArea()
+        /// <summary>A layouter drawing on the given page, made 400 x 300 points.</summary>
+        static object LayouterOnAPage(object page)
         {
-            object page = Blank("LanriVia.RepeatingCanvas");
             Set(page, "bounds", new RectangleF(0, 0, 400, 300));
             object layouter = Blank("LanriVia.ElementLayouter");
             Set(layouter, "layoutState", page);
+            return layouter;
+        }
+
+        [Fact]
+        public void AWatermarkRunsAlongTheDiagonalOfTheInnerArea()
+        {
+            object layouter = LayouterOnAPage(Blank("LanriVia.RepeatingCanvas"));
             Type handler = Library.GetType("LanriVia.PageEventHandler", true);
             Set(layouter, "changeHandler", Delegate.CreateDelegate(handler, typeof(MetafileShapeTests).GetMethod("Announce", Any)));
             object courier = Blank("LanriVia.CourierFont");
@@ -86,10 +92,8 @@ namespace DradaVexPdf.Tests
         public void ARoundLineCapIsAsWideAsThePen()
         {
             object page = Blank("LanriVia.RepeatingCanvas");
-            Set(page, "bounds", new RectangleF(0, 0, 400, 300));
             Library.GetType("LanriVia.ContentBuffer", true).GetField("objectTable", Any).SetValue(page, New("LanriVia.RepeatingCanvasCollection"));
-            object layouter = Blank("LanriVia.ElementLayouter");
-            Set(layouter, "layoutState", page);
+            object layouter = LayouterOnAPage(page);
             Set(layouter, "contentBuffer", new StringBuilder());
             Set(layouter, "textBuffer", new StringBuilder());
             Type painterType = Library.GetType("LanriVia.BrushedImagePainter", true);
