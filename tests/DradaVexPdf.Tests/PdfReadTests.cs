@@ -125,6 +125,26 @@ namespace DradaVexPdf.Tests
             Assert.Equal(2, imagesExtract.PdfPageCount(new TrickleStream(pdf)));
         }
 
+        [Fact]
+        public void EachReaderReadsTheStreamFromItsStartWhereverItIsPositioned()
+        {
+            PdfRasterizer rasterizer = new PdfRasterizer();
+            rasterizer.SetRdaFilePath(Helpers.Reader);
+            PdfPrinter printer = new PdfPrinter();
+            printer.SetRdaFilePath(Helpers.Reader);
+            PdfTextExtract textExtract = new PdfTextExtract();
+            textExtract.SetRdaFilePath(Helpers.Reader);
+            PdfImagesExtract imagesExtract = new PdfImagesExtract();
+            imagesExtract.SetRdaFilePath(Helpers.Reader);
+            byte[] pdf = File.ReadAllBytes(Helpers.TwoPagePdf());
+            Func<Stream> written = () => { MemoryStream s = new MemoryStream(); s.Write(pdf, 0, pdf.Length); return s; };
+
+            Assert.Equal(2, rasterizer.RasterizeToImageObjects(written()).Length);
+            Assert.Equal(2, printer.PdfPageCount(written()));
+            Assert.Single(textExtract.SearchText(written(), "reader", false, true));
+            Assert.Single(imagesExtract.ExtractToImageObjects(written()));
+        }
+
         /// <summary>A stream that gives at most 100 bytes for each read, as network and buffered streams may.</summary>
         class TrickleStream : MemoryStream
         {

@@ -206,6 +206,8 @@ namespace DradaVexPdf
 				throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 12));
 
 			// read pdf bytes
+			if (pdfStream.CanSeek)
+				pdfStream.Position = 0;
 			MemoryStream pdfMemoryStream = new MemoryStream();
 			pdfStream.CopyTo(pdfMemoryStream);
 			byte[] pdfBytes = pdfMemoryStream.ToArray();
@@ -268,6 +270,8 @@ namespace DradaVexPdf
 				throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 0));
 
 			// read pdf bytes
+			if (pdfStream.CanSeek)
+				pdfStream.Position = 0;
 			MemoryStream pdfMemoryStream = new MemoryStream();
 			pdfStream.CopyTo(pdfMemoryStream);
 			byte[] pdfBytes = pdfMemoryStream.ToArray();

@@ -156,6 +156,8 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(resources.GetString("DradaVexPdfMissingParameter"));
 
+            if (pdfStream.CanSeek)
+                pdfStream.Position = 0;
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] pdfBuffer = pdfMemoryStream.ToArray();
@@ -267,6 +269,8 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(resources.GetString("DradaVexPdfMissingParameter"));
 
+            if (pdfStream.CanSeek)
+                pdfStream.Position = 0;
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] pdfBuffer = pdfMemoryStream.ToArray();
@@ -393,6 +397,8 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(resources.GetString("DradaVexPdfMissingParameter"));
 
+            if (pdfStream.CanSeek)
+                pdfStream.Position = 0;
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] pdfBuffer = pdfMemoryStream.ToArray();
@@ -509,6 +515,8 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(resources.GetString("DradaVexPdfMissingParameter"));
 
+            if (pdfStream.CanSeek)
+                pdfStream.Position = 0;
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] pdfBuffer = pdfMemoryStream.ToArray();
@@ -624,6 +632,8 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(resources.GetString("DradaVexPdfMissingParameter"));
 
+            if (pdfStream.CanSeek)
+                pdfStream.Position = 0;
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] pdfBuffer = pdfMemoryStream.ToArray();
@@ -743,6 +753,8 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(resources.GetString("DradaVexPdfMissingParameter"));
 
+            if (pdfStream.CanSeek)
+                pdfStream.Position = 0;
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] pdfBuffer = pdfMemoryStream.ToArray();

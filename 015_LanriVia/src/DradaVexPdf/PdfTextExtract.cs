@@ -201,6 +201,8 @@ namespace DradaVexPdf
             if (pdfStream == ((null)))
                 throw new DradaVexPdfException(("Error extracting text from PDF - the input pdfStream is null"));
             
+            if (pdfStream.CanSeek)
+                pdfStream.Position = 0;
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] pdfBuffer = pdfMemoryStream.ToArray();
@@ -283,6 +285,8 @@ namespace DradaVexPdf
             if (pdfStream == ((null)))
                 throw new DradaVexPdfException(("Error getting PDF page count - the input pdfStream is null"));
 
+            if (pdfStream.CanSeek)
+                pdfStream.Position = 0;
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] pdfBuffer = pdfMemoryStream.ToArray();
@@ -413,6 +417,8 @@ namespace DradaVexPdf
             if (pdfStream == ((null)))
                 throw new DradaVexPdfException(("Error searching text in PDF - the input pdfStream is null"));
 
+            if (pdfStream.CanSeek)
+                pdfStream.Position = 0;
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] pdfBuffer = pdfMemoryStream.ToArray();

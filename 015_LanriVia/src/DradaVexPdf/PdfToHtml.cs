@@ -196,6 +196,8 @@ namespace DradaVexPdf {
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 10));
 
+            if (pdfStream.CanSeek)
+                pdfStream.Position = 0;
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] pdfBuffer = pdfMemoryStream.ToArray();
@@ -326,6 +328,8 @@ namespace DradaVexPdf {
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 0));
 
+            if (pdfStream.CanSeek)
+                pdfStream.Position = 0;
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] pdfBuffer = pdfMemoryStream.ToArray();
@@ -455,6 +459,8 @@ namespace DradaVexPdf {
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 3));
 
+            if (pdfStream.CanSeek)
+                pdfStream.Position = 0;
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] pdfBuffer = pdfMemoryStream.ToArray();
@@ -576,6 +582,8 @@ namespace DradaVexPdf {
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 7));
 
+            if (pdfStream.CanSeek)
+                pdfStream.Position = 0;
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] pdfBuffer = pdfMemoryStream.ToArray();

@@ -123,6 +123,8 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 5));
 
+            if (pdfStream.CanSeek)
+                pdfStream.Position = 0;
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] pdfBuffer = pdfMemoryStream.ToArray();
@@ -239,6 +241,8 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 16));
             
+            if (pdfStream.CanSeek)
+                pdfStream.Position = 0;
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] pdfBuffer = pdfMemoryStream.ToArray();
@@ -374,6 +378,8 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 8));
             
+            if (pdfStream.CanSeek)
+                pdfStream.Position = 0;
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] pdfBuffer = pdfMemoryStream.ToArray();
@@ -502,6 +508,8 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 17));
 
+            if (pdfStream.CanSeek)
+                pdfStream.Position = 0;
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] pdfBuffer = pdfMemoryStream.ToArray();

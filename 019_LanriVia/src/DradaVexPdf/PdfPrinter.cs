@@ -331,6 +331,8 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 19));
 
+            if (pdfStream.CanSeek)
+                pdfStream.Position = 0;
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] pdfBuffer = pdfMemoryStream.ToArray();
@@ -438,6 +440,8 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 7));
 
+            if (pdfStream.CanSeek)
+                pdfStream.Position = 0;
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] pdfBuffer = pdfMemoryStream.ToArray();

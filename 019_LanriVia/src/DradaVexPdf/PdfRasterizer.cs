@@ -166,6 +166,10 @@ namespace DradaVexPdf
                 throw new DradaVexPdfException("pdfStream");
             }
 
+            if (pdfStream.CanSeek)
+            {
+                pdfStream.Position = 0;
+            }
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] buffer = pdfMemoryStream.ToArray();
@@ -225,6 +229,10 @@ namespace DradaVexPdf
                 throw new DradaVexPdfException("pdfStream");
             }
 
+            if (pdfStream.CanSeek)
+            {
+                pdfStream.Position = 0;
+            }
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] buffer = pdfMemoryStream.ToArray();
@@ -282,6 +290,10 @@ namespace DradaVexPdf
                 throw new DradaVexPdfException("pdfStream");
             }
 
+            if (pdfStream.CanSeek)
+            {
+                pdfStream.Position = 0;
+            }
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] buffer = pdfMemoryStream.ToArray();
@@ -339,6 +351,10 @@ namespace DradaVexPdf
                 throw new DradaVexPdfException("pdfStream");
             }
 
+            if (pdfStream.CanSeek)
+            {
+                pdfStream.Position = 0;
+            }
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] buffer = pdfMemoryStream.ToArray();
@@ -399,6 +415,10 @@ namespace DradaVexPdf
                 throw new DradaVexPdfException("pdfStream");
             }
 
+            if (pdfStream.CanSeek)
+            {
+                pdfStream.Position = 0;
+            }
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] buffer = pdfMemoryStream.ToArray();
@@ -461,6 +481,10 @@ namespace DradaVexPdf
                 throw new DradaVexPdfException("pdfStream");
             }
 
+            if (pdfStream.CanSeek)
+            {
+                pdfStream.Position = 0;
+            }
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] buffer = pdfMemoryStream.ToArray();

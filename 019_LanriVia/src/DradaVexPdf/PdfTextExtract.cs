@@ -169,6 +169,10 @@ namespace DradaVexPdf
 			{
 				throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 18));
 			}
+			if (pdfStream.CanSeek)
+			{
+				pdfStream.Position = 0;
+			}
 			MemoryStream pdfMemoryStream = new MemoryStream();
 			pdfStream.CopyTo(pdfMemoryStream);
 			byte[] array = pdfMemoryStream.ToArray();
@@ -212,6 +216,10 @@ namespace DradaVexPdf
 			if (pdfStream == null)
 			{
 				throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 18));
+			}
+			if (pdfStream.CanSeek)
+			{
+				pdfStream.Position = 0;
 			}
 			MemoryStream pdfMemoryStream = new MemoryStream();
 			pdfStream.CopyTo(pdfMemoryStream);
@@ -267,6 +275,10 @@ namespace DradaVexPdf
 			if (pdfStream == null)
 			{
 				throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 13));
+			}
+			if (pdfStream.CanSeek)
+			{
+				pdfStream.Position = 0;
 			}
 			MemoryStream pdfMemoryStream = new MemoryStream();
 			pdfStream.CopyTo(pdfMemoryStream);

@@ -144,6 +144,8 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 18));
 
+            if (pdfStream.CanSeek)
+                pdfStream.Position = 0;
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] buffer = pdfMemoryStream.ToArray();
@@ -256,6 +258,8 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 19));
 
+            if (pdfStream.CanSeek)
+                pdfStream.Position = 0;
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] pdfBuffer = pdfMemoryStream.ToArray();
@@ -383,6 +387,8 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 15));
 
+            if (pdfStream.CanSeek)
+                pdfStream.Position = 0;
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] pdfBuffer = pdfMemoryStream.ToArray();
@@ -499,6 +505,8 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 9));
 
+            if (pdfStream.CanSeek)
+                pdfStream.Position = 0;
             MemoryStream pdfMemoryStream = new MemoryStream();
             pdfStream.CopyTo(pdfMemoryStream);
             byte[] pdfBuffer = pdfMemoryStream.ToArray();
