@@ -424,10 +424,10 @@ namespace DradaVexPdf
                 if (canvas != null)
                 {
                     htmlDocHeader.Title = canvas.Title;
-                    htmlDocHeader.Keywords = canvas.Author;
+                    htmlDocHeader.Keywords = canvas.Keywords;
                     htmlDocHeader.Description = canvas.Subject;
-                    htmlDocHeader.Subject = canvas.Keywords;
-                    htmlDocHeader.Author = canvas.Creator;
+                    htmlDocHeader.Subject = canvas.Subject;
+                    htmlDocHeader.Author = canvas.Author;
                 }
 
                 if (!string.IsNullOrEmpty(htmlDocHeader.Title))

@@ -145,10 +145,10 @@ namespace DradaVexPdf
                 if (htmlData != null)
                 {
                     htmlDocumentHeader.Title = htmlData.Title;
-                    htmlDocumentHeader.Keywords = htmlData.Author;
+                    htmlDocumentHeader.Keywords = htmlData.Keywords;
                     htmlDocumentHeader.Description = htmlData.Subject;
-                    htmlDocumentHeader.Subject = htmlData.Keywords;
-                    htmlDocumentHeader.Author = htmlData.Creator;
+                    htmlDocumentHeader.Subject = htmlData.Subject;
+                    htmlDocumentHeader.Author = htmlData.Author;
                 }
 
                 htmlObject.SetHeader(htmlData);

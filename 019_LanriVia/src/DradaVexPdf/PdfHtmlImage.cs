@@ -491,10 +491,10 @@ namespace DradaVexPdf
                 if (htmlImageData != null)
                 {
                     htmlDocumentHeader.Title = htmlImageData.Title;
-                    htmlDocumentHeader.Keywords = htmlImageData.Author;
+                    htmlDocumentHeader.Keywords = htmlImageData.Keywords;
                     htmlDocumentHeader.Description = htmlImageData.Subject;
-                    htmlDocumentHeader.Subject = htmlImageData.Keywords;
-                    htmlDocumentHeader.Author = htmlImageData.Creator;
+                    htmlDocumentHeader.Subject = htmlImageData.Subject;
+                    htmlDocumentHeader.Author = htmlImageData.Author;
                 }
 
                 htmlObject.SetHeader(htmlImageData);
