@@ -37,4 +37,19 @@ namespace DradaVexPdf.Tests
             Assert.Contains("rgb(0%,100%,0%)", svg);
         }
     }
+
+    /// <summary>The form actions of the public API, built without a document.</summary>
+    public class FormActionTests
+    {
+        [Fact]
+        public void SubmitActionTakesFlagsBeforeItsUrl()
+        {
+            PdfSubmitFormAction action = new PdfSubmitFormAction();
+            action.Flags = PdfFormSubmitFlags.ExportFormat | PdfFormSubmitFlags.GetMethod;
+            action.Url = "http://example.com/submit";
+
+            Assert.Equal(PdfFormSubmitFlags.ExportFormat | PdfFormSubmitFlags.GetMethod, action.Flags);
+            Assert.Equal("http://example.com/submit", action.Url);
+        }
+    }
 }

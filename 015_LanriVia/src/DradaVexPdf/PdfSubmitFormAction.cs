@@ -16,6 +16,8 @@ namespace DradaVexPdf
 		//
 		public PdfSubmitFormAction()
 		{
+			NativeSubmitAction = LanriVia.PdfContext.CreateSubmitAction();
+			base.NativeAction = NativeSubmitAction;
 		}
 
 		//

@@ -13,6 +13,8 @@ namespace DradaVexPdf
         /// </summary>
         public PdfSubmitFormAction() : base()
         {
+            submitFormImpl = ElementWalker.CreateEmptyObject();
+            implementation = submitFormImpl;
         }
 
         /// <summary>
