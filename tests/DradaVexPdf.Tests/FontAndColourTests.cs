@@ -1,11 +1,12 @@
 using System;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using Xunit;
 using static DradaVexPdf.Tests.Helpers;
 
 namespace DradaVexPdf.Tests
 {
-    /// <summary>Colour values, the font of a saved drawing state and the style of a font made from a system font.</summary>
+    /// <summary>Colour values, the font and path of a saved drawing state and the style of a font made from a system font.</summary>
     public class FontAndColourTests
     {
         [Fact]
@@ -35,6 +36,21 @@ namespace DradaVexPdf.Tests
             Call(state, "Pop2", -1);
 
             Assert.Same(saved, Call(state, "ActiveFont"));
+        }
+
+        [Fact]
+        public void RestoringASavedStateBringsBackAUsablePath()
+        {
+            GraphicsPath saved = new GraphicsPath();
+            saved.AddRectangle(new RectangleF(0, 0, 10, 10));
+            object state = New("LanriVia.CanvasState");
+            Call(state, "SetClipPath", saved);
+
+            Call(state, "Push2");
+            Call(state, "SetClipPath", new GraphicsPath());
+            Call(state, "Pop2", -1);
+
+            Assert.Equal(4, ((GraphicsPath)Call(state, "ClipPath")).PointCount);
         }
 
         [Fact]

@@ -472,7 +472,7 @@ namespace LanriVia
 			A_0.fontSpec = this.fontSpec;
 			A_0.brush = this.brush;
 			A_0.pen = this.pen;
-			A_0.clipPath = this.clipPath;
+			A_0.clipPath = this.clipPath != null ? (System.Drawing.Drawing2D.GraphicsPath)this.clipPath.Clone() : null;
 			A_0.imageBuffer = this.imageBuffer;
 			A_0.savedState = this.savedState;
 			A_0.drawSurface = this.drawSurface;

@@ -441,7 +441,7 @@ namespace LanriVia
             target.activeFont = activeFont;
             target.fillBrush = fillBrush;
             target.strokePen = strokePen;
-            target.clipPath = clipPath;
+            target.clipPath = clipPath != null ? (GraphicsPath)clipPath.Clone() : null;
             target.scratchBitmap = scratchBitmap;
             target.stateHandle = stateHandle;
             target.drawingSurface = drawingSurface;
