@@ -353,7 +353,7 @@ namespace LanriVia
 						this.LayoutCells(settings, context, origin, horizontalScale, verticalScale, laidOutHeight, bounds);
 						this.PlaceElement(settings, context, origin, horizontalScale, verticalScale, laidOutHeight, bounds);
 
-						if (!context.CanContinue() || !(settings is PageGraphics))
+						if ((!context.CanContinue() || !(settings is PageGraphics)) && !continuesOnPage)
 						{
 							stopped = true;
 							break;

@@ -59,5 +59,43 @@ namespace DradaVexPdf.Tests
 
             Assert.Null(data.GetType().GetProperty("Item", Any).GetValue(data, new object[] { "datasets" }));
         }
+
+        [Fact]
+        public void ImagesThatAllFitOnAPageThatMayNotGrowAreAllDrawn()
+        {
+            object page = Blank("LanriVia.RepeatingCanvas6");
+            object document = Blank("LanriVia.ElementWalker");
+            Set(page, "document", document);
+            Set(page, "Box", New("LanriVia.CanvasBox", new SizeF(600, 800)));
+            Set(page, "eventHub", New("LanriVia.Thickness", 10f));
+            object pages = Blank("LanriVia.PageCollection");
+            Library.GetType("LanriVia.RepeatingCanvasCollection", true).GetConstructor(Type.EmptyTypes).Invoke(pages, null);
+            Set(document, "elementFactory", pages);
+            // the images a page draws are listed under their names in its resources
+            object resources = Blank("LanriVia.PdfPageDictionary");
+            object drawn = New("LanriVia.PdfDictionary");
+            Set(resources, "kids", drawn);
+            Set(page, "childLayout", resources);
+            object layouter = New("LanriVia.ElementLayouter", document, page);
+            layouter.GetType().GetProperty("ScaleMode").SetValue(layouter, Enum.ToObject(Library.GetType("LanriVia.DpiSettings", true), 0));
+            object context = New("LanriVia.CanvasSettings");
+            Call(context, "SetHeader", New("LanriVia.PdfCanvas2"));
+            Call(context, "SetMultiplePages", false);
+            Array images = Array.CreateInstance(Library.GetType("LanriVia.INode", true), 2);
+            for (int i = 0; i < images.Length; i++)
+            {
+                object image = Blank("LanriVia.PdfImage2");
+                Set(image, "colorSpaceName", New("LanriVia.TextValue", "Im" + i));
+                object node = Blank("LanriVia.ForwardingNode");
+                Set(node, "_inner", image);
+                images.SetValue(node, i);
+            }
+
+            // two images of 100 points, one under the other, on a page 780 points high
+            Call(layouter, "LayoutElements", new PointF(10, 10), images, new[] { new Size(100, 100), new Size(100, 100) }, 100f, -1f, 100f, context, RectangleF.Empty, null, null, null);
+
+            Assert.True((bool)Call(drawn, "ContainsName", "Im0"));
+            Assert.True((bool)Call(drawn, "ContainsName", "Im1"));
+        }
     }
 }

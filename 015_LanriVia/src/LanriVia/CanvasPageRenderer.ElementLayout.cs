@@ -330,12 +330,12 @@ namespace LanriVia
 						this.ArrangeItems(node, context, location, horizontalScale, scale, offset, bounds);
 						this.ArrangeItemsCompact(node, context, location, horizontalScale, scale, offset, bounds);
 
-						if (!context.CanContinue())
+						if (!context.CanContinue() && !continuesOnPage)
 						{
 							stopped = true;
 							break;
 						}
-						if (!(node is IElementKey))
+						if (!(node is IElementKey) && !continuesOnPage)
 						{
 							stopped = true;
 							break;

@@ -248,7 +248,7 @@ namespace LanriVia {
                         this.LayoutWrappedRuns(page, context, position, scaleX, scale, offset, bounds);
                         this.LayoutSimpleRuns(page, context, position, scaleX, scale, offset, bounds);
 
-                        if (!context.GetMultiplePages() || !(page is CanvasContext)) {
+                        if ((!context.GetMultiplePages() || !(page is CanvasContext)) && !continuesOnPage) {
                             stopped = true;
                             break;
                         }
