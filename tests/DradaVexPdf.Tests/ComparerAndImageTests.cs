@@ -9,7 +9,7 @@ using static DradaVexPdf.Tests.Helpers;
 
 namespace DradaVexPdf.Tests
 {
-    /// <summary>The page's sorted item lists, a sorted map, a transform's scaling, image copies, PNG row filters and corner shifting, reached through their internal classes.</summary>
+    /// <summary>The page's sorted item lists, a field's appearance entries, a sorted map, a transform's scaling, image copies, PNG row filters and corner shifting, reached through their internal classes.</summary>
     public class ComparerAndImageTests
     {
         /// <summary>Each sorted list of a page with an item and a second item of the same bounds.</summary>
@@ -47,6 +47,19 @@ namespace DradaVexPdf.Tests
             Call(header, "AddForm", "input", "b", new RectangleF(10, 100.8f, 30, 40), null, null, null, null, null, null);
 
             Assert.Equal(2, ((SortedList)header.GetType().GetProperty("Forms").GetValue(header)).Count);
+        }
+
+        [Fact]
+        public void AFieldAppearanceKeepsItsStartEndAndStepEntries()
+        {
+            object appearance = New("LanriVia.RepeatingCanvas3", Blank("LanriVia.ElementWalker"), RectangleF.Empty);
+            foreach (string entry in new[] { "start", "end", "step" })
+                Set(appearance, entry, Blank("LanriVia.RepeatingCanvas"));
+
+            Call(appearance, "AddStartEntry");
+            Call(appearance, "AddEndAndStepEntries");
+
+            Assert.Equal(3, appearance.GetType().GetProperty("Count2").GetValue(appearance));
         }
 
         [Fact]

@@ -168,7 +168,7 @@ namespace LanriVia
             if (item != null)
             {
                 var wrapper = new PageWrapper(item);
-                this.Add(Strings.itemt_1008, wrapper);
+                this.Add(Strings.itemt_1009, wrapper);
             }
 
             if (this.stepElements != null)
@@ -182,7 +182,7 @@ namespace LanriVia
             if (item != null)
             {
                 var wrapper2 = new PageWrapper(item);
-                this.Add(Strings.itemt_1008, wrapper2);
+                this.Add(Strings.itemt_1010, wrapper2);
             }
         }
    

@@ -26,5 +26,15 @@ namespace LanriVia
 		{
 			get { return RP.GetString("itemt_1008"); }
 		}
+
+		internal static string itemt_1009
+		{
+			get { return RP.GetString("itemt_1009"); }
+		}
+
+		internal static string itemt_1010
+		{
+			get { return RP.GetString("itemt_1010"); }
+		}
 	}
 }
