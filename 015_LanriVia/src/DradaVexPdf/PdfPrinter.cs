@@ -206,11 +206,7 @@ namespace DradaVexPdf
 				throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 12));
 
 			// read pdf bytes
-			if (pdfStream.CanSeek)
-				pdfStream.Position = 0;
-			MemoryStream pdfMemoryStream = new MemoryStream();
-			pdfStream.CopyTo(pdfMemoryStream);
-			byte[] pdfBytes = pdfMemoryStream.ToArray();
+			byte[] pdfBytes = PdfUtilities.ReadWholeStream(pdfStream);
 
 			return PdfPageCount(pdfBytes);
 		}
@@ -270,11 +266,7 @@ namespace DradaVexPdf
 				throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 0));
 
 			// read pdf bytes
-			if (pdfStream.CanSeek)
-				pdfStream.Position = 0;
-			MemoryStream pdfMemoryStream = new MemoryStream();
-			pdfStream.CopyTo(pdfMemoryStream);
-			byte[] pdfBytes = pdfMemoryStream.ToArray();
+			byte[] pdfBytes = PdfUtilities.ReadWholeStream(pdfStream);
 
 			PrintPdf(pdfBytes, firstPdfPageNumber, lastPdfPageNumber);
 		}

@@ -156,11 +156,7 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(resources.GetString("DradaVexPdfMissingParameter"));
 
-            if (pdfStream.CanSeek)
-                pdfStream.Position = 0;
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] pdfBuffer = pdfMemoryStream.ToArray();
+            byte[] pdfBuffer = LanriVia.PdfUtilities.ReadWholeStream(pdfStream);
 
             return PdfPageCount(pdfBuffer);
         }
@@ -269,11 +265,7 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(resources.GetString("DradaVexPdfMissingParameter"));
 
-            if (pdfStream.CanSeek)
-                pdfStream.Position = 0;
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] pdfBuffer = pdfMemoryStream.ToArray();
+            byte[] pdfBuffer = LanriVia.PdfUtilities.ReadWholeStream(pdfStream);
 
             RaisePageRasterizedEvent(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber);
         }
@@ -397,11 +389,7 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(resources.GetString("DradaVexPdfMissingParameter"));
 
-            if (pdfStream.CanSeek)
-                pdfStream.Position = 0;
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] pdfBuffer = pdfMemoryStream.ToArray();
+            byte[] pdfBuffer = LanriVia.PdfUtilities.ReadWholeStream(pdfStream);
 
             RasterizeToImageFiles(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber, outputDirectory, outputFileName);
         }
@@ -515,11 +503,7 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(resources.GetString("DradaVexPdfMissingParameter"));
 
-            if (pdfStream.CanSeek)
-                pdfStream.Position = 0;
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] pdfBuffer = pdfMemoryStream.ToArray();
+            byte[] pdfBuffer = LanriVia.PdfUtilities.ReadWholeStream(pdfStream);
 
             RasterizeToTiffFile(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber, outputFileName);
         }
@@ -632,11 +616,7 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(resources.GetString("DradaVexPdfMissingParameter"));
 
-            if (pdfStream.CanSeek)
-                pdfStream.Position = 0;
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] pdfBuffer = pdfMemoryStream.ToArray();
+            byte[] pdfBuffer = LanriVia.PdfUtilities.ReadWholeStream(pdfStream);
 
             return RasterizeToImageObjects(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber);
         }
@@ -753,11 +733,7 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(resources.GetString("DradaVexPdfMissingParameter"));
 
-            if (pdfStream.CanSeek)
-                pdfStream.Position = 0;
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] pdfBuffer = pdfMemoryStream.ToArray();
+            byte[] pdfBuffer = LanriVia.PdfUtilities.ReadWholeStream(pdfStream);
 
             return RasterizeToTiff(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber);
         }

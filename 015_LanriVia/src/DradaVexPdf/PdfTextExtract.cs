@@ -201,11 +201,7 @@ namespace DradaVexPdf
             if (pdfStream == ((null)))
                 throw new DradaVexPdfException(("Error extracting text from PDF - the input pdfStream is null"));
             
-            if (pdfStream.CanSeek)
-                pdfStream.Position = 0;
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] pdfBuffer = pdfMemoryStream.ToArray();
+            byte[] pdfBuffer = PdfUtilities.ReadWholeStream(pdfStream);
             return ExtractText(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber);
         }
 
@@ -285,11 +281,7 @@ namespace DradaVexPdf
             if (pdfStream == ((null)))
                 throw new DradaVexPdfException(("Error getting PDF page count - the input pdfStream is null"));
 
-            if (pdfStream.CanSeek)
-                pdfStream.Position = 0;
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] pdfBuffer = pdfMemoryStream.ToArray();
+            byte[] pdfBuffer = PdfUtilities.ReadWholeStream(pdfStream);
             return PdfPageCount(pdfBuffer);
 
         }
@@ -417,11 +409,7 @@ namespace DradaVexPdf
             if (pdfStream == ((null)))
                 throw new DradaVexPdfException(("Error searching text in PDF - the input pdfStream is null"));
 
-            if (pdfStream.CanSeek)
-                pdfStream.Position = 0;
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] pdfBuffer = pdfMemoryStream.ToArray();
+            byte[] pdfBuffer = PdfUtilities.ReadWholeStream(pdfStream);
             return SearchText(pdfBuffer, text, firstPdfPageNumber, lastPdfPageNumber, matchCase, matchWholeWord);
         }
 

@@ -196,11 +196,7 @@ namespace DradaVexPdf {
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 10));
 
-            if (pdfStream.CanSeek)
-                pdfStream.Position = 0;
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] pdfBuffer = pdfMemoryStream.ToArray();
+            byte[] pdfBuffer = PdfUtilities.ReadWholeStream(pdfStream);
 
             return PdfPageCount(pdfBuffer);
         }
@@ -328,11 +324,7 @@ namespace DradaVexPdf {
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 0));
 
-            if (pdfStream.CanSeek)
-                pdfStream.Position = 0;
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] pdfBuffer = pdfMemoryStream.ToArray();
+            byte[] pdfBuffer = PdfUtilities.ReadWholeStream(pdfStream);
 
             RaisePageConvertedToHtmlEvent(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber);
         }
@@ -459,11 +451,7 @@ namespace DradaVexPdf {
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 3));
 
-            if (pdfStream.CanSeek)
-                pdfStream.Position = 0;
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] pdfBuffer = pdfMemoryStream.ToArray();
+            byte[] pdfBuffer = PdfUtilities.ReadWholeStream(pdfStream);
 
             ConvertToHtmlFiles(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber, outputDirectory, outputFileName);
         }
@@ -582,11 +570,7 @@ namespace DradaVexPdf {
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 7));
 
-            if (pdfStream.CanSeek)
-                pdfStream.Position = 0;
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] pdfBuffer = pdfMemoryStream.ToArray();
+            byte[] pdfBuffer = PdfUtilities.ReadWholeStream(pdfStream);
 
             return ConvertToHtml(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber);
         }

@@ -182,6 +182,15 @@ namespace LanriVia
 			stream.Position = position;
 			return array2;
 		}
+		// a PDF that a caller hands in: from its start where the stream can seek, and read until it ends, however little each read gives
+		public static byte[] ReadWholeStream(Stream stream)
+		{
+			if (stream.CanSeek)
+				stream.Position = 0;
+			MemoryStream memoryStream = new MemoryStream();
+			stream.CopyTo(memoryStream);
+			return memoryStream.ToArray();
+		}
 		public static EntryListBase CreateColorValues(Color color)
 		{
 			float[] array = new float[3]

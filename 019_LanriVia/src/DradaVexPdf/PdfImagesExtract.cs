@@ -123,11 +123,7 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 5));
 
-            if (pdfStream.CanSeek)
-                pdfStream.Position = 0;
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] pdfBuffer = pdfMemoryStream.ToArray();
+            byte[] pdfBuffer = PdfHelper.ReadWholeStream(pdfStream);
 
             return PdfPageCount(pdfBuffer);
         }
@@ -241,11 +237,7 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 16));
             
-            if (pdfStream.CanSeek)
-                pdfStream.Position = 0;
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] pdfBuffer = pdfMemoryStream.ToArray();
+            byte[] pdfBuffer = PdfHelper.ReadWholeStream(pdfStream);
 
             RaiseImageExtractedEvent(pdfBuffer, firstPdfPageNumber, lastPdfPagePageNumber);
         }
@@ -378,11 +370,7 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 8));
             
-            if (pdfStream.CanSeek)
-                pdfStream.Position = 0;
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] pdfBuffer = pdfMemoryStream.ToArray();
+            byte[] pdfBuffer = PdfHelper.ReadWholeStream(pdfStream);
 
             ExtractToImageFiles(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber, outputDirectory, outputFileName);
         }
@@ -508,11 +496,7 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 17));
 
-            if (pdfStream.CanSeek)
-                pdfStream.Position = 0;
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] pdfBuffer = pdfMemoryStream.ToArray();
+            byte[] pdfBuffer = PdfHelper.ReadWholeStream(pdfStream);
 
             return ExtractToImageObjects(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber);
         }

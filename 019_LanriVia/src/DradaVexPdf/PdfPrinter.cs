@@ -331,11 +331,7 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 19));
 
-            if (pdfStream.CanSeek)
-                pdfStream.Position = 0;
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] pdfBuffer = pdfMemoryStream.ToArray();
+            byte[] pdfBuffer = PdfHelper.ReadWholeStream(pdfStream);
 
             return PdfPageCount(pdfBuffer);
         }
@@ -440,11 +436,7 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 7));
 
-            if (pdfStream.CanSeek)
-                pdfStream.Position = 0;
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] pdfBuffer = pdfMemoryStream.ToArray();
+            byte[] pdfBuffer = PdfHelper.ReadWholeStream(pdfStream);
 
             PrintPdf(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber);
         }

@@ -166,13 +166,7 @@ namespace DradaVexPdf
                 throw new DradaVexPdfException("pdfStream");
             }
 
-            if (pdfStream.CanSeek)
-            {
-                pdfStream.Position = 0;
-            }
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] buffer = pdfMemoryStream.ToArray();
+            byte[] buffer = PdfHelper.ReadWholeStream(pdfStream);
 
             return this.PdfPageCount(buffer);
         }
@@ -229,13 +223,7 @@ namespace DradaVexPdf
                 throw new DradaVexPdfException("pdfStream");
             }
 
-            if (pdfStream.CanSeek)
-            {
-                pdfStream.Position = 0;
-            }
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] buffer = pdfMemoryStream.ToArray();
+            byte[] buffer = PdfHelper.ReadWholeStream(pdfStream);
 
             this.RaisePageRasterizedEvent(buffer, firstPdfPageNumber, lastPdfPageNumber);
         }
@@ -290,13 +278,7 @@ namespace DradaVexPdf
                 throw new DradaVexPdfException("pdfStream");
             }
 
-            if (pdfStream.CanSeek)
-            {
-                pdfStream.Position = 0;
-            }
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] buffer = pdfMemoryStream.ToArray();
+            byte[] buffer = PdfHelper.ReadWholeStream(pdfStream);
 
             this.RasterizeToImageFiles(buffer, firstPdfPageNumber, lastPdfPageNumber, outputDirectory, outputFileName);
         }
@@ -351,13 +333,7 @@ namespace DradaVexPdf
                 throw new DradaVexPdfException("pdfStream");
             }
 
-            if (pdfStream.CanSeek)
-            {
-                pdfStream.Position = 0;
-            }
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] buffer = pdfMemoryStream.ToArray();
+            byte[] buffer = PdfHelper.ReadWholeStream(pdfStream);
 
             this.RasterizeToTiffFile(buffer, firstPdfPageNumber, lastPdfPageNumber, outputFileName);
         }
@@ -415,13 +391,7 @@ namespace DradaVexPdf
                 throw new DradaVexPdfException("pdfStream");
             }
 
-            if (pdfStream.CanSeek)
-            {
-                pdfStream.Position = 0;
-            }
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] buffer = pdfMemoryStream.ToArray();
+            byte[] buffer = PdfHelper.ReadWholeStream(pdfStream);
 
             return this.RasterizeToImageObjects(buffer, firstPdfPageNumber, lastPdfPageNumber);
         }
@@ -481,13 +451,7 @@ namespace DradaVexPdf
                 throw new DradaVexPdfException("pdfStream");
             }
 
-            if (pdfStream.CanSeek)
-            {
-                pdfStream.Position = 0;
-            }
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] buffer = pdfMemoryStream.ToArray();
+            byte[] buffer = PdfHelper.ReadWholeStream(pdfStream);
 
             return this.RasterizeToTiff(buffer, firstPdfPageNumber, lastPdfPageNumber);
         }

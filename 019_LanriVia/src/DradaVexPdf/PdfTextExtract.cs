@@ -169,13 +169,7 @@ namespace DradaVexPdf
 			{
 				throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 18));
 			}
-			if (pdfStream.CanSeek)
-			{
-				pdfStream.Position = 0;
-			}
-			MemoryStream pdfMemoryStream = new MemoryStream();
-			pdfStream.CopyTo(pdfMemoryStream);
-			byte[] array = pdfMemoryStream.ToArray();
+			byte[] array = LanriVia.PdfHelper.ReadWholeStream(pdfStream);
 			return this.ExtractText(array, firstPdfPageNumber, lastPdfPageNumber);
 		}
 
@@ -217,13 +211,7 @@ namespace DradaVexPdf
 			{
 				throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 18));
 			}
-			if (pdfStream.CanSeek)
-			{
-				pdfStream.Position = 0;
-			}
-			MemoryStream pdfMemoryStream = new MemoryStream();
-			pdfStream.CopyTo(pdfMemoryStream);
-			byte[] array = pdfMemoryStream.ToArray();
+			byte[] array = LanriVia.PdfHelper.ReadWholeStream(pdfStream);
 			return this.PdfPageCount(array);
 		}
 
@@ -276,13 +264,7 @@ namespace DradaVexPdf
 			{
 				throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 13));
 			}
-			if (pdfStream.CanSeek)
-			{
-				pdfStream.Position = 0;
-			}
-			MemoryStream pdfMemoryStream = new MemoryStream();
-			pdfStream.CopyTo(pdfMemoryStream);
-			byte[] array = pdfMemoryStream.ToArray();
+			byte[] array = LanriVia.PdfHelper.ReadWholeStream(pdfStream);
 			return this.SearchText(array, text, firstPdfPageNumber, lastPdfPageNumber, matchCase, matchWholeWord);
 		}
 

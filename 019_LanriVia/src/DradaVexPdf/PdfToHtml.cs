@@ -144,11 +144,7 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 18));
 
-            if (pdfStream.CanSeek)
-                pdfStream.Position = 0;
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] buffer = pdfMemoryStream.ToArray();
+            byte[] buffer = PdfHelper.ReadWholeStream(pdfStream);
             return PdfPageCount(buffer);
         }
 
@@ -258,11 +254,7 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 19));
 
-            if (pdfStream.CanSeek)
-                pdfStream.Position = 0;
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] pdfBuffer = pdfMemoryStream.ToArray();
+            byte[] pdfBuffer = PdfHelper.ReadWholeStream(pdfStream);
             RaisePageConvertedToHtmlEvent(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber);
         }
 
@@ -387,11 +379,7 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 15));
 
-            if (pdfStream.CanSeek)
-                pdfStream.Position = 0;
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] pdfBuffer = pdfMemoryStream.ToArray();
+            byte[] pdfBuffer = PdfHelper.ReadWholeStream(pdfStream);
             ConvertToHtmlFiles(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber, outputDirectory, outputFileName);
         }
 
@@ -505,11 +493,7 @@ namespace DradaVexPdf
             if (pdfStream == null)
                 throw new DradaVexPdfException(RepeatingCanvasInPdfPageEventParams.DecodeString("", 9));
 
-            if (pdfStream.CanSeek)
-                pdfStream.Position = 0;
-            MemoryStream pdfMemoryStream = new MemoryStream();
-            pdfStream.CopyTo(pdfMemoryStream);
-            byte[] pdfBuffer = pdfMemoryStream.ToArray();
+            byte[] pdfBuffer = PdfHelper.ReadWholeStream(pdfStream);
             return ConvertToHtml(pdfBuffer, firstPdfPageNumber, lastPdfPageNumber);
         }
 

@@ -265,6 +265,16 @@ namespace LanriVia
 			return buffer;
 		}
 
+		// a PDF that a caller hands in: from its start where the stream can seek, and read until it ends, however little each read gives
+		public static byte[] ReadWholeStream(Stream stream)
+		{
+			if (stream.CanSeek)
+				stream.Position = 0;
+			MemoryStream memoryStream = new MemoryStream();
+			stream.CopyTo(memoryStream);
+			return memoryStream.ToArray();
+		}
+
 		
 		public static RepeatingCanvasCollection ColorToDeviceColor(Color A_0)
 		{
