@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
@@ -32,6 +33,16 @@ namespace DradaVexPdf.Tests
         public static void Set(object target, string field, object value)
         {
             target.GetType().GetField(field, Any).SetValue(target, value);
+        }
+
+        /// <summary>A page of 600 x 800 points with margins of 10 in the given document, with no constructor run.</summary>
+        public static object PageIn(object document)
+        {
+            object page = Blank("LanriVia.RepeatingCanvas6");
+            Set(page, "document", document);
+            Set(page, "Box", New("LanriVia.CanvasBox", new SizeF(600, 800)));
+            Set(page, "eventHub", New("LanriVia.Thickness", 10f));
+            return page;
         }
 
         /// <summary>The stand-ins of the library's helper programs, copied beside the tests.</summary>

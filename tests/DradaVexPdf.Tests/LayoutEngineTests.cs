@@ -110,11 +110,8 @@ namespace DradaVexPdf.Tests
         [Fact]
         public void GlyphsAreDrawnOnAPageWithoutARenderContext()
         {
-            object page = Blank("LanriVia.RepeatingCanvas6");
             object document = Blank("LanriVia.ElementWalker");
-            Set(page, "document", document);
-            Set(page, "Box", New("LanriVia.CanvasBox", new SizeF(600, 800)));
-            Set(page, "eventHub", New("LanriVia.Thickness", 10f));
+            object page = PageIn(document);
             object layouter = New("LanriVia.ElementLayouter", document, page);
             object font = New("LanriVia.CanvasProxy", Blank("LanriVia.TextElement"));
 

@@ -12,10 +12,7 @@ namespace DradaVexPdf.Tests
         [Fact]
         public void MarginsGivenToAPageKeepItsContentSizeUpToDate()
         {
-            object page = Blank("LanriVia.RepeatingCanvas6");
-            Set(page, "document", Blank("LanriVia.ElementWalker"));
-            Set(page, "Box", New("LanriVia.CanvasBox", new SizeF(600, 800)));
-            Set(page, "eventHub", New("LanriVia.Thickness", 10f));
+            object page = PageIn(Blank("LanriVia.ElementWalker"));
             object margins = New("LanriVia.Thickness", 20f);
 
             Call(page, "AttachEventHub", margins);
@@ -63,11 +60,8 @@ namespace DradaVexPdf.Tests
         [Fact]
         public void ImagesThatAllFitOnAPageThatMayNotGrowAreAllDrawn()
         {
-            object page = Blank("LanriVia.RepeatingCanvas6");
             object document = Blank("LanriVia.ElementWalker");
-            Set(page, "document", document);
-            Set(page, "Box", New("LanriVia.CanvasBox", new SizeF(600, 800)));
-            Set(page, "eventHub", New("LanriVia.Thickness", 10f));
+            object page = PageIn(document);
             object pages = Blank("LanriVia.PageCollection");
             Library.GetType("LanriVia.RepeatingCanvasCollection", true).GetConstructor(Type.EmptyTypes).Invoke(pages, null);
             Set(document, "elementFactory", pages);
